@@ -1,0 +1,10 @@
+namespace SOLLAVO.Core.Security.BusinessObjects
+{
+    /// <summary>
+    /// Empty class with no members; nothing in this file depends on it.
+    /// </summary>
+    public class Class1
+    {
+
+    }
+}

@@ -1,0 +1,75 @@
+using SOLLAVO.Core.Api.Models;
+using SOLLAVO.Core.Common.Entities.Metadata;
+using System;
+using System.ComponentModel.DataAnnotations;
+
+namespace SOLLAVO.Core.Security.Api.Models.Public
+{
+    public partial class ResetPasswordModel : ModelBase
+    {
+        /// <summary>
+        /// Builds the reset model from its business object through Bind.
+        /// </summary>
+        public ResetPasswordModel(SOLLAVO.Core.Security.BusinessObjects.ResetPassword resultObj)
+        {
+            Bind(resultObj);
+        }
+
+        public ResetPasswordModel()
+        {
+        }
+
+        /// <summary>
+        /// Id is IdReset as text. Setting a value that is not an integer throws FormatException.
+        /// </summary>
+        public override string Id { get { return IdReset.ToString(); } set { IdReset =  int.Parse(value);  } }
+
+        /// <summary>
+        /// Returns the password itself as the display text, so any logging or UI that calls
+        /// ToString shows it.
+        /// </summary>
+        public override string ToString()
+        {
+            if (this.Password != null) return this.Password.ToString();
+            else return "";
+        }
+
+        [SystemProperty]
+        public int? IdReset { get; set; }
+        [Required]
+        public string Password { get; set; }
+        [Required]
+        public string Password2 { get; set; }
+        public void Bind(ResetPasswordModel model)
+        {
+            this.IdReset = model.IdReset;
+            this.Password = model.Password;
+            this.Password2 = model.Password2;
+        }
+
+        /// <summary>
+        /// Both passwords are trimmed and have tabs removed before they are passed on. This model
+        /// never checks that they match.
+        /// </summary>
+        public SOLLAVO.Core.Security.BusinessObjects.ResetPassword GetBusinessObject()
+        {
+            SOLLAVO.Core.Security.BusinessObjects.ResetPassword businessObject = new SOLLAVO.Core.Security.BusinessObjects.ResetPassword();
+            if(this.IdReset != null )businessObject.IdReset = this.IdReset.Value;
+            if(this.Password != null )businessObject.Password = this.Password.Trim().Replace("\t", string.Empty);
+            if(this.Password2 != null )businessObject.Password2 = this.Password2.Trim().Replace("\t", string.Empty);
+            return businessObject;
+        }
+
+        /// <summary>
+        /// Null passwords become "", so both fields are always non-null afterwards.
+        /// </summary>
+        public void Bind(SOLLAVO.Core.Security.BusinessObjects.ResetPassword businessObject)
+        {
+            this.BusinessObjectObject = businessObject;
+            this.IdReset = businessObject.IdReset;
+            this.Password = businessObject.Password != null ? businessObject.Password.Trim().Replace("\t", string.Empty) : "";
+            this.Password2 = businessObject.Password2 != null ? businessObject.Password2.Trim().Replace("\t", string.Empty) : "";
+        }
+
+    }
+}

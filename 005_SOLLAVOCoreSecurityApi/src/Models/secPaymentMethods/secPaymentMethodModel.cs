@@ -1,0 +1,204 @@
+using System;
+using SOLLAVO.Core.Common.Entities;
+using System.ComponentModel.DataAnnotations;
+using SOLLAVO.Core.Common.Entities.Metadata;
+
+namespace SOLLAVO.Core.Security.Api.Models.secPaymentMethods
+{
+    /// <summary>
+    /// API model for a payment method, keyed by GuidPaymentMethod. Only NameKey is marked
+    /// [Required].
+    /// </summary>
+    public class secPaymentMethodModel : SOLLAVO.Core.Api.Models.ModelBase
+    {
+        public secPaymentMethodModel(SOLLAVO.Core.Security.BusinessObjects.secPaymentMethod resultObj) 
+        {
+            this.Bind(resultObj);
+        }
+
+        public secPaymentMethodModel()
+        {
+        }
+
+        /// <summary>
+        /// Id is GuidPaymentMethod as a string, or "" when it is null. Setting text that is not a
+        /// Guid throws.
+        /// </summary>
+        public override string Id 
+        { 
+            get 
+            {
+                return this.GuidPaymentMethod.ToString();
+            }
+            set 
+            {
+                this.GuidPaymentMethod = Guid.Parse(value); 
+            }
+        }
+
+        public override string ToString()
+        {
+            if (this.Name != null)
+                return this.Name.ToString();
+            else
+                return "";
+        }
+
+
+        public String Name { get; set; }
+
+        [Required]
+        public String NameKey { get; set; }
+
+        [SystemProperty]
+        public Guid? GuidPaymentMethod { get; set; }
+
+        public int? Bytes { get; set; }
+
+        public String _BytesText = null;
+
+        /// <summary>
+        /// Text that was set explicitly wins. Otherwise this shows the Bytes number, or "" when
+        /// Bytes is empty.
+        /// </summary>
+        public string BytesText 
+        {
+            get
+            {
+                if (String.IsNullOrEmpty(this._BytesText))
+                {
+                    if (this.Bytes.HasValue)
+                        return this.Bytes.ToString();
+                    else
+                        return string.Empty;
+                }
+                else
+                {
+                    return this._BytesText;
+                }
+            }
+            set
+            {
+                this._BytesText = value;
+            }
+        }
+
+        public DateTime? CreatedDate { get; set; }
+        /// <summary>
+        /// A culture-dependent short date. Setting null or "" leaves CreatedDate unchanged, and
+        /// text that cannot be parsed throws.
+        /// </summary>
+        public string CreatedDateText 
+        {
+            get
+            {
+                if (this.CreatedDate.HasValue)
+                    return this.CreatedDate.Value.ToShortDateString();
+                else
+                    return string.Empty;
+            }
+            set
+            {
+                if (!string.IsNullOrEmpty(value))
+                    this.CreatedDate = Convert.ToDateTime(value);
+            }
+        }
+
+        public DateTime? UpdatedDate { get; set; }
+        /// <summary>
+        /// Uses the sortable "s" pattern, which keeps the time to the second.
+        /// </summary>
+        public string UpdatedDateText 
+        {
+            get
+            {
+                if (this.UpdatedDate.HasValue)
+                    return this.UpdatedDate.Value.ToString("s");
+                else
+                    return string.Empty;
+            }
+            set
+            {
+                if (!string.IsNullOrEmpty(value))
+                    this.UpdatedDate = Convert.ToDateTime(value);
+            }
+        }
+
+
+        //<summary>
+        // Bind to WebAPI Model. 
+        // This method sets all propeties to each other.
+        // </summary>
+        public void Bind(secPaymentMethodModel model)
+        {
+            this.Name = model.Name;
+            this.NameKey = model.NameKey;
+            this.GuidPaymentMethod = model.GuidPaymentMethod;
+            this.Bytes = model.Bytes;
+            this.CreatedDate = model.CreatedDate;
+            this.UpdatedDate = model.UpdatedDate;
+        }
+    
+        // <summary>
+        // GetBusinessObject
+        // </summary>
+        public SOLLAVO.Core.Security.BusinessObjects.secPaymentMethod GetBusinessObject()
+        {
+            SOLLAVO.Core.Security.BusinessObjects.secPaymentMethod result = new SOLLAVO.Core.Security.BusinessObjects.secPaymentMethod();
+
+            if (this.Name != null)
+                result.Name = this.Name.Trim().Replace("\t", string.Empty);
+
+            if (this.NameKey != null)
+                result.NameKey = this.NameKey.Trim().Replace("\t", string.Empty);
+
+            if ((this.GuidPaymentMethod != null) && this.GuidPaymentMethod.HasValue)
+                result.GuidPaymentMethod = this.GuidPaymentMethod.Value;
+
+            if ((this.Bytes != null) && this.Bytes.HasValue)
+                result.Bytes = this.Bytes.Value;
+
+            if ((this.CreatedDate != null) && this.CreatedDate.HasValue)
+            {
+                if (this.CreatedDate != null && this.CreatedDate.HasValue)
+                    result.CreatedDate = this.CreatedDate.Value;
+            }
+
+            if ((this.UpdatedDate != null) && this.UpdatedDate.HasValue)
+            {
+                if (this.UpdatedDate != null && this.UpdatedDate.HasValue)
+                    result.UpdatedDate = this.UpdatedDate.Value;
+            }
+
+
+            return result;
+        }
+    
+        // <summary>
+        // Bind
+        // </summary>
+        public void Bind(SOLLAVO.Core.Security.BusinessObjects.secPaymentMethod businessObject)
+        {
+            this.BusinessObjectObject = businessObject;
+
+            if (businessObject.Name != null)
+                this.Name = businessObject.Name;
+
+            // NameKey is always overwritten: it is trimmed, has tabs removed, and becomes "" when
+            // null. Name only changes when the record's value is not null.
+            this.NameKey = businessObject.NameKey != null ? businessObject.NameKey.Trim().Replace("\t", string.Empty) : "";
+
+                // Copied even when null, so the key is always replaced.
+                this.GuidPaymentMethod = businessObject.GuidPaymentMethod;
+
+            if (businessObject.Bytes != null && businessObject.Bytes.HasValue)
+                this.Bytes = businessObject.Bytes.Value;
+
+            if (businessObject.CreatedDate != null && businessObject.CreatedDate.HasValue)
+                this.CreatedDate = businessObject.CreatedDate.Value;
+
+            if (businessObject.UpdatedDate != null && businessObject.UpdatedDate.HasValue)
+                this.UpdatedDate = businessObject.UpdatedDate.Value;
+        }
+    }        
+}

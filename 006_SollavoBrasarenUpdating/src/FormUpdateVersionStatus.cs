@@ -1,0 +1,23 @@
+using System.Diagnostics;
+
+namespace Sollavo.Brasaren.Updating
+{
+    [DebuggerDisplay("{DebugOutput}")]
+    public class FormUpdateVersionStatus
+    {
+        /// <summary>
+        /// Indexed by (int)StatusType; the array length must cover every StatusType value.
+        /// </summary>
+        public bool[] VersionStatus = new bool[2];
+
+        /// <summary>
+        /// Index 0 reads as downloaded, index 1 as processed.
+        /// </summary>
+        internal string DebugOutput =>
+            !VersionStatus[0] ?
+                "Not Done"
+            : !VersionStatus[1] ?
+                "Downloaded"
+            : "Processed";
+    }
+}

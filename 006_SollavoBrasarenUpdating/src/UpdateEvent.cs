@@ -1,0 +1,60 @@
+namespace Sollavo.Brasaren.Updating
+{
+    /// <summary>
+    /// Progress notifications of an update run, listed in the order of its stages: CD check,
+    /// internet check, forms, then program.
+    /// </summary>
+    public enum UpdateEvent
+    {
+        Started,
+
+        CdCheckStarted,
+
+        CdCheckCompleted,
+
+        CdItemsInstallStarted,
+
+        CdItemInstalled,
+
+        CdItemsInstallCompleted,
+
+        InternetCheckStarted,
+
+        InternetCheckCompleted,
+
+        FormsInformationStarted,
+
+        FormsInformationCompleted,
+
+        FormsUpdateCount,
+
+        InstructionsUpdateCount,
+
+        ItemsDownloadedStarted,
+
+        ItemDownloaded,
+
+        ItemsDownloadedCompleted,
+
+        ItemsProcessedStarted,
+
+        ItemProcessed,
+
+        ItemsProcessedCompleted,
+
+        ProgramInformationStarted,
+
+        ProgramInformationCompleted,
+
+        ProgramItemsDownloadedStarted,
+
+        ProgramItemsDownloadedCompleted,
+
+        /// <summary>
+        /// Completed and Aborted end a run; one of them is expected last.
+        /// </summary>
+        Completed,
+
+        Aborted
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+
+namespace Sollavo.Brasaren.Updating
+{
+    /// <summary>
+    /// Flags may combine; All is Forms plus Program.
+    /// </summary>
+    [Flags]
+    public enum UpdateTypes
+    {
+        None = 0,
+
+        Program = 1,
+
+        Forms = 2,
+
+        All = Forms | Program,
+
+        Latest = 4,
+
+        Corrupt = 8
+    }
+}

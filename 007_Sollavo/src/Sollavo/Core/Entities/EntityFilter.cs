@@ -1,0 +1,9 @@
+namespace SOLLAVO.Core.Entities
+{
+    /// <summary>
+    /// An empty class.
+    /// </summary>
+    public class EntityFilter
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using SOLLAVO.Core.RT;
+using System;
+
+namespace SOLLAVO.Core.Entities
+{
+	public interface IMyIntegratedEntity
+	{
+		Guid? IntegrationID { get; set; }
+	}
+}

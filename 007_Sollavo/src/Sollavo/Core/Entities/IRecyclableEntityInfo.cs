@@ -1,0 +1,8 @@
+namespace SOLLAVO.Core.Entities
+{
+	interface IRecyclableEntityInfo
+	{
+		bool IsRecyclable { get; }
+		bool IsRecycled { get; }
+	}
+}

@@ -1,0 +1,10 @@
+using SOLLAVO.Core.Linq;
+
+namespace SOLLAVO.Core.Entities
+{
+	public interface IUISearcherFilter
+	{
+		void BuildControls();
+		UIEntityFilter EntityFilter { get; set; }
+     }
+}

@@ -1,0 +1,8 @@
+namespace SOLLAVO.Core.Export
+{
+    public enum PageOrientation
+    {
+        Vertical = 0,
+        Horizontal = 1,
+    }
+}

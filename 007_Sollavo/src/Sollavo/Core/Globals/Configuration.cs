@@ -1,0 +1,18 @@
+using SOLLAVO.Core.Security.BusinessObjects;
+
+namespace SOLLAVO.Core.Globals
+{
+    /// <summary>
+    /// Summary description for Configuration
+    /// </summary>
+    public class Configuration
+    {
+        public static bool UseUniqueKey
+        {
+            get
+            {
+                return true;
+            }
+        }
+    }
+}

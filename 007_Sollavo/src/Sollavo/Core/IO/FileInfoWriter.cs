@@ -1,0 +1,28 @@
+using System.IO;
+
+namespace Sollavo.Core.IO
+{
+    /// <summary>
+    /// Writes objects to a file by passing a writable stream of it to a stream writer
+    /// </summary>
+    /// <typeparam name="TContent">The type of object in the file</typeparam>
+    public class FileInfoWriter<TContent> : IWriter<FileInfo, TContent>
+    {
+        readonly IWriter<Stream, TContent> _writer;
+
+        public FileInfoWriter(IWriter<Stream, TContent> writer)
+        {
+            _writer = writer;
+        }
+
+        public void Write(FileInfo medium, TContent content)
+        {
+            // OpenWrite creates the file or writes from its start without truncating, so shorter
+            // content leaves old bytes after its end.
+            using (FileStream stream = medium.OpenWrite())
+            {
+                _writer.Write(stream, content);
+            }
+        }
+    }
+}

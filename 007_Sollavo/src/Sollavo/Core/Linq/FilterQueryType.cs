@@ -1,0 +1,8 @@
+namespace SOLLAVO.Core.Linq
+{
+	public enum FilterQueryType
+	{
+		ChildrenAndSimpleProperties = 0,
+		ParentAndComputedProperties = 1,
+	}
+}

@@ -1,0 +1,12 @@
+namespace Sollavo.Core.Matrix
+{
+    /// <summary>
+    /// Exposes the row and column counts.
+    /// </summary>
+    public interface IHasRowsAndColumns
+    {
+        int NumRows { get; }
+
+        int NumCols { get; }
+    }
+}

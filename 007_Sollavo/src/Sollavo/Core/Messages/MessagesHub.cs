@@ -1,0 +1,43 @@
+using Microsoft.AspNetCore.SignalR;
+using SOLLAVO.Core.My;
+using SOLLAVO.Core.Security.BR;
+using SOLLAVO.Core.Security.BusinessObjects;
+using System;
+using System.Threading.Tasks;
+
+namespace SOLLAVO.Core.Messages
+{
+    public class MessagesHub : Hub
+    {
+        public async Task SendMessage(MessageInfo message, ContextRequest contextRequest)
+        {
+            secMessage msg = new secMessage();
+            msg.TitleMessage = message.Subject;
+            msg.ContentMessage = message.Body;
+            if (contextRequest?.Company?.GuidCompany != null)
+            {
+                msg.FromCompany = contextRequest.Company.GuidCompany;
+            }
+            if (contextRequest?.User?.GuidUser != null)
+            {
+                msg.GuidUser = contextRequest.User.GuidUser;
+            }
+            if (message.ToGuidUser != null)
+            {
+                msg.ToUser = message.ToGuidUser;
+            }            
+
+            msg = secMessagesBR.Instance.Create(msg, contextRequest);
+
+            if (message.ToGuidUser != null)
+            {
+                var userMessage = new secMessageToUser();
+                userMessage.GuidMessage = msg.GuidMessage;
+                userMessage.GuidUser = message.ToGuidUser.Value;
+                userMessage = secMessageToUsersBR.Instance.Create(userMessage, contextRequest);
+            }
+
+            await Clients.Client(message.ToGuidUser.ToString()).SendAsync("ReceiveMessage", message);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace SOLLAVO.Core.Notifications.Interfaces
+{
+    public interface IPushNotificationTopic
+    {
+        bool IsValidTitle();
+        string GetTitle();
+    }
+}

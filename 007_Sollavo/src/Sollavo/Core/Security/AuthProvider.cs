@@ -1,0 +1,6 @@
+namespace SOLLAVO.Core.Security
+{
+    public class AuthProvider
+    {
+    }
+}

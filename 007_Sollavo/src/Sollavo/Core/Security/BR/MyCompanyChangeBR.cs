@@ -1,0 +1,11 @@
+using SOLLAVO.Core.Security.BusinessObjects;
+
+namespace SOLLAVO.Core.Security.BR
+{
+    public class MyCompanyChangeBR
+    {
+        public MyCompanyChangeBR()
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Sollavo.Core.Storage
+{
+    /// <summary>
+    /// Content that also reports where it was read from.
+    /// </summary>
+    public interface IContainerContentWithSource : IContainerContent
+    {
+        string SourceLocation { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using SOLLAVO.Core.Common.Configuration;
+
+namespace SOLLAVO.Core.Use
+{
+    /// <summary>
+    /// Placeholder type with no members.
+    /// </summary>
+    public class ServiceUse
+    {
+    }
+}

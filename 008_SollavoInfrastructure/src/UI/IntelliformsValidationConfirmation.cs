@@ -1,0 +1,39 @@
+using Sollavo.UI.Wpf.UI;
+using Sollavo.Runtime.Calculation.Validation;
+
+namespace Sollavo.Infrastructure.UI
+{
+    public class IntelliformsValidationConfirmation : IValidationConfirmation
+    {
+        private readonly ShouldDisplayValidationErrors _showValidationErrors;
+
+        /// <summary>
+        /// A null predicate means the dialog is always shown.
+        /// </summary>
+        public IntelliformsValidationConfirmation(ShouldDisplayValidationErrors showValidationErrors = null)
+        {
+            _showValidationErrors = showValidationErrors ?? (()=>true);
+        }
+
+        /// <summary>
+        /// Edit is returned only when the dialog closes with true. A false or empty result, or a
+        /// suppressed dialog, gives Continue.
+        /// </summary>
+        public ValidationResultState Confirm(ValidationContext context)
+        {
+            if (_showValidationErrors())
+            {
+                var vm = new ValidationFailedViewModel(context.Message);
+                var dialog = new ValidationFailedDialog(vm);
+
+                var result = dialog.ShowDialog();
+                if (result.HasValue && result.Value)
+                {
+                    return ValidationResultState.Edit;
+                }
+            }
+
+            return ValidationResultState.Continue;
+        }
+    }
+}

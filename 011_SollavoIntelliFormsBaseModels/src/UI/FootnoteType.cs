@@ -1,0 +1,11 @@
+namespace Sollavo.IntelliForms.BaseModels.UI
+{
+    /// <summary>
+    /// Footnote severity. Information is 0, so it is the default value.
+    /// </summary>
+    public enum FootnoteType
+    {
+        Information,
+        Warning
+    }
+}

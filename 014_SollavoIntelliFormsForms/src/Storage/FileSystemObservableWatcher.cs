@@ -1,0 +1,120 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reactive.Concurrency;
+using System.Reactive.Disposables;
+using System.Reactive.Linq;
+using System.Reactive.Subjects;
+
+namespace Sollavo.IntelliForms.Forms.Storage
+{
+    public class FileSystemObservableWatcher : IFileSystemObservableWatcher
+    {
+        /// <summary>
+        /// Views one nested folder through the root watcher's subjects, so no extra file system
+        /// watcher is opened per subfolder.
+        /// </summary>
+        private class SubDirectoryWatcherAdapter : IFileSystemObservableWatcher
+        {
+            private readonly FileSystemObservableWatcher _rootWatcher;
+            private readonly string[] _subDirectories;
+            private readonly string _directoryPath;
+
+            private readonly CompositeDisposable _toDispose;
+            private readonly Subject<string> _disconnected = new Subject<string>();
+
+            public SubDirectoryWatcherAdapter(FileSystemObservableWatcher rootWatcher, params string[] subDirectories)
+            {
+                _rootWatcher = rootWatcher;
+                _subDirectories = subDirectories;
+                // For root "C:\data" and subdirectories "x","y", this gives "C:\data\x\y".
+                _directoryPath = Path.Combine(new[] {rootWatcher._directoryPath}.Concat(subDirectories).ToArray());
+
+                // Disposing this adapter also disposes every nested adapter created from it.
+                _toDispose = new CompositeDisposable(_disconnected);
+            }
+
+            public bool EnableRaisingEvents
+            {
+                get { throw new NotImplementedException("Not needed at subdirectory level."); }
+                set { throw new NotImplementedException("Not needed at subdirectory level."); }
+            }
+
+            public void Dispose()
+            {
+                _toDispose.Dispose();
+            }
+
+            public IFileSystemObservableWatcher GetSubDirectoryWatcher(string subDirectoryName)
+            {
+                // Nested adapters extend the path chain and share the same root subjects.
+                var rc = new SubDirectoryWatcherAdapter(_rootWatcher, _subDirectories.Concat(new[] {subDirectoryName}).ToArray());
+                _toDispose.Add(rc);
+                return rc;
+            }
+
+            public IObservable<string> ItemCreated
+                => _rootWatcher._itemCreated.Where(path => _directoryPath.Equals(Path.GetDirectoryName(path), StringComparison.OrdinalIgnoreCase));
+
+            public IObservable<string> ItemDeleted
+                => _rootWatcher._itemDeleted.Where(path => _directoryPath.Equals(Path.GetDirectoryName(path), StringComparison.OrdinalIgnoreCase));
+
+            public IObservable<string> ItemChanged
+                => _rootWatcher._itemChanged.Where(path => _directoryPath.Equals(Path.GetDirectoryName(path), StringComparison.OrdinalIgnoreCase));
+
+            public IObservable<string> Disconnected => _disconnected;
+        }
+
+        /// <summary>
+        /// Shared by all instances; _schedulerUsages counts how many still need it.
+        /// </summary>
+        private static EventLoopScheduler _scheduler;
+        private static int _schedulerUsages;
+
+        private readonly string _directoryPath;
+
+        private readonly Subject<string> _itemCreated = new Subject<string>();
+        private readonly Subject<string> _itemDeleted = new Subject<string>();
+        private readonly Subject<string> _itemChanged = new Subject<string>();
+        private readonly Subject<string> _disconnected = new Subject<string>();
+
+        private readonly FileSystemWatcher _watcher;
+        private readonly CompositeDisposable _toDispose;
+
+        public IFileSystemObservableWatcher GetSubDirectoryWatcher(string subDirectoryName)
+        {
+            return new SubDirectoryWatcherAdapter(this, subDirectoryName);
+        }
+
+        /// <summary>
+        /// Filters to direct children of the root folder; subfolder events go through
+        /// GetSubDirectoryWatcher.
+        /// </summary>
+        public IObservable<string> ItemCreated => _itemCreated.Where(path => _directoryPath.Equals(Path.GetDirectoryName(path), StringComparison.OrdinalIgnoreCase));
+
+        public IObservable<string> ItemDeleted => _itemDeleted.Where(path => _directoryPath.Equals(Path.GetDirectoryName(path), StringComparison.OrdinalIgnoreCase));
+
+        public IObservable<string> ItemChanged => _itemChanged.Where(path => _directoryPath.Equals(Path.GetDirectoryName(path), StringComparison.OrdinalIgnoreCase));
+
+        public IObservable<string> Disconnected => _disconnected;
+
+        public bool EnableRaisingEvents
+        {
+            get { return _watcher.EnableRaisingEvents; }
+            set { _watcher.EnableRaisingEvents = value; }
+        }
+
+        public void Dispose()
+        {
+            // Post-decrement compares the count before decrementing, so disposal happens when it
+            // was already zero.
+            if (_schedulerUsages-- == 0)
+            {
+                _scheduler.Dispose();
+                _scheduler = null;
+            }
+
+            _toDispose.Dispose();
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using Sollavo.Core.Preferences;
+
+namespace Sollavo.IntelliForms.Infrastructure.Enums
+{
+    /// <summary>
+    /// Explicit values keep stored preference numbers stable; do not renumber.
+    /// </summary>
+    public enum InputBoxColorTypes
+    {
+        /// <summary>
+        /// The underscore marks the access key letter.
+        /// </summary>
+        [AccessText("_Lemon")]
+        Lemon = 0,
+        [AccessText("Li_me")]
+        Lime = 1,
+        [AccessText("_Violet")]
+        Violet = 2,
+        [AccessText("_Rose")]
+        Rose = 3,
+        [AccessText("_Peach")]
+        Peach = 4,
+        [AccessText("_Yellow")]
+        Yellow = 5
+    }
+}

@@ -1,0 +1,6 @@
+namespace Sollavo.IntelliForms.Profiles.UI
+{
+    public partial class ViewsDictionary
+    {
+    }
+}

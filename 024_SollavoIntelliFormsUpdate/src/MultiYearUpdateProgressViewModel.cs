@@ -1,0 +1,235 @@
+using System;
+using System.Linq;
+using System.Text;
+using Sollavo.Brasaren.Updating;
+using Sollavo.Core.Storage;
+using Sollavo.Runtime.Structure.Forms.Masters;
+using Sollavo.Runtime.Structure.Forms.Masters.Storage;
+using Sollavo.UI.Wpf.UI;
+using Sollavo.UI.Wpf.UI.Progress;
+
+#pragma warning disable 1591
+namespace Sollavo.IntelliForms.Update
+{
+    /// <summary>
+    /// Tracks multi-source update progress. Download and processing finish only after every started
+    /// source reports completion, so one slow year keeps its section open.
+    /// </summary>
+    public class MultiYearUpdateProgressViewModel : UpdateProgressViewModel
+    {
+        private int _downloadSources;
+        private bool _downloadStarted;
+        private int _downloadSourcesCompleted;
+        private bool _downloadCompleted;
+        private bool _processingStarted;
+        private int _processingSourcesCompleted;
+        private bool _processingCompleted;
+        private int _processingSources;
+
+        public MultiYearUpdateProgressViewModel(UpdateTypes types) : base(types)
+        {
+            _downloadSources = 0;
+            _downloadStarted = false;
+            _downloadSourcesCompleted = 0;
+            _downloadCompleted = false;
+            _processingStarted = false;
+            _processingSourcesCompleted = 0;
+            _processingCompleted = false;
+        }
+
+
+        /// <summary>
+        /// Events can come from several sources in any order. Counters only go up, and a section's
+        /// final status is set once its completions catch up with its starts.
+        /// </summary>
+        protected override void HandleProgressChanged(object sender, EventArgs<UpdateEventArgs> e)
+        {
+            var evt = e.Data;
+            switch (evt.Event)
+            {
+                case UpdateEvent.UpdateStarted:
+                    OverallStatus = OperationStatus.Processing;
+                    break;
+                case UpdateEvent.ConnectManifest:
+                    _connectSection.TotalItems = 1;
+                    _connectSection.Status = OperationStatus.Processing;
+                    break;
+                case UpdateEvent.ConnectManifestSuccess:
+                    if (evt.Item.Result == UpdateResult.Success)
+                    {
+                        _connectSection.CompletedItems++;
+                        _connectSection.Status = OperationStatus.Succeeded;
+                    }
+                    else
+                    {
+                        _connectSection.Status = OperationStatus.Failed;
+                    }
+
+                    break;
+                case UpdateEvent.CollectingProgramInfo:
+                    _collectProgramInfoSection.TotalItems = 1;
+                    _collectProgramInfoSection.Status = OperationStatus.Processing;
+                    break;
+                case UpdateEvent.CollectingProgramInfoSuccess:
+                    _collectProgramInfoSection.CompletedItems++;
+                    _collectProgramInfoSection.Status = OperationStatus.Succeeded;
+                    // When an update is available, the program-download section is marked
+                    // succeeded even before any download starts.
+                    if (evt.Item.Result == UpdateResult.SuccessWithProgramUpdateAvailable )
+                    {
+                        _downloadProgramUpdateSection.Status = OperationStatus.Succeeded;
+                    }
+
+                    break;
+                case UpdateEvent.StartDownloadingProgramUpdate:
+                    _downloadProgramUpdateSection.TotalItems = 1;
+                    _downloadProgramUpdateSection.Status = OperationStatus.Processing;
+                    break;
+                case UpdateEvent.CompletedDownloadingProgramUpdate:
+                    _downloadProgramUpdateSection.CompletedItems++;
+                    if (evt.Item.Result == UpdateResult.Success)
+                    {
+                        _downloadProgramUpdateSection.Status = OperationStatus.Succeeded;
+                        ProductUpdatePath = evt.Item.Item;
+                        _programUpdateDownloaded = true;
+                    }
+                    else if (evt.Item.Result == UpdateResult.Failed)
+                        _downloadProgramUpdateSection.Status = OperationStatus.Failed;
+
+                    // A cancel requested during the program download is applied here, because no
+                    // separate cancel event may follow.
+                    if (Token.IsCancellationRequested)
+                    {
+                        HandleCancel();
+                    }
+                    break;
+                case UpdateEvent.CollectingInfo:
+                    _collectInfoSection.TotalItems++;
+                    _collectInfoSection.Status = OperationStatus.Processing;
+                    break;
+                case UpdateEvent.CollectingInfoSuccess:
+                    _collectInfoSection.CompletedItems++;
+                    _collectInfoSection.Status = OperationStatus.Succeeded;
+                    break;
+                case UpdateEvent.UpdateItemsChosen:
+                    // Each chosen batch adds to both totals, so several years add up; for example,
+                    // batches of 3 and 5 give totals of 8.
+                    _downloadSection.TotalItems += evt.Item.Count;
+                    _processSection.TotalItems += evt.Item.Count;
+                    break;
+                case UpdateEvent.DownloadItemStarted:
+                    _downloadSources++;
+                    if (!_downloadStarted)
+                    {
+                        _downloadStarted = true;
+                        _downloadSection.Status = OperationStatus.Processing;
+                        // The shared error flag is cleared when the first download begins, so
+                        // earlier section errors do not mark downloads failed.
+                        _sectionHasErrors = false;
+                    }
+                    break;
+                case UpdateEvent.DownloadItemCompleted:
+                    if (evt.Item.Result != UpdateResult.Success)
+                        _sectionHasErrors = true;
+                    _downloadSection.CompletedItems++;
+                    break;
+                case UpdateEvent.DownloadSourceCompleted:
+                    _downloadSourcesCompleted++;
+                    // Uses >= rather than == so a completion count that runs past the starts still
+                    // closes the section.
+                    if (_downloadSourcesCompleted >= _downloadSources)
+                    {
+                        _downloadCompleted = true;
+                        _downloadSection.Status = _sectionHasErrors
+                            ? OperationStatus.Failed
+                            : OperationStatus.Succeeded;
+                    }
+
+                    break;
+                case UpdateEvent.ProcessItemStarted:
+                    if (!_processingStarted)
+                    {
+                        _processingStarted = true;
+                        _processSection.Status = OperationStatus.Processing;
+                        // The same shared flag is reset for processing, so download errors do not
+                        // carry over. Only SuccessWithErrors sets it here.
+                        _sectionHasErrors = false;
+                    }
+
+                    _processingSources++;
+                    break;
+                case UpdateEvent.ProcessItemCompleted:
+                    if (evt.Item.Result == UpdateResult.SuccessWithErrors)
+                    {
+                        _sectionHasErrors = true;
+                    }
+                    _processSection.CompletedItems++;
+                    // The total is raised so the completed count never shows more than the total,
+                    // for example 7 of 6 becomes 7 of 7.
+                    if (_processSection.CompletedItems > _processSection.TotalItems)
+                        _processSection.TotalItems = _processSection.CompletedItems;
+                    break;
+                case UpdateEvent.ProcessingSourceCompleted:
+                    _processingSourcesCompleted++;
+                    if (_processingSourcesCompleted >= _processingSources)
+                    {
+                        _processingCompleted = true;
+                        _processSection.Status = _sectionHasErrors
+                            ? OperationStatus.Failed
+                            : OperationStatus.Succeeded;
+                    }
+                    break;
+                case UpdateEvent.UpdateCompleted:
+                    // An UpdateCompleted that arrives while a started phase is still open is
+                    // ignored. The real finish comes with a later UpdateCompleted.
+                    if ((_downloadStarted && !_downloadCompleted) ||
+                        (_processingStarted && !_processingCompleted))
+                        break;
+
+                    if (UnavailableForms != null && UnavailableForms.Any())
+                    {
+                        // Unavailable forms are listed as a failed section with all items counted
+                        // complete, so the overall status becomes Failed.
+                        _unavailableFormsSection.TotalItems = UnavailableForms.Count();
+                        _unavailableFormsSection.CompletedItems = _unavailableFormsSection.TotalItems;
+                        var formsBuilder = new StringBuilder();
+                        foreach (var unavailableForm in UnavailableForms)
+                        {
+                            var formName = unavailableForm.Metadata.GetValue(FormMasterMetadata.FormName).AsString;
+                            formsBuilder.AppendLine(formName);
+                        }
+                        _unavailableFormsSection.FailureDescription = formsBuilder.ToString().TrimEnd();
+                        _unavailableFormsSection.Status = OperationStatus.Failed;
+                        Sections.Add(_unavailableFormsSection);
+                    }
+                    // This runs after the unavailable-forms section is added, so that section
+                    // counts toward the overall result.
+                    this.OverallStatus = Sections.Any(s => s.Status == OperationStatus.Failed) ? OperationStatus.Failed : OperationStatus.Succeeded;
+                    CheckForProgramUpdates();
+                    InvokeUpdateCompletedEvent();
+                    break;
+                case UpdateEvent.UpdateCancelled:
+                    HandleCancel();
+                    break;
+                default:
+                    break;
+            }
+            UpdateProperties();
+            ProgressChangedRaiseEvent(e);
+        }
+
+        /// <summary>
+        /// Only sections still processing are marked cancelled; sections that already succeeded or
+        /// failed keep their status.
+        /// </summary>
+        private void HandleCancel()
+        {
+            OverallStatus = OperationStatus.Cancelled;
+            foreach (var section in Sections.Where(section => section.Status == OperationStatus.Processing))
+            {
+                section.Status = OperationStatus.Cancelled;
+            }
+        }
+    }
+}
+#pragma warning restore 1591

@@ -1,0 +1,8 @@
+namespace Sollavo.Runtime.Calculation.FunctionSupport
+{
+    public enum ArrayFunctionDirection
+    {
+        Horizontal,
+        Vertical
+    }
+}

@@ -1,0 +1,40 @@
+using Sollavo.Core.Values;
+using Sollavo.Runtime.Calculation.Reference;
+using System;
+
+namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
+{
+    internal class ResolveReferenceName : RuntimeValueVisitorBase<IRuntimeValueContext, string>
+    {
+        public static string Resolve(IRuntimeValueContext context, Variant value)
+        {
+            return value.Accept(context, Visitor);
+        }
+
+        public static IRuntimeValueVisitor<IRuntimeValueContext, string> Visitor = new ResolveReferenceName();
+
+        public override string Visit(IRuntimeValueContext context, Values.CalcValueError value)
+        {
+            return null;
+        }
+
+        public override string Visit(IRuntimeValueContext context, IReference reference)
+        {
+            // Only Register and Store references give a name. The local kinds give null, and any
+            // other reference type throws.
+            switch (reference.ReferenceType)
+            {
+                case ReferenceType.Register:
+                case ReferenceType.Store:
+                    // The name is the string value of the reference's uniform id segment.
+                    return reference.ReferenceUniformId.Segment.GetValue<string>();
+                case ReferenceType.LocalRegister:
+                case ReferenceType.LocalStore:
+                    // cannot produce a reference name for these
+                    return null;
+                default:
+                    throw new ArgumentOutOfRangeException();
+            }
+        }
+    }
+}

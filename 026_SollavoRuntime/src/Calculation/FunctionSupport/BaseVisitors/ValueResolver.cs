@@ -1,0 +1,38 @@
+using Sollavo.Core.Values;
+
+namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors;
+
+/// <summary>
+/// Turns runtime values into text, int, double or bool through shared visitors, each created once
+/// and reused for every call.
+/// </summary>
+public static class ValueResolver {
+  static readonly Sollavo.Runtime.Calculation.Values.IRuntimeValueVisitor<IRuntimeValueContext, string> TextResolvingVisitor = new ResolveTextVisitor();
+  public static string ResolveText(IRuntimeValueContext context, Variant value) {
+    return value.Accept(context, TextResolvingVisitor);
+  }
+
+  static readonly Sollavo.Runtime.Calculation.Values.IRuntimeValueVisitor<IRuntimeValueContext, int?> IntValueResolvingVisitor = new ResolveIntVisitor();
+  public static int? ResolveInt(IRuntimeValueContext context, Variant value) {
+    return value.Accept(context, IntValueResolvingVisitor);
+  }
+
+  static readonly Sollavo.Runtime.Calculation.Values.IRuntimeValueVisitor<IRuntimeValueContext, double?> DoubleValueResolvingVisitor = new ResolveDoubleVisitor();
+  public static double? ResolveDouble(IRuntimeValueContext context, Variant value) {
+    return value.Accept(context, DoubleValueResolvingVisitor);
+  }
+
+  /// <summary>
+  /// Empty resolves like any other value here; the second bool visitor below is built with true to
+  /// yield null on empty instead.
+  /// </summary>
+  static readonly Sollavo.Runtime.Calculation.Values.IRuntimeValueVisitor<IRuntimeValueContext, bool?> BoolResolvingVisitor = new ResolveBoolVisitor(false);
+  public static bool? ResolveBool(IRuntimeValueContext context, Variant value) {
+    return value.Accept(context, BoolResolvingVisitor);
+  }
+
+  static readonly Sollavo.Runtime.Calculation.Values.IRuntimeValueVisitor<IRuntimeValueContext, bool?> BoolAsNullOnEmptyResolvingVisitor = new ResolveBoolVisitor(true);
+  public static bool? ResolveBoolAsNullOnEmpty(IRuntimeValueContext context, Variant value) {
+    return value.Accept(context, BoolAsNullOnEmptyResolvingVisitor);
+  }
+} 

@@ -1,0 +1,22 @@
+using System;
+
+using Sollavo.Core.Matrix;
+using Sollavo.Core.Values;
+using Sollavo.Runtime.Structure.Forms;
+
+namespace Sollavo.Runtime.Calculation.FunctionSupport.Currying
+{
+    /// <summary>
+    /// A partial implementation of <see cref="ICurryingVisitor{TState}"/> where a range of values is required.
+    /// </summary>
+    public class CurryRangeState<T1, T2, T3> : CurryRangeState<Tuple<T1, T2, T3>>
+    {
+        /// <param name="processArgument">Called upon accepting required value(s).</param>
+        /// <param name="returnResult">Called to determine the result of the function.</param>
+        /// <param name="nextVisitor">The next visitor to obtain from <see cref="CurryState{TState}"/> result. This can be chained to transition between different levels of a function.</param>
+        public CurryRangeState(Func<IRuntimeFunctionContext, Tuple<T1, T2, T3>, RangeState, Tuple<T1, T2, T3>> processArgument, Func<IRuntimeFunctionContext, Tuple<T1, T2, T3>, Variant> returnResult, ICurryingVisitor<Tuple<T1, T2, T3>> nextVisitor)
+            : base(processArgument, returnResult, nextVisitor)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Sollavo.Runtime.Calculation.FunctionSupport
+{
+    public enum PadLocation
+    {
+        None,
+        AtBeginning,
+        AtEnd
+    }
+}

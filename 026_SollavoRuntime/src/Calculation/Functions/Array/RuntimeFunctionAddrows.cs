@@ -1,0 +1,34 @@
+using System;
+using Sollavo.Core.Matrix;
+using Sollavo.Core.Values;
+using Sollavo.Runtime.Calculation.FunctionSupport;
+using Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors;
+using Sollavo.Runtime.Calculation.Values;
+using Sollavo.Runtime.Calculation.Values.Arrays;
+
+namespace Sollavo.Runtime.Calculation.Functions.Array
+{
+    /// <summary>
+    /// Checks that it has two or three arguments, then reports that it is not implemented.
+    /// </summary>
+    [FunctionMetadata(434)]
+    public class RuntimeFunctionAddrows
+        : IRuntimeFunction
+    {
+        public Variant Call(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)
+        {
+            if (arguments.NumArguments < 2 || arguments.NumArguments > 3)
+            {
+                context.RecordErrorEvent("wrong number of arguments to function ADDROWS");
+                return RuntimeValueProxy.RuntimeErrorInvalidValue;
+            }
+
+            return Implementation(context, arguments);
+        }
+
+        public Variant Implementation(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)
+        {
+            return RuntimeValueProxy.HandleNotImplemented("ADDROWS not implemented");
+        }
+    }
+}

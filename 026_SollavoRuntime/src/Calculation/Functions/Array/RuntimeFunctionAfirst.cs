@@ -1,0 +1,34 @@
+using System;
+using Sollavo.Core.Matrix;
+using Sollavo.Core.Values;
+using Sollavo.Runtime.Calculation.FunctionSupport;
+using Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors;
+using Sollavo.Runtime.Calculation.Values;
+using Sollavo.Runtime.Calculation.Values.Arrays;
+
+namespace Sollavo.Runtime.Calculation.Functions.Array
+{
+    /// <summary>
+    /// Checks that it has one or two arguments, then reports that it is not implemented.
+    /// </summary>
+    [FunctionMetadata(412)]
+    public class RuntimeFunctionAfirst
+        : IRuntimeFunction
+    {
+        public Variant Call(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)
+        {
+            if (arguments.NumArguments < 1 || arguments.NumArguments > 2)
+            {
+                context.RecordErrorEvent("wrong number of arguments to function AFIRST");
+                return RuntimeValueProxy.RuntimeErrorInvalidValue;
+            }
+
+            return Implementation(context, arguments);
+        }
+
+        public Variant Implementation(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)
+        {
+            return RuntimeValueProxy.HandleNotImplemented("AFIRST not implemented");
+        }
+    }
+}

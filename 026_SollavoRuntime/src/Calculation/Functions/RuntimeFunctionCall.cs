@@ -1,0 +1,56 @@
+using Sollavo.Core.Values;
+using Sollavo.Runtime.Structure.Forms;
+using Sollavo.Structure.Forms;
+using Sollavo.Structure.Forms.Structure;
+using Sollavo.Core;
+using Sollavo.Runtime.Calculation.FunctionSupport;
+
+namespace Sollavo.Runtime.Calculation.Functions
+{
+	/// <summary>
+	/// The runtime function CALL. Calls to this function are resolved by the runtime and return a value.
+	/// </summary>
+	/// <remarks>
+	/// Implemented by SCWUA-1610
+	/// </remarks>
+	[FunctionMetadata(150)]
+	public class RuntimeFunctionCall : IRuntimeFunction
+	{
+		/// <summary>
+		/// Main method as defined by the interface <c>IRuntimeFunction</c>. 
+		/// </summary>
+		/// <param name="context">Provides the context that is needed to process functions at runtime.</param>
+		/// <param name="arguments">Provides the arguments of the function as <c>Variant</c>s.</param>
+		/// <returns>
+		/// The result as a <c>Variant</c>.
+		/// </returns>
+		public Variant Call(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)
+		{
+			// CALL accepts between 1 and 30 arguments; outside that range an error event is
+			// recorded and an invalid value is returned.
+			if (arguments.NumArguments < 1 || arguments.NumArguments > 30)
+			{
+				context.RecordErrorEvent("wrong number of arguments to function CALL");
+				return RuntimeValueProxy.RuntimeErrorInvalidValue;
+			}
+			// Only reached with a valid argument count, so a call with the wrong count never
+			// reaches the not-implemented result.
+			return this.Implementation(context, arguments);
+		}
+
+		/// <summary>
+		/// Implementation of the function processing. Available for derived classes.
+		/// </summary>
+		/// <param name="context">Provides the context that is needed to process functions at runtime.</param>
+		/// <param name="arguments">Provides the arguments of the function as <c>Variant</c>s.</param>
+		/// <returns>
+		/// The result as a <c>Variant</c>.
+		/// </returns>
+		public Variant Implementation(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)
+		{
+			// Every call with a valid count ends in the not-implemented result, and none of the
+			// arguments are read.
+			return RuntimeValueProxy.HandleNotImplemented("CALL not implemented");
+		}
+	}
+}

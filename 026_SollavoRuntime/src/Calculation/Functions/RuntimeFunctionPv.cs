@@ -1,0 +1,28 @@
+using Sollavo.Core.Values;
+using Sollavo.Runtime.Calculation.FunctionSupport;
+using Sollavo.Runtime.Calculation.Values;
+
+namespace Sollavo.Runtime.Calculation.Functions
+{
+    [FunctionMetadata(56)]
+    public class RuntimeFunctionPv : IRuntimeFunction
+    {
+        public Variant Call(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)
+        {
+            // PV accepts three to five arguments; other counts record an error event and return an
+            // invalid-value result.
+            if (arguments.NumArguments < 3 || arguments.NumArguments > 5)
+            {
+                context.RecordErrorEvent("wrong number of arguments to function PV");
+                return RuntimeValueProxy.RuntimeErrorInvalidValue;
+            }
+
+            return Implementation(context, arguments);
+        }
+        public Variant Implementation(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)
+        {
+            // Every accepted PV call ends here with the not-implemented result.
+            return RuntimeValueProxy.HandleNotImplemented("PV not implemented");
+        }
+    }
+}

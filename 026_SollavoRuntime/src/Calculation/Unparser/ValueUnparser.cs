@@ -1,0 +1,248 @@
+using System;
+using System.Linq;
+using Sollavo.Core.Values;
+using Sollavo.Runtime.Calculation.FunctionSupport;
+using Sollavo.Runtime.Calculation.Formulas;
+using Sollavo.Runtime.Calculation.Values;
+using Sollavo.Runtime.UniformIds;
+using Sollavo.Core.Logging;
+
+namespace Sollavo.Runtime.Calculation.Unparser
+{
+    internal static class ValueUnparser
+    {
+        public static string CalcValueErrorToString(CalcValueError err)
+        {
+            switch (err)
+            {
+                case CalcValueError.InvalidName:
+                    return "#Name!";
+                case CalcValueError.InvalidReference:
+                    return "#Ref!";
+                case CalcValueError.InvalidValue:
+                    return "#Value!";
+                case CalcValueError.Null:
+                    return "#Null!";
+                case CalcValueError.DivideByZero:
+                    return "#Div/0!";
+                case CalcValueError.InvalidNumber:
+                    return "#Num!";
+                case CalcValueError.NotAvailable:
+                    return "#N/A";
+                case CalcValueError.NotImplemented:
+                    return "#NotImplemented!";
+                case CalcValueError.ParseError:
+                    return "#ParseError!";
+                default:
+                    throw new ArgumentOutOfRangeException("err");
+            }
+        }
+
+        public static string ShortRoundTripDate(DateTime dt)
+        {
+            // The round-trip "o" format keeps full precision, and the culture cannot change it.
+            var s = dt.ToString("o");
+
+            // Input:  "2015-01-20T00:00:00.0000000"     Output:  "2015-01-20"
+            if (s.EndsWith("00:00:00.0000000"))
+            {
+                // Midnight dates are cut to the date part; 16 is the length of the time tail and
+                // the "T" stays, giving "2015-01-20T".
+                return s.Substring(0, s.Length - 16);
+            }
+
+            return s;
+        }
+
+        public static string UnparseFormulaConstantValue(Variant value, IFunctionLibrary functionLibrary, INavigableByUniformId context)
+        {
+            AppDefinedValue appDefinedValue;
+
+            // Switch on performance sensitive explicit casts
+            switch (value.GetValueType())
+            {
+                case AdminbookValueType.Unset:
+                    return "#Unset";
+                case AdminbookValueType.FailedMatch:
+                    return "#FailedMatch";
+                case AdminbookValueType.Empty:
+                    return "#Empty";
+                case AdminbookValueType.SickyEmpty:
+                    return "#StickyEmpty";
+                case AdminbookValueType.Date:
+                    return "d\"" + ShortRoundTripDate(value.ActualValue<DateTime>()) + "\"";
+                case AdminbookValueType.Double:
+                    // At most eight decimals are written, so 1.123456789 becomes "1.12345679" and
+                    // the text may not parse back to the same value.
+                    return value.ActualValue<double>().ToString("0.########");
+                case AdminbookValueType.Decimal:
+                    return value.ActualValue<decimal>().ToString();
+                case AdminbookValueType.Int32:
+                    return value.ActualValue<int>().ToString();
+                case AdminbookValueType.Binary:
+                    return "byte[....]";
+                case AdminbookValueType.String:
+                    // Inner quotes are doubled, so he said "hi" becomes "he said ""hi""".
+                    return "\"" + value.ActualValue<string>().Replace("\"", "\"\"") + "\"";
+                case AdminbookValueType.Bool:
+                    return value.ActualValue<bool>() ? "TRUE" : "FALSE";
+                case AdminbookValueType.Error:
+                    return CalcValueErrorToString(value.ActualValue<CalcValueError>());
+                case AdminbookValueType.Reference:
+                    throw new InvalidOperationException("Cannot convert reference value to formula constant value");
+                case AdminbookValueType.List:
+                    // Each list item is unparsed recursively, e.g. [1,"a",TRUE].
+                    return value.ActualValue<System.Collections.Generic.IEnumerable<Variant>>().Select(v => UnparseFormulaConstantValue(v, functionLibrary, context)).JoinWithDelimiter("[", ",", "]");
+                case AdminbookValueType.EnhancedValue:
+                    return UnparseEnhancedValue(value.ActualValue<EnhancedValue>(), functionLibrary, context);
+                case AdminbookValueType.AppDefinedValue:
+                    appDefinedValue = value.ActualValue<AppDefinedValue>();
+                    return UnparseAppDefinedValue(appDefinedValue.AppTypeNum, appDefinedValue.Value, functionLibrary, context);
+                case AdminbookValueType.Lambda:
+                   return UnparseLambda(value.ActualValue<RuntimeLambda>(), context);
+            }
+            // Reached for any value type not listed above.
+            throw new ArgumentOutOfRangeException("value", "UnparseFormulaConstantValue does not handle this value type");
+        }
+
+        private static string UnparseEnhancedValue(EnhancedValue enhancedValue, IFunctionLibrary functionLibrary, INavigableByUniformId context)
+        {
+            var valuePortionText = UnparseFormulaConstantValue(enhancedValue.Value, functionLibrary, context);
+            var enhancementText = UnparseFormulaConstantValue(enhancedValue.ExtraData, functionLibrary, context);
+            return String.Format("#EnhancedValue({0},{1})", valuePortionText, enhancementText);
+        }
+
+        private static string UnparseLambda(RuntimeLambda lambda, INavigableByUniformId context)
+        {
+            // A single "_" argument, like a match lambda, prints without an argument list or
+            // arrow.
+            var argList = lambda.Arguments.JoinWithDelimiter("(", ",", ")");
+            if (lambda.IsMatchLambda || argList == "(_)")
+            {
+                argList = string.Empty;
+            }
+            else
+            {
+                argList += " -> ";
+            }
+            // The nested unparser uses the default function library, not the caller's, and gets no
+            // context adjuster.
+            var exprUnparser = new FormulaUnparser();
+            var exprText = exprUnparser.Unparse(context, lambda.Formula);
+            return argList + exprText;
+        }
+
+        private static string UnparseAppDefinedValue(int appTypeNum, Variant value, IFunctionLibrary functionLibrary, INavigableByUniformId context)
+        {
+            switch (appTypeNum)
+            {
+                case -106:
+                case -101:
+                case -102:
+                case -104:
+                case -105:
+                    return UnparseSystemAppDefinedValue(appTypeNum, value);
+                case -103:
+                    return UnparseMatchExpression(value, functionLibrary, context);
+            }
+
+            // Unknown app type numbers print generically; the inner value is unparsed with no
+            // library or context.
+            return "#AppValue(" + appTypeNum.ToString() + "," + UnparseFormulaConstantValue(value, null, null) + ")";
+        }
+
+        private static string UnparseMatchExpression(Variant value, IFunctionLibrary functionLibrary, INavigableByUniformId context)
+        {
+            if (value.IsEnhancedValue)
+            {
+                var enhancedValue = value.ActualValue<EnhancedValue>();
+                var exprText = UnparseFormulaConstantValue(enhancedValue.ExtraData, functionLibrary, context);
+                var propExprText = UnparseFormulaConstantValue(enhancedValue.Value, functionLibrary, context);
+                // ExtraData is printed before Value, opposite to the field order.
+                return exprText + "?" + propExprText;
+            }
+            throw new ArgumentOutOfRangeException("value");
+        }
+
+        private static string UnparseSystemAppDefinedValue(int appTypeNum, Variant value)
+        {
+            // An enhanced value prints its core text followed by a bracketed literal argument
+            // list, e.g. name[1,2].
+            if (value.IsEnhancedValue)
+            {
+                var enhancedValue = value.ActualValue<EnhancedValue>();
+
+                var corePrefix = UnparseSystemAppDefinedValue(appTypeNum, enhancedValue.Value);
+                var literalArgs = UnparseLiteralParameters(enhancedValue.ExtraData);
+                return corePrefix + literalArgs;
+            }
+
+            switch (appTypeNum)
+            {
+                case -106:
+                    return value.ActualValue<string>(); // ShouldBeViableIdentifier; presumably, because that's what reference parse expects as output
+                case -101:
+                    // Single quotes are doubled inside the quoted name, so O'Neil becomes
+                    // 'O''Neil'.
+                    return "'" + value.ActualValue<string>().Replace("'", "''") + "'";
+                case -102:
+                    return value.ActualValue<string>(); // ShouldBeViableNamespace; presumably because that's what reference parse expects as output
+                case -104:
+                    return "{" + value.ActualValue<string>() + "}";
+                case -105:
+                    return UnparseSliceRange(value.ActualValue<System.Collections.Generic.IEnumerable<Variant>>().ToList());
+            }
+            throw new ArgumentOutOfRangeException("appTypeNum");
+        }
+
+        private static string UnparseSliceRange(System.Collections.Generic.List<Variant> sliceParams)
+        {
+            // An end of -1 means open-ended: [1,-1] gives "*", [3,-1] gives "3..*", [3,-1,5] gives
+            // "3..*..5".
+            if (sliceParams.Count >= 2 && sliceParams[1].IsInt32 && sliceParams[1].ActualValue<int>() == -1)
+            {
+                if (sliceParams.Count == 2)
+                {
+                    if (sliceParams[0].IsInt32 && sliceParams[0].ActualValue<int>() == 1)
+                    {
+                        return "*";
+                    }
+                    return UnparseLiteralParameter(sliceParams[0]) + "..*";
+                }
+
+                return UnparseLiteralParameter(sliceParams[0]) + "..*.." + UnparseLiteralParameter(sliceParams[2]);
+            }
+            // Otherwise parameters are joined with "..", so [2,4] gives "2..4".
+            return sliceParams.Select(UnparseLiteralParameter).JoinWithDelimiter("", "..", "");
+        }
+
+        private static string UnparseLiteralParameters(Variant extraData)
+        {
+            return extraData.ActualValue<System.Collections.Generic.IEnumerable<Variant>>().Select(UnparseLiteralParameter).JoinWithDelimiter("[", ",", "]");
+        }
+
+        private static string UnparseLiteralParameter(Variant value)
+        {
+            switch (value.GetValueType())
+            {
+                case AdminbookValueType.Double:
+                    // Doubles here use default ToString, unlike the eight-decimal form used for
+                    // formula constants.
+                    return value.ActualValue<double>().ToString();
+                case AdminbookValueType.Int32:
+                    return value.ActualValue<int>().ToString();
+                case AdminbookValueType.String:
+                    var actual = value.ActualValue<string>();
+                    // Only strings with a leading quote are re-quoted, dropping that quote and
+                    // doubling any others; all other strings are emitted raw.
+                    if (actual.StartsWith("\""))
+                    {
+                        return "\"" + actual.Substring(1).Replace("\"", "\"\"") + "\"";
+                    }
+                    return actual;
+            }
+
+            throw new ArgumentOutOfRangeException("value", "UnparseLiteralParameter does not handle this value type");
+        }
+    }
+}

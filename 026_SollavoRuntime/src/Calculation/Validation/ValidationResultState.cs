@@ -1,0 +1,14 @@
+namespace Sollavo.Runtime.Calculation.Validation
+{
+    /// <summary>
+    /// InitialValue means no validation has happened yet.
+    /// </summary>
+    public enum ValidationResultState
+    {
+        InitialValue,
+
+        Invalid,
+        
+        Valid
+    }
+}

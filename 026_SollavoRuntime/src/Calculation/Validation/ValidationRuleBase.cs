@@ -1,0 +1,7 @@
+namespace Sollavo.Runtime.Calculation.Validation
+    {
+    public abstract class ValidationRuleBase : IValidationRule
+        {
+        public abstract ValidationContext Apply( ValidationContext context );
+        }
+    }

@@ -1,0 +1,41 @@
+using System.Collections.Generic;
+using System.Linq;
+using Sollavo.Core;
+
+namespace Sollavo.Runtime.Presentation
+{
+    /// <summary>
+    /// Equality of form layouts by name and by their sheets in order.
+    /// </summary>
+    public class FormPresentationEqualityComparer : IEqualityComparer<IFormPresentation>
+    {
+        public static readonly FormPresentationEqualityComparer Default = new FormPresentationEqualityComparer();
+
+
+        public bool Equals(IFormPresentation left, IFormPresentation right)
+        {
+            // Either argument being null throws.
+            if (left.Name.ChainCompare(right.Name, "Name").Result != 0)
+            {
+                return false;
+            }
+
+            // Sheets are compared in order, so the same sheets in another order are not equal.
+            if (!left.Sheets.Items.SequenceEqual(right.Sheets.Items, SheetPresentationEqualityComparer.Default))
+            {
+                return false;
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Uses the object's own hash, which need not agree with Equals here; sets or dictionaries
+        /// using this comparer may miss layouts that are equal.
+        /// </summary>
+        public int GetHashCode(IFormPresentation obj)
+        {
+            return obj.GetHashCode();
+        }
+    }
+}

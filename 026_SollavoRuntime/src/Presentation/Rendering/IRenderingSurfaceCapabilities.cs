@@ -1,0 +1,22 @@
+using System;
+
+namespace Sollavo.Runtime.Presentation.Rendering
+{
+    /// <summary>
+    /// What a surface supports and its resolution.
+    /// </summary>
+    public interface IRenderingSurfaceCapabilities
+    {
+        RenderingSurfaceCanContain CanContain { get; }
+        int Dpi { get; }
+    }
+
+    [Flags]
+    public enum RenderingSurfaceCanContain
+    {
+        Lines,
+        StyledLines,
+        Text,
+        TextInput
+    }
+}

@@ -1,0 +1,11 @@
+using Sollavo.Core.Metadata;
+using Sollavo.Core.Storage;
+using Sollavo.Runtime.Services;
+using Sollavo.Runtime.Structure.Forms.Client;
+
+namespace Sollavo.Runtime.Structure.Forms.Common
+{
+    public partial class FormsetDescriptor : DynamicDescriptorBase<FormsetId>, IFormsetDescriptor
+    {
+    }
+}

@@ -1,0 +1,33 @@
+using Sollavo.Runtime.Calculation.Values;
+using Sollavo.Runtime.Structure.Forms.Active;
+using Sollavo.Runtime.UniformIds;
+
+namespace Sollavo.Runtime.Structure.Forms
+{
+    /// <summary>
+    /// A cell with a data binding, a formula, and entered and calculated values.
+    /// </summary>
+    public interface ICell : IActiveFormsetElement, ICellData
+    {
+        IUniformId DataBindingName { get; }
+        void UpdateDataBinding(IUniformId dataBindingName);
+
+        string UnparseFormula();
+        string Formula { get; set; }
+        bool HasCustomFormula { get; }
+        bool HasFormula { get; }
+        Core.Matrix.MatrixPos Position { get; }
+        int Row { get; }
+        int Col { get; }
+        ISheet Sheet { get; }
+
+        /// <summary>
+        /// EnteredValue is read-only. Value and CalculatedValue can both be set.
+        /// </summary>
+        RuntimeValue EnteredValue { get; }
+        RuntimeValue CalculatedValue { set; get; }
+        RuntimeValue Value { set; get; }
+
+        string GetCellName();
+    }
+}

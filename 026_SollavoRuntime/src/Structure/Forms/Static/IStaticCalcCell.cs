@@ -1,0 +1,54 @@
+using Sollavo.Core;
+using Sollavo.Core.Collections;
+using Sollavo.Core.Metadata;
+using Sollavo.Core.Observables;
+using Sollavo.Core.Values;
+using Sollavo.Runtime.Calculation.Ast;
+using Sollavo.Runtime.Calculation.Embedded;
+using Sollavo.Runtime.Calculation.Formulas;
+using Sollavo.Runtime.Structure.Forms.Static.Formulas;
+using Sollavo.Runtime.Inspection;
+using Sollavo.Runtime.Presentation;
+using Sollavo.Runtime.Utilities;
+using System;
+using Sollavo.Runtime.UniformIds;
+using Sollavo.Core.Matrix;
+using Sollavo.Runtime.Calculation.Reference;
+using Sollavo.Runtime.Calculation.Parser;
+using Sollavo.Runtime.Calculation.AST;
+using Sollavo.Runtime.Parser;
+using Sollavo.Runtime.Calculation.Interpreter;
+using Sollavo.Schema.Presentation;
+
+namespace Sollavo.Runtime.Structure.Forms.Static
+{
+    /// <summary>
+    /// Low level interface for a static calc cell object
+    /// </summary>
+    public interface IStaticCalcCell :
+        IMetadataItemProvider,
+        INavigableChild<IStaticCalcSheet, String, MatrixPos>,
+        INavigable<MatrixPos>,
+        INavigableByUniformId,
+        IHasUniformId,
+        IIdentifiable<MatrixPos>
+    {
+        /// <summary>
+        /// Identifier that binds this cell to a data value.
+        /// </summary>
+        IUniformId DataBindingName { get; set; }
+        Variant StaticValue { get; set; }
+        /// <summary>
+        /// Parsed formula tree; HasFormula tells whether a formula exists.
+        /// </summary>
+        IAstNode FormulaAst { get; }
+        string UnparsedFormula { get; set; }
+        bool HasFormula { get; }
+
+        /// <summary>
+        /// Builds an executable formula with the given builder, using referenceLookup to map each
+        /// parsed reference to a runtime reference.
+        /// </summary>
+        IFormula GetFormula(IFormulaBuilder builder, IConverter<AstReference, IReference>referenceLookup);
+    }
+}

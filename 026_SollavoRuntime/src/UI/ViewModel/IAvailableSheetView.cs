@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using Sollavo.Runtime.UniformIds;
+using Sollavo.Runtime.Utilities;
+
+namespace Sollavo.Runtime.UI.ViewModel
+{
+    public interface IAvailableSheetView
+    {
+        ISheetViewInfo ViewInfo { get; }
+        /// <summary>
+        /// Contexts in which this sheet view can be opened.
+        /// </summary>
+        IEnumerable<IUniformId> AvailableContexts { get; }
+    }
+}

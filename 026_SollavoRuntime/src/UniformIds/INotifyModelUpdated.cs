@@ -1,0 +1,7 @@
+namespace Sollavo.Runtime.UniformIds
+{
+	public interface INotifyModelUpdated
+	{
+		void Notify(IUniformId id);
+	}
+}

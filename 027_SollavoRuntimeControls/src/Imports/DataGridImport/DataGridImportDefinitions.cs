@@ -1,0 +1,10 @@
+namespace Sollavo.Runtime.Controls.Imports.DataGridImport
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class DataGridImportDefinitions
+    {
+
+    }
+}

@@ -1,0 +1,11 @@
+using Prism.Events;
+
+namespace Sollavo.Runtime.Printing.Messages
+{
+    /// <summary>
+    /// Prism event whose subscribers set HasSettings on the args they receive.
+    /// </summary>
+    public class CheckPrintPacketsSettingsEvent : PubSubEvent<PrintPacketsSettingsEventArgs>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace Sollavo.Runtime.Printing.Models
+{
+    /// <summary>
+    /// Default is the zero value, so it is what an unset field holds.
+    /// </summary>
+    public enum CycleMode
+    {
+        Default,
+        CollatePages,
+        CollateCycleInstances
+    }
+}

@@ -1,0 +1,16 @@
+namespace Sollavo.Runtime.Printing.Models
+{
+    /// <summary>
+    /// Unknown is the default value of 0.
+    /// </summary>
+    public enum PrintGroupCategory
+    {
+        Unknown,
+        ClientDocuments,
+        Forms,
+        Statements,
+        Worksheets,
+        Reports,
+        FederalAttachmentsForState,
+    }
+}

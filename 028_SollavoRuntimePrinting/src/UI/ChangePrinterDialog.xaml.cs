@@ -1,0 +1,21 @@
+using System.Windows;
+
+using Sollavo.Runtime.Printing.ViewModels;
+using Sollavo.UI.Wpf.UI;
+
+namespace Sollavo.Runtime.Printing.UI
+{
+    public partial class ChangePrinterDialog : StandardDialog
+    {
+        public ChangePrinterDialog(ChangePrinterViewModel model)
+        {
+           var viewModel = model;
+            DataContext = viewModel;
+            InitializeComponent();
+            // The view model closes the dialog by raising CloseRequest.
+            viewModel.CloseRequest += (s, e) => Close();
+            // Clearing DataContext on unload detaches the bindings from the view model.
+            Unloaded += (s, e) => DataContext = null;
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using Sollavo.Core.Preferences;
+using Sollavo.Runtime.Printing.ViewModels;
+using System.Windows.Controls;
+
+namespace Sollavo.Runtime.Printing.UI
+{
+    public partial class PrintLettersPreferences : UserControl
+    {
+        private readonly PrintLettersPreferencesViewModel _viewModel;
+        
+        public PrintLettersPreferences(PrintLettersPreferencesViewModel viewModel)
+        {
+            InitializeComponent();
+            _viewModel = viewModel;
+        }
+
+        /// <summary>
+        /// The host's PreferenceItem arrives as DataContext and goes to the view model before the
+        /// view model replaces it.
+        /// </summary>
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            if (_viewModel != null)
+            {
+                _viewModel.Preference = DataContext as PreferenceItem;
+            }
+
+            DataContext = _viewModel;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System.Linq;
+using Sollavo.Core.Extensions;
+using Sollavo.Core.Utilities;
+
+namespace Sollavo.UI.Wpf.UI.FilterStack
+{
+    /// <summary>
+    /// Matches when none of the applicable rules match; with no applicable rules, Any is false, so
+    /// every value matches.
+    /// </summary>
+    public class None : CompositeFilterRule
+    {
+        #region Methods
+        /// <summary>
+        /// Returns a value indicating whether the specified value matches this rule.
+        /// </summary>
+        /// <param name="value">The value to analyze.</param>
+        /// <returns><b>true</b> if the value matches the rule, otherwise <b>false</b>.</returns>
+        public override bool Matches(object value)
+        {
+            // Any stops at the first matching rule, so the rules after it are never evaluated for
+            // that value.
+            var matches = !ApplicableRules.Any(r => r.Matches(value));
+            return matches;
+        }
+        #endregion Methods
+    }
+}
