@@ -110,7 +110,9 @@ namespace IxleVik
                                     if (oReader.MoveToAttribute("name"))
                                         sNodeName = oReader.Value;
     
-                                    oReader.Read();
+                                    oReader.MoveToElement();
+                                    if (!oReader.IsEmptyElement)
+                                        oReader.Read();
                                     if (oReader.NodeType == XmlNodeType.Text)
                                     {
                                         sVal = oReader.Value;
@@ -194,6 +196,7 @@ namespace IxleVik
 
                 oWriter.Flush();
                 oWriter.Close();
+                this.OverWriteFile = true;
             }
             catch (Exception oEx)
             {
@@ -399,7 +402,7 @@ namespace IxleVik
 
                 if (Directory.Exists(sDirectory))
                 {
-                    sFiles = Directory.GetFiles(sDirectory, sFileName + "*.appinfo");
+                    sFiles = Directory.GetFiles(sDirectory, sFileName + "_*.appinfo");
 
                     try
                     {
