@@ -73,7 +73,7 @@ namespace MELRILIX.SuperformsConversion
            PdfDictionary superFormElement = pdfO as PdfDictionary;
            if (superFormElement != null)
            {
-             if (superFormElement.Elements.Contains("/SuperForm"))
+             if (superFormElement.Elements.ContainsKey("/SuperForm"))
              {
                int objNumber = ((PdfReference)superFormElement.Elements["/SuperForm"]).ObjectNumber;
                // Object numbers count from 1, so the object is looked up at index number minus 1
@@ -104,7 +104,7 @@ namespace MELRILIX.SuperformsConversion
                  } 
                }
              }
-             if (superFormElement.Elements.Contains("/ModDate"))
+             if (superFormElement.Elements.ContainsKey("/ModDate"))
              {
                _modDate = superFormElement.Elements["/ModDate"].ToString();
              }
