@@ -1,0 +1,9 @@
+namespace Sollavo.Core.Diagnostics
+{
+    /// <summary>
+    /// The summary log that every diagnostics report carries.
+    /// </summary>
+    public interface ISummaryLogReportItem : IUpdateableReportItem
+    {
+    }
+}
