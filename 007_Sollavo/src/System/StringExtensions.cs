@@ -8,6 +8,22 @@ namespace System
     public static class StringExtensions
     {
         /// <summary>
+        /// Implements string.IsNullOrEmpty() as an extension, so it can be called on a null reference.
+        /// </summary>
+        public static bool IsNullOrEmpty(this string? value)
+        {
+            return string.IsNullOrEmpty(value);
+        }
+
+        /// <summary>
+        /// True for a null or empty string.
+        /// </summary>
+        public static bool IsEmpty(this string? value)
+        {
+            return string.IsNullOrEmpty(value);
+        }
+
+        /// <summary>
         /// Implements string.IsNullOrWhiteSpace().
         /// </summary>
         /// <param name="value">An string instance for this context.</param>
