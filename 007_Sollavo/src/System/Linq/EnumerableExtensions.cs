@@ -43,5 +43,58 @@ namespace System.Linq
             foreach (var item in source)
                 yield return new KeyValuePair<int, T>(index++, item);
         }
+            /// <summary>
+        /// A sequence of the one value.
+        /// </summary>
+        public static IEnumerable<T> Return<T>(T value)
+        {
+            yield return value;
+        }
+
+        /// <summary>
+        /// Walks two sequences sorted by the same order side by side and pairs the items that
+        /// compare equal. An item found on one side only is paired with default (null) when that
+        /// side is included, and dropped otherwise. E.g. ids 1,2,4 and 2,3,4 give (1,-), (2,2),
+        /// (-,3), (4,4) with both sides included.
+        /// </summary>
+        public static IEnumerable<Tuple<TLeft, TRight>> AlignedZip<TLeft, TRight>(
+            IEnumerable<TLeft> left, IEnumerable<TRight> right, Func<TLeft, TRight, int> compare,
+            bool includeLeftOnly, bool includeRightOnly)
+        {
+            using (var l = left.GetEnumerator())
+            using (var r = right.GetEnumerator())
+            {
+                var hasLeft = l.MoveNext();
+                var hasRight = r.MoveNext();
+                while (hasLeft && hasRight)
+                {
+                    var order = compare(l.Current, r.Current);
+                    if (order == 0)
+                    {
+                        yield return Tuple.Create(l.Current, r.Current);
+                        hasLeft = l.MoveNext();
+                        hasRight = r.MoveNext();
+                    }
+                    else if (order < 0)
+                    {
+                        if (includeLeftOnly)
+                            yield return Tuple.Create(l.Current, default(TRight));
+                        hasLeft = l.MoveNext();
+                    }
+                    else
+                    {
+                        if (includeRightOnly)
+                            yield return Tuple.Create(default(TLeft), r.Current);
+                        hasRight = r.MoveNext();
+                    }
+                }
+
+                for (; hasLeft && includeLeftOnly; hasLeft = l.MoveNext())
+                    yield return Tuple.Create(l.Current, default(TRight));
+
+                for (; hasRight && includeRightOnly; hasRight = r.MoveNext())
+                    yield return Tuple.Create(default(TLeft), r.Current);
+            }
+        }
     }
 }
