@@ -34,5 +34,21 @@ namespace Sollavo.Core.IO
         CalculatedArray = 0xc5,
         Reference = 0xc6,
         Function = 0xc7,
+
+        // The names the runtime's packed reader and writers use for the same tags.
+        ZeroInt32 = IntegerZero,
+        ZeroDouble = DoubleZero,
+        False = BoolFalse,
+        True = BoolTrue,
+        Value7BitPositive = PositiveInt,
+        Value7BitNegative = NegativeInt,
+        PackedGuid = Guid,
+        StringExplicitLength = String,
+        ExternalValue = AppDefinedValue,
+        CalculatedValue = EnhancedValue,
+        Runtime_DataArray = DataArray,
+        Runtime_CalculatedArray = CalculatedArray,
+        Runtime_IndirectReference = Reference,
+        Runtime_UnionReference = 0xc8,
     }
 }

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Sollavo.Base.Services;
-using Sollavo.Common.OsAbstraction;
 using Sollavo.Core.IO;
-using Sollavo.Util.Diagnostics;
 
 namespace Sollavo.Core.Values
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Sollavo.Core.Collections;
-using Sollavo.Core.Values.Exceptions;
-using Sollavo.Util.Diagnostics;
 
 namespace Sollavo.Core.Values
 {

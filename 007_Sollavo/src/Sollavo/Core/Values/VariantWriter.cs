@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
-using Sollavo.Common.OsAbstraction;
 using Sollavo.Core.IO;
 using Sollavo.Core.Values.Services;
-using Sollavo.Util.Diagnostics;
 
 namespace Sollavo.Core.Values
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Numerics;
-using Sollavo.Util.Diagnostics;
 
 namespace Sollavo.Core.Values.Services
 {
