@@ -1,0 +1,20 @@
+namespace System.Collections.Generic
+{
+    /// <summary>
+    /// GetOrAdd for plain dictionaries, like ConcurrentDictionary's: the factory runs only when
+    /// the key is missing.
+    /// </summary>
+    public static class DictionaryExtensions
+    {
+        public static TValue GetOrAdd<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, Func<TValue> createValue)
+        {
+            TValue value;
+            if (!dictionary.TryGetValue(key, out value))
+            {
+                value = createValue();
+                dictionary.Add(key, value);
+            }
+            return value;
+        }
+    }
+}
