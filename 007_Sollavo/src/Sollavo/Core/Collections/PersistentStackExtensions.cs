@@ -14,6 +14,11 @@ namespace Sollavo.Core.Collections
             }
             return new PersistentStack<T>(value);
         }
+
+        public static bool IsNullOrEmpty<T>(this PersistentStack<T> stack)
+        {
+            return stack == null || stack.IsEmpty;
+        }
     }
     
 }

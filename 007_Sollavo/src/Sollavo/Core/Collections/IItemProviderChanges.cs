@@ -1,0 +1,21 @@
+using System;
+
+namespace Sollavo.Core.Collections
+{
+	/// <summary>
+	/// Notifications of the changes to an item provider.
+	/// </summary>
+	public interface IItemProviderChanges<TKey, TItem>
+	{
+		IObservable<TItem> ItemsAdded { get; }
+
+		IObservable<TKey> ItemsDeleted { get; }
+
+		IObservable<TItem> ItemsModified { get; }
+
+		/// <summary>
+		/// Old key, then new key.
+		/// </summary>
+		IObservable<Tuple<TKey, TKey>> KeyChanges { get; }
+	}
+}
