@@ -43,8 +43,9 @@ namespace System.Linq
             foreach (var item in source)
                 yield return new KeyValuePair<int, T>(index++, item);
         }
-            /// <summary>
-        /// A sequence of the one value.
+
+        /// <summary>
+        /// A sequence of one item.
         /// </summary>
         public static IEnumerable<T> Return<T>(T value)
         {
@@ -52,23 +53,23 @@ namespace System.Linq
         }
 
         /// <summary>
-        /// Walks two sequences sorted by the same order side by side and pairs the items that
-        /// compare equal. An item found on one side only is paired with default (null) when that
-        /// side is included, and dropped otherwise. E.g. ids 1,2,4 and 2,3,4 give (1,-), (2,2),
-        /// (-,3), (4,4) with both sides included.
+        /// Walks two sequences sorted by the same key side by side and pairs items whose keys
+        /// compare equal. An item found only on the left is paired with null when
+        /// includeLeftOnly is set, and skipped otherwise; likewise for the right.
         /// </summary>
-        public static IEnumerable<Tuple<TLeft, TRight>> AlignedZip<TLeft, TRight>(
-            IEnumerable<TLeft> left, IEnumerable<TRight> right, Func<TLeft, TRight, int> compare,
-            bool includeLeftOnly, bool includeRightOnly)
+        public static IEnumerable<Tuple<TLeft, TRight>> AlignedZip<TLeft, TRight>(IEnumerable<TLeft> left, IEnumerable<TRight> right,
+            Func<TLeft, TRight, int> compare, bool includeLeftOnly, bool includeRightOnly)
+            where TLeft : class
+            where TRight : class
         {
             using (var l = left.GetEnumerator())
             using (var r = right.GetEnumerator())
             {
                 var hasLeft = l.MoveNext();
                 var hasRight = r.MoveNext();
-                while (hasLeft && hasRight)
+                while (hasLeft || hasRight)
                 {
-                    var order = compare(l.Current, r.Current);
+                    var order = !hasLeft ? 1 : !hasRight ? -1 : compare(l.Current, r.Current);
                     if (order == 0)
                     {
                         yield return Tuple.Create(l.Current, r.Current);
@@ -78,22 +79,16 @@ namespace System.Linq
                     else if (order < 0)
                     {
                         if (includeLeftOnly)
-                            yield return Tuple.Create(l.Current, default(TRight));
+                            yield return Tuple.Create(l.Current, (TRight)null);
                         hasLeft = l.MoveNext();
                     }
                     else
                     {
                         if (includeRightOnly)
-                            yield return Tuple.Create(default(TLeft), r.Current);
+                            yield return Tuple.Create((TLeft)null, r.Current);
                         hasRight = r.MoveNext();
                     }
                 }
-
-                for (; hasLeft && includeLeftOnly; hasLeft = l.MoveNext())
-                    yield return Tuple.Create(l.Current, default(TRight));
-
-                for (; hasRight && includeRightOnly; hasRight = r.MoveNext())
-                    yield return Tuple.Create(default(TLeft), r.Current);
             }
         }
     }
