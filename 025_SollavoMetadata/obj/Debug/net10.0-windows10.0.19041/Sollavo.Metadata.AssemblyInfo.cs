@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("Sollavo.Metadata")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+4bab43295df5c2e7502efa2800f8c63f51a269ae")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+46c2c4963362f8d091960d3962c1412a3314bade")]
 [assembly: System.Reflection.AssemblyProductAttribute("Sollavo.Metadata")]
 [assembly: System.Reflection.AssemblyTitleAttribute("Sollavo.Metadata")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]
