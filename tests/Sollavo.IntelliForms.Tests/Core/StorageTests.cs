@@ -39,6 +39,30 @@ namespace Sollavo.IntelliForms.Tests.Core
             public string Text { get; private set; }
         }
 
+        /// <summary>
+        /// Keeps binary records as their bytes, the way the application's serializers hand them to
+        /// the accessor.
+        /// </summary>
+        private class BinarySerializer : IDataSerializer
+        {
+            public byte[] Serialize(object obj)
+            {
+                return ((BinaryDataBase)obj).Bytes;
+            }
+
+            public object Deserialize(byte[] bytes, Type type, string id = null)
+            {
+                return Activator.CreateInstance(type, id, bytes);
+            }
+        }
+
+        private FileDataAccessor NewFolderStorage()
+        {
+            var folder = new FileDataAccessor(Path.Combine(_dir, "folder"));
+            folder.RegisterSerializer<BinaryDataBase>(new BinarySerializer());
+            return folder;
+        }
+
         private string NewZip()
         {
             var path = Path.Combine(_dir, "data.zip");
@@ -57,11 +81,17 @@ namespace Sollavo.IntelliForms.Tests.Core
         }
 
         [Fact]
-        public void StreamPutIntoZipAndMemoryStorageIsReadBack()
+        public void StreamPutIntoZipFolderAndMemoryStorageIsReadBack()
         {
             var zip = new ZipDataStorage(NewZip());
             zip.PutStream("forms/a.txt", new MemoryStream(Encoding.UTF8.GetBytes("zipped text")));
             Assert.Equal("zipped text", ReadAll(zip.GetStream("forms/a.txt")));
+
+            var folder = NewFolderStorage();
+            var stream = new MemoryStream(Encoding.UTF8.GetBytes("filed text"));
+            Assert.True(folder.Save(new UnversionedBinaryData("assets/a.txt", stream.GetBytes())));
+            Assert.Equal("filed text", Encoding.UTF8.GetString(folder.Load<UnversionedBinaryData>("assets/a.txt").Bytes));
+            Assert.True(File.Exists(Path.Combine(_dir, "folder", "assets", "a.txt")));
 
             var memory = new MemoryDataAccessor();
             Assert.True(memory.Save(new Note("n1", "kept in memory")));
@@ -84,6 +114,42 @@ namespace Sollavo.IntelliForms.Tests.Core
             Assert.Equal(1, zip.GetStream("a").ReadByte());
             Assert.Equal(2, zip.GetStream("b").ReadByte());
             Assert.Null(zip.GetStream("c"));
+        }
+
+        [Fact]
+        public void ZipFolderProvidersSeeOnlyTheirOwnLevelAndMoveWholeFolders()
+        {
+            var wrapper = new ZipFileWrapper(Path.Combine(_dir, "containers.zip"));
+            bool created;
+            new ZipEntriesItemProvider(wrapper, "Formsets/abc").GetOrCreateItem("data", out created).Write(new byte[] { 7 });
+            new ZipEntriesItemProvider(wrapper, "Formsets").GetOrCreateItem("index", out created).Write(new byte[] { 1 });
+
+            var files = new ZipEntriesItemProvider(wrapper, "Formsets");
+            Assert.Equal(new[] { "Formsets/index" }, files.Items.Select(i => i.Id));
+            var folders = new ZipFoldersItemProvider(wrapper, "Formsets");
+            Assert.Equal(new[] { "Formsets/abc" }, folders.Items.Select(f => f.Id));
+
+            Assert.True(folders.ChangeKey("abc", "xyz"));
+            Assert.Null(folders.GetItem("abc"));
+            Assert.Equal(new byte[] { 7 }, folders.GetItem("xyz").Files.GetItem("data").Read());
+            Assert.False(folders.ChangeKey("abc", "xyz"));
+        }
+
+        [Fact]
+        public void FolderStorageKeepsVersionsAndListsAVersionedRecordOnce()
+        {
+            var folder = NewFolderStorage();
+            folder.Save(new BinaryData("returns/r1", new byte[] { 1 }));
+            folder.Save(new BinaryData("returns/r1", new byte[] { 2 }));
+
+            Assert.Equal(new byte[] { 2 }, folder.Load<BinaryData>("returns/r1").Bytes);
+            Assert.Equal(new byte[] { 1 }, folder.Load<BinaryData>("returns/r1", 1).Bytes);
+            var listed = folder.List("returns").Single();
+            Assert.Equal("returns/r1", listed.Id);
+            Assert.True(listed.IsVersioned);
+
+            folder.Delete<BinaryData>("returns/r1");
+            Assert.Null(folder.Load<BinaryData>("returns/r1"));
         }
 
         [Fact]

@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Concurrent;
 using NLog;
-using Sollavo.Core.Configuration;
-using Sollavo.Core.Discovery;
 using Sollavo.Core.Metadata;
-using Sollavo.Core.Request;
 using Sollavo.Core.Security;
 using System.Reactive.Subjects;
 using System.Reactive.Linq;
 using System.Reactive.Concurrency;
-using Sollavo.Core.Storage.Events;
 
 namespace Sollavo.Core.Storage
 {

@@ -1,8 +1,5 @@
 using Sollavo.Core.Identity;
 using Sollavo.Core.Text;
-using Sollavo.Core.Threading;
-using Sollavo.Core.Threading.Rx;
-using Sollavo.Core.Utility;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -10,7 +7,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Reactive.Subjects;
 using System.Runtime.CompilerServices;
-using ColumnExpression = System.Tuple<Sollavo.Core.Text.DataTransformString, System.Linq.Expressions.Expression>;
 
 namespace Sollavo.Core.Storage
 {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Reactive.Linq;
 using Sollavo.Core.Collections;
-using Sollavo.Core.Collections.Syncing;
 using Sollavo.Core.Identity;
 using Sollavo.Core.Metadata;
 using Sollavo.Core.Values;

@@ -1,5 +1,3 @@
-using Sollavo.Core.Initialization;
-using Sollavo.Core.Utility;
 
 namespace Sollavo.Core.Storage
 {

@@ -4,7 +4,6 @@ namespace Sollavo.Core.Storage.FileSystem
     using System.Diagnostics.CodeAnalysis;
     using System.Reactive.Subjects;
     using Sollavo.Core.Collections;
-    using Sollavo.Core.Filters;
     using Sollavo.Core.Values;
 
     /// <summary>

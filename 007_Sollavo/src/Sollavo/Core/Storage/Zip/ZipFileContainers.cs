@@ -1,6 +1,5 @@
 using Sollavo.Core.Collections;
 using Sollavo.Core.Storage.FileSystem;
-using Sollavo.Core.Storage.PartialStream;
 using Sollavo.Core.Values;
 using System;
 using System.IO;
