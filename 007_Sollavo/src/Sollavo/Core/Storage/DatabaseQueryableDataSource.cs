@@ -5,7 +5,7 @@ namespace Sollavo.Core.Storage
     /// <summary>
     /// Query source whose item type and result type are the same T.
     /// </summary>
-    public class DatabaseQueryableDataSource<T> : DatabaseQueryableDataSource<T, T>
+    public class DatabaseQueryableDataSource<T> : DatabaseQueryableDataSource<T, T>, IQueryableDataSource<T>
     {
         public DatabaseQueryableDataSource(IDatabase database, string indexName) : base(database, indexName)
         {
