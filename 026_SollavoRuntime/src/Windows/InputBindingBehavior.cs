@@ -5,7 +5,6 @@ namespace Sollavo.Runtime.Windows
 	using System.Linq;
 	using System.Windows;
 	using System.Windows.Input;
-	using System.Windows.Interactivity;
 
 	/// <summary>
 	/// Attach to any element to fill its InputBindings from the command manager's bindings for

@@ -2,7 +2,6 @@ namespace Sollavo.Runtime.Windows
 {
 	using System.Windows;
 	using System.Windows.Controls;
-	using System.Windows.Interactivity;
 
 	/// <summary>
 	/// Fills an ItemsControl with the command views of Scope and records it under the presentation

@@ -2,7 +2,6 @@ namespace Sollavo.Runtime.Windows
 {
 	using System.Windows;
 	using System.Windows.Controls;
-	using System.Windows.Interactivity;
 
 	/// <summary>
 	/// Registers an attached ToolBarTray with ToolbarManager at the side given by Dock, Top unless

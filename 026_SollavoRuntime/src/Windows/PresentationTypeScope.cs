@@ -5,7 +5,6 @@ namespace Sollavo.Runtime.Windows
 	using System;
 	using System.Linq;
 	using System.Windows.Controls;
-	using System.Windows.Interactivity;
 	using System.Collections.Generic;
 
 	/// <summary>

@@ -1,7 +1,7 @@
 using System.Linq;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
-using System.Windows.Interactivity;
+using Sollavo.Runtime.Windows;
 
 namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools.CalcRegressionDiff.GroupedReportView
 {
