@@ -273,6 +273,23 @@ namespace System
         }
 
         /// <summary>
+        /// The string without the characters that a file name may not hold.
+        /// </summary>
+        public static string RemoveInvalidFileNameCharacters(this string value)
+        {
+            if (string.IsNullOrEmpty(value))
+                return value;
+            var invalid = IO.Path.GetInvalidFileNameChars();
+            var builder = new Text.StringBuilder(value.Length);
+            foreach (var c in value)
+            {
+                if (Array.IndexOf(invalid, c) < 0)
+                    builder.Append(c);
+            }
+            return builder.ToString();
+        }
+
+        /// <summary>
         /// Removes all non accepted chars but keep the alphanumeric.
         /// </summary>
         /// <param name="value">Source string.</param>

@@ -40,28 +40,49 @@ namespace Sollavo.Core.Values
 		private VariantTypeInfo(byte typeNum) => TypeNum = typeNum;
 
 		/// <summary>
-		/// These static initialisers run in textual order before the static constructor body,
-		/// filling the table.
+		/// The core types are constants so that switches can use them as case labels; they convert
+		/// to VariantTypeInfo through the table that the static constructor fills.
 		/// </summary>
-		public static VariantTypeInfo Unknown = DefineValueType(VariantTypeCode.Unknown, "Unknown", 'k');
-		public static VariantTypeInfo Empty = DefineValueType(VariantTypeCode.Empty, "Empty", 'N');
-		public static VariantTypeInfo StickyEmpty = DefineValueType(VariantTypeCode.StickyEmpty, "StickyEmpty", ' ');
-		public static VariantTypeInfo Unset = DefineValueType(VariantTypeCode.Unset, "Unset", '?');
-		public static VariantTypeInfo FailedMatch = DefineValueType(VariantTypeCode.FailedMatch, "FailedMatch", '|');
-		public static VariantTypeInfo Double = DefineValueType(VariantTypeCode.Double, "Double", 'R');
-		public static VariantTypeInfo Int32 = DefineValueType(VariantTypeCode.Int32, "Int32", 'I');
-		public static VariantTypeInfo String = DefineValueType(VariantTypeCode.String, "String", 'S');
-		public static VariantTypeInfo Boolean = DefineValueType(VariantTypeCode.Boolean, "Boolean", 'B');
-		public static VariantTypeInfo Guid = DefineValueType(VariantTypeCode.Guid, "Guid", 'U');
-		public static VariantTypeInfo DateTime = DefineValueType(VariantTypeCode.DateTime, "DateTime", 'D');
-		public static VariantTypeInfo ValueList = DefineValueType(VariantTypeCode.ValueList, "ValueList", 'L');
-		public static VariantTypeInfo EnhancedValue = DefineValueType(VariantTypeCode.EnhancedValue, "EnhancedValue", 'P');
-		public static VariantTypeInfo ByteArray = DefineValueType(VariantTypeCode.ByteArray, "ByteArray", 'b');
-		public static VariantTypeInfo Decimal = DefineValueType(VariantTypeCode.Decimal, "Decimal", 'd');
-		public static VariantTypeInfo AppDefined = DefineValueType(VariantTypeCode.AppDefined, "AppDefined", 'a');
+		public const int Unknown = (int)VariantTypeCode.Unknown;
+		public const int Empty = (int)VariantTypeCode.Empty;
+		public const int StickyEmpty = (int)VariantTypeCode.StickyEmpty;
+		public const int Unset = (int)VariantTypeCode.Unset;
+		public const int FailedMatch = (int)VariantTypeCode.FailedMatch;
+		public const int Double = (int)VariantTypeCode.Double;
+		public const int Int32 = (int)VariantTypeCode.Int32;
+		public const int String = (int)VariantTypeCode.String;
+		public const int Boolean = (int)VariantTypeCode.Boolean;
+		public const int Guid = (int)VariantTypeCode.Guid;
+		public const int DateTime = (int)VariantTypeCode.DateTime;
+		public const int ValueList = (int)VariantTypeCode.ValueList;
+		public const int EnhancedValue = (int)VariantTypeCode.EnhancedValue;
+		public const int ByteArray = (int)VariantTypeCode.ByteArray;
+		public const int Decimal = (int)VariantTypeCode.Decimal;
+		public const int AppDefined = (int)VariantTypeCode.AppDefined;
+		public const int AppDefinedValue = AppDefined;
+		/// <summary>
+		/// A value of no usable type: the Unknown slot.
+		/// </summary>
+		public const int Unusable = Unknown;
 
 		static VariantTypeInfo()
 		{
+			DefineValueType(VariantTypeCode.Unknown, "Unknown", 'k');
+			DefineValueType(VariantTypeCode.Empty, "Empty", 'N');
+			DefineValueType(VariantTypeCode.StickyEmpty, "StickyEmpty", ' ');
+			DefineValueType(VariantTypeCode.Unset, "Unset", '?');
+			DefineValueType(VariantTypeCode.FailedMatch, "FailedMatch", '|');
+			DefineValueType(VariantTypeCode.Double, "Double", 'R');
+			DefineValueType(VariantTypeCode.Int32, "Int32", 'I');
+			DefineValueType(VariantTypeCode.String, "String", 'S');
+			DefineValueType(VariantTypeCode.Boolean, "Boolean", 'B');
+			DefineValueType(VariantTypeCode.Guid, "Guid", 'U');
+			DefineValueType(VariantTypeCode.DateTime, "DateTime", 'D');
+			DefineValueType(VariantTypeCode.ValueList, "ValueList", 'L');
+			DefineValueType(VariantTypeCode.EnhancedValue, "EnhancedValue", 'P');
+			DefineValueType(VariantTypeCode.ByteArray, "ByteArray", 'b');
+			DefineValueType(VariantTypeCode.Decimal, "Decimal", 'd');
+			DefineValueType(VariantTypeCode.AppDefined, "AppDefined", 'a');
 			// Largest enum value; application types must use numbers above it.
 			PrivateMaxCoreValueTypeNum = Enum.GetValues(typeof(VariantTypeCode)).Cast<int>().Max();
 		}

@@ -137,7 +137,7 @@ namespace Sollavo.Core.Values.Services {
         public virtual TResult Visit(TContext context, Variant value) {
             // Double dispatch: the variant calls back the overload matching its own stored kind,
             // so the result depends on the runtime type rather than the static one.
-            return value.Accept(context, this);
+            return value.Accept(context, default(TState), this);
         }
     }
 }
