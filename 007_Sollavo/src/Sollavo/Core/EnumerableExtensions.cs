@@ -64,7 +64,7 @@ namespace Sollavo.Core
 		/// True when both sequences have the same length and each pair of items is equal by the
 		/// given test.
 		/// </summary>
-		public static bool SequenceEqual<T>(this IEnumerable<T> left, IEnumerable<T> right, Func<T, T, bool> areEqual)
+		public static bool SequenceEqual<TLeft, TRight>(this IEnumerable<TLeft> left, IEnumerable<TRight> right, Func<TLeft, TRight, bool> areEqual)
 		{
 			using (var l = left.GetEnumerator())
 			using (var r = right.GetEnumerator())

@@ -21,7 +21,7 @@ namespace Sollavo.Core.Layout
 		/// Length is one inch divided by scaleFactor, paired with physicalDeviceDpi pixels. Dpi 96
 		/// and scale 2 give 96 pixels per half inch, that is 192 per inch.
 		/// </summary>
-		public static PixelScale Create(int physicalDeviceDpi, double scaleFactor)
+		public static PixelScale Create(int physicalDeviceDpi, double scaleFactor = 1.0)
 		{
 			var res = new PixelScale
 					  {

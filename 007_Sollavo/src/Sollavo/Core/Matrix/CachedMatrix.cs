@@ -301,6 +301,22 @@ namespace Sollavo.Core.Matrix
 
         #region IMatrix
 
+        /// <summary>
+        /// Clears the inner matrix; the cache is dropped with it, so no cleared cell is served
+        /// from the cache.
+        /// </summary>
+        public void Clear()
+        {
+            _inner.Clear();
+            ResetCache();
+        }
+
+        public void ClearRange(MatrixRange range)
+        {
+            _inner.ClearRange(range);
+            ResetCache();
+        }
+
         public int NumRows { [Pure]get { return _inner.NumRows; } }
         public int NumCols { [Pure]get { return _inner.NumCols; } }
         public MatrixRange Range { [Pure]get { return _inner.Range; } }

@@ -7,7 +7,7 @@ namespace Sollavo.Core.Matrix
 	/// Range. Cells need not hold an item: GetItem returns null for an empty cell and
 	/// GetOrCreateItem fills it.
 	/// </summary>
-	public interface IMatrix<TItem> : IHasRange, IHasRowsAndColumns
+	public interface IMatrix<out TItem> : IHasRange, IHasRowsAndColumns
 	{
 		TItem GetItem(MatrixPos position);
 

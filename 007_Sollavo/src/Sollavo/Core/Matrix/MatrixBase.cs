@@ -108,14 +108,14 @@ namespace Sollavo.Core.Matrix
                                 else {
                                     for (var c = 1; c <= _numCols; c++) {
                                         yield return ItemWithMatrixPos.Create (
-                                            new MatrixPos (currentRow, c), default);
+                                            new MatrixPos (currentRow, c), default(TItem));
                                     }
                                 }
                                 currentRow++;
                             }
                             while (currentRow <= _numRows) {
                                 for (var c = 1; c <= _numCols; c++) {
-                                    yield return ItemWithMatrixPos.Create (new MatrixPos (currentRow, c), default);
+                                    yield return ItemWithMatrixPos.Create (new MatrixPos (currentRow, c), default(TItem));
                                 }
                                 currentRow++;
                             }
@@ -184,7 +184,7 @@ namespace Sollavo.Core.Matrix
                                 null;
                             if (row == null) {
                                 for (var currentCol = range.Column1; currentCol <= range.Column2; currentCol++) {
-                                    yield return ItemWithMatrixPos.Create (currentRow, currentCol, default);
+                                    yield return ItemWithMatrixPos.Create (currentRow, currentCol, default(TItem));
                                 }
                             }
                             else {
