@@ -226,7 +226,7 @@ namespace Sollavo.Core.Storage
         /// Memoizes the inner item's descriptor and data until Reset or MarkDeleted. The Id is
         /// copied in the constructor so it stays readable after deletion.
         /// </summary>
-        private class CachingStoredItem : IStoredItem<T>
+        private class CachingStoredItem : IStoredItem<T>, IIdentifiable<string>
         {
             private IStoredItemDescriptor _descriptor;
             private readonly Variant _id;

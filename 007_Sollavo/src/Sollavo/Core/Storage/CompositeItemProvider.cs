@@ -110,6 +110,22 @@ namespace Sollavo.Core.Storage
         /// <summary>
         /// Informs the consumer whether the provider is ready-only.
         /// </summary>
+        /// <summary>
+        /// The key is changed by the provider of the old key's sub-key, as for Delete; a new key
+        /// with another sub-key would move the item between providers, which is refused (false).
+        /// </summary>
+        public bool ChangeKey(TKey oldKey, TKey newKey)
+        {
+            TSubKey subKey = _extractSubKey(oldKey);
+            if (!_innerProviders.TryGetValue(subKey, out IItemProvider<TKey, TItem> provider))
+                throw new ArgumentOutOfRangeException("oldKey");
+
+            if (!EqualityComparer<TSubKey>.Default.Equals(subKey, _extractSubKey(newKey)))
+                return false;
+
+            return provider.ChangeKey(oldKey, newKey);
+        }
+
         public bool IsReadOnly
         {
             get { return false; }

@@ -1,6 +1,7 @@
 using Sollavo.Core.Values;
 using System;
 using Sollavo.Core.Data;
+using Sollavo.Core.Metadata;
 
 namespace Sollavo.Core.Storage
 {

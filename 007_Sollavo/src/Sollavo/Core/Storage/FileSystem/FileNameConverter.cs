@@ -10,12 +10,12 @@ namespace Sollavo.Core.Storage.FileSystem
         // ReSharper disable once InconsistentNaming
         private const char EscapeChar = '#';
 
-        public static string VariantToFilename(Variant value)
+        public static string VariantToFilename(this Variant value)
         {
             return EscapeInvalidFilenameChars(value.AsString);
         }
 
-        public static Variant FilenameToVariant(string filename)
+        public static Variant FilenameToVariant(this string filename)
         {
             return Variant.Create(UnescapeInvalidFilenameChars(filename));
         }

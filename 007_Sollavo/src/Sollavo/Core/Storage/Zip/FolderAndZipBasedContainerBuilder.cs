@@ -1,7 +1,6 @@
 namespace Sollavo.Core.Storage.Zip
 {
     using System.Linq;
-    using Filters;
     using Sollavo.Core.Collections;
     using Sollavo.Core.Values;
 

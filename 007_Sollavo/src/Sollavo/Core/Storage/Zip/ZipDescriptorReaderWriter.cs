@@ -1,3 +1,4 @@
+using System;
 using Sollavo.Core.Collections;
 using Sollavo.Core.Metadata;
 
