@@ -1,13 +1,17 @@
 namespace Sollavo.Core.Microsoft.Mef.CommonServiceLocator.Properties
 {
-	/// <summary>
-	/// The messages of the MEF service locator (a resource class; no .resx was shipped).
-	/// </summary>
-	internal static class Strings
-	{
-		/// <summary>
-		/// {0} is the contract asked for.
-		/// </summary>
-		internal static string CannotLocateInstancesOfContract => "Cannot locate instances of contract {0}.";
-	}
+    /// <summary>
+    /// The MEF service locator's message strings (no .resx was shipped; these are the strings the
+    /// code looks up).
+    /// </summary>
+    internal static class Strings
+    {
+        /// <summary>
+        /// {0}: the contract name asked for.
+        /// </summary>
+        internal static string CannotLocateInstancesOfContract
+        {
+            get { return "Cannot locate any instances of contract {0}."; }
+        }
+    }
 }
