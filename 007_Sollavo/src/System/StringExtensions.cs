@@ -8,6 +8,22 @@ namespace System
     public static class StringExtensions
     {
         /// <summary>
+        /// Implements string.IsNullOrEmpty() as an extension, so it can be called on a null reference.
+        /// </summary>
+        public static bool IsNullOrEmpty(this string? value)
+        {
+            return string.IsNullOrEmpty(value);
+        }
+
+        /// <summary>
+        /// True for a null or empty string.
+        /// </summary>
+        public static bool IsEmpty(this string? value)
+        {
+            return string.IsNullOrEmpty(value);
+        }
+
+        /// <summary>
         /// Implements string.IsNullOrWhiteSpace().
         /// </summary>
         /// <param name="value">An string instance for this context.</param>
@@ -254,6 +270,23 @@ namespace System
 
             // An empty search string is found at index 0, so it always gives true.
             return source.IndexOf(contains, StringComparison.OrdinalIgnoreCase) > -1;
+        }
+
+        /// <summary>
+        /// The string without the characters that a file name may not hold.
+        /// </summary>
+        public static string RemoveInvalidFileNameCharacters(this string value)
+        {
+            if (string.IsNullOrEmpty(value))
+                return value;
+            var invalid = IO.Path.GetInvalidFileNameChars();
+            var builder = new Text.StringBuilder(value.Length);
+            foreach (var c in value)
+            {
+                if (Array.IndexOf(invalid, c) < 0)
+                    builder.Append(c);
+            }
+            return builder.ToString();
         }
 
         /// <summary>

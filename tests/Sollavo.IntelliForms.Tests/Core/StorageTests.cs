@@ -1,0 +1,168 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using ICSharpCode.SharpZipLib.Zip;
+using Sollavo.Core.Data.Accessor;
+using Sollavo.Core.Storage.Zip;
+using Xunit;
+
+namespace Sollavo.IntelliForms.Tests.Core
+{
+    /// <summary>
+    /// Job 2 of issue 4: a stream put into the storages and read back.
+    /// </summary>
+    public class StorageTests : IDisposable
+    {
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "sollavo-storage-" + Guid.NewGuid().ToString("N"));
+
+        public StorageTests()
+        {
+            Directory.CreateDirectory(_dir);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
+        }
+
+        [DataAccess("notes")]
+        public class Note
+        {
+            public Note(string id, string text)
+            {
+                Id = id;
+                Text = text;
+            }
+
+            public string Id { get; private set; }
+            public string Text { get; private set; }
+        }
+
+        /// <summary>
+        /// Keeps binary records as their bytes, the way the application's serializers hand them to
+        /// the accessor.
+        /// </summary>
+        private class BinarySerializer : IDataSerializer
+        {
+            public byte[] Serialize(object obj)
+            {
+                return ((BinaryDataBase)obj).Bytes;
+            }
+
+            public object Deserialize(byte[] bytes, Type type, string id = null)
+            {
+                return Activator.CreateInstance(type, id, bytes);
+            }
+        }
+
+        private FileDataAccessor NewFolderStorage()
+        {
+            var folder = new FileDataAccessor(Path.Combine(_dir, "folder"));
+            folder.RegisterSerializer<BinaryDataBase>(new BinarySerializer());
+            return folder;
+        }
+
+        private string NewZip()
+        {
+            var path = Path.Combine(_dir, "data.zip");
+            using (var zip = ZipFile.Create(path))
+            {
+                zip.BeginUpdate();
+                zip.CommitUpdate();
+            }
+            return path;
+        }
+
+        private static string ReadAll(Stream stream)
+        {
+            using (var reader = new StreamReader(stream, Encoding.UTF8))
+                return reader.ReadToEnd();
+        }
+
+        [Fact]
+        public void StreamPutIntoZipFolderAndMemoryStorageIsReadBack()
+        {
+            var zip = new ZipDataStorage(NewZip());
+            zip.PutStream("forms/a.txt", new MemoryStream(Encoding.UTF8.GetBytes("zipped text")));
+            Assert.Equal("zipped text", ReadAll(zip.GetStream("forms/a.txt")));
+
+            var folder = NewFolderStorage();
+            var stream = new MemoryStream(Encoding.UTF8.GetBytes("filed text"));
+            Assert.True(folder.Save(new UnversionedBinaryData("assets/a.txt", stream.GetBytes())));
+            Assert.Equal("filed text", Encoding.UTF8.GetString(folder.Load<UnversionedBinaryData>("assets/a.txt").Bytes));
+            Assert.True(File.Exists(Path.Combine(_dir, "folder", "assets", "a.txt")));
+
+            var memory = new MemoryDataAccessor();
+            Assert.True(memory.Save(new Note("n1", "kept in memory")));
+            Assert.Equal("kept in memory", memory.Load<Note>("n1").Text);
+            Assert.Equal(new[] { "notes/n1" }, memory.List("notes/").Select(s => s.Id));
+        }
+
+        [Fact]
+        public void ZipBatchIsWrittenOnlyOnCommitAndMissingKeyGivesNull()
+        {
+            var path = NewZip();
+            var zip = new ZipDataStorage(path);
+
+            zip.BeginUpdate();
+            zip.PutStream("a", new MemoryStream(new byte[] { 1 }));
+            zip.PutStream("b", new MemoryStream(new byte[] { 2 }));
+            Assert.Null(zip.GetStream("a"));
+            zip.CommitUpdate();
+
+            Assert.Equal(1, zip.GetStream("a").ReadByte());
+            Assert.Equal(2, zip.GetStream("b").ReadByte());
+            Assert.Null(zip.GetStream("c"));
+        }
+
+        [Fact]
+        public void ZipFolderProvidersSeeOnlyTheirOwnLevelAndMoveWholeFolders()
+        {
+            var wrapper = new ZipFileWrapper(Path.Combine(_dir, "containers.zip"));
+            bool created;
+            new ZipEntriesItemProvider(wrapper, "Formsets/abc").GetOrCreateItem("data", out created).Write(new byte[] { 7 });
+            new ZipEntriesItemProvider(wrapper, "Formsets").GetOrCreateItem("index", out created).Write(new byte[] { 1 });
+
+            var files = new ZipEntriesItemProvider(wrapper, "Formsets");
+            Assert.Equal(new[] { "Formsets/index" }, files.Items.Select(i => i.Id));
+            var folders = new ZipFoldersItemProvider(wrapper, "Formsets");
+            Assert.Equal(new[] { "Formsets/abc" }, folders.Items.Select(f => f.Id));
+
+            Assert.True(folders.ChangeKey("abc", "xyz"));
+            Assert.Null(folders.GetItem("abc"));
+            Assert.Equal(new byte[] { 7 }, folders.GetItem("xyz").Files.GetItem("data").Read());
+            Assert.False(folders.ChangeKey("abc", "xyz"));
+        }
+
+        [Fact]
+        public void FolderStorageKeepsVersionsAndListsAVersionedRecordOnce()
+        {
+            var folder = NewFolderStorage();
+            folder.Save(new BinaryData("returns/r1", new byte[] { 1 }));
+            folder.Save(new BinaryData("returns/r1", new byte[] { 2 }));
+
+            Assert.Equal(new byte[] { 2 }, folder.Load<BinaryData>("returns/r1").Bytes);
+            Assert.Equal(new byte[] { 1 }, folder.Load<BinaryData>("returns/r1", 1).Bytes);
+            var listed = folder.List("returns").Single();
+            Assert.Equal("returns/r1", listed.Id);
+            Assert.True(listed.IsVersioned);
+
+            folder.Delete<BinaryData>("returns/r1");
+            Assert.Null(folder.Load<BinaryData>("returns/r1"));
+        }
+
+        [Fact]
+        public void MemoryAccessorMatchesIdsWithoutCaseAndLoadsOtherTypesAsDefault()
+        {
+            var memory = new MemoryDataAccessor();
+            memory.Save(new Note("Mixed", "x"));
+
+            Assert.Equal("x", memory.Load<Note>("mIXED").Text);
+            Assert.Null(memory.Load<string>("Mixed"));
+
+            memory.Delete<Note>("MIXED");
+            Assert.Null(memory.Load<Note>("Mixed"));
+        }
+    }
+}
