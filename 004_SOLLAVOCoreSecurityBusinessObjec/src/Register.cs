@@ -8,9 +8,6 @@ using System.Text;
 using SOLLAVO.Core.Common.GlobalObjects;
 using SOLLAVO.Core.Common.Entities;
 using SOLLAVO.Core.Common.Entities.Metadata;
-using SOLLAVO.Core.Common.System;
-using SOLLAVO.Core.Common.Logs.GlobalObjects;
-using SOLLAVO.Core.Common.Security.GlobalObjects;
 
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;

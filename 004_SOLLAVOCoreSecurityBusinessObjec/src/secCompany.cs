@@ -8,7 +8,6 @@ using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Text;
-using SOLLAVO.Core.Common.Language;
 using SOLLAVO.Core.Common.Entities.Metadata;
 using SOLLAVO.Core.Common.GlobalObjects;
 

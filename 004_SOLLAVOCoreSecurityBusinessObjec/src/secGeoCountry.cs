@@ -10,7 +10,6 @@ using System.Runtime.Serialization;
 using Newtonsoft.Json;
 using SOLLAVO.Core;
 using SOLLAVO.Core.Common.GlobalObjects;
-using SOLLAVO.Core.Common.Helpers;
 using SOLLAVO.Core.Common.Entities.Metadata;
 using SOLLAVO.Core.Common.Entities;
 using Convert = System.Convert;

@@ -13,7 +13,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     using System.Data.Common;
     using System.Linq.Dynamic.Core;
     using SOLLAVO.Core.Common.Entities;
-    using SOLLAVO.Core.Common.Entities.Extensions;
     using SOLLAVO.Core.Common.Entities.Metadata;
     using SOLLAVO.Core.Common.GlobalObjects;
 	/// <summary>

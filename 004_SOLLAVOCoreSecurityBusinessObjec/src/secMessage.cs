@@ -3,7 +3,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
   using Newtonsoft.Json;
   using SOLLAVO.Core.Common.Entities;
   using SOLLAVO.Core.Common.Entities.Metadata;
-  using SOLLAVO.Core.Common.Validations;
   using System;
   using System.Runtime.Serialization;
   using System.Collections.Generic;

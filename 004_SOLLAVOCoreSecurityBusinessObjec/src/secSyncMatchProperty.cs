@@ -1,7 +1,5 @@
-using SOLLAVO.Core.Common.Business;
 using SOLLAVO.Core.Common.Entities;
 using SOLLAVO.Core.Common.Entities.Metadata;
-using SOLLAVO.Core.Common.GlobalConstants;
 using SOLLAVO.Core.Common.GlobalObjects;
 using System;
 using System.Collections;

@@ -1,5 +1,4 @@
 using SOLLAVO.Core.Common.Entities;
-using SOLLAVO.Core.Common.Validations.Json;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

@@ -9,22 +9,18 @@ using System.Web;
 
 
 using SOLLAVO.Core.My;
-using SOLLAVO.Core.Sessions;
-using SOLLAVO.Core.Enums;
 using SOLLAVO.Core.Web;
 using SOLLAVO.Core.Data;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Security.Api.Models.secAudits;
 
 using System.Security.Cryptography.X509Certificates;
-using SOLLAVO.Core.Utils;
 using SOLLAVO.Core.Security.BR;
 using SOLLAVO.Core.Api.Controllers;
 using SOLLAVO.Core.Api;
 using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.Entities;
 using Microsoft.AspNetCore.Mvc;
-using SOLLAVO.Core.Security.BR.Helpers;
 using SOLLAVO.Core.Security.Api;
 
 namespace SOLLAVO.Core.Security.Api.Controllers

@@ -7,8 +7,6 @@ using System.Web;
 using SOLLAVO.Core.Api;
 using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.Api.Controllers;
-using SOLLAVO.Core.Api.Helpers;
-using SOLLAVO.Core.Api.OData;
 using SOLLAVO.Core.Security.Api.Models;
 using SOLLAVO.Core.Security.Api.Models.secBizPropertyDescriptions;
 using BR = SOLLAVO.Core.Security.BR;
@@ -16,9 +14,6 @@ using BO = SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.Data;
 using SOLLAVO.Core.My;
-using SOLLAVO.Core.Modules;
-using SOLLAVO.Core.Api.Models.FiltrableDetail;
-using SOLLAVO.Core.Api.Models.Filtrable;
 using Newtonsoft.Json;
 
 namespace SOLLAVO.Core.Security.Api.Controllers

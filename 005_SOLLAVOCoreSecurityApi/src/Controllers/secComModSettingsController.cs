@@ -4,7 +4,6 @@ namespace SOLLAVO.Core.Security.Api.Controllers
     using SOLLAVO.Core.Api;
     using SOLLAVO.Core.Api.Controllers;
     using SOLLAVO.Core.Api.Models;
-    using SOLLAVO.Core.Api.Util;
     using SOLLAVO.Core.Data;
     using SOLLAVO.Core.Entities;
     using SOLLAVO.Core.My;

@@ -9,13 +9,11 @@ using Newtonsoft.Json.Linq;
 using SOLLAVO.Core.Api;
 using SOLLAVO.Core.Api.Controllers;
 using SOLLAVO.Core.Api.Models;
-using SOLLAVO.Core.Collections;
 using SOLLAVO.Core.Common;
 using SOLLAVO.Core.Data;
 using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.Security.Api.Models;
 using Microsoft.AspNetCore.Mvc.Filters;
-using SOLLAVO.Core.My.Date;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Security.BR;
 

@@ -7,18 +7,9 @@ using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Api.Controllers;
 using SOLLAVO.Core.Api;
 using SOLLAVO.Core.Api.Models;
-using SOLLAVO.Core.Api.Tags;
-using SOLLAVO.Core.Controllers;
-using SOLLAVO.Core.Users;
-using SOLLAVO.Core.Users.BR;
-using SOLLAVO.Core.Users.BusinessObjects;
 using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.Data;
-using SOLLAVO.Core.Search;
 using SOLLAVO.Core.My;
-using SOLLAVO.Core.Messaging;
-using SOLLAVO.Core.Attachments.BusinessObjects;
-using SOLLAVO.Core.Api.Models.Dashboards;
 using Microsoft.AspNetCore.Mvc;
 
 

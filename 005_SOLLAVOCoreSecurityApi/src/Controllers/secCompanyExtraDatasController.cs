@@ -3,7 +3,6 @@ namespace SOLLAVO.Core.Security.Api.Controllers
     using Microsoft.AspNetCore.Mvc;
     using SOLLAVO.Core.Api;
     using SOLLAVO.Core.Api.Models;
-    using SOLLAVO.Core.Api.Models.Lookups;
     using SOLLAVO.Core.Entities;
     using SOLLAVO.Core.My;
     using SOLLAVO.Core.Security.Api.Models.secCompanyExtraDatas;

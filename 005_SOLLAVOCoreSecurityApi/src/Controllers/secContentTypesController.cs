@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using Microsoft.AspNetCore.Http.Features;
-using Microsoft.AspNetCore.Http.Internal;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Primitives;
 using Newtonsoft.Json;
@@ -13,7 +12,6 @@ using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.Data;
 using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.Security.Api.Models.secContentTypes;
-using SOLLAVO.Core.Security.BR.secContentTypesBR;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.My;
 

@@ -17,7 +17,6 @@ using SOLLAVO.Core.Api;
 using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.Api.Controllers;
 using SOLLAVO.Core.Entities;
-using SOLLAVO.Core.Costs;
 using SOLLAVO.Core.Data;
 using SOLLAVO.Core.My;
 using SOLLAVO.Core.Security;
@@ -26,9 +25,6 @@ using SOLLAVO.Core.Security.Api.Models;
 using SOLLAVO.Core.Security.Api.Models.secEventApps;
 using SOLLAVO.Core.Security.BR;
 using SOLLAVO.Core.Security.BusinessObjects;
-using SOLLAVO.Core.Forms;
-using SOLLAVO.Core.Reports;
-using SOLLAVO.Core.ExceptionsHandler;
 
     #region SOLLAVOCoreSecurity project
 

@@ -7,14 +7,8 @@ using System.Data.SqlTypes;
 using SOLLAVO.Core;
 using SOLLAVO.Core.Api;
 using SOLLAVO.Core.Api.Models;
-using SOLLAVO.Core.Api.Models.Sql;
-using SOLLAVO.Core.Api.BinaryFileObject;
 using SOLLAVO.Core.Api.Controllers;
-using SOLLAVO.Core.Api.Controllers.Rest;
 using SOLLAVO.Core.Entities;
-using SOLLAVO.Core.Data.BR;
-using SOLLAVO.Core.Data.BR.SQL;
-using SOLLAVO.Core.Data.DAO;
 using SOLLAVO.Core.Data;
 
 using Microsoft.AspNetCore.Mvc;

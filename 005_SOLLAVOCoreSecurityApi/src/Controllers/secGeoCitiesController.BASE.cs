@@ -10,7 +10,6 @@ namespace SOLLAVO.Core.Security.Api.Controllers
     using SOLLAVO.Core.Api;
     using SOLLAVO.Core.Api.Models;
     using SOLLAVO.Core.Api.Controllers;
-    using SOLLAVO.Core.Api.ModelsHelpers;
     using Microsoft.AspNetCore.Mvc;
     using Microsoft.AspNetCore.Mvc.Filters;
     using Microsoft.Extensions.Logging;

@@ -6,7 +6,6 @@ using SOLLAVO.Core.Api.Controllers;
 using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.BR;
 using SOLLAVO.Core.Data;
-using SOLLAVO.Core.Log;
 using SOLLAVO.Core.My;
 using Es = System.Reflection;
 using SOLLAVO.Core.Entities;

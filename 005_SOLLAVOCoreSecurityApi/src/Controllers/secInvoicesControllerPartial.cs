@@ -7,7 +7,6 @@ using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.BR;
 using SOLLAVO.Core.Data;
 using SOLLAVO.Core.Entities;
-using SOLLAVO.Core.Log;
 using SOLLAVO.Core.My;
 using System.Linq;
 using SOLLAVO.Core.Security.Api.Models.secInvoices;

@@ -9,11 +9,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
     using SOLLAVO.Core.Api.Controllers;
     using SOLLAVO.Core.Data;
     using SOLLAVO.Core.My;
-    using SOLLAVO.Core.CustomActions;
     using SOLLAVO.Core.Api;
     using SOLLAVO.Core.Entities;
-    using SOLLAVO.Core.Exceptions;
-    using SOLLAVO.Core.Report;
 
     using SOLLAVO.Core.Security.BusinessObjects;
     using SOLLAVO.Core.Security.BR;

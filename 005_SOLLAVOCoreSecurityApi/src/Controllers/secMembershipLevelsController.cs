@@ -5,7 +5,6 @@ using SOLLAVO.Core.Api.Controllers;
 using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.Data;
 using SOLLAVO.Core.Entities;
-using SOLLAVO.Core.Exceptions;
 using SOLLAVO.Core.My;
 using System;
 using System.Collections.Generic;

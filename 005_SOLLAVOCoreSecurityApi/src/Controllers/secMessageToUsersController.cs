@@ -8,20 +8,15 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Primitives;
 using SOLLAVO.Core.Api.Controllers;
-using SOLLAVO.Core.Api.Extensions;
 using SOLLAVO.Core.Data;
-using SOLLAVO.Core.ExceptionHandling;
 using SOLLAVO.Core.Security.Api.Models.secMessageToUsers;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.Api.Models;
-using SOLLAVO.Core.Extensions;
 using SOLLAVO.Core.My;
 using SOLLAVO.Core.Security.BR;
 using Newtonsoft.Json;
 using SOLLAVO.Core.Api;
-using SOLLAVO.Core.Api.Models.PluginChtml.Controls.Infrastructure;
-using SOLLAVO.Core.Security.Api.AutoControllers;
 
 namespace SOLLAVO.Core.Security.Api.Controllers
 {

@@ -9,8 +9,6 @@ using SOLLAVO.Core.Security.Api.Models.secMessages;
 using SOLLAVO.Core.Security.BusinessObjects;
 using System.IO;
 using SOLLAVO.Core.Data;
-using SOLLAVO.Core.Data.Filters;
-using SOLLAVO.Core.Api.Security;
 using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.Api;
 using SOLLAVO.Core;

@@ -17,7 +17,6 @@ using SOLLAVO.Core.Api;
 using SOLLAVO.Core.Api.Controllers;
 using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.Data;
-using SOLLAVO.Core.Data.Extension;
 using System.Web;
 
 namespace SOLLAVO.Core.Security.Api.Controllers

@@ -4,7 +4,6 @@ using System.Linq;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using SOLLAVO.Core.Data;
-using SOLLAVO.Core.Exceptions;
 using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.My;
 using SOLLAVO.Core.Api;

@@ -10,17 +10,13 @@ using SOLLAVO.Core.Data;
 using SOLLAVO.Core.Api.Models;
 using Microsoft.AspNetCore.Http;
 using SOLLAVO.Core.Api;
-using SOLLAVO.Core.Exceptions;
 using System.Net;
-using SOLLAVO.Core.App.Api.Models;
-using SOLLAVO.Core.Http;
 using Newtonsoft.Json.Linq;
 using System.Net.Http;
 using Newtonsoft.Json;
 using System.IO;
 using SOLLAVO.Core.Api.Controllers;
 using SOLLAVO.Core.Common;
-using SOLLAVO.Core.Security.Middleware;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Security.BR;
 

@@ -5,7 +5,6 @@ using System;
 using SOLLAVO.Core.Api.Controllers;
 using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.Data;
-using SOLLAVO.Core.Logging;
 using SOLLAVO.Core.My;
 using SOLLAVO.Core.Entities;
 using System.IO;

@@ -5,7 +5,6 @@ using System.Net.Http;
 using Microsoft.AspNetCore.Mvc;
 using SOLLAVO.Core;
 using SOLLAVO.Core.Api;
-using SOLLAVO.Core.Api.Attributes;
 using SOLLAVO.Core.Api.Controllers;
 using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.Common;

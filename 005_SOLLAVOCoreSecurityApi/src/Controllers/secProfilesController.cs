@@ -12,14 +12,10 @@ using SOLLAVO.Core.BusinessObjects;
 using SOLLAVO.Core;
 using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.Files;
-using SOLLAVO.Core.Exceptions;
-using SOLLAVO.Core.Tasks;
 using SOLLAVO.Core.Data;
 using System.Net.Mail;
 
 using Newtonsoft.Json;
-using SOLLAVO.Core.Validations;
-using SOLLAVO.Core.Entities.Reports;
 using System.Data;
 using SOLLAVO.Core.Security.BR;
 using SOLLAVO.Core.My;

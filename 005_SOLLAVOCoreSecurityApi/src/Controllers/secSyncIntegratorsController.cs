@@ -16,7 +16,6 @@ using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.Security.Api.Models;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Data;
-using SOLLAVO.Core.BLBase;
 using SOLLAVO.Core.Entities;
 using Newtonsoft.Json;
 using Microsoft.Extensions.Primitives;

@@ -8,7 +8,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Security.BR;
-using SOLLAVO.Core.Data.Security;
 using SOLLAVO.Core.Security.Api.Models;
 using SOLLAVO.Core.Security.Api.Models.secSyncMatchDefObjects;
 using SOLLAVO.Core.Api.Models;

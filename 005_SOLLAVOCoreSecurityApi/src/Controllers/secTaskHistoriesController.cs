@@ -9,7 +9,6 @@ using SOLLAVO.Core.Api.Controllers;
 using SOLLAVO.Core.Data;
 using SOLLAVO.Core.Entities;
 using Microsoft.AspNetCore.Mvc;
-using SOLLAVO.Core.Filters;
 
 
 namespace SOLLAVO.Core.Security.Api.Controllers

@@ -10,7 +10,6 @@ using System.Web;
 using SOLLAVO.Core.Api;
 using SOLLAVO.Core.Api.Controllers;
 using SOLLAVO.Core.Api.Models;
-using SOLLAVO.Core.BusinessRules;
 using SOLLAVO.Core.Data;
 using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.My;

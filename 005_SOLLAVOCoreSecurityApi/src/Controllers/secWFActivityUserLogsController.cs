@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection; 
-using SOLLAVO.Core.Web.HttpModules;
 using SOLLAVO.Core.Api;
 using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.My;

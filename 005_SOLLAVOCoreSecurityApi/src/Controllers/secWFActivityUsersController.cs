@@ -10,15 +10,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
     using Microsoft.AspNetCore.Http;
     using Microsoft.AspNetCore.Mvc;
     using Microsoft.AspNetCore.Mvc.Filters;
-    using SOLLAVO.Core.Api.Attributes;
     using SOLLAVO.Core.Api.Models;
     using SOLLAVO.Core.Api.Controllers;
     using SOLLAVO.Core.My;
     using SOLLAVO.Core.BusinessObjects;
-    using SOLLAVO.Core.BusinessObjects.Log;
     using SOLLAVO.Core.Data;
     using SOLLAVO.Core.Security;
-    using SOLLAVO.Core.Filters;
     using SOLLAVO.Core;
     using SOLLAVO.Core.Api;
     using SOLLAVO.Core.Entities;

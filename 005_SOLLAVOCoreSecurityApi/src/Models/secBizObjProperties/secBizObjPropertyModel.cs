@@ -5,8 +5,6 @@ namespace SOLLAVO.Core.Security.Api.Models.secBizObjProperties
 	using System.ComponentModel.DataAnnotations;
 	using SOLLAVO.Core.Api.Models;
 	using SOLLAVO.Core.Common.Entities;
-	using SOLLAVO.Core.Common.Entities.Model;
-	using SOLLAVO.Core.Common.Entities.Query;
 	using SOLLAVO.Core.Common.Entities.Metadata;
 	using SOLLAVO.Core.Security.BusinessObjects;
 

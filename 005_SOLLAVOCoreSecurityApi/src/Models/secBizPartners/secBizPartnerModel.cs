@@ -5,9 +5,7 @@ using SOLLAVO.Core;
 using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.Common.Entities;
 using SOLLAVO.Core.Common.Entities.Metadata;
-using SOLLAVO.Core.Common.Exceptions;
 using SOLLAVO.Core.Security.BusinessObjects;
-using SOLLAVO.Core.Security.People;
 namespace SOLLAVO.Core.Security.Api.Models.secBizPartners
 {
     /// <summary>

@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.Common.Entities.Metadata;
-using SOLLAVO.Core.Api.Extensions;
-using SOLLAVO.Core.Api.Helper;
 
 namespace SOLLAVO.Core.Security.Api.Models.secChatGroupUsers
 {

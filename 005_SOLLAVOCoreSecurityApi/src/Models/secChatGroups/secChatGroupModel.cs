@@ -3,8 +3,6 @@ using System.ComponentModel.DataAnnotations;
 using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.Security.Api.Models.secModules;
 using SOLLAVO.Core.Common.Entities.Metadata;
-using SOLLAVO.Core.Api.Extensions;
-using SOLLAVO.Core.Api.Helper;
 
 namespace SOLLAVO.Core.Security.Api.Models.secChatGroups
 {

@@ -1,10 +1,6 @@
 using System;
 using System.Reflection.Emit;
-using SOLLAVO.Core.Common.Entities.Reporting;
 
-using SOLLAVO.Core.Services;
-using SOLLAVO.Core.Common.Errors;
-using SOLLAVO.Core.Common.Entities.Logging;
 using SOLLAVO.Core.Common.Entities.Metadata;
 using SOLLAVO.Core.BusinessObjects;
 using SOLLAVO.Core.Api.Models;

@@ -1,7 +1,6 @@
 using System;
 using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.Security.BusinessObjects;
-using SOLLAVO.Core.Security.Common;
 using SOLLAVO.Core.Common.Entities.Metadata;
 
 namespace SOLLAVO.Core.Security.Api.Models.secCompModConfigs

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using SOLLAVO.Core.Api;
 using SOLLAVO.Core.Api.Models;
-using SOLLAVO.Core.Api.Metadata;
 using SOLLAVO.Core.Common.Entities.Metadata;
 using SOLLAVO.Core.Common;
 

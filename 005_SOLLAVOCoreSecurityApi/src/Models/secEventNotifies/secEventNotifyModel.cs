@@ -1,10 +1,8 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using SOLLAVO.Core.Common.Entities.Metadata;
-using SOLLAVO.Core.Common.Validations;
 using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.Security.BusinessObjects;
-using SOLLAVO.Core.Common.Entities.Models;
 
 namespace SOLLAVO.Core.Security.Api.Models.secEventNotifies
 {

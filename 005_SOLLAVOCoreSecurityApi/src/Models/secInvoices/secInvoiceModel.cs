@@ -1,6 +1,5 @@
 using System;
 using SOLLAVO.Core.Api;
-using SOLLAVO.Core.Api.StrongTyped.Models;
 using System.ComponentModel.DataAnnotations;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Common.Entities.Metadata;

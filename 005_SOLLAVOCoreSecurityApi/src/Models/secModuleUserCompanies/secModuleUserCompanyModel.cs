@@ -5,8 +5,6 @@ using SOLLAVO.Core.Security.Api.Models.secCompanies;
 using SOLLAVO.Core.Security.Api.Models.secModules;
 using SOLLAVO.Core.Security.Api.Models.secUsers;
 using SOLLAVO.Core.Common.Entities.Metadata;
-using SOLLAVO.Core.Api.Extensions;
-using SOLLAVO.Core.Api.Helper;
 
 namespace SOLLAVO.Core.Security.Api.Models.secModuleUserCompanies
 {

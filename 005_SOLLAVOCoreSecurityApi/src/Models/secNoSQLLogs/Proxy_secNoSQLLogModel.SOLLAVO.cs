@@ -6,8 +6,6 @@ using SOLLAVO.Core.Common;
 using SOLLAVO.Core.Common.Entities;
 using SOLLAVO.Core.Common.Entities.Metadata;
 
-using SOLLAVO.Core.Api.Controls;
-using SOLLAVO.Core.Api.Helpers;
 
 // Security
 using SOLLAVO.Core.Security;

@@ -1,12 +1,9 @@
 using System;
 using Microsoft.AspNetCore.Http;
 using SOLLAVO.Core.Api;
-using SOLLAVO.Core.Business;
 using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.Common.Entities;
-using SOLLAVO.Core.Common.Entities.Customs;
 using SOLLAVO.Core.Common.Entities.Metadata;
-using SOLLAVO.Core.Api.Models.Validation;
 
 namespace SOLLAVO.Core.Security.Api.Models.secWFActivityUserLogs
 {

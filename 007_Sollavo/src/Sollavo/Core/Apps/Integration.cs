@@ -16,6 +16,7 @@ using SOLLAVO.Core.Security.BR;
 using System.Linq.Expressions;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.ViewFeatures;
+using IMyIntegratedEntity = SOLLAVO.Core.Entities.IMyIntegratedEntity;
 
 namespace SOLLAVO.Core.Apps
 {

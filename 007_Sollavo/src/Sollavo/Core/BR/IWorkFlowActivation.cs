@@ -1,4 +1,3 @@
-using SOLLAVO.Core.BusinessObjects.Db;
 
 namespace SOLLAVO.Core.BR
 {

@@ -6,8 +6,6 @@ using SOLLAVO.Core.My;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SOLLAVO.Core.SearchCriteria;
-using SOLLAVO.Core.My.query;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Security.BR;
 using SOLLAVO.Core.Common.GlobalObjects;

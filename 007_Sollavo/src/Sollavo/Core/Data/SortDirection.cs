@@ -10,7 +10,14 @@ namespace SOLLAVO.Core.Data
 	public enum SortDirection
 	{
 		[EnumMember]Ascending,
-		[EnumMember]Descending
+		[EnumMember]Descending,
+		// Other spellings that callers use for the same two directions.
+		ASC = Ascending,
+		Asc = Ascending,
+		ASCENDING = Ascending,
+		DESC = Descending,
+		Desc = Descending,
+		Descendant = Descending
 	}
 
 }

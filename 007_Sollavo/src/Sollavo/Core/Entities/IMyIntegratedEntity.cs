@@ -1,4 +1,3 @@
-using SOLLAVO.Core.RT;
 using System;
 
 namespace SOLLAVO.Core.Entities

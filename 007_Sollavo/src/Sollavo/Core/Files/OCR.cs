@@ -8,7 +8,6 @@ using System.Drawing.Imaging;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Security.BR;
 using Image = System.Drawing.Image;
-using SOLLAVO.Core.Spool;
 
 namespace SOLLAVO.Core.Files
 {

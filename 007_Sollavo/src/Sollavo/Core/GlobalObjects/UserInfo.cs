@@ -1,14 +1,11 @@
 using System;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Security.BR;
-using SOLLAVO.Core.Logging.BR;
-using SOLLAVO.Core.Logging.BusinessObjects;
 using SOLLAVO.Core.Cache;
 using System.Data.Common;
 using System.Security;
 using System.Transactions;
 using Microsoft.Data.SqlClient;
-using SOLLAVO.Core.My.SQL;
 using SOLLAVO.Core.Globals;
 
 namespace SOLLAVO.Core.GlobalObjects

@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using SOLLAVO.Core.Apps;
 using SOLLAVO.Core.Cache;
 using SOLLAVO.Core.My;
-using SOLLAVO.Core.My.SQL;
 using SOLLAVO.Core.Security.BusinessObjects;
 using static SOLLAVO.Core.Names;
 

@@ -1,7 +1,4 @@
-using SOLLAVO.Core.Common.Entities.Globalization;
 using SOLLAVO.Core.Common.Entities;
-using SOLLAVO.Core.Globalization.BusinessObjects;
-using SOLLAVO.Core.Globalization.BR;
 using System;
 using System.Reflection;
 using System.Linq.Expressions;
@@ -15,7 +12,6 @@ using System.Threading;
 using System.Collections;
 using System.Resources;
 using System.Linq.Dynamic.Core;
-using SOLLAVO.Core.Globalization.BusinessObjects.Extend;
 namespace SOLLAVO.Core.Globalization
 {
     public class TextUI

@@ -1,8 +1,6 @@
 using System;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Security.BR;
-using SOLLAVO.Core.Logging.BR;
-using SOLLAVO.Core.Logging.BusinessObjects;
 using SOLLAVO.Core.Cache;
 using System.Data.Common;
 using SOLLAVO.Core.Globals;

@@ -1,11 +1,9 @@
 using System;
 using SOLLAVO.Core.My;
 using Newtonsoft.Json;
-using SOLLAVO.Core.Common.Entities.Globalization;
 using SOLLAVO.Core.Common.Entities;
 using Microsoft.EntityFrameworkCore.Diagnostics;
 using System.Linq.Dynamic.Core;
-using SOLLAVO.Core.Globalization.BusinessObjects;
 using System.Text;
 
 namespace SOLLAVO.Core.Globalization

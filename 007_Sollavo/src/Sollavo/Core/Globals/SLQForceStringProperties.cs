@@ -9,20 +9,4 @@ namespace SOLLAVO.Core.Globals
 		FullPermissions = 4
 	}
 
-	/// <summary>
-	/// No explicit values, so inserting a member shifts the number of every member after it.
-	/// </summary>
-	public enum DateInterval
-	{
-		Day,
-		DayOfYear,
-		Hour,
-		Minute,
-		Month,
-		Quarter,
-		Second,
-		Weekday,
-		WeekOfYear,
-		Year
-	}
 }

@@ -4,7 +4,6 @@ using System.Text;
 using System.Security.Cryptography;
 using System.Configuration;
 using System.IO;
-using SOLLAVO.Core.GlobalObjects.Securities;
 using System.Web;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Security;

@@ -3,15 +3,12 @@ using System.Linq.Expressions;
 using System.Linq.Dynamic.Core;
 using System.Linq.Dynamic.Core.CustomTypeProviders;
 using SOLLAVO.Core.Localization;
-using SOLLAVO.Core.Helpers;
 using Microsoft.AspNetCore.Http;
 using SOLLAVO.Core.Data;
 using SOLLAVO.Core.Common.Entities;
-using SOLLAVO.Core.Data.UnitsOfWork;
 using SOLLAVO.Core.Security.BusinessObjects;
 using System.Reflection.Emit;
 using System.Collections.Concurrent;
-using HtmlAgilityPack;
 
 namespace SOLLAVO.Core.Linq
 {

@@ -1,11 +1,8 @@
 using System.Linq.Dynamic.Core;
 using SOLLAVO.Core.Data;
 using SOLLAVO.Core.Common.Entities;
-using SOLLAVO.Core.Data.UnitsOfWork;
-using SOLLAVO.Core.Exceptions;
 using SOLLAVO.Core.Data.Entity;
 using EFCore.BulkExtensions;
-using SOLLAVO.Core.Linq.Exceptions.SetRelation;
 
 namespace SOLLAVO.Core.Linq
 {

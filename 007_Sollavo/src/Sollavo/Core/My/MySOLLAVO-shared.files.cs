@@ -13,6 +13,7 @@ using System.Collections.Concurrent;
 using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.Common.Entities;
 using SOLLAVO.Core.Web;
+using NameValue = SOLLAVO.Core.Entities.NameValue;
 
 
 namespace SOLLAVO.Core.My

@@ -1,4 +1,3 @@
-using SOLLAVO.Core.Common.Configuration;
 
 namespace SOLLAVO.Core.Use
 {

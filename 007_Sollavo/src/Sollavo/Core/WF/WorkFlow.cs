@@ -5,7 +5,6 @@ using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.Globalization;
 using SOLLAVO.Core.My;
 using SOLLAVO.Core.Net;
-using SOLLAVO.Core.Resources;
 using SOLLAVO.Core.Security.BR;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Web;

@@ -12,7 +12,6 @@ using SOLLAVO.Core.Common.Entities.Metadata;
 using SOLLAVO.Core.Data;
 using SOLLAVO.Core.Linq;
 using SOLLAVO.Core.My;
-using SOLLAVO.Core.ORM.My;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Web;
 

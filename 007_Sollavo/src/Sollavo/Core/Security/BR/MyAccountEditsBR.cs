@@ -12,13 +12,9 @@ using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.Common.Entities;
 using SOLLAVO.Core.Common.Entities.Metadata;
 using SOLLAVO.Core.Security;
-using SOLLAVO.Core.Common.Entities.Enums;
-using SOLLAVO.Core.Cache.Caching;
+using static SOLLAVO.Core.Cache.Caching;
 
 using SOLLAVO.Core.BR;
-using SOLLAVO.Core.Common.BR;
-using SOLLAVO.Core.Data.Security;
-using SOLLAVO.Core.Logging;
 
 using SOLLAVO.Core.Linq;
 using SOLLAVO.Core.Data;
@@ -27,9 +23,7 @@ using SOLLAVO.Core.Utilities;
 using static SOLLAVO.Core.SysLog;
 using SOLLAVO.Core.My;
 using SOLLAVO.Core.Security.BusinessObjects;
-using SOLLAVO.Core.Common.Triggers;
-using SOLLAVO.Core.Linq.Dynamic;
-using SOLLAVO.Core.Common.BusinessObjects;
+using static SOLLAVO.Core.Linq.Dynamic;
 
 namespace SOLLAVO.Core.Security.BR
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using SOLLAVO.Core.Common;
-using SOLLAVO.Core.Exceptions;
 using SOLLAVO.Core.Data;
 using Microsoft.EntityFrameworkCore;
 using SOLLAVO.Core.My;
@@ -10,21 +9,17 @@ using System.Reflection;
 using SOLLAVO.Core.Linq;
 using SOLLAVO.Core.Configuration;
 using System.Linq;
-using SOLLAVO.Core.Extensions;
 using System.Linq.Expressions;
 using SOLLAVO.Core.Apps;
 using System.Xml.Serialization;
-using SOLLAVO.Core.Helpers;
 using LinqKit;
 using Newtonsoft.Json;
 using EFCore.BulkExtensions;
 
 
 using SOLLAVO.Core.Entities;
-using SOLLAVO.Core.Modules;
 using SOLLAVO.Core.Security;
 using SOLLAVO.Core.Security.BusinessObjects;
-using SOLLAVO.Core.Traces;
 using SOLLAVO.Core.Web;
 
 using Microsoft.AspNetCore.Http;

@@ -4,7 +4,6 @@ using System.Linq.Dynamic.Core;
 using System.Linq.Expressions;
 using SOLLAVO.Core.Linq;
 using SOLLAVO.Core.Security.BusinessObjects;
-using SOLLAVO.Core.Common.Security;
 using SOLLAVO.Core.My;
 using System.Collections.Generic;
 using SOLLAVO.Core.Data;
@@ -15,10 +14,8 @@ using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.Common.Entities.Metadata;
 using System.Reflection;
 using System.Text;
-using SOLLAVO.Core.Security.Business;
 using SOLLAVO.Core.Security;
 using SOLLAVO.Core;
-using SOLLAVO.Core.Linq.ExtensionsMethods;
 using EFCore.BulkExtensions;
 
 namespace SOLLAVO.Core.Security.BR

@@ -26,16 +26,11 @@ namespace SOLLAVO.Core.Security.BR {
     using SOLLAVO.Core.Data;
     using SOLLAVO.Core.Entities;
     using SOLLAVO.Core.Linq;
-    using SOLLAVO.Core.Logs;
     using SOLLAVO.Core.My;
-    using SOLLAVO.Core.Queue;
     using SOLLAVO.Core.Security.BusinessObjects;
-    using SOLLAVO.Core.Tasks;
     using SOLLAVO.Core.Utilities;
     using SOLLAVO.Core.Web;
-    using SOLLAVO.Core.Web.Services;
     using SOLLAVO.Core.Cache;
-    using SOLLAVO.Core.Common.Security;
     using SOLLAVO.Core.Apps;
    
     

@@ -2,7 +2,6 @@ namespace SOLLAVO.Core.Security.BR
 {
   	using SOLLAVO.Core.Data;
 	using SOLLAVO.Core.Linq;
-	using SOLLAVO.Core.Logging;
 	using SOLLAVO.Core.My;
 	using SOLLAVO.Core.Security.BusinessObjects;
 	using System;
@@ -18,7 +17,6 @@ namespace SOLLAVO.Core.Security.BR
 	using SOLLAVO.Core.Entities;
     using SOLLAVO.Core.Web;
 	using SOLLAVO.Core.Apps;
-	using SOLLAVO.Core.BusinessEvents; 
 	using SOLLAVO.Core.Common.Entities.Metadata;
 	using EFCore.BulkExtensions;
 

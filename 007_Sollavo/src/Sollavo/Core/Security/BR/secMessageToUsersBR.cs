@@ -12,13 +12,10 @@ using SOLLAVO.Core.Linq;
 using SOLLAVO.Core.My;
 using SOLLAVO.Core.Data;
 using SOLLAVO.Core.Utilities;
-using SOLLAVO.Core.SaaS.Client;
 using SOLLAVO.Core.Common.Entities;
 using SOLLAVO.Core.Common.Entities.Metadata;
 using SOLLAVO.Core.Entities;
-using SOLLAVO.Core.Caching;
-using SOLLAVO.Core.Cache.Caching;
-using SOLLAVO.Core.SOLLAVOInfoAttribute;
+using static SOLLAVO.Core.Cache.Caching;
 
 
 using SOLLAVO.Core.Security.BusinessObjects;

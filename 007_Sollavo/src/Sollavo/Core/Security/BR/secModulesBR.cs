@@ -6,7 +6,6 @@ using System.Text;
 using System.Linq.Expressions;
 using SOLLAVO.Core.BR;
 using SOLLAVO.Core.Data;
-using SOLLAVO.Core.Extensions;
 using SOLLAVO.Core.My;
 using LinqKit;
 using SOLLAVO.Core.Linq;

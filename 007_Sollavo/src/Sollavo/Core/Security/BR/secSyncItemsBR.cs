@@ -7,11 +7,10 @@ using SOLLAVO.Core.My;
 using System.Linq.Dynamic.Core;
 using System.Dynamic;
 using LinqKit;
-using SOLLAVO.Core.Utilities.Extensions;
 using System.Linq.Expressions;
 using Microsoft.EntityFrameworkCore;
 using EFCore.BulkExtensions;
-using SOLLAVO.Core.Cache.Caching;
+using static SOLLAVO.Core.Cache.Caching;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Common.Entities.Metadata;
 using SOLLAVO.Core.Entities;
@@ -19,7 +18,6 @@ using SOLLAVO.Core.Web;
 using SOLLAVO.Core.Data;
 using SOLLAVO.Core.Linq;
 using SOLLAVO.Core.BR;
-using SOLLAVO.Core.Queries;
 
 namespace SOLLAVO.Core.Security.BR
 {

@@ -1,7 +1,5 @@
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Infrastructure;
-using SOLLAVO.Core.Common.Configuration;
-using SOLLAVO.Core.Models.BusinessObjects;
 using SOLLAVO.Core.Security.BusinessObjects;
 using System;
 using System.Linq;
