@@ -10,7 +10,6 @@ using System.Linq.Expressions;
 using System.Runtime.Serialization;
 using System.Security.Principal;
 using System.Text;
-using static SOLLAVO.Core.Common.GlobalEnums.Enums;
 using Newtonsoft.Json;
 
 namespace SOLLAVO.Core.Security.BusinessObjects

@@ -18,7 +18,6 @@ using Microsoft.AspNetCore.Mvc;
 using SOLLAVO.Core;
 using Newtonsoft.Json;
 using SOLLAVO.Core.Api.Models;
-using static SOLLAVO.Core.Api.WebConfig;
 
 namespace SOLLAVO.Core.Security.Api.Controllers
 {

@@ -10,8 +10,6 @@ using SOLLAVO.Core.Api.Controllers;
 using Utils = SOLLAVO.Core.Entities.Utils;
 using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.Entities;
-using SharedModels = Standard.Models;
-using SOLLAVO.Core.Security.BR;
 using BussinessModel = SOLLAVO.Core.Security.BusinessObjects.secMessageNotificationTemplate;
 using PresentationModel = SOLLAVO.Core.Security.Api.Models.secMessageNotificationTemplates.secMessageNotificationTemplateModel;
 using SOLLAVO.Core.My;

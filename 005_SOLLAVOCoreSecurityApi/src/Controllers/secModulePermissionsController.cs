@@ -13,8 +13,6 @@ using Newtonsoft.Json;
 using System.Net;
 using System.Web;
 using SOLLAVO.Core.Api.Models;
-using _SessionUserInfo = SOLLAVO.Core.Entities.SessionUserInfo;
-using _DataTables = SOLLAVO.Core.Data.DataTables;
 using _Utils = SOLLAVO.Core.Entities.Utils;
 
 namespace SOLLAVO.Core.Security.Api.Controllers

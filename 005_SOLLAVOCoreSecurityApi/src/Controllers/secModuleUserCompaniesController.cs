@@ -10,7 +10,6 @@ using SOLLAVO.Core.Api;
 using SOLLAVO.Core.Api.Controllers;
 using SOLLAVO.Core.Api.Models;
 using BO = SOLLAVO.Core.Security.BusinessObjects;
-using ENT = SOLLAVO.Core.Security.Entities;
 using BR = SOLLAVO.Core.Security.BR;
 using SOLLAVO.Core.Security.Api.Models.secModuleUserCompanies;
 

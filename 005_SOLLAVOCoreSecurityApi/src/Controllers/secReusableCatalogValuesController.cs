@@ -5,12 +5,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 	using global::SOLLAVO.Core.Api.Models;
 	using global::SOLLAVO.Core.Api.Controllers;
 	using global::SOLLAVO.Core.Data;
-	using global::SOLLAVO.Core.DynamicReports;
 	using global::SOLLAVO.Core.My;
 	using global::SOLLAVO.Core.Security.BusinessObjects;
 	using global::SOLLAVO.Core.Security.BR;
 	using global::SOLLAVO.Core.Security;
-	using global::SOLLAVO.Core.Entities.Interfaces;
 	using global::SOLLAVO.Core.Security.Api.Models.secReusableCatalogValues;
 	using global::SOLLAVO.Core;
 	using global::SOLLAVO.Core.Entities;

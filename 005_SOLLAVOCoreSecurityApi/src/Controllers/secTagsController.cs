@@ -13,8 +13,6 @@ using SOLLAVO.Core.Api.Controllers;
 using SOLLAVO.Core.Api.Models;
 using System.Dynamic;
 using System.Linq;
-using Swagger = SOLLAVO.Core.Security.Api.Models.Swagger;
-using System.IO;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Security.BR;
 

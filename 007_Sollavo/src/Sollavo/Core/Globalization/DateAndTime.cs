@@ -6,7 +6,6 @@ using SOLLAVO.Core.Apps;
 using SOLLAVO.Core.Cache;
 using SOLLAVO.Core.My;
 using SOLLAVO.Core.Security.BusinessObjects;
-using static SOLLAVO.Core.Names;
 
 namespace SOLLAVO.Core.Globalization
 {

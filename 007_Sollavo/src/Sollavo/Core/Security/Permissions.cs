@@ -20,7 +20,6 @@ using SOLLAVO.Core.Security.BR;
 using static SOLLAVO.Core.Globals.Security;
 using Newtonsoft.Json;
 using Microsoft.AspNetCore.Http;
-using static SOLLAVO.Core.Common.Gridview.arraysTofind;
 
 namespace SOLLAVO.Core.Security
 {

@@ -182,7 +182,10 @@ namespace SOLLAVO.Core.Security
                 // construction, so the property can still be set after creating the context. If it
                 // is null or empty here, SQL Server configuration fails when the context is first
                 // used.
-                optionsBuilder.UseSqlServer(ConnectionString);
+                if (UseProvider != null)
+                    UseProvider(optionsBuilder, ConnectionString);
+                else
+                    optionsBuilder.UseSqlServer(ConnectionString);
             }
         }
     }

@@ -9,7 +9,7 @@ namespace SOLLAVO.Core.Security.BR
 {
     public class EFContext : SOLLAVOCoreSecurityContext
     {
-        public EFContext() : base(ConfigurationSettings.GetConnectionString("SOLLAVOCoreSecurityContext", "SOLLAVO.Core.Security")) { }
+        public EFContext() : base(ConfigurationSettings.GetConnectionString("SOLLAVOCoreSecurityContext", "SOLLAVO.Core.Security", null)) { }
         
         public EFContext(SOLLAVO.Core.My.ContextRequest contextRequest) : base(ConfigurationSettings.GetConnectionString("SOLLAVOCoreSecurityContext", "SOLLAVO.Core.Security", contextRequest)) {}
     }

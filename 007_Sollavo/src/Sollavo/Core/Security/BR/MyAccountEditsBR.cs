@@ -20,7 +20,6 @@ using SOLLAVO.Core.Linq;
 using SOLLAVO.Core.Data;
 
 using SOLLAVO.Core.Utilities;
-using static SOLLAVO.Core.SysLog;
 using SOLLAVO.Core.My;
 using SOLLAVO.Core.Security.BusinessObjects;
 using static SOLLAVO.Core.Linq.Dynamic;

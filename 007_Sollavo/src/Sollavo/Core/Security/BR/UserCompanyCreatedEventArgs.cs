@@ -21,7 +21,7 @@ namespace SOLLAVO.Core.Security.BR
             CustomParams = new List<SOLLAVO.Core.Common.Entities.CustomParam>();
         }
         
-        public List<SOLLAVO.Core.Common.Entities.CustomParam> CustomParams { get; set; }
+        public List<SOLLAVO.Core.My.CustomParam> CustomParams { get; set; }
 
         public void SetParam(String name, Object value)
         {

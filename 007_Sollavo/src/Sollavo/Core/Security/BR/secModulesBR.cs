@@ -218,6 +218,12 @@ namespace SOLLAVO.Core.Security.BR
             context = new EFContext();
         }
 
+        /// <summary>For reads of the central security store (CurrentContextInfo): no security
+        /// restrictions apply unless asked for.</summary>
+        public secModulesBR(bool useCentralRepository, bool preventSecurity = true) : this(preventSecurity)
+        {
+        }
+
         /// <summary>
         /// Default constructor
         /// </summary>

@@ -17,7 +17,6 @@ using SOLLAVO.Core.Data;
 using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.Utilities;
 using System.Data;
-using static SOLLAVO.Core.Security.Errors.BRErrors;
 using SOLLAVO.Core.Security.BusinessObjects;
 using System.IO;
 using Newtonsoft.Json;
@@ -159,6 +158,12 @@ namespace SOLLAVO.Core.Security.BR
             AppNameKey = "SOLLAVOCoreSecurity";
             EntityKey = "secRole";
             context = new EFContext();
+        }
+
+        /// <summary>For reads of the central security store (CurrentContextInfo): no security
+        /// restrictions apply unless asked for.</summary>
+        public secRolesBR(bool useCentralRepository, bool preventSecurity = true) : this(preventSecurity)
+        {
         }
 
         public secRolesBR(bool preventSecurity): base()

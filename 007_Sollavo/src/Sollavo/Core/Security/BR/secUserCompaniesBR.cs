@@ -16,8 +16,6 @@ using SOLLAVO.Core.Utilities;
 using SOLLAVO.Core.Web;
 using SOLLAVO.Core.Security.BusinessObjects;
 using Microsoft.EntityFrameworkCore;
-using localization = SOLLAVO.Core.Security.Resources.localization;
-using LinqKit;
 using System.Reflection;
 using SOLLAVO.Core.Common.Entities.Metadata;
 
@@ -478,6 +476,12 @@ namespace SOLLAVO.Core.Security.BR
             context = new EFContext();
             
         }
+        /// <summary>For reads of the central security store (CurrentContextInfo): no security
+        /// restrictions apply unless asked for.</summary>
+        public secUserCompaniesBR(bool useCentralRepository, bool preventSecurity = true) : this(preventSecurity)
+        {
+        }
+
         public secUserCompaniesBR(bool preventSecurity)
         {
             AppNameKey = "SOLLAVOCoreSecurity";

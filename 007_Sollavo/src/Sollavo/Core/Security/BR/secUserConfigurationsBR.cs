@@ -1,0 +1,17 @@
+namespace SOLLAVO.Core.Security.BR
+{
+    using SOLLAVO.Core.Security.BusinessObjects;
+
+    /// <summary>Business rules of secUserConfiguration: the uniform members of EntityBR.</summary>
+    public class secUserConfigurationsBR : EntityBR<secUserConfiguration, secUserConfigurationsBR>
+    {
+        public secUserConfigurationsBR() : base("secUserConfiguration")
+        {
+        }
+
+        public secUserConfigurationsBR(bool preventSecurity) : base("secUserConfiguration")
+        {
+            this.PreventSecurity = preventSecurity;
+        }
+    }
+}
