@@ -396,6 +396,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     [NotMapped]
     [DataMember]
     public bool? SendedToOther { get; set; }
+
+    /// <summary>The group (SOLLAVOCollab module) that the message was sent in; not stored by this
+    /// module, so it stays null here.</summary>
+    [NotMapped]
+    public MessageGroup MessageGroup { get; set; }
     #endregion
 
     #region ChangeTracking

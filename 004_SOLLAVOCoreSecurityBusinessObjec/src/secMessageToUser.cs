@@ -282,6 +282,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     [DataMember]
     public string Title { get; set; }
 
+    /// <summary>The message's text (computed from secMessage.ContentMessage).</summary>
+    [NotMapped]
+    public string Content { get; set; }
+
     [NotMapped]
     [DataMember]
     public string From { get; set; }
@@ -309,6 +313,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
       /// Title
       ///</summary>
       public static readonly string Title = "Title";
+      public static readonly string Content = "Content";
       ///<summary>
       /// From
       ///</summary>

@@ -105,34 +105,34 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             /// ChargeOrPayment is [NotMapped], so it is carried in serialization but not stored in
             /// the table.
             /// </summary>
-            public static readonly string ChargeOrPayment = "ChargeOrPayment";
+            public const string ChargeOrPayment = "ChargeOrPayment";
 
-            public static readonly string Amount = "Amount";
-            public static readonly string Comments = "Comments";
-            public static readonly string GuidMovement = "GuidMovement";
-            public static readonly string DateMovement = "DateMovement";
-            public static readonly string UpdatedDate = "UpdatedDate";
-            public static readonly string UpdatedBy = "UpdatedBy";
-            public static readonly string CreatedBy = "CreatedBy";
-            public static readonly string CreatedDate = "CreatedDate";
-            public static readonly string GuidUserPayment = "GuidUserPayment";
-            public static readonly string GuidCompanyAdd = "GuidCompanyAdd";
-            public static readonly string GuidCompanyCharge = "GuidCompanyCharge";
-            public static readonly string GuidUserCharge = "GuidUserCharge";
-            public static readonly string GuidUserAdd = "GuidUserAdd";
-            public static readonly string GuidMoneyMovementType = "GuidMoneyMovementType";
+            public const string Amount = "Amount";
+            public const string Comments = "Comments";
+            public const string GuidMovement = "GuidMovement";
+            public const string DateMovement = "DateMovement";
+            public const string UpdatedDate = "UpdatedDate";
+            public const string UpdatedBy = "UpdatedBy";
+            public const string CreatedBy = "CreatedBy";
+            public const string CreatedDate = "CreatedDate";
+            public const string GuidUserPayment = "GuidUserPayment";
+            public const string GuidCompanyAdd = "GuidCompanyAdd";
+            public const string GuidCompanyCharge = "GuidCompanyCharge";
+            public const string GuidUserCharge = "GuidUserCharge";
+            public const string GuidUserAdd = "GuidUserAdd";
+            public const string GuidMoneyMovementType = "GuidMoneyMovementType";
             /// <summary>
             /// The names after GuidMoneyMovementType are navigation properties and a byte counter,
             /// not table columns of their own.
             /// </summary>
-            public static readonly string Bytes = "Bytes";
-            public static readonly string secMemberModuleCompCovers = "secMemberModuleCompCovers";
-            public static readonly string secMoneyMovementType = "secMoneyMovementType";
-            public static readonly string secUserPayment = "secUserPayment";
-            public static readonly string secUser = "secUser";
-            public static readonly string secUser1 = "secUser1";
-            public static readonly string secCompany = "secCompany";
-            public static readonly string secCompany1 = "secCompany1";
+            public const string Bytes = "Bytes";
+            public const string secMemberModuleCompCovers = "secMemberModuleCompCovers";
+            public const string secMoneyMovementType = "secMoneyMovementType";
+            public const string secUserPayment = "secUserPayment";
+            public const string secUser = "secUser";
+            public const string secUser1 = "secUser1";
+            public const string secCompany = "secCompany";
+            public const string secCompany1 = "secCompany1";
         }
         #endregion
 

@@ -153,6 +153,17 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         [NotMapped]
         public string files_secFile { get; set; }
 
+        /// <summary>The company that the user works in now (set when the company is chosen).</summary>
+        [NotMapped]
+        public System.Guid? GuidCompany { get; set; }
+
+        [NotMapped]
+        public secCompany secCompany { get; set; }
+
+        /// <summary>What the user may do in the current company, built by Security.Permissions.</summary>
+        [NotMapped]
+        public SecurityStructureInfo SecurityInfo { get; set; }
+
         [NotMapped]
         public SOLLAVO.Core.Common.GlobalObjects.UserInfo CreatedByUser { get; set; }
 
@@ -202,10 +213,13 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             public static readonly string TimeZoneId = "TimeZoneId";
             public static readonly string secFile = "secFile";
             public static readonly string AddedBy = "AddedBy";
+            public static readonly string secUserCompanies = "secUserCompanies";
         }
 
         [ForeignKey("GuidFilePhoto")]
         public virtual secFile secFile { get; set; }
+
+        public virtual ICollection<secUserCompany> secUserCompanies { get; set; }
 
         [ForeignKey("GuidAddedBy")]
         public virtual secUser AddedBy { get; set; }
@@ -225,6 +239,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public secUser()
         {
             this.ModifiedProperties = new List<string>();
+            this.secUserCompanies = new HashSet<secUserCompany>();
         }
 
         public secUser(Nullable<System.Guid> guidUser, string userName)

@@ -125,6 +125,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             public static readonly string GuidUserLoginProvider = "GuidUserLoginProvider";
             public static readonly string GuidLoginProvider = "GuidLoginProvider";
             public static readonly string IdUserProvider = "IdUserProvider";
+            public static readonly string UIDFirebase = "UIDFirebase";
             public static readonly string Bytes = "Bytes";
             public static readonly string CreatedDate = "CreatedDate";
             public static readonly string UpdatedDate = "UpdatedDate";
@@ -371,6 +372,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 }
             }
         }
+        /// <summary>The user's id at Firebase, for sign-in through it.</summary>
+        [DataMember]
+        public string UIDFirebase { get; set; }
+
         [DataMember]
         public string IdUserProvider
         {

@@ -13,6 +13,7 @@ using SOLLAVO.Core.BusinessObjects;
 using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.My;
 using Newtonsoft.Json;
+using static SOLLAVO.Core.Api.MyExceptions;
 using Microsoft.Extensions.Primitives;
 using System.Web;
 using SOLLAVO.Core.Common;

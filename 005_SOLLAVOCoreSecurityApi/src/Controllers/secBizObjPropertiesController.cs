@@ -72,11 +72,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 secBizObjPropertyModel model = new secBizObjPropertyModel(item);
                 if (data.ReturnType == "key")
                 {
-                    return ResolveApiResponse("success", item: model.Id);
+                    return ResolveApiResponse("success", null, null, model.Id);
                 }
                 else
                 {
-                    return ResolveApiResponse("success", item: model);
+                    return ResolveApiResponse("success", null, null, model);
                 }
             }
             else
@@ -134,7 +134,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		protected override ActionResult ApiGetByCount(string filter, ContextRequest contextRequest)
         {                                         
             int count = secBizObjPropertiesBR.Instance.GetCount(filter, contextRequest);
-            return ResolveApiResponse("success", item: count);
+            return ResolveApiResponse("success", null, null, count);
         }
 		[ApiExplorerSettings(IgnoreApi = true)]
 		protected override ActionResult ApiGetByKeyJson(string id, ContextRequest contextRequest)
@@ -143,7 +143,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             // returns null for an unknown key, and null is sent as the item of a "success"
             // response.
             var model = GetByKey(id, contextRequest, true);
-            return ResolveApiResponse("success", item: model);
+            return ResolveApiResponse("success", null, null, model);
         }
 
 		[ApiExplorerSettings(IgnoreApi = true)]

@@ -77,9 +77,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				secBizPropertyDescriptionModel model = new secBizPropertyDescriptionModel(item);
 
             	if (data.ReturnType == "key")
-            	    return ResolveApiResponse("success", id: model.Id);
+            	    return ResolveApiResponse("success", null, null, model.Id);
             	else
-					return ResolveApiResponse("success", data: model);
+					return ResolveApiResponse("success", null, null, model);
             }
             else
             {
@@ -147,14 +147,14 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         {
             int count = BR.secBizPropertyDescriptionsBR.Instance.GetCount(filter, contextRequest);
 
-			return ResolveApiResponse("success", data: count);
+			return ResolveApiResponse("success", null, null, count);
 		}
 		[ApiExplorerSettings(IgnoreApi = true)]
 		protected override ActionResult ApiGetByKeyJson(string id, ContextRequest contextRequest)
 		{
 			secBizPropertyDescriptionModel model = GetByKey(id, contextRequest, true);
 
-			return ResolveApiResponse("success", data: model);
+			return ResolveApiResponse("success", null, null, model);
 		}
 
 		[ApiExplorerSettings(IgnoreApi = true)]

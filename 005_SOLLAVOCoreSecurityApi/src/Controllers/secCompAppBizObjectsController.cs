@@ -60,11 +60,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 if (data.ReturnType == "key")
                 {
-                    return ResolveApiResponse("success", returnObj: model.Id);
+                    return ResolveApiResponse("success", null, null, model.Id);
                 }
                 else
                 {
-                    return ResolveApiResponse("success", returnObj: model);
+                    return ResolveApiResponse("success", null, null, model);
                 }
             }
             else
@@ -128,7 +128,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         {
             int count = secCompAppBizObjectsBR.Instance.GetCount(filter, contextRequest);
 
-            return ResolveApiResponse("success", returnObj: count);
+            return ResolveApiResponse("success", null, null, count);
         }
 
         [ApiExplorerSettings(IgnoreApi = true)]
@@ -136,7 +136,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         {
             secCompAppBizObjectModel data = GetByKey(id, contextRequest, true);
 
-            var result = ResolveApiResponse("success", returnObj: data);
+            var result = ResolveApiResponse("success", null, null, data);
             return result;
         }
 

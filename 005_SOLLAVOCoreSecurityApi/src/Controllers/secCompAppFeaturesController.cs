@@ -504,7 +504,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 						PathName = "SOLLAVOCoreSecurity/",
 						IsNavigationProperty = false,
 						IsNavigationPropertyMany = false,
-						SortBy = nameof(global::SOLLAVO.Core.Security.BusinessObjects.BusinessObject.CreatedDate),
+						SortBy = "CreatedDate",
 						SystemProperty = SystemProperties.Createdate,
 					});
 				}
@@ -528,14 +528,14 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 						PathName = "SOLLAVOCoreSecurity/",
 						IsNavigationProperty = false,
 						IsNavigationPropertyMany = false,
-						SortBy = nameof(global::SOLLAVO.Core.Security.BusinessObjects.BusinessObject.UpdatedDate),
+						SortBy = "UpdatedDate",
 						IsUpdatedDate = true,
 						SystemProperty = SystemProperties.ModifiedDate,
 					});
 				}
                 
 				// Property Navigation
-				if (addAllProperties || specificProperties.Contains(nameof(Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel.secCompany)))
+				if (addAllProperties || specificProperties.Contains("secCompany"))
 				{
 					customProperties = new List<CustomProperty>();
 
@@ -562,17 +562,17 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 						Nullable = true,
 						Order = 109,
 						CustomProperties = customProperties,
-						PropertyName = nameof(Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel.secCompany),
-						TypeName = "SOLLAVOCoreSecurityModel." + nameof(Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel.secCompany),
+						PropertyName = "secCompany",
+						TypeName = "SOLLAVOCoreSecurityModel." + "secCompany",
 						IsDefaultProperty = false,
 						PathName = "SOLLAVOCoreSecurity/secCompanies" ,
 						IsNavigationProperty = true,
 						IsNavigationPropertyMany = false,
-						SortBy = nameof(Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel.secCompany) + ".Name",
+						SortBy = "secCompany" + ".Name",
 					});
 				}            
 				// Property Navigation
-				if (addAllProperties || specificProperties.Contains(nameof(Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel.secFeatureConcept)))
+				if (addAllProperties || specificProperties.Contains("secFeatureConcept"))
 				{
 					customProperties = new List<CustomProperty>();
 
@@ -596,17 +596,17 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 						Nullable = true,
 						Order = 110,
 						CustomProperties = customProperties,
-						PropertyName = nameof(Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel.secFeatureConcept),
-						TypeName = "SOLLAVOCoreSecurityModel." + nameof(Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel.secFeatureConcept),
+						PropertyName = "secFeatureConcept",
+						TypeName = "SOLLAVOCoreSecurityModel." + "secFeatureConcept",
 						IsDefaultProperty = false,
 						PathName = "SOLLAVOCoreSecurity/secFeatureConcepts" ,
 						IsNavigationProperty = true,
 						IsNavigationPropertyMany = false,
-						SortBy = nameof(Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel.secFeatureConcept) + ".Name",
+						SortBy = "secFeatureConcept" + ".Name",
 					});
 				}            
 				// Property Navigation
-				if (addAllProperties || specificProperties.Contains(nameof(Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel.secModule)))
+				if (addAllProperties || specificProperties.Contains("secModule"))
 				{
 					customProperties = new List<CustomProperty>();
 
@@ -630,17 +630,17 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 						Nullable = true,
 						Order = 111,
 						CustomProperties = customProperties,
-						PropertyName = nameof(Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel.secModule),
-						TypeName = "SOLLAVOCoreSecurityModel." + nameof(Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel.secModule),
+						PropertyName = "secModule",
+						TypeName = "SOLLAVOCoreSecurityModel." + "secModule",
 						IsDefaultProperty = false,
 						PathName = "SOLLAVOCoreSecurity/secModules" ,
 						IsNavigationProperty = true,
 						IsNavigationPropertyMany = false,
-						SortBy = nameof(Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel.secModule) + ".Name",
+						SortBy = "secModule" + ".Name",
 					});
 				}            
 				// Property Navigation
-				if (addAllProperties || specificProperties.Contains(nameof(Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel.secCompanyModule)))
+				if (addAllProperties || specificProperties.Contains("secCompanyModule"))
 				{
 					customProperties = new List<CustomProperty>();
 
@@ -664,13 +664,13 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 						Nullable = true,
 						Order = 112,
 						CustomProperties = customProperties,
-						PropertyName = nameof(Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel.secCompanyModule),
-						TypeName = "SOLLAVOCoreSecurityModel." + nameof(Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel.secCompanyModule),
+						PropertyName = "secCompanyModule",
+						TypeName = "SOLLAVOCoreSecurityModel." + "secCompanyModule",
 						IsDefaultProperty = false,
 						PathName = "SOLLAVOCoreSecurity/secCompanyModules" ,
 						IsNavigationProperty = true,
 						IsNavigationPropertyMany = false,
-						SortBy = nameof(Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel.secCompanyModule) + ".CustomDomain",
+						SortBy = "secCompanyModule" + ".CustomDomain",
 					});
 				}
                 

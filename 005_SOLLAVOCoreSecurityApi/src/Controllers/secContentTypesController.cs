@@ -13,6 +13,7 @@ using SOLLAVO.Core.Data;
 using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.Security.Api.Models.secContentTypes;
 using SOLLAVO.Core.Security.BusinessObjects;
+using SOLLAVO.Core.Security.BR;
 using SOLLAVO.Core.My;
 
 

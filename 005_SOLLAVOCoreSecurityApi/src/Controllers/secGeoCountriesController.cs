@@ -309,7 +309,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     {
                         // Route ids use '-' where the encoded key has '/', so the dashes are
                         // turned back before the key is decoded.
-                        idField = Utils.GetPropertyKey(ciString: idField.Replace("-", "/"), documentName: "GuidCountry");
+                        idField = Utils.GetPropertyKey(idField.Replace("-", "/"), "GuidCountry");
                     }
                     else
                     {
@@ -618,7 +618,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     // Decodes the encrypted key with no document name. The result must parse as a
                     // GUID, or the constructor throws.
-                    keyFound = new Guid(Utils.GetPropertyKey(ciString: key, documentName: null) );
+                    keyFound = new Guid(Utils.GetPropertyKey(key, null) );
                 }
                 uiModel = new secGeoCountryModel();
                 if(contextRequest == null)

@@ -67,16 +67,16 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 var _out = new secGeoZipCodeModel(_model);
                 if (data.ReturnType == "key")
                 {
-                    return ResolveApiResponse("success", message: null, errorKey: null, model: _out.Id);
+                    return ResolveApiResponse("success", null, null, _out.Id);
                 }
                 else
                 {
-                    return ResolveApiResponse("success", message: null, errorKey: null, model: _out);
+                    return ResolveApiResponse("success", null, null, _out);
                 }
             }
             else
             {
-                return ResolveApiResponse("success", message: null, errorKey: null, model: null);
+                return ResolveApiResponse("success", null, null, null);
             }
         }
         [ApiExplorerSettings(IgnoreApi = true)]
@@ -91,7 +91,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
 
             secGeoZipCodesBR.Instance.CreateBulk(list, contextRequest);
-            return ResolveApiResponse("success", message: null, errorKey: null, model: null);
+            return ResolveApiResponse("success", null, null, null);
         }
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override ActionResult ApiGetByJson(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, object[] extraParams)
@@ -128,7 +128,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override ActionResult ApiGetByCount(string filter, ContextRequest contextRequest)
         {
             var _models = secGeoZipCodesBR.Instance.GetCount(filter, contextRequest);
-            return ResolveApiResponse("success", message: null, errorKey: null, model: _models);
+            return ResolveApiResponse("success", null, null, _models);
         }
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override ActionResult ApiGetByKeyJson(string id, ContextRequest contextRequest)
@@ -136,7 +136,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             // dec is true here, so the id must already be a plain Guid string; an id in another
             // format makes the Guid constructor throw.
             var _models = GetByKey(id, contextRequest, dec: true);
-            return ResolveApiResponse("success", message: null, errorKey: null, model: _models);
+            return ResolveApiResponse("success", null, null, _models);
         }
         #region Delete
         [ApiExplorerSettings(IgnoreApi = true)]
@@ -155,7 +155,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 secGeoZipCodesBR.Instance.Delete(list, contextRequest);
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("success", message: null, errorKey: null, model: null);
+                    return ResolveApiResponse("success", null, null, null);
                 }
                 else
                 {
@@ -168,7 +168,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", errorKey: "exception", message: ex.ToString(), model: null);
+                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
                 }
                 else
                 {
@@ -211,7 +211,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("success", message: null, errorKey: null, model: null);
+                    return ResolveApiResponse("success", null, null, null);
                 }
                 else
                 {
@@ -223,7 +223,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", errorKey: "exception", message: ex.ToString(), model: null);
+                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
                 }
                 else
                 {

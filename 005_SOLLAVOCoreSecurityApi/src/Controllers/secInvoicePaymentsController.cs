@@ -9,6 +9,7 @@ using SOLLAVO.Core.Api.Controllers;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Security.BR;
 using SOLLAVO.Core.Api.Models;
+using static SOLLAVO.Core.Api.WebConfig;
 using SOLLAVO.Core.My;
 using SOLLAVO.Core.Api;
 using SOLLAVO.Core.Security.Api.Models.secInvoicePayments;

@@ -10,6 +10,7 @@ using SOLLAVO.Core.Api.Controllers;
 using Utils = SOLLAVO.Core.Entities.Utils;
 using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.Entities;
+using SOLLAVO.Core.Security.BR;
 using BussinessModel = SOLLAVO.Core.Security.BusinessObjects.secMessageNotificationTemplate;
 using PresentationModel = SOLLAVO.Core.Security.Api.Models.secMessageNotificationTemplates.secMessageNotificationTemplateModel;
 using SOLLAVO.Core.My;
@@ -66,9 +67,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 var model = new SOLLAVO.Core.Security.Api.Models.secMessageNotificationTemplates.secMessageNotificationTemplateModel(result);
                 if (data.ReturnType == "key")
-                    return ResolveApiResponse("success", result: model.Id);
+                    return ResolveApiResponse("success", null, null, model.Id);
                 else
-                    return ResolveApiResponse("success", result: model);
+                    return ResolveApiResponse("success", null, null, model);
             }
             else
                 return ResolveApiResponse("success");
@@ -125,7 +126,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override ActionResult ApiGetByCount(string filter, ContextRequest contextRequest)
         {
             var result = secMessageNotificationTemplatesBR.Instance.GetCount(filter, contextRequest);
-            return ResolveApiResponse("success", result: result);
+            return ResolveApiResponse("success", null, null, result);
         }
 
         [ApiExplorerSettings(IgnoreApi = true)]
@@ -134,7 +135,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             // The id is treated as a plain Guid string (dec is true). A missing record comes back
             // as a success with a null result.
             var result = GetByKey(id, contextRequest, true);
-            return ResolveApiResponse("success", result: result);
+            return ResolveApiResponse("success", null, null, result);
         }
 
         [ApiExplorerSettings(IgnoreApi = true)]

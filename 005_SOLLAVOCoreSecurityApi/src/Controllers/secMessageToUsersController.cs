@@ -76,11 +76,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 var r = new secMessageToUserModel(d);
                 if (data.ReturnType.Equals("key"))
                 {
-                    return ResolveApiResponse("success", message: null, exception: null, customResult: r.Id);
+                    return ResolveApiResponse("success", null, null, r.Id);
                 }
-                return ResolveApiResponse("success", message: null, exception: null, customResult: r);
+                return ResolveApiResponse("success", null, null, r);
             }
-            return ResolveApiResponse("success", message: null, exception: null, customResult: null);
+            return ResolveApiResponse("success", null, null, null);
         }
 
         [Microsoft.AspNetCore.Mvc.ApiExplorerSettings(IgnoreApi = true)]
@@ -92,7 +92,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 bos.Add(model.GetBusinessObject());
             }
             secMessageToUsersBR.Instance.CreateBulk(bos, contextRequest);
-            return ResolveApiResponse("success", message: null, exception: null, customResult: null);
+            return ResolveApiResponse("success", null, null, null);
         }
 
         [Microsoft.AspNetCore.Mvc.ApiExplorerSettings(IgnoreApi = true)]
@@ -130,14 +130,14 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override ActionResult ApiGetByCount(string filter, ContextRequest contextRequest)
         {
             var count = BR.secMessageToUsersBR.Instance.GetCount(filter, contextRequest);
-            return ResolveApiResponse("success", message: null, exception: null, customResult: count);
+            return ResolveApiResponse("success", null, null, count);
         }
 
         [Microsoft.AspNetCore.Mvc.ApiExplorerSettings(IgnoreApi = true)]
         protected override ActionResult ApiGetByKeyJson(string id, ContextRequest contextRequest)
         {
             var model = GetByKey(id, contextRequest, true);
-            return ResolveApiResponse("success", message: null, exception: null, customResult: model);
+            return ResolveApiResponse("success", null, null, model);
         }
 
         [Microsoft.AspNetCore.Mvc.ApiExplorerSettings(IgnoreApi = true)]
@@ -155,7 +155,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("success", message: null, exception: null, customResult: null);
+                    return ResolveApiResponse("success", null, null, null);
                 }
                 else
                 {
@@ -166,7 +166,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", exception: ex.ToString(), customResult: null);
+                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
                 }
                 else
                 {
@@ -204,7 +204,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("success", message: null, exception: null, customResult: null);
+                    return ResolveApiResponse("success", null, null, null);
                 }
                 else
                 {
@@ -215,7 +215,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", exception: ex.ToString(), customResult: null);
+                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
                 }
                 else
                 {

@@ -82,11 +82,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 secNotificationPriorityModel model = new secNotificationPriorityModel(item);
                 if (data.ReturnType == "key")
                 {
-                    return ResolveApiResponse("success", response: model.Id);
+                    return ResolveApiResponse("success", null, null, model.Id);
                 }
                 else
                 {
-                    return ResolveApiResponse("success", response: model);
+                    return ResolveApiResponse("success", null, null, model);
                 }
             }
             else
@@ -157,7 +157,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             int total = secNotificationPrioritiesBR.Instance.GetCount(filter, contextRequest);
 
             //Return
-            return ResolveApiResponse("success", response: total);
+            return ResolveApiResponse("success", null, null, total);
         }
 
         [ApiExplorerSettings(IgnoreApi = true)]
@@ -167,7 +167,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             secNotificationPriorityModel item = GetByKey(id, contextRequest, true);
 
             //Return
-            return ResolveApiResponse("success", response: item);
+            return ResolveApiResponse("success", null, null, item);
         }
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override ActionResult ApiDeleteGen(List<secNotificationPriorityModel> models, ContextRequest contextRequest)
@@ -195,7 +195,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", message: "exception", response: ex.Message);
+                    return ResolveApiResponse("error", "exception", ex.Message, null);
 
                 }
                 // Outside REST requests the error is returned as a bare JSON string holding only
@@ -246,7 +246,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", message: "exception", response: ex.Message);
+                    return ResolveApiResponse("error", "exception", ex.Message, null);
 
                 }
                 return Json(ex.Message);

@@ -342,7 +342,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     // A key that is not decrypted has its dashes turned back into slashes before
                     // Utils.GetPropertyKey resolves it against "GuidUser". A decrypted key is
                     // replaced by id only when id has a value.
-                    if (!decripted) { pkValue = Utils.GetPropertyKey(pkValue.Replace("-", "/"), "GuidUser"); }
+                    if (!decripted) { pkValue = Entities.Utils.GetPropertyKey(pkValue.Replace("-", "/"), "GuidUser"); }
                     else
                     {
                         if (id != null)
@@ -1365,7 +1365,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 else
                 {
-                    guidUser = new Guid(Utils.GetPropertyKey(aId, null));
+                    guidUser = new Guid(Entities.Utils.GetPropertyKey(aId, null));
                 }
 
 

@@ -62,9 +62,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 var model = new secRoleModuleObjectPermissionModel(r);
                 if (data.ReturnType == "key")
-                    return ResolveApiResponse("success", returnValue: model.Id);
+                    return ResolveApiResponse("success", null, null, model.Id);
                 else
-                    return ResolveApiResponse("success", returnValue: model);
+                    return ResolveApiResponse("success", null, null, model);
             }
             return ResolveApiResponse("success");
         }
@@ -113,13 +113,13 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         {
             // The count uses the raw filter with no URL decoding, unlike GetByForShow.
             var r = secRoleModuleObjectPermissionsBR.Instance.GetCount(filter, contextRequest);
-            return ResolveApiResponse("success", returnValue: r);
+            return ResolveApiResponse("success", null, null, r);
         }
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override ActionResult ApiGetByKeyJson(string id, ContextRequest contextRequest)
         {
             var r = GetByKey(id, contextRequest, true);
-            return ResolveApiResponse("success", returnValue: r);
+            return ResolveApiResponse("success", null, null, r);
         }
 
         [ApiExplorerSettings(IgnoreApi = true)]
@@ -143,7 +143,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
                 if (this.IsRESTRequest)
-                    return ResolveApiResponse("error", errorCode: "exception", msg: ex.ToString());
+                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
                 else
                     return Json(ex.ToString());
             }
@@ -186,7 +186,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 // Non-REST callers get the exception text serialized as JSON. Success is reported
                 // as plain "ok".
                 if (this.IsRESTRequest)
-                    return ResolveApiResponse("error", errorCode: "exception", msg: ex.ToString());
+                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
                 else
                     return Json(ex.ToString());
             }
@@ -424,7 +424,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
             }
 
-            var businessModels = secRoleModuleObjectPermissionsBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize: pageSize, page: page, orderBy: orderBy, sortDirection: orderDir, useMode: GetUseMode(), contextRequest: contextRequest, extraParams: extraParams);
+            var businessModels = secRoleModuleObjectPermissionsBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize: pageSize, page: page, orderBy: orderBy, orderDir: orderDir, useMode: GetUseMode(), contextRequest: contextRequest, extraParams: extraParams);
 
             secRoleModuleObjectPermissionModel model = null;
             List<secRoleModuleObjectPermissionModel> models = new List<secRoleModuleObjectPermissionModel>();

@@ -13,6 +13,7 @@ using SOLLAVO.Core.Api.Controllers;
 using SOLLAVO.Core.Api.Models;
 using System.Dynamic;
 using System.Linq;
+using System.IO;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Security.BR;
 

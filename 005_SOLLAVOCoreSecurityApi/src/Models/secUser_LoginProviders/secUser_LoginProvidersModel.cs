@@ -15,6 +15,31 @@ namespace SOLLAVO.Core.Security.Api.Models.secUser_LoginProviders
 /// </summary>
 public class secUser_LoginProvidersModel :ModelBase
     {
+    /// <summary>The names of the model's properties, for filters and field lists.</summary>
+    public struct PropertyNames
+    {
+        public const string AccessToken = "AccessToken";
+        public const string AvatarUrl = "AvatarUrl";
+        public const string Bytes = "Bytes";
+        public const string CreatedDate = "CreatedDate";
+        public const string Email = "Email";
+        public const string FavoriteName = "FavoriteName";
+        public const string FirstName = "FirstName";
+        public const string GuidFile = "GuidFile";
+        public const string GuidLoginProvider = "GuidLoginProvider";
+        public const string GuidUser = "GuidUser";
+        public const string GuidUserLoginProvider = "GuidUserLoginProvider";
+        public const string IdUserProvider = "IdUserProvider";
+        public const string IsEmailValid = "IsEmailValid";
+        public const string LastName = "LastName";
+        public const string UpdatedDate = "UpdatedDate";
+        public const string UrlProfile = "UrlProfile";
+        public const string UserName = "UserName";
+        public const string secFile = "secFile";
+        public const string secLoginProvider = "secLoginProvider";
+        public const string secUser = "secUser";
+    }
+
         public string _IsEmailValidText = null;
         public string _BytesText = null;
         public string _IsDeletedText = null;

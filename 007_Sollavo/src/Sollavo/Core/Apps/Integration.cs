@@ -17,6 +17,7 @@ using System.Linq.Expressions;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.ViewFeatures;
 using IMyIntegratedEntity = SOLLAVO.Core.Entities.IMyIntegratedEntity;
+using NameValue = SOLLAVO.Core.Entities.NameValue;
 
 namespace SOLLAVO.Core.Apps
 {

@@ -116,6 +116,14 @@ namespace SOLLAVO.Core.BR
             return item;
         }
 
+        /// <summary>The same, for the callers that name the item type.</summary>
+        protected TItem GetSummaryOperation<TItem>(DbContext efContext, TItem item, string function, string filterString, string usemode,
+            object option1, object option2, object option3, object option4, object option5, object option6,
+            ContextRequest contextRequest, params string[] fields) where TItem : T
+        {
+            return (TItem)GetSummaryOperation(efContext, (T)item, function, filterString, usemode, option1, option2, option3, option4, option5, option6, contextRequest, fields);
+        }
+
         private ContextRequest Prepare(ContextRequest contextRequest, string usemode)
         {
             if (contextRequest == null) contextRequest = new ContextRequest();

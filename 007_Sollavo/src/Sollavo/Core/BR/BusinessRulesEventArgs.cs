@@ -28,6 +28,9 @@ namespace SOLLAVO.Core.BR
         public string FilterExpressionString { get; set; }
         public string StringIncludes { get; set; }
 
+        /// <summary>Set when the items already carry their computed fields.</summary>
+        public bool IncludingComputedLinq { get; set; }
+
         /// <summary>Computed fields (name, dynamic LINQ over the item) set on every result item.</summary>
         public List<SelectedField> ComputedFields { get; private set; }
 

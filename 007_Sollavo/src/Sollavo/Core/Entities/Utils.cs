@@ -16,10 +16,33 @@ namespace SOLLAVO.Core.Entities
             foreach (var itemObj in itemsObj)
             {
                 var item = Activator.CreateInstance(type);
-                ((System.Collections.IList)itemList).Add(SOLLAVO.Core.BR.Utils.GetConverted(item, itemObj, specificProperties));
+                ((System.Collections.IList)itemList).Add(GetConverted(item, itemObj, specificProperties));
             }
 
             return itemList;
+        }
+
+        /// <summary>
+        /// Copies the named properties (all readable ones when none are named) from source into
+        /// target where target has a writable property of that name and a fitting type, and
+        /// returns target.
+        /// </summary>
+        public static object GetConverted(object target, object source, params string[] properties)
+        {
+            if (source == null) return target;
+            var names = (properties == null || properties.Length == 0)
+                ? source.GetType().GetProperties().Select(p => p.Name).ToArray()
+                : properties;
+            foreach (var name in names.Where(n => !string.IsNullOrEmpty(n)).Distinct())
+            {
+                PropertyInfo from = source.GetType().GetProperty(name);
+                PropertyInfo to = target.GetType().GetProperty(name);
+                if (from == null || to == null || !from.CanRead || !to.CanWrite) continue;
+                object value = from.GetValue(source);
+                if (value == null || to.PropertyType.IsInstanceOfType(value))
+                    to.SetValue(target, value);
+            }
+            return target;
         }
 
         public static string GetIdQueryString(object entity, params string[] propertyNames)
@@ -202,7 +225,7 @@ namespace SOLLAVO.Core.Entities
             return IsNativeType(t) ? false : true;
         }
 
-        public static string GetPropertyKey(string key, string propertyName)
+        public static string GetPropertyKey(string key, string propertyName = null)
         {
             key = Globals.Security.DecryptString(key.Replace(" ", "+"));
 

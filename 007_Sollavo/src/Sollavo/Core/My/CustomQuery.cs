@@ -17,12 +17,13 @@ namespace SOLLAVO.Core.My
             SpecificProperties = new List<string>();
             SelectedFields = new List<SelectedField>();
             CustomParams = new List<CustomParam>();
+            Filters = new List<string>();
         }
 
         public List<string> SpecificProperties { get; set; }
         public List<SelectedField> SelectedFields { get; set; }
         public string FilterExpressionString { get; set; }
-        public string Filters { get; set; }
+        public List<string> Filters { get; set; }
         public string OrderBy { get; set; }
         public SortDirection? SortDirection { get; set; }
         public int? Page { get; set; }

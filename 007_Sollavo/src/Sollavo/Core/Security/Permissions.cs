@@ -17,6 +17,7 @@ using SOLLAVO.Core.My;
 using FastMember;
 using SOLLAVO.Core.Localization;
 using SOLLAVO.Core.Security.BR;
+using SOLLAVO.Core.Resources;
 using static SOLLAVO.Core.Globals.Security;
 using Newtonsoft.Json;
 using Microsoft.AspNetCore.Http;

@@ -158,8 +158,9 @@ namespace SOLLAVO.Core.Statics
                 // only the record itself and not the graph it points to. The caller's object is
                 // changed in place.
                 obj = MinimizeObject(obj, out matches);
-                System.Runtime.Serialization.Formatters.Binary.BinaryFormatter serializer = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                serializer.Serialize(stream, obj);
+                // BinaryFormatter is gone from .NET 9 on: the record is measured in its JSON form.
+                byte[] serialized = Encoding.UTF8.GetBytes(Newtonsoft.Json.JsonConvert.SerializeObject(obj, new Newtonsoft.Json.JsonSerializerSettings() { ReferenceLoopHandling = Newtonsoft.Json.ReferenceLoopHandling.Ignore }));
+                stream.Write(serialized, 0, serialized.Length);
 
                 // The stored size is the serialized length, plus the number of digits in that
                 // length, plus 36 per relation cleared by MinimizeObject, all times 3. For
@@ -1533,7 +1534,7 @@ namespace SOLLAVO.Core.Statics
                                 }
 
                                 ItemStatic v = new ItemStatic();
-                                v = (ItemStatic)BR.Utils.GetConverted(v, item, "CreatedDate", "UpdatedDate", "Bytes", itemCompanyProp);
+                                v = (ItemStatic)Entities.Utils.GetConverted(v, item, "CreatedDate", "UpdatedDate", "Bytes", itemCompanyProp);
                                 data.Add(v);    
                             }
 

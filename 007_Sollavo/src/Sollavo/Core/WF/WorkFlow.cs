@@ -5,6 +5,7 @@ using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.Globalization;
 using SOLLAVO.Core.My;
 using SOLLAVO.Core.Net;
+using SOLLAVO.Core.Resources;
 using SOLLAVO.Core.Security.BR;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Web;
@@ -429,7 +430,7 @@ namespace SOLLAVO.Core.WF
                     }
                 }
 
-                html = html.Replace("{URL}", Urls.GetHome(contextRequest) + "/" + businessObject.secModule.ModuleKey + "/" + businessObject.EntitySetName + "/" + modeModule + "DetailsGen/" + Utils.GetKey(item, entInfo.PropertyKeyName).Replace("/", "-"));
+                html = html.Replace("{URL}", Urls.GetHome(contextRequest) + "/" + businessObject.secModule.ModuleKey + "/" + businessObject.EntitySetName + "/" + modeModule + "DetailsGen/" + Entities.Utils.GetKey(item, entInfo.PropertyKeyName).Replace("/", "-"));
 
                 string subject = string.Format("{0}: {1}", process.Title, activity.Title);
 
@@ -508,7 +509,7 @@ namespace SOLLAVO.Core.WF
                 }
 
 
-                html = html.Replace("{URL}", Urls.GetHome() + "/" + businessObject.secModule.ModuleKey + "/" + businessObject.EntitySetName + "/" + modeModule + "DetailsGen/" + Utils.GetKey(item, entInfo.PropertyKeyName).Replace("/", "-"));
+                html = html.Replace("{URL}", Urls.GetHome() + "/" + businessObject.secModule.ModuleKey + "/" + businessObject.EntitySetName + "/" + modeModule + "DetailsGen/" + Entities.Utils.GetKey(item, entInfo.PropertyKeyName).Replace("/", "-"));
 
 
 

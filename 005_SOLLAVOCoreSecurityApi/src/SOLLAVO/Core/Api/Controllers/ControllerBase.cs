@@ -9,6 +9,11 @@ using SOLLAVO.Core.My;
 
 namespace SOLLAVO.Core.Api.Controllers
 {
+    /// <summary>What the generic controllers share whatever their model (a UI model's Controller).</summary>
+    public abstract class ControllerBase : Controller
+    {
+    }
+
     /// <summary>
     /// Base of the generated CRUD controllers. It holds the routed actions under
     /// /[area]/[controller]/…: Get, Get/{id}, GetCount, Create, CreateBulk, Update, Delete and
@@ -16,9 +21,14 @@ namespace SOLLAVO.Core.Api.Controllers
     /// hands on to the hook (ApiGetByJson, ApiCreateGen, …) that the controller overrides; the
     /// controller's hooks go through its BR class to the EF context.
     /// </summary>
-    public abstract class ControllerBase<T> : Controller where T : class
+    public abstract class ControllerBase<T> : ControllerBase where T : class
     {
         private ContextRequest contextRequest;
+
+        /// <summary>The status and reason words of the answer, as some controllers name them.</summary>
+        protected const string ActionCompleted = "success";
+        protected const string ActionCompletedWithErrors = "error";
+        protected const string ActionErrorException = "exception";
 
         /// <summary>The request's context, built on first use.</summary>
         public ContextRequest ContextRequest
@@ -235,6 +245,19 @@ namespace SOLLAVO.Core.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected virtual void OnVirtualLayoutSettings(object sender, MyEventArgs<UIModel<T>> e) { }
 
+        /// <summary>Called by a controller before and after it updates or deletes models.</summary>
+        [ApiExplorerSettings(IgnoreApi = true)]
+        protected virtual void OnUpdating(List<T> models) { }
+
+        [ApiExplorerSettings(IgnoreApi = true)]
+        protected virtual void OnUpdated(List<T> models) { }
+
+        [ApiExplorerSettings(IgnoreApi = true)]
+        protected virtual void OnDeleting(List<T> models) { }
+
+        [ApiExplorerSettings(IgnoreApi = true)]
+        protected virtual void OnDeleted(List<T> models) { }
+
         #endregion
 
         #region Helpers
@@ -244,7 +267,7 @@ namespace SOLLAVO.Core.Api.Controllers
         /// the answer (ContextRequest.ReplaceApiResponse), that one is sent instead.
         /// </summary>
         [ApiExplorerSettings(IgnoreApi = true)]
-        protected ActionResult ResolveApiResponse(string status, string reason = null, string message = null, object data = null)
+        protected ActionResult ResolveApiResponse(object status, object reason = null, string message = null, object data = null)
         {
             var http = ControllerContext?.HttpContext;
             if (http != null && http.Items.TryGetValue("api-response", out object replaced) && replaced is ApiWrapperResponse replacedResponse)
@@ -253,7 +276,14 @@ namespace SOLLAVO.Core.Api.Controllers
                     return Content(Convert.ToString(replacedResponse.data), "application/json");
                 return Json(replacedResponse);
             }
-            return Json(new ApiWrapperResponse() { status = status, reason = reason, message = message, data = data });
+            return Json(new ApiWrapperResponse() { status = status?.ToString(), reason = reason?.ToString(), message = message, data = data });
+        }
+
+        /// <summary>The same answer, for the callers that name the argument types.</summary>
+        [ApiExplorerSettings(IgnoreApi = true)]
+        protected ActionResult ResolveApiResponse<TStatus, TReason, TMessage, TData>(TStatus status, TReason reason, TMessage message, TData data)
+        {
+            return ResolveApiResponse((object)status, (object)reason, message?.ToString(), (object)data);
         }
 
         /// <summary>Runs the query through the controller's GetByForShow and answers with the items.</summary>
@@ -271,11 +301,21 @@ namespace SOLLAVO.Core.Api.Controllers
             return GetRouteDataOrQueryParam("usemode") ?? contextRequest?.ApiWrapper?.Usemode;
         }
 
-        /// <summary>The application that the request overrides ("overrideApp"), else the given one.</summary>
+        /// <summary>The application that the request overrides ("overrideApp" or the wrapper's).</summary>
         [ApiExplorerSettings(IgnoreApi = true)]
-        protected string GetOverrideApp(string defaultApp = null)
+        protected string GetOverrideApp()
         {
-            return GetRouteDataOrQueryParam("overrideApp") ?? contextRequest?.ApiWrapper?.OverrideAppNameKey ?? defaultApp;
+            return GetRouteDataOrQueryParam("overrideApp") ?? contextRequest?.ApiWrapper?.OverrideAppNameKey;
+        }
+
+        /// <summary>The application that the given (else this) controller context's request overrides.</summary>
+        [ApiExplorerSettings(IgnoreApi = true)]
+        protected string GetOverrideApp(ControllerContext controllerContext)
+        {
+            var request = (controllerContext ?? ControllerContext)?.HttpContext?.Request;
+            if (request != null && request.Query.ContainsKey("overrideApp"))
+                return request.Query["overrideApp"].ToString();
+            return GetOverrideApp();
         }
 
         [ApiExplorerSettings(IgnoreApi = true)]

@@ -13,7 +13,7 @@ namespace SOLLAVO.Core.Api.Models
         public string PropertyName { get; set; }
         public string PropertyDisplayName { get; set; }
         public int Order { get; set; }
-        public int MaxLength { get; set; }
+        public int? MaxLength { get; set; }
         public string TypeName { get; set; }
         public string PathName { get; set; }
         public string SortBy { get; set; }

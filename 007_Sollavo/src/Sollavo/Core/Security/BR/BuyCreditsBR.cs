@@ -5,6 +5,7 @@ using System.Linq.Expressions;
 using System.Text;
 using System.Xml.Linq;
 using LinqKit;
+using EFCore.BulkExtensions;
 using SOLLAVO.Core.Apps;
 using SOLLAVO.Core.BR;
 using SOLLAVO.Core.Common;

@@ -71,6 +71,11 @@ namespace SOLLAVO.Core.Security.BR
             return this.GetBy(KeyEquals(key)).FirstOrDefault();
         }
 
+        public T GetByKey(Guid key, bool loadIncludes)
+        {
+            return this.GetByKey(key);
+        }
+
         public T GetByKey(Guid key, params Expression<Func<T, object>>[] includes)
         {
             return this.GetBy(KeyEquals(key), new ContextRequest(), includes).FirstOrDefault();
@@ -88,6 +93,40 @@ namespace SOLLAVO.Core.Security.BR
             using (EFContext context = new EFContext())
             {
                 return base.GetBy(context, KeyEquals(key), contextRequest, includes).FirstOrDefault();
+            }
+        }
+
+        public T GetByKey(Guid key1, Guid key2, string usemode, ContextRequest contextRequest, string includes)
+        {
+            return GetByCompositeKey(usemode, contextRequest, includes, key1, key2);
+        }
+
+        public T GetByKey(Guid key1, Guid key2, Guid key3, string usemode, ContextRequest contextRequest, string includes)
+        {
+            return GetByCompositeKey(usemode, contextRequest, includes, key1, key2, key3);
+        }
+
+        public T GetByKey(Guid key1, Guid key2, Guid key3, Guid key4, string usemode, ContextRequest contextRequest, string includes)
+        {
+            return GetByCompositeKey(usemode, contextRequest, includes, key1, key2, key3, key4);
+        }
+
+        /// <summary>By the parts of the entity's CompositeKey, in the order that class declares them.</summary>
+        private T GetByCompositeKey(string usemode, ContextRequest contextRequest, string includes, params Guid[] keys)
+        {
+            var names = typeof(T).GetNestedType("CompositeKey").GetProperties().Select(p => p.Name).ToArray();
+            Expression<Func<T, bool>> predicate = PredicateBuilder.New<T>(true);
+            for (int i = 0; i < keys.Length; i++)
+                predicate = predicate.And(PropertyEquals(names[i], keys[i]));
+            if (contextRequest == null)
+            {
+                contextRequest = new ContextRequest();
+                contextRequest.UseMode = usemode;
+            }
+            contextRequest.CustomQuery.IsByKey = true;
+            using (EFContext context = new EFContext())
+            {
+                return base.GetBy(context, predicate, contextRequest, includes).FirstOrDefault();
             }
         }
 
@@ -162,6 +201,16 @@ namespace SOLLAVO.Core.Security.BR
             return this.GetBy(strWhere, new ContextRequest(), null);
         }
 
+        public List<T> GetBy(string strWhere, string includes)
+        {
+            return this.GetBy(strWhere, new ContextRequest(), includes);
+        }
+
+        public List<T> GetBy(Expression<Func<T, bool>> predicate, string includes)
+        {
+            return this.GetBy(predicate, new ContextRequest(), includes);
+        }
+
         public List<T> GetBy(string strWhere, ContextRequest contextRequest)
         {
             if (contextRequest == null)
@@ -193,13 +242,13 @@ namespace SOLLAVO.Core.Security.BR
             }
         }
 
-        public List<T> GetBy(string filter, int? pageSize, int? page, string orderBy, string orderDir, string usemode, ContextRequest context, params object[] extraParams)
+        public List<T> GetBy(string filter, int? pageSize, int? page, string orderBy, string orderDir, string useMode, ContextRequest contextRequest, params object[] extraParams)
         {
             // Defaults to ascending by UpdatedDate when the entity has it; only "desc" selects descending.
             if (string.IsNullOrEmpty(orderBy) && typeof(T).GetProperty("UpdatedDate") != null) orderBy = @"UpdatedDate";
             SortDirection sortDirection = SortDirection.Ascending; if (!string.IsNullOrEmpty(orderDir) && orderDir == @"desc") sortDirection = SortDirection.Descending;
-            if (context == null) context = new ContextRequest();
-            if (context.UseMode == null && usemode != null) context.UseMode = usemode;
+            ContextRequest context = contextRequest ?? new ContextRequest();
+            if (context.UseMode == null && useMode != null) context.UseMode = useMode;
             if (context.CustomQuery == null) context.CustomQuery = new CustomQuery();
             context.CustomQuery.ExtraParams = extraParams;
             context.CustomQuery.OrderBy = orderBy;
@@ -332,7 +381,7 @@ namespace SOLLAVO.Core.Security.BR
             }
         }
 
-        public void CreateBulk(List<T> entities, ContextRequest contextRequest)
+        public List<T> CreateBulk(List<T> entities, ContextRequest contextRequest)
         {
             foreach (var entity in entities)
             {
@@ -343,6 +392,12 @@ namespace SOLLAVO.Core.Security.BR
             {
                 context.BulkInsert(entities);
             }
+            return entities;
+        }
+
+        public T Update(T entity)
+        {
+            return this.Update(entity, null);
         }
 
         public T Update(T entity, ContextRequest contextRequest)
@@ -432,6 +487,11 @@ namespace SOLLAVO.Core.Security.BR
             }
         }
 
+        public void Delete(T entity)
+        {
+            this.Delete(new List<T>() { entity }, null);
+        }
+
         public void Delete(List<T> entities)
         {
             this.Delete(entities, null);
@@ -461,6 +521,13 @@ namespace SOLLAVO.Core.Security.BR
         public void Delete(string filter, ContextRequest contextRequest)
         {
             this.Delete(this.GetBy(filter, contextRequest), contextRequest);
+        }
+
+        /// <summary>Deletes the rows that all the filters select.</summary>
+        public void Delete(List<string> filters, ContextRequest contextRequest)
+        {
+            string filter = string.Join(" AND ", filters.Where(f => !string.IsNullOrWhiteSpace(f)).Select(f => "(" + f + ")"));
+            this.Delete(filter, contextRequest);
         }
 
         public void DeleteBulk(List<T> entities, ContextRequest contextRequest = null)

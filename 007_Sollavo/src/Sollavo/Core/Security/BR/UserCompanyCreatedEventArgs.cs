@@ -18,17 +18,17 @@ namespace SOLLAVO.Core.Security.BR
     {
         public UserLoginEventArgs()
         {
-            CustomParams = new List<SOLLAVO.Core.Common.Entities.CustomParam>();
+            CustomParams = new List<SOLLAVO.Core.My.CustomParam>();
         }
         
         public List<SOLLAVO.Core.My.CustomParam> CustomParams { get; set; }
 
         public void SetParam(String name, Object value)
         {
-            SOLLAVO.Core.Common.Entities.CustomParam cp = CustomParams.FirstOrDefault(p => p.Name == name);
+            SOLLAVO.Core.My.CustomParam cp = CustomParams.FirstOrDefault(p => p.Name == name);
             if (cp == null)
             {
-                cp = new SOLLAVO.Core.Common.Entities.CustomParam();
+                cp = new SOLLAVO.Core.My.CustomParam();
                 cp.Name = name; 
                 cp.Value = value;
                 CustomParams.Add(cp);
@@ -39,7 +39,7 @@ namespace SOLLAVO.Core.Security.BR
 
         public Object GetParam(String name)
         {
-            SOLLAVO.Core.Common.Entities.CustomParam cp = CustomParams.FirstOrDefault(p => p.Name == name);
+            SOLLAVO.Core.My.CustomParam cp = CustomParams.FirstOrDefault(p => p.Name == name);
             if (cp != null)
                 return cp.Value;
             return null;

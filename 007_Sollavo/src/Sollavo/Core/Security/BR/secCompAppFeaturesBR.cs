@@ -116,7 +116,7 @@ namespace SOLLAVO.Core.Security.BR
          }
         public IQueryable<secCompAppFeature> Get()
         {
-            using (SOLLAVO.Core.My.EFContext c = new EFContext())
+            using (EFContext c = new EFContext())
             {
                 return c.secCompAppFeatures.AsQueryable();
             }

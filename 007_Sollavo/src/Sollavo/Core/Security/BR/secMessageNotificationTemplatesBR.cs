@@ -16,6 +16,7 @@ using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.Common.Entities.Metadata;
 using Microsoft.Extensions.Primitives;
 using System.Reflection;
+using static SOLLAVO.Core.Cache.Caching;
 using SOLLAVO.Core.Web;
 using SOLLAVO.Core.Data;
 using SOLLAVO.Core.Utilities;

@@ -450,7 +450,7 @@ namespace SOLLAVO.Core.Security.BR
                 string availableIncludes = @"secMessage,secUser";
             List<string> excludeProperties = new List<string>();
 
-                return base.GetBy(ctx, predicateString, contextRequest, includes, availableIncludes, excludeProperties, specificFilterFields: specificFilterFields);
+                return base.GetBy(ctx, predicateString, contextRequest, includes, availableIncludes, excludeProperties, specificFilterFields);
 
             }
         }

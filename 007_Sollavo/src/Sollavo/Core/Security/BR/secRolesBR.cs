@@ -5,6 +5,7 @@ using System.Text;
 using SOLLAVO.Core.My;
 using SOLLAVO.Core.Common;
 using LinqKit;
+using EFCore.BulkExtensions;
 using System.Linq.Expressions;
 using SOLLAVO.Core.Cache;
 using System.ComponentModel.DataAnnotations.Schema;
@@ -66,7 +67,7 @@ namespace SOLLAVO.Core.Security.BR
             {
                 e.Cancel = true;
                 if (e.ContextRequest.IsApiRequest)
-                    e.ContextRequest.ReplaceApiResponse("error", "rolename-already-exists", "The role name already exists");
+                    e.ContextRequest.ReplaceApiResponse("error", "rolename-already-exists", "The role name already exists", null);
             }
         }
 

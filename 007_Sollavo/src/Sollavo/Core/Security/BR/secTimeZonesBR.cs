@@ -13,5 +13,15 @@ namespace SOLLAVO.Core.Security.BR
         {
             this.PreventSecurity = preventSecurity;
         }
+
+        /// <summary>The answer of the TimeZoneDB service (get-time-zone, JSON).</summary>
+        public class TimeZoneAPIResult
+        {
+            public string status { get; set; }
+            public int dst { get; set; }
+            public long dstStart { get; set; }
+            public long dstEnd { get; set; }
+            public int gmtOffset { get; set; }
+        }
     }
 }

@@ -12,10 +12,14 @@ using SOLLAVO.Core.Globals;
 using SOLLAVO.Core.Linq;
 using SOLLAVO.Core.My;
 using SOLLAVO.Core.Net;
+using SOLLAVO.Core.Resources;
 using SOLLAVO.Core.Utilities;
 using SOLLAVO.Core.Web;
 using SOLLAVO.Core.Security.BusinessObjects;
 using Microsoft.EntityFrameworkCore;
+using LinqKit;
+using EFCore.BulkExtensions;
+using System.Threading.Tasks;
 using System.Reflection;
 using SOLLAVO.Core.Common.Entities.Metadata;
 
@@ -211,7 +215,7 @@ namespace SOLLAVO.Core.Security.BR
                         e.Cancel = true;
                         if (e.ContextRequest.IsApiRequest)
                         {
-                            e.ContextRequest.ReplaceApiResponse("error", "duplicated-record", "The user and company with same role already exists");
+                            e.ContextRequest.ReplaceApiResponse("error", "duplicated-record", "The user and company with same role already exists", null);
                         }
                     }
                 }

@@ -7,6 +7,7 @@ using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Security.BR.Resources;
 using SOLLAVO.Core.My;
 using SOLLAVO.Core.Web;
+using SOLLAVO.Core.Resources;
 using SOLLAVO.Core.Globals;
 using SOLLAVO.Core.BR;
 using SOLLAVO.Core.Security.BR.Custom;

@@ -1,0 +1,9 @@
+using System;
+
+namespace SOLLAVO.Core.WF
+{
+    /// <summary>Passed to a workflow activator.</summary>
+    public class WorkFlowEventArgs : EventArgs
+    {
+    }
+}
