@@ -1,7 +1,5 @@
-using SOLLAVO.Core.Common.Business;
 using SOLLAVO.Core.Common.Entities;
 using SOLLAVO.Core.Common.Entities.Metadata;
-using SOLLAVO.Core.Common.GlobalConstants;
 using SOLLAVO.Core.Common.GlobalObjects;
 using System;
 using System.Collections;
@@ -12,7 +10,6 @@ using System.Linq.Expressions;
 using System.Runtime.Serialization;
 using System.Security.Principal;
 using System.Text;
-using static SOLLAVO.Core.Common.GlobalEnums.Enums;
 using Newtonsoft.Json;
 
 namespace SOLLAVO.Core.Security.BusinessObjects

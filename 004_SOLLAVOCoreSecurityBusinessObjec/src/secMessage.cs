@@ -3,7 +3,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
   using Newtonsoft.Json;
   using SOLLAVO.Core.Common.Entities;
   using SOLLAVO.Core.Common.Entities.Metadata;
-  using SOLLAVO.Core.Common.Validations;
   using System;
   using System.Runtime.Serialization;
   using System.Collections.Generic;
@@ -397,6 +396,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     [NotMapped]
     [DataMember]
     public bool? SendedToOther { get; set; }
+
+    /// <summary>The group (SOLLAVOCollab module) that the message was sent in; not stored by this
+    /// module, so it stays null here.</summary>
+    [NotMapped]
+    public MessageGroup MessageGroup { get; set; }
     #endregion
 
     #region ChangeTracking

@@ -3,7 +3,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
   using Newtonsoft.Json;
   using SOLLAVO.Core.Common.Entities;
   using SOLLAVO.Core.Common.Entities.Metadata;
-  using SOLLAVO.Core.Common.Validations;
   using System;
   using System.Runtime.Serialization;
   using System.Collections.Generic;
@@ -283,6 +282,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     [DataMember]
     public string Title { get; set; }
 
+    /// <summary>The message's text (computed from secMessage.ContentMessage).</summary>
+    [NotMapped]
+    public string Content { get; set; }
+
     [NotMapped]
     [DataMember]
     public string From { get; set; }
@@ -310,6 +313,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
       /// Title
       ///</summary>
       public static readonly string Title = "Title";
+      public static readonly string Content = "Content";
       ///<summary>
       /// From
       ///</summary>

@@ -7,8 +7,6 @@ using System.Web;
 using SOLLAVO.Core.Api;
 using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.Api.Controllers;
-using SOLLAVO.Core.Api.Helpers;
-using SOLLAVO.Core.Api.OData;
 using SOLLAVO.Core.Security.Api.Models;
 using SOLLAVO.Core.Security.Api.Models.secBizPropertyDescriptions;
 using BR = SOLLAVO.Core.Security.BR;
@@ -16,9 +14,6 @@ using BO = SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.Data;
 using SOLLAVO.Core.My;
-using SOLLAVO.Core.Modules;
-using SOLLAVO.Core.Api.Models.FiltrableDetail;
-using SOLLAVO.Core.Api.Models.Filtrable;
 using Newtonsoft.Json;
 
 namespace SOLLAVO.Core.Security.Api.Controllers
@@ -82,9 +77,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				secBizPropertyDescriptionModel model = new secBizPropertyDescriptionModel(item);
 
             	if (data.ReturnType == "key")
-            	    return ResolveApiResponse("success", id: model.Id);
+            	    return ResolveApiResponse("success", null, null, model.Id);
             	else
-					return ResolveApiResponse("success", data: model);
+					return ResolveApiResponse("success", null, null, model);
             }
             else
             {
@@ -152,14 +147,14 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         {
             int count = BR.secBizPropertyDescriptionsBR.Instance.GetCount(filter, contextRequest);
 
-			return ResolveApiResponse("success", data: count);
+			return ResolveApiResponse("success", null, null, count);
 		}
 		[ApiExplorerSettings(IgnoreApi = true)]
 		protected override ActionResult ApiGetByKeyJson(string id, ContextRequest contextRequest)
 		{
 			secBizPropertyDescriptionModel model = GetByKey(id, contextRequest, true);
 
-			return ResolveApiResponse("success", data: model);
+			return ResolveApiResponse("success", null, null, model);
 		}
 
 		[ApiExplorerSettings(IgnoreApi = true)]

@@ -8,20 +8,15 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Primitives;
 using SOLLAVO.Core.Api.Controllers;
-using SOLLAVO.Core.Api.Extensions;
 using SOLLAVO.Core.Data;
-using SOLLAVO.Core.ExceptionHandling;
 using SOLLAVO.Core.Security.Api.Models.secMessageToUsers;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.Api.Models;
-using SOLLAVO.Core.Extensions;
 using SOLLAVO.Core.My;
 using SOLLAVO.Core.Security.BR;
 using Newtonsoft.Json;
 using SOLLAVO.Core.Api;
-using SOLLAVO.Core.Api.Models.PluginChtml.Controls.Infrastructure;
-using SOLLAVO.Core.Security.Api.AutoControllers;
 
 namespace SOLLAVO.Core.Security.Api.Controllers
 {
@@ -81,11 +76,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 var r = new secMessageToUserModel(d);
                 if (data.ReturnType.Equals("key"))
                 {
-                    return ResolveApiResponse("success", message: null, exception: null, customResult: r.Id);
+                    return ResolveApiResponse("success", null, null, r.Id);
                 }
-                return ResolveApiResponse("success", message: null, exception: null, customResult: r);
+                return ResolveApiResponse("success", null, null, r);
             }
-            return ResolveApiResponse("success", message: null, exception: null, customResult: null);
+            return ResolveApiResponse("success", null, null, null);
         }
 
         [Microsoft.AspNetCore.Mvc.ApiExplorerSettings(IgnoreApi = true)]
@@ -97,7 +92,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 bos.Add(model.GetBusinessObject());
             }
             secMessageToUsersBR.Instance.CreateBulk(bos, contextRequest);
-            return ResolveApiResponse("success", message: null, exception: null, customResult: null);
+            return ResolveApiResponse("success", null, null, null);
         }
 
         [Microsoft.AspNetCore.Mvc.ApiExplorerSettings(IgnoreApi = true)]
@@ -135,14 +130,14 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override ActionResult ApiGetByCount(string filter, ContextRequest contextRequest)
         {
             var count = BR.secMessageToUsersBR.Instance.GetCount(filter, contextRequest);
-            return ResolveApiResponse("success", message: null, exception: null, customResult: count);
+            return ResolveApiResponse("success", null, null, count);
         }
 
         [Microsoft.AspNetCore.Mvc.ApiExplorerSettings(IgnoreApi = true)]
         protected override ActionResult ApiGetByKeyJson(string id, ContextRequest contextRequest)
         {
             var model = GetByKey(id, contextRequest, true);
-            return ResolveApiResponse("success", message: null, exception: null, customResult: model);
+            return ResolveApiResponse("success", null, null, model);
         }
 
         [Microsoft.AspNetCore.Mvc.ApiExplorerSettings(IgnoreApi = true)]
@@ -160,7 +155,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("success", message: null, exception: null, customResult: null);
+                    return ResolveApiResponse("success", null, null, null);
                 }
                 else
                 {
@@ -171,7 +166,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", exception: ex.ToString(), customResult: null);
+                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
                 }
                 else
                 {
@@ -209,7 +204,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("success", message: null, exception: null, customResult: null);
+                    return ResolveApiResponse("success", null, null, null);
                 }
                 else
                 {
@@ -220,7 +215,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", exception: ex.ToString(), customResult: null);
+                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
                 }
                 else
                 {

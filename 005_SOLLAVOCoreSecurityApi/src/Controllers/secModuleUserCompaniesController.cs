@@ -4,14 +4,12 @@ using System.Linq;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using SOLLAVO.Core.Data;
-using SOLLAVO.Core.Exceptions;
 using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.My;
 using SOLLAVO.Core.Api;
 using SOLLAVO.Core.Api.Controllers;
 using SOLLAVO.Core.Api.Models;
 using BO = SOLLAVO.Core.Security.BusinessObjects;
-using ENT = SOLLAVO.Core.Security.Entities;
 using BR = SOLLAVO.Core.Security.BR;
 using SOLLAVO.Core.Security.Api.Models.secModuleUserCompanies;
 

@@ -12,14 +12,10 @@ using SOLLAVO.Core.BusinessObjects;
 using SOLLAVO.Core;
 using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.Files;
-using SOLLAVO.Core.Exceptions;
-using SOLLAVO.Core.Tasks;
 using SOLLAVO.Core.Data;
 using System.Net.Mail;
 
 using Newtonsoft.Json;
-using SOLLAVO.Core.Validations;
-using SOLLAVO.Core.Entities.Reports;
 using System.Data;
 using SOLLAVO.Core.Security.BR;
 using SOLLAVO.Core.My;
@@ -346,7 +342,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     // A key that is not decrypted has its dashes turned back into slashes before
                     // Utils.GetPropertyKey resolves it against "GuidUser". A decrypted key is
                     // replaced by id only when id has a value.
-                    if (!decripted) { pkValue = Utils.GetPropertyKey(pkValue.Replace("-", "/"), "GuidUser"); }
+                    if (!decripted) { pkValue = Entities.Utils.GetPropertyKey(pkValue.Replace("-", "/"), "GuidUser"); }
                     else
                     {
                         if (id != null)
@@ -1369,7 +1365,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 else
                 {
-                    guidUser = new Guid(Utils.GetPropertyKey(aId, null));
+                    guidUser = new Guid(Entities.Utils.GetPropertyKey(aId, null));
                 }
 
 

@@ -3,8 +3,6 @@ using System.ComponentModel.DataAnnotations;
 using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.Security.Api.Models.secModules;
 using SOLLAVO.Core.Common.Entities.Metadata;
-using SOLLAVO.Core.Api.Extensions;
-using SOLLAVO.Core.Api.Helper;
 
 namespace SOLLAVO.Core.Security.Api.Models.secTutorials
 {
@@ -13,6 +11,13 @@ namespace SOLLAVO.Core.Security.Api.Models.secTutorials
     /// </summary>  
     public class secTutorialModel : ModelBase
     {
+          /// <summary>The names of the model's properties, for filters and field lists.</summary>
+          public struct PropertyNames
+          {
+              public const string GuidTutorial = "GuidTutorial";
+              public const string Name = "Name";
+          }
+
         /// <summary>
         /// Display override for IsDeleted; while null or empty the getter shows the flag's own
         /// text.

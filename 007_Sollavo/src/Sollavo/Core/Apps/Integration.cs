@@ -16,6 +16,8 @@ using SOLLAVO.Core.Security.BR;
 using System.Linq.Expressions;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.ViewFeatures;
+using IMyIntegratedEntity = SOLLAVO.Core.Entities.IMyIntegratedEntity;
+using NameValue = SOLLAVO.Core.Entities.NameValue;
 
 namespace SOLLAVO.Core.Apps
 {

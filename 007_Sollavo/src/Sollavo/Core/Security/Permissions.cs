@@ -6,11 +6,9 @@ using System.Security.Principal;
 using System.Text;
 using System.Web;
 using SOLLAVO.Core;
-using SOLLAVO.Core.Exceptions;
 using System.IO;
 using System.Security.Cryptography;
 using System.Xml.Serialization;
-using SOLLAVO.Core.Cryptography;
 using System.Linq.Expressions;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Cache;
@@ -20,11 +18,9 @@ using FastMember;
 using SOLLAVO.Core.Localization;
 using SOLLAVO.Core.Security.BR;
 using SOLLAVO.Core.Resources;
-using SOLLAVO.Core.Common.Gridview;
-using SOLLAVO.Core.Globals.Security;
+using static SOLLAVO.Core.Globals.Security;
 using Newtonsoft.Json;
 using Microsoft.AspNetCore.Http;
-using static SOLLAVO.Core.Common.Gridview.arraysTofind;
 
 namespace SOLLAVO.Core.Security
 {

@@ -430,7 +430,7 @@ namespace SOLLAVO.Core.WF
                     }
                 }
 
-                html = html.Replace("{URL}", Urls.GetHome(contextRequest) + "/" + businessObject.secModule.ModuleKey + "/" + businessObject.EntitySetName + "/" + modeModule + "DetailsGen/" + Utils.GetKey(item, entInfo.PropertyKeyName).Replace("/", "-"));
+                html = html.Replace("{URL}", Urls.GetHome(contextRequest) + "/" + businessObject.secModule.ModuleKey + "/" + businessObject.EntitySetName + "/" + modeModule + "DetailsGen/" + Entities.Utils.GetKey(item, entInfo.PropertyKeyName).Replace("/", "-"));
 
                 string subject = string.Format("{0}: {1}", process.Title, activity.Title);
 
@@ -509,7 +509,7 @@ namespace SOLLAVO.Core.WF
                 }
 
 
-                html = html.Replace("{URL}", Urls.GetHome() + "/" + businessObject.secModule.ModuleKey + "/" + businessObject.EntitySetName + "/" + modeModule + "DetailsGen/" + Utils.GetKey(item, entInfo.PropertyKeyName).Replace("/", "-"));
+                html = html.Replace("{URL}", Urls.GetHome() + "/" + businessObject.secModule.ModuleKey + "/" + businessObject.EntitySetName + "/" + modeModule + "DetailsGen/" + Entities.Utils.GetKey(item, entInfo.PropertyKeyName).Replace("/", "-"));
 
 
 

@@ -5,6 +5,7 @@ using System.Linq.Expressions;
 using System.Text;
 using System.Xml.Linq;
 using LinqKit;
+using EFCore.BulkExtensions;
 using SOLLAVO.Core.Apps;
 using SOLLAVO.Core.BR;
 using SOLLAVO.Core.Common;
@@ -12,7 +13,6 @@ using SOLLAVO.Core.Common.Entities.Metadata;
 using SOLLAVO.Core.Data;
 using SOLLAVO.Core.Linq;
 using SOLLAVO.Core.My;
-using SOLLAVO.Core.ORM.My;
 using SOLLAVO.Core.Security.BusinessObjects;
 using SOLLAVO.Core.Web;
 

@@ -7,11 +7,9 @@ using System.Text;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using SOLLAVO.Core.BR;
-using SOLLAVO.Core.Cache.Caching;
+using static SOLLAVO.Core.Cache.Caching;
 using SOLLAVO.Core.Common.Entities.Metadata;
 using SOLLAVO.Core.Data;
-using SOLLAVO.Core.EncodingUtilities;
-using SOLLAVO.Core.Ents;
 using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.Linq;
 using SOLLAVO.Core.My;
@@ -118,7 +116,7 @@ namespace SOLLAVO.Core.Security.BR
          }
         public IQueryable<secCompAppFeature> Get()
         {
-            using (SOLLAVO.Core.My.EFContext c = new EFContext())
+            using (EFContext c = new EFContext())
             {
                 return c.secCompAppFeatures.AsQueryable();
             }

@@ -6,7 +6,6 @@ using System.Text;
 using System.Linq.Expressions;
 using SOLLAVO.Core.BR;
 using SOLLAVO.Core.Data;
-using SOLLAVO.Core.Extensions;
 using SOLLAVO.Core.My;
 using LinqKit;
 using SOLLAVO.Core.Linq;
@@ -217,6 +216,12 @@ namespace SOLLAVO.Core.Security.BR
             this.AppNameKey = "SOLLAVOCoreSecurity";
             this.EntityKey = "secModule";
             context = new EFContext();
+        }
+
+        /// <summary>For reads of the central security store (CurrentContextInfo): no security
+        /// restrictions apply unless asked for.</summary>
+        public secModulesBR(bool useCentralRepository, bool preventSecurity = true) : this(preventSecurity)
+        {
         }
 
         /// <summary>

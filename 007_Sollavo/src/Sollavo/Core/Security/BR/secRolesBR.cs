@@ -5,38 +5,29 @@ using System.Text;
 using SOLLAVO.Core.My;
 using SOLLAVO.Core.Common;
 using LinqKit;
+using EFCore.BulkExtensions;
 using System.Linq.Expressions;
 using SOLLAVO.Core.Cache;
 using System.ComponentModel.DataAnnotations.Schema;
-using SOLLAVO.Core.Linq.Dynamic;
+using static SOLLAVO.Core.Linq.Dynamic;
 using System.Reflection;
 using System.ComponentModel.DataAnnotations;
 using LinqKit.Utilities;
-using SOLLAVO.Core.Import.BusinessObjects;
-using SOLLAVO.Core.Security.Cache;
 using SOLLAVO.Core.Common.Entities.Metadata;
 using SOLLAVO.Core.Data;
-using SOLLAVO.Core.Security.Helpers;
-using SOLLAVO.Core.Helpers;
 using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.Utilities;
 using System.Data;
-using static SOLLAVO.Core.Security.Errors.BRErrors;
 using SOLLAVO.Core.Security.BusinessObjects;
-using SOLLAVO.Core.Tasks.BusinessObjects;
 using System.IO;
 using Newtonsoft.Json;
-using SOLLAVO.Core.Common.Exceptions;
 using SOLLAVO.Core.Apps;
 using SOLLAVO.Core.BR;
 using Microsoft.EntityFrameworkCore;
 using SOLLAVO.Core.Configuration;
-using SOLLAVO.Core.Common.Entities.Contracts;
-using SOLLAVO.Core.Exceptions;
 using System.Text.Json;
 using System.Web;
 using SOLLAVO.Core.Common.Entities;
-using SOLLAVO.Core.Common.Extensions;
 using Microsoft.AspNetCore.Http;
 
 namespace SOLLAVO.Core.Security.BR
@@ -76,7 +67,7 @@ namespace SOLLAVO.Core.Security.BR
             {
                 e.Cancel = true;
                 if (e.ContextRequest.IsApiRequest)
-                    e.ContextRequest.ReplaceApiResponse("error", "rolename-already-exists", "The role name already exists");
+                    e.ContextRequest.ReplaceApiResponse("error", "rolename-already-exists", "The role name already exists", null);
             }
         }
 
@@ -168,6 +159,12 @@ namespace SOLLAVO.Core.Security.BR
             AppNameKey = "SOLLAVOCoreSecurity";
             EntityKey = "secRole";
             context = new EFContext();
+        }
+
+        /// <summary>For reads of the central security store (CurrentContextInfo): no security
+        /// restrictions apply unless asked for.</summary>
+        public secRolesBR(bool useCentralRepository, bool preventSecurity = true) : this(preventSecurity)
+        {
         }
 
         public secRolesBR(bool preventSecurity): base()

@@ -5,27 +5,21 @@ using System.Linq.Expressions;
 using System.Text;
 using System.Web;
 using SOLLAVO.Core.BR;
-using SOLLAVO.Core.BR.Services;
 using SOLLAVO.Core.Cache;
 using SOLLAVO.Core.Data;
-using SOLLAVO.Core.Email.BusinessObjects;
 using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.Globals;
-using SOLLAVO.Core.Invitations;
 using SOLLAVO.Core.Linq;
 using SOLLAVO.Core.My;
 using SOLLAVO.Core.Net;
 using SOLLAVO.Core.Resources;
-using SOLLAVO.Core.SOLLAVOStore.BR;
-using SOLLAVO.Core.Subscriptions.BR;
-using SOLLAVO.Core.Subscriptions.BusinessObjects;
 using SOLLAVO.Core.Utilities;
 using SOLLAVO.Core.Web;
 using SOLLAVO.Core.Security.BusinessObjects;
 using Microsoft.EntityFrameworkCore;
-using SOLLAVO.Core.Async;
-using localization = SOLLAVO.Core.Security.Resources.localization;
 using LinqKit;
+using EFCore.BulkExtensions;
+using System.Threading.Tasks;
 using System.Reflection;
 using SOLLAVO.Core.Common.Entities.Metadata;
 
@@ -221,7 +215,7 @@ namespace SOLLAVO.Core.Security.BR
                         e.Cancel = true;
                         if (e.ContextRequest.IsApiRequest)
                         {
-                            e.ContextRequest.ReplaceApiResponse("error", "duplicated-record", "The user and company with same role already exists");
+                            e.ContextRequest.ReplaceApiResponse("error", "duplicated-record", "The user and company with same role already exists", null);
                         }
                     }
                 }
@@ -486,6 +480,12 @@ namespace SOLLAVO.Core.Security.BR
             context = new EFContext();
             
         }
+        /// <summary>For reads of the central security store (CurrentContextInfo): no security
+        /// restrictions apply unless asked for.</summary>
+        public secUserCompaniesBR(bool useCentralRepository, bool preventSecurity = true) : this(preventSecurity)
+        {
+        }
+
         public secUserCompaniesBR(bool preventSecurity)
         {
             AppNameKey = "SOLLAVOCoreSecurity";

@@ -1,0 +1,31 @@
+namespace SOLLAVO.Core.Security.BR
+{
+    using SOLLAVO.Core.Security.BusinessObjects;
+    using System;
+    using System.Collections.Generic;
+    using SOLLAVO.Core.My;
+
+    /// <summary>Business rules of secRoleModuleObjectPermission: the uniform members of EntityBR.</summary>
+    public class secRoleModuleObjectPermissionsBR : EntityBR<secRoleModuleObjectPermission, secRoleModuleObjectPermissionsBR>
+    {
+        public secRoleModuleObjectPermissionsBR() : base("secRoleModuleObjectPermission")
+        {
+        }
+
+        public secRoleModuleObjectPermissionsBR(bool preventSecurity) : base("secRoleModuleObjectPermission")
+        {
+            this.PreventSecurity = preventSecurity;
+        }
+
+        /// <summary>The grants that the filter selects; @0 in the filter is the list of role keys.</summary>
+        public List<secRoleModuleObjectPermission> GetByRoleForPermissions(string filter, List<Guid> guidsRole)
+        {
+            var contextRequest = new ContextRequest();
+            contextRequest.CustomQuery.ExtraParams = new object[] { guidsRole };
+            using (EFContext context = new EFContext())
+            {
+                return base.GetBy(context, filter, contextRequest, null);
+            }
+        }
+    }
+}
