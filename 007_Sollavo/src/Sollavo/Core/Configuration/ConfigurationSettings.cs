@@ -87,7 +87,7 @@ namespace SOLLAVO.Core.Configuration
             return null;
         }
 
-        static void SetConnectionStringInCache(string connectionStringName, string connectionString)
+        public static void SetConnectionStringInCache(string connectionStringName, string connectionString)
         {
             // Created lazily on the first found connection string.
             if (InmediateConnectionStrings == null)

@@ -92,7 +92,7 @@ namespace SOLLAVO.Core.My
                 // An empty secCompany is created and stored in the field on first read.
                 if (_Company == null)
                     _Company = new SOLLAVO.Core.Security.BusinessObjects.secCompany();
-                return null;
+                return _Company;
             }
             set { _Company = value; }
         }

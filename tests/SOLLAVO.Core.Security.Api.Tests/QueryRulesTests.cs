@@ -1,0 +1,72 @@
+using System;
+using System.Linq;
+using SOLLAVO.Core.My;
+using SOLLAVO.Core.Security.BR;
+using SOLLAVO.Core.Security.BusinessObjects;
+using Xunit;
+
+namespace SOLLAVO.Core.Security.Api.Tests
+{
+    /// <summary>The rules that the generic actions rest on: the BR query engine (deleted rows,
+    /// order, page), partial updates, composite keys and the filter's split.</summary>
+    public class QueryRulesTests : WebTestBase
+    {
+        [Fact]
+        public void GetBy_LeavesOutDeletedRows_ThenOrdersAndPages()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            foreach (var (name, deleted) in new[] { ("a", false), ("b", true), ("c", false) })
+                secCompaniesBR.Instance.Create(new secCompany() { Name = tag + name, IsDeleted = deleted }, new ContextRequest());
+
+            var page2 = secCompaniesBR.Instance.GetBy("Name.StartsWith(\"" + tag + "\")", 1, 2, "Name", "desc", null, NewRequest());
+            Assert.Equal(new[] { tag + "a" }, page2.Select(p => p.Name));
+
+            var withDeleted = NewRequest();
+            withDeleted.CustomQuery.IncludeDeleted = true;
+            Assert.Equal(3, secCompaniesBR.Instance.GetCount("Name.StartsWith(\"" + tag + "\")", withDeleted));
+        }
+
+        [Fact]
+        public void UpdateAgile_WritesOnlyTheNamedFields()
+        {
+            var template = secAppTemplatesBR.Instance.Create(new secAppTemplate() { Title = "before", Description = "kept" }, new ContextRequest());
+
+            secAppTemplatesBR.Instance.UpdateAgile(new secAppTemplate() { GuidAppTemplate = template.GuidAppTemplate, Title = "after" }, new ContextRequest(), "Title");
+
+            var stored = secAppTemplatesBR.Instance.GetByKey(template.GuidAppTemplate);
+            Assert.Equal("after", stored.Title);
+            Assert.Equal("kept", stored.Description);
+        }
+
+        [Fact]
+        public void GetByKey_FindsTheRowOfACompositeKey()
+        {
+            Guid module = Guid.NewGuid(), role = Guid.NewGuid(), read = Guid.NewGuid(), write = Guid.NewGuid();
+            secRoleModulePermissionsBR.Instance.Create(new secRoleModulePermission() { GuidModule = module, GuidRole = role, GuidPermission = read, IsAllowed = true }, new ContextRequest());
+            secRoleModulePermissionsBR.Instance.Create(new secRoleModulePermission() { GuidModule = module, GuidRole = role, GuidPermission = write, IsAllowed = false }, new ContextRequest());
+
+            var found = secRoleModulePermissionsBR.Instance.GetByKey(module, role, write, null, NewRequest(), null);
+
+            Assert.Equal(write, found.GuidPermission);
+            Assert.False(found.IsAllowed);
+        }
+
+        [Fact]
+        public void Filter_SplitsComputedClausesFromStoredOnes()
+        {
+            var filter = new SOLLAVO.Core.Linq.Filter();
+            filter.ProcessText("Bytes > 1 AND (Name = \"x AND y\" OR Name = null) AND ModuleComputed = \"m\"");
+            filter.SetFilterPart("ft", "Name.Contains(\"q\")");
+
+            filter.CleanAndProcess("EntityComputed|ModuleComputed");
+
+            Assert.Equal("ModuleComputed = \"m\"", filter.GetFilterChildren());
+            Assert.Equal("((Bytes > 1) AND ((Name = \"x AND y\" OR Name = null))) AND (Name.Contains(\"q\"))", filter.GetFilterParentAndCoumputed());
+        }
+
+        private static ContextRequest NewRequest()
+        {
+            return new ContextRequest() { CurrentContext = Context.CurrentContext, User = Context.CurrentContext.User, Company = Context.CurrentContext.Company };
+        }
+    }
+}
