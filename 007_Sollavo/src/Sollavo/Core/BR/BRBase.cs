@@ -197,22 +197,36 @@ namespace SOLLAVO.Core.BR
         private IQueryable<T> BaseQuery(DbContext efContext, ContextRequest contextRequest, List<string> includesList)
         {
             IQueryable<T> query = efContext.Set<T>().AsQueryable();
-            var entityType = efContext.Model.FindEntityType(typeof(T));
             foreach (var include in includesList.Distinct())
             {
-                string root = include.Split('.')[0];
-                if (entityType != null && entityType.FindNavigation(root) != null)
+                if (IsNavigationPath(efContext, include))
                     query = query.Include(include);
             }
 
-            if (!contextRequest.CustomQuery.IncludeDeleted && typeof(T).GetProperty("IsDeleted") != null)
+            var entityType = efContext.Model.FindEntityType(typeof(T));
+            if (!contextRequest.CustomQuery.IncludeDeleted && entityType?.FindProperty("IsDeleted") != null)
                 query = query.Where(parsingConfig, SOLLAVO.Core.Linq.Dynamic.IsNotDeleted);
 
             string keyName = KeyName(efContext);
             if (!preventSecurityRestrictions && !contextRequest.CustomQuery.IncludeAllCompanies && contextRequest.Company != null
-                && keyName != "GuidCompany" && typeof(T).GetProperty("GuidCompany") != null)
+                && keyName != "GuidCompany" && entityType?.FindProperty("GuidCompany") != null)
                 query = query.Where(parsingConfig, "GuidCompany = @0", contextRequest.Company.GuidCompany);
             return query;
+        }
+
+        /// <summary>True when each step of the dotted path is a navigation of the model (a field
+        /// name, a computed field or a navigation left out of the model is not included).</summary>
+        private static bool IsNavigationPath(DbContext efContext, string path)
+        {
+            var entityType = efContext.Model.FindEntityType(typeof(T));
+            foreach (var step in path.Split('.'))
+            {
+                if (entityType == null) return false;
+                var navigation = (Microsoft.EntityFrameworkCore.Metadata.INavigationBase)entityType.FindNavigation(step) ?? entityType.FindSkipNavigation(step);
+                if (navigation == null) return false;
+                entityType = navigation.TargetEntityType;
+            }
+            return true;
         }
 
         private static IQueryable<T> Where(IQueryable<T> query, Expression<Func<T, bool>> predicate, SOLLAVO.Core.Linq.Filter filter, ContextRequest contextRequest)

@@ -51,11 +51,12 @@ namespace SOLLAVO.Core.Api.Controllers
 
         #region Routed actions
 
+        /// <summary>One page of the set; a missing filter means every row.</summary>
         [HttpGet("Get")]
         public ActionResult Get(string filter, int? pageSize, int? page, string orderBy, string orderDir)
         {
             if (!Authorize(BasicActions.View)) return Forbidden();
-            return ApiGetByJson(filter, pageSize, page, orderBy, orderDir, ContextRequest, ContextRequest.ApiWrapper?.ExtraParams);
+            return ApiGetByJson(filter ?? string.Empty, pageSize, page, orderBy, orderDir, ContextRequest, ContextRequest.ApiWrapper?.ExtraParams);
         }
 
         [HttpGet("Get/{id}")]
@@ -69,7 +70,7 @@ namespace SOLLAVO.Core.Api.Controllers
         public ActionResult GetCount(string filter)
         {
             if (!Authorize(BasicActions.View)) return Forbidden();
-            return ApiGetByCount(filter, ContextRequest);
+            return ApiGetByCount(filter ?? string.Empty, ContextRequest);
         }
 
         [HttpPost("Create")]
