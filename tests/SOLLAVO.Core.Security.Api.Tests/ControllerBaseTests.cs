@@ -3,6 +3,7 @@ using Microsoft.AspNetCore.Mvc;
 using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.Security.Api.Controllers;
 using SOLLAVO.Core.Security.Api.Models.secAppTemplates;
+using SOLLAVO.Core.Security.Api.Models.secRoles;
 using Xunit;
 
 namespace SOLLAVO.Core.Security.Api.Tests
@@ -29,6 +30,22 @@ namespace SOLLAVO.Core.Security.Api.Tests
             var item = Assert.Single(items);
             Assert.Equal(created.data, item.Id);
             Assert.Equal("made by the test", item.Description);
+        }
+
+        /// <summary>A rule of the BR that refuses the change answers in place of the action's
+        /// own answer (ContextRequest.ReplaceApiResponse read by ResolveApiResponse).</summary>
+        [Fact]
+        public void Create_AnswersWithTheRuleThatRefusedIt()
+        {
+            string name = "role-" + System.Guid.NewGuid().ToString("N");
+            ApiWrapperResponse Create() => (ApiWrapperResponse)((JsonResult)NewController<secRolesController>()
+                .Create(new ApiWrapperCreate<secRoleModel>() { Item = new secRoleModel() { RoleName = name } })).Value;
+
+            Assert.Equal("success", Create().status);
+            var second = Create();
+
+            Assert.Equal(new[] { "error", "rolename-already-exists" }, new[] { second.status, second.reason });
+            Assert.Equal(1, SOLLAVO.Core.Security.BR.secRolesBR.Instance.GetCount(p => p.RoleName == name));
         }
     }
 }

@@ -11,21 +11,21 @@ namespace SOLLAVO.Core.Security.Api.Models.secTutorialItems
     /// </summary>  
     public class secTutorialItemModel : ModelBase
     {
-          /// <summary>The names of the model's properties, for filters and field lists.</summary>
-          public struct PropertyNames
-          {
-              public const string CreatedBy = "CreatedBy";
-              public const string CreatedDate = "CreatedDate";
-              public const string GuidTutorial = "GuidTutorial";
-              public const string GuidTutorialItem = "GuidTutorialItem";
-              public const string Id = "Id";
-              public const string ImageUrl = "ImageUrl";
-              public const string OrderContentHtml = "OrderContentHtml";
-              public const string OrderItem = "OrderItem";
-              public const string UpdatedBy = "UpdatedBy";
-              public const string UpdatedDate = "UpdatedDate";
-              public const string secTutorial = "secTutorial";
-          }
+        /// <summary>The names of the model's properties, for filters and field lists.</summary>
+        public struct PropertyNames
+        {
+            public const string CreatedBy = "CreatedBy";
+            public const string CreatedDate = "CreatedDate";
+            public const string GuidTutorial = "GuidTutorial";
+            public const string GuidTutorialItem = "GuidTutorialItem";
+            public const string Id = "Id";
+            public const string ImageUrl = "ImageUrl";
+            public const string OrderContentHtml = "OrderContentHtml";
+            public const string OrderItem = "OrderItem";
+            public const string UpdatedBy = "UpdatedBy";
+            public const string UpdatedDate = "UpdatedDate";
+            public const string secTutorial = "secTutorial";
+        }
 
         /// <summary>
         /// Holds a caller-supplied display text; while null or empty the OrderItemText getter falls

@@ -11,12 +11,12 @@ namespace SOLLAVO.Core.Security.Api.Models.secTutorials
     /// </summary>  
     public class secTutorialModel : ModelBase
     {
-          /// <summary>The names of the model's properties, for filters and field lists.</summary>
-          public struct PropertyNames
-          {
-              public const string GuidTutorial = "GuidTutorial";
-              public const string Name = "Name";
-          }
+        /// <summary>The names of the model's properties, for filters and field lists.</summary>
+        public struct PropertyNames
+        {
+            public const string GuidTutorial = "GuidTutorial";
+            public const string Name = "Name";
+        }
 
         /// <summary>
         /// Display override for IsDeleted; while null or empty the getter shows the flag's own
