@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using Microsoft.AspNetCore.Mvc;
+using SOLLAVO.Core.Entities;
+using SOLLAVO.Core.Security.Api.Controllers;
+using SOLLAVO.Core.Security.Api.Models.secAppTemplates;
+using SOLLAVO.Core.Security.Api.Models.secRoles;
+using Xunit;
+
+namespace SOLLAVO.Core.Security.Api.Tests
+{
+    public class ControllerBaseTests : WebTestBase
+    {
+        /// <summary>POST Create and GET Get of /SOLLAVOCoreSecurity/secAppTemplates go through
+        /// ControllerBase's routed actions, the controller's hooks and secAppTemplatesBR to the EF
+        /// context, and the stored template comes back.</summary>
+        [Fact]
+        public void CreateThenGet_RoundTripsThroughTheBRToTheContext()
+        {
+            var create = new ApiWrapperCreate<secAppTemplateModel>()
+            {
+                Item = new secAppTemplateModel() { Title = "Round trip", Description = "made by the test" },
+                ReturnType = "key"
+            };
+            var created = (ApiWrapperResponse)((JsonResult)NewController<secAppTemplatesController>().Create(create)).Value;
+            Assert.Equal("success", created.status);
+
+            var answer = (ApiWrapperResponse)((JsonResult)NewController<secAppTemplatesController>()
+                .Get("Title = \"Round trip\"", 10, 1, "Title", "asc")).Value;
+            var items = Assert.IsType<List<secAppTemplateModel>>(answer.data);
+            var item = Assert.Single(items);
+            Assert.Equal(created.data, item.Id);
+            Assert.Equal("made by the test", item.Description);
+        }
+
+        /// <summary>A rule of the BR that refuses the change answers in place of the action's
+        /// own answer (ContextRequest.ReplaceApiResponse read by ResolveApiResponse).</summary>
+        [Fact]
+        public void Create_AnswersWithTheRuleThatRefusedIt()
+        {
+            string name = "role-" + System.Guid.NewGuid().ToString("N");
+            ApiWrapperResponse Create() => (ApiWrapperResponse)((JsonResult)NewController<secRolesController>()
+                .Create(new ApiWrapperCreate<secRoleModel>() { Item = new secRoleModel() { RoleName = name } })).Value;
+
+            Assert.Equal("success", Create().status);
+            var second = Create();
+
+            Assert.Equal(new[] { "error", "rolename-already-exists" }, new[] { second.status, second.reason });
+            Assert.Equal(1, SOLLAVO.Core.Security.BR.secRolesBR.Instance.GetCount(p => p.RoleName == name));
+        }
+    }
+}
