@@ -30,7 +30,19 @@ namespace Sollavo.Core.Values
         /// <summary>
         /// Skips any invalid value
         /// </summary>
-        Skip
+        Skip,
+
+        /// <summary>
+        /// A null result stands for each value that does not convert.
+        /// </summary>
+        ReturnNull,
+
+        // Other names the runtime's callers use for the same handlings.
+        Throw = Fail,
+        None = Fail,
+        ConvertStrings = Fail,
+        Reject = ReturnError,
+        UseDefault = ReturnDefault,
     }
 
     /// <summary>
