@@ -6,7 +6,7 @@ namespace Sollavo.Core.IO
     /// </summary>
     public class PathDescriptor
     {
-        public PathDescriptor(PathClassifications classification, string relativePath)
+        public PathDescriptor(PathClassifications classification, string relativePath = "")
         {
             Classification = classification;
             RelativePath = relativePath;
