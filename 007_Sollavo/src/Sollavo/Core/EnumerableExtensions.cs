@@ -18,12 +18,6 @@ namespace Sollavo.Core
 			yield return value;
 		}
 
-		public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
-		{
-			foreach (var item in source)
-				action(item);
-		}
-
 		/// <summary>
 		/// The items in a collection whose count is known, so a writer can put the count ahead of
 		/// the items while the source is read only once.

@@ -5,6 +5,7 @@ namespace Sollavo.Core.IO
 {
     using System;
     using System.IO;
+    using System.Linq;
     using System.Text;
     using Serialization;
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using Sollavo.Core.IO;
 using Sollavo.Core.Values.Services;
