@@ -53,8 +53,7 @@ namespace Sollavo.Core.Storage.FileSystem
                     this._parent,
                     this.WrapKey(innerItem.Id),
                     new ContainerContext(
-                        innerItem.DirectoryInfo.FullName,
-                        returnContainers: false),
+                        innerItem.DirectoryInfo.FullName),
                     this._definition);
         }
 
