@@ -4,6 +4,9 @@ using System.Linq;
 using System.Text;
 using ICSharpCode.SharpZipLib.Zip;
 using Sollavo.Core.Data.Accessor;
+using Sollavo.Core.Storage;
+using Sollavo.Core.Storage.FileSystem;
+using Sollavo.Core.Storage.Memory;
 using Sollavo.Core.Storage.Zip;
 using Xunit;
 
@@ -80,23 +83,40 @@ namespace Sollavo.IntelliForms.Tests.Core
                 return reader.ReadToEnd();
         }
 
+        /// <summary>
+        /// A root container of the builder's kind holding one content type, "Data"; the item "a"
+        /// is written and read back through it. The context enciphers what it stores.
+        /// </summary>
+        private static byte[] PutAndReadBack(IContainerBuilder builder, IContainerContext context, byte[] data)
+        {
+            context.ApplyDataFilter = true;
+            var definition = new ContainerDefinition(builder.ContainerFactory,
+                builder.GetContainerMetadataReader("container.meta"), builder.GetContainerMetadataWriter("container.meta"));
+            definition.AddContentType("Data", new ContentDefinition(builder.SubContainerContentFactory));
+            var root = new Container(null, ContainerKey.Create("Root", "Root"), context, definition);
+
+            bool created;
+            root.ItemsOfType("Data").GetOrCreateItem(ContainerKey.Create("Data", "a"), out created).WriteData(data);
+            return root.ItemsOfType("Data").GetItem(ContainerKey.Create("Data", "a")).ReadData();
+        }
+
         [Fact]
         public void StreamPutIntoZipFolderAndMemoryStorageIsReadBack()
         {
             var zip = new ZipDataStorage(NewZip());
             zip.PutStream("forms/a.txt", new MemoryStream(Encoding.UTF8.GetBytes("zipped text")));
             Assert.Equal("zipped text", ReadAll(zip.GetStream("forms/a.txt")));
+            var zipContainers = Path.Combine(_dir, "containers.zip");
+            var zipped = PutAndReadBack(new ZipBasedContainerBuilder(), new ZipContainerContext(zipContainers), Encoding.UTF8.GetBytes("zipped item"));
+            Assert.Equal("zipped item", Encoding.UTF8.GetString(zipped));
 
-            var folder = NewFolderStorage();
-            var stream = new MemoryStream(Encoding.UTF8.GetBytes("filed text"));
-            Assert.True(folder.Save(new UnversionedBinaryData("assets/a.txt", stream.GetBytes())));
-            Assert.Equal("filed text", Encoding.UTF8.GetString(folder.Load<UnversionedBinaryData>("assets/a.txt").Bytes));
-            Assert.True(File.Exists(Path.Combine(_dir, "folder", "assets", "a.txt")));
+            var folderRoot = Path.Combine(_dir, "folder");
+            var filed = PutAndReadBack(new FileBasedContainerBuilder(), new ContainerContext(folderRoot), new MemoryStream(Encoding.UTF8.GetBytes("filed text")).GetBytes());
+            Assert.Equal("filed text", Encoding.UTF8.GetString(filed));
+            Assert.True(File.Exists(Path.Combine(folderRoot, "Data", "a")));
 
-            var memory = new MemoryDataAccessor();
-            Assert.True(memory.Save(new Note("n1", "kept in memory")));
-            Assert.Equal("kept in memory", memory.Load<Note>("n1").Text);
-            Assert.Equal(new[] { "notes/n1" }, memory.List("notes/").Select(s => s.Id));
+            var kept = PutAndReadBack(new MemoryBasedContainerBuilder(), new ContainerContext("memory"), Encoding.UTF8.GetBytes("kept in memory"));
+            Assert.Equal("kept in memory", Encoding.UTF8.GetString(kept));
         }
 
         [Fact]
