@@ -11,11 +11,12 @@ namespace Sollavo.Core
 	public static class EnumerableExtensions
 	{
 		/// <summary>
-		/// A sequence of one item.
+		/// A sequence of the given items, in order.
 		/// </summary>
-		public static IEnumerable<T> Return<T>(T value)
+		public static IEnumerable<T> Return<T>(params T[] values)
 		{
-			yield return value;
+			foreach (var value in values)
+				yield return value;
 		}
 
 		/// <summary>

@@ -16,5 +16,15 @@ namespace System.Collections.Generic
             }
             return value;
         }
+
+        /// <summary>
+        /// Adds each item under the key the selector gives it; a key already present throws, as
+        /// Add does.
+        /// </summary>
+        public static void AddRange<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, IEnumerable<TValue> items, Func<TValue, TKey> keySelector)
+        {
+            foreach (var item in items)
+                dictionary.Add(keySelector(item), item);
+        }
     }
 }
