@@ -11,17 +11,12 @@ namespace Sollavo.Core
 	public static class EnumerableExtensions
 	{
 		/// <summary>
-		/// A sequence of one item.
+		/// A sequence of the given items, in order.
 		/// </summary>
-		public static IEnumerable<T> Return<T>(T value)
+		public static IEnumerable<T> Return<T>(params T[] values)
 		{
-			yield return value;
-		}
-
-		public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
-		{
-			foreach (var item in source)
-				action(item);
+			foreach (var value in values)
+				yield return value;
 		}
 
 		/// <summary>
