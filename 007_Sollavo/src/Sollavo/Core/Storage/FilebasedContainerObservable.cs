@@ -9,10 +9,11 @@ namespace Sollavo.Core.Storage
     /// <summary>
     /// Reports containers of one type that appear in or vanish from the file system under the
     /// context's folder (the folder itself, or the folder of the zip file it names). When a folder
-    /// named after the container type exists there, its direct children are the containers;
-    /// otherwise the files of the context's folder are, those with the container type's extension
-    /// (e.g. ".zip" for "Formset.zip") if it has one. The key is the container type with the
-    /// child's name (extension removed for files). Nothing is raised until EnableRaisingEvents.
+    /// named after the container type exists there, its direct children are the containers. A type
+    /// with an extension ("Formsets.zip") stands for files with that extension, in the folder
+    /// named after the type without it when there is one, else in the context's folder. The key is
+    /// the container type (without extension) with the child's name (extension removed for files).
+    /// Nothing is raised until EnableRaisingEvents.
     /// </summary>
     public class FilebasedContainerObservable : IContainerObservableChanges<ContainerKey>
     {
@@ -25,23 +26,35 @@ namespace Sollavo.Core.Storage
         public FilebasedContainerObservable(Variant containerType, IContainerContext context, bool enableRaisingEvents = false)
         {
             var typeName = FileNameConverter.VariantToFilename(containerType);
+            var extension = Path.GetExtension(typeName);
+            var baseName = Path.GetFileNameWithoutExtension(typeName);
             var root = context.Configuration.AsString;
             if (File.Exists(root))
                 root = Path.GetDirectoryName(root);
 
-            var typeFolder = typeName.Length == 0 ? root : Path.Combine(root, typeName);
-            _byFolder = typeName.Length > 0 && Directory.Exists(typeFolder);
-            _containerType = _byFolder || !Path.HasExtension(typeName)
-                ? containerType
-                : Variant.Create(Path.GetFileNameWithoutExtension(typeName));
+            // Folder containers live in root/<type>; zip containers named "<type>.zip" in
+            // root/<type> as <id>.zip, or in root itself when there is no such folder.
+            string watched;
+            if (typeName.Length > 0 && Directory.Exists(Path.Combine(root, typeName)))
+            {
+                _byFolder = true;
+                watched = Path.Combine(root, typeName);
+                _containerType = containerType;
+            }
+            else
+            {
+                watched = baseName.Length > 0 && Directory.Exists(Path.Combine(root, baseName))
+                    ? Path.Combine(root, baseName)
+                    : root;
+                _containerType = extension.Length > 0 ? Variant.Create(baseName) : containerType;
+            }
 
-            var watched = _byFolder ? typeFolder : root;
             if (string.IsNullOrEmpty(watched) || !Directory.Exists(watched))
                 return;
 
             _watcher = new FileSystemWatcher(watched)
             {
-                Filter = _byFolder || !Path.HasExtension(typeName) ? "*" : "*" + Path.GetExtension(typeName),
+                Filter = _byFolder || extension.Length == 0 ? "*" : "*" + extension,
                 IncludeSubdirectories = false,
                 NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName
             };
