@@ -96,6 +96,11 @@ namespace Gibraltar.Agent
             Write(LogMessageSeverity.Information, DefaultLogSystem, null, LogWriteMode.Queued, category, caption, description, args);
         }
 
+        public static void Information(Exception exception, string category, string caption, string description, params object[] args)
+        {
+            Write(LogMessageSeverity.Information, DefaultLogSystem, exception, LogWriteMode.Queued, category, caption, description, args);
+        }
+
         /// <summary>
         /// A verbose message with an XML details block, which is written after the description.
         /// </summary>

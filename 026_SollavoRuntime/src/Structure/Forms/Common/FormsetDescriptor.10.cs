@@ -17,7 +17,6 @@ using Sollavo.Runtime.Structure.Business.Channels.Common;
 using Sollavo.Runtime.Structure.Masters.Common.Seeding;
 using Sollavo.Runtime.Structure.Forms.Client;
 using Neodynamic.SDK.Barcode;
-using Raven.Client.Document;
 using Sollavo.Runtime.Structure.Treatments.Taxes.Other.Common;
 using Sollavo.Runtime.Structure.Treatments.Taxes.Others.Common;
 using Sollavo.Runtime.Structure.Treatments.Taxes.Assessments.Common;
