@@ -18,18 +18,17 @@ namespace Microsoft.Practices.EnterpriseLibrary.SemanticLogging.Sinks
     /// is no pattern), then begins a new file. With maxArchivedFiles above 0 only that many
     /// archives are kept, the newest.
     /// </summary>
-    public class RollingFlatFileSink : IObserver<EventEntry>, IDisposable
+    public class RollingFlatFileSink : FlatFileSink
     {
-        private readonly IEventTextFormatter _formatter;
         private readonly long _rollSizeBytes;
         private readonly string _timestampPattern;
         private readonly RollFileExistsBehavior _rollFileExistsBehavior;
         private readonly RollInterval _rollInterval;
         private readonly int _maxArchivedFiles;
-        private readonly TextFileWriter _file;
 
         public RollingFlatFileSink(string fileName, int rollSizeKB, string timestampPattern, RollFileExistsBehavior rollFileExistsBehavior,
             RollInterval rollInterval, int maxArchivedFiles, IEventTextFormatter formatter, bool isAsync)
+            : base(formatter)
         {
             if (rollSizeKB < 0)
             {
@@ -46,40 +45,12 @@ namespace Microsoft.Practices.EnterpriseLibrary.SemanticLogging.Sinks
                 DateTime.Now.ToString(timestampPattern, CultureInfo.InvariantCulture);
             }
 
-            _formatter = formatter ?? throw new ArgumentNullException(nameof(formatter));
             _rollSizeBytes = rollSizeKB * 1024L;
             _timestampPattern = timestampPattern;
             _rollFileExistsBehavior = rollFileExistsBehavior;
             _rollInterval = rollInterval;
             _maxArchivedFiles = maxArchivedFiles;
             _file = new TextFileWriter(fileName, isAsync, RollIfNecessary);
-        }
-
-        public void OnNext(EventEntry value)
-        {
-            if (value == null)
-            {
-                return;
-            }
-
-            var text = new StringWriter();
-            _formatter.WriteEvent(value, text);
-            _file.Append(text.ToString());
-        }
-
-        public void OnError(Exception error)
-        {
-            Dispose();
-        }
-
-        public void OnCompleted()
-        {
-            Dispose();
-        }
-
-        public void Dispose()
-        {
-            _file.Dispose();
         }
 
         private void RollIfNecessary(TextFileWriter file, string text)

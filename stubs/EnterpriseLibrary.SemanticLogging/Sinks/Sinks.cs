@@ -65,12 +65,20 @@ namespace Microsoft.Practices.EnterpriseLibrary.SemanticLogging.Sinks
     public class FlatFileSink : IObserver<EventEntry>, IDisposable
     {
         private readonly IEventTextFormatter _formatter;
-        private readonly TextFileWriter _file;
+        private protected TextFileWriter _file;
 
         public FlatFileSink(string fileName, IEventTextFormatter formatter, bool isAsync)
+            : this(formatter)
+        {
+            _file = new TextFileWriter(fileName, isAsync);
+        }
+
+        /// <summary>
+        /// For a sink that opens its own writer.
+        /// </summary>
+        private protected FlatFileSink(IEventTextFormatter formatter)
         {
             _formatter = formatter ?? throw new ArgumentNullException(nameof(formatter));
-            _file = new TextFileWriter(fileName, isAsync);
         }
 
         public void OnNext(EventEntry value)
