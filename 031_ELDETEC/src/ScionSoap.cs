@@ -3,6 +3,8 @@ using System;
 using System.ServiceModel;
 using System.Threading.Tasks;
 
+namespace Proview.Scion;
+
 /// <summary>
 /// Service definition of Scion Authentication
 /// </summary>

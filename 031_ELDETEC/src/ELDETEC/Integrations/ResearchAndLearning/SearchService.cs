@@ -1,4 +1,4 @@
-namespace ELDETEC.Integrations.ResearchAndLearning
+namespace Proview.Scion
 {
     using System.Runtime.Serialization;
     
@@ -6,7 +6,7 @@ namespace ELDETEC.Integrations.ResearchAndLearning
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://logon.example/authservice/")]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://signin.example/authservice/")]
     public class ExchangeCredentialsRequestBody
     {
         
@@ -34,7 +34,7 @@ namespace ELDETEC.Integrations.ResearchAndLearning
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://logon.example/authservice/")]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://signin.example/authservice/")]
     public class LoginRequestBody
     {
         
@@ -74,7 +74,7 @@ namespace ELDETEC.Integrations.ResearchAndLearning
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://logon.example/authservice/")]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://signin.example/authservice/")]
     public class LoginTokenRequestBody
     {
         
@@ -114,7 +114,7 @@ namespace ELDETEC.Integrations.ResearchAndLearning
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://logon.example/authservice/")]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://signin.example/authservice/")]
     public class QuerySubscriptionRequestBody
     {
         
@@ -150,7 +150,7 @@ namespace ELDETEC.Integrations.ResearchAndLearning
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://logon.example/authservice/")]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://signin.example/authservice/")]
     public class QuerySubscriptionCarbonRequestBody
     {
         
@@ -190,7 +190,7 @@ namespace ELDETEC.Integrations.ResearchAndLearning
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://logon.example/authservice/")]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://signin.example/authservice/")]
     public class QuerySubscriptionInSAASRequestBody
     {
         

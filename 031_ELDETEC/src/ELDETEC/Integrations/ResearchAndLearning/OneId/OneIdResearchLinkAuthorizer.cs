@@ -3,6 +3,7 @@ namespace ELDETEC.Integrations.ResearchAndLearning.OneId
     using System;
     using System.IO;
     using System.Net;
+    using System.Net.Http;
     using System.Text;
     using System.Threading.Tasks;
     using DotNetOpenAuth.Messaging;

@@ -5,23 +5,12 @@ namespace ELDETEC.Integrations.ResearchAndLearning.Registration {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public class Research_RegisterSoapClient : System.ServiceModel.ClientBase<Research_RegisterSoap>, Research_RegisterSoap {
         
-        /// <remarks/>
-        public Research_RegisterSoapClient() {
-        }
-        
-        /// <remarks/>
-        public Research_RegisterSoapClient(string endpointConfigurationName) : 
-                base(endpointConfigurationName) {
-        }
-        
-        /// <remarks/>
-        public Research_RegisterSoapClient(string endpointConfigurationName, string remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-        
-        /// <remarks/>
-        public Research_RegisterSoapClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
+        /// <remarks>
+        /// WCF here reads no configuration file: the endpoint is the ResearchUsageTrackerUrl
+        /// setting, over https as in ResearchUsageTracker.FromUrl.
+        /// </remarks>
+        public Research_RegisterSoapClient() : 
+                base(new System.ServiceModel.BasicHttpBinding(System.ServiceModel.BasicHttpSecurityMode.Transport), new System.ServiceModel.EndpointAddress(ELDETEC.Integrations.ResearchAndLearning.Properties.Settings.Default.ResearchUsageTrackerUrl)) {
         }
         
         /// <remarks/>

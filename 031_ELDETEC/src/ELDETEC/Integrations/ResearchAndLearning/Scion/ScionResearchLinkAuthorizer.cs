@@ -5,6 +5,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using System.ServiceModel;
 using ELDETEC.Integrations.ResearchAndLearning.Properties;
+using Proview.Scion;
 
 namespace ELDETEC.Integrations.ResearchAndLearning.Scion
 {

@@ -1,9 +1,9 @@
-namespace ELDETEC.Integrations.ResearchAndLearning.WKAuthenticationService {
+namespace Proview.Scion {
     
     
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://logon.vendor.example/authservice/")]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://signin.example/authservice/")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
 [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
     public class QuerySubscriptionInSAASCarbonRequestBody : object {
@@ -41,7 +41,7 @@ namespace ELDETEC.Integrations.ResearchAndLearning.WKAuthenticationService {
     
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://logon.vendor.example/authservice/")]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://signin.example/authservice/")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
 [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
     public class QuerySubscriptionWithDatesRequestBody : object {
@@ -75,7 +75,7 @@ namespace ELDETEC.Integrations.ResearchAndLearning.WKAuthenticationService {
     
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://logon.vendor.example/authservice/")]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://signin.example/authservice/")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
 [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
     public class QuerySubscriptionWithDatesCarbonRequestBody : object {
@@ -113,7 +113,7 @@ namespace ELDETEC.Integrations.ResearchAndLearning.WKAuthenticationService {
     
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://logon.vendor.example/authservice/")]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://signin.example/authservice/")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
 [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
     public class QuerySubscriptionBySystemIDRequestBody : object {
@@ -139,7 +139,7 @@ namespace ELDETEC.Integrations.ResearchAndLearning.WKAuthenticationService {
     
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://logon.vendor.example/authservice/")]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://signin.example/authservice/")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
 [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
     public class QuerySubscriptionBySystemIDCarbonRequestBody : object {
@@ -169,7 +169,7 @@ namespace ELDETEC.Integrations.ResearchAndLearning.WKAuthenticationService {
     
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://logon.vendor.example/authservice/")]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://signin.example/authservice/")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
 [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
     public class QuerySubscriptionByUserIDRequestBody : object {

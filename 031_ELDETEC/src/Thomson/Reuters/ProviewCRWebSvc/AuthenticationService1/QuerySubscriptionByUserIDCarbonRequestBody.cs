@@ -1,9 +1,9 @@
-namespace Thomson.Reuters.ProviewCRWebSvc.AuthenticationService1 {
+namespace Proview.Scion {
 
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://logon.example/authservice/")]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="https://signin.example/authservice/")]
     public class QuerySubscriptionByUserIDCarbonRequestBody {
         
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=0)]

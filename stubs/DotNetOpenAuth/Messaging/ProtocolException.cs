@@ -1,0 +1,20 @@
+// A stand-in for DotNetOpenAuth's ProtocolException (library DotNetOpenAuth, which no registry here serves).
+using System;
+
+namespace DotNetOpenAuth.Messaging
+{
+    /// <summary>
+    /// An OAuth exchange failed: the server refused the request, answered with no usable message,
+    /// or could not be reached (then the transport's exception is the inner one).
+    /// </summary>
+    public class ProtocolException : Exception
+    {
+        public ProtocolException(string message) : base(message)
+        {
+        }
+
+        public ProtocolException(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+    }
+}
