@@ -290,6 +290,11 @@ namespace SOLLAVO.Core.BR
         /// <summary>Stores a new entity that the caller has added to (or leaves for) the context.</summary>
         protected T Create(T entity, DbContext efContext, string entityName, string appNameKey, ContextRequest contextRequest)
         {
+            // A row without a company gets the request's, as BaseQuery reads only that company's rows.
+            var company = efContext.Model.FindEntityType(typeof(T))?.FindProperty("GuidCompany")?.PropertyInfo;
+            if (company != null && KeyName(efContext) != "GuidCompany" && contextRequest?.Company != null && contextRequest.Company.GuidCompany != Guid.Empty
+                && (company.GetValue(entity) == null || Equals(company.GetValue(entity), Guid.Empty)))
+                company.SetValue(entity, contextRequest.Company.GuidCompany);
             if (efContext.Entry(entity).State == EntityState.Detached)
                 efContext.Set<T>().Add(entity);
             efContext.SaveChanges();

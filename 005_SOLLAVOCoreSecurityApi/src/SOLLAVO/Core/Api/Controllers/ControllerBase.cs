@@ -118,6 +118,27 @@ namespace SOLLAVO.Core.Api.Controllers
             return ResolveApiResponse("success", null, null, e.UIModel);
         }
 
+        /// <summary>The file that one item's binary field holds (the definition that names a
+        /// FileDataField; "field" picks one of several), sent with its type and name after the
+        /// controller's OnVirtualDownloading.</summary>
+        [HttpGet("Download/{id}")]
+        public ActionResult Download(string id, string field)
+        {
+            if (!Authorize(BasicActions.View)) return Forbidden();
+            T item = ((ApiGetByKeyJson(id, ContextRequest) as JsonResult)?.Value as ApiWrapperResponse)?.data as T;
+            PropertyDefinition definition = GetProperties(new UIModel<T>(), true, null).FirstOrDefault(p => p.FileDataField != null && (field == null || p.PropertyName == field));
+            if (item == null || definition == null) return NotFound();
+            var e = new MyEventArgs<ContextActionModel<T>>() { UIModel = new ContextActionModel<T>() { Item = item, ActionKey = "download" } };
+            OnVirtualDownloading(this, e);
+            if (!(ValueOf(e.UIModel.Item, definition.FileDataField) is byte[] data)) return NotFound();
+            return File(data, ValueOf(e.UIModel.Item, definition.FileTypeField) as string ?? "application/octet-stream", ValueOf(e.UIModel.Item, definition.FileNameField) as string);
+        }
+
+        private static object ValueOf(T item, string propertyName)
+        {
+            return propertyName == null ? null : typeof(T).GetProperty(propertyName)?.GetValue(item);
+        }
+
         private static List<T> ItemsOf(ApiWrapper<T> data)
         {
             var items = new List<T>(data.Items ?? new List<T>());

@@ -373,6 +373,19 @@ namespace SOLLAVO.Core.Security.BR
             {
                 Stamp(entity, contextRequest, true);
                 SureKey(entity);
+                // A reference given only as an object with its key (the models' GetBusinessObject
+                // sets secModule = new secModule() { GuidModule = … }) gives its key to the column.
+                foreach (var navigation in context.Model.FindEntityType(typeof(T)).GetNavigations().Where(p => p.IsOnDependent && p.PropertyInfo != null))
+                {
+                    object principal = navigation.PropertyInfo.GetValue(entity);
+                    var foreignKey = navigation.ForeignKey;
+                    for (int i = 0; principal != null && i < foreignKey.Properties.Count; i++)
+                    {
+                        object value = foreignKey.PrincipalKey.Properties[i].PropertyInfo?.GetValue(principal);
+                        if (value != null && !Equals(value, Guid.Empty))
+                            foreignKey.Properties[i].PropertyInfo?.SetValue(entity, value);
+                    }
+                }
                 T dbEntity = new T();
                 context.Set<T>().Add(dbEntity);
                 context.Entry(dbEntity).CurrentValues.SetValues(entity);

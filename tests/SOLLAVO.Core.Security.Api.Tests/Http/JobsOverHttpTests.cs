@@ -1,0 +1,149 @@
+using System;
+using System.Net;
+using System.Text;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace SOLLAVO.Core.Security.Api.Tests.Http
+{
+    /// <summary>The jobs of the web service (issue 12), each over HTTP against the started
+    /// Program and its PostgreSQL database.</summary>
+    public class JobsOverHttpTests : IClassFixture<RunningService>
+    {
+        private readonly RunningService service;
+
+        public JobsOverHttpTests(RunningService service)
+        {
+            this.service = service;
+        }
+
+        private static string Unique()
+        {
+            return Guid.NewGuid().ToString("N").Substring(0, 10);
+        }
+
+        [Fact]
+        public void Job01_Users_CreateReadListUpdateDelete_AndByEmail()
+        {
+            string name = "u" + Unique();
+            var user = new JObject() { ["UserName"] = name, ["Email"] = name + "@example.org", ["FirstName"] = "Una", ["LastName"] = "Before" };
+            string key = service.Create(service.SignedIn, "secUsers", user);
+            Assert.Equal("Before", (string)service.Read("secUsers", key)["LastName"]);
+
+            user["GuidUser"] = key;
+            user["LastName"] = "After";
+            Assert.Equal("success", (string)service.Send(service.SignedIn, "secUsers/Update", new { Item = user, Fields = "LastName" }).Body["status"]);
+            Assert.Equal("After", (string)Assert.Single(service.List("secUsers", "UserName = \"" + name + "\""))["LastName"]);
+
+            var found = service.Send(service.SignedIn, "secUsers/GetUserByEmail", new { Params = new { email = name.ToUpper() + "@EXAMPLE.org" } }).Body;
+            Assert.Equal(key, (string)found["data"]["GuidUser"]);
+
+            Assert.Equal("success", (string)service.Send(service.SignedIn, "secUsers/Delete", new { Item = user }).Body["status"]);
+            Assert.Empty(service.List("secUsers", "UserName = \"" + name + "\""));
+        }
+
+        [Fact]
+        public void Job02_Roles_NamesAvailable_AndModulePermissions()
+        {
+            string name = "r" + Unique();
+            string role = service.Create(service.SignedIn, "secRoles", new { RoleName = name, NameKey = name + "-key", IsHeritable = false });
+            bool Available(string action, string param, string value) =>
+                (bool)service.Send(service.SignedIn, "secRoles/" + action, new { Params = new JObject() { [param] = value } }).Body["data"];
+            Assert.Equal(new[] { false, true, false, true }, new[] {
+                Available("RoleNameAvailable", "roleName", name.ToUpper()), Available("RoleNameAvailable", "roleName", name + "x"),
+                Available("RoleNameKeyAvailable", "nameKey", name + "-key"), Available("RoleNameKeyAvailable", "nameKey", name + "-free") });
+
+            string module = service.Create(service.SignedIn, "secModules", new { ModuleKey = "m" + name, Name = "Module " + name, WithPublicPage = false });
+            string permission = service.Create(service.SignedIn, "secPermissions", new { Name = "Read", PermissionKey = "read" + name });
+            service.Create(service.SignedIn, "secRoleModulePermissions", new { GuidRole = role, GuidModule = module, GuidPermission = permission, IsAllowed = true });
+
+            var granted = Assert.Single(service.List("secRoleModulePermissions", "GuidRole = \"" + role + "\""));
+            Assert.Equal(new[] { module, permission, "True" }, new[] { (string)granted["GuidModule"], (string)granted["GuidPermission"], (string)granted["IsAllowed"] });
+        }
+
+        /// <summary>Groups 3 to 11: a create, a filtered list and a read through each group's
+        /// controllers; "{secXxx}" in the item is the key of a row made first.</summary>
+        [Theory]
+        [InlineData(3, "secCompanyTypes", "Name", "{}")]
+        [InlineData(3, "secCompanies", "Name", "{}")]
+        [InlineData(4, "secModules", "ModuleKey", "{'WithPublicPage':false}")]
+        [InlineData(4, "secBusinessObjects", "BusinessObjectKey", "{'GuidModule':'{secModules}'}")]
+        [InlineData(5, "secMembershipLevels", "Name", "{}")]
+        [InlineData(5, "secCoupons", "CouponCode", "{}")]
+        [InlineData(5, "secInvoices", "CurrencyCode", "{}")]
+        [InlineData(6, "secWFProcesses", "Title", "{'GuidBusinessObject':'{secBusinessObjects}'}")]
+        [InlineData(6, "secWFStates", "Title", "{'GuidWFProcess':'{secWFProcesses}'}")]
+        [InlineData(7, "secMessages", "TitleMessage", "{}")]
+        [InlineData(7, "secNotifications", "GuidNotification", "{}")]
+        [InlineData(8, "secContents", "Title", "{}")]
+        [InlineData(8, "secIssues", "Title", "{}")]
+        [InlineData(9, "secGeoCountries", "Name", "{}")]
+        [InlineData(9, "secTimeZones", "Name", "{}")]
+        [InlineData(10, "secEventLogs", "Message", "{}")]
+        [InlineData(10, "secAudits", "actionkey", "{}")]
+        [InlineData(11, "secSyncMatchDefs", "Name", "{}")]
+        [InlineData(11, "secNoSQLLogs", "Message", "{}")]
+        public void Job03to11_CreateListRead(int group, string controller, string field, string item)
+        {
+            var row = JObject.Parse(item.Replace('\'', '"'));
+            foreach (var parent in row.Properties())
+            {
+                string value = (string)parent.Value;
+                if (value.StartsWith("{"))
+                    parent.Value = MadeFirst(value.Trim('{', '}'));
+            }
+            string text = "g" + group + "-" + Unique();
+            if (!field.StartsWith("Guid"))
+                row[field] = text;
+
+            string key = service.Create(service.SignedIn, controller, row);
+            if (field.StartsWith("Guid"))
+                text = key;
+
+            var listed = Assert.Single(service.List(controller, field + " = \"" + text + "\""));
+            Assert.Equal(text, (string)listed[field]);
+            Assert.Equal(text, (string)service.Read(controller, key)[field]);
+        }
+
+        private string MadeFirst(string controller)
+        {
+            switch (controller)
+            {
+                case "secModules": return service.Create(service.SignedIn, controller, new { ModuleKey = "m" + Unique(), WithPublicPage = false });
+                case "secWFProcesses": return service.Create(service.SignedIn, controller, new { Title = "p", GuidBusinessObject = MadeFirst("secBusinessObjects") });
+                default: return service.Create(service.SignedIn, controller, new { });
+            }
+        }
+
+        [Fact]
+        public void Job12_Files_UploadThenDownload()
+        {
+            byte[] content = Encoding.UTF8.GetBytes("stored file " + Unique());
+            string key = service.Create(service.SignedIn, "secFiles", new { FileName = "notes.txt", FileType = "text/plain", FileData = content });
+
+            var response = service.SignedIn.GetAsync("secFiles/Download/" + key).Result;
+
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.Equal("text/plain", response.Content.Headers.ContentType.MediaType);
+            Assert.Equal("notes.txt", response.Content.Headers.ContentDisposition.FileName);
+            Assert.Equal(content, response.Content.ReadAsByteArrayAsync().Result);
+        }
+
+        [Fact]
+        public void Job13_BrokenRules_GetTheCodesOwnAnswer()
+        {
+            var missing = service.Send(service.SignedIn, "secUsers/Create", new { Item = new { UserName = "nolast" } });
+            Assert.Equal(HttpStatusCode.BadRequest, missing.Code);
+            Assert.NotNull(missing.Body["errors"]["Item.LastName"]);
+
+            string name = "dup" + Unique();
+            service.Create(service.SignedIn, "secRoles", new { RoleName = name, IsHeritable = false });
+            var duplicate = service.Send(service.SignedIn, "secRoles/Create", new { Item = new { RoleName = name, IsHeritable = false } }).Body;
+            Assert.Equal(new[] { "error", "rolename-already-exists" }, new[] { (string)duplicate["status"], (string)duplicate["reason"] });
+
+            var anonymous = service.Send(service.Anonymous, "secUsers/GetUserByEmail", new { Params = new { email = "owner@example.org" } });
+            Assert.Equal(HttpStatusCode.Unauthorized, anonymous.Code);
+            Assert.Equal("unauthorized", (string)anonymous.Body["reason"]);
+        }
+    }
+}
