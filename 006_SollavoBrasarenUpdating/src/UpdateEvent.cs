@@ -55,6 +55,47 @@ namespace Sollavo.Brasaren.Updating
         /// </summary>
         Completed,
 
-        Aborted
+        Aborted,
+
+        // The stages as the Update plugin's progress view reads them (024
+        // MultiYearUpdateProgressViewModel); UpdateComplete is the name its progress wrapper holds
+        // back.
+        UpdateStarted,
+
+        ConnectManifest,
+
+        ConnectManifestSuccess,
+
+        CollectingProgramInfo,
+
+        CollectingProgramInfoSuccess,
+
+        StartDownloadingProgramUpdate,
+
+        CompletedDownloadingProgramUpdate,
+
+        CollectingInfo,
+
+        CollectingInfoSuccess,
+
+        UpdateItemsChosen,
+
+        DownloadItemStarted,
+
+        DownloadItemCompleted,
+
+        DownloadSourceCompleted,
+
+        ProcessItemStarted,
+
+        ProcessItemCompleted,
+
+        ProcessingSourceCompleted,
+
+        UpdateCompleted,
+
+        UpdateComplete = UpdateCompleted,
+
+        UpdateCancelled
     }
 }

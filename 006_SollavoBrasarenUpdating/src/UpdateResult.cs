@@ -8,6 +8,8 @@ namespace Sollavo.Brasaren.Updating
     {
         Success = 0,
 
+        Complete = Success,
+
         Failed = 1,
 
         BadChecksum = 2,
@@ -24,6 +26,10 @@ namespace Sollavo.Brasaren.Updating
 
         NotAvailable = 101,
 
-        NotFound = 102
+        NotFound = 102,
+
+        SuccessWithErrors = 103,
+
+        SuccessWithProgramUpdateAvailable = 104
     }
 }

@@ -12,6 +12,8 @@ namespace Sollavo.Brasaren.Updating
 
         Program = 1,
 
+        Application = Program,
+
         Forms = 2,
 
         All = Forms | Program,

@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Sollavo.Core.Storage;
+using Sollavo.Core.Values;
+using Sollavo.Runtime.Download;
+
+namespace Sollavo.Brasaren.Updating.Server
+{
+    /// <summary>
+    /// Answers the downloader's server questions from the server information records (the CSV
+    /// server list): each record names a year, a server and the server's type.
+    /// </summary>
+    public class ServerInfoAdapter : IServerInfo
+    {
+        private readonly IStoredItemRepository<BasicStoredItem> _repository;
+
+        public ServerInfoAdapter(IStoredItemRepository<BasicStoredItem> repository)
+        {
+            _repository = repository;
+        }
+
+        /// <summary>
+        /// The servers listed for the year, in the order of the list.
+        /// </summary>
+        public IEnumerable<string> Servers(string year)
+        {
+            return _repository.Descriptors.ToList()
+                .Where(d => d.Metadata.GetValue(ServerInfoMetadata.Year).AsString == year)
+                .Select(d => d.Metadata.GetValue(ServerInfoMetadata.Server).AsString)
+                .ToList();
+        }
+
+        /// <summary>
+        /// The first server listed for the year and type, the type compared ignoring case; null when
+        /// none is listed.
+        /// </summary>
+        public string Server(string year, string type)
+        {
+            return _repository.Descriptors.ToList()
+                .Where(d => d.Metadata.GetValue(ServerInfoMetadata.Year).AsString == year &&
+                            string.Equals(d.Metadata.GetValue(ServerInfoMetadata.ServerType).AsString, type, StringComparison.OrdinalIgnoreCase))
+                .Select(d => d.Metadata.GetValue(ServerInfoMetadata.Server).AsString)
+                .FirstOrDefault();
+        }
+    }
+}
