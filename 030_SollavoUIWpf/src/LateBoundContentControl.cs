@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using CommonServiceLocator;
 
-namespace Sollavo.Ui.Wpf
+namespace Sollavo.UI.Wpf
 {
     public class LateBoundContentControl : ContentControl
     {

@@ -53,7 +53,7 @@ namespace Sollavo.UI.Wpf.UI
         /// </summary>
         public static MessageBoxResult ShowDialog(Window owner, string caption, string message, FrameworkElement contentIcon, MessageBoxButton buttons)
         {
-            var viewModel = new SimpleMessageViewModel(caption, message, contentIcon, buttons);
+            var viewModel = new SimpleMessageViewModel(caption, message, contentIcon, ButtonBuilder.Build(buttons).ToArray());
             var dialog = new SimpleMessage(viewModel, owner);
             dialog.ShowDialog();
             if (viewModel.SelectedOption != null)
@@ -68,7 +68,7 @@ namespace Sollavo.UI.Wpf.UI
 
         public static MessageBoxResult ShowDialog(Window owner, string caption, string message, FrameworkElement contentIcon, string helpKeyword, bool closesOnHelp, MessageBoxButton buttons)
         {
-            var viewModel = new SimpleMessageViewModel(caption, message, contentIcon, helpKeyword, closesOnHelp, buttons);
+            var viewModel = new SimpleMessageViewModel(caption, message, contentIcon, helpKeyword, closesOnHelp, ButtonBuilder.Build(buttons).ToArray());
             var dialog = new SimpleMessage(viewModel, owner);
             dialog.ShowDialog();
             if (viewModel.SelectedOption != null)

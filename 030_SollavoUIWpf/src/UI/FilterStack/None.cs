@@ -1,6 +1,5 @@
 using System.Linq;
 using Sollavo.Core.Extensions;
-using Sollavo.Core.Utilities;
 
 namespace Sollavo.UI.Wpf.UI.FilterStack
 {

@@ -100,7 +100,7 @@ namespace Sollavo.UI.Wpf.UI.FilterStack
                 !(bool)e.NewValue)
                 self.IsActive = false;
             // Notify about change
-            self.OnFilterChanged(e.Property == IsActiveProperty ? FilterChangeSource.UIFilter : FilterChangeSource.Other);
+            self.OnFilterChanged(e.Property == IsActiveProperty ? FilterChangeSource.IsActiveChanged : FilterChangeSource.NotSpecified);
         }
 
         private void OnRuleChanged(object sender, EventArgs e)
@@ -117,8 +117,8 @@ namespace Sollavo.UI.Wpf.UI.FilterStack
         {
             if (_suspendNotifications != 0)
             {
-                // If Other and then UIFilter arrive during a suspension, the release raises one
-                // event carrying Other | UIFilter.
+                // If NotSpecified and then IsActiveChanged arrive during a suspension, the release raises one
+                // event carrying NotSpecified | IsActiveChanged.
                 _notifications |= source;
                 return;
             }

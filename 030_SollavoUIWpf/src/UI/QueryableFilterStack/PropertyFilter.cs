@@ -86,16 +86,16 @@ namespace Sollavo.UI.Wpf.UI.QueryableFilterStack
             }
 
             // Disabling forces the filter inactive. If it was active, the nested set raises an
-            // Activation change before this call raises its own NotSpecified change, so listeners
+            // IsActiveChanged change before this call raises its own NotSpecified change, so listeners
             // see two events.
             if (e.Property == IsEnabledProperty && !(bool)e.NewValue)
             {
                 filter.IsActive = false;
             }
 
-            // Only a change of IsActive is reported as Activation. Every other property, including
+            // Only a change of IsActive is reported as IsActiveChanged. Every other property, including
             // Rule, Caption and IsEnabled, is reported as NotSpecified.
-            filter.OnFilterChanged(e.Property == IsActiveProperty ? FilterChangeSource.Activation : FilterChangeSource.NotSpecified);
+            filter.OnFilterChanged(e.Property == IsActiveProperty ? FilterChangeSource.IsActiveChanged : FilterChangeSource.NotSpecified);
         }
 
         private void OnRuleChanged(object sender, EventArgs e)
