@@ -80,11 +80,7 @@ namespace Sollavo.UI.Wpf.UI.FilterStack
         {
             try
             {
-                var composite = rule as CompositeFilterRule;
-                if (composite != null)
-                    composite.Matches(value, true);
-                else
-                    rule.Matches(value);
+                rule.Matches(value);
                 return true;
             }
             catch (ArgumentException)
