@@ -5,9 +5,9 @@ using System.Linq;
 using System.Reflection;
 using Sollavo.Infrastructure.MefUnityIntegration;
 using Unity.Builder;
-using Unity.Builder.Strategy;
+using Unity;
 using Unity.Policy;
-using Unity.Registration;
+using Unity.Strategies;
 using Unity.Resolution;
 
 namespace Sollavo.Infrastructure.MefUnityIntegration
@@ -25,12 +25,12 @@ namespace Sollavo.Infrastructure.MefUnityIntegration
         private static readonly MethodInfo GenericResolveEnumerableMethod =  typeof(EnumerableResolutionStrategy).GetMethod("ResolveEnumerable", BindingFlags.DeclaredOnly | BindingFlags.NonPublic | BindingFlags.Static);
         private static readonly MethodInfo GenericResolveLazyEnumerableMethod = typeof(EnumerableResolutionStrategy).GetMethod("ResolveLazyEnumerable", BindingFlags.DeclaredOnly | BindingFlags.NonPublic | BindingFlags.Static);
 
-        public override void PreBuildUp(IBuilderContext context)
+        public override void PreBuildUp(ref BuilderContext context)
         {
-            if (IsResolvingIEnumerable(context.BuildKey.Type))
+            if (IsResolvingIEnumerable(context.Type))
             {
                 MethodInfo method;
-                var typeToBuild = GetTypeToBuild(context.BuildKey.Type);
+                var typeToBuild = GetTypeToBuild(context.Type);
                 // For Lazy<T>, the wrapper is peeled once more, so the generic argument is T
                 // itself.
                 if (IsResolvingLazy(typeToBuild))
@@ -46,13 +46,13 @@ namespace Sollavo.Infrastructure.MefUnityIntegration
                 // The delegate signature must match the private generic methods exactly.
                 var resolver = (Resolver)Delegate.CreateDelegate(typeof(Resolver), method);
 
-                context.Existing = resolver(context);
+                context.Existing = resolver(ref context);
                 // Stops later build stages from trying to construct the IEnumerable type itself.
                 context.BuildComplete = true;
             }
         }
 
-        private delegate object Resolver(IBuilderContext context);
+        private delegate object Resolver(ref BuilderContext context);
 
         private static Type GetTypeToBuild(Type type)
         {
@@ -93,7 +93,7 @@ namespace Sollavo.Infrastructure.MefUnityIntegration
             return cachedParts.Where(export => !UnityExportDefinition.IsUnityExport(export)).Cast<Lazy<object>>().ToList();
         }
 
-        private static object ResolveLazyEnumerable<T>(IBuilderContext context)
+        private static object ResolveLazyEnumerable<T>(ref BuilderContext context)
         {
             var container = context.Container;
             var type = typeof(T);
@@ -101,7 +101,7 @@ namespace Sollavo.Infrastructure.MefUnityIntegration
 
             var items = ResolveAll(container, type, typeWrapper).OfType<Lazy<T>>().ToList();
 
-            var exportProvider = context.Policies.Get<ICompositionContainerPolicy>(null);
+            var exportProvider = (ICompositionContainerPolicy)context.Get(null, typeof(ICompositionContainerPolicy));
             if (exportProvider != null)
             {
                 var parts = ResolveAllInternal(exportProvider.Container, type, null);
@@ -113,14 +113,14 @@ namespace Sollavo.Infrastructure.MefUnityIntegration
             return items;
         }
 
-        private static object ResolveEnumerable<T>(IBuilderContext context)
+        private static object ResolveEnumerable<T>(ref BuilderContext context)
         {
             var container = context.Container;
             var type = typeof(T);
 
             var items = ResolveAll(container, type, type).OfType<T>().ToList();
 
-            var exportProvider = context.Policies.Get<ICompositionContainerPolicy>(null);
+            var exportProvider = (ICompositionContainerPolicy)context.Get(null, typeof(ICompositionContainerPolicy));
             if (exportProvider != null)
             {
                 var parts = ResolveAllInternal(exportProvider.Container, type, null);

@@ -1,9 +1,8 @@
 using System.ComponentModel.Composition.Hosting;
-using Unity.Policy;
 
 namespace Sollavo.Infrastructure.MefUnityIntegration
 {
-    public interface ICompositionContainerPolicy : IBuilderPolicy
+    public interface ICompositionContainerPolicy
     {
         /// <summary>
         /// Gives the Unity build pipeline access to a MEF CompositionContainer.

@@ -65,10 +65,10 @@ namespace Sollavo.Infrastructure.MefUnityIntegration
             this.Context.Strategies.Add(new SatisfyImportsStrategy(_container), Unity.Builder.UnityBuildStage.PostInitialization);
 
             // Registered for the open Lazy<> type, so it applies to every Lazy<T> request.
-            this.Context.Policies.Set<Unity.Policy.IBuildPlanPolicy>(new LazyResolveBuildPlanPolicy(), typeof(System.Lazy<>));
+            this.Context.Policies.Set(typeof(System.Lazy<>), typeof(Unity.Policy.ResolveDelegateFactory), new Unity.Policy.ResolveDelegateFactory(new LazyResolveBuildPlanPolicy().GetResolver));
             
             // Default policy, read with a null key by EnumerableResolutionStrategy.
-            this.Context.Policies.SetDefault<ICompositionContainerPolicy>(new CompositionContainerPolicy(_container));
+            this.Context.Policies.Set(null, typeof(ICompositionContainerPolicy), new CompositionContainerPolicy(_container));
         }
     }
 }

@@ -3,8 +3,7 @@ using System.Linq;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using Unity.Builder;
-using Unity.Builder.Strategy;
-using Unity.Policy;
+using Unity.Strategies;
 
 namespace Sollavo.Infrastructure.MefUnityIntegration
 {
@@ -32,19 +31,17 @@ namespace Sollavo.Infrastructure.MefUnityIntegration
             return exports.FirstOrDefault();
         }
 
-        public override void PreBuildUp(IBuilderContext context)
+        public override void PreBuildUp(ref BuilderContext context)
         {
             if (context.BuildComplete)
                 return;
             
-            // Types with a Unity mapping are always left to Unity.
-            IBuildKeyMappingPolicy hasMapping = context.Policies.Get<IBuildKeyMappingPolicy>(context.OriginalBuildKey);
-            if (hasMapping != null)
+            // Types with a Unity mapping are always left to Unity. The mapping stage runs before
+            // this one, so a mapped request builds a type other than the one asked for.
+            if (context.Type != context.RegistrationType)
                 return;
 
-            Unity.Builder.INamedType candidate = context.BuildKey;
-
-            var value = Resolve(_container, candidate.Type, candidate.Name);
+            var value = Resolve(_container, context.Type, context.Name);
             if (value == null)
                 return;
             

@@ -2,7 +2,7 @@ using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using Unity;
 using Unity.Builder;
-using Unity.Builder.Strategy;
+using Unity.Strategies;
 
 namespace Sollavo.Infrastructure.MefUnityIntegration
 {
@@ -25,7 +25,7 @@ namespace Sollavo.Infrastructure.MefUnityIntegration
 		/// Runs after Unity has built an object, so MEF imports are filled on the finished
 		/// instance.
 		/// </summary>
-		public override void PostBuildUp(IBuilderContext context)
+		public override void PostBuildUp(ref BuilderContext context)
 		{
 			// Skipped once another strategy has marked the build complete, so imports are not
 			// satisfied a second time.

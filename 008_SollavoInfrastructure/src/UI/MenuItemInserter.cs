@@ -45,7 +45,7 @@ namespace Sollavo.Infrastructure.UI
             if (!withRank.Any()) return null;
 
             // MinBy returns every tied entry, and First keeps the earliest in menu order.
-            var target = withRank.MinBy(entry => entry.rank).First().item;
+            var target = withRank.MinByWithTies(entry => entry.rank).First().item;
 
             return itemList.IndexOf(target);
         }
