@@ -24,7 +24,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Converters
         if ( !items.IsEmpty() && !( items.Last() is Separator ) )
           items.Add( new Separator() );
 
-        GeneralExtensions.ForEach( nodeGroup, items.Add );
+        EnumerableEx.ForEach( nodeGroup, items.Add );
       }
       return items;
     }

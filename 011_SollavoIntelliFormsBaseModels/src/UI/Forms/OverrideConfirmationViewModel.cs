@@ -1,7 +1,6 @@
 using System;
 using Sollavo.IntelliForms.BaseModels.Properties;
 using Sollavo.UI.Wpf.UI;
-using Sollavo.UI.Wpf.Windows.States.Components;
 
 namespace Sollavo.IntelliForms.BaseModels.UI.Forms
 {
