@@ -4,6 +4,9 @@ using Sollavo.IntelliForms.Infrastructure.Settings;
 using Sollavo.IntelliForms.Infrastructure.UI;
 using Sollavo.Metadata;
 
+// Registers the keys below by name, so that stored preferences can be read back (JsonMetadataSerializer).
+[assembly: MetadataKeyProviderClass(typeof(Sollavo.IntelliForms.Infrastructure.InfrastructureMetadataKeys))]
+
 namespace Sollavo.IntelliForms.Infrastructure
 {
   public static class InfrastructureMetadataKeys

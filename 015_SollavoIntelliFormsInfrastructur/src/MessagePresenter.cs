@@ -8,6 +8,7 @@ using Sollavo.Runtime.Windows;
 using Sollavo.UI.Wpf.UI;
 using SimpleMessage = Sollavo.UI.Wpf.UI.SimpleMessage;
 using UiSimpleMessageBox = Sollavo.IntelliForms.BaseModels.UI.SimpleMessageBox;
+using FootnoteViewModel = Sollavo.IntelliForms.BaseModels.UI.FootnoteViewModel;
 
 namespace Sollavo.IntelliForms.Infrastructure
 {

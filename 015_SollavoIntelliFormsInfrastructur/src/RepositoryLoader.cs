@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Threading;
+using System.Windows.Threading;
 using Sollavo.Core;
 using Sollavo.IntelliForms.BaseModels;
 using Sollavo.IntelliForms.BaseModels.Interfaces;
@@ -70,10 +71,13 @@ namespace Sollavo.IntelliForms.Infrastructure
         // down. Late async results then see cancellation and make no changes.
         toDispose.Add(Disposable.Create(cts.Cancel));
         toDispose.Add(cts);
-        toDispose.Add(_repository.DescriptorsAsync.ObserveOnDispatcher().Subscribe(descriptor => AddOrUpdateItem(descriptor)));
-        toDispose.Add(_repository.ItemAdded.ObserveOnDispatcher().Subscribe(id => AddOrUpdateItem(id, cts.Token)));
-        toDispose.Add(_repository.ItemModified.ObserveOnDispatcher().Subscribe(id => AddOrUpdateItem(id, cts.Token)));
-        toDispose.Add(_repository.ItemDeleted.ObserveOnDispatcher().Subscribe(RemoveItem));
+        // Rx 7 keeps ObserveOnDispatcher out of its reference API; posting to this thread's
+        // dispatcher does the same.
+        var dispatcher = new DispatcherSynchronizationContext(Dispatcher.CurrentDispatcher);
+        toDispose.Add(_repository.DescriptorsAsync.ObserveOn(dispatcher).Subscribe(descriptor => AddOrUpdateItem(descriptor)));
+        toDispose.Add(_repository.ItemAdded.ObserveOn(dispatcher).Subscribe(id => AddOrUpdateItem(id, cts.Token)));
+        toDispose.Add(_repository.ItemModified.ObserveOn(dispatcher).Subscribe(id => AddOrUpdateItem(id, cts.Token)));
+        toDispose.Add(_repository.ItemDeleted.ObserveOn(dispatcher).Subscribe(RemoveItem));
         toDispose.Add(Disposable.Create(() =>
         {
           foreach (var collection in _items)

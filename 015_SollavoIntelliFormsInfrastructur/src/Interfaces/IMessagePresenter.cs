@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Sollavo.IntelliForms.BaseModels.UI;
-using Sollavo.IntelliForms.BaseModels.UI.SimpleMessageBox;
+using static Sollavo.IntelliForms.BaseModels.UI.SimpleMessageBox;
 using System.Windows;
 using System.Windows.Controls.Primitives;
 

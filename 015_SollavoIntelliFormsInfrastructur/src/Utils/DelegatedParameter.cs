@@ -1,6 +1,6 @@
 using System;
-using Unity.Builder;
 using Unity.Injection;
+using Unity.Resolution;
 
 namespace Sollavo.IntelliForms.Infrastructure.Utils
 {
@@ -10,12 +10,12 @@ namespace Sollavo.IntelliForms.Infrastructure.Utils
     /// Wraps a factory so the value is produced when Unity resolves the parameter, not when it is
     /// registered.
     /// </summary>
-    public static InjectionParameterValue Create<T>(Func<T> factory)
+    public static ParameterValue Create<T>(Func<T> factory)
     {
       return new DelegatedParameter<T>(factory);
     }
 
-    public static InjectionParameterValue Create<T>(Func<IBuilderContext, T> factory)
+    public static ParameterValue Create<T>(Func<IResolveContext, T> factory)
     {
       return new DelegatedParameter<T>(factory);
     }
