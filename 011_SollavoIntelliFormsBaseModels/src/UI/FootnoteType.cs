@@ -6,6 +6,10 @@ namespace Sollavo.IntelliForms.BaseModels.UI
     public enum FootnoteType
     {
         Information,
-        Warning
+        Warning,
+        /// <summary>
+        /// A line that must catch the eye, such as that deleted files cannot be recovered.
+        /// </summary>
+        AlertedText
     }
 }

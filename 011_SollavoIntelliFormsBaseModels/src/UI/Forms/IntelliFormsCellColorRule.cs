@@ -8,12 +8,14 @@ using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Runtime.Structure.Forms.Client;
+using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.UniformIds;
 using Sollavo.Runtime.UI.ViewModel;
 using Sollavo.Runtime.UI.ViewModel.Sheet;
 using Sollavo.Runtime.UI.ViewModel.Sheet.Elements;
 using Sollavo.Runtime.UI.ViewModel.Sheet.Elements.CellDecoration;
 using Sollavo.UI.Wpf;
+using Sollavo.IntelliForms.BaseModels.Interfaces.Forms;
 
 namespace Sollavo.IntelliForms.BaseModels.UI.Forms
 {
