@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -46,7 +47,12 @@ namespace Sollavo.IntelliForms.Tests.Infrastructure
             var fileSystem = new FileSystem();
             var watcher = new Sollavo.Infrastructure.Utilities.FileSystemWatcher(fileSystem);
             using var changed = new ManualResetEventSlim();
-            watcher.FileChanged += (s, e) => changed.Set();
+            var names = new ConcurrentQueue<string>();
+            watcher.FileChanged += (s, e) =>
+            {
+                names.Enqueue(((FileSystemEventArgs)e).Name);
+                changed.Set();
+            };
 
             watcher.SetupWatcher(file);
             Assert.True(fileSystem.DirectoryExists(Path.GetDirectoryName(file)));
@@ -56,9 +62,9 @@ namespace Sollavo.IntelliForms.Tests.Infrastructure
             Assert.True(changed.Wait(TimeSpan.FromSeconds(10)));
 
             // Another file in the same folder is not reported.
-            changed.Reset();
             fileSystem.WriteFile(Path.Combine(_root, "prefs", "other.prefs"), new byte[] { 4 });
-            Assert.False(changed.Wait(TimeSpan.FromMilliseconds(500)));
+            Thread.Sleep(500);
+            Assert.All(names, name => Assert.Equal("user.prefs", name));
         }
 
         [Fact]
