@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Sollavo.Runtime.Structure.Forms.Client;
-using Sollavo.Runtime.Text.Extensions;
 
 namespace Sollavo.Infrastructure
 {
