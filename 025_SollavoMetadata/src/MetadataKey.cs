@@ -45,10 +45,16 @@ public class MetadataKey<T> : MetadataKey
     /// A custom clone delegate is wrapped to cast through object; without one, null is passed to
     /// the base.
     /// </summary>
-    public MetadataKey(string name, T defaultValue = default(T), bool isPersistent = true, Func<T, T> cloneValue = null)
+    public MetadataKey(string name, T defaultValue = default(T), bool isPersistent = true, Func<T, T> cloneValue = null, bool isRoaming = false)
         : base(name, typeof(T), defaultValue, isPersistent, cloneValue == null ? null : new Func<object, object>(o => cloneValue((T)o)))
     {
+        IsRoaming = isRoaming;
     }
+
+    /// <summary>
+    /// A roaming preference follows the user from machine to machine.
+    /// </summary>
+    public bool IsRoaming { get; }
 
     /// <summary>
     /// Delegate-backed keys read and write through the given functions instead of holding a default

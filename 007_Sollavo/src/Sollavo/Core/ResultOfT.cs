@@ -18,6 +18,8 @@ namespace Sollavo.Core
 		/// </summary>
 		public abstract bool IsSuccess { get; }
 
+		public bool IsFailure => !IsSuccess;
+
 		/// <summary>
 		/// The value; a Failure has none and throws.
 		/// </summary>
@@ -27,6 +29,11 @@ namespace Sollavo.Core
 		/// The failure reason or the partial-success message; empty for a plain Success.
 		/// </summary>
 		public virtual string Message => string.Empty;
+
+		/// <summary>
+		/// The failure reason: the same text as <see cref="Message" />.
+		/// </summary>
+		public string Reason => Message;
 
 		/// <summary>
 		/// The exception behind a failure or partial success, if one was given.
@@ -102,8 +109,6 @@ namespace Sollavo.Core
 			}
 
 			public override bool IsSuccess => false;
-
-			public string Reason => _reason;
 
 			public override string Message => _reason;
 
