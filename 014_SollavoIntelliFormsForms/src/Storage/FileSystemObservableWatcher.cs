@@ -81,6 +81,62 @@ namespace Sollavo.IntelliForms.Forms.Storage
         private readonly FileSystemWatcher _watcher;
         private readonly CompositeDisposable _toDispose;
 
+        /// <summary>
+        /// Watches the folder and its subfolders for names that match the filter, and hands the
+        /// full paths of the changes on through the shared scheduler, one at a time. A rename
+        /// counts as the old name deleted and the new one created; where an extension is given,
+        /// only for the names that carry it (a file saved under a temporary name and renamed to
+        /// the form's name is reported as created).
+        /// </summary>
+        public FileSystemObservableWatcher(string directoryPath, string filter, NotifyFilters notifyFilters, string extension)
+        {
+            _directoryPath = directoryPath;
+
+            if (_scheduler == null)
+            {
+                _scheduler = new EventLoopScheduler();
+                _schedulerUsages = 0;
+            }
+            else
+            {
+                _schedulerUsages++;
+            }
+
+            _watcher = new FileSystemWatcher(directoryPath, filter)
+            {
+                NotifyFilter = notifyFilters,
+                IncludeSubdirectories = true,
+            };
+
+            Func<string, bool> hasExtension = path => extension == null
+                || string.Equals(Path.GetExtension(path), "." + extension, StringComparison.OrdinalIgnoreCase);
+
+            _toDispose = new CompositeDisposable(
+                Observable.FromEventPattern<FileSystemEventHandler, FileSystemEventArgs>(h => _watcher.Created += h, h => _watcher.Created -= h)
+                    .ObserveOn(_scheduler).Subscribe(e => _itemCreated.OnNext(e.EventArgs.FullPath)),
+                Observable.FromEventPattern<FileSystemEventHandler, FileSystemEventArgs>(h => _watcher.Deleted += h, h => _watcher.Deleted -= h)
+                    .ObserveOn(_scheduler).Subscribe(e => _itemDeleted.OnNext(e.EventArgs.FullPath)),
+                Observable.FromEventPattern<FileSystemEventHandler, FileSystemEventArgs>(h => _watcher.Changed += h, h => _watcher.Changed -= h)
+                    .ObserveOn(_scheduler).Subscribe(e => _itemChanged.OnNext(e.EventArgs.FullPath)),
+                Observable.FromEventPattern<RenamedEventHandler, RenamedEventArgs>(h => _watcher.Renamed += h, h => _watcher.Renamed -= h)
+                    .ObserveOn(_scheduler).Subscribe(e =>
+                    {
+                        if (hasExtension(e.EventArgs.OldFullPath))
+                            _itemDeleted.OnNext(e.EventArgs.OldFullPath);
+                        if (hasExtension(e.EventArgs.FullPath))
+                            _itemCreated.OnNext(e.EventArgs.FullPath);
+                    }),
+                Observable.FromEventPattern<ErrorEventHandler, ErrorEventArgs>(h => _watcher.Error += h, h => _watcher.Error -= h)
+                    .ObserveOn(_scheduler).Subscribe(e => _disconnected.OnNext(e.EventArgs.GetException().Message)),
+                _watcher,
+                _itemCreated,
+                _itemDeleted,
+                _itemChanged,
+                _disconnected);
+
+            _watcher.EnableRaisingEvents = true;
+        }
+
         public IFileSystemObservableWatcher GetSubDirectoryWatcher(string subDirectoryName)
         {
             return new SubDirectoryWatcherAdapter(this, subDirectoryName);
