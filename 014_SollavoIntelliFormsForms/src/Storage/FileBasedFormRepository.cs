@@ -94,7 +94,11 @@ namespace Sollavo.IntelliForms.Forms.Storage
 		public IObservable<Lock> Locks => Observable.Defer(() =>
 			GetLockFiles().Select(ReadLock).Where(l => l != null).ToObservable());
 
-		public IObservable<Lock> OnLockAdded => _lockWatcher.ItemCreated.Select(ReadLock).Where(l => l != null);
+		/// <summary>
+		/// A lock file is created empty and then written, so a lock is read when its file appears
+		/// and again when it is written; a file that cannot be read yet is passed over.
+		/// </summary>
+		public IObservable<Lock> OnLockAdded => _lockWatcher.ItemCreated.Merge(_lockWatcher.ItemChanged).Select(ReadLock).Where(l => l != null);
 
 		public IObservable<string> OnLockRemoved => _lockWatcher.ItemDeleted.Select(Path.GetFileNameWithoutExtension);
 

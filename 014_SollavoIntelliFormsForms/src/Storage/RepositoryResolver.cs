@@ -6,7 +6,9 @@ using System.IO;
 using System.Linq;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
+using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Threading;
 using Sollavo.IntelliForms.Infrastructure.Storage;
 using Sollavo.Metadata;
 using Sollavo.Runtime.Structure.Forms.Masters;
@@ -51,7 +53,9 @@ namespace Sollavo.IntelliForms.Forms.Storage
             IScheduler scheduler;
             try
             {
-                scheduler = DispatcherScheduler.Current;
+                // Rx 7 keeps DispatcherScheduler out of its reference API: this is the scheduler of
+                // the thread's dispatcher, and throws where the thread has none, as it did.
+                scheduler = new SynchronizationContextScheduler(new DispatcherSynchronizationContext(Dispatcher.FromThread(Thread.CurrentThread)));
             }
             catch (Exception)
             {
