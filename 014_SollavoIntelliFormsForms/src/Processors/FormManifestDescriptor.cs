@@ -1,3 +1,4 @@
+using System;
 using Sollavo.Core.Metadata;
 using Sollavo.Core.Storage;
 using Sollavo.Runtime.Structure.Forms.Masters;
