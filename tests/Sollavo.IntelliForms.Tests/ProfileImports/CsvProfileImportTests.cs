@@ -45,5 +45,21 @@ namespace Sollavo.IntelliForms.Tests.ProfileImports
             Assert.Equal(new[] { LegacyIfIndividualProfileImportMetadata.FirstNameKey, LegacyIfIndividualProfileImportMetadata.LastNameKey, LegacyIfIndividualProfileImportMetadata.BlindKey },
                 repository.Columns[ProfileTypes.Individual]);
         }
+
+        [Fact]
+        public void DorlaliaFileWithoutSectionsIsReadByTheLayoutItsHeadersMatch()
+        {
+            var clients = new CsvProfileImportRepository(new StringReader("Name,Last Name,First Name,FEIN\r\nAcme Inc,,,12-3456789\r\n"));
+            var preparers = new CsvProfileImportRepository(new StringReader("Preparer Name,Address,Unknown\r\nPat Ortiz,1 Main St,x\r\n"));
+
+            // Clients are neither individuals nor businesses until the user says which.
+            var client = Assert.Single(clients.Rows);
+            Assert.Equal(ProfileTypes.IndividualOrBusiness, client.GetValue(ProfileDescriptor.ProfileTypeKey));
+            Assert.Equal("Acme Inc", client.GetValue(DorlaliaIndBusProfileImportMetadata.NameKey));
+
+            var preparer = Assert.Single(preparers.Rows);
+            Assert.Equal(ProfileTypes.Preparer, preparer.GetValue(ProfileDescriptor.ProfileTypeKey));
+            Assert.Equal(2, preparers.Columns[ProfileTypes.Preparer].Count());
+        }
     }
 }
