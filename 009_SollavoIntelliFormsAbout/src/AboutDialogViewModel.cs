@@ -16,7 +16,6 @@ using Sollavo.Core.Framework;
 using Sollavo.Core.IO;
 using Sollavo.Core.Model;
 using Sollavo.IntelliForms.Infrastructure;
-using Sollavo.IntelliForms.Infrastructure.Framework;
 using Sollavo.IntelliForms.Infrastructure.Interfaces;
 using Sollavo.IntelliForms.IntelliConnect;
 using Sollavo.Runtime.Download;
@@ -206,8 +205,8 @@ namespace Sollavo.IntelliForms.About
 		/// </summary>
 		public string ClientId
 		{
-			get { return _preferences[IntelliConnectMetadataKeys.ClientId]; }
-			set { _preferences[IntelliConnectMetadataKeys.ClientId] = value; }
+			get { return _preferences.GetValue(IntelliConnectMetadataKeys.ClientId); }
+			set { _preferences.SetValue(IntelliConnectMetadataKeys.ClientId, value); }
 		}
 
 		/// <summary>

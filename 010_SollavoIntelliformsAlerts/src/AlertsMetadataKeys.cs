@@ -1,5 +1,8 @@
 using Sollavo.Metadata;
 
+// Registers the keys below by name, so that the stored alert preferences can be read back.
+[assembly: MetadataKeyProviderClass(typeof(Sollavo.Intelliforms.Alerts.AlertsMetadataKeys))]
+
 namespace Sollavo.Intelliforms.Alerts
 {
     public class AlertsMetadataKeys

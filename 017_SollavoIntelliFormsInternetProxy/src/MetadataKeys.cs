@@ -2,6 +2,9 @@ using Sollavo.IntelliForms.Infrastructure.Attributes;
 using Sollavo.IntelliForms.InternetProxy.UI;
 using Sollavo.Metadata;
 
+// Registers the key below by name, so that the stored proxy preference can be read back.
+[assembly: MetadataKeyProviderClass(typeof(Sollavo.IntelliForms.InternetProxy.MetadataKeys))]
+
 namespace Sollavo.IntelliForms.InternetProxy
 {
     public static class MetadataKeys
