@@ -13,16 +13,15 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.Modules
 {
     /// <summary>
-    /// 010: at start NotificationsOnApplicationStartup reads the application notice of the
-    /// downloaded alerts file and shows it until the user asks not to see it again; a new version
-    /// of the file shows it again. The dialog (WPF) is replaced by a presenter that records the
-    /// notice and ticks "Don't show this message again", and the download (AlertsMessageUpdater
-    /// over 026's XmlVersionedWebResourceProvider, which does not build yet) by the file and its
-    /// version.
+    /// 010: which notice of the alerts file NotificationsOnApplicationStartup shows (the download
+    /// itself: AlertsDownloadTests).
     /// </summary>
     public class ApplicationNoticeTests
     {
-        private const string AlertsFile =
+        /// <summary>
+        /// A notice of another brand first, then the application's own (empty brand id).
+        /// </summary>
+        internal const string AlertsFile =
             "<alerts>" +
             "<brand><brandID>Other</brandID><messages icon='info' caption='Other brand' start_date_time='01/01/20 12:00:00 AM' end_date_time='12/31/49 11:59:59 PM'>" +
             "<message><text>Not ours.</text></message></messages></brand>" +
@@ -30,46 +29,28 @@ namespace Sollavo.IntelliForms.Tests.Modules
             "<message><text>The servers move on Friday.</text><buttons>_OK~_Print</buttons><hascheckbox>true</hascheckbox></message></messages></brand>" +
             "</alerts>";
 
-        private readonly PreferencesRepository _preferences = new PreferencesRepository(new NoStorage(), Enumerable.Empty<IPreferenceUpdater>());
-        private readonly Notices _shown;
-
-        public ApplicationNoticeTests()
-        {
-            _shown = new Notices(_preferences);
-        }
-
-        private Task StartAsync(string version, string endDateTime = "12/31/49 11:59:59 PM")
-        {
-            var alerts = new DownloadedAlerts(string.Format(AlertsFile, endDateTime), version);
-            return new NotificationsOnApplicationStartup(new ApplicationNotificationMessageProvider(), _shown, _preferences, alerts).OnApplicationStartup();
-        }
-
         [Fact]
-        public async Task TheNoticeShowsOnceAndAgainForANewVersionOfTheFile()
+        public async Task OnlyTheApplicationsNoticeIsShownAndOnlyUntilItsEnd()
         {
-            await StartAsync("\"v1\"");
-            var notice = Assert.Single(_shown.Messages);
+            var preferences = new PreferencesRepository(new NoStorage(), Enumerable.Empty<IPreferenceUpdater>());
+            var shown = new Notices(preferences);
+
+            await new NotificationsOnApplicationStartup(new ApplicationNotificationMessageProvider(), shown, preferences,
+                new DownloadedAlerts(string.Format(AlertsFile, "12/31/49 11:59:59 PM"), "\"v1\"")).OnApplicationStartup();
+            var notice = Assert.Single(shown.Messages);
             Assert.Equal("Notice", notice.Caption);
-            Assert.Equal("The servers move on Friday.", notice.Text);
             Assert.Equal(new[] { "_OK", "_Print" }, notice.Buttons);
             Assert.True(notice.HasCheckBox);
 
-            await StartAsync("\"v1\"");
-            Assert.Single(_shown.Messages);
-
-            await StartAsync("\"v2\"");
-            Assert.Equal(2, _shown.Messages.Count);
+            await new NotificationsOnApplicationStartup(new ApplicationNotificationMessageProvider(), shown, preferences,
+                new DownloadedAlerts(string.Format(AlertsFile, "01/02/20 12:00:00 AM"), "\"v2\"")).OnApplicationStartup();
+            Assert.Single(shown.Messages);
+            Assert.Equal("\"v2\"", preferences.GetValue(AlertsMetadataKeys.ApplicationMessageVersion));
         }
 
-        [Fact]
-        public async Task ANoticePastItsEndIsNotShown()
-        {
-            await StartAsync("\"v1\"", "01/02/20 12:00:00 AM");
-
-            Assert.Empty(_shown.Messages);
-            Assert.Equal("\"v1\"", _preferences.GetValue(AlertsMetadataKeys.ApplicationMessageVersion));
-        }
-
+        /// <summary>
+        /// The alerts file as downloaded, with its version.
+        /// </summary>
         private sealed class DownloadedAlerts : IAlertsMessageUpdater
         {
             private readonly string _file;
@@ -87,28 +68,6 @@ namespace Sollavo.IntelliForms.Tests.Modules
             public string Version { get; set; }
         }
 
-        /// <summary>
-        /// Records each notice and answers like the dialog with its box ticked.
-        /// </summary>
-        private sealed class Notices : IMessagePresenter<IApplicationNotificationMessage>
-        {
-            private readonly IPreferenceRepository _preferences;
-
-            public Notices(IPreferenceRepository preferences)
-            {
-                _preferences = preferences;
-            }
-
-            public List<IApplicationNotificationMessage> Messages { get; } = new List<IApplicationNotificationMessage>();
-
-            public Task ShowMessageAsync(IApplicationNotificationMessage alertMessage)
-            {
-                Messages.Add(alertMessage);
-                _preferences.SetValue(AlertsMetadataKeys.ShowApplicationMessage, false);
-                return Task.CompletedTask;
-            }
-        }
-
         private sealed class NoStorage : IPreferencesStorage
         {
             public void Save(IMetadataReadonly metadata)
@@ -116,6 +75,29 @@ namespace Sollavo.IntelliForms.Tests.Modules
             }
 
             public IEnumerable<KeyValuePair<MetadataKey, object>> Load() => Enumerable.Empty<KeyValuePair<MetadataKey, object>>();
+        }
+    }
+
+    /// <summary>
+    /// Stands in for the notice dialog (WPF): records each notice and answers like the dialog with
+    /// "Don't show this message again" ticked.
+    /// </summary>
+    internal sealed class Notices : IMessagePresenter<IApplicationNotificationMessage>
+    {
+        private readonly IPreferenceRepository _preferences;
+
+        public Notices(IPreferenceRepository preferences)
+        {
+            _preferences = preferences;
+        }
+
+        public List<IApplicationNotificationMessage> Messages { get; } = new List<IApplicationNotificationMessage>();
+
+        public Task ShowMessageAsync(IApplicationNotificationMessage alertMessage)
+        {
+            Messages.Add(alertMessage);
+            _preferences.SetValue(AlertsMetadataKeys.ShowApplicationMessage, false);
+            return Task.CompletedTask;
         }
     }
 }
