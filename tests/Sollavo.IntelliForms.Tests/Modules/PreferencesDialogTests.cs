@@ -1,9 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using Sollavo.IntelliForms.Infrastructure;
 using Sollavo.IntelliForms.Infrastructure.Attributes;
 using Sollavo.IntelliForms.Infrastructure.Interfaces;
-using Sollavo.IntelliForms.InternetProxy;
+using Sollavo.IntelliForms.Infrastructure.Settings;
 using Sollavo.IntelliForms.Preferences;
 using Sollavo.IntelliForms.Preferences.UI;
 using Sollavo.Metadata;
@@ -13,8 +14,8 @@ namespace Sollavo.IntelliForms.Tests.Modules
 {
     /// <summary>
     /// 018: the preferences dialog's view models over PreferencesRepository and its file. The
-    /// proxy preference (017) is the example; its own [Preference] names its WPF editor, which this
-    /// host cannot load, so the tests give the key the same group, subgroup and rank with an
+    /// auto-save preference (015) is the example; its own [Preference] names its WPF editor, which
+    /// this host cannot load, so the tests give the key the same group, subgroup and ranks with an
     /// editor of their own or none. OK, Apply and Reset Defaults log each preference with 007's
     /// PreferencesUsageMetric, whose EventMetricService reads WPF's Application.Current and cannot
     /// load here: where they would log, the tests call what the command calls next (Commit or
@@ -39,14 +40,14 @@ namespace Sollavo.IntelliForms.Tests.Modules
 
         private static PreferencesDialogViewModel Dialog(IPreferenceRepository preferences, Type editorType = null)
         {
-            var info = new PreferenceAttribute { Group = "Login and Firewall", SubGroup = "Firewall Proxy/Server Authentication", Rank = 2, CustomEditorType = editorType };
-            var items = new Lazy<PreferenceItemsResolver>(() => new PreferenceItemsResolver(new[] { new Lazy<MetadataKey, IPreferenceInfo>(() => MetadataKeys.AuthenticationPrefs, info) }));
+            var info = new PreferenceAttribute { Group = "Forms", SubGroup = "General Settings", SubGroupRank = 2, Rank = 1, CustomEditorType = editorType };
+            var items = new Lazy<PreferenceItemsResolver>(() => new PreferenceItemsResolver(new[] { new Lazy<MetadataKey, IPreferenceInfo>(() => InfrastructureMetadataKeys.AutoSaveFormsKey, info) }));
             return new PreferencesDialogViewModel(new EditorFactory(), preferences, items);
         }
 
-        private static PreferenceItemViewModel ProxyItem(PreferencesDialogViewModel dialog)
+        private static PreferenceItemViewModel AutoSaveItem(PreferencesDialogViewModel dialog)
         {
-            return dialog.Groups.Single(g => g.Key == "Login and Firewall").OfType<PreferenceSubGroupViewModel>().Single().Items.Single();
+            return dialog.Groups.Single(g => g.Key == "Forms").OfType<PreferenceSubGroupViewModel>().Single().Items.Single();
         }
 
         [Fact]
@@ -58,21 +59,21 @@ namespace Sollavo.IntelliForms.Tests.Modules
                 Assert.False(dialog.ApplyButtonCommand.CanExecute(null));
 
                 // The editor's bindings change the working copy in place.
-                var item = ProxyItem(dialog);
-                var settings = (AuthenticationSettings)item.Value;
-                settings.ProxyNameOrIp = "127.0.0.1";
-                settings.Port = "3128";
+                var item = AutoSaveItem(dialog);
+                var settings = (FormsAutoSaveSettings)item.Value;
+                settings.IsEnabled = true;
+                settings.DelayInMinutes = 10;
                 Assert.True(dialog.ApplyButtonCommand.CanExecute(null));
-                Assert.Equal(new AuthenticationSettings(), preferences.GetValue(MetadataKeys.AuthenticationPrefs));
+                Assert.Equal(new FormsAutoSaveSettings(), preferences.GetValue(InfrastructureMetadataKeys.AutoSaveFormsKey));
 
                 item.Commit();
                 Assert.False(dialog.ApplyButtonCommand.CanExecute(null));
                 preferences.Save();
             }
 
-            Assert.Equal(new AuthenticationSettings(), MetadataKeys.AuthenticationPrefs.DefaultValue);
+            Assert.Equal(new FormsAutoSaveSettings(), InfrastructureMetadataKeys.AutoSaveFormsKey.DefaultValue);
             using (var next = Start())
-                Assert.Equal(new AuthenticationSettings("127.0.0.1", "3128", "", ""), next.GetValue(MetadataKeys.AuthenticationPrefs));
+                Assert.Equal(new FormsAutoSaveSettings(true, 10), next.GetValue(InfrastructureMetadataKeys.AutoSaveFormsKey));
         }
 
         [Fact]
@@ -82,11 +83,11 @@ namespace Sollavo.IntelliForms.Tests.Modules
             using var dialog = Dialog(preferences, typeof(Editor));
             var closed = 0;
             dialog.CloseRequested.Subscribe(_ => closed++);
-            var item = ProxyItem(dialog);
+            var item = AutoSaveItem(dialog);
             var editor = (Editor)item.CustomEditor;
             Assert.Same(item.Value, editor.Value);
 
-            editor.Value.Port = "70000";
+            editor.Value.DelayInMinutes = -1;
             editor.Valid = false;
             dialog.OkButtonCommand.Execute(null);
             Assert.Equal(0, closed);
@@ -94,16 +95,16 @@ namespace Sollavo.IntelliForms.Tests.Modules
 
             dialog.CancelButtonCommand.Execute(null);
             Assert.Equal(1, closed);
-            Assert.Equal("", ((AuthenticationSettings)item.Value).Port);
+            Assert.Equal(5, ((FormsAutoSaveSettings)item.Value).DelayInMinutes);
             Assert.Same(item.Value, editor.Value);
-            Assert.False(preferences.HasValue(MetadataKeys.AuthenticationPrefs));
+            Assert.False(preferences.HasValue(InfrastructureMetadataKeys.AutoSaveFormsKey));
         }
 
         [Fact]
         public void ResetGivesTheDefaultBackToBeCommitted()
         {
             using var preferences = Start();
-            preferences.SetValue(MetadataKeys.AuthenticationPrefs, new AuthenticationSettings("proxy.example", "8080", "", ""));
+            preferences.SetValue(InfrastructureMetadataKeys.AutoSaveFormsKey, new FormsAutoSaveSettings(true, 15));
             using var dialog = Dialog(preferences);
             var subGroup = dialog.Groups.Single().OfType<PreferenceSubGroupViewModel>().Single();
             var resets = 0;
@@ -112,11 +113,11 @@ namespace Sollavo.IntelliForms.Tests.Modules
             subGroup.Reset();
             Assert.Equal(1, resets);
             Assert.True(subGroup.HasChanged);
-            Assert.Equal("proxy.example", preferences.GetValue(MetadataKeys.AuthenticationPrefs).ProxyNameOrIp);
+            Assert.Equal(15, preferences.GetValue(InfrastructureMetadataKeys.AutoSaveFormsKey).DelayInMinutes);
 
             subGroup.Commit();
-            Assert.Equal(new AuthenticationSettings(), preferences.GetValue(MetadataKeys.AuthenticationPrefs));
-            Assert.NotSame(MetadataKeys.AuthenticationPrefs.DefaultValue, preferences.GetValue(MetadataKeys.AuthenticationPrefs));
+            Assert.Equal(new FormsAutoSaveSettings(), preferences.GetValue(InfrastructureMetadataKeys.AutoSaveFormsKey));
+            Assert.NotSame(InfrastructureMetadataKeys.AutoSaveFormsKey.DefaultValue, preferences.GetValue(InfrastructureMetadataKeys.AutoSaveFormsKey));
         }
 
         private sealed class EditorFactory : ICustomPreferenceEditorFactory
@@ -125,14 +126,15 @@ namespace Sollavo.IntelliForms.Tests.Modules
         }
 
         /// <summary>
-        /// An editor that, like the proxy editor, keeps the value it is given and edits it in place.
+        /// An editor that, like the proxy and login editors, keeps the value it is given and edits it
+        /// in place.
         /// </summary>
         private sealed class Editor : ICustomPreferenceEditor
         {
-            public AuthenticationSettings Value;
+            public FormsAutoSaveSettings Value;
             public bool Valid = true;
 
-            public void ValueChanged(object value, Action<object> updatevalue) => Value = (AuthenticationSettings)value;
+            public void ValueChanged(object value, Action<object> updatevalue) => Value = (FormsAutoSaveSettings)value;
 
             public bool IsValid() => Valid;
 
