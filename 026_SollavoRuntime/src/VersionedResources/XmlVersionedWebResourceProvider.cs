@@ -1,6 +1,5 @@
 namespace Sollavo.Runtime.VersionedResources
 {
-    using Sollavo.Runtime.Serialization;
 
     using System;
     using System.Collections.Generic;

@@ -48,6 +48,14 @@ namespace Sollavo.UI.Wpf.UI
         }
 
         /// <summary>
+        /// A plain message, closed with OK.
+        /// </summary>
+        public static MessageBoxResult ShowDialog(Window owner, string caption, string message, FrameworkElement contentIcon)
+        {
+            return ShowDialog(owner, caption, message, contentIcon, MessageBoxButton.OK);
+        }
+
+        /// <summary>
         /// Ignores DialogResult: any set SelectedOption is returned, so a cancel button still
         /// reports its MessageBoxResult.
         /// </summary>
