@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows;
+using Sollavo.IntelliForms.BaseModels.Interfaces;
+using Unity;
+
+namespace Sollavo.IntelliForms
+{
+    /// <summary>
+    /// The desktop program: composes the parts, shows the shell window with the managers, then runs
+    /// the start-up listeners; the closing and closed listeners run as the window closes.
+    /// </summary>
+    public class App : Application
+    {
+        private IntelliFormsComposition _composition;
+        private bool _closingListenersRan;
+
+        [STAThread]
+        public static void Main()
+        {
+            var app = new App { ShutdownMode = ShutdownMode.OnExplicitShutdown };
+            app.Run();
+        }
+
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+
+            _composition = new IntelliFormsComposition();
+            var regionManager = _composition.Unity.Resolve<ITopLevelRegionManager>();
+
+            var shell = new ShellWindow(regionManager);
+            MainWindow = shell;
+            shell.Closing += OnShellClosing;
+            shell.Closed += OnShellClosed;
+
+            foreach (var manager in CreateManagers())
+            {
+                regionManager.AddManager(manager);
+            }
+            regionManager.SelectDefaultManager();
+
+            shell.ContentRendered += OnShellShown;
+            shell.Show();
+        }
+
+        /// <summary>
+        /// The managers, the default one first: Client Forms (013), Blank Forms (012) and Profiles
+        /// (021). Each is the view (an ITopLevelManager) over the manager view model that its part
+        /// exports to MEF (ClientFormsManagerViewModel, BlankFormsManagerViewModel,
+        /// ProfilesManagerViewModel, each resolved through _composition.Unity); the views are not
+        /// written yet and join here as their parts come in. The Tax Manager (023) adds one view
+        /// per open client itself, through TaxManagerOpener.
+        /// </summary>
+        private IEnumerable<ITopLevelManager> CreateManagers()
+        {
+            yield break;
+        }
+
+        private async void OnShellShown(object sender, EventArgs e)
+        {
+            ((Window)sender).ContentRendered -= OnShellShown;
+            await _composition.RunStartupListenersAsync();
+        }
+
+        /// <summary>
+        /// The first close waits for the closing listeners (they may save and close the open
+        /// clients), then closes the window again.
+        /// </summary>
+        private async void OnShellClosing(object sender, CancelEventArgs e)
+        {
+            if (_closingListenersRan)
+                return;
+
+            e.Cancel = true;
+            await _composition.RunClosingListenersAsync();
+            _closingListenersRan = true;
+            var shell = (Window)sender;
+            shell.Dispatcher.BeginInvoke(new Action(shell.Close));
+        }
+
+        private async void OnShellClosed(object sender, EventArgs e)
+        {
+            await _composition.RunClosedListenersAsync();
+            _composition.Dispose();
+            Shutdown();
+        }
+    }
+}

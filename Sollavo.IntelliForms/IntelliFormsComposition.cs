@@ -1,0 +1,175 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition.Hosting;
+using System.ComponentModel.Composition.Primitives;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using CommonServiceLocator;
+using Gibraltar.Agent;
+using Microsoft.Mef.CommonServiceLocator;
+using Prism.Events;
+using Sollavo.Core.Data.Accessor;
+using Sollavo.Core.Framework;
+using Sollavo.Core.IO;
+using Sollavo.Core.Storage;
+using Sollavo.Infrastructure.MefUnityIntegration;
+using Sollavo.Infrastructure.Utilities;
+using Sollavo.IntelliForms.BaseModels;
+using Sollavo.IntelliForms.BaseModels.Interfaces;
+using Sollavo.IntelliForms.Infrastructure;
+using Sollavo.IntelliForms.Infrastructure.Interfaces;
+using Sollavo.IntelliForms.Infrastructure.Interfaces.Processors;
+using Unity;
+using Unity.Lifetime;
+
+namespace Sollavo.IntelliForms
+{
+    /// <summary>
+    /// The program's composition, without its window: a Unity container joined to a MEF catalog of
+    /// the part assemblies (and the PlugIns folder in dev mode), the service locator over MEF, the
+    /// services that no part exports, the parts' container extensions, and the start-up, closing
+    /// and closed listeners in their "order".
+    /// </summary>
+    public class IntelliFormsComposition : IDisposable
+    {
+        /// <summary>
+        /// The assemblies of the desktop program's parts (006–032), whose MEF exports make up the
+        /// program.
+        /// </summary>
+        public static readonly string[] PartAssemblies =
+        {
+            "Sollavo.Brasaren.Updating", "Sollavo", "Sollavo.Infrastructure", "Sollavo.IntelliForms.About",
+            "Sollavo.IntelliForms.Alerts", "Sollavo.IntelliForms.BaseModels", "Sollavo.IntelliForms.BlankForms",
+            "Sollavo.IntelliForms.ClientForms", "Sollavo.IntelliForms.Forms", "Sollavo.IntelliForms.Infrastructure",
+            "Sollavo.IntelliForms.IntelliConnect", "Sollavo.IntelliForms.InternetProxy", "Sollavo.IntelliForms.Preferences",
+            "Sollavo.IntelliForms.Printing", "Sollavo.IntelliForms.ProfileImports", "Sollavo.IntelliForms.Profiles",
+            "MELRILIX.SuperformsConversion", "Sollavo.IntelliForms.TaxManager", "Sollavo.IntelliForms.Update",
+            "Sollavo.Metadata", "Sollavo.Runtime", "Sollavo.Runtime.Controls", "Sollavo.Runtime.Printing", "Sollavo.Taxes",
+            "Sollavo.UI.Wpf", "ELDETEC.Integrations.ResearchAndLearning", "ELDETEC.Integrations.ResearchAndLearning.Windows",
+        };
+
+        private const string OrderMetadata = "order";
+
+        /// <summary>
+        /// Composes the program over the part assemblies.
+        /// </summary>
+        public IntelliFormsComposition()
+            : this(new AggregateCatalog(PartAssemblies.Select(name => new AssemblyCatalog(Assembly.Load(name)))))
+        {
+        }
+
+        /// <summary>
+        /// Composes the program over the given parts.
+        /// </summary>
+        public IntelliFormsComposition(ComposablePartCatalog parts)
+        {
+            Unity = new UnityContainer();
+            PathProvider = new PathProvider(FullEnvironmentInformationProvider.Instance);
+
+            var catalog = new AggregateCatalog(parts);
+            CompositionHelper.AddDevmodePlugins(catalog, PathProvider);
+
+            Mef = MefCreationExtension.RegisterCatalog(Unity, catalog);
+            var locator = new MefServiceLocator(Mef);
+            ServiceLocator.SetLocatorProvider(() => locator);
+
+            Register();
+            AddContainerExtensions();
+        }
+
+        public IUnityContainer Unity { get; private set; }
+
+        public CompositionContainer Mef { get; private set; }
+
+        public PathProvider PathProvider { get; private set; }
+
+        /// <summary>
+        /// The services that no part exports to MEF.
+        /// </summary>
+        private void Register()
+        {
+            Unity.RegisterType<IEventAggregator, EventAggregator>(new ContainerControlledLifetimeManager());
+            Unity.RegisterInstance(PathProvider);
+            Unity.RegisterType<IUserProfilesConfiguration, UserProfilesConfiguration>(new ContainerControlledLifetimeManager());
+            Unity.RegisterType<ITopLevelRegionManager, TopLevelRegionManager>(new ContainerControlledLifetimeManager());
+            Unity.RegisterType<IAccessVerifier, AccessVerifier>(new ContainerControlledLifetimeManager());
+
+            // Records (cached manifests and the like) are kept under the program's data folder.
+            Unity.RegisterInstance<IDataAccessor>(new FileDataAccessor(PathProvider.GetRoot(PathClassifications.Application).FullName));
+
+            // The root context of the program's container storage, over its data folder. Its
+            // filter enciphers what is written and deciphers what is read; reading always
+            // deciphers, so the filter must be applied on writing too, or nothing written reads back.
+            Unity.RegisterInstance<IContainerContext>(new ContainerContext(PathProvider.GetRoot(PathClassifications.Application).FullName, true));
+
+            // Not registered yet, as their classes do not build yet: IFormAuthorizer (015's
+            // FormAuthorizer, over 029's TaxFormDescriptor) and IServerInfo (006's ServerInfoAdapter,
+            // over the server list of 006's CsvServerInfoRepository).
+        }
+
+        /// <summary>
+        /// Every exported IntelliFormsContainerExtension. 019's PrintingExtension, which derives
+        /// from UnityContainerExtension itself, is added here by name once 019 builds it.
+        /// </summary>
+        private void AddContainerExtensions()
+        {
+            foreach (var extension in Mef.GetExportedValues<IntelliFormsContainerExtension>())
+            {
+                Unity.AddExtension(extension);
+            }
+        }
+
+        /// <summary>
+        /// The exports of T in ascending "order"; one without an order sorts as 0.
+        /// </summary>
+        public IEnumerable<Lazy<T, IDictionary<string, object>>> Ordered<T>()
+        {
+            return Mef.GetExports<T, IDictionary<string, object>>()
+                .OrderBy(export => export.Metadata.TryGetValue(OrderMetadata, out var order) ? Convert.ToDouble(order) : 0d)
+                .ToList();
+        }
+
+        /// <summary>
+        /// Runs after the shell window shows.
+        /// </summary>
+        public Task RunStartupListenersAsync()
+        {
+            return RunAsync(Ordered<IApplicationStartupListener>(), listener => listener.OnApplicationStartup());
+        }
+
+        public Task RunClosingListenersAsync()
+        {
+            return RunAsync(Ordered<IApplicationClosingListener>(), listener => listener.OnApplicationClosing());
+        }
+
+        public Task RunClosedListenersAsync()
+        {
+            return RunAsync(Ordered<IApplicationClosedListener>(), listener => listener.OnApplicationClosed());
+        }
+
+        /// <summary>
+        /// One after another; a listener that fails is logged and the next one runs.
+        /// </summary>
+        private static async Task RunAsync<T>(IEnumerable<Lazy<T, IDictionary<string, object>>> listeners, Func<T, Task> run)
+        {
+            foreach (var listener in listeners)
+            {
+                try
+                {
+                    await run(listener.Value);
+                }
+                catch (Exception ex)
+                {
+                    Log.Error(ex, nameof(IntelliFormsComposition), typeof(T).Name + " failed", ex.Message);
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            Mef.Dispose();
+            Unity.Dispose();
+        }
+    }
+}
