@@ -20,6 +20,9 @@ using Sollavo.IntelliForms.BaseModels.Interfaces;
 using Sollavo.IntelliForms.Infrastructure;
 using Sollavo.IntelliForms.Infrastructure.Interfaces;
 using Sollavo.IntelliForms.Infrastructure.Interfaces.Processors;
+using Sollavo.IntelliForms.Preferences;
+using Sollavo.IntelliForms.Profiles;
+using Sollavo.IntelliForms.Profiles.Interfaces;
 using Unity;
 using Unity.Lifetime;
 
@@ -92,6 +95,8 @@ namespace Sollavo.IntelliForms
             Unity.RegisterType<IEventAggregator, EventAggregator>(new ContainerControlledLifetimeManager());
             Unity.RegisterInstance(PathProvider);
             Unity.RegisterType<IUserProfilesConfiguration, UserProfilesConfiguration>(new ContainerControlledLifetimeManager());
+            Unity.RegisterType<IPreferenceRepository, PreferencesRepository>(new ContainerControlledLifetimeManager());
+            Unity.RegisterType<IProfileFormResolver, ProfileFormResolver>(new ContainerControlledLifetimeManager());
             Unity.RegisterType<ITopLevelRegionManager, TopLevelRegionManager>(new ContainerControlledLifetimeManager());
             Unity.RegisterType<IAccessVerifier, AccessVerifier>(new ContainerControlledLifetimeManager());
 
@@ -104,8 +109,10 @@ namespace Sollavo.IntelliForms
             Unity.RegisterInstance<IContainerContext>(new ContainerContext(PathProvider.GetRoot(PathClassifications.Application).FullName, true));
 
             // Not registered yet, as their classes do not build yet: IFormAuthorizer (015's
-            // FormAuthorizer, over 029's TaxFormDescriptor) and IServerInfo (006's ServerInfoAdapter,
-            // over the server list of 006's CsvServerInfoRepository).
+            // FormAuthorizer, over 029's TaxFormDescriptor), IServerInfo (006's ServerInfoAdapter,
+            // over the server list of 006's CsvServerInfoRepository), and the preferences' storage
+            // (IPreferencesStorage: 018's FileBasedPreferencesStorage or JsonStreamBasedPreferencesStorage),
+            // without which the preferences, and what reads them, do not resolve.
         }
 
         /// <summary>
