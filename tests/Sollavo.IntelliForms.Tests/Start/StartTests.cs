@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using CommonServiceLocator;
@@ -9,7 +10,10 @@ using Prism.Events;
 using Sollavo.IntelliForms.BaseModels;
 using Sollavo.IntelliForms.BaseModels.Interfaces;
 using Sollavo.IntelliForms.Infrastructure;
+using Sollavo.IntelliForms.Infrastructure.Interfaces;
 using Sollavo.IntelliForms.Infrastructure.Interfaces.Processors;
+using Sollavo.IntelliForms.Infrastructure.Settings;
+using Sollavo.Metadata;
 using Unity;
 using Unity.Lifetime;
 using Xunit;
@@ -71,6 +75,48 @@ namespace Sollavo.IntelliForms.Tests.Start
             // A failing listener does not stop the ones after it; one without an order runs as 0.
             await composition.RunStartupListenersAsync();
             Assert.Equal(new[] { "early", "failing", "late" }, Started);
+        }
+
+        /// <summary>
+        /// Stands in for the preferences' storage (018's storages do not build yet): nothing
+        /// stored.
+        /// </summary>
+        private class NoStoredPreferences : IPreferencesStorage
+        {
+            public void Save(IMetadataReadonly metadata) { }
+            public IEnumerable<KeyValuePair<MetadataKey, object>> Load() { return Enumerable.Empty<KeyValuePair<MetadataKey, object>>(); }
+        }
+
+        [Fact]
+        public void TheAccessVerifierOfTheStartChecksTheFoldersThePreferencesName()
+        {
+            var folder = Directory.CreateTempSubdirectory("start-access").FullName;
+            var file = Path.Combine(folder, "file");
+            File.WriteAllText(file, "");
+            var underAFile = Path.Combine(file, "data");
+            try
+            {
+                using var composition = new IntelliFormsComposition(new TypeCatalog(typeof(PathAccessVerifier)));
+                composition.Unity.RegisterInstance<IPreferencesStorage>(new NoStoredPreferences());
+                var preferences = composition.Unity.Resolve<IPreferenceRepository>();
+                var verifier = composition.Unity.Resolve<IAccessVerifier>();
+
+                // Nothing selected or saved yet: no folder to check passes.
+                Assert.False(verifier.VerifyAccessToSelectedFormsPath());
+                Assert.False(verifier.VerifyAccessToSavedFormsPath());
+                Assert.Empty(verifier.VerifyAccessToDataPaths());
+
+                preferences.SetValue(InfrastructureMetadataKeys.SelectedFormsPathKey, folder);
+                preferences.SetValue(InfrastructureMetadataKeys.SavedFormsPathKey,
+                    new FormsSavedFormsPathSettings(new[] { folder, underAFile }, underAFile));
+                Assert.True(verifier.VerifyAccessToSelectedFormsPath());
+                Assert.False(verifier.VerifyAccessToSavedFormsPath());
+                Assert.Equal(new[] { underAFile }, verifier.VerifyAccessToDataPaths());
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
     }
 }
