@@ -92,7 +92,9 @@ namespace Sollavo.IntelliForms
         /// </summary>
         private void Register()
         {
-            Unity.RegisterType<IEventAggregator, EventAggregator>(new ContainerControlledLifetimeManager());
+            // Made here, on the thread that composes (the UI thread in App), where the events
+            // subscribed with ThreadOption.UIThread are delivered.
+            Unity.RegisterInstance<IEventAggregator>(new EventAggregator());
             Unity.RegisterInstance(PathProvider);
             Unity.RegisterType<IUserProfilesConfiguration, UserProfilesConfiguration>(new ContainerControlledLifetimeManager());
             Unity.RegisterType<IPreferenceRepository, PreferencesRepository>(new ContainerControlledLifetimeManager());
