@@ -102,8 +102,11 @@ namespace Sollavo.IntelliForms
             Unity.RegisterType<ITopLevelRegionManager, TopLevelRegionManager>(new ContainerControlledLifetimeManager());
             Unity.RegisterType<IAccessVerifier, AccessVerifier>(new ContainerControlledLifetimeManager());
 
-            // Records (cached manifests and the like) are kept under the program's data folder.
-            Unity.RegisterInstance<IDataAccessor>(new FileDataAccessor(PathProvider.GetRoot(PathClassifications.Application).FullName));
+            // Records (cached manifests, form masters and the like, binary records all) are kept
+            // under the program's data folder.
+            var dataAccessor = new FileDataAccessor(PathProvider.GetRoot(PathClassifications.Application).FullName);
+            dataAccessor.RegisterSerializer(new BinaryDataSerializer());
+            Unity.RegisterInstance<IDataAccessor>(dataAccessor);
 
             // The root context of the program's container storage, over its data folder. Its
             // filter enciphers what is written and deciphers what is read; reading always
