@@ -14,6 +14,7 @@ namespace Sollavo.IntelliForms
     public class App : Application
     {
         private IntelliFormsComposition _composition;
+        private bool _closingListenersRunning;
         private bool _closingListenersRan;
 
         [STAThread]
@@ -74,6 +75,10 @@ namespace Sollavo.IntelliForms
                 return;
 
             e.Cancel = true;
+            if (_closingListenersRunning)
+                return;
+
+            _closingListenersRunning = true;
             await _composition.RunClosingListenersAsync();
             _closingListenersRan = true;
             var shell = (Window)sender;
