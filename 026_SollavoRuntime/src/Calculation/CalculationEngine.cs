@@ -1,10 +1,7 @@
 using System;
 using System.Diagnostics;
 using Sollavo.Core.Extensions;
-using Sollavo.Core.Trace;
 using Sollavo.Runtime.Calculation.Ast;
-using C = Sollavo.Core.Trace.MessageCode;
-using T = Sollavo.Core.Trace.TraceExceptionLogic;
 
 namespace Sollavo.Runtime.Calculation
 {

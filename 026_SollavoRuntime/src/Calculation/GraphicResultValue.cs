@@ -2,9 +2,7 @@ namespace Sollavo.Runtime.Calculation
 {
 	using System.Collections.Generic;
 	using Sollavo.Core;
-	using Sollavo.Core.Formulas;
 	using Sollavo.Core.Layout;
-	using Sollavo.Core.Parsing;
 	using Sollavo.Core.Values;
 	using Sollavo.Runtime.Calculation.Values;
 

@@ -1,13 +1,8 @@
 using System;
 using Sollavo.Core;
-using Sollavo.Core.Trace;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.Reference;
-using Sollavo.Runtime.Calculation.Tax;
 using Sollavo.Runtime.UniformIds;
-using B = Sollavo.Core.Trace.TraceLogic;
-using C = Sollavo.Core.Trace.MessageCode;
-using T = Sollavo.Core.Trace.TraceExceptionLogic;
 using Sollavo.Runtime.Calculation.Formulas;
 using Sollavo.Runtime.Calculation.Formulas.Evaluation;
 using Sollavo.Runtime.Calculation.Values;

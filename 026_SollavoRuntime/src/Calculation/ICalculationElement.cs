@@ -1,8 +1,6 @@
 using Sollavo.Core.Collections;
-using Sollavo.Core.Trace;
 using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.UniformIds;
-using T = Sollavo.Core.Trace.TraceExceptionLogic;
 
 namespace Sollavo.Runtime.Calculation
 {

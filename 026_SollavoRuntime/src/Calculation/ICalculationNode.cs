@@ -1,7 +1,4 @@
-using Sollavo.Core.Trace;
 using Sollavo.Runtime.Calculation.Values;
-using C = Sollavo.Core.Trace.MessageCode;
-using T = Sollavo.Core.Trace.TraceExceptionLogic;
 
 namespace Sollavo.Runtime.Calculation
 {

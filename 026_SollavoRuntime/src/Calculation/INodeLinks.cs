@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using Sollavo.Core.Collections;
-using Sollavo.Core.Trace;
-using C = Sollavo.Core.Trace.MessageCode;
-using T = Sollavo.Core.Trace.TraceExceptionLogic;
 
 namespace Sollavo.Runtime.Calculation
 {

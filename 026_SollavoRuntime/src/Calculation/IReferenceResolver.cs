@@ -1,8 +1,6 @@
 using Microsoft.Win32;
 using Sollavo.Core;
-using Sollavo.Core.Member;
 using Sollavo.Core.Metadata;
-using Sollavo.Core.Trace;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Reference;
 

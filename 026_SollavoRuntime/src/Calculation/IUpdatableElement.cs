@@ -1,6 +1,5 @@
 using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.UniformIds;
-using T = Sollavo.Core.Trace.TraceExceptionLogic;
 
 namespace Sollavo.Runtime.Calculation
 {

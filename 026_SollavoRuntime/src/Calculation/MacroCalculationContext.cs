@@ -1,6 +1,5 @@
 namespace Sollavo.Runtime.Calculation
 {
-	using Sollavo.Core.Formulas;
 	using Sollavo.Runtime.Calculation.Formulas.Evaluation;
 	using Sollavo.Runtime.Calculation.Functions;
 	using Sollavo.Runtime.Calculation.Reference;

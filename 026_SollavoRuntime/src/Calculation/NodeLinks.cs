@@ -2,7 +2,6 @@ namespace Sollavo.Runtime.Calculation
 {
 	using System.Collections.Generic;
 	using System.Linq;
-	using Sollavo.Core.Formulas;
 
 	/// <summary>
 	/// Precedent and dependent links of one calculation node kept as small fixed-size forms: Empty,

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows;
 using Sollavo.Core.Values;
-using Sollavo.Core.Utilities;
 using Sollavo.Runtime.Calculation.Parser.Formats;
 using Sollavo.Runtime.Calculation.Transformation;
 using Sollavo.Runtime.Calculation.Values;
@@ -47,7 +46,7 @@ namespace Sollavo.Runtime.Calculation.Formatting
         /// </summary>
         public override FormattedValue VisitSpecial(Variant context, VariantTypeCode specialType)
         {
-            if (specialType == VariantTypeCode.Enhanced)
+            if (specialType == VariantTypeCode.EnhancedValue)
             {
                 return context.Accept(default, GeneralFormattingVisitor<UnusedType>.Visitor);
             }

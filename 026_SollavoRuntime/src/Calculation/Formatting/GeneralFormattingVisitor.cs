@@ -22,7 +22,6 @@ namespace Sollavo.Runtime.Calculation.Formatting
             switch (specialType)
             {
                 case VariantTypeCode.Unset:
-                case VariantTypeCode.Missing:
                 case VariantTypeCode.Error:
                     return new FormattedValue("");
                 case VariantTypeCode.FailedMatch:

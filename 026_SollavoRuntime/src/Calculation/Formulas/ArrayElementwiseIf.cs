@@ -155,8 +155,8 @@ public class ArrayElementwiseIf :
     }
     var result = evalResult.Value ? _trueResult : _falseResult;
     switch (result.GetValueType()) {
-      case VariantTypeCode.ArrayValue:
-      case VariantTypeCode.ArrayRef: {
+      case VariantTypeInfo.ValueArray:
+      case VariantTypeInfo.ValueArrayRef: {
         var arrayResult = result.ActualValue<IValueArray>();
         // An array branch smaller than the condition array yields StickyEmpty outside its range;
         // e.g. a 2x2 branch under a 3x3 condition leaves row 3 and column 3 empty.

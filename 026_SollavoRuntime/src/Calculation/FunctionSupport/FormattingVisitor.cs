@@ -89,12 +89,11 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
 					return DoFormat("<Unknown>");
 				case VariantTypeCode.Unset:
 					return DoFormat("<Unset>");
-				case VariantTypeCode.Broken:
-				case VariantTypeCode.Filtered:
+				case VariantTypeCode.FailedMatch:
 					// Broken and filtered values render empty, with no actions.
 					return new FormattedValue("", null);
 
-				case VariantTypeCode.CouldntResolveReference:
+				case VariantTypeCode.FailedMatch:
 					return DoFormat("<FailedMatch>");
 				default:
 					throw new ArgumentOutOfRangeException("specialType");

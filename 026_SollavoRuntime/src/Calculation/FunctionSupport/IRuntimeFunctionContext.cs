@@ -1,12 +1,10 @@
 using System;
 
-using Sollavo.Core.Logging;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.External;
-using Sollavo.Runtime.Structure.Formats;
 using System.Windows;
 using Sollavo.Runtime.UniformIds;
 using Sollavo.Core.Metadata;

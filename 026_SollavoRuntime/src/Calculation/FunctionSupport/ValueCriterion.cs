@@ -2,11 +2,9 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Sollavo.Core;
-using Sollavo.Core.Utils.Extensions;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors;
 using Sollavo.Runtime.Calculation.Values;
-using Sollavo.Runtime.Calculation.Values.Basic;
 
 namespace Sollavo.Runtime.Calculation.FunctionSupport
 {
@@ -88,7 +86,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
         /// </summary>
         public ValueCriterion(VariantTypeCode vt)
         {
-            if (vt == VariantTypeCode.Empty || vt == VariantTypeCode.Blank)
+            if (vt == VariantTypeCode.Empty || vt == VariantTypeCode.Empty)
             {
                 _op = Operator.EqualOp;
             }
@@ -129,17 +127,16 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
             {
                 // Simple types that actually match rather than requiring language parsing
 
-                case VariantTypeCode.Blank:
-                case VariantTypeCode.Boolean:
-                case VariantTypeCode.Number:
-                case VariantTypeCode.Empty:
-                case VariantTypeCode.Integer:
-                case VariantTypeCode.Error:
+                case VariantTypeInfo.Empty:
+                case VariantTypeInfo.Boolean:
+                case VariantTypeInfo.Double:
+                case VariantTypeInfo.Int32:
+                case VariantTypeInfo.Error:
                     _op = Operator.EqualOp; //These mean something...
                     ComparableValue = criterion; //...and we can just compare these.
                     break;
 
-                case VariantTypeCode.Text:
+                case VariantTypeInfo.String:
                     _op = Operator.EqualOp;
                     calcStringForTokens = true;
                     break;

@@ -103,7 +103,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 		/// 
 		public override CurryState<int> VisitSpecial(IRuntimeFunctionContext context, int state, VariantTypeCode specialType)
 		{
-			if ((specialType == VariantTypeCode.ArrayPaddingEmptyCell) || (specialType == VariantTypeCode.ArrayPaddingMissingKey))
+			if ((specialType == VariantTypeCode.Empty) || (specialType == VariantTypeCode.Unset))
 				return state.Create(this);
 
 			return base.VisitSpecial(context, state, specialType);
@@ -308,9 +308,9 @@ namespace Sollavo.Runtime.Calculation.Functions
 
 		public override CurryState<DoubleAggregatorState> VisitSpecial(IRuntimeFunctionContext context, DoubleAggregatorState state, VariantTypeCode specialType)
 		{
-			if (specialType == VariantTypeCode.ArrayPaddingMissingValue
-				|| specialType == VariantTypeCode.ArrayPaddingEmptyCell
-				|| specialType == VariantTypeCode.ArrayPaddingMissingKey)
+			if (specialType == VariantTypeCode.Unset
+				|| specialType == VariantTypeCode.Empty
+				|| specialType == VariantTypeCode.Unset)
 			{
 
 				// Padding values outside a range are visited as the largest double,

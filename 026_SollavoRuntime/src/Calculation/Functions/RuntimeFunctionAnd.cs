@@ -162,8 +162,7 @@ namespace Sollavo.Runtime.Calculation.Functions
             switch (specialType)
             {
                 case VariantTypeCode.Empty:
-                case VariantTypeCode.Blank:
-                case VariantTypeCode.Missing:
+                case VariantTypeCode.Unset:
                     state.Value = LogicalAggregatorValue.False;
                     state.AggregationCount++;
                     return CurryState.Create(state, this);

@@ -3,7 +3,6 @@ using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.FunctionSupport.Currying;
 using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.Calculation.Values;
-using Sollavo.Runtime.Calculation.Values.Aggregators;
 
 namespace Sollavo.Runtime.Calculation.Functions
 {

@@ -16,7 +16,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 			switch (specialType)
 			{
 				// A logical or string argument counts as a single column.
-				case VariantTypeCode.Logical:
+				case VariantTypeCode.Boolean:
 				case VariantTypeCode.String:
 					return CurryState.SimpleReturn(1);
 			}

@@ -412,7 +412,7 @@ namespace Sollavo.Runtime.Calculation.Functions
         {
             switch (specialType)
             {
-                case VariantTypeCode.NullValue:
+                case VariantTypeCode.Unset:
                 case VariantTypeCode.AppDefined:
                     return Visit(context, Tuple.Create(0.0, 0.0), 0.0);
             }

@@ -1,5 +1,4 @@
 using System;
-using Sollavo.Core.Functions;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.FunctionSupport.Currying;
@@ -53,8 +52,7 @@ namespace Sollavo.Runtime.Calculation.Functions
             {
                 // A boolean in the year position replaces the state with 2000-01-01 and continues
                 // to the month argument.
-                case VariantTypeCode.TrueValue:
-                case VariantTypeCode.FalseValue:
+                case VariantTypeCode.Boolean:
                     state2 = CurryState.Create(Tuple.Create(2000, 1, 1), _arg2Visitor);
                     break;
                 default:

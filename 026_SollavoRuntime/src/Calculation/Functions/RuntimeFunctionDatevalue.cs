@@ -1,5 +1,4 @@
 using System;
-using Sollavo.Core.Functions;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.FunctionSupport.Currying;

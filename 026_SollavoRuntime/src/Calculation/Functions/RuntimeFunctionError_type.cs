@@ -79,8 +79,8 @@ namespace Sollavo.Runtime.Calculation.Functions
         {
             switch (specialType)
             {
-                case VariantTypeCode.TypeEmpty:
-                case VariantTypeCode.TypeMissing:
+                case VariantTypeCode.Empty:
+                case VariantTypeCode.Unset:
                     return CurryState.Create(NotAvailableError, this);
 
                 default:

@@ -4,7 +4,6 @@ using System.Linq;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Calculation.Reference;
-using Sollavo.Core.Functions;
 using Sollavo.Core.Values;
 
 
@@ -35,9 +34,9 @@ namespace Sollavo.Runtime.Calculation.Functions
         {
             switch ((VariantTypeCode)value.GetValueType().TypeNum)
             {
-                case VariantTypeCode.Text:
+                case VariantTypeCode.String:
                     return RuntimeValueProxy.Proxy.CreateValue(value.ActualValue<string>().Length);
-                case VariantTypeCode.MultiValue:
+                case VariantTypeCode.ValueList:
                     // Count() enumerates the whole sequence, so the cost grows with the number of
                     // elements.
                     return RuntimeValueProxy.Proxy.CreateValue(value.ActualValue<IEnumerable<Variant>>().Count());

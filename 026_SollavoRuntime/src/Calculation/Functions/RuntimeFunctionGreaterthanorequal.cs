@@ -1,5 +1,4 @@
 using Sollavo.Core.Values;
-using Sollavo.Core.Values.Variants;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.Values;
 

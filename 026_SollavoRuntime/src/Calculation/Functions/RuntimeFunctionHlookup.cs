@@ -181,8 +181,7 @@ namespace Sollavo.Runtime.Calculation.Functions
             {
                 // A not-available or invalid-reference lookup value is compared as an empty string
                 // rather than by its error type code.
-                case VariantTypeCode.RuntimeValueErrorNotAvailable:
-                case VariantTypeCode.RuntimeValueErrorInvalidReference:
+                case VariantTypeCode.Error:
                     return Currying.CurryState.Create(new Tuple<IRuntimeValueVisitor<IRuntimeFunctionContext, int>, Currying.RangeState, int>(new VisitorWithState<string, int>(MatchAndLookupValueComparison.Visitor, ""), _dummyRangeState, 0), Arg2Visitor);
                 default:
                     // Other special values are compared by their type code.

@@ -1,3 +1,4 @@
+using Sollavo.Runtime.Calculation.Values.Arrays;
 using System;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;

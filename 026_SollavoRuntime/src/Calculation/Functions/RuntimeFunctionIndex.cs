@@ -2,7 +2,6 @@ using System;
 
 using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.Calculation.Values;
-using Sollavo.Runtime.Offices.Calculation;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.FunctionSupport.Currying;
 using Sollavo.Runtime.Structure.Forms.Active.Standard;

@@ -1,6 +1,5 @@
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Core.Values;
-using Sollavo.Runtime.Offices.Calculation;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors;
 using Sollavo.Runtime.Calculation.Reference;

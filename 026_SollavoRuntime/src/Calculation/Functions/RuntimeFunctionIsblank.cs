@@ -16,8 +16,8 @@ namespace Sollavo.Runtime.Calculation.Functions
         {
             switch (specialType)
             {
-                case VariantTypeCode.TypeEmpty:
-                case VariantTypeCode.TypeMissing:
+                case VariantTypeCode.Empty:
+                case VariantTypeCode.Unset:
                     return TrueValue;
 
                 default:

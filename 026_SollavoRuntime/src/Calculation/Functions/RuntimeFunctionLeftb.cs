@@ -9,7 +9,7 @@ using Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors;
 
 namespace Sollavo.Runtime.Calculation.Functions
 {
-  [FunctionMetadata(Index = 208)]
+  [FunctionMetadata(208)]
   public class RuntimeFunctionLeftb : IRuntimeFunction
   {
     #region IRuntimeFunction Members

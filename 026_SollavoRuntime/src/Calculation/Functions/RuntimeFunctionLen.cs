@@ -6,7 +6,7 @@ using Sollavo.Runtime.Calculation.Values;
 
 namespace Sollavo.Runtime.Calculation.Functions
 {
-  [FunctionMetadata(Index = 32)]
+  [FunctionMetadata(32)]
   public class RuntimeFunctionLen : CurryText<int>, IRuntimeFunction
   {
     public RuntimeFunctionLen()

@@ -7,7 +7,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 	/// <summary>
 	/// Behaves exactly like LEN, counting characters rather than bytes.
 	/// </summary>
-	[FunctionMetadata(Index = 211)]
+	[FunctionMetadata(211)]
 	public class RuntimeFunctionLenb : RuntimeFunctionLen, IRuntimeFunction
 	{
 	}

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Structure.Forms;
-using Sollavo.Structure.Forms;
-using Sollavo.Structure.Forms.Structure;
 using Sollavo.Core;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.Values;

@@ -7,7 +7,7 @@ using Sollavo.Core.Values;
 
 namespace Sollavo.Runtime.Calculation.Functions
 {
-  [FunctionMetadata(Index = 354)]
+  [FunctionMetadata(354)]
   public class RuntimeFunctionLnk : IRuntimeFunction
   {
     #region Value Resolve Visitor

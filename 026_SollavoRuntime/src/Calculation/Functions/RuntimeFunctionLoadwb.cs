@@ -46,7 +46,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 		/// <param name="context">The Runtime context.</param>
 		/// <param name="state">The arguments.</param>
 		/// <returns>The result.</returns>
-		private static Variant Implementation([NotNull] IRuntimeFunctionContext context, [NotNull]Tuple<string, string, bool, bool, PersistentStack<string>> state)
+		private static Variant Implementation([JetBrains.Annotations.NotNull] IRuntimeFunctionContext context, [JetBrains.Annotations.NotNull]Tuple<string, string, bool, bool, PersistentStack<string>> state)
 		{
 			// The final tuple slot holds the arguments after the fourth. It is collected but not
 			// read here.

@@ -1,8 +1,6 @@
 using System;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Structure.Forms;
-using Sollavo.Structure.Forms;
-using Sollavo.Structure.Forms.Structure;
 using Sollavo.Core;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.Values;
@@ -151,9 +149,8 @@ namespace Sollavo.Runtime.Calculation.Functions
 				{
 					// Empty and bit values resolve to integer zero instead of being turned into
 					// text.
-					case VariantTypeCode.EmptyNumeric:
-					case VariantTypeCode.EmptyText:
-					case VariantTypeCode.Bit:
+					case VariantTypeCode.Empty:
+					case VariantTypeCode.Boolean:
 						// Same behavior as not supplying any value, can't resolve to a reference anyway.
 						return Variant.ZeroInt32;
 					default:

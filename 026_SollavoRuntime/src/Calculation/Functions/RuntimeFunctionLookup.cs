@@ -3,7 +3,6 @@ using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.FunctionSupport.Currying;
-using Sollavo.Runtime.Calculation.FunctionSupport.Processing;
 using Sollavo.Runtime.Calculation.Values;
 using Tuple = System.Tuple;
 using Variant = Sollavo.Core.Values.Variant;
@@ -108,7 +107,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 			{
 			  // An empty or missing lookup value is compared as the number 0.
 			  case VariantTypeCode.Empty:
-			  case VariantTypeCode.Missing:
+			  case VariantTypeCode.Unset:
           {
             var visitor = new VisitorWithState<int, int>(MatchAndLookupValueComparison.Visitor, 0);
             return CurryState.Create(Tuple.Create((IRuntimeValueVisitor<IRuntimeFunctionContext, int>) visitor, _dummyRangeState, _dummyRangeState), Arg2Visitor);

@@ -5,7 +5,7 @@ using Sollavo.Runtime.Calculation.FunctionSupport.Currying;
 
 namespace Sollavo.Runtime.Calculation.Functions
 {
-  [FunctionMetadata(Index = 112)]
+  [FunctionMetadata(112)]
   public class RuntimeFunctionLower : CurryText<string>, IRuntimeFunction
   {
     public RuntimeFunctionLower()

@@ -1,7 +1,5 @@
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Structure.Forms;
-using Sollavo.Structure.Forms;
-using Sollavo.Structure.Forms.Structure;
 using Sollavo.Core;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 

@@ -1,3 +1,4 @@
+using Sollavo.Core.Values;
 using System;
 using Sollavo.Runtime.Calculation;
 using Sollavo.Runtime.Calculation.Values;
@@ -5,7 +6,7 @@ using Sollavo.Runtime.Calculation.FunctionSupport;
 
 namespace Sollavo.Runtime.Calculation.Functions
 {
-  [FunctionMetadata(Index = 496)]
+  [FunctionMetadata(496)]
   public class RuntimeFunctionMasterwb : IRuntimeFunction
   {
     #region IRuntimeFunction Members

@@ -1,15 +1,12 @@
 namespace Sollavo.Runtime.Calculation.Functions
 {
     using System;
-    using Sollavo.Core.Documents;
     using Sollavo.Core.Matrix;
     using Sollavo.Core.Values;
-    using Sollavo.Runtime.Calculation.Functions.MassOperations;
     using Sollavo.Runtime.Calculation.FunctionSupport;
     using Sollavo.Runtime.Calculation.FunctionSupport.Currying;
     using Sollavo.Runtime.Calculation.Values;
     using Sollavo.Runtime.Structure.Forms;
-    using Sollavo.Util;
 
     /// <summary>
     /// Runtime function returning the index of a values in a range, matching the format of the lookup value.
@@ -211,7 +208,7 @@ namespace Sollavo.Runtime.Calculation.Functions
         {
             // Empty and not-available lookup values are both compared as the integer 0, so MATCH
             // on an empty or #N/A lookup value searches for zero.
-            if (specialType == VariantTypeCode.Empty || specialType == VariantTypeCode.RuntimeErrorNotAvailable)
+            if (specialType == VariantTypeCode.Empty || specialType == VariantTypeCode.Error)
             {
                 return CurryState.Create(Tuple.Create(
                             (IRuntimeValueVisitor<IRuntimeFunctionContext, int>)new VisitorWithState<int, int>(MatchAndLookupValueComparison.Visitor, 0),

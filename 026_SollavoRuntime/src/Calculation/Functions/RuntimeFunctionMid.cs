@@ -7,7 +7,7 @@ using Sollavo.Runtime.Calculation.Values;
 
 namespace Sollavo.Runtime.Calculation.Functions
 {
-  [FunctionMetadata(Index = 31)]
+  [FunctionMetadata(31)]
   public class RuntimeFunctionMid : CurryText<Tuple<string, int, int>>, IRuntimeFunction
   {
     public RuntimeFunctionMid()

@@ -7,7 +7,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 	/// <summary>
 	/// Behaves like MID, treating counts as characters.
 	/// </summary>
-	[FunctionMetadata(Index = 210)]
+	[FunctionMetadata(210)]
 	public class RuntimeFunctionMidb : RuntimeFunctionMid, IRuntimeFunction
 	{
 	}

@@ -6,26 +6,15 @@ using Sollavo.Core.Values;
 using Sollavo.Core;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Calculation.Values.Arrays;
-using Sollavo.Runtime.Calculation.Resolver;
-using Sollavo.Runtime.Errors;
-using Sollavo.Runtime.Calculation.Rosetta;
-using Sollavo.Runtime.Calculation.VariantHandlers.BaseVisitors;
 using Sollavo.Runtime.Calculation.FunctionSupport;
-using Sollavo.Runtime.Structure.Forms.Active.User;
-using Sollavo.Runtime.Calculation.Functions.DataHandling.VariantLookup;
 using Sollavo.Runtime.Calculation.FunctionSupport.Currying;
 using Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors;
 using Sollavo.Runtime.Structure.Forms.Active.Standard;
 using Sollavo.Runtime.Structure.Forms;
-using Sollavo.Runtime.Structure.Extensions;
 using Sollavo.Runtime.Structure.Forms.Client;
-using Sollavo.Runtime.Structure.Forms.Active.Standard.Extensions;
 using Sollavo.Runtime.Calculation.Functions;
-using Sollavo.Runtime.Calculation.ConvertOptions;
 using Sollavo.Runtime.Calculation.Reference;
-using Sollavo.Core.Tree;
 using Sollavo.Core.Matrix;
-using Sollavo.Runtime.Calculation.Iterators;
 
 namespace Sollavo.Runtime.Calculation.Functions
 {
@@ -366,7 +355,6 @@ namespace Sollavo.Runtime.Calculation.Functions
         {
             switch (value)
             {
-            case VariantTypeCode.Date:
             case VariantTypeCode.DateTime:
                 {
                     // Date and DateTime values give a sign of 0, not an invalid value. Every other

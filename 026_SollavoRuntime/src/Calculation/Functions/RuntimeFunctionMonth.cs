@@ -1,6 +1,5 @@
 using System;
 using Sollavo.Core;
-using Sollavo.Core.Functions;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.FunctionSupport.Currying;
 

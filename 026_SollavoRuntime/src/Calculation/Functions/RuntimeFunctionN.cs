@@ -44,7 +44,7 @@ namespace Sollavo.Runtime.Calculation.Functions
             switch (specialType)
             {
                 case VariantTypeCode.Error:
-                case VariantTypeCode.Blank:
+                case VariantTypeCode.Empty:
                     return CurryState.SimpleReturn(0.0);
                 default:
                     return base.VisitSpecial(context, state, specialType);

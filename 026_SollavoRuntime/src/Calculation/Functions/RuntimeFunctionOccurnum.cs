@@ -7,7 +7,7 @@ using Sollavo.Core.Values;
 
 namespace Sollavo.Runtime.Calculation.Functions
 {
-  [FunctionMetadata(Index = 365)]
+  [FunctionMetadata(365)]
   public class RuntimeFunctionOccurnum : CurryTextSpecial<Tuple<string, string, int>>, IRuntimeFunction
   {
     public RuntimeFunctionOccurnum()

@@ -171,8 +171,7 @@ namespace Sollavo.Runtime.Calculation.Functions
             switch (specialType)
             {
                 case VariantTypeCode.Empty:
-                case VariantTypeCode.Blank:
-                case VariantTypeCode.Missing:
+                case VariantTypeCode.Unset:
                 {
                     if (state.InRange)
                         state.Value = LogicalAggregatorValue.False;

@@ -6,7 +6,7 @@ using Sollavo.Core.Values;
 
 namespace Sollavo.Runtime.Calculation.Functions
 {
-  [FunctionMetadata(Index = 1028)]
+  [FunctionMetadata(1028)]
   public class RuntimeFunctionParen : IRuntimeFunction
   {
     #region IRuntimeFunction Members

@@ -1,7 +1,6 @@
 using System;
 
 using Sollavo.Core.Values;
-using Sollavo.Core.Values.Variants;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.FunctionSupport.Currying;
 using Sollavo.Runtime.Calculation.Values;

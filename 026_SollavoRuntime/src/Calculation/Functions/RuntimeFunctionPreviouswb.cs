@@ -7,7 +7,7 @@ using Sollavo.Runtime.Calculation.Reference;
 
 namespace Sollavo.Runtime.Calculation.Functions
 {
-  [FunctionMetadata(Index = 495)]
+  [FunctionMetadata(495)]
   public class RuntimeFunctionPreviouswb : RuntimeFunctionGetWBName, IRuntimeFunction
   {
     public Variant Call(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)

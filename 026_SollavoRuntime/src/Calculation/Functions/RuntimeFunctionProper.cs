@@ -6,7 +6,7 @@ using Sollavo.Runtime.Calculation.FunctionSupport.Currying;
 
 namespace Sollavo.Runtime.Calculation.Functions
 {
-	[FunctionMetadata(Index = 114)]
+	[FunctionMetadata(114)]
 	public class RuntimeFunctionProper : CurryText<string>, IRuntimeFunction
 	{
 	  public RuntimeFunctionProper()

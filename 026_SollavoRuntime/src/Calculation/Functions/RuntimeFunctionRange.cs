@@ -1,10 +1,7 @@
 using System;
 using System.Linq;
-using Sollavo.Core.DataPack;
 using Sollavo.Core.Matrix;
-using Sollavo.Core.Types;
 using Sollavo.Core.Values;
-using Sollavo.Core.Values.Variants;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors;
 using Sollavo.Runtime.Calculation.FunctionSupport.Currying;

@@ -5,7 +5,6 @@ using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors;
 using Sollavo.Runtime.Calculation.Values;
-using Sollavo.Runtime.Calculation.Values.Aggregators;
 using Sollavo.Runtime.Calculation.Values.Arrays;
 using System.Text.RegularExpressions;
 

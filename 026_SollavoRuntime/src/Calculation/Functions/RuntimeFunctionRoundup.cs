@@ -1,7 +1,5 @@
-using Sollavo.Core.Expressions;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.FunctionSupport.Currying;
-using Sollavo.Runtime.Calculation.Serialization;
 using Sollavo.Runtime.Calculation.Values;
 
 namespace Sollavo.Runtime.Calculation.Functions

@@ -3,7 +3,6 @@ using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.FunctionSupport.Currying;
 using Sollavo.Runtime.Calculation.Reference;
-using Sollavo.Runtime.Calculation.Values.Aggregators;
 
 namespace Sollavo.Runtime.Calculation.Functions
 {
@@ -15,7 +14,7 @@ namespace Sollavo.Runtime.Calculation.Functions
     public class RuntimeFunctionRows : CurryingVisitorUnresolvedReferenceBase<int>, IRuntimeFunction
     {
 
-        public override CurryState<int> VisitSpecial(IRuntimeFunctionContext context, int state, VariantTypeCode specialType) { return specialType == VariantTypeCode.ReferenceRow || specialType == VariantTypeCode.ReferenceColumn? CurryState.SimpleReturn(1) : base.VisitSpecial(context, state, specialType); }
+        public override CurryState<int> VisitSpecial(IRuntimeFunctionContext context, int state, VariantTypeCode specialType) { return specialType == VariantTypeCode.Reference || specialType == VariantTypeCode.Reference? CurryState.SimpleReturn(1) : base.VisitSpecial(context, state, specialType); }
         protected override CurryState<int> VisitSimpleReference(IRuntimeFunctionContext context, int state, IReference value) { return CurryState.SimpleReturn(1); }
         protected override CurryState<int> VisitMatrixCellReference(IRuntimeFunctionContext context, int state, IMatrixCellReference matrixCellReference) { return CurryState.SimpleReturn(1); }
         protected override CurryState<int> VisitMatrixRangeReference(IRuntimeFunctionContext context, int state, IMatrixRangeReference matrixRangeReference) { return CurryState.SimpleReturn(matrixRangeReference.Range.NumRows); }

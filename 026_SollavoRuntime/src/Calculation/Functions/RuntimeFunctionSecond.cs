@@ -1,7 +1,6 @@
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Calculation.Reference;
-using Sollavo.Core.Functions;
 using Sollavo.Core.Values;
 
 

@@ -1,3 +1,4 @@
+using Sollavo.Core.Values;
 using Sollavo.Core;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.Reference;

@@ -115,7 +115,6 @@ namespace Sollavo.Runtime.Calculation.Functions
             {
                 switch (specialType)
                 {
-                    case VariantTypeCode.Blank:
                     case VariantTypeCode.Empty:
                         // Blank and empty values are formatted as the integer 0. With an empty
                         // format, they therefore give "".

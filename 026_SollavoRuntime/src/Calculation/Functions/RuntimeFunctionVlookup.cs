@@ -135,7 +135,7 @@ namespace Sollavo.Runtime.Calculation.Functions
       // index and hands on to Arg2Visitor.
       switch (specialType)
       {
-        case VariantTypeCode.Logical:
+        case VariantTypeCode.Boolean:
         case VariantTypeCode.Error:
           // Logical and error special values are compared as an empty string.
           return CurryState.Create(Tuple.Create((IRuntimeValueVisitor<IRuntimeFunctionContext, int>)new VisitorWithState<string, int>(MatchAndLookupValueComparison.Visitor, ""), _dummyRangeState, 0), Arg2Visitor);

@@ -1,9 +1,6 @@
 using Sollavo.Core;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Structure.Forms;
-using Sollavo.Structure.Forms;
-using Sollavo.Structure.Forms.Structure;
-using ISS.Generic;
 using System;
 using System.Linq;
 using Sollavo.Core.Values;
@@ -132,8 +129,8 @@ namespace Sollavo.Runtime.Calculation.Functions
 			switch (specialType)
 			{
 				// Empty and bit values count as serial zero, which is invalid for this function.
-				case VariantTypeCode.EmptyNumeric:
-				case VariantTypeCode.Bit:
+				case VariantTypeCode.Empty:
+				case VariantTypeCode.Boolean:
 					return CurryState.InvalidNumber(state);
 				default:
 					return base.VisitSpecial(context, state, specialType);

@@ -2,15 +2,11 @@
 using System;
 using System.Linq;
 using Sollavo.Core;
-using ISS.Generic;
-using Sollavo.Structure.Graph;
-using Sollavo.Structure.Graph.Numerics;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.FunctionSupport.Currying;
 using Sollavo.Runtime.Calculation.Values;
-using Sollavo.Structure.Forms;
 #endregion
 
 namespace Sollavo.Runtime.Calculation.Functions
@@ -147,8 +143,8 @@ namespace Sollavo.Runtime.Calculation.Functions
 			{
 				// Empty and bit values are treated as serial 2, the same result as any serial
 				// below 366.
-				case VariantTypeCode.EmptyNumeric:
-				case VariantTypeCode.Bit:
+				case VariantTypeCode.Empty:
+				case VariantTypeCode.Boolean:
 					return this.Visit(context, state, 2d);
 				default:
 					return base.VisitSpecial(context, state, specialType);

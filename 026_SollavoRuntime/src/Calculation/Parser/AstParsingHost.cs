@@ -1,7 +1,6 @@
 #region Using directives
 
 using System.Collections.Generic;
-using Sollavo.Runtime.Calculation.ExpressionCompiler;
 using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.Calculation.Ast;
 using Sollavo.Runtime.UniformIds;

@@ -220,7 +220,7 @@ namespace Sollavo.Runtime.Calculation.Reference
                     case VariantTypeInfo.Double:
                         return value.ActualValue<double>();
 
-                    case VariantTypeInfo.Integer:
+                    case VariantTypeInfo.Int32:
                         // The integer is widened to double without loss. For example, 7 returns
                         // 7.0.
                         return value.ActualValue<int>();
@@ -268,7 +268,7 @@ namespace Sollavo.Runtime.Calculation.Reference
                     case VariantTypeInfo.ValueArray:
                         return value.ActualValue<IValueArray>();
 
-                    case VariantTypeInfo.ValueArrayData:
+                    case VariantTypeInfo.CellDataArray:
                         // For backing data, its value array is returned instead of the data
                         // itself.
                         return value.ActualValue<ICellDataArray>().ValueArray;
@@ -318,7 +318,7 @@ namespace Sollavo.Runtime.Calculation.Reference
                     case VariantTypeInfo.ValueArray:
                         return value.ActualValue<IValueArray>();
 
-                    case VariantTypeInfo.ValueArrayData:
+                    case VariantTypeInfo.CellDataArray:
                         return value.ActualValue<ICellDataArray>().ValueArray;
 
                     // Only array refs are deep-resolved here. The resolved value is then handled

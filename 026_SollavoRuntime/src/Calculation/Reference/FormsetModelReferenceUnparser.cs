@@ -2,7 +2,6 @@ using System;
 using Sollavo.Core.Matrix;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Common;
-using Sollavo.Runtime.Structure.Sections;
 using Sollavo.Runtime.UniformIds;
 
 namespace Sollavo.Runtime.Calculation.Reference

@@ -1,6 +1,5 @@
 using Sollavo.Core.Matrix;
 using Sollavo.Runtime.Structure.Forms.Common;
-using Sollavo.Runtime.Structure.Sections;
 using Sollavo.Runtime.UniformIds;
 
 namespace Sollavo.Runtime.Calculation.Reference

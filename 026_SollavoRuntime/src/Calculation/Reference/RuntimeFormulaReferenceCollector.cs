@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Formulas;
-using Sollavo.Runtime.Calculation.FormulaUtilities;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 
 namespace Sollavo.Runtime.Calculation.Reference

@@ -3,19 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Sollavo.Core;
-using Sollavo.Core.Log;
-using Sollavo.Core.Runtime;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Formulas;
 using Sollavo.Runtime.Calculation.Formulas.Evaluation;
 using Sollavo.Runtime.Calculation.FunctionSupport;
-using Sollavo.Runtime.Calculation.Log;
 using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.Calculation.Values;
-using Sollavo.Runtime.Context;
-using Sollavo.Runtime.Log;
 using Sollavo.Runtime.Structure.Forms.Common;
-using Sollavo.Runtime.Structure.Trees;
 using Sollavo.Runtime.UniformIds;
 
 namespace Sollavo.Runtime.Calculation.Transformation

@@ -6,7 +6,6 @@ using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.Functions;
 using Sollavo.Runtime.Calculation.Formulas;
-using Sollavo.Runtime.CommonTypes;
 using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.UniformIds;
 
@@ -39,7 +38,7 @@ namespace Sollavo.Runtime.Calculation.Unparser
             return unparser.GetResult();
         }
 
-        private class UnparserInstance : IFormulaVisitor, IFormulaVisitor<UnusedType>
+        private class UnparserInstance : IFormulaVisitor<UnusedType>
         {
             private readonly IFunctionLibrary _functionLibrary;
             private readonly INavigableByUniformId _context;
@@ -136,7 +135,7 @@ namespace Sollavo.Runtime.Calculation.Unparser
             {
                 switch (flow.Op)
                 {
-                    case FlowControlOp.IfElse:
+                    case FlowControlOp.Condition:
                         // The IfElse marker counts as one position, so the span offsets below are
                         // measured from the slot after it.
                         _currentPos++; // Okay to count these as part of the value stack because their args came from the position before when we just popped them off the arg stack anyway.

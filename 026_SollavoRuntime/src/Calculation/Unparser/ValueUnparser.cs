@@ -5,7 +5,6 @@ using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.Formulas;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.UniformIds;
-using Sollavo.Core.Logging;
 
 namespace Sollavo.Runtime.Calculation.Unparser
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.FunctionSupport;
-using Sollavo.Runtime.Calculation.TypeBinders.Converters;
 using Sollavo.Runtime.Calculation.Values.Arrays;
 
 namespace Sollavo.Runtime.Calculation.Values;

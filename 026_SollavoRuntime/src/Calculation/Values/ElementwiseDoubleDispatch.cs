@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using Sollavo.Core.Flow;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.Values.Arrays;
-using Sollavo.Runtime.Calculation.Values.Operations;
 
 namespace Sollavo.Runtime.Calculation.Values
 {

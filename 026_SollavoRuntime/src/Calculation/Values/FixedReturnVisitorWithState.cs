@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Sollavo.Core.Dates;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.Calculation.Values.Arrays;

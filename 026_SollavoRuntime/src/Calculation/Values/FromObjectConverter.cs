@@ -1,7 +1,6 @@
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.Values.Arrays;
-using Sollavo.Runtime.Calculation.Values.Errors;
 
 
 namespace Sollavo.Runtime.Calculation.Values

@@ -141,8 +141,8 @@ namespace Sollavo.Runtime.Calculation.Values
 			if (arg1 < arg2)
 			{
 				var isOnlyDNEandEMPTYCombination =
-					(arg1 == VariantTypeCode.InvalidValue && arg2 == VariantTypeCode.Empty) ||
-					(arg1 == VariantTypeCode.Empty && arg2 == VariantTypeCode.InvalidValue);
+					(arg1 == VariantTypeCode.Error && arg2 == VariantTypeCode.Empty) ||
+					(arg1 == VariantTypeCode.Empty && arg2 == VariantTypeCode.Error);
 
 				if (isOnlyDNEandEMPTYCombination)
 				{
@@ -156,8 +156,8 @@ namespace Sollavo.Runtime.Calculation.Values
 			if (arg1 > arg2)
 			{
 				var isOnlyDNEandEMPTYCombination =
-					(arg1 == VariantTypeCode.Empty && arg2 == VariantTypeCode.InvalidValue) ||
-					(arg1 == VariantTypeCode.InvalidValue && arg2 == VariantTypeCode.Empty);
+					(arg1 == VariantTypeCode.Empty && arg2 == VariantTypeCode.Error) ||
+					(arg1 == VariantTypeCode.Error && arg2 == VariantTypeCode.Empty);
 
 				if (isOnlyDNEandEMPTYCombination)
 				{
@@ -185,7 +185,7 @@ namespace Sollavo.Runtime.Calculation.Values
 			switch (arg1)
 			{
 				case VariantTypeCode.Empty:
-				case VariantTypeCode.InvalidValue:
+				case VariantTypeCode.Error:
 					// an empty value compares as zero
 					return NegatedCompareToZero(arg2);
 				default:
@@ -202,7 +202,7 @@ namespace Sollavo.Runtime.Calculation.Values
 			switch (arg1)
 			{
 				case VariantTypeCode.Empty:
-				case VariantTypeCode.InvalidValue:
+				case VariantTypeCode.Error:
 					// an empty value compares as zero
 					if (arg2 > 0)
 						return _lessResult;
@@ -229,7 +229,7 @@ namespace Sollavo.Runtime.Calculation.Values
 			switch (arg1)
 			{
 				case VariantTypeCode.Empty:
-				case VariantTypeCode.InvalidValue:
+				case VariantTypeCode.Error:
 					// an empty value compares as zero
 					return NegatedCompareToZero(arg2);
 				default:
@@ -246,7 +246,7 @@ namespace Sollavo.Runtime.Calculation.Values
 			switch (arg2)
 			{
 				case VariantTypeCode.Empty:
-				case VariantTypeCode.InvalidValue:
+				case VariantTypeCode.Error:
 					// an empty value compares as zero
 					return CompareToZero(arg1);
 				default:
@@ -288,7 +288,7 @@ namespace Sollavo.Runtime.Calculation.Values
 			switch (arg2)
 			{
 				case VariantTypeCode.Empty:
-				case VariantTypeCode.InvalidValue:
+				case VariantTypeCode.Error:
 					// an empty value compares as zero
 					if (arg1 > 0)
 						return _greaterResult;
@@ -330,7 +330,7 @@ namespace Sollavo.Runtime.Calculation.Values
 			switch (arg2)
 			{
 				case VariantTypeCode.Empty:
-				case VariantTypeCode.InvalidValue:
+				case VariantTypeCode.Error:
 					// an empty value compares as zero
 					return CompareToZero(arg1.ToOADate());
 				default:
@@ -376,7 +376,7 @@ namespace Sollavo.Runtime.Calculation.Values
 			switch (arg2)
 			{
 				case VariantTypeCode.Empty:
-				case VariantTypeCode.InvalidValue:
+				case VariantTypeCode.Error:
 					// Same zero rule as for the other numeric types, using the decimal band.
 					return CompareToZero(arg1);
 				default:
@@ -418,7 +418,7 @@ namespace Sollavo.Runtime.Calculation.Values
 			switch (arg1)
 			{
 				case VariantTypeCode.Empty:
-				case VariantTypeCode.InvalidValue:
+				case VariantTypeCode.Error:
 					// an empty value compares as the empty string
 					if (String.IsNullOrEmpty(arg2))
 						return _equalResult;
@@ -433,7 +433,7 @@ namespace Sollavo.Runtime.Calculation.Values
 			switch (arg2)
 			{
 				case VariantTypeCode.Empty:
-				case VariantTypeCode.InvalidValue:
+				case VariantTypeCode.Error:
 					// an empty value compares as the empty string
 					if (String.IsNullOrEmpty(arg1))
 						return _equalResult;

@@ -41,8 +41,7 @@ namespace Sollavo.Runtime.Calculation.Values
         {
             switch (arg2)
             {
-                case VariantTypeCode.True:
-                case VariantTypeCode.False:
+                case VariantTypeCode.Boolean:
                     return 1;
                 default:
                     return -1;
@@ -60,8 +59,7 @@ namespace Sollavo.Runtime.Calculation.Values
             // Automation number.
             switch (arg1)
             {
-                case VariantTypeCode.True:
-                case VariantTypeCode.False:
+                case VariantTypeCode.Boolean:
                     return -1;
                 default:
                     return Visit(context, arg1, arg2.ToOADate());

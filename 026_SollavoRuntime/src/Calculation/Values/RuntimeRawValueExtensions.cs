@@ -27,19 +27,18 @@ namespace Sollavo.Runtime.Calculation.Values
         {
             switch (value.GetValueType())
             {
-                case VariantTypeCode.Unset:
-                case VariantTypeCode.Number:
-                case VariantTypeCode.String:
-                case VariantTypeCode.Boolean:
-                case VariantTypeCode.DateTime:
-                case VariantTypeCode.Guid:
-                case VariantTypeCode.Decimal:
+                case VariantTypeInfo.Unset:
+                case VariantTypeInfo.Double:
+                case VariantTypeInfo.String:
+                case VariantTypeInfo.Boolean:
+                case VariantTypeInfo.DateTime:
+                case VariantTypeInfo.Guid:
+                case VariantTypeInfo.Decimal:
                     return false;
-                case VariantTypeCode.Error:
-                case VariantTypeCode.MultiValue:
-                case VariantTypeCode.AppDefinedValue:
-                case VariantTypeCode.ByteArray:
-                case VariantTypeCode.Presentation:
+                case VariantTypeInfo.Error:
+                case VariantTypeInfo.ValueList:
+                case VariantTypeInfo.AppDefinedValue:
+                case VariantTypeInfo.ByteArray:
                     return true;
                 default:
                     throw new ArgumentOutOfRangeException();

@@ -67,6 +67,12 @@ namespace Sollavo.Runtime.Calculation.Values
         /// Lets the subclass say which TResult values count as equal or unequal. This base never
         /// uses them for the mixed-kind pairs.
         /// </summary>
+        /// <summary>
+        /// Every pairing is overridden below, so this is only reached before the subclass sets the
+        /// three result fields; like those fields it is then default(TResult).
+        /// </summary>
+        public override TResult DefaultResult() => default(TResult);
+
         protected abstract bool IsEqualResult(TResult result);
         protected abstract bool NotEqualResult(TResult result);
 

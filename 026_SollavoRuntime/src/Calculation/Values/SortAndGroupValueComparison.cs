@@ -30,7 +30,7 @@ namespace Sollavo.Runtime.Calculation.Values
         {
             // The CompareTo function was modified to sort SOLLAVO "Empty" value as a Number which
             // sorts it before text. CompareFuzzyLittleEndian did not do this.
-            if (arg1 == VariantTypeCode.String || arg1 == VariantTypeCode.NilString)
+            if (arg1 == VariantTypeCode.String || arg1 == VariantTypeCode.String)
                 return 1;
 
             // Preserve old behaviour that (unset = 0 <-> Empty < all) etc.
@@ -42,7 +42,7 @@ namespace Sollavo.Runtime.Calculation.Values
         {
             // The same rule as with numbers: a special string compares greater and any other
             // special value compares less.
-            if (arg1 == VariantTypeCode.String || arg1 == VariantTypeCode.NilString)
+            if (arg1 == VariantTypeCode.String || arg1 == VariantTypeCode.String)
                 return 1;
 
             // Preserve old behaviour that (unset = 0 <-> Empty < all) etc.
@@ -57,7 +57,7 @@ namespace Sollavo.Runtime.Calculation.Values
         //-------------------------------------------------------------//
         public override int Visit(IRuntimeFunctionContext context, VariantTypeCode arg1, int arg2)
         {
-            if (arg1 == VariantTypeCode.String || arg1 == VariantTypeCode.NilString)
+            if (arg1 == VariantTypeCode.String || arg1 == VariantTypeCode.String)
                 return 1;
 
             // Preserve old behaviour that (unset = 0 <-> Empty < all) etc.
@@ -69,7 +69,7 @@ namespace Sollavo.Runtime.Calculation.Values
         {
             // Dates are turned into OLE Automation numbers so they sort with the other numbers;
             // for example noon on 1 Jan 1900 becomes 2.5.
-            if (arg1 == VariantTypeCode.String || arg1 == VariantTypeCode.NilString)
+            if (arg1 == VariantTypeCode.String || arg1 == VariantTypeCode.String)
                 return 1;
             else
                 return Visit(context, arg1, arg2.ToOADate());
@@ -78,7 +78,7 @@ namespace Sollavo.Runtime.Calculation.Values
         //-------------------------------------------------------------//
         public override int Visit(IRuntimeFunctionContext context, VariantTypeCode arg1, decimal arg2)
         {
-            if (arg1 == VariantTypeCode.String || arg1 == VariantTypeCode.NilString)
+            if (arg1 == VariantTypeCode.String || arg1 == VariantTypeCode.String)
                 return 1;
             // Preserve old behaviour that (unset = 0 <-> Empty < all) etc.
             return -1;
@@ -89,7 +89,7 @@ namespace Sollavo.Runtime.Calculation.Values
         {
             // The mirror of the special-left cases: the sign is reversed so Compare(a,b) equals
             // -Compare(b,a).
-            if (arg2 == VariantTypeCode.String || arg2 == VariantTypeCode.NilString)
+            if (arg2 == VariantTypeCode.String || arg2 == VariantTypeCode.String)
                 return -1;
             // Preserve old behaviour that (unset = 0 <-> Empty < all) etc.
             return 1;
@@ -98,7 +98,7 @@ namespace Sollavo.Runtime.Calculation.Values
         //------------------------------------------------------------//
         public override int VisitSpecial(IRuntimeFunctionContext context, int arg1, VariantTypeCode arg2)
         {
-            if (arg2 == VariantTypeCode.String || arg2 == VariantTypeCode.NilString)
+            if (arg2 == VariantTypeCode.String || arg2 == VariantTypeCode.String)
                 return -1;
             // Preserve old behaviour that (unset = 0 <-> Empty < all) etc.
             return 1;
@@ -107,7 +107,7 @@ namespace Sollavo.Runtime.Calculation.Values
         //------------------------------------------------------------//
         public override int VisitSpecial(IRuntimeFunctionContext context, DateTime arg1, VariantTypeCode arg2)
         {
-            if (arg2 == VariantTypeCode.String || arg2 == VariantTypeCode.NilString)
+            if (arg2 == VariantTypeCode.String || arg2 == VariantTypeCode.String)
                 return -1;
             // Preserve old behaviour that (unset = 0 <-> Empty < all) etc.
             return 1;
@@ -116,7 +116,7 @@ namespace Sollavo.Runtime.Calculation.Values
         //------------------------------------------------------------//
         public override int VisitSpecial(IRuntimeFunctionContext context, decimal arg1, VariantTypeCode arg2)
         {
-            if (arg2 == VariantTypeCode.String || arg2 == VariantTypeCode.NilString)
+            if (arg2 == VariantTypeCode.String || arg2 == VariantTypeCode.String)
                 return -1;
             // Preserve old behaviour that (unset = 0 <-> Empty < all) etc.
             return 1;

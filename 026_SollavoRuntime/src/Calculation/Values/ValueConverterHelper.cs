@@ -167,26 +167,26 @@ namespace Sollavo.Runtime.Calculation.Values
 		{
 			switch (value.GetValueType())
 			{
-				case VariantTypeCode.Double:
+				case VariantTypeInfo.Double:
 					return value.ActualValue<double>().ToString();
 
-				case VariantTypeCode.Int32:
+				case VariantTypeInfo.Int32:
 					return value.ActualValue<int>().ToString();
 
-				case VariantTypeCode.String:
+				case VariantTypeInfo.String:
 					return value.ActualValue<string>();
 
-				case VariantTypeCode.Bool:
+				case VariantTypeInfo.Boolean:
 					return value.ActualValue<bool>() ? "TRUE" : "FALSE";
 
-				case VariantTypeCode.Error:
+				case VariantTypeInfo.Error:
 					return ValueUnparser.CalcValueErrorToString(value.ActualValue<CalcValueError>());
 
-				case VariantTypeCode.Unset:
-				case VariantTypeCode.Empty:
+				case VariantTypeInfo.Unset:
+				case VariantTypeInfo.Empty:
 					return string.Empty;
 
-				case VariantTypeCode.Reference:
+				case VariantTypeInfo.Reference:
 					throw new InvalidOperationException("Cannot convert reference value to user entry string");
 
 				default:

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Sollavo.Core.Layout;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
 
@@ -74,6 +75,11 @@ namespace Sollavo.Core.IO
 			var cell1 = reader.ReadMatrixPos();
 			var cell2 = reader.ReadMatrixPos();
 			return new MatrixRange(cell1, cell2);
+		}
+
+		public static Dimension ReadDimension(this BinaryReader reader)
+		{
+			return Dimension.FromFullPrecision(reader.Read7BitEncodedInt());
 		}
 
 		public static Variant ReadPackedVariant(this BinaryReader reader)

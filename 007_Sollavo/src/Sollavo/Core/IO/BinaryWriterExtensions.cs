@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using Sollavo.Core.Layout;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
 
@@ -71,6 +72,14 @@ namespace Sollavo.Core.IO
 		{
 			writer.Write(value.Cell1);
 			writer.Write(value.Cell2);
+		}
+
+		/// <summary>
+		/// A dimension is written at full precision, 7-bit encoded.
+		/// </summary>
+		public static void Write(this BinaryWriter writer, Dimension value)
+		{
+			writer.Write7BitEncodedInt(value.FullPrecision);
 		}
 
 		public static int WritePackedValueType(this BinaryWriter writer, PackedValueType valueType)

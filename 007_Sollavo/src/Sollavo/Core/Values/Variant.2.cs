@@ -89,6 +89,54 @@ namespace Sollavo.Core.Values
         /// Holds an AppDefinedValue, a serializable mechanism for holding any split-apperable object
         /// </summary>
         AppDefined,
+
+        // The codes below hold no value of their own. The runtime's functions name them among the
+        // special codes they handle; they stay below the runtime's own value types (32 and up).
+
+        /// <summary>
+        /// An error as a special code; an error value itself has the runtime type Error (32)
+        /// </summary>
+        Error,
+
+        /// <summary>
+        /// A reference as a special code; a reference value itself has the runtime type Reference (33)
+        /// </summary>
+        Reference,
+
+        /// <summary>
+        /// A value whose kind is known but not otherwise classified
+        /// </summary>
+        Known,
+
+        /// <summary>
+        /// Marks a place in an argument list without giving a value
+        /// </summary>
+        Marker,
+
+        /// <summary>
+        /// Fills a position an array leaves empty
+        /// </summary>
+        Padding,
+
+        /// <summary>
+        /// An argument an aggregate skips
+        /// </summary>
+        SkipParameter,
+
+        /// <summary>
+        /// Every match of a criterion is taken
+        /// </summary>
+        AllMatches,
+
+        /// <summary>
+        /// Only the first match of a criterion is taken
+        /// </summary>
+        FirstMatch,
+
+        /// <summary>
+        /// Ends the arguments of an aggregate
+        /// </summary>
+        EndOfParameters,
     }
 
     /// <summary>

@@ -65,6 +65,17 @@ namespace Sollavo.Core.Values
 		/// </summary>
 		public const int Unusable = Unknown;
 
+		/// <summary>
+		/// The value types the runtime (Sollavo.Runtime) registers above the core types, under
+		/// these numbers, so that switches over a value's type can name them as case labels.
+		/// </summary>
+		public const int Error = 32;
+		public const int Reference = 33;
+		public const int CellDataArray = 34;
+		public const int ValueArrayRef = 35;
+		public const int ValueArray = 37;
+		public const int Lambda = 38;
+
 		static VariantTypeInfo()
 		{
 			DefineValueType(VariantTypeCode.Unknown, "Unknown", 'k');

@@ -1,7 +1,6 @@
 using System;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Functions;
-using Sollavo.Runtime.Converters;
 
 namespace Sollavo.Runtime.Calculation.Ast.Transforms
 {

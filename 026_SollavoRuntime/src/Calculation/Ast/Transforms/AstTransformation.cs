@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
-using Sollavo.Runtime.Calculation.Ast.Reconstruction;
 
 namespace Sollavo.Runtime.Calculation.Ast.Transforms
 {

@@ -5,13 +5,10 @@ using Sollavo.Core.Collections;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.FunctionSupport;
-using Sollavo.Runtime.Calculation.Parser.Formulas;
 using Sollavo.Runtime.Calculation.Reference;
-using Sollavo.Runtime.Calculation.Utility;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Calculation.Values.Arrays;
 using Sollavo.Runtime.External;
-using Sollavo.Runtime.Resolver;
 using Sollavo.Runtime.UniformIds;
 using System.Windows;
 
@@ -27,7 +24,7 @@ namespace Sollavo.Runtime.Calculation.Formulas.Evaluation
     {
 
         private readonly Sollavo.Runtime.Calculation.FunctionSupport.IFunctionLibrary _functionLibrary;
-        private readonly Sollavo.Runtime.IRecalcEventContext _recalcEventContext;
+        private readonly IRecalcEventContext _recalcEventContext;
         private readonly IReferenceValueResolver _referenceValueResolver;
         private readonly FormulaEvaluationStack<Variant> _valueStack = new FormulaEvaluationStack<Variant>();
         private readonly IItemProvider<string, IExternFuncProvider> _funcProviders = new DictionaryItemProvider<string, IExternFuncProvider>(CreateExternFuncProvider);
@@ -198,6 +195,19 @@ namespace Sollavo.Runtime.Calculation.Formulas.Evaluation
             get { return false; }
         }
 
+        /// <summary>
+        /// Not in an elementwise evaluation, so there is no element: the invalid cell and range.
+        /// </summary>
+        public MatrixPos ElementwiseArrayPosition
+        {
+            get { return MatrixPos.InvalidCell; }
+        }
+
+        public MatrixRange ElementwiseArrayRange
+        {
+            get { return MatrixRange.InvalidRange; }
+        }
+
         public virtual bool InMacroEvaluation
         {
             get { return false; }
@@ -316,6 +326,15 @@ namespace Sollavo.Runtime.Calculation.Formulas.Evaluation
             var value = RuntimeValueProxy.Proxy.CreateValue(reference);
             _valueStack.Push(value);
             return null;
+        }
+
+        /// <summary>
+        /// A component that carries only the function id: the function is looked up in the
+        /// library first.
+        /// </summary>
+        public FlowControl VisitFunction(IRuntimeFunctionContext context, int functionId, int numArguments)
+        {
+            return VisitFunction(context, functionId, _functionLibrary.Lookup(functionId, true), numArguments);
         }
 
         /// <summary>
@@ -495,6 +514,15 @@ namespace Sollavo.Runtime.Calculation.Formulas.Evaluation
         {
             _stack.Push(_visitorWithContext.ProcessReference(context, reference));
             return null;
+        }
+
+        /// <summary>
+        /// No library is at hand here, so the function is left to the visitor with context to
+        /// look up (it receives null).
+        /// </summary>
+        public FlowControl VisitFunction(TVisitorContext context, int functionId, int numArguments)
+        {
+            return VisitFunction(context, functionId, null, numArguments);
         }
 
         public FlowControl VisitFunction(TVisitorContext context, int functionId, IRuntimeFunction function, int numArguments)

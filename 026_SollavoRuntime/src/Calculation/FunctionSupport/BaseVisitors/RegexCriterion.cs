@@ -50,8 +50,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
          {
             // Blank and Empty are matched as the empty string, so a pattern that accepts empty
             // text also accepts blank cells.
-            case VariantTypeCode.BLANK:
-            case VariantTypeCode.EMPTY:
+            case VariantTypeCode.Empty:
                var s = string.Empty;
                return regex.IsMatch(s);
             default:

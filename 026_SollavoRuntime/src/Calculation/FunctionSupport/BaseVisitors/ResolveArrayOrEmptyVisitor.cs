@@ -45,8 +45,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
       {
          switch (specialType)
          {
-            case VariantTypeCode.BLANK:
-            case VariantTypeCode.EMPTY:
+            case VariantTypeCode.Empty:
                return _nullArray;
          }
          return base.VisitSpecial(context, specialType);

@@ -115,8 +115,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
       {
          switch (specialType)
          {
-            case VariantTypeCode.BLANK:
-            case VariantTypeCode.EMPTY:
+            case VariantTypeCode.Empty:
                // int.MaxValue is a marker that Resolve reads to restore the previous column
                // number.
                state.ColumnNumber = int.MaxValue;

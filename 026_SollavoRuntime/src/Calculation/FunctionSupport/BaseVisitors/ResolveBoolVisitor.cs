@@ -47,8 +47,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
       {
          switch (specialType)
          {
-            case VariantTypeCode.BLANK:
-            case VariantTypeCode.EMPTY:
+            case VariantTypeCode.Empty:
                if (_returnNullOnEmpty)
                   return null;
                return false;

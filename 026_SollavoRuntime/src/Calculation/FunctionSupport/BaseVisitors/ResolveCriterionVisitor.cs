@@ -290,7 +290,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
             switch (specialType)
             {
                 case VariantTypeCode.Known:
-                case VariantTypeCode.Enhanced:
+                case VariantTypeCode.EnhancedValue:
                     // Known and Enhanced special types yield a criterion that never matches, not
                     // null.
                     return AlwaysFalseVisitor.Visitor;

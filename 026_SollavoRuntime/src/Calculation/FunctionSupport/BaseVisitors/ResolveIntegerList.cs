@@ -1,3 +1,4 @@
+using Sollavo.Runtime.Calculation.Values.Arrays;
 using System.Collections.Generic;
 using System.Linq;
 using Sollavo.Core.Matrix;

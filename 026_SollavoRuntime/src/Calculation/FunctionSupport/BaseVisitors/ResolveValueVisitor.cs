@@ -178,7 +178,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
             state = RuntimeValueProxy.Empty;
             // State is set to Empty first, because VisitSpecial in the base returns state. An
             // override of VisitSpecial sees Empty as both state and result.
-            return VisitSpecial(context, state, VariantTypeCode.EmptyValue);
+            return VisitSpecial(context, state, VariantTypeCode.Empty);
         }
     }
 }

@@ -54,8 +54,8 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
         {
             return specialType switch
             {
-                VariantTypeCode.ExcelEmpty => this.Visit(context, false),
-                VariantTypeCode.ExcelMissing => this.Visit(context, false),
+                VariantTypeCode.Empty => this.Visit(context, false),
+                VariantTypeCode.Unset => this.Visit(context, false),
                 _ => this.Visit(context, specialType.ToString()),
             };
         }

@@ -60,8 +60,8 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
         {
             return specialType switch
             {
-                VariantTypeCode.ExcelEmpty => this.Visit(context, 0.0d),
-                VariantTypeCode.ExcelMissing => this.Visit(context, 0.0d),
+                VariantTypeCode.Empty => this.Visit(context, 0.0d),
+                VariantTypeCode.Unset => this.Visit(context, 0.0d),
                 _ => this.Visit(context, specialType.ToString()),
             };
         }

@@ -50,8 +50,8 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
         {
             return specialType switch
             {
-                VariantTypeCode.ExcelEmpty => this.Visit(context, 0),
-                VariantTypeCode.ExcelMissing => this.Visit(context, 0),
+                VariantTypeCode.Empty => this.Visit(context, 0),
+                VariantTypeCode.Unset => this.Visit(context, 0),
                 _ => this.Visit(context, specialType.ToString()),
             };
         }

@@ -60,8 +60,8 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
         {
             return specialType switch
             {
-                VariantTypeCode.ExcelEmpty => this.Visit(context, string.Empty),
-                VariantTypeCode.ExcelMissing => this.Visit(context, string.Empty),
+                VariantTypeCode.Empty => this.Visit(context, string.Empty),
+                VariantTypeCode.Unset => this.Visit(context, string.Empty),
                 _ => base.VisitSpecial(context, specialType),
             };
         }

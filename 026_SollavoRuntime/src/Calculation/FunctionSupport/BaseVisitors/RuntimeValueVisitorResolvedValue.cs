@@ -48,7 +48,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
         {
             // A missing cell is treated exactly like an empty value, so it reads as 0, false or an
             // empty string in the typed variants.
-            return this.VisitSpecial(context, VariantTypeCode.ExcelEmpty);
+            return this.VisitSpecial(context, VariantTypeCode.Empty);
         }
     }
 }

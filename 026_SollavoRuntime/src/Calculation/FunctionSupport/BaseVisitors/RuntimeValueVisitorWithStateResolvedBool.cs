@@ -55,8 +55,8 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
         {
             return specialType switch
             {
-                VariantTypeCode.ExcelEmpty => this.Visit(context, state, false),
-                VariantTypeCode.ExcelMissing => this.Visit(context, state, false),
+                VariantTypeCode.Empty => this.Visit(context, state, false),
+                VariantTypeCode.Unset => this.Visit(context, state, false),
                 _ => this.Visit(context, state, specialType.ToString()),
             };
         }

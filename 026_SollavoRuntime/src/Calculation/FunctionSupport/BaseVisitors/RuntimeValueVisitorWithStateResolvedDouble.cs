@@ -63,8 +63,8 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
         {
             return specialType switch
             {
-                VariantTypeCode.ExcelEmpty => this.Visit(context, state, 0.0d),
-                VariantTypeCode.ExcelMissing => this.Visit(context, state, 0.0d),
+                VariantTypeCode.Empty => this.Visit(context, state, 0.0d),
+                VariantTypeCode.Unset => this.Visit(context, state, 0.0d),
                 _ => this.Visit(context, state, specialType.ToString()),
             };
         }

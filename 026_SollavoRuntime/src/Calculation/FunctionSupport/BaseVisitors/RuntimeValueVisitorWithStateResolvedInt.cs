@@ -53,8 +53,8 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
         {
             return specialType switch
             {
-                VariantTypeCode.ExcelEmpty => this.Visit(context, state, 0),
-                VariantTypeCode.ExcelMissing => this.Visit(context, state, 0),
+                VariantTypeCode.Empty => this.Visit(context, state, 0),
+                VariantTypeCode.Unset => this.Visit(context, state, 0),
                 _ => this.Visit(context, state, specialType.ToString()),
             };
         }

@@ -52,8 +52,8 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
         {
             return specialType switch
             {
-                VariantTypeCode.ExcelEmpty => this.Visit(context, state, string.Empty),
-                VariantTypeCode.ExcelMissing => this.Visit(context, state, string.Empty),
+                VariantTypeCode.Empty => this.Visit(context, state, string.Empty),
+                VariantTypeCode.Unset => this.Visit(context, state, string.Empty),
                 _ => base.VisitSpecial(context, state, specialType),
             };
         }

@@ -52,7 +52,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
         {
             // A missing cell behaves exactly like an empty one and becomes 0, false or an empty
             // string in the typed subclasses.
-            return this.VisitSpecial(context, state, VariantTypeCode.ExcelEmpty);
+            return this.VisitSpecial(context, state, VariantTypeCode.Empty);
         }
     }
 }

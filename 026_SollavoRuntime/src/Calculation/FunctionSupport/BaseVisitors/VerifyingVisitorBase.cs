@@ -22,7 +22,7 @@ public abstract class VerifyingVisitorBase<TState> : RuntimeValueVisitorWithStat
       if (context.InElementwiseArrayEvaluation) {
         MatrixPos pos = context.ElementwiseArrayPosition;
         if (!value.Range.Contains(pos)) {
-          return VisitSpecial(context, state, VariantTypeCode.ErrorNA);
+          return VisitSpecial(context, state, VariantTypeCode.Error);
         }
         return value.GetItem(pos).Accept(context, state, this);
       }
@@ -111,9 +111,7 @@ public abstract class VerifyingVisitorBase<TState> : RuntimeValueVisitorWithStat
 
     public override Variant VisitSpecial(IRuntimeFunctionContext context, TState state, VariantTypeCode specialType) {
       switch (specialType) {
-        case VariantTypeCode.ErrorNA:
-        case VariantTypeCode.ErrorRef:
-        case VariantTypeCode.ErrorValue:
+        case VariantTypeCode.Error:
         case VariantTypeCode.Empty:
           return FailedResult(context, state);
         default:

@@ -341,7 +341,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.Currying
             }
             // An empty argument after a column re-adds the whole array, e.g. "arr,1,," lists
             // column 1 and then all of arr; it is invalid unless the top entry is a single column.
-            if (specialType == VariantTypeCode.Empty || specialType == VariantTypeCode.Blank) //valid if single column entry
+            if (specialType == VariantTypeCode.Empty || specialType == VariantTypeCode.Empty) //valid if single column entry
             {
                 var top = state.Peek();
                 if (!top.HasColumn)

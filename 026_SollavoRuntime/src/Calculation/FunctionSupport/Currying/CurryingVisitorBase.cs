@@ -172,7 +172,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.Currying
                 // error.
                 if (!value.Range.Contains(pos))
                 {
-                    return VisitSpecial(context, state, VariantTypeCode.ArraySpecialNull);
+                    return VisitSpecial(context, state, VariantTypeCode.Unset);
                 }
 
                 return value.GetItem(pos).Accept(context, state, this);

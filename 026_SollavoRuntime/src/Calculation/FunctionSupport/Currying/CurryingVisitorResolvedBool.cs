@@ -65,8 +65,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.Currying
             switch (specialType)
             {
                 // An empty array cell or an omitted argument counts as false.
-                case VariantTypeCode.ArraySpecialNull:
-                case VariantTypeCode.RuntimeSpecialMissing:
+                case VariantTypeCode.Unset:
                     return Visit(context, state, false);    
                 default:
                     return Visit(context, state, CalcValueError.InvalidValue);

@@ -63,8 +63,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.Currying
             switch (specialType)
             {
                 // An empty array cell or an omitted argument counts as 0.
-                case VariantTypeCode.ArraySpecialNull:
-                case VariantTypeCode.RuntimeSpecialMissing:
+                case VariantTypeCode.Unset:
                     return Visit(context, state, 0.0);    
                 default:
                     // Other markers are visited as their enum name text. That text normally fails

@@ -43,8 +43,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.Currying
             switch (specialType)
             {
                 // An empty array cell or an omitted argument counts as 0.
-                case VariantTypeCode.ArraySpecialNull:
-                case VariantTypeCode.RuntimeSpecialMissing:
+                case VariantTypeCode.Unset:
                     return Visit(context, state, 0);
                 default:
                     return Visit(context, state, CalcValueError.InvalidValue);

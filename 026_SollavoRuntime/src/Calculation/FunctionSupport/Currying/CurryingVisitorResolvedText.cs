@@ -60,10 +60,10 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.Currying
             switch (specialType)
             {
                 // Return an empty string.
-                case VariantTypeCode.MissingValue:
+                case VariantTypeCode.Unset:
                 // An empty cell is treated like a missing argument, so text functions see ""
                 // instead of an error.
-                case VariantTypeCode.EmptyReference:
+                case VariantTypeCode.Empty:
                     return Visit(context, state, String.Empty);
                 default:
                     // All other special types keep the inherited handling.

@@ -46,7 +46,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.Currying
         protected override CurryState<TState> VisitMissingMatrixCell(IRuntimeFunctionContext context, TState state, ISheet sheet, MatrixPos pos)
         {
             // A matrix position that has no cell is treated the same as an empty cell reference.
-            return VisitSpecial(context, state, VariantTypeCode.EmptyReference);
+            return VisitSpecial(context, state, VariantTypeCode.Empty);
         }
     }
 }

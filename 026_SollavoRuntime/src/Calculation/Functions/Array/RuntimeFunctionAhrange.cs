@@ -4,7 +4,6 @@ using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.FunctionSupport.Currying;
-using Sollavo.Runtime.Calculation.Functions.Complex;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Calculation.Values.Arrays;
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
-using Sollavo.Runtime.Calculation.Exceptions;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.FunctionSupport.Currying;
 using Sollavo.Runtime.Calculation.Values;
@@ -66,8 +65,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
 			{
 				// A null or unspecified argument makes the result a sticky empty value instead of
 				// the invalid-value error.
-				case VariantTypeCode.Null:
-				case VariantTypeCode.Unspecified:
+				case VariantTypeCode.Unset:
 					return CurryState.StickyEmptyValue(state);
 
 				default:

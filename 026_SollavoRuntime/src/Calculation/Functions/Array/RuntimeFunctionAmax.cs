@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
-using Sollavo.Runtime.Calculation.Exceptions;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors;
 using Sollavo.Runtime.Calculation.Values;

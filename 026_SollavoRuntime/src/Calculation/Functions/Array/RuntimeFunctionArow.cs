@@ -28,8 +28,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
         {
             switch (specialType)
             {
-                case VariantTypeCode.BlankValue:
-                case VariantTypeCode.EmptyValue:
+                case VariantTypeCode.Empty:
                     return CurryState.StickyEmptyValue(state);
             }
 

@@ -25,8 +25,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
         {
             switch (specialType)
             {
-                case VariantTypeCode.BlankValue:
-                case VariantTypeCode.EmptyValue:
+                case VariantTypeCode.Empty:
                     return CurryState.SimpleReturn(0);
             }
 

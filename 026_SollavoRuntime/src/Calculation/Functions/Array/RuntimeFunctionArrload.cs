@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Sollavo.Core.Extensions;
 using Sollavo.Core.Values;
-using Sollavo.Runtime.Calculation.Functions.Array.Support;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors;
 using Sollavo.Runtime.Calculation.FunctionSupport.Currying;

@@ -2,17 +2,12 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
 {
     using System;
 
-    using Sollavo.Core.Expressions;
     using Sollavo.Core.Matrix;
     using Sollavo.Core.Values;
     using Sollavo.Runtime.Calculation.FunctionSupport;
     using Sollavo.Runtime.Calculation.FunctionSupport.Currying;
-    using Sollavo.Runtime.Calculation.FunctionSupport.Parallelism;
     using Sollavo.Runtime.Calculation.Values;
     using Sollavo.Runtime.Calculation.Values.Arrays;
-    using Sollavo.Runtime.Logging;
-    using Sollavo.Runtime.Text;
-    using Sollavo.Util;
 
     /// <summary>
     /// Array function that returns the transpose of its single array argument.

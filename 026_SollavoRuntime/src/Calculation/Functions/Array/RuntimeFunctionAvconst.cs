@@ -1,11 +1,9 @@
-using Sollavo.Core.Expressions;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors;
 using Sollavo.Runtime.Calculation.Functions.Array;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Calculation.Values.Arrays;
-using Sollavo.Runtime.Logging;
 
 namespace Sollavo.Runtime.Calculation.Functions.Array
 {

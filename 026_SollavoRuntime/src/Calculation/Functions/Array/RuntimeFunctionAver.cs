@@ -82,7 +82,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
           {
             case VariantTypeCode.Empty:
             case VariantTypeCode.StickyEmpty:
-            case VariantTypeCode.Missing:
+            case VariantTypeCode.Unset:
               return Variant.Empty;
             default:
               throw new ArgumentOutOfRangeException();

@@ -91,7 +91,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
                 IRuntimeFunctionContext context, Tuple<T1, T2> state,
                 VariantTypeCode specialType)
             {
-                if (specialType == VariantTypeCode.Blank ||
+                if (specialType == VariantTypeCode.Empty ||
                     specialType == VariantTypeCode.Empty)
                 {
                     return Visit(context, state, CalcValueError.InvalidValue);

@@ -10,7 +10,6 @@ using static Sollavo.Core.FunctionId;
 
 namespace Sollavo.Runtime.Calculation.Functions.Array
 {
-	using static FunctionArgument<IValueArray>;
 	using static FunctionSupport.Currying.CurryArgument;
 	using static FunctionSupport.Currying.CurryResult;
 	using static FunctionSupport.Currying.CurryVisitor;
@@ -86,7 +85,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
 			var result = array[pos];
 			// Identifiers are resolved repeatedly until a value remains, because one resolution
 			// can yield another identifier.
-			while (result.ValueType == VariantTypeCode.Identifier)
+			while (result.ValueType == VariantTypeInfo.Reference)
 			{
 				result = DeepResolveToValue(context, result);
 			}

@@ -8,7 +8,6 @@ using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Presentation;
 using Sollavo.Core.Values;
 using System.Text.RegularExpressions;
-using Sollavo.Core.Functions;
 
 namespace Sollavo.Runtime.Calculation.Parser.Formats {
     public static class ExcelFormatConverter {

@@ -1,3 +1,4 @@
+using Sollavo.Core.Values;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -6,7 +7,6 @@ using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
 using Sollavo.Core;
-using Sollavo.Core.Numbers;
 using Sollavo.Runtime.Calculation.Ast;
 using Sollavo.Runtime.Calculation.Values;
 

@@ -1,8 +1,6 @@
-using Sollavo.Runtime.Calculation.FunctionSupport.Exceptions;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Core.Values;
 using Sollavo.Core;
-using Sollavo.Core.Numbers;
 using Sollavo.Runtime.Structure.Forms;
 
 namespace Sollavo.Runtime.Calculation.Parser.Formats

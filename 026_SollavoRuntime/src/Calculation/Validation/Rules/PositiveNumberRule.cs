@@ -1,4 +1,3 @@
-using Sollavo.Core.Logging;
 using Sollavo.Runtime.Calculation.Values;
 
 namespace Sollavo.Runtime.Calculation.Validation.Rules

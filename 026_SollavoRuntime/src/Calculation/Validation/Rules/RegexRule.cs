@@ -1,7 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
 using Sollavo.Core;
-using Sollavo.Core.Logging;
 
 namespace Sollavo.Runtime.Calculation.Validation.Rules
 {

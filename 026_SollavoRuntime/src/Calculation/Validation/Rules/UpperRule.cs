@@ -1,6 +1,5 @@
 using System;
 using Sollavo.Core;
-using Sollavo.Core.Logging;
 
 namespace Sollavo.Runtime.Calculation.Validation.Rules
 {

@@ -1,4 +1,3 @@
-using Sollavo.Core.Functions;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.FunctionSupport;

@@ -14,7 +14,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
     /// Wraps a value array and keeps user-entered override values per cell, keyed by row identity
     /// so they follow their row when the inner array is replaced.
     /// </summary>
-    public class CellDataArrayBase : ICellDataArrayBase, ISupportCellMetadata
+    public class CellDataArrayBase : ICellDataArrayBase, IValueArray, ISupportCellMetadata
     {
         private static bool _checkArrayEquality;
         static CellDataArrayBase()

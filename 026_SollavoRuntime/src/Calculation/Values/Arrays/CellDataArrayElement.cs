@@ -11,7 +11,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
     /// Lightweight view of one cell; each property read goes back to the owning array, so it
     /// reflects later changes.
     /// </summary>
-    public class CellDataArrayElement : ICellData
+    public class CellDataArrayElement : ICellData, IItemWithMatrixPos<ICellData>
     {
         private readonly CellDataArrayBase _inner;
         private readonly MatrixPos _pos;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Sollavo.Core;
-using Sollavo.Core.Collections.Indexed;
 using Sollavo.Core.Extensions;
 using Sollavo.Core.IO;
 using Sollavo.Core.Values;

@@ -1,3 +1,4 @@
+using System;
 using Sollavo.Core.Values;
 using Sollavo.Core.Values.Services;
 using Sollavo.Core.Matrix;
