@@ -25,7 +25,7 @@ namespace System
         /// </summary>
         /// <param name="oaDate">The serialized Excel date.</param>
         /// <returns>The date time equivalent to the passed in Excel date.</returns>
-        public static DateTime ToDateTimeFromExcelSerialDate(double oaDate)
+        public static DateTime ToDateTimeFromExcelSerialDate(this double oaDate)
         {
             // A serial of zero, within SollavoMath's tolerance, or a negative serial clamps to
             // ExcelMinDate, which is FromOADate(2), 1900-01-01.

@@ -92,11 +92,19 @@ namespace Sollavo.Core
 		/// </summary>
 		public static string JoinWithDelimiter<T>(this IEnumerable<T> source, string prefix, string delimiter, string suffix, bool skipEmpty = false)
 		{
+			return source.JoinWithDelimiter(prefix, delimiter, suffix, skipEmpty, item => item == null ? null : item.ToString());
+		}
+
+		/// <summary>
+		/// As above, with each item turned into text by toText.
+		/// </summary>
+		public static string JoinWithDelimiter<T>(this IEnumerable<T> source, string prefix, string delimiter, string suffix, bool skipEmpty, Func<T, string> toText)
+		{
 			var builder = new StringBuilder(prefix);
 			var first = true;
 			foreach (var item in source)
 			{
-				var text = item == null ? null : item.ToString();
+				var text = toText(item);
 				if (skipEmpty && string.IsNullOrEmpty(text))
 					continue;
 				if (!first)

@@ -1,3 +1,4 @@
+using Sollavo.Core;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;

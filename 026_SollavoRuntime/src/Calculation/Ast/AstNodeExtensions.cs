@@ -1,3 +1,4 @@
+using System;
 using Sollavo.Core.Matrix;
 
 namespace Sollavo.Runtime.Calculation.Ast

@@ -1,3 +1,4 @@
+using Sollavo.Runtime.Calculation.Reference;
 using System;
 using System.Linq;
 using Sollavo.Core;

@@ -1,3 +1,5 @@
+using Sollavo.Runtime.Calculation.Reference;
+using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.FunctionSupport.Currying;

@@ -133,10 +133,10 @@ namespace Sollavo.Runtime.Calculation.Functions
 						// Only columns present in both the array and the source are filled; the
 						// remaining new cells keep whatever InsertRows put there.
 						Variant value = fromSheet.SpreadsheetCells.GetItem(sourceArg.Row1 + copyIndex, sourceArg.Column1 + col, true).Value;
-						TypeNum type = value.GetValueType().TypeNum;
+						int type = value.GetValueType().TypeNum;
 						// Matrix and function values cannot be stored in an array cell, so they
 						// become an invalid-reference error.
-						if (type == TypeNum.Matrix || type == TypeNum.Function)
+						if (type == VariantTypeInfo.ValueArray || type == VariantTypeInfo.Lambda)
 						{
 							value = RuntimeValueProxy.RuntimeErrorInvalidReference;
 						}

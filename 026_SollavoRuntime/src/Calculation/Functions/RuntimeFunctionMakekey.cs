@@ -1,3 +1,4 @@
+using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Core;

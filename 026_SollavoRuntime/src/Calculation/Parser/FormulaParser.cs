@@ -140,12 +140,12 @@ namespace Sollavo.Runtime.Calculation.Parser
 				{
 					case Ast.AstReferenceType.LocalCell:
 					case Ast.AstReferenceType.LocalRange:
-					case Ast.AstReferenceType.Cell:
-					case Ast.AstReferenceType.Range:
+					case Ast.AstReferenceType.ExplicitCell:
+					case Ast.AstReferenceType.ExplicitRange:
 						return true;
 
 					case Ast.AstReferenceType.LocalName:
-					case Ast.AstReferenceType.Name:
+					case Ast.AstReferenceType.ExplicitName:
 						return false;
 
 					default:

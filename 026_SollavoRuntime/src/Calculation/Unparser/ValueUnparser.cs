@@ -1,3 +1,4 @@
+using Sollavo.Core;
 using System;
 using System.Linq;
 using Sollavo.Core.Values;
@@ -60,44 +61,44 @@ namespace Sollavo.Runtime.Calculation.Unparser
             // Switch on performance sensitive explicit casts
             switch (value.GetValueType())
             {
-                case AdminbookValueType.Unset:
+                case VariantTypeInfo.Unset:
                     return "#Unset";
-                case AdminbookValueType.FailedMatch:
+                case VariantTypeInfo.FailedMatch:
                     return "#FailedMatch";
-                case AdminbookValueType.Empty:
+                case VariantTypeInfo.Empty:
                     return "#Empty";
-                case AdminbookValueType.SickyEmpty:
+                case VariantTypeInfo.StickyEmpty:
                     return "#StickyEmpty";
-                case AdminbookValueType.Date:
+                case VariantTypeInfo.DateTime:
                     return "d\"" + ShortRoundTripDate(value.ActualValue<DateTime>()) + "\"";
-                case AdminbookValueType.Double:
+                case VariantTypeInfo.Double:
                     // At most eight decimals are written, so 1.123456789 becomes "1.12345679" and
                     // the text may not parse back to the same value.
                     return value.ActualValue<double>().ToString("0.########");
-                case AdminbookValueType.Decimal:
+                case VariantTypeInfo.Decimal:
                     return value.ActualValue<decimal>().ToString();
-                case AdminbookValueType.Int32:
+                case VariantTypeInfo.Int32:
                     return value.ActualValue<int>().ToString();
-                case AdminbookValueType.Binary:
+                case VariantTypeInfo.ByteArray:
                     return "byte[....]";
-                case AdminbookValueType.String:
+                case VariantTypeInfo.String:
                     // Inner quotes are doubled, so he said "hi" becomes "he said ""hi""".
                     return "\"" + value.ActualValue<string>().Replace("\"", "\"\"") + "\"";
-                case AdminbookValueType.Bool:
+                case VariantTypeInfo.Boolean:
                     return value.ActualValue<bool>() ? "TRUE" : "FALSE";
-                case AdminbookValueType.Error:
+                case VariantTypeInfo.Error:
                     return CalcValueErrorToString(value.ActualValue<CalcValueError>());
-                case AdminbookValueType.Reference:
+                case VariantTypeInfo.Reference:
                     throw new InvalidOperationException("Cannot convert reference value to formula constant value");
-                case AdminbookValueType.List:
+                case VariantTypeInfo.ValueList:
                     // Each list item is unparsed recursively, e.g. [1,"a",TRUE].
                     return value.ActualValue<System.Collections.Generic.IEnumerable<Variant>>().Select(v => UnparseFormulaConstantValue(v, functionLibrary, context)).JoinWithDelimiter("[", ",", "]");
-                case AdminbookValueType.EnhancedValue:
+                case VariantTypeInfo.EnhancedValue:
                     return UnparseEnhancedValue(value.ActualValue<EnhancedValue>(), functionLibrary, context);
-                case AdminbookValueType.AppDefinedValue:
+                case VariantTypeInfo.AppDefinedValue:
                     appDefinedValue = value.ActualValue<AppDefinedValue>();
                     return UnparseAppDefinedValue(appDefinedValue.AppTypeNum, appDefinedValue.Value, functionLibrary, context);
-                case AdminbookValueType.Lambda:
+                case VariantTypeInfo.Lambda:
                    return UnparseLambda(value.ActualValue<RuntimeLambda>(), context);
             }
             // Reached for any value type not listed above.
@@ -224,13 +225,13 @@ namespace Sollavo.Runtime.Calculation.Unparser
         {
             switch (value.GetValueType())
             {
-                case AdminbookValueType.Double:
+                case VariantTypeInfo.Double:
                     // Doubles here use default ToString, unlike the eight-decimal form used for
                     // formula constants.
                     return value.ActualValue<double>().ToString();
-                case AdminbookValueType.Int32:
+                case VariantTypeInfo.Int32:
                     return value.ActualValue<int>().ToString();
-                case AdminbookValueType.String:
+                case VariantTypeInfo.String:
                     var actual = value.ActualValue<string>();
                     // Only strings with a leading quote are re-quoted, dropping that quote and
                     // doubling any others; all other strings are emitted raw.

@@ -465,7 +465,7 @@ namespace Sollavo.Runtime.Calculation.Validation.Rules
             Tin tinTN;
             // This succeeds only if the input is already in formatted form, ignoring surrounding
             // white space.
-            if (Tin.TryParse(input, TinType.Tin, throwIfError: false, tin: out tinTN) &&
+            if (Tin.TryParse(input, TinType.None, throwIfError: false, tin: out tinTN) &&
                 !(tinTN.FormattedValue.Trim() != input.Trim()))
                 {
                 return context.Add(ValidationResult.Create(tinTN.FormattedValue, tinTN.FormattedValue));

@@ -35,13 +35,13 @@ namespace Sollavo.Runtime.Calculation.Validation
             {
             switch (variantTypeInfo.TypeNum)
                 {
-                case (int)VariantTypes.Decimal:
+                case VariantTypeInfo.Decimal:
                     return DefaultDouble;
-                case (int)VariantTypes.Int32:
+                case VariantTypeInfo.Int32:
                     return DefaultInteger;
-                case (int)VariantTypes.Text:
+                case VariantTypeInfo.String:
                     return DefaultString;
-                case (int)VariantTypes.Bool:
+                case VariantTypeInfo.Boolean:
                     return DefaultBoolean;
                 default:
                     throw new ArgumentOutOfRangeException();

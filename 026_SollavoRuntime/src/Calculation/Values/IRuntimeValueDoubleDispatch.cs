@@ -35,3 +35,19 @@ namespace Sollavo.Runtime.Calculation.Values
     {
     }
 }
+
+namespace Sollavo.Runtime.Calculation.Values
+{
+    public static class RuntimeValueDoubleDispatchExtensions
+    {
+        /// <summary>
+        /// Starts a double dispatch: the value is visited with the other operand as state. A
+        /// dispatcher is a visitor for several state types, so the state type is named here.
+        /// </summary>
+        public static TResult Accept<TResult>(this Variant value, IRuntimeFunctionContext context, Variant other,
+            IRuntimeValueDoubleDispatch<TResult> dispatch)
+        {
+            return value.Accept<IRuntimeFunctionContext, Variant, TResult>(context, other, dispatch);
+        }
+    }
+}

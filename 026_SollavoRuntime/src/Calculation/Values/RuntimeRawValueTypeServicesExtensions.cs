@@ -166,11 +166,11 @@ namespace Sollavo.Runtime.Calculation.Values
 				case "N":
 					// "N" accepts both kinds of empty as numeric, while "n" below rejects them.
 					switch (value.GetValueType()) {
-	                    case VariantValueTypes.EmptyValue:
-	                    case VariantValueTypes.StickyEmptyValue:
-	                    case VariantValueTypes.DoubleValue:
-	                    case VariantValueTypes.IntValue:
-	                    case VariantValueTypes.DecimalValue:
+	                    case VariantTypeInfo.Empty:
+	                    case VariantTypeInfo.StickyEmpty:
+	                    case VariantTypeInfo.Double:
+	                    case VariantTypeInfo.Int32:
+	                    case VariantTypeInfo.Decimal:
 							return true;
 		
 						default:
@@ -180,9 +180,9 @@ namespace Sollavo.Runtime.Calculation.Values
 				case "n":
 					// Only non-empty numerics
 					switch (value.GetValueType()) {
-	                    case VariantValueTypes.DoubleValue:
-	                    case VariantValueTypes.IntValue:
-	                    case VariantValueTypes.DecimalValue:
+	                    case VariantTypeInfo.Double:
+	                    case VariantTypeInfo.Int32:
+	                    case VariantTypeInfo.Decimal:
 							return true;
 		
 						default:
@@ -370,65 +370,63 @@ namespace Sollavo.Runtime.Calculation.Values
 			// bool, N empty, U guid.
 			var result = new System.Text.StringBuilder();
 			switch (value.ValueType) {
-			case VariantValueTypes.DecimalValue:
+			case VariantTypeInfo.Decimal:
 				result.Append('R');
 				// Decimal and int use culture-sensitive ToString, so the decimal separator follows
 				// the current culture.
 				result.Append(value.ActualValue<decimal>().ToString());
 				break;
 
-			case VariantValueTypes.DoubleValue:
+			case VariantTypeInfo.Double:
 				result.Append('R');
 				// "R" round-trip format keeps every bit of the double for re-parsing.
 				result.Append(value.ActualValue<double>().ToString("R"));
 				break;
 
-			case VariantValueTypes.IntValue:
+			case VariantTypeInfo.Int32:
 				result.Append('R');
 				result.Append(value.ActualValue<int>().ToString());
 				break;
 
-			case VariantValueTypes.StringValue:
+			case VariantTypeInfo.String:
 				result.Append('S');
 				result.Append(value.ActualValue<string>());
 				break;
 
-			case VariantValueTypes.BoolValue:
+			case VariantTypeInfo.Boolean:
 				result.Append(value.ActualValue<bool>() ? "BT" : "BF");
 				break;
 
-			case VariantValueTypes.EmptyValue:
-			case VariantValueTypes.StickyEmptyValue:
+			case VariantTypeInfo.Empty:
+			case VariantTypeInfo.StickyEmpty:
 				result.Append('N');
 				break;
 
-			case VariantValueTypes.DateTimeValue:
+			case VariantTypeInfo.DateTime:
 				result.Append('R');
 				// Dates are written as OLE Automation numbers under R, so they read back as
 				// numbers, not dates.
 				result.Append(value.ActualValue<DateTime>().ToOADate());
 				break;
 
-			case VariantValueTypes.GuidValue:
+			case VariantTypeInfo.Guid:
 				result.Append('U');
 				// "N" formats the guid as 32 hex digits with no hyphens.
 				result.Append(value.ActualValue<Guid>().ToString("N"));
 				break;
 
-			case VariantValueTypes.UnsetValue:
+			case VariantTypeInfo.Unset:
 				throw new InvalidOperationException();
 
-			case VariantValueTypes.CalcValueErrorValue:
-			case VariantValueTypes.RangeRefValue:
-			case VariantValueTypes.ArrayRefValue:
-	        case VariantValueTypes.TableRefValue:
-	        case VariantValueTypes.ValueArrayValue:
+			case VariantTypeInfo.Error:
+			case VariantTypeInfo.Reference:
+			case VariantTypeInfo.ValueArrayRef:
+	        case VariantTypeInfo.CellDataArray:
+	        case VariantTypeInfo.ValueArray:
 	            throw new NotImplementedException();
 
-			case VariantValueTypes.ByteArrayValue:
-			case VariantValueTypes.ValueRefValue:
-			case VariantValueTypes.UnresolvedDefinedValue:
-			case VariantValueTypes.ValueListValue:
+			case VariantTypeInfo.ByteArray:
+			case VariantTypeInfo.ValueList:
 			default:
 				throw new ArgumentOutOfRangeException();
 			}

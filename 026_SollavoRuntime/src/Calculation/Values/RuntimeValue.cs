@@ -473,46 +473,46 @@ namespace Sollavo.Runtime.Calculation.Values
             {
                 // These kinds carry no payload that T could hold, so asking for them is rejected
                 // outright.
-                case VariantType.Empty:
-                case VariantType.Unset:
-                case VariantType.FailedMatch:
-                case VariantType.Undefined:
+                case VariantTypeInfo.Empty:
+                case VariantTypeInfo.Unset:
+                case VariantTypeInfo.FailedMatch:
+                case VariantTypeInfo.Unknown:
                     throw new InvalidOperationException();
 
-                case VariantType.Double:
+                case VariantTypeInfo.Double:
                     return (T) (object) (AsDouble);
 
-                case VariantType.Int32:
+                case VariantTypeInfo.Int32:
                     return (T) (object) AsInt32;
 
-                case VariantType.String:
+                case VariantTypeInfo.String:
                     return (T) (object) AsString;
 
-                case VariantType.Boolean:
+                case VariantTypeInfo.Boolean:
                     return (T) (object) AsBool;
 
-                case VariantType.Guid:
+                case VariantTypeInfo.Guid:
                     return (T) (object) AsGuid;
 
-                case VariantType.DateTime:
+                case VariantTypeInfo.DateTime:
                     return (T) (object) AsDateTime;
 
-                case VariantType.ValueList:
+                case VariantTypeInfo.ValueList:
                     return (T) (object) (AsValueList);
 
-                case VariantType.ByteArray:
+                case VariantTypeInfo.ByteArray:
                     return (T) (object) AsByteArray;
 
-                case VariantType.Decimal:
+                case VariantTypeInfo.Decimal:
                     return (T) (object) AsDecimal;
 
                 // Object-like kinds are returned as the stored instance instead of being
                 // converted.
-                case VariantType.ErrorValue:
-                case VariantType.Reference:
-                case VariantType.ValueArray:
-                case VariantType.CellDataArray:
-                case VariantType.Lambda:
+                case VariantTypeInfo.Error:
+                case VariantTypeInfo.Reference:
+                case VariantTypeInfo.ValueArray:
+                case VariantTypeInfo.CellDataArray:
+                case VariantTypeInfo.Lambda:
                     return Variant.ActualValue<T>();
             }
             // Reached only for a VariantType not listed above.

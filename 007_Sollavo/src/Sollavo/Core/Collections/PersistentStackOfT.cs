@@ -51,6 +51,23 @@ namespace Sollavo.Core.Collections
 		}
 
 		/// <summary>
+		/// The top item, as Peek.
+		/// </summary>
+		public T Value => Peek();
+
+		/// <summary>
+		/// The items in the order they were pushed (first in first), the reverse of enumeration.
+		/// </summary>
+		public T[] ToFifoArray()
+		{
+			var items = new T[Count];
+			var i = Count;
+			foreach (var item in this)
+				items[--i] = item;
+			return items;
+		}
+
+		/// <summary>
 		/// The stack without its top item.
 		/// </summary>
 		public PersistentStack<T> Pop()

@@ -10,7 +10,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.Currying
         /// <summary>
         /// This lets the compiler infer TState from its arguments.
         /// </summary>
-        public static CurryState<TState> Create<TState>(TState state, ICurryingVisitor<TState> nextVisitor)
+        public static CurryState<TState> Create<TState>(this TState state, ICurryingVisitor<TState> nextVisitor)
         {
             return new CurryState<TState>(state, nextVisitor);
         }
@@ -38,7 +38,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.Currying
         /// <summary>
         /// Return <see cref="CalcValueError.InvalidValue"/>
         /// </summary>
-        public static CurryState<TState> InvalidValue<TState>(TState state)
+        public static CurryState<TState> InvalidValue<TState>(this TState state)
         {
             return new CurryState<TState>(state, CurryVisitor<TState>.InvalidValue);
         }
@@ -70,7 +70,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.Currying
         /// <summary>
         /// Return <see cref="CalcValueError.StickyEmptyValue"/>
         /// </summary>
-        public static CurryState<TState> StickyEmptyValue<TState>(TState state)
+        public static CurryState<TState> StickyEmptyValue<TState>(this TState state)
         {
             return new CurryState<TState>(state, CurryVisitor<TState>.StickyEmptyValue);
         }
@@ -86,7 +86,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.Currying
         /// <summary>
         /// Raise an suppressible exception.
         /// </summary>
-        public static CurryState<TState> Repeat<TState>(TState state)
+        public static CurryState<TState> Repeat<TState>(this TState state)
         {
             return new CurryState<TState>(state, CurryVisitor<TState>.Repeat);
         }

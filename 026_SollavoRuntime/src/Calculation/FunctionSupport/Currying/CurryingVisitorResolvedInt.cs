@@ -1,3 +1,4 @@
+using System;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Calculation.Values.Services;

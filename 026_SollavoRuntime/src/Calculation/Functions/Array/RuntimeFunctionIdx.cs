@@ -87,7 +87,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
 			// can yield another identifier.
 			while (result.ValueType == VariantTypeInfo.Reference)
 			{
-				result = DeepResolveToValue(context, result);
+				result = context.DeepResolveToValue(result);
 			}
 			// An empty cell comes back as StickyEmpty.
 			if (result.ValueType == VariantTypeCode.Empty)

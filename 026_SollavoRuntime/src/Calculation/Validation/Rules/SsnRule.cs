@@ -22,7 +22,7 @@ namespace Sollavo.Runtime.Calculation.Validation.Rules
             }
 
             // Otherwise any other TIN form is accepted and its formatted value is stored.
-            if (Tin.TryParse(input, TinType.Other, false, out parsed))
+            if (Tin.TryParse(input, TinType.None, false, out parsed))
             {
                 return context.Add(ValidationResult.Create(parsed.FormattedValue, parsed.FormattedValue));
             }

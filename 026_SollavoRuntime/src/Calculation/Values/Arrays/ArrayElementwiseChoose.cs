@@ -75,7 +75,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
       Variant arrayValue = _array.GetItem(pos);
       bool conversionError = false;
 
-      if (arrayValue.ValueType.TypeNum == (int)ValueTypeNum.ERROR)
+      if (arrayValue.ValueType.TypeNum == VariantTypeInfo.Error)
       {
         return arrayValue;
       }
@@ -99,7 +99,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
       Variant choice = _arguments[index - 1];
       IValueArray choiceAsArray;
       var val = choice.GetValueType();
-      if ((ValueTypeNum)val == ValueTypeNum.VALUE_ARRAY || (ValueTypeNum)val == ValueTypeNum.REF_ARRAY)
+      if (val == VariantTypeInfo.ValueArray || val == VariantTypeInfo.CellDataArray)
       {
         // Handle the array case specially, getting the corresponding value in the array.
         choiceAsArray = choice.ActualValue<IValueArray>();

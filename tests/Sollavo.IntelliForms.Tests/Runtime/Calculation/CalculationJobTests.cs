@@ -1,0 +1,94 @@
+extern alias Runtime;
+using Sollavo.Core.Values;
+using Sollavo.Runtime.Calculation.Ast;
+using Sollavo.Runtime.Calculation.Calculator;
+using Sollavo.Runtime.Calculation.Formatting;
+using Sollavo.Runtime.Calculation.Formulas;
+using Sollavo.Runtime.Calculation.Functions;
+using Sollavo.Runtime.Calculation.Parser;
+using Sollavo.Runtime.Calculation.Unparser;
+using Sollavo.Runtime.Calculation.Values;
+using Sollavo.Runtime.Structure.Forms.Active.Standard;
+using Xunit;
+
+namespace Sollavo.IntelliForms.Tests.Runtime.Calculation
+{
+    /// <summary>
+    /// The three calculation jobs, started as the program starts them (module initializer first):
+    /// parse and print back, evaluate with the function library, and Excel formats.
+    /// </summary>
+    public class CalculationJobTests
+    {
+        public CalculationJobTests()
+        {
+            Runtime::ModuleInitializer.Initialize();
+        }
+
+        private static string ParseAndPrint(string text)
+        {
+            var data = new CalculatorData();
+            var parser = new FormulaParser();
+            var host = new CalculatorParsingHost(data, FunctionLibrary.Default, parser, PortableReferenceCreator.Creator);
+            IFormula formula = null;
+            var builder = new BasicFormulaBuilder(FunctionLibrary.Default, f => formula = f);
+            Assert.True(host.Parse(data, builder, text));
+            return new FormulaUnparser().Unparse(data, formula, null);
+        }
+
+        [Fact]
+        public void FormulaParsesAndPrintsBack()
+        {
+            IAstNode ast = new FormulaParser().Parse("=SUM(1,2)*3");
+            Assert.NotNull(ast);
+            Assert.Equal(AstNodeType.Function, ast.NodeType);
+
+            Assert.Equal("SUM(1,2)*3", ParseAndPrint("=SUM(1,2)*3"));
+            Assert.Equal("IF(1>2,\"a\",\"b\")", ParseAndPrint("=IF(1>2,\"a\",\"b\")"));
+        }
+
+        [Fact]
+        public void MalformedFormulaIsAParseError()
+        {
+            Assert.Null(new FormulaParser().Parse("=1+*2"));
+            Assert.Null(new FormulaParser().Parse("=SUM(1,2"));
+
+            var result = new Calculator().EvaluateFormula("=1+*2");
+            Assert.True(result.IsError);
+        }
+
+        [Fact]
+        public void CalculatorEvaluatesWithTheFunctionLibrary()
+        {
+            var calculator = new Calculator();
+            calculator.DefineName("rate", "=0.25");
+            calculator.DefineName("name", "=\"Ann\"");
+
+            Assert.Equal(7.0, calculator.EvaluateFormula("=1+2*3").AsDouble);
+            Assert.Equal(25.0, calculator.EvaluateFormula("=rate*100").AsDouble);
+            Assert.Equal("Hello Ann", calculator.EvaluateFormula("=\"Hello \"&name").AsString);
+            Assert.Equal("ANN", calculator.EvaluateFormula("=UPPER(name)").AsString);
+            Assert.Equal("big", calculator.EvaluateFormula("=IF(rate>0.1,\"big\",\"small\")").AsString);
+            Assert.Equal("small", calculator.EvaluateFormula("=IF(rate>0.5,\"big\",\"small\")").AsString);
+        }
+
+        [Fact]
+        public void DivisionByZeroGivesAnErrorValue()
+        {
+            var result = new Calculator().EvaluateFormula("=1/0");
+            Assert.True(result.IsError);
+            Assert.Equal(CalcValueError.DivideByZero, result.Variant.ActualValue<CalcValueError>());
+
+            // The error flows through IF's condition instead of choosing a branch.
+            Assert.True(new Calculator().EvaluateFormula("=IF(1/0,1,2)").IsError);
+        }
+
+        [Fact]
+        public void ExcelFormatsApplyToNumbersAndDates()
+        {
+            bool gotError = false;
+            Assert.Equal("1,234.50", Formatter.ExcelFormat("#,##0.00", Variant.Create(1234.5), ref gotError).Text);
+            Assert.Equal("12/31/2024", Formatter.ExcelFormat("mm/dd/yyyy", Variant.Create(new System.DateTime(2024, 12, 31)), ref gotError).Text);
+            Assert.False(gotError);
+        }
+    }
+}
