@@ -72,7 +72,7 @@ namespace Sollavo.Runtime.Calculation
                         }
                         // oldValue is passed by ref, so the rebuilt array reaches the caller even
                         // when the checks below return early.
-                        oldValue = RuntimeValueProxy.Proxy.CreateValue(cellDataArray);
+                        oldValue = RuntimeValueProxy.Proxy.CreateValue((ICellDataArray)cellDataArray);
                     }
 
                     if (cellDataArray != null)
@@ -118,7 +118,7 @@ namespace Sollavo.Runtime.Calculation
                 // Every new array gets wrapped in a CellDataArray tied to this node. That is the
                 // shape the in-place branch above looks for on the next update.
                 var cdArray = new CellDataArray(node, newArray);
-                newValue = RuntimeValueProxy.Proxy.CreateValue(cdArray);
+                newValue = RuntimeValueProxy.Proxy.CreateValue((ICellDataArray)cdArray);
             }
             // A new array always counts as changed; its elements are not compared.
             if (oldValue == null || isNewArray || !RuntimeValueProxy.Proxy.IsEqualTo(newValue, oldValue))

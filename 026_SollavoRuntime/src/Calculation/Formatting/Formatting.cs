@@ -245,14 +245,14 @@ namespace Sollavo.Runtime.Calculation.Formatting
             if (rule == "[N>0?\"\",N<0?-_?\"\",N=0?\"\"]")
                 rule = "[N>0?\"\",N<0?-_?\"\",N=0?\"\",_?'']";
             if (rule == "_")
-                return value.Accept(this, GeneralFormattingVisitor<UnusedType>.Visitor);
+                return value.Accept(UnusedType.Value, GeneralFormattingVisitor<UnusedType>.Visitor);
             // For rules starting with General for positive numbers, non-numeric and positive
             // values skip the rule and use general formatting.
             if (rule.StartsWithIgnoreCase("[N>0?'General'"))
             {
                 if (!value.IsNumeric || value.AsDouble > 0)
                 {
-                    return value.Accept(this, GeneralFormattingVisitor<UnusedType>.Visitor);
+                    return value.Accept(UnusedType.Value, GeneralFormattingVisitor<UnusedType>.Visitor);
                 }
             }
             Variant lambdaArg = value;

@@ -89,7 +89,8 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
 					return DoFormat("<Unknown>");
 				case VariantTypeCode.Unset:
 					return DoFormat("<Unset>");
-				case VariantTypeCode.FailedMatch:
+				case VariantTypeCode.Empty:
+				case VariantTypeCode.StickyEmpty:
 					// Broken and filtered values render empty, with no actions.
 					return new FormattedValue("", null);
 

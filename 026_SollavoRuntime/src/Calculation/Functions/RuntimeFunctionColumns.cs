@@ -42,7 +42,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 			if (hasIndirectReference.IndirectReference != null)
 				return Visit(context, state, hasIndirectReference.IndirectReference);
 
-			return CurryState.InvalidValue<int>();
+			return CurryState.InvalidValue(state);
 		}
 
 		/// <summary>

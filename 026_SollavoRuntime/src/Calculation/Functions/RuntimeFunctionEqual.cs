@@ -32,7 +32,7 @@ namespace Sollavo.Runtime.Calculation.Functions
         public class FuzzyEqualityComparer : FuzzyComparisonDispatcher
         {
             public FuzzyEqualityComparer()
-                : base(invertResult: true, assumeEqual: true)
+                : base(elementwiseArray: true, allowMismatchedArrays: true)
             {
             }
 

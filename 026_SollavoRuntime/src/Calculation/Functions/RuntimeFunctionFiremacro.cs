@@ -263,7 +263,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 				context.RecordMacroEvent($"FIREMACRO: Queueing {sheet.UniformId.ToCanonicalString()} {selection}");
 
 				// Fire the macro.
-				context.FireMacro(new SheetMacroCallContext(sheet, selection));
+				context.FireMacro(new SheetMacroCallContext(sheet, selection, true));
 			}
 
 			// Returns the value from ProcessTrigger, which becomes the prior formula value for the

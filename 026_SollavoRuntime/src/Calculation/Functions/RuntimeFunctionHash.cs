@@ -1,3 +1,4 @@
+using System;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.FunctionSupport.Currying;
 using Sollavo.Runtime.Calculation.Values;

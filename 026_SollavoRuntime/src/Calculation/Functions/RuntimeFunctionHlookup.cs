@@ -43,7 +43,7 @@ namespace Sollavo.Runtime.Calculation.Functions
             {
                 // Missing cells come back as null because of ReturnNull. They are compared as
                 // Empty, so gaps in the row take part in the ordering instead of being skipped.
-                int rangeCompareResult = (rangeCell.Item == null ? RuntimeValueProxy.Empty : rangeCell.Item.Value).Accept(context, valueVisitor);
+                int rangeCompareResult = (rangeCell.Item == null ? RuntimeValueProxy.Empty : rangeCell.Item.Value.Variant).Accept(context, valueVisitor);
                 // A negative result ends the scan before counting, so the cell that overshoots is
                 // never chosen.
                 if (rangeCompareResult < 0)
@@ -99,7 +99,7 @@ namespace Sollavo.Runtime.Calculation.Functions
             int hitIndex = 1;
             foreach (var rangeCell in state.Item2.Sheet.SpreadsheetCells.ItemsInRangeWithPosition(rangeState.Range.RowAt(1/*spreadsheet is 1...*/), Core.Matrix.MissingItemHandling.ReturnNull))
             {
-                int rangeCompareResult = (rangeCell.Item == null ? RuntimeValueProxy.Empty : rangeCell.Item.Value).Accept(context, valueVisitor);
+                int rangeCompareResult = (rangeCell.Item == null ? RuntimeValueProxy.Empty : rangeCell.Item.Value.Variant).Accept(context, valueVisitor);
                 if (rangeCompareResult == 0)
                 {
                     var resultcellpos = rangeState.Range.Cell1.Offset(rowOffset - 1, hitIndex - 1);

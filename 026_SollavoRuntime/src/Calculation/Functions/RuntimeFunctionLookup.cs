@@ -42,7 +42,7 @@ namespace Sollavo.Runtime.Calculation.Functions
       {
         // A missing cell is compared as Empty, since the cells are created on demand and may still
         // hold no item.
-        var value = itemWithPos.Item == null ? RuntimeValueProxy.Empty : itemWithPos.Item.Value;
+        var value = itemWithPos.Item == null ? RuntimeValueProxy.Empty : itemWithPos.Item.Value.Variant;
         var compare = value.Accept(context, state.Item1);
 
         // The search assumes ascending order: the first entry greater than the lookup value ends

@@ -1,3 +1,4 @@
+using System.Linq;
 using Sollavo.Core;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;

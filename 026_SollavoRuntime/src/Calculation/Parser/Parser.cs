@@ -185,7 +185,7 @@ namespace Sollavo.Runtime.Calculation.Parser
                     }
 
                     // Resolve the function
-                    int? functionId = parsingHost.FunctionLibrary.GetFunctionId(astTree.FunctionName);
+                    int? functionId = parsingHost.FunctionLibrary.GetFunctionId(astTree.FunctionName, false);
                     // A name that is not in the function library is resolved as a local name. It
                     // is called through CallLambda with the reference pushed first. For example,
                     // f(a, b) emits ref f, a, b, then CallLambda with three arguments.

@@ -199,7 +199,7 @@ namespace Sollavo.Runtime.Calculation.Validation.Rules
 
             if (!result.IsSuccess)
                 {
-                return context.Add(ValidationResult.CreateError(input, result.Reason, "Default"));
+                return context.Add(ValidationResult.CreateError(input, result.Message, "Default"));
                 }
             else
                 {
@@ -749,9 +749,9 @@ namespace Sollavo.Runtime.Calculation.Validation.Rules
         /// <summary>
         /// All ranges include both ends. A year of 3000 is the largest allowed.
         /// </summary>
-        private static readonly Range<int> MonthRange = Range.Create(1, 12, true, true);
-        private static readonly Range<int> DayRange = Range.Create(1, 31, true, true);
-        private static readonly Range<int> YearRange = Range.Create(1, 3000, true, true);
+        private static readonly Range<int> MonthRange = Sollavo.Core.Range.Create(1, 12, true, true);
+        private static readonly Range<int> DayRange = Sollavo.Core.Range.Create(1, 31, true, true);
+        private static readonly Range<int> YearRange = Sollavo.Core.Range.Create(1, 3000, true, true);
 
         private static bool IsInRange(string value, Range<int> range)
             {

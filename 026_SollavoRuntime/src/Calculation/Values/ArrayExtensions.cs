@@ -237,15 +237,15 @@ public static class ArrayValueExtensions
 
         switch (nameOrIndex.GetValueType())
         {
-            case Variant.VType.Double:
+            case VariantTypeInfo.Double:
                 // The cast truncates toward zero, so 2.9 selects column 2 and 0.5 selects 0, which
                 // then fails the range check.
                 index = (int)nameOrIndex.ActualValue<double>();
                 break;
-            case Variant.VType.Int:
+            case VariantTypeInfo.Int32:
                 index = nameOrIndex.ActualValue<int>();
                 break;
-            case Variant.VType.String:
+            case VariantTypeInfo.String:
                 string name = nameOrIndex.ActualValue<string>();
                 // The non-short-circuit & still needs both to be true: a leading minus means a
                 // negated column only when allowNeg is set, otherwise the whole string, minus
@@ -279,10 +279,10 @@ public static class ArrayValueExtensions
 
         switch (indexValue.GetValueType())
         {
-            case Variant.VType.Double:
+            case VariantTypeInfo.Double:
                 index = (int)indexValue.ActualValue<double>();
                 break;
-            case Variant.VType.Int:
+            case VariantTypeInfo.Int32:
                 index = indexValue.ActualValue<int>();
                 break;
         }

@@ -41,13 +41,14 @@ namespace Sollavo.Runtime.Calculation.Values
     public static class RuntimeValueDoubleDispatchExtensions
     {
         /// <summary>
-        /// Starts a double dispatch: the value is visited with the other operand as state. A
-        /// dispatcher is a visitor for several state types, so the state type is named here.
+        /// One step of a double dispatch: the value is visited with state, either the other operand
+        /// (the first step) or the first operand's payload (the second). A dispatcher is a visitor
+        /// for several state types, so the state type is named here.
         /// </summary>
-        public static TResult Accept<TResult>(this Variant value, IRuntimeFunctionContext context, Variant other,
+        public static TResult Accept<TState, TResult>(this Variant value, IRuntimeFunctionContext context, TState state,
             IRuntimeValueDoubleDispatch<TResult> dispatch)
         {
-            return value.Accept<IRuntimeFunctionContext, Variant, TResult>(context, other, dispatch);
+            return value.Accept(context, state, (IVariantVisitorWithState<IRuntimeFunctionContext, TState, TResult>)dispatch);
         }
     }
 }

@@ -64,7 +64,7 @@ namespace Sollavo.Runtime.Calculation.Values
 		{
 			// Cell values are visited with this same comparison, so a cell holding a reference or
 			// array is resolved again before comparing.
-			return matrixCell.Value.Accept(context, arg2, this);
+			return matrixCell.Value.Variant.Accept(context, arg2, this);
 		}
 
 		protected virtual TResult VisitMissingMatrixCell(IRuntimeFunctionContext context, Variant arg2, ISheet sheet, MatrixPos pos)
@@ -104,7 +104,7 @@ namespace Sollavo.Runtime.Calculation.Values
 			// reference, not an invalid value.
 			if (context.ReferenceResolver.TryResolveToValue(reference, out variantValue))  // Handles refs to outer sheet vars and macro sheet vars
 			{
-				return RuntimeValueProxy.Accept(context, arg2, variantValue, this);
+				return variantValue.Accept(context, arg2, this);
 			}
 			return _invalidReferenceCompareResult;
 		}
@@ -176,7 +176,7 @@ namespace Sollavo.Runtime.Calculation.Values
 		{
 			// Passes the supplied visitor so that the cell's value is compared with the state
 			// operand by that visitor.
-			return matrixCell.Value.Accept(context, arg1, visitor);
+			return matrixCell.Value.Variant.Accept(context, arg1, visitor);
 		}
 
 		protected virtual TResult VisitMissingMatrixCell<TState>(IRuntimeFunctionContext context, TState arg1, ISheet sheet, MatrixPos pos, IRuntimeValueVisitorWithState<IRuntimeFunctionContext, TState, TResult> visitor)

@@ -69,7 +69,7 @@ namespace Sollavo.Runtime.Calculation.Values
                 );
 
             // Use the default formula evaluator to evaluate the lambda formula without further result inspection.
-            var evaluator = new FormulaEvaluator(null, lambdaCallContext);
+            var evaluator = new FormulaEvaluator(null, lambdaCallContext, null);
             Variant actualResult;
             evaluator.Evaluate(
                 lambdaCallContext,

@@ -342,6 +342,15 @@ namespace Sollavo.Runtime.Calculation.Values
         {
             return Create(value);
         }
+
+        /// <summary>
+        /// A runtime value stands for the variant it wraps wherever a variant is expected.
+        /// </summary>
+        [DebuggerStepThrough]
+        public static implicit operator Variant(RuntimeValue value)
+        {
+            return value?.Variant;
+        }
         #endregion
 
         #region Factory methods
@@ -522,6 +531,14 @@ namespace Sollavo.Runtime.Calculation.Values
         public TResult Accept<TContext, TResult>(TContext context, IRuntimeVariantVisitor<TContext, TResult> visitor)
         {
             return Variant.Accept(context, new RuntimeVariantToRuntimeValueVisitorAdapter<TContext, TResult>(visitor));
+        }
+
+        /// <summary>
+        /// Visits the wrapped variant with state, as Variant.Accept does.
+        /// </summary>
+        public TResult Accept<TContext, TState, TResult>(TContext context, TState state, IVariantVisitorWithState<TContext, TState, TResult> visitor)
+        {
+            return Variant.Accept(context, state, visitor);
         }
 
         /// <summary>

@@ -1395,5 +1395,13 @@ namespace Sollavo.Core.Matrix
                 applyDelta(tuple.Item2.Item, tuple.Item1.Item);
             }
         }
+        /// <summary>
+        /// The items that are present, each with its position (missing items are skipped).
+        /// </summary>
+        public static IEnumerable<IItemWithMatrixPos<TItem>> ItemsWithPosition<TItem>(this IMatrix<TItem> matrix)
+        {
+            return matrix.ItemsWithPosition(MissingItemHandling.Skip);
+        }
     }
+
 }

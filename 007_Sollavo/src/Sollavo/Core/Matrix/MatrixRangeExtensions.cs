@@ -81,5 +81,14 @@ namespace Sollavo.Core.Matrix
 		{
 			return range.OrderedRandomPositions(count, new Random(randomNumberSeed));
 		}
+		/// <summary>
+		/// The range with rows and columns swapped: rows 1-2 by columns 3-7 gives rows 3-7 by
+		/// columns 1-2.
+		/// </summary>
+		public static MatrixRange Transpose(this MatrixRange range)
+		{
+			return new MatrixRange(range.Column1, range.Row1, range.Column2, range.Row2);
+		}
 	}
+
 }

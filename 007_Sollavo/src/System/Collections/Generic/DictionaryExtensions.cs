@@ -26,5 +26,18 @@ namespace System.Collections.Generic
             foreach (var item in items)
                 dictionary.Add(keySelector(item), item);
         }
+        /// <summary>
+        /// The value under the key as a success, or a failure when the key is missing.
+        /// </summary>
+        public static Sollavo.Core.Result<TValue> TryFind<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
+        {
+            TValue value;
+            if (dictionary.TryGetValue(key, out value))
+            {
+                return Sollavo.Core.Result.Success(value);
+            }
+            return Sollavo.Core.Result.Failure<TValue>("The key " + key + " is not in the dictionary.");
+        }
     }
+
 }

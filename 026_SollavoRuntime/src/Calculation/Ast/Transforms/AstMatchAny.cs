@@ -5,7 +5,7 @@ namespace Sollavo.Runtime.Calculation.Ast.Transforms
 /// </summary>
 public class AstMatchAny : AstPattern
 {
-	public AstMatchAny(char multiplicity, string name, AstPattern[] children, AstTransformation transform = null)
+	public AstMatchAny(char multiplicity, string name, AstPattern[] children = null, AstTransformation transform = null)
 		: base(multiplicity, name, children, transform)
 	{
 	}

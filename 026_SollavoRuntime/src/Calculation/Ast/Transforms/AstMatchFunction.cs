@@ -12,7 +12,7 @@ public class AstMatchFunction : AstPattern
 {
 	private readonly Regex _reFunctionName;
 
-	public AstMatchFunction(string name, string functionNameRegex, AstPattern[] children, AstTransformation transform = null)
+	public AstMatchFunction(string name, string functionNameRegex, AstPattern[] children = null, AstTransformation transform = null)
 		: base(name, children, transform)
 	{
 		// Only this string overload wraps the pattern in ^ and $, so "Sum" matches only the exact
@@ -27,7 +27,7 @@ public class AstMatchFunction : AstPattern
 		_reFunctionName = functionNameRegex;
 	}
 
-	public AstMatchFunction(char multiplicity, string name, string functionNameRegex, AstPattern[] children, AstTransformation transform = null)
+	public AstMatchFunction(char multiplicity, string name, string functionNameRegex, AstPattern[] children = null, AstTransformation transform = null)
 		: base(multiplicity, name, children, transform)
 	{
 		_reFunctionName = !string.IsNullOrEmpty(functionNameRegex) ? new Regex(functionNameRegex, RegexOptions.IgnoreCase, Constants.RegexTimeout) : null;

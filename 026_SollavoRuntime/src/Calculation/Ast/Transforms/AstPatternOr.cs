@@ -11,15 +11,15 @@ namespace Sollavo.Runtime.Calculation.Ast.Transforms
    /// exacly at that location into the AST tree.
    public class AstPatternOr : AstPattern
    {
-      public AstPatternOr(string name, AstPattern[] children, AstTransformation transform)
+      public AstPatternOr(string name, AstPattern[] children, AstTransformation transform = null)
          : base(name, children, transform)
       { }
 
-      public AstPatternOr(char multiplicity, string name, AstPattern[] children, AstTransformation transform)
+      public AstPatternOr(char multiplicity, string name, AstPattern[] children, AstTransformation transform = null)
          : base(multiplicity, name, children, transform)
       { }
 
-      public AstPatternOr(int minCount, int maxCount, string name, AstPattern[] children, AstTransformation transform)
+      public AstPatternOr(int minCount, int maxCount, string name, AstPattern[] children, AstTransformation transform = null)
          : base(minCount, maxCount, name, children, transform)
       { }
 

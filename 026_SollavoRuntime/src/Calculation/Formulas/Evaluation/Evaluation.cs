@@ -292,7 +292,7 @@ namespace Sollavo.Runtime.Calculation.Formulas.Evaluation
         {
             if (_currentNode != null)
             {
-                _currentNode.SetDirty(isCauseNode: false);
+                _currentNode.SetDirty(formulaChanged: false);
             }
         }
 

@@ -39,7 +39,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
         protected override RangeState VisitMatrixCell(IRuntimeValueContext context, ICell matrixCell)
         {
             // A single cell becomes a one-cell range on its parent sheet.
-            return new RangeState { Range = matrixCell.Position.AsRange(), Sheet = matrixCell.Parent };
+            return new RangeState { Range = matrixCell.Position.AsRange(), Sheet = matrixCell.Sheet };
         }
 
         protected override RangeState VisitMissingMatrixCell(IRuntimeValueContext context, ISheet sheet, Core.Matrix.MatrixPos pos)

@@ -21,16 +21,16 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
 
         public override string Visit(IRuntimeValueContext context, IReference reference)
         {
-            // Only Register and Store references give a name. The local kinds give null, and any
+            // Only simple and indirect references give a name. Cells and ranges give null, and any
             // other reference type throws.
             switch (reference.ReferenceType)
             {
-                case ReferenceType.Register:
-                case ReferenceType.Store:
+                case ReferenceType.Simple:
+                case ReferenceType.Indirect:
                     // The name is the string value of the reference's uniform id segment.
                     return reference.ReferenceUniformId.Segment.GetValue<string>();
-                case ReferenceType.LocalRegister:
-                case ReferenceType.LocalStore:
+                case ReferenceType.MatrixCell:
+                case ReferenceType.MatrixRange:
                     // cannot produce a reference name for these
                     return null;
                 default:

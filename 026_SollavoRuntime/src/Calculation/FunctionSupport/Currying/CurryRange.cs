@@ -42,7 +42,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.Currying
         {
             // A single matrix cell becomes a one-cell range on its parent sheet, so
             // processArgument always receives a sheet and a range.
-            return new CurryState<TState>(_function.Invoke(context, state, matrixCell.Parent, matrixCell.Position.AsRange()), NextVisitor);
+            return new CurryState<TState>(_function.Invoke(context, state, matrixCell.Sheet, matrixCell.Position.AsRange()), NextVisitor);
         }
 
         /// <inheritdoc/>

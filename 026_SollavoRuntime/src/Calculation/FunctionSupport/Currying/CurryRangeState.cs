@@ -41,7 +41,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.Currying
         {
             // A matrix cell is turned into a one-cell RangeState on its parent sheet, so all three
             // visit kinds give processArgument the same shape.
-            return new CurryState<TState>(_function.Invoke(context, state, new RangeState { Sheet = matrixCell.Parent, Range = matrixCell.Position.AsRange() }), NextVisitor);
+            return new CurryState<TState>(_function.Invoke(context, state, new RangeState { Sheet = matrixCell.Sheet, Range = matrixCell.Position.AsRange() }), NextVisitor);
         }
 
         /// <inheritdoc/>

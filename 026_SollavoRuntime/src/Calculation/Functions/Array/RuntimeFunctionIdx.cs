@@ -55,7 +55,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
 				// array's own row id is used if it is a non-empty GUID or a set, non-error value.
 				if (association.AssociatedArray is DataArrayBase dataArray)
 				{
-					return Proxy.Create(dataArray.GetRowId(association.RowUniqueId).ToString());
+					return RuntimeValueProxy.Create(dataArray.GetRowId(association.RowUniqueId).ToString());
 				}
 				else
 				{
@@ -82,7 +82,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
 			{
 				return StickyEmpty;
 			}
-			var result = array[pos];
+			var result = array.GetItem(pos);
 			// Identifiers are resolved repeatedly until a value remains, because one resolution
 			// can yield another identifier.
 			while (result.ValueType == VariantTypeInfo.Reference)

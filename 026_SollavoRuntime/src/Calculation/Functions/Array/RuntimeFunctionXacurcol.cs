@@ -12,7 +12,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
     public class RuntimeFunctionXacurcol : CurryArray<IValueArray>, IRuntimeFunction
     {
         public RuntimeFunctionXacurcol()
-            : base(ProcessArg1, ZeroArgResult, SimpleReturn)
+            : base(ProcessArg1, ZeroArgResult, CurryVisitor<IValueArray>.SimpleReturn)
         { }
         
         /// <summary>

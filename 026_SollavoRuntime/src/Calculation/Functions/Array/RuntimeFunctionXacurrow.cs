@@ -12,7 +12,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
     public class RuntimeFunctionXacurrow : CurryArray<IValueArray>, IRuntimeFunction
     {
         public RuntimeFunctionXacurrow()
-            : base(ProcessArg1, ZeroArgResult, SimpleReturn)
+            : base(ProcessArg1, ZeroArgResult, CurryVisitor<IValueArray>.SimpleReturn)
         { }
 
         /// <summary>

@@ -599,7 +599,7 @@ namespace Sollavo.Runtime.Calculation.Parser.Formats {
 
         private static void ProcessCheckBox( ParsedExcelValueFormat parseResult, string value ) {
             parseResult.FormatType = ExcelValueFormatType.CheckBox;
-            parseResult.ControlArguments = nameof( CheckBox );
+            parseResult.ControlArguments = nameof( ExcelValueFormatType.CheckBox );
             if( !string.IsNullOrEmpty( value ) ) {
                 // A digit suffix puts the box in a numbered group, so Box3 gives BoxGroup 3.
                 parseResult.ControlArguments = parseResult.ControlArguments.WithEnhancedField( "BoxGroup", int.Parse( value ) );

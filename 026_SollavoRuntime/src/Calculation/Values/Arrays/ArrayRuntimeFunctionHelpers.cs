@@ -117,11 +117,13 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
         }
 
         /// <summary>
-        /// The 1-based positions of the true items, e.g. [false, true, true] gives 2, 3.
+        /// The positions of the true items, 1-based or 0-based: [false, true, true] gives 2, 3 or
+        /// 1, 2.
         /// </summary>
-        public static IEnumerable<int> ConvertListOfBoolsToListOfIndices(IEnumerable<bool> values)
+        public static IEnumerable<int> ConvertListOfBoolsToListOfIndices(IEnumerable<bool> values, bool oneBased)
         {
-            return values.Select((value, index) => new { value, index }).Where(p => p.value).Select(p => p.index + 1).ToList();
+            int offset = oneBased ? 1 : 0;
+            return values.Select((value, index) => new { value, index }).Where(p => p.value).Select(p => p.index + offset).ToList();
         }
 
         /// <summary>

@@ -13,7 +13,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
         private readonly IList<int> _selectedRows;
         private readonly IRowAssociations _rowAssociations;
 
-        public ArrayViewSelectRows(IValueArray innerArray, IEnumerable<int> selectedRows, bool suppressErrors) : base(innerArray, suppressErrors)
+        public ArrayViewSelectRows(IValueArray innerArray, IEnumerable<int> selectedRows, bool suppressErrors = false) : base(innerArray, suppressErrors)
         {
             _selectedRows = new List<int>(selectedRows);
             // Row links are mapped through the selected rows so each outer row keeps its inner

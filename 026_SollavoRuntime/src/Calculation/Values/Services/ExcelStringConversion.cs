@@ -5,7 +5,7 @@ namespace Sollavo.Runtime.Calculation.Values.Services
 {
     public static class ExcelStringConversion
     {
-        public static decimal? TryParseToDecimal(string value)
+        public static decimal? TryParseToDecimal(this string value)
         {
             decimal result;
             if (Decimal.TryParse(value, out result))
@@ -22,7 +22,7 @@ namespace Sollavo.Runtime.Calculation.Values.Services
             return null;
         }
 
-        public static double? TryParseToDouble(string value)
+        public static double? TryParseToDouble(this string value)
         {
             double result;
             if (Double.TryParse(value, out result))
@@ -39,7 +39,7 @@ namespace Sollavo.Runtime.Calculation.Values.Services
             return null;
         }
 
-        public static int? TryParseToInt32(string value)
+        public static int? TryParseToInt32(this string value)
         {
             int result;
             if (Int32.TryParse(value, out result))

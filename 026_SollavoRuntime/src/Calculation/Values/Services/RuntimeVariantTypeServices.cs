@@ -116,11 +116,11 @@ namespace Sollavo.Runtime.Calculation.Values.Services
 
             switch (valueType)
             {
-                case RuntimeVariantTypeInfo.Error:
+                case VariantTypeInfo.Error:
                     result.Append(':');
                     result.Append(value.AsString);
                     break;
-                case RuntimeVariantTypeInfo.Reference:
+                case VariantTypeInfo.Reference:
                     result.Append(':');
                     // Unparsed with null for the other two arguments, so the text is meant for
                     // debugging only.
