@@ -35,6 +35,29 @@ namespace System.Linq
         }
 
         /// <summary>
+        /// True when both sequences have the same length and equals holds for each pair of items
+        /// in the same position.
+        /// </summary>
+        public static bool SequenceEqual<T>(this IEnumerable<T> first, IEnumerable<T> second, Func<T, T, bool> equals)
+        {
+            using (var e1 = first.GetEnumerator())
+            using (var e2 = second.GetEnumerator())
+            {
+                while (true)
+                {
+                    bool more1 = e1.MoveNext();
+                    bool more2 = e2.MoveNext();
+                    if (more1 != more2)
+                        return false;
+                    if (!more1)
+                        return true;
+                    if (!equals(e1.Current, e2.Current))
+                        return false;
+                }
+            }
+        }
+
+        /// <summary>
         /// Pairs each item (Value) with its position (Key), counting from start.
         /// </summary>
         public static IEnumerable<KeyValuePair<int, T>> WithIndex<T>(this IEnumerable<T> source, int start = 0)

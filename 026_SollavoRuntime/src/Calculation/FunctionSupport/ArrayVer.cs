@@ -175,7 +175,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
         results.Add(result.Value);
       }
 
-      var ret = new CalcValueArray(results, isVertical: isVertical);
+      var ret = new CalcValueArray(results, isColumn: isVertical);
       // Row links come only from the first range and only for vertical results.
       if (isVertical)
       {

@@ -1,3 +1,4 @@
+using Sollavo.Core.Matrix;
 using Sollavo.Core;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.FunctionSupport;

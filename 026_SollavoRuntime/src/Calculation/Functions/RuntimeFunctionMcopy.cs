@@ -42,7 +42,7 @@ namespace Sollavo.Runtime.Calculation.Functions
                     else
                     {
                         var cell = sheetScope.Sheet.SpreadsheetCells.GetOrCreateItem(sheetScope.Range.Cell1, out var shortCircuitTest);
-                        var oldValueAsVariant = cell.Value;
+                        Variant oldValueAsVariant = cell.Value;
                         // Element-wise comparison is used only when both the new and the old value
                         // are arrays.
                         var isArrayCompare =

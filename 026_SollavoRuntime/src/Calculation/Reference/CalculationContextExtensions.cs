@@ -498,7 +498,7 @@ namespace Sollavo.Runtime.Calculation.Reference
             ref bool gotError)
         {
             input = context.DeepResolveToValue(input);
-            return input.ConvertToByteArray(ref gotError);
+            return RuntimeValueProxy.Proxy.ConvertToByteArray(input, ref gotError);
         }
 
         #endregion

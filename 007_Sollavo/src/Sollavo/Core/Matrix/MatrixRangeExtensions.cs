@@ -82,6 +82,15 @@ namespace Sollavo.Core.Matrix
 			return range.OrderedRandomPositions(count, new Random(randomNumberSeed));
 		}
 		/// <summary>
+		/// The smallest range that holds both ranges.
+		/// </summary>
+		public static MatrixRange Union(this MatrixRange range, MatrixRange other)
+		{
+			return new MatrixRange(Math.Min(range.Row1, other.Row1), Math.Min(range.Column1, other.Column1),
+				Math.Max(range.Row2, other.Row2), Math.Max(range.Column2, other.Column2));
+		}
+
+		/// <summary>
 		/// The range with rows and columns swapped: rows 1-2 by columns 3-7 gives rows 3-7 by
 		/// columns 1-2.
 		/// </summary>

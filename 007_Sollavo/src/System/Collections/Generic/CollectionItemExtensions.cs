@@ -34,6 +34,14 @@ namespace System.Collections.Generic
             return result;
         }
         /// <summary>
+        /// The last item of the list.
+        /// </summary>
+        public static T LastItem<T>(this IList<T> list)
+        {
+            return list[list.Count - 1];
+        }
+
+        /// <summary>
         /// The index of the first item equal to value under the comparison, or -1.
         /// </summary>
         public static int IndexOf(this IList<string> list, string value, StringComparison comparison)

@@ -1,3 +1,4 @@
+using Sollavo.Core.Matrix;
 using System;
 using Sollavo.Core.Collections;
 using Sollavo.Core.Values;

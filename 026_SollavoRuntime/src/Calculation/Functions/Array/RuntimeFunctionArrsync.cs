@@ -122,7 +122,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
 					// earlier passes.
 					for (int row = i; row < dataInputArray.NumRows; row++)
 					{
-						Variant dataInputArrayRowValue = dataInputArray.GetItem(row + 1, 1);
+						Variant dataInputArrayRowValue = ((IValueArray)dataInputArray).GetItem(row + 1, 1);
 						if (FuzzyNumericValueComparison.Compare(context, keyColumnValueToBeMatched, dataInputArrayRowValue) == 0)
 						{
 							indexInDataArrayOfExistingRow =  row + 1;

@@ -90,7 +90,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
 				result = context.DeepResolveToValue(result);
 			}
 			// An empty cell comes back as StickyEmpty.
-			if (result.ValueType == VariantTypeCode.Empty)
+			if (result.ValueType == VariantTypeInfo.Empty)
 			{
 				return Variant.StickyEmpty;
 			}

@@ -1,3 +1,4 @@
+using Sollavo.Core.Matrix;
 using System.Collections.Generic;
 using System.Linq;
 using Sollavo.Core.Values;
