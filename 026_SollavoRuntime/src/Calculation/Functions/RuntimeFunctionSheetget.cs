@@ -1,3 +1,4 @@
+using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Core;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
@@ -76,7 +77,7 @@ namespace Sollavo.Runtime.Calculation.Functions
                 return RuntimeValueProxy.RuntimeErrorInvalidValue;
             }
 
-            IViewModelInfoProvider viewModelInfoProvider = formset.ActiveViewModelInfoProvider;
+            IActiveViewModelInfoProvider viewModelInfoProvider = formset.ActiveViewModelInfoProvider;
             if (viewModelInfoProvider == null)
             {
                 return RuntimeValueProxy.RuntimeErrorNotAvailable;

@@ -20,7 +20,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
         /// One entry per column: a whole array gives one entry for each of its columns, a single
         /// column stays as it is. Null when an entry is invalid (no array).
         /// </summary>
-        public static List<ArrayOrColumn> Flatten(IEnumerable<ArrayOrColumn> arrays)
+        public static List<ArrayOrColumn> Flatten(this IEnumerable<ArrayOrColumn> arrays)
         {
             if (arrays == null)
             {
