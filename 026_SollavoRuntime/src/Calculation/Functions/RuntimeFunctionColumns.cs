@@ -16,7 +16,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 			switch (specialType)
 			{
 				// A logical or string argument counts as a single column.
-				case VariantTypeCode.Logical:
+				case VariantTypeCode.Boolean:
 				case VariantTypeCode.String:
 					return CurryState.SimpleReturn(1);
 			}
@@ -42,7 +42,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 			if (hasIndirectReference.IndirectReference != null)
 				return Visit(context, state, hasIndirectReference.IndirectReference);
 
-			return CurryState.InvalidValue<int>();
+			return CurryState.InvalidValue(state);
 		}
 
 		/// <summary>

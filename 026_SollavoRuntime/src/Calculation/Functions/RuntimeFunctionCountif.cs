@@ -1,3 +1,4 @@
+using Sollavo.Runtime.Calculation.Reference;
 using System;
 using System.Linq;
 using Sollavo.Core;
@@ -412,7 +413,7 @@ namespace Sollavo.Runtime.Calculation.Functions
         {
             switch (specialType)
             {
-                case VariantTypeCode.NullValue:
+                case VariantTypeCode.Unset:
                 case VariantTypeCode.AppDefined:
                     return Visit(context, Tuple.Create(0.0, 0.0), 0.0);
             }

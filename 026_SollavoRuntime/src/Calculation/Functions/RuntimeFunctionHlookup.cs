@@ -43,7 +43,7 @@ namespace Sollavo.Runtime.Calculation.Functions
             {
                 // Missing cells come back as null because of ReturnNull. They are compared as
                 // Empty, so gaps in the row take part in the ordering instead of being skipped.
-                int rangeCompareResult = (rangeCell.Item == null ? RuntimeValueProxy.Empty : rangeCell.Item.Value).Accept(context, valueVisitor);
+                int rangeCompareResult = (rangeCell.Item == null ? RuntimeValueProxy.Empty : rangeCell.Item.Value.Variant).Accept(context, valueVisitor);
                 // A negative result ends the scan before counting, so the cell that overshoots is
                 // never chosen.
                 if (rangeCompareResult < 0)
@@ -99,7 +99,7 @@ namespace Sollavo.Runtime.Calculation.Functions
             int hitIndex = 1;
             foreach (var rangeCell in state.Item2.Sheet.SpreadsheetCells.ItemsInRangeWithPosition(rangeState.Range.RowAt(1/*spreadsheet is 1...*/), Core.Matrix.MissingItemHandling.ReturnNull))
             {
-                int rangeCompareResult = (rangeCell.Item == null ? RuntimeValueProxy.Empty : rangeCell.Item.Value).Accept(context, valueVisitor);
+                int rangeCompareResult = (rangeCell.Item == null ? RuntimeValueProxy.Empty : rangeCell.Item.Value.Variant).Accept(context, valueVisitor);
                 if (rangeCompareResult == 0)
                 {
                     var resultcellpos = rangeState.Range.Cell1.Offset(rowOffset - 1, hitIndex - 1);
@@ -181,8 +181,7 @@ namespace Sollavo.Runtime.Calculation.Functions
             {
                 // A not-available or invalid-reference lookup value is compared as an empty string
                 // rather than by its error type code.
-                case VariantTypeCode.RuntimeValueErrorNotAvailable:
-                case VariantTypeCode.RuntimeValueErrorInvalidReference:
+                case VariantTypeCode.Error:
                     return Currying.CurryState.Create(new Tuple<IRuntimeValueVisitor<IRuntimeFunctionContext, int>, Currying.RangeState, int>(new VisitorWithState<string, int>(MatchAndLookupValueComparison.Visitor, ""), _dummyRangeState, 0), Arg2Visitor);
                 default:
                     // Other special values are compared by their type code.

@@ -1,3 +1,5 @@
+using System.Linq;
+using Sollavo.Core;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.FunctionSupport;

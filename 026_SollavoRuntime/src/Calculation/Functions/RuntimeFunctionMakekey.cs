@@ -1,7 +1,6 @@
+using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Structure.Forms;
-using Sollavo.Structure.Forms;
-using Sollavo.Structure.Forms.Structure;
 using Sollavo.Core;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 

@@ -1,3 +1,4 @@
+using Sollavo.Runtime.Calculation.Values;
 using System;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation;
@@ -7,7 +8,7 @@ using Sollavo.Runtime.Calculation.Reference;
 
 namespace Sollavo.Runtime.Calculation.Functions
 {
-  [FunctionMetadata(Index = 495)]
+  [FunctionMetadata(495)]
   public class RuntimeFunctionPreviouswb : RuntimeFunctionGetWBName, IRuntimeFunction
   {
     public Variant Call(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)

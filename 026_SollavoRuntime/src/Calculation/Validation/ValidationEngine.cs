@@ -199,7 +199,7 @@ namespace Sollavo.Runtime.Calculation.Validation.Rules
 
             if (!result.IsSuccess)
                 {
-                return context.Add(ValidationResult.CreateError(input, result.Reason, "Default"));
+                return context.Add(ValidationResult.CreateError(input, result.Message, "Default"));
                 }
             else
                 {
@@ -465,7 +465,7 @@ namespace Sollavo.Runtime.Calculation.Validation.Rules
             Tin tinTN;
             // This succeeds only if the input is already in formatted form, ignoring surrounding
             // white space.
-            if (Tin.TryParse(input, TinType.Tin, throwIfError: false, tin: out tinTN) &&
+            if (Tin.TryParse(input, TinType.None, throwIfError: false, tin: out tinTN) &&
                 !(tinTN.FormattedValue.Trim() != input.Trim()))
                 {
                 return context.Add(ValidationResult.Create(tinTN.FormattedValue, tinTN.FormattedValue));
@@ -749,9 +749,9 @@ namespace Sollavo.Runtime.Calculation.Validation.Rules
         /// <summary>
         /// All ranges include both ends. A year of 3000 is the largest allowed.
         /// </summary>
-        private static readonly Range<int> MonthRange = Range.Create(1, 12, true, true);
-        private static readonly Range<int> DayRange = Range.Create(1, 31, true, true);
-        private static readonly Range<int> YearRange = Range.Create(1, 3000, true, true);
+        private static readonly Range<int> MonthRange = Sollavo.Core.Range.Create(1, 12, true, true);
+        private static readonly Range<int> DayRange = Sollavo.Core.Range.Create(1, 31, true, true);
+        private static readonly Range<int> YearRange = Sollavo.Core.Range.Create(1, 3000, true, true);
 
         private static bool IsInRange(string value, Range<int> range)
             {

@@ -35,4 +35,15 @@ public static class ValueResolver {
   public static bool? ResolveBoolAsNullOnEmpty(IRuntimeValueContext context, Variant value) {
     return value.Accept(context, BoolAsNullOnEmptyResolvingVisitor);
   }
-} 
+}
+
+/// <summary>
+/// The same resolutions as extension methods of the context.
+/// </summary>
+public static class ValueResolverExtensions {
+  public static string ResolveText(this IRuntimeValueContext context, Variant value) => ValueResolver.ResolveText(context, value);
+  public static int? ResolveInt(this IRuntimeValueContext context, Variant value) => ValueResolver.ResolveInt(context, value);
+  public static double? ResolveDouble(this IRuntimeValueContext context, Variant value) => ValueResolver.ResolveDouble(context, value);
+  public static bool? ResolveBool(this IRuntimeValueContext context, Variant value) => ValueResolver.ResolveBool(context, value);
+  public static bool? ResolveBoolAsNullOnEmpty(this IRuntimeValueContext context, Variant value) => ValueResolver.ResolveBoolAsNullOnEmpty(context, value);
+}

@@ -8,7 +8,6 @@ using Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors;
 using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Calculation.Values.Arrays;
-using Sollavo.Runtime.Calculation.Values.Editors;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Common;
 
@@ -123,7 +122,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
 					// earlier passes.
 					for (int row = i; row < dataInputArray.NumRows; row++)
 					{
-						Variant dataInputArrayRowValue = dataInputArray.GetItem(row + 1, 1);
+						Variant dataInputArrayRowValue = ((IValueArray)dataInputArray).GetItem(row + 1, 1);
 						if (FuzzyNumericValueComparison.Compare(context, keyColumnValueToBeMatched, dataInputArrayRowValue) == 0)
 						{
 							indexInDataArrayOfExistingRow =  row + 1;

@@ -10,7 +10,6 @@ using static Sollavo.Core.FunctionId;
 
 namespace Sollavo.Runtime.Calculation.Functions.Array
 {
-	using static FunctionArgument<IValueArray>;
 	using static FunctionSupport.Currying.CurryArgument;
 	using static FunctionSupport.Currying.CurryResult;
 	using static FunctionSupport.Currying.CurryVisitor;
@@ -56,7 +55,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
 				// array's own row id is used if it is a non-empty GUID or a set, non-error value.
 				if (association.AssociatedArray is DataArrayBase dataArray)
 				{
-					return Proxy.Create(dataArray.GetRowId(association.RowUniqueId).ToString());
+					return RuntimeValueProxy.Create(dataArray.GetRowId(association.RowUniqueId).ToString());
 				}
 				else
 				{
@@ -83,15 +82,15 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
 			{
 				return StickyEmpty;
 			}
-			var result = array[pos];
+			var result = array.GetItem(pos);
 			// Identifiers are resolved repeatedly until a value remains, because one resolution
 			// can yield another identifier.
-			while (result.ValueType == VariantTypeCode.Identifier)
+			while (result.ValueType == VariantTypeInfo.Reference)
 			{
-				result = DeepResolveToValue(context, result);
+				result = context.DeepResolveToValue(result);
 			}
 			// An empty cell comes back as StickyEmpty.
-			if (result.ValueType == VariantTypeCode.Empty)
+			if (result.ValueType == VariantTypeInfo.Empty)
 			{
 				return Variant.StickyEmpty;
 			}
