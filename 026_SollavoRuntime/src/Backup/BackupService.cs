@@ -7,11 +7,8 @@ using Sollavo.Core;
 using Sollavo.Core.Extensions;
 using Sollavo.Core.Identity;
 using Sollavo.Core.Metadata;
-using Sollavo.Core.Semantics;
 using Sollavo.Core.Storage;
-using Sollavo.Core.Trace;
 using Sollavo.Core.Values;
-using Sollavo.ResourceStrings;
 
 namespace Sollavo.Runtime.Backup
 {

@@ -47,7 +47,22 @@ namespace Sollavo.Runtime.Download
 		/// <summary>
 		/// File not found on server
 		/// </summary>
-		NotFound
+		NotFound,
+		/// <summary>
+		/// The file downloaded but its contents could not be unzipped
+		/// </summary>
+		UnzipFailure
+	}
+
+	/// <summary>
+	/// Checksum values of a DownloadItem that ask for no check of the downloaded file.
+	/// </summary>
+	public static class DownloadCheckType
+	{
+		/// <summary>
+		/// No checksum is compared.
+		/// </summary>
+		public const uint None = 0;
 	}
 
 	/// <summary>

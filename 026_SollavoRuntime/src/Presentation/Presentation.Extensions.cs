@@ -4,7 +4,6 @@ namespace Sollavo.Runtime.Presentation
 	using Sollavo.Core.Diagnostics;
 	using Sollavo.Core.Matrix;
 	using Sollavo.Runtime.Presentation.Delta;
-	using Sollavo.Runtime.Presentation.Delta.Extensions;
 	using Sollavo.Runtime.UniformIds;
 	using Sollavo.Runtime.Structure.Forms.Common;
 	using System.Collections.Generic;

@@ -4,7 +4,6 @@ using Sollavo.Core.Collections.Spans;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Formatting;
-using Sollavo.Runtime.Presentation.Core;
 using Sollavo.Runtime.Presentation.Delta;
 using Sollavo.Runtime.Presentation.Standard;
 using TextAlignment = System.Windows.TextAlignment;

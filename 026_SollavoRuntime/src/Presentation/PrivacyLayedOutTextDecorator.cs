@@ -7,7 +7,6 @@ using Sollavo.Core;
 using Sollavo.Core.Collections.Spans;
 using Sollavo.Core.Layout;
 using Sollavo.Runtime.Calculation.Formatting;
-using Sollavo.Runtime.Presentation.Core;
 using Sollavo.Runtime.Presentation.Layout;
 using Sollavo.Runtime.Presentation.Layout.Text;
 

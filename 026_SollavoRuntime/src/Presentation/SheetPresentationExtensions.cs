@@ -8,7 +8,6 @@ namespace Sollavo.Runtime.Presentation
 	using Sollavo.Core.Matrix;
 	using Sollavo.Core.Diagnostics;
 	using Sollavo.Runtime.Presentation.Delta;
-	using Sollavo.Runtime.Presentation.Delta.Extensions;
 	using Sollavo.Runtime.UniformIds;
 	using System;
 	using System.Collections.Generic;

@@ -5,7 +5,6 @@ using System.Linq;
 using Sollavo.Core;
 using Sollavo.Core.Collections;
 using Sollavo.Core.Diagnostics;
-using Sollavo.Core.Threading;
 using Sollavo.Runtime.Calculation.Values.Arrays;
 using Sollavo.Runtime.Calculation.Values.Tables;
 using Sollavo.Runtime.Diagnostics;

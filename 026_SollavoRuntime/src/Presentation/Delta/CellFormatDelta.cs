@@ -1,7 +1,6 @@
 namespace Sollavo.Runtime.Presentation.Delta {
 	using System;
 	using Sollavo.Core;
-	using Sollavo.Core.Dto;
 
 	/// <summary>
 	/// Change record for cell formatting. Each setter stores the value and sets the matching Has

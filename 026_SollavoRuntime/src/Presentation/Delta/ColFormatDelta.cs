@@ -1,7 +1,6 @@
 namespace Sollavo.Runtime.Presentation.Delta {
 	using System.Runtime.Serialization;
 	using Sollavo.Core;
-	using Sollavo.Core.Dto;
 	using Sollavo.Core.Layout;
 
 	/// <summary>

@@ -1,11 +1,9 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
-using Sollavo.Core.IO.Serialization.Types;
 using Sollavo.Core.Layout;
 using Sollavo.Runtime.Presentation.Layout.Text;
 using Sollavo.Runtime.UniformIds;
-using Sollavo.Util;
 
 namespace Sollavo.Runtime.Presentation.Layout
 {

@@ -1,7 +1,6 @@
 using System.Windows;
 using Sollavo.Core.Layout;
 using Sollavo.Runtime.Presentation.Layout.Text;
-using Sollavo.Util;
 
 namespace Sollavo.Runtime.Presentation.Layout
 {

@@ -8,7 +8,6 @@ using System.Reactive.Disposables;
 using System.Windows;
 using System.Windows.Media.Imaging;
 using Sollavo.Core.Collections;
-using Sollavo.Core.Graphics;
 using Sollavo.Core.Layout;
 using Sollavo.Core.Matrix;
 

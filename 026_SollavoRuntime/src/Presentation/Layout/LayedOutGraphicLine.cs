@@ -1,4 +1,3 @@
-using Sollavo.Core.Graphics;
 using Sollavo.Core.Layout;
 
 namespace Sollavo.Runtime.Presentation.Layout

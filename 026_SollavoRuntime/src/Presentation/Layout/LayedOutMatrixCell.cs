@@ -1,7 +1,6 @@
 using System.Diagnostics;
 using Sollavo.Core.Layout;
 using Sollavo.Core.Matrix;
-using Sollavo.Core.UserInteraction;
 using Sollavo.Runtime.Calculation.Formatting;
 
 namespace Sollavo.Runtime.Presentation.Layout

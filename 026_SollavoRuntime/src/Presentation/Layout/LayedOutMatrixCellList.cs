@@ -1,7 +1,6 @@
 using Sollavo.Core.Collections;
 using Sollavo.Core.Layout;
 using Sollavo.Core.Matrix;
-using Sollavo.Core.Presentation;
 using Sollavo.Runtime.Calculation.Formatting;
 
 namespace Sollavo.Runtime.Presentation.Layout

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Media;
-using Sollavo.Core.Graphics;
 using Sollavo.Core.Layout;
 
 namespace Sollavo.Runtime.Presentation.Layout

@@ -1,6 +1,5 @@
 using Sollavo.Runtime.UniformIds;
 using System.Windows;
-using Sollavo.Core.Graphics;
 using Sollavo.Core.Matrix;
 
 namespace Sollavo.Runtime.Presentation.Layout {

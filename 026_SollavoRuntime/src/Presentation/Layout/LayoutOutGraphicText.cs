@@ -1,6 +1,5 @@
 using Sollavo.Core.Layout;
 using System.Windows;
-using Sollavo.Core.Graphics;
 
 namespace Sollavo.Runtime.Presentation.Layout
 {

@@ -1,5 +1,4 @@
 using Sollavo.Core.Layout;
-using Sollavo.Core.Presentation;
 using Sollavo.Runtime.Calculation.Formatting;
 
 namespace Sollavo.Runtime.Presentation.Layout

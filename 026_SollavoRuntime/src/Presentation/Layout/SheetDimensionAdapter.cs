@@ -11,7 +11,6 @@ using Sollavo.Core.Layout;
 using Sollavo.Core.Matrix;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Calculation.Values.Tables;
-using Sollavo.Runtime.Component;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Client;
 using Sollavo.Runtime.Structure.Forms.Common;

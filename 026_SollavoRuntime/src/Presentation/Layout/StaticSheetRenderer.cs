@@ -4,7 +4,6 @@ using Sollavo.Runtime.Presentation.Layout.Paginator;
 using Sollavo.Runtime.Presentation.Layout.Text;
 using Sollavo.Runtime.Presentation.Rendering;
 using Sollavo.Runtime.Structure.Forms.Client;
-using Sollavo.Runtime.UI.ViewModel.Collections;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,5 @@
 using Sollavo.Core;
 using Sollavo.Core.IO.Records;
-using Sollavo.Core.IO.Records.IO;
-using Sollavo.Core.IO.Serialization.Types;
 
 namespace Sollavo.Runtime.Presentation.Records
 {

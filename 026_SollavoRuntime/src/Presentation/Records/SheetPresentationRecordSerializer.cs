@@ -5,7 +5,6 @@ using Sollavo.Core;
 using Sollavo.Core.IO;
 using Sollavo.Core.IO.Records;
 using Sollavo.Core.Matrix;
-using Sollavo.Core.SheetFunctions;
 
 namespace Sollavo.Runtime.Presentation.Records
 {

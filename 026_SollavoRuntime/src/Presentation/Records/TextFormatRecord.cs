@@ -6,7 +6,6 @@ namespace Sollavo.Runtime.Presentation.Records {
     using Sollavo.Core.IO;
     using Sollavo.Core.IO.Records;
     using Sollavo.Core.Layout;
-    using Sollavo.Core.Layout.Text;
 
     /// <summary>
     /// Read and Write must keep the exact field order. Changing it breaks stored version 1 records.

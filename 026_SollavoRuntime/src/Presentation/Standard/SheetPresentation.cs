@@ -5,7 +5,6 @@ using System.Reactive;
 using System.Reactive.Subjects;
 using Sollavo.Core.Collections;
 using Sollavo.Core.Collections.Spans;
-using Sollavo.Core.IndexKeys;
 using Sollavo.Core.Layout;
 using Sollavo.Core.Matrix;
 using Sollavo.Runtime.Structure.Forms.Common;

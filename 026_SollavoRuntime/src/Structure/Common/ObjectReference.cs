@@ -1,5 +1,4 @@
 using System;
-using Sollavo.Core.NamedReferences;
 using Sollavo.Runtime.UniformIds;
 
 namespace Sollavo.Runtime.Structure.Common

@@ -9,7 +9,6 @@ using Sollavo.Core.Matrix;
 using Sollavo.Core.Metadata;
 using Sollavo.Core.Preferences;
 using Sollavo.Runtime.Calculation;
-using Sollavo.Runtime.Calculation.Node;
 using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Calculation.Values.Arrays;

@@ -15,7 +15,6 @@ using Sollavo.Runtime.Structure.Forms.Active.Standard;
 using Sollavo.Runtime.Structure.Forms.Client;
 using Sollavo.Runtime.UI.ViewModel;
 using Sollavo.Runtime.UniformIds;
-using Sollavo.Util;
 using System.Reactive.Disposables;
 
 namespace Sollavo.Runtime.Structure.Forms

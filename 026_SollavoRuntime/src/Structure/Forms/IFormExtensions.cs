@@ -9,7 +9,6 @@ using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.UniformIds;
-using Sollavo.Util;
 
 namespace Sollavo.Runtime.Structure.Forms
 {

@@ -14,7 +14,6 @@ using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Runtime.Structure.Forms.Client;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Structure.Forms.Data;
-using Sollavo.Runtime.Structure.Forms.Device;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.Structure.Forms.StoredFormset;
 using Sollavo.Runtime.UI.ViewModel;

@@ -1,6 +1,5 @@
 using Sollavo.Core;
 using Sollavo.Runtime.Calculation.Values;
-using Sollavo.Runtime.Structure.Conversion;
 using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Structure.Forms.Masters;

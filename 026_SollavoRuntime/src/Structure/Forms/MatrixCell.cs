@@ -9,7 +9,6 @@ using Sollavo.Core.Metadata;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation;
 using Sollavo.Runtime.Calculation.Formulas;
-using Sollavo.Runtime.Calculation.Tokens;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Calculation.Values.Arrays;
 using Sollavo.Runtime.Structure.Common;

@@ -1,5 +1,4 @@
 using Prism.Events;
-using Sollavo.Core.Observables;
 using Sollavo.Core.Storage;
 using System;
 using System.Reactive;

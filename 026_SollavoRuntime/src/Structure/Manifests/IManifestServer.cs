@@ -1,13 +1,8 @@
 using Sollavo.Core.Storage;
 using System;
 using Sollavo.Core;
-using Sollavo.Core.Configuration;
-using Sollavo.Runtime.Logging;
 using System.Reactive.Linq;
-using Sollavo.Core.TypeExtensions.Observable;
-using Sollavo.Core.Observables;
 using Sollavo.Runtime.Structure.Forms.Masters.Storage;
-using Sollavo.Core.Expressions;
 using Sollavo.Runtime.Structure.Forms.Masters;
 
 namespace Sollavo.Runtime.Structure.Manifests

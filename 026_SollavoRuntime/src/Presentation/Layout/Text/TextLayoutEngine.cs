@@ -7,7 +7,6 @@ using System.Windows;
 using Sollavo.Core.Collections.Spans;
 using Sollavo.Core.Layout;
 using Sollavo.Runtime.Calculation.Formatting;
-using Sollavo.Runtime.Layout.Text;
 using Sollavo.Runtime.Presentation.Standard;
 
 namespace Sollavo.Runtime.Presentation.Layout.Text

@@ -5,7 +5,6 @@ using Sollavo.Core.Collections;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Formulas;
-using Sollavo.Runtime.Calculation.Formulas.Static;
 using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Calculation.Values.Arrays;

@@ -10,7 +10,6 @@ using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Runtime.Structure.Forms.Active.Standard;
-using Sollavo.Runtime.Structure.Forms.CalcForms;
 using Sollavo.Runtime.Structure.Forms.Data;
 using Sollavo.Runtime.Structure.Forms.Data.Standard;
 using Metadata_ = Sollavo.Core.Metadata;

@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using System.Runtime.Serialization;
-using Sollavo.Core.Geometry;
 
 namespace Sollavo.Runtime.Structure.Forms.Client
 {

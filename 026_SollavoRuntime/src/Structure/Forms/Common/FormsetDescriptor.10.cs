@@ -2,39 +2,16 @@ using Sollavo.Core;
 using Sollavo.Core.Storage;
 using System.Xml.Serialization;
 using Sollavo.Core.Identity;
-using Sollavo.Core.Storage.Linq;
-using Sollavo.Runtime.Structure.Masters.Clients;
 using System.Xml.Schema;
-using Sollavo.Runtime.Structure.Treatments.Taxes.Clients;
-using Sollavo.Runtime.Structure.Treatments.Taxes.Returns.Clients;
-using Sollavo.Runtime.Structure.Treatments.Taxes.Payments.Clients;
-using Sollavo.Runtime.Structure.Treatments.Taxes.Payments.Common;
-using Sollavo.Runtime.Structure.Masters.Common;
-using Sollavo.Runtime.Structure.Accounting.Common;
-using Sollavo.Runtime.Structure.Treatments.Taxes.Returns.Common;
-using Sollavo.Runtime.Structure.Treatments.Taxes.Taxpayers.Common;
-using Sollavo.Runtime.Structure.Business.Channels.Common;
-using Sollavo.Runtime.Structure.Masters.Common.Seeding;
 using Sollavo.Runtime.Structure.Forms.Client;
 using Neodynamic.SDK.Barcode;
-using Sollavo.Runtime.Structure.Treatments.Taxes.Other.Common;
-using Sollavo.Runtime.Structure.Treatments.Taxes.Others.Common;
-using Sollavo.Runtime.Structure.Treatments.Taxes.Assessments.Common;
-using Sollavo.Runtime.Structure.Common.Receipts.Common;
-using Sollavo.Specification;
-using Sollavo.Runtime.Structure.Treatments.Taxes.Reports.Common;
 using Newtonsoft.Json;
 using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Core;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Drawing.Imaging;
-using Sollavo.Runtime.Structure.Forms.Common.Validation;
-using Sollavo.Runtime.Structure.Treatments.Taxes.AnnualReturns.Common;
-using Sollavo.Runtime.Structure.Treatments.Taxes.Common;
 using Newtonsoft.Json.Linq;
 
-using Sollavo.Runtime.Structure.Common.Data;
-using Sollavo.Runtime.Structure.Forms.Common.Attachments;
 
 
 namespace Sollavo.Runtime.Structure.Forms.Common

@@ -1,5 +1,4 @@
 using Sollavo.Core;
-using Sollavo.Core.Integrity;
 using Sollavo.Core.Metadata;
 using Sollavo.Core.Security;
 using Sollavo.Core.Serialization;

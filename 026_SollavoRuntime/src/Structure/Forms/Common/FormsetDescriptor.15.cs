@@ -4,10 +4,6 @@ using Sollavo.Core.Storage;
 using Sollavo.Core.Metadata;
 using Sollavo.Core;
 using Sollavo.Core.Extensions;
-using Sollavo.Runtime.Extensions;
-using Sollavo.Core.Configuration;
-using Sollavo.Core.Utilities;
-using Sollavo.Core.Attributes;
 using Sollavo.Runtime.Structure.Forms.Client;
 
 namespace Sollavo.Runtime.Structure.Forms.Common

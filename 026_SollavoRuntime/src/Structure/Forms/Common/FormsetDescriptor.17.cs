@@ -1,9 +1,5 @@
 using System;
-using Sollavo.Runtime.Structure.Forms.Client.Publication;
 using Sollavo.Runtime.Structure.Forms.Client;
-using Sollavo.Core.Xml;
-using Sollavo.Core.Utility;
-using Sollavo.Core.MaterializationModels;
 using Sollavo.Core.Storage;
 using Sollavo.Core;
 

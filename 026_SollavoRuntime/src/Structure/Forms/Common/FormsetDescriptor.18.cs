@@ -1,6 +1,5 @@
 using Sollavo.Core.Metadata;
 using Sollavo.Core.Storage;
-using Sollavo.Runtime.Services;
 using Sollavo.Runtime.Structure.Forms.Client;
 
 namespace Sollavo.Runtime.Structure.Forms.Common

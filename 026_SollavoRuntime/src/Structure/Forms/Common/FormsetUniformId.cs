@@ -36,6 +36,22 @@ namespace Sollavo.Runtime.Structure.Forms.Common
     /// </summary>
     public static class FormsetUniformIdAxis
     {
+        /// <summary>
+        /// Axis ids for switches over IUniformIdSegment.Axis.AxisId. The operator ids are those of
+        /// the CurrentFormset, CurrentForm and CurrentSheet axes; no axis is registered at the
+        /// parameter and patch reference ids.
+        /// </summary>
+        public const int FormsetAxisId = 10;
+        public const int FormAxisId = 11;
+        public const int SheetAxisId = 12;
+        public const int NamedCellAxisId = 18;
+        public const int FormsetOperatorAxisId = 19;
+        public const int FormOperatorAxisId = 20;
+        public const int SheetOperatorAxisId = 21;
+        public const int FormsetParameterAxisId = 5;
+        public const int FormParameterAxisId = 6;
+        public const int PatchReferenceAxisId = 7;
+
         public static readonly UniformIdAxis Formset = new UniformIdAxisString(10, "Formset", "Id");
         public static readonly UniformIdAxis FormInstance = new UniformIdAxisFormKey(11, "Form", "FormKey");
         public static readonly UniformIdAxis FormMaster = new UniformIdAxisFormMaster(17, "Master", "MasterId");

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Sollavo.Core.Vb;
 
 namespace Sollavo.Runtime.Structure.Forms.Common
 {

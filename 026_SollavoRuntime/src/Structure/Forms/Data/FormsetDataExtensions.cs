@@ -7,7 +7,6 @@ using Sollavo.Core.IO;
 using Sollavo.Core.Metadata;
 using Sollavo.Runtime.Structure.Forms.Data.Serialization;
 using Sollavo.Runtime.Structure.Forms.StoredFormset;
-using Sollavo.Core.Encryption;
 using Sollavo.Core.Extensions;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.UniformIds;

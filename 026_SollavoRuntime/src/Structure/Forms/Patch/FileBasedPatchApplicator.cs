@@ -4,7 +4,6 @@ using System.IO;
 using Sollavo.Core.Diagnostics;
 using Sollavo.Core.IO;
 using Sollavo.Core.Matrix;
-using Sollavo.Runtime.Structure.Forms.Calculation;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.Structure.Forms.Masters.Storage;
 

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using ICSharpCode.SharpZipLib.Zip;
 using Sollavo.Core.Diagnostics;
 using Sollavo.Core.Storage.Zip.DataSource;
-using Sollavo.Runtime.Structure.Forms.Patch.DiffCreators;
 using IGSollavo = Sollavo.Core.Diagnostics;
 using DiffMatchPatch = Sollavo.Runtime.Structure.Forms.Patch.DiffCreators.DiffMatchPatch;
 

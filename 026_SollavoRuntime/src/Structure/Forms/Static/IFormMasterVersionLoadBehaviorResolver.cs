@@ -2,9 +2,7 @@ using Prism.Events;
 using Sollavo.Core.Model;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.Structure.Forms.Masters.Storage;
-using Sollavo.Runtime.Logging;
 using Sollavo.Core.IO;
-using Sollavo.Core.IO.File;
 using Crc32 = Sollavo.Runtime.Utilities.Crc32;
 
 namespace Sollavo.Runtime.Structure.Forms.Static

@@ -1,24 +1,15 @@
 using Sollavo.Core;
 using Sollavo.Core.Collections;
 using Sollavo.Core.Metadata;
-using Sollavo.Core.Observables;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Ast;
-using Sollavo.Runtime.Calculation.Embedded;
 using Sollavo.Runtime.Calculation.Formulas;
-using Sollavo.Runtime.Structure.Forms.Static.Formulas;
-using Sollavo.Runtime.Inspection;
 using Sollavo.Runtime.Presentation;
-using Sollavo.Runtime.Utilities;
 using System;
 using Sollavo.Runtime.UniformIds;
 using Sollavo.Core.Matrix;
 using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.Calculation.Parser;
-using Sollavo.Runtime.Calculation.AST;
-using Sollavo.Runtime.Parser;
-using Sollavo.Runtime.Calculation.Interpreter;
-using Sollavo.Schema.Presentation;
 
 namespace Sollavo.Runtime.Structure.Forms.Static
 {

@@ -1,14 +1,10 @@
 using Sollavo.Core;
 using Sollavo.Core.Collections;
 using Sollavo.Core.Metadata;
-using Sollavo.Core.Observables;
-using Sollavo.Core.Serialization.Xml;
-using Sollavo.Runtime.Inspection;
 
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.Structure.Forms.Masters.Storage;
 using Sollavo.Runtime.UI;
-using Sollavo.Runtime.UI.Lib;
 using Sollavo.Runtime.UniformIds;
 using System;
 

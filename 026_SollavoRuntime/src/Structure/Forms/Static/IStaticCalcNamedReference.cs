@@ -1,10 +1,8 @@
 using Sollavo.Core.Collections;
 using Sollavo.Core.Metadata;
-using Sollavo.Core.Observables;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Ast;
 using Sollavo.Runtime.Calculation.Reference;
-using Sollavo.Runtime.Calculation.Reference.Named;
 using Sollavo.Runtime.UniformIds;
 using System;
 

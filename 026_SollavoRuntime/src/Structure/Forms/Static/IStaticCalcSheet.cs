@@ -1,9 +1,7 @@
 using Sollavo.Core.Collections;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Metadata;
-using Sollavo.Core.Observables;
 using Sollavo.Runtime.Presentation;
-using Sollavo.Runtime.Spreadsheet;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.UniformIds;
 using System;

@@ -2,7 +2,6 @@ using Sollavo.Core;
 using Sollavo.Core.Model;
 using Sollavo.Core.Metadata;
 using Sollavo.Core.Values;
-using Sollavo.Core.Observables;
 
 namespace Sollavo.Runtime.Structure.Forms.StoredFormset
 {

@@ -9,8 +9,6 @@ using Sollavo.Core.Model;
 using Sollavo.Core.Metadata;
 using Sollavo.Core.Values;
 
-using Sollavo.Core.Observables;
-using Sollavo.Core.Expressions;
 using System.Linq;
 
 namespace Sollavo.Runtime.Structure.Forms.StoredFormset

@@ -4,7 +4,6 @@ using System.Linq;
 using Sollavo.Core;
 using Sollavo.Core.Collections;
 using Sollavo.Core.Metadata;
-using Sollavo.Core.Semantics;
 using Sollavo.Core.Storage;
 using Sollavo.Core.Storage.FileSystem;
 using Sollavo.Core.Values;

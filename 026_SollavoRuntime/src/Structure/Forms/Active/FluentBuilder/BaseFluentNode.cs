@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Sollavo.Core.Collections;
 using Sollavo.Core.Matrix;
-using Sollavo.Core.NamedReferences;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Structure.Forms.Active.Standard;

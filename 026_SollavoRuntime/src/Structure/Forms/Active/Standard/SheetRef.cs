@@ -3,7 +3,6 @@ using Sollavo.Core.Collections;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation;
-using Sollavo.Runtime.Calculation.FunctionLibraries;
 using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.Structure.Common;
 using Sollavo.Runtime.Structure.Forms.Common;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Metadata;
-using Sollavo.Core.NamedReferences;
 using Sollavo.Runtime.UniformIds;
 
 namespace Sollavo.Runtime.Structure.Forms.Active.Standard

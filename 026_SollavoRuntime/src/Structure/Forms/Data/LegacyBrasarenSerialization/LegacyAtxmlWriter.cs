@@ -3,7 +3,6 @@ using System.IO;
 using System.Security.Cryptography;
 using G2ControlCenterServices.Utility.TwoFishComplete;
 using Sollavo.Core;
-using Sollavo.Runtime.Storage.Common;
 
 namespace Sollavo.Runtime.Structure.Forms.Data.LegacyBrasarenSerialization
 {

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Xml;
 using Sollavo.Runtime.Structure.Forms.Common;
+using JetBrains.Annotations;
 
 
 namespace Sollavo.Runtime.Structure.Forms.Data.LegacyBrasarenSerialization {

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.IO;
 using G2ControlCenterServices.Utility.TwoFishComplete;
-using Sollavo.Runtime.Storage.Common;
 
 namespace Sollavo.Runtime.Structure.Forms.Data.LegacyBrasarenSerialization
 {

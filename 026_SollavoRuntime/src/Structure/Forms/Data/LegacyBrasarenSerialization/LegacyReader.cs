@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using Sollavo.Core;
 using Sollavo.Runtime.Structure.Forms.Masters;
-using Sollavo.Runtime.Structure.Forms.Runtime;
 
 namespace Sollavo.Runtime.Structure.Forms.Data.LegacyBrasarenSerialization
 {

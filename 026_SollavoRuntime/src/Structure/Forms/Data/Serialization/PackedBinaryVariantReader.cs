@@ -7,6 +7,7 @@ using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Calculation.Values.Arrays;
 using Sollavo.Runtime.Calculation.Values.Services;
+using JetBrains.Annotations;
 
 
 namespace Sollavo.Runtime.Structure.Forms.Data.Serialization {

@@ -3,6 +3,7 @@ using Sollavo.Core.IO;
 using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.Calculation.Values.Services;
 using Sollavo.Runtime.Structure.Forms.Common;
+using JetBrains.Annotations;
 
 namespace Sollavo.Runtime.Structure.Forms.Data.Serialization {
 	/// <summary>

@@ -1,6 +1,7 @@
 using Sollavo.Core.Collections.Serialization;
 using Sollavo.Core.IO;
 using Sollavo.Core.Metadata;
+using JetBrains.Annotations;
 
 
 namespace Sollavo.Runtime.Structure.Forms.Data.Serialization {

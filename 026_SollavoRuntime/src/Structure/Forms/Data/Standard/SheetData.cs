@@ -4,7 +4,6 @@ using Sollavo.Core.IO;
 using Sollavo.Runtime.UniformIds;
 using Sollavo.Runtime.UniformIds.Implementation;
 using Sollavo.Core.Collections;
-using Sollavo.Runtime.DependencyTracking;
 using Sollavo.Runtime.Structure.Forms.Common;
 
 namespace Sollavo.Runtime.Structure.Forms.Data.Standard
@@ -63,9 +62,9 @@ namespace Sollavo.Runtime.Structure.Forms.Data.Standard
 		{
 			// Sheets hold only named cells; any other axis in the segment is rejected with an
 			// exception.
-			switch ((FormsetUniformIdAxis)segment.Axis.AxisId)
+			switch (segment.Axis.AxisId)
 			{
-				case FormsetUniformIdAxis.NamedCell:
+				case FormsetUniformIdAxis.NamedCellAxisId:
 					return _namedCells.GetChild(segment);
 			}
 

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using Sollavo.Core.IO;
 using Sollavo.Core.Matrix;
-using Sollavo.Core.Matrix.Interfaces;
 using Sollavo.Runtime.Calculation.Ast;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.UniformIds;

@@ -1,5 +1,4 @@
 using Sollavo.Core.Matrix;
-using Sollavo.Runtime.Calculation.Compile.Reference;
 using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.Structure.Forms.Active.Standard;
 using Sollavo.Runtime.Structure.Forms.Common;
@@ -58,15 +57,15 @@ namespace Sollavo.Runtime.Structure.Forms.Static.Standard
       /// </summary>
       public static IUniformId MapToStaticModel (IUniformId id, IUniformId context) {
          switch (id.Segment.Axis.AxisId) {
-            case FormsetUniformIdAxis.CurrentForm:
+            case FormsetUniformIdAxis.FormOperatorAxisId:
                return FormsetUniformId.CurrentForm;
-            case FormsetUniformIdAxis.CurrentFormset:
+            case FormsetUniformIdAxis.FormsetOperatorAxisId:
                return FormsetUniformId.CurrentFormset;
-            case FormsetUniformIdAxis.CurrentSheet:
+            case FormsetUniformIdAxis.SheetOperatorAxisId:
                return FormsetUniformId.CurrentSheet;
             // A sheet becomes CurrentSheet only when it is the context's own sheet; another sheet
             // keeps its segment under its mapped parent.
-            case FormsetUniformIdAxis.Sheet:
+            case FormsetUniformIdAxis.SheetAxisId:
                var pSheet = context.GetParentId (FormsetUniformIdAxis.Sheet);
                if ((pSheet != null) && pSheet.IsEqualTo (id)) {
                   return FormsetUniformId.CurrentSheet;
@@ -74,16 +73,16 @@ namespace Sollavo.Runtime.Structure.Forms.Static.Standard
                return MapToStaticModel (id.Parent, context).CreateChildId (id.Segment);
             // A form instance becomes CurrentForm only when it is the context's form; any other
             // instance is rebuilt under its mapped parent.
-            case FormsetUniformIdAxis.FormInstance:
+            case FormsetUniformIdAxis.FormAxisId:
                var pForm = context.GetParentId (FormsetUniformIdAxis.FormInstance);
                if ((pForm != null) && pForm.IsEqualTo (id)) {
                   return FormsetUniformId.CurrentForm;
                }
                return MapToStaticModel (id.Parent, context).CreateChildId (id.Segment);
-            case FormsetUniformIdAxis.Formset:
+            case FormsetUniformIdAxis.FormsetAxisId:
                return FormsetUniformId.CurrentFormset;
             // A patch reference is treated as the current form.
-            case FormsetUniformIdAxis.PatchReference:
+            case FormsetUniformIdAxis.PatchReferenceAxisId:
                return FormsetUniformId.CurrentForm;
             // Every axis not listed must have a Parent, or the recursion fails on null.
             default:

@@ -4,9 +4,7 @@ using Sollavo.Core.Data;
 using Sollavo.Core.Data.Accessor;
 using Sollavo.Core.Extensions;
 using Sollavo.Core.Storage;
-using Sollavo.Core.Threading;
 using Sollavo.Core.Values;
-using Sollavo.Core.Web;
 using Sollavo.Runtime.Structure.Forms.Data;
 using Sollavo.Runtime.Calculation.Values.Arrays;
 

@@ -1,7 +1,6 @@
 using Sollavo.Core;
 using Sollavo.Core.Collections;
 using Sollavo.Core.Model;
-using Sollavo.Core.Observables;
 using Sollavo.Core.Values;
 
 namespace Sollavo.Runtime.Structure.Forms.StoredFormset.Storage

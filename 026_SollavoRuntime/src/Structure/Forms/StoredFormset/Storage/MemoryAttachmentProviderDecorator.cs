@@ -5,7 +5,6 @@ using Sollavo.Core.Values;
 using System.Collections.Generic;
 using System.Linq;
 using Sollavo.Core.Metadata;
-using Sollavo.Core.Exceptions;
 
 namespace Sollavo.Runtime.Structure.Forms.StoredFormset.Storage
 {

@@ -6,7 +6,6 @@ using Sollavo.Core.Metadata;
 using Sollavo.Core.Security;
 using Sollavo.Core.Storage;
 using Sollavo.Core.Storage.Zip.DataSource;
-using Sollavo.Core.Support;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Structure.Forms.Client;
 using Sollavo.Runtime.Structure.Forms.Common;

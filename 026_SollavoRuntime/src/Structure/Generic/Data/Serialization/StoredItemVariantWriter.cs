@@ -1,6 +1,5 @@
 using Sollavo.Core.Collections.Serialization;
 using Sollavo.Core.Extensions;
-using Sollavo.Core.Extensions.System.IO;
 using Sollavo.Core.IO;
 using Sollavo.Core.Metadata;
 using Sollavo.Core.Serialization;

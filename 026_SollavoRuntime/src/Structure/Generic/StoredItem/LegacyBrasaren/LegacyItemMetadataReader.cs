@@ -1,5 +1,4 @@
 using Sollavo.Core.Collections;
-using Sollavo.Core.Events;
 using Sollavo.Core.Metadata;
 using Sollavo.Core.Storage;
 using Sollavo.Core.Values;

@@ -6,7 +6,6 @@ using Sollavo.Core.Collections.Serialization;
 using Sollavo.Core.Extensions;
 using Sollavo.Core.Metadata;
 using Sollavo.Core.Storage;
-using Sollavo.Core.Utilities;
 using Sollavo.Core.Values;
 using Sollavo.Core.IO;
 using Sollavo.Core.Identity;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Reactive.Subjects;
-using Sollavo.Core.Local;
 using Sollavo.Core.Metadata;
 using Sollavo.Core.Storage;
 using Sollavo.Core.Values;

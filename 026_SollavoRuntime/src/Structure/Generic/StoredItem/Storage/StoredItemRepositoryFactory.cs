@@ -1,7 +1,5 @@
 using Sollavo.Core;
-using Sollavo.Core.Resources;
 using Sollavo.Core.Storage;
-using Sollavo.Core.Events;
 using Sollavo.Core.Metadata;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Values.Services;

@@ -3,18 +3,13 @@ using Sollavo.Core;
 using Sollavo.Core.Collections;
 using Sollavo.Core.Metadata;
 using Sollavo.Runtime.Calculation.Ast;
-using Sollavo.Core.Observables;
 using Sollavo.Runtime.Structure.Forms.Static;
 using Sollavo.Runtime.UniformIds;
 using System;
 using System.Xml.Linq;
 using Sollavo.Core.IO;
-using Sollavo.Runtime.Utilities;
 using Sollavo.Core.Storage;
-using Sollavo.Core.IO.File;
 using UN = Sollavo.Core.Metadata.Keys.UserKey;
-using Sollavo.Core.Exceptions;
-using Sollavo.Core.TEST;
 
 namespace Sollavo.Runtime.Structure.Forms.Masters.Storage.Streaming
 {

@@ -3,7 +3,6 @@ using Sollavo.Core;
 using Sollavo.Core.Collections;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Metadata;
-using Sollavo.Core.Observables;
 using Sollavo.Runtime.Calculation.Ast;
 using Sollavo.Runtime.Structure.Forms.Static;
 using Sollavo.Runtime.UniformIds;
@@ -11,12 +10,8 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using Sollavo.Core.IO;
-using Sollavo.Runtime.Utilities;
 using Sollavo.Core.Storage;
-using Sollavo.Core.IO.File;
 using UN = Sollavo.Core.Metadata.Keys.UserKey;
-using Sollavo.Core.Exceptions;
-using Sollavo.Core.TEST;
 
 namespace Sollavo.Runtime.Structure.Forms.Masters.Storage.Streaming
 {

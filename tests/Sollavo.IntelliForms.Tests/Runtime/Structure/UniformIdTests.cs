@@ -1,0 +1,45 @@
+using Sollavo.Core.Matrix;
+using Sollavo.Runtime.Structure.Forms.Common;
+using Sollavo.Runtime.UniformIds;
+using Xunit;
+
+namespace Sollavo.IntelliForms.Tests.Runtime.Structure
+{
+    /// <summary>
+    /// Ids print as "Axis[Key=Value]" segments joined by '/', and FromCanonicalString reads that
+    /// text back into a PortableId equal to the one printed.
+    /// </summary>
+    public class UniformIdTests
+    {
+        [Fact]
+        public void PortableIdPrintsAndParsesBack()
+        {
+            var formset = new PortableId(null, FormsetUniformIdAxis.Formset, "Return 2023");
+            var sheet = new PortableId(formset, FormsetUniformIdAxis.Sheet, "Page1");
+            var cell = new PortableId(sheet, FormsetUniformIdAxis.MatrixCell, MatrixPos.Create(2, 3));
+
+            string text = cell.ToString();
+            IUniformId parsed = UniformId.FromCanonicalString(text);
+
+            Assert.StartsWith("Formset[Id=Return 2023]/Sheet[Name=Page1]/MatrixCell[Position=", text);
+            Assert.IsType<PortableId>(parsed);
+            Assert.True(parsed.IsEqualTo(cell));
+            Assert.Equal(text, parsed.ToString());
+            Assert.Equal(MatrixPos.Create(2, 3), parsed.Segment.Value);
+        }
+
+        [Fact]
+        public void UniformIdPrintsAndASlashInsideAValueStaysInItsSegment()
+        {
+            IUniformId argument = UniformId.CreateArgumentUniformId("rate/2");
+            var data = new UniformId(argument, UniformId.SimpleDataUniformIdAxis, "a/b");
+
+            Assert.Equal("Argument[Name=rate/2]/Data[Name=a/b]", data.ToString());
+            IUniformId parsed = UniformId.FromCanonicalString(data.ToString());
+            Assert.Equal("a/b", parsed.Segment.Value);
+            Assert.Equal("rate/2", parsed.Parent.Segment.Value);
+            Assert.Null(parsed.Parent.Parent);
+            Assert.True(parsed.IsEqualTo(data));
+        }
+    }
+}
