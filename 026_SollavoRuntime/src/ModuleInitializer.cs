@@ -1,5 +1,4 @@
 using Sollavo.Core.Values;
-using Sollavo.Core.Values.Refs;
 using Sollavo.Core.Values.Services;
 using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.Calculation.Values;

@@ -10,5 +10,6 @@ namespace System
         Value = UnusedValue,
         None = UnusedValue,
         Default = UnusedValue,
+        Unavailable = UnusedValue,
     }
 }

@@ -54,7 +54,7 @@ namespace Sollavo.Runtime.Presentation
         ICellObservable<ICell> CreateCellObservable();
         void FireMacro( IUniformId targetId );
 
-        IObservable<System.Reactive.Unit> Recalculated {get;}
+        IObservable<UnusedType> Recalculated {get;}
 
 
         void SetupDormantActivation( string dormantTypeStr );

@@ -204,7 +204,7 @@ namespace Sollavo.Runtime.Presentation
 		/// Resolves General to a concrete alignment; here bools centre rather than right-align, and
 		/// any explicit alignment is returned as is.
 		/// </summary>
-		public static Sollavo.Runtime.Presentation.Core.HorizontalAlignment HorizontalAlignmentResolveGeneral(
+		public static HorizontalAlignment HorizontalAlignmentResolveGeneral(
 			this ICellFormat cellFormat, Variant value)
 		{
 			if (cellFormat.HorizontalAlignment == Core.HorizontalAlignment.General)

@@ -164,7 +164,7 @@ namespace Sollavo.Runtime.Presentation
 				Text = text.Text,
 				Formatting =
 					text.Formatting == null
-						? Optional.CreateNull<SpansDelta<TextFormatDelta>>()
+						? Optional.CreateNull<Delta.SpansDelta<TextFormatDelta>>()
 						: text.Formatting.ToDelta(tf => tf.ToDelta()),
 				Position = text.Position
 			};
@@ -216,7 +216,7 @@ namespace Sollavo.Runtime.Presentation
 				Text = text.Text,
 				Formatting =
 					text.Formatting == null
-						? Optional.CreateNull<SpansDelta<TextFormatDelta>>()
+						? Optional.CreateNull<Delta.SpansDelta<TextFormatDelta>>()
 						: text.Formatting.ToDelta(tf => tf.ToDelta()),
 			};
 		}
@@ -243,9 +243,9 @@ namespace Sollavo.Runtime.Presentation
 		/// WasCleared is always true, so applying this record replaces all existing spans rather
 		/// than merging with them.
 		/// </summary>
-		public static SpansDelta<TDelta> ToDelta<T, TDelta>(this IFormatSpans<T> spans, Func<T, TDelta> convert)
+		public static Delta.SpansDelta<TDelta> ToDelta<T, TDelta>(this IFormatSpans<T> spans, Func<T, TDelta> convert)
 		{
-			return new SpansDelta<TDelta>
+			return new Delta.SpansDelta<TDelta>
 			{
 				Start = spans.Start,
 				WasCleared = true,

@@ -5,6 +5,7 @@ using Sollavo.Core;
 using Sollavo.Core.Matrix;
 using Sollavo.Runtime.Calculation;
 using Sollavo.Runtime.UI.ViewModel;
+using Sollavo.Runtime.Structure.Forms;
 
 namespace Sollavo.Runtime.Presentation.Layout
 {

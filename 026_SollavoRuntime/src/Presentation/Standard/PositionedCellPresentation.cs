@@ -33,5 +33,10 @@ namespace Sollavo.Runtime.Presentation.Standard
         /// Id follows Position, so changing Position changes the identity.
         /// </summary>
         public override RectDimension Id => Position;
+
+        public override IHasUniformId GetChild(IUniformIdSegment segment)
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

@@ -3,7 +3,7 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using Sollavo.Runtime.Calculation.Values;
 
-namespace Sollavo.Runtime.Structure.Forms
+namespace Sollavo.Runtime.Structure.Forms.Client
 {
     /// <summary>
     /// Global hubs that relay requests and gen_event calls from every formset to application-level

@@ -1,6 +1,7 @@
 using System;
 using Sollavo.Core.Matrix;
 using Sollavo.Runtime.Calculation.Values;
+using Sollavo.Runtime.Structure.Forms.Client;
 
 namespace Sollavo.Runtime.Structure.Forms
 {

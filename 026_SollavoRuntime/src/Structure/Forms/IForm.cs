@@ -10,6 +10,7 @@ using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Structure.Forms.Data;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.Structure.Forms.ScratchPad;
+using Sollavo.Runtime.UniformIds;
 
 namespace Sollavo.Runtime.Structure.Forms
 {
@@ -17,7 +18,7 @@ namespace Sollavo.Runtime.Structure.Forms
     /// A form: its sheets, named references, data, macros and defined names.
     /// </summary>
     public interface IForm : IMetadataItemProvider, ISheetProvider, IActiveFormsetElement,
-        IHasVariableSet, INamedReferenceCreator<IFormNamedReference>, IHasModifiedFlag
+        IHasVariableSet, INamedReferenceCreator<IFormNamedReference>, IHasModifiedFlag, INavigable<FormKey>
     {
         IFormData Data { get; }
         FormKey FormKey { get; }

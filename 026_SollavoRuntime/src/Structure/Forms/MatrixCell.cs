@@ -21,7 +21,7 @@ using Sollavo.Runtime.Structure.Forms.Static;
 using Sollavo.Runtime.UniformIds;
 
 using IRuntimeElement = Sollavo.Runtime.Calculation.Values.IRuntimeElement;
-using StringExtensions = Sollavo.Core.StringExtensions;
+using StringExtensions = System.StringExtensions;
 
 namespace Sollavo.Runtime.Structure.Forms
 {
@@ -29,7 +29,7 @@ namespace Sollavo.Runtime.Structure.Forms
 	/// Models a single cell in a <see cref="Sheet"/>.
 	/// </summary>
 	[DebuggerDisplay("{DebuggerDisplay()}")]
-	public class MatrixCell : OwnedReferencedObject<MatrixCellRef, MatrixCell, MatrixPos, Sheet>, ICell
+	public class MatrixCell : OwnedReferencedObject<MatrixCellRef, MatrixCell, MatrixPos, Sheet>, ICell, IRuntimeElement
 	{
 		private Sheet _sheet;
 		private ICellData _cellData;

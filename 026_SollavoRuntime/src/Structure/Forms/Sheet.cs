@@ -20,6 +20,7 @@ using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Structure.Forms.Data;
 using Sollavo.Runtime.Structure.Forms.Static;
 using Sollavo.Runtime.UniformIds;
+using ISheetData = Sollavo.Runtime.Structure.Forms.Data.ISheetData;
 
 namespace Sollavo.Runtime.Structure.Forms
 {
@@ -472,6 +473,18 @@ namespace Sollavo.Runtime.Structure.Forms
 				return result;
 			}
 			return null;
+		}
+
+		public IObservable<ICell> ObserveCellValue(IEnumerable<string> cellNames)
+		{
+			// Watches this sheet's own names, as the formset watches a form's names; a name whose
+			// reference does not resolve to a cell yields null.
+			var namedRefs = cellNames.Select(n => Formset.GetSheetNamedReferenceId(Parent.FormKey, Name, n));
+			return System.Reactive.Linq.Observable.Select(Formset.ObserveNamedReferences(namedRefs), reference =>
+			{
+				ICell cell;
+				return reference.IndirectReference != null && this.TryResolveToCell(reference.IndirectReference, out cell) ? cell : null;
+			});
 		}
 	}
 }

@@ -13,6 +13,7 @@ using Sollavo.Runtime.Structure.Forms.Active.Standard;
 using Sollavo.Runtime.Structure.Forms.Data;
 using Sollavo.Runtime.Structure.Forms.Data.Standard;
 using Metadata_ = Sollavo.Core.Metadata;
+using Sollavo.Runtime.Structure.Forms.Masters;
 
 namespace Sollavo.Runtime.Structure.Forms.Client
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Sollavo.Runtime.Structure.Forms.StoredFormset;
+using Sollavo.Runtime.Structure.Forms.Common;
 
 namespace Sollavo.Runtime.Structure.Forms.Client
 {

@@ -1,4 +1,5 @@
 using Sollavo.Core.Metadata;
+using Sollavo.Runtime.Structure.Forms.Common;
 
 namespace Sollavo.Runtime.Structure.Forms.Client
 {

@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using Sollavo.Core.Identity;
 using System.Xml.Schema;
 using Sollavo.Runtime.Structure.Forms.Client;
-using Neodynamic.SDK.Barcode;
 using Newtonsoft.Json;
 using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Core;

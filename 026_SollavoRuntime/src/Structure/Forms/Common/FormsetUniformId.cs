@@ -41,13 +41,12 @@ namespace Sollavo.Runtime.Structure.Forms.Common
         /// the CurrentFormset, CurrentForm and CurrentSheet axes; no axis is registered at the
         /// parameter and patch reference ids.
         /// </summary>
-        public const int FormsetAxisId = 10;
-        public const int FormAxisId = 11;
-        public const int SheetAxisId = 12;
-        public const int NamedCellAxisId = 18;
-        public const int FormsetOperatorAxisId = 19;
-        public const int FormOperatorAxisId = 20;
-        public const int SheetOperatorAxisId = 21;
+        public const int FormsetAxisId = (int)FormsetDomainAxes.Formset;
+        public const int FormAxisId = (int)FormsetDomainAxes.Form;
+        public const int SheetAxisId = (int)FormsetDomainAxes.Sheet;
+        public const int FormsetOperatorAxisId = (int)FormsetDomainAxes.CurrentFormset;
+        public const int FormOperatorAxisId = (int)FormsetDomainAxes.CurrentForm;
+        public const int SheetOperatorAxisId = (int)FormsetDomainAxes.CurrentSheet;
         public const int FormsetParameterAxisId = 5;
         public const int FormParameterAxisId = 6;
         public const int PatchReferenceAxisId = 7;

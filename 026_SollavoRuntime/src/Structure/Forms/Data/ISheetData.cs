@@ -10,7 +10,7 @@ namespace Sollavo.Runtime.Structure.Forms.Data
   /// Data for one sheet of a form.
   /// </summary>
   public interface ISheetData : IMetadataItemProvider,
-	  INavigableChild<IFormData, FormKey, string>, IIdentifiable<string>, IHasModifiedFlag
+	  INavigableChild<IFormData, FormKey, string>, IIdentifiable<string>, ISupportsKeyChange<string>, IHasModifiedFlag
   {
     /// <summary>
     /// Name of the sheet.

@@ -1,4 +1,5 @@
 using System;
+using Sollavo.Runtime.Structure.Forms.Client;
 
 namespace Sollavo.Runtime.Structure.Forms.Masters
 {

@@ -3,7 +3,6 @@ using Sollavo.Core.Model;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.Structure.Forms.Masters.Storage;
 using Sollavo.Core.IO;
-using Crc32 = Sollavo.Runtime.Utilities.Crc32;
 
 namespace Sollavo.Runtime.Structure.Forms.Static
 {

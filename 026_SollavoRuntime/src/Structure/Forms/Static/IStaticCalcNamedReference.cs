@@ -5,6 +5,7 @@ using Sollavo.Runtime.Calculation.Ast;
 using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.UniformIds;
 using System;
+using Sollavo.Core;
 
 
 namespace Sollavo.Runtime.Structure.Forms.Static

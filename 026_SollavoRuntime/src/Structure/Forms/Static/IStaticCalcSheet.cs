@@ -6,6 +6,7 @@ using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.UniformIds;
 using System;
 using System.Collections.Generic;
+using Sollavo.Core;
 
 namespace Sollavo.Runtime.Structure.Forms.Static
 {

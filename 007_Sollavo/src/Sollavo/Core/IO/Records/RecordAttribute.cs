@@ -19,11 +19,11 @@ namespace Sollavo.Core.IO.Records
          public RecordAttribute()
          {}
 
-         public RecordAttribute(int id, int version, Type serializerType, params Type[] recordTypes)
+         public RecordAttribute(int recordType, int version, Type serializer, params Type[] recordTypes)
          {
-             Id = id;
+             Id = recordType;
              Version = version;
-             SerializerType = serializerType;
+             SerializerType = serializer;
              RecordTypes = recordTypes;
          }
     }

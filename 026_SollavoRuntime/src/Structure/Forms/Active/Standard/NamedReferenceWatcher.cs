@@ -1,6 +1,6 @@
 using System;
 using Sollavo.Core.Collections;
-using Formset = Sollavo.Runtime.Structure.Forms.Active.Standard.Formset;
+using Formset = Sollavo.Runtime.Structure.Forms.Formset;
 using Sollavo.Runtime.Calculation;
 using Sollavo.Runtime.Structure.Common;
 using Sollavo.Runtime.Structure.Forms.Common;

@@ -6,7 +6,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard {
     /// Calculation node standing for a whole range, so dependents of a range can be marked dirty
     /// when any cell in it changes.
     /// </summary>
-    public class RangeNode : IUpdatableElement {
+    public class RangeNode : IUpdatableElement, ICalculationElement {
         public RangeNode(CalculationNodeList nodeList) {
             Node = nodeList.CreateNode(this);
         }

@@ -111,6 +111,20 @@ namespace Sollavo.Runtime.Structure.Forms.Data.Standard
 			get { return null; }
 		}
 
+		public override IHasUniformId GetChild(IUniformIdSegment segment)
+		{
+			// Forms and the form set's named cells are the children; any other axis throws.
+			switch ((FormsetDomainAxes)segment.Axis.AxisId)
+			{
+				case FormsetDomainAxes.Form:
+					return _forms.GetChild(segment);
+				case FormsetDomainAxes.NamedCell:
+					return _namedCells.GetChild(segment);
+				default:
+					throw new ArgumentOutOfRangeException("segment", "Invalid Axis");
+			}
+		}
+
 		/// <summary>
 		/// Gets the Id of this object, used to uniquely indentify in its 
 		/// container during the lifetime of the container.

@@ -6,6 +6,7 @@ using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Structure.Forms.Client;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.UniformIds;
+using Sollavo.Core.Collections;
 
 namespace Sollavo.Runtime.Structure.Forms.Data.Standard
 {
@@ -30,6 +31,12 @@ namespace Sollavo.Runtime.Structure.Forms.Data.Standard
 		protected override UniformIdAxis GetUniformIdAxis()
 		{
 			return FormsetUniformIdAxis.NamedCell;
+		}
+
+		public override IHasUniformId GetChild(IUniformIdSegment segment)
+		{
+			// A named cell is a leaf: no axis names a child of it.
+			throw new ArgumentOutOfRangeException("segment", "Invalid Axis");
 		}
 
 		// Only used internally by a document that contains formsets

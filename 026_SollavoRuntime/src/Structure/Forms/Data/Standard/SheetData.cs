@@ -62,9 +62,9 @@ namespace Sollavo.Runtime.Structure.Forms.Data.Standard
 		{
 			// Sheets hold only named cells; any other axis in the segment is rejected with an
 			// exception.
-			switch (segment.Axis.AxisId)
+			switch ((FormsetDomainAxes)segment.Axis.AxisId)
 			{
-				case FormsetUniformIdAxis.NamedCellAxisId:
+				case FormsetDomainAxes.NamedCell:
 					return _namedCells.GetChild(segment);
 			}
 

@@ -77,7 +77,7 @@ namespace Sollavo.Runtime.Structure.Forms.StoredFormset.Storage
             return true;
         }
 
-        public Core.Storage.IAttachment GetItem(Variant key)
+        public IAttachment GetItem(Variant key)
         {
             var subFolder = FolderName(key);
             if (DirectoryEx.SafeExists(subFolder) == false)
@@ -88,7 +88,7 @@ namespace Sollavo.Runtime.Structure.Forms.StoredFormset.Storage
             return new FileBasedAttachment(key, subFolder, IsEncrypted, _keyProvider);
         }
 
-        public Core.Storage.IAttachment GetOrCreateItem(Variant key, out bool created)
+        public IAttachment GetOrCreateItem(Variant key, out bool created)
         {
             // An existing folder is reused as it is, and a missing folder is created empty.
             var item = GetItem(key);
@@ -107,7 +107,7 @@ namespace Sollavo.Runtime.Structure.Forms.StoredFormset.Storage
             get { return false; }
         }
 
-        public IEnumerable<Core.Storage.IAttachment> Items
+        public IEnumerable<IAttachment> Items
         {
             get
             {
@@ -126,7 +126,7 @@ namespace Sollavo.Runtime.Structure.Forms.StoredFormset.Storage
             }
         }
 
-        public IEnumerable<Core.Storage.IAttachment> SortedItems
+        public IEnumerable<IAttachment> SortedItems
         {
             get
             {

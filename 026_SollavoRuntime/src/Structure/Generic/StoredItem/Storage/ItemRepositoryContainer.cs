@@ -5,6 +5,7 @@ using Sollavo.Core.Metadata;
 using Sollavo.Core.Storage;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Values.Services;
+using Sollavo.Core.Collections;
 
 namespace Sollavo.Runtime.Structure.Generic.StoredItem.Storage
 {

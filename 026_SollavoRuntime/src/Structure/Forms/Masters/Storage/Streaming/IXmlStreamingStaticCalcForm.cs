@@ -9,7 +9,6 @@ using System;
 using System.Xml.Linq;
 using Sollavo.Core.IO;
 using Sollavo.Core.Storage;
-using UN = Sollavo.Core.Metadata.Keys.UserKey;
 
 namespace Sollavo.Runtime.Structure.Forms.Masters.Storage.Streaming
 {

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 using Sollavo.Core.IO;
 using Sollavo.Core.Storage;
-using UN = Sollavo.Core.Metadata.Keys.UserKey;
 
 namespace Sollavo.Runtime.Structure.Forms.Masters.Storage.Streaming
 {
