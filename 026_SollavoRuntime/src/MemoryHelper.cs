@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reactive.Disposables;
 using System.Runtime;
 using System.Threading;
-using Sollavo.Core.Logging;
 using Sollavo.Core.Collections;
 
 namespace Sollavo.Runtime

@@ -1,6 +1,5 @@
 using Sollavo.Core.Collections;
 using Sollavo.Runtime.Calculation.Values;
-using Sollavo.Runtime.IO;
 using System;
 using System.Globalization;
 

@@ -216,7 +216,7 @@ namespace Sollavo.Runtime.Presentation
 			{
 				using (new ParticipantActivator(this._dormantType, ((IActiveFormsetElement)this._form).Formset))
 				{
-					((IActiveFormsetElement)this._form).Formset.Update(singleTransaction: false);
+					((IActiveFormsetElement)this._form).Formset.Update();
 				}
 
 				// reset the dormant type once we're done
@@ -224,7 +224,7 @@ namespace Sollavo.Runtime.Presentation
 			}
 			else
 			{
-				((IActiveFormsetElement)this._form).Formset.Update(singleTransaction: false);
+				((IActiveFormsetElement)this._form).Formset.Update();
 			}
 		}
 

@@ -207,7 +207,7 @@ namespace Sollavo.Runtime.Presentation
 		public static HorizontalAlignment HorizontalAlignmentResolveGeneral(
 			this ICellFormat cellFormat, Variant value)
 		{
-			if (cellFormat.HorizontalAlignment == Core.HorizontalAlignment.General)
+			if (cellFormat.HorizontalAlignment == HorizontalAlignment.General)
 			{
 				var valueType = value.ValueType;
 				if (valueType == VariantTypeInfo.Enhanced)
@@ -218,13 +218,13 @@ namespace Sollavo.Runtime.Presentation
 					case VariantTypeInfo.Float:  
 					case VariantTypeInfo.Double: 
 					case VariantTypeInfo.Decimal:
-						return Core.HorizontalAlignment.Right;
+						return HorizontalAlignment.Right;
 					case VariantTypeInfo.Bool:
-						return Core.HorizontalAlignment.Center;
+						return HorizontalAlignment.Center;
 					case VariantTypeInfo.String:   
-						return Core.HorizontalAlignment.Left;
+						return HorizontalAlignment.Left;
 					default :
-						return Core.HorizontalAlignment.Left;
+						return HorizontalAlignment.Left;
 				}
 			}
 			else

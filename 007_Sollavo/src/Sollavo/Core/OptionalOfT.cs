@@ -39,6 +39,14 @@ namespace Sollavo.Core
 			}
 		}
 
+		/// <summary>
+		/// A value stands for the optional that holds it.
+		/// </summary>
+		public static implicit operator Optional<T>(T value)
+		{
+			return new Optional<T>(value);
+		}
+
 		public override string ToString()
 		{
 			return HasValue ? Convert.ToString(_value) : IsNull ? "<null>" : "<empty>";

@@ -110,13 +110,13 @@ namespace Sollavo.Runtime.Presentation.Layout
         {
             switch (cell.CellFormat.HorizontalAlignment)
             {
-                case Runtime.Calculation.Formatting.HorizontalAlignment.Left:
-                case Runtime.Calculation.Formatting.HorizontalAlignment.Center:
-                case Runtime.Calculation.Formatting.HorizontalAlignment.CenterAcrossCells:
+                case HorizontalAlignment.Left:
+                case HorizontalAlignment.Center:
+                case HorizontalAlignment.CenterAcrossCells:
                     return false;
-                case Runtime.Calculation.Formatting.HorizontalAlignment.General:
+                case HorizontalAlignment.General:
                     return HasNumericContent(cell);
-                case Runtime.Calculation.Formatting.HorizontalAlignment.Right:
+                case HorizontalAlignment.Right:
                     return true;
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -725,7 +725,7 @@ namespace Sollavo.Runtime.Presentation.Layout
 
                     if (HasContents(cell))
                     {
-                        if (cellPresentation.CellFormat.HorizontalAlignment != Runtime.Calculation.Formatting.HorizontalAlignment.Right)
+                        if (cellPresentation.CellFormat.HorizontalAlignment != HorizontalAlignment.Right)
                         {
                             break; // quit
                         }

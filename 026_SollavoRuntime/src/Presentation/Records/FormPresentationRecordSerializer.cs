@@ -597,7 +597,7 @@ namespace Sollavo.Runtime.Presentation.Records
         static void AddToRightBorders(CellFormatRecord cf, ref List<BorderRecord> borders, MatrixRange position, bool isRowPageBreak)
         {
             // skip borders of type none
-            if (cf.RightBorder.Style == BorderLineType.None)
+            if (cf.RightBorder.Style == CellBorderStyle.None)
                 return;
 
             IEnumerable<BorderRecord> borderMatches = from b in borders
@@ -635,7 +635,7 @@ namespace Sollavo.Runtime.Presentation.Records
         static void AddToLeftBorders(CellFormatRecord cf, ref List<BorderRecord> borders, MatrixRange position, bool isRowPageBreak)
         {
             // skip borders of type none
-            if (cf.LeftBorder.Style == BorderLineType.None)
+            if (cf.LeftBorder.Style == CellBorderStyle.None)
                 return;
 
             IEnumerable<BorderRecord> borderMatches = from b in borders
@@ -674,7 +674,7 @@ namespace Sollavo.Runtime.Presentation.Records
         static void AddToBottomBorders(CellFormatRecord cf, ref List<BorderRecord> borders, MatrixRange position, bool isColPageBreak)
         {
             // skip borders of type none
-            if (cf.BottomBorder.Style == BorderLineType.None)
+            if (cf.BottomBorder.Style == CellBorderStyle.None)
                 return;
 
             IEnumerable<BorderRecord> borderMatches = from b in borders
@@ -711,7 +711,7 @@ namespace Sollavo.Runtime.Presentation.Records
         static void AddToTopBorders(CellFormatRecord cf, ref List<BorderRecord> borders, MatrixRange position, bool isColPageBreak)
         {
             // skip borders of type none
-            if (cf.TopBorder.Style == BorderLineType.None)
+            if (cf.TopBorder.Style == CellBorderStyle.None)
                 return;
 
             IEnumerable<BorderRecord> borderMatches = from b in borders
@@ -754,7 +754,7 @@ namespace Sollavo.Runtime.Presentation.Records
             if (c.IsMerged)
                 return;
 
-            if (c.LockState == CellLockState.None
+            if (c.LockState == CellPresentationLockState.Normal
                 && c.FormattedTextId == -1)
             {
                 IEnumerable<MatrixRange> carMatches = from r in cars
@@ -860,7 +860,7 @@ namespace Sollavo.Runtime.Presentation.Records
             }
 
             // hints are overrides to data that aren't from excel, and may trigger visual changes beyond excel's grasp (for instance making an item required)
-            if (cell.PresentationTypeHint != PresentationTypeHint.None)
+            if (cell.PresentationTypeHint != CellPresentationType.Standard)
             {
                 return false;
             }
@@ -872,7 +872,7 @@ namespace Sollavo.Runtime.Presentation.Records
             }
 
             // locked cells can be looked at as having hints, etc, even when they LOOK empty
-            if (cell.LockState != CellLockState.None)
+            if (cell.LockState != CellPresentationLockState.Normal)
             {
                 return false;
             }
@@ -902,7 +902,7 @@ namespace Sollavo.Runtime.Presentation.Records
                     isEmpty = false;
                 }
 
-                if (isEmpty && format.PatternStyle != PatternStyle.Solid)
+                if (isEmpty && format.PatternStyle != CellPatternStyle.Solid)
                 {
                     isEmpty = false;
                 }
@@ -953,7 +953,7 @@ namespace Sollavo.Runtime.Presentation.Records
             }
 
             // hints are overrides to data that aren't from excel, and may trigger visual changes beyond excel's grasp (for instance making an item required)
-            if (cell.PresentationTypeHint != PresentationTypeHint.None)
+            if (cell.PresentationTypeHint != CellPresentationType.Standard)
             {
                 return false;
             }
@@ -965,7 +965,7 @@ namespace Sollavo.Runtime.Presentation.Records
             }
 
             // locked cells can be looked at as having hints, etc, even when they LOOK empty
-            if (cell.LockState != CellLockState.None)
+            if (cell.LockState != CellPresentationLockState.Normal)
             {
                 return false;
             }
@@ -992,27 +992,27 @@ namespace Sollavo.Runtime.Presentation.Records
                     isEmpty = false;
                 }
 
-                if (isEmpty && format.PatternStyle != PatternStyle.Solid)
+                if (isEmpty && format.PatternStyle != CellPatternStyle.Solid)
                 {
                     isEmpty = false;
                 }
 
-                if (isEmpty && format.LeftBorder.Style != BorderLineType.None)
+                if (isEmpty && format.LeftBorder.Style != CellBorderStyle.None)
                 {
                     isEmpty = false;
                 }
 
-                if (isEmpty && format.TopBorder.Style != BorderLineType.None)
+                if (isEmpty && format.TopBorder.Style != CellBorderStyle.None)
                 {
                     isEmpty = false;
                 }
 
-                if (isEmpty && format.BottomBorder.Style != BorderLineType.None)
+                if (isEmpty && format.BottomBorder.Style != CellBorderStyle.None)
                 {
                     isEmpty = false;
                 }
 
-                if (isEmpty && format.RightBorder.Style != BorderLineType.None)
+                if (isEmpty && format.RightBorder.Style != CellBorderStyle.None)
                 {
                     isEmpty = false;
                 }

@@ -20,7 +20,7 @@ namespace Sollavo.Runtime.Presentation.Records {
 	[JsonObject(MemberSerialization.OptIn)]
 	public struct MatrixCellPresentationRecord
 		: IPresentationRecordReaderWriter, IMatrixCellPresentation,
-		INavigableByUniformId, IUniformIdSegment {
+		INavigableByUniformId, IUniformIdSegment, IUniformId {
 
 		[RecordFieldInfo(1, StartVersion = 1)]
 		[JsonProperty]

@@ -8,6 +8,7 @@ using Sollavo.Runtime.Presentation.Delta;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.UniformIds;
 using Sollavo.Runtime.UniformIds.Implementation;
+using System.Linq;
 
 namespace Sollavo.Runtime.Presentation.Standard
 {

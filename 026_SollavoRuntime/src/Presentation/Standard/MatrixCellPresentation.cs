@@ -1,6 +1,7 @@
 using Sollavo.Core.Matrix;
 using Sollavo.Runtime.UniformIds;
 using Sollavo.Runtime.UniformIds.Implementation;
+using Sollavo.Runtime.Structure.Forms.Common;
 
 namespace Sollavo.Runtime.Presentation.Standard
 {

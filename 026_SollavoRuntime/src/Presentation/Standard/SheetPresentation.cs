@@ -92,6 +92,41 @@ namespace Sollavo.Runtime.Presentation.Standard
         }
 
         /// <summary>
+        /// Undoes the merge whose range holds position: the head's content goes back to a plain
+        /// cell at the head position and the body cells are dropped, to be created again on demand.
+        /// A position in no merged range is ignored.
+        /// </summary>
+        public void Unmerge(MatrixPos position)
+        {
+            var range = _mergedRanges.FirstOrDefault(r => r.Contains(position));
+            if (!_mergedRanges.Remove(range))
+            {
+                return;
+            }
+            foreach (var entry in _spreadsheetCells.ItemsInRangeWithPosition(range, MissingItemHandling.IsNull).ToList())
+            {
+                if (entry.Item is MergedCellHeadPresentation)
+                {
+                    var cell = CellFactory(entry.Position);
+                    PresentationDuplicator.DuplicateCellPresentation(entry.Item, cell);
+                    _spreadsheetCells.SetItem(entry.Position, cell);
+                }
+                else
+                {
+                    _spreadsheetCells.SetItem(entry.Position, null);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reports each positioned cell as it is created on this sheet.
+        /// </summary>
+        public IObservable<IPositionedCellPresentation> PositionedCellChanges()
+        {
+            return _positionedCellChanges;
+        }
+
+        /// <summary>
         /// Duplicate bindings are skipped, so the list holds each binding only once.
         /// </summary>
         public void AddRowColVisibilityBinding(RowColVisibilityBinding binding)
@@ -140,6 +175,7 @@ namespace Sollavo.Runtime.Presentation.Standard
         {
             var cell = new PositionedCellPresentation(this);
             _positionedCells.Add(cell);
+            _positionedCellChanges.OnNext(cell);
             return cell;
         }
 
@@ -299,6 +335,7 @@ namespace Sollavo.Runtime.Presentation.Standard
         private readonly MatrixWithSetItem<IMatrixCellPresentation> _spreadsheetCells;
         private readonly List<IGraphic> _objects = new List<IGraphic>();
         private readonly List<IPositionedCellPresentation> _positionedCells = new List<IPositionedCellPresentation>();
+        private readonly Subject<IPositionedCellPresentation> _positionedCellChanges = new Subject<IPositionedCellPresentation>();
         private readonly List<RowColVisibilityBinding> _rowColVisibilityBindings = new List<RowColVisibilityBinding>();
         private IItemProvider<string,ISheetPrintArea> _sheetPrintArea = new DictionaryItemProvider<string, ISheetPrintArea>(CreateSheetPrintDefinition);
 

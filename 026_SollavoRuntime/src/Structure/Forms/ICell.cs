@@ -7,7 +7,7 @@ namespace Sollavo.Runtime.Structure.Forms
     /// <summary>
     /// A cell with a data binding, a formula, and entered and calculated values.
     /// </summary>
-    public interface ICell : IActiveFormsetElement, ICellData
+    public interface ICell : IActiveFormsetElement, ICellData, IRuntimeElement
     {
         IUniformId DataBindingName { get; }
         void UpdateDataBinding(IUniformId dataBindingName);

@@ -18,7 +18,7 @@ namespace Sollavo.Runtime.Structure.Forms
     /// A form: its sheets, named references, data, macros and defined names.
     /// </summary>
     public interface IForm : IMetadataItemProvider, ISheetProvider, IActiveFormsetElement,
-        IHasVariableSet, INamedReferenceCreator<IFormNamedReference>, IHasModifiedFlag, INavigable<FormKey>
+        IHasVariableSet, INamedReferenceCreator<IFormNamedReference>, IHasModifiedFlag, INavigable<FormKey>, IHasMetadata
     {
         IFormData Data { get; }
         FormKey FormKey { get; }

@@ -14,7 +14,7 @@ namespace Sollavo.Runtime.Structure.Forms
   /// <summary>
   /// Represents a spreadsheet within a form.
   /// </summary>
-  public interface ISheet : IMetadataItemProvider, INavigableChild<IForm, FormKey, string>, IActiveFormsetElement,
+  public interface ISheet : IMetadataItemProvider, INavigableChild<IForm, FormKey, string>, IActiveFormsetElement, IHasMetadata,
     INamedReferenceCreator<ISheetNamedReference>
   {
     /// <summary>

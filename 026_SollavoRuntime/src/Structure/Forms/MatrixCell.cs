@@ -29,7 +29,7 @@ namespace Sollavo.Runtime.Structure.Forms
 	/// Models a single cell in a <see cref="Sheet"/>.
 	/// </summary>
 	[DebuggerDisplay("{DebuggerDisplay()}")]
-	public class MatrixCell : OwnedReferencedObject<MatrixCellRef, MatrixCell, MatrixPos, Sheet>, ICell, IRuntimeElement
+	public class MatrixCell : OwnedReferencedObject<MatrixCellRef, MatrixCell, MatrixPos, Sheet>, ICell
 	{
 		private Sheet _sheet;
 		private ICellData _cellData;

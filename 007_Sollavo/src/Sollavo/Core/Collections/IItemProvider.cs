@@ -7,7 +7,7 @@ namespace Sollavo.Core.Collections
 	/// A keyed collection of items that know their own key. Items can be looked up, created on
 	/// demand, re-keyed and deleted; Items is in storage order and SortedItems in key order.
 	/// </summary>
-	public interface IItemProvider<TKey, TItem>
+	public interface IItemProvider<TKey, out TItem>
 		where TKey : IComparable<TKey>, IEquatable<TKey>
 		where TItem : IIdentifiable<TKey>
 	{

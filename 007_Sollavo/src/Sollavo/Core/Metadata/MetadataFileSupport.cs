@@ -19,7 +19,7 @@ namespace Sollavo.Core.Metadata
         public static int ReadOperationCounter = 500;
 
 
-        public static byte[] WriteMetadataToBuffer(IMetadata metadata)
+        public static byte[] WriteMetadataToBuffer(this IMetadata metadata)
         {
             using (var ms = new MemoryStream())
             {
@@ -37,7 +37,7 @@ namespace Sollavo.Core.Metadata
             }
         }
 
-        public static byte[] WriteMetadataToBuffer(IItemProvider<MetadataKey, IMetadataValue> metadata)
+        public static byte[] WriteMetadataToBuffer(this IItemProvider<MetadataKey, IMetadataValue> metadata)
         {
             using (var ms = new MemoryStream())
             {

@@ -13,7 +13,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
 		/// Turns a loosely typed field value into a decimal; null or text that does not parse
 		/// yields zero, so callers cannot tell a missing value from a real zero.
 		/// </summary>
-		private static decimal GetDecimal (object obj)
+		private decimal GetDecimal (object obj)
 		{
 			if (obj == null) return new decimal();
 			if ((obj is decimal)) return (decimal)obj;
@@ -29,7 +29,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
 			return value is string ? ((string)value).Trim () : string.Empty;
 		}
 
-		private static DateTime GetDate (object obj)
+		private DateTime GetDate (object obj)
 		{
 			if (obj == null) return DateTime.MinValue;
 			if ((obj is DateTime)) return (DateTime)obj;

@@ -48,7 +48,7 @@ namespace Sollavo.Runtime.Structure.Forms.Data
             var destForm = destFormset.GetForm(map.MapForm(formData.Id));
             if (destForm == null && flags.HasFlag(DataApplyFlags.AddForms))
             {
-               destForm = destFormset.AddForm(formData.MasterId, maxCount: null);
+               destForm = destFormset.AddForm(formData.MasterId);
             }
             if (destForm != null)
             {

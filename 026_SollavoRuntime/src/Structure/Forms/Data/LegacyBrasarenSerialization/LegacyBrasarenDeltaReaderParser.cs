@@ -41,7 +41,7 @@ namespace Sollavo.Runtime.Structure.Forms.Data.LegacyBrasarenSerialization
         private string _data;
         private IFormsetData _formset;
         private IFormData _form;
-        private ISheetData _sheet;
+        private Data.ISheetData _sheet;
         private INamedCellData _cell;
 
         private readonly IArrayCreator _arrayCreator;

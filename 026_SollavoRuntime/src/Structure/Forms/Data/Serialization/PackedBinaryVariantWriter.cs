@@ -5,6 +5,7 @@ using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Calculation.Values.Services;
 using Sollavo.Runtime.Structure.Forms.Client;
 using Sollavo.Runtime.Structure.Forms.Common;
+using System.Linq;
 
 namespace Sollavo.Runtime.Structure.Forms.Data.Serialization
 {

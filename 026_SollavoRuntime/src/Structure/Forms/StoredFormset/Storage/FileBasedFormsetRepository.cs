@@ -15,6 +15,7 @@ namespace Sollavo.Runtime.Structure.Forms.StoredFormset.Storage
     using Core.Collections;
     using Core.Diagnostics;
     using Core.IO;
+    using Core.Storage;
     using Data;
 
     public class FileBasedFormsetRepository : IStoredFormsetRepository, IDisposable

@@ -7,6 +7,7 @@ using Sollavo.Core.Values;
 using Sollavo.Runtime.Structure.Forms.Client;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Structure.Forms.Data;
+using System.Linq;
 
 namespace Sollavo.Runtime.Structure.Forms.StoredFormset.Storage
 {

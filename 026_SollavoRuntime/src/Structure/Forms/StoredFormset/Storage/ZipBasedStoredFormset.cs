@@ -10,6 +10,7 @@ using Sollavo.Core.Values;
 using Sollavo.Runtime.Structure.Forms.Client;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Structure.Forms.Data;
+using System.Linq;
 
 namespace Sollavo.Runtime.Structure.Forms.StoredFormset.Storage
 {
@@ -196,7 +197,7 @@ namespace Sollavo.Runtime.Structure.Forms.StoredFormset.Storage
 					var physicalAttachment = Attachments.GetOrCreateItem(attachment.Id, out wasCreated);
 					var aData = attachment.ReadData();
 					physicalAttachment.WriteData(aData);
-					attachment.Metadata.ForEach(v => ( physicalAttachment.Metadata[v.Key] = v.Value ));
+					attachment.Metadata.ForEach(v => physicalAttachment.Metadata[v.Key] = v.Value);
 					physicalAttachment.SaveMetadata();
 					idsSaved.Add(physicalAttachment.Id);
 				}

@@ -48,7 +48,7 @@ namespace Sollavo.Runtime.Structure.Generic.StoredItem.LegacyBrasaren
                     var descriptor = _descriptors.ToDictionary(itemDescriptor => itemDescriptor.Id);
 
                     var inner = ItemProvider.Create<Variant, IStoredItemDescriptor>
-                        (id => throw new Exception("This is not expected"), descriptors: descriptor);
+                        (id => throw new Exception("This is not expected"), dictionary: descriptor);
 
                     // No changes are expected in the Descriptors dictionary, therefore we don't need to synchronize it with Items
 

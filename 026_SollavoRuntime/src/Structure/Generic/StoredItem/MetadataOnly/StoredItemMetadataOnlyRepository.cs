@@ -94,6 +94,47 @@ namespace Sollavo.Runtime.Structure.Generic.StoredItem.MetadataOnly
 			}
 		}
 
+		/// <summary>
+		/// Built on first use over the loaded descriptors. A new item gets a descriptor holding the
+		/// default item's metadata and is announced on ItemsAdded; a deleted one on ItemsDeleted.
+		/// </summary>
+		public IItemProvider<Variant, IStoredItem<T>> Items
+		{
+			get
+			{
+				lock (_itemsLockObj)
+				{
+					if (_items == null)
+					{
+						_loadingItems = true;
+						try
+						{
+							EnsureDescriptorsAreLoaded();
+
+							var descriptors = _descriptors.ToDictionary(itemDescriptor => itemDescriptor.Id);
+							var inner = ItemProvider.Create<Variant, IStoredItemDescriptor>(
+								id =>
+								{
+									var descriptor = CreateDescriptor(id);
+									ItemCreated(descriptor);
+									return descriptor;
+								},
+								null,
+								descriptor => _itemsDeleted.OnNext(descriptor.Id),
+								descriptors);
+							_items = new StoredItemItemProviderMetadataOnlyAdapter<T, TId>(inner, this);
+						}
+						finally
+						{
+							_loadingItems = false;
+						}
+					}
+
+					return _items;
+				}
+			}
+		}
+
 		public void UpdateDescriptor(IStoredItemDescriptor descriptor)
 		{
 			descriptor.Metadata.PrepareForSave();

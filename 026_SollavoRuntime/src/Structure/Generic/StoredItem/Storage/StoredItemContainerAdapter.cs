@@ -9,6 +9,7 @@ using Sollavo.Runtime.Structure.Forms.Data.Serialization;
 using Sollavo.Runtime.Structure.Forms.StoredFormset;
 using Sollavo.Runtime.Structure.Forms.StoredFormset.Storage;
 using Sollavo.Runtime.Structure.Generic.Data.Serialization;
+using System.Linq;
 
 namespace Sollavo.Runtime.Structure.Generic.StoredItem.Storage
 {
