@@ -1,13 +1,14 @@
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Runtime.UniformIds;
+using Sollavo.Core.Matrix;
 
 namespace Sollavo.Runtime.Structure.Forms
 {
     /// <summary>
     /// A cell with a data binding, a formula, and entered and calculated values.
     /// </summary>
-    public interface ICell : IActiveFormsetElement, ICellData, IRuntimeElement
+    public interface ICell : IActiveFormsetElement, ICellData, IRuntimeElement, INavigableChild<ISheet, string, MatrixPos>
     {
         IUniformId DataBindingName { get; }
         void UpdateDataBinding(IUniformId dataBindingName);

@@ -18,7 +18,7 @@ namespace Sollavo.Runtime.Structure.Forms
     /// A form: its sheets, named references, data, macros and defined names.
     /// </summary>
     public interface IForm : IMetadataItemProvider, ISheetProvider, IActiveFormsetElement,
-        IHasVariableSet, INamedReferenceCreator<IFormNamedReference>, IHasModifiedFlag, INavigable<FormKey>, IHasMetadata
+        IHasVariableSet, INamedReferenceCreator<IFormNamedReference>, IHasModifiedFlag, INavigableChild<IFormset, string, FormKey>, IDisposable
     {
         IFormData Data { get; }
         FormKey FormKey { get; }

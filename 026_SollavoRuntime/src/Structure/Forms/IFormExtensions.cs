@@ -9,6 +9,7 @@ using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.UniformIds;
+using Sollavo.Core;
 
 namespace Sollavo.Runtime.Structure.Forms
 {

@@ -17,5 +17,10 @@ namespace Sollavo.Core.Collections
 		/// Old key, then new key.
 		/// </summary>
 		IObservable<Tuple<TKey, TKey>> KeyChanges { get; }
+
+		/// <summary>
+		/// Whether changes are reported; while false no notification is sent.
+		/// </summary>
+		bool Enabled { get; set; }
 	}
 }

@@ -37,7 +37,7 @@ namespace Sollavo.Core.Collections
 		public TItem GetOrCreateItem(TKey key, out bool created)
 		{
 			var item = _inner.GetOrCreateItem(key, out created);
-			if (created)
+			if (created && Enabled)
 				_itemsAdded.OnNext(item);
 			return item;
 		}
@@ -45,7 +45,7 @@ namespace Sollavo.Core.Collections
 		public bool ChangeKey(TKey oldKey, TKey newKey)
 		{
 			var changed = _inner.ChangeKey(oldKey, newKey);
-			if (changed)
+			if (changed && Enabled)
 				_keyChanges.OnNext(Tuple.Create(oldKey, newKey));
 			return changed;
 		}
@@ -53,7 +53,7 @@ namespace Sollavo.Core.Collections
 		public bool Delete(TKey key)
 		{
 			var deleted = _inner.Delete(key);
-			if (deleted)
+			if (deleted && Enabled)
 				_itemsDeleted.OnNext(key);
 			return deleted;
 		}
@@ -65,6 +65,8 @@ namespace Sollavo.Core.Collections
 		public IObservable<TItem> ItemsModified => _itemsModified;
 
 		public IObservable<Tuple<TKey, TKey>> KeyChanges => _keyChanges;
+
+		public bool Enabled { get; set; } = true;
 
 		public void Dispose()
 		{
