@@ -14,6 +14,7 @@ using Sollavo.Runtime.Structure.Forms.Data;
 using Sollavo.Runtime.Structure.Forms.Data.Standard;
 using Metadata_ = Sollavo.Core.Metadata;
 using Sollavo.Runtime.Structure.Forms.Masters;
+using Sollavo.Runtime.Structure.Forms.StoredFormset.Metadata;
 
 namespace Sollavo.Runtime.Structure.Forms.Client
 {

@@ -122,7 +122,7 @@ namespace Sollavo.Runtime.Structure.Forms.Masters.Storage
                     id = FormMasterId.Create(
                         year: patchId.Year,
                         name: patchId.Name,
-                        periodNumber: patchId.Period,
+                        period: patchId.Period,
                         version: patchId.ToVersion);
 
                     lock (_patchSpans)
