@@ -36,6 +36,21 @@ namespace Sollavo.Runtime.Structure.Forms.Common
     /// </summary>
     public static class FormsetUniformIdAxis
     {
+        /// <summary>
+        /// Axis ids for switches over IUniformIdSegment.Axis.AxisId. The operator ids are those of
+        /// the CurrentFormset, CurrentForm and CurrentSheet axes; no axis is registered at the
+        /// parameter and patch reference ids.
+        /// </summary>
+        public const int FormsetAxisId = (int)FormsetDomainAxes.Formset;
+        public const int FormAxisId = (int)FormsetDomainAxes.Form;
+        public const int SheetAxisId = (int)FormsetDomainAxes.Sheet;
+        public const int FormsetOperatorAxisId = (int)FormsetDomainAxes.CurrentFormset;
+        public const int FormOperatorAxisId = (int)FormsetDomainAxes.CurrentForm;
+        public const int SheetOperatorAxisId = (int)FormsetDomainAxes.CurrentSheet;
+        public const int FormsetParameterAxisId = 5;
+        public const int FormParameterAxisId = 6;
+        public const int PatchReferenceAxisId = 7;
+
         public static readonly UniformIdAxis Formset = new UniformIdAxisString(10, "Formset", "Id");
         public static readonly UniformIdAxis FormInstance = new UniformIdAxisFormKey(11, "Form", "FormKey");
         public static readonly UniformIdAxis FormMaster = new UniformIdAxisFormMaster(17, "Master", "MasterId");
