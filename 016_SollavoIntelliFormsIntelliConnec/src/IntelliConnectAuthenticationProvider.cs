@@ -109,7 +109,7 @@ namespace Sollavo.IntelliForms.IntelliConnect
             // fails.
             if (IsAuthenticated)
             {
-                FireAuthenticationChanged(new AuthenticationEventArgs() {Status = ELDETEC.Integrations.ResearchAndLearning.ResearchStatus.SuccessfulCommunication});
+                FireAuthenticationChanged(new AuthenticationEventArgs() {Status = ELDETEC.Integrations.ResearchAndLearning.ResearchStatus.Ok});
             }
         }
 
@@ -148,7 +148,7 @@ namespace Sollavo.IntelliForms.IntelliConnect
         /// </summary>
         public IList<string> AuthorizedStates
         {
-            get => _preferences[AuthorizationMetadataKeys.InstalledStates];
+            get => _preferences.GetValue(AuthorizationMetadataKeys.InstalledStates);
             set
             {
                 _preferences[AuthorizationMetadataKeys.InstalledStates] = value;

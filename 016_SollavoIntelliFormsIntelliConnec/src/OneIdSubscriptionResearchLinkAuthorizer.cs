@@ -52,7 +52,7 @@ namespace Sollavo.IntelliForms.IntelliConnect
 
         /// <summary>
         /// Any failure while fetching or parsing is wrapped in ResearchLinkException with status
-        /// UnknownFailure.
+        /// Unknown.
         /// </summary>
         public async Task<UserAttributesAndSubscriptions> GetUserAttributesAndSubscriptionsAsync()
         {
@@ -84,7 +84,7 @@ namespace Sollavo.IntelliForms.IntelliConnect
             }
             catch (System.Exception ex)
             {
-                throw new ResearchLinkException(ResearchStatus.UnknownFailure, ex);
+                throw new ResearchLinkException(ResearchStatus.Unknown, ex);
             }
         }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using ELDETEC.Integrations.ResearchAndLearning;
 using ELDETEC.Integrations.ResearchAndLearning.Scion;
+using Proview.Scion;
 
 namespace Sollavo.IntelliForms.IntelliConnect
 {
@@ -62,18 +63,19 @@ namespace Sollavo.IntelliForms.IntelliConnect
             // Needs a login token first. Its WBID and SessionID identify the session.
             var result = await base.Service.GetUserAttributesAsync(new GetUserAttributesRequest(new GetUserAttributesRequestBody(token.WBID, token.SessionID)));
             var userAttributes = UserAttributes.FromXml(result.Body.GetUserAttributesResult);
-            // Only 0 returns. Code 4 maps to expired login, 12 to invalid user, and every other
-            // code to invalid account.
+            // Only 0 returns. Code 4 (expired login) maps to an invalid WBID, 12 (invalid user) to a
+            // credentials error, and every other code (invalid account) to an internal error, as
+            // the sign-in and subscription answers of the same service do.
             switch (userAttributes.ErrorCode)
             {
                 case 0:
                     return userAttributes;
                 case 4:
-                    throw new ResearchLinkException(ResearchStatus.ExpiredLogin);
+                    throw new ResearchLinkException(ResearchStatus.InvalidWbid);
                 case 12:
-                    throw new ResearchLinkException(ResearchStatus.InvalidUser);
+                    throw new ResearchLinkException(ResearchStatus.CredentialsError);
                 default:
-                    throw new ResearchLinkException(ResearchStatus.InvalidAccount);
+                    throw new ResearchLinkException(ResearchStatus.InternalError);
             }
         }
 

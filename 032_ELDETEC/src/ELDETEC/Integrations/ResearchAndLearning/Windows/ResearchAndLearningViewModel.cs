@@ -4,7 +4,6 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Sollavo.Core.Model;
 using Sollavo.Core.Values;
-using ELDETEC.Integrations.ResearchAndLearning.RequestTppContent;
 
 namespace ELDETEC.Integrations.ResearchAndLearning.Windows
 {
@@ -76,7 +75,7 @@ namespace ELDETEC.Integrations.ResearchAndLearning.Windows
                 _presenter.Launch(url);
                 return true;
             }
-            catch (ResearchLinkException ex) when (ex.ResearchStatus == ResearchStatus.ConnectionFailure)
+            catch (ResearchLinkException ex) when (ex.ResearchStatus == ResearchStatus.InternetError)
             {
                 RaiseConfigureMessage();
                 return false;
@@ -103,7 +102,7 @@ namespace ELDETEC.Integrations.ResearchAndLearning.Windows
                 taxPrepPartnerSuccess = tppInfoProvider.IsValid &&
                                         await _authorizer.PreAuthorizeAccessToPubIdAsync(fullPubIds);
             }
-            catch (ResearchLinkException ex) when (ex.ResearchStatus == ResearchStatus.ConnectionFailure)
+            catch (ResearchLinkException ex) when (ex.ResearchStatus == ResearchStatus.InternetError)
             {
                 RaiseConfigureMessage();
                 return false;
@@ -118,7 +117,7 @@ namespace ELDETEC.Integrations.ResearchAndLearning.Windows
             // no fallback to the lighter charts.
             if (InteractionProvider.RequiresTppSubscription && !taxPrepPartnerSuccess)
             {
-                FireAccountError(ResearchStatus.AccountFailure);
+                FireAccountError(ResearchStatus.TppSubscriptionRequired);
                 return false;
             }
 
@@ -207,7 +206,7 @@ namespace ELDETEC.Integrations.ResearchAndLearning.Windows
                 // confirmed.
                 result = await _authorizer.PreAuthorizeAccessToPubIdAsync(requiredPubId);
             }
-            catch (ResearchLinkException ex) when (ex.ResearchStatus == ResearchStatus.ConnectionFailure)
+            catch (ResearchLinkException ex) when (ex.ResearchStatus == ResearchStatus.InternetError)
             {
                 RaiseConfigureMessage();
                 return false;

@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using Sollavo.UI.Wpf.Windows;
 
 namespace ELDETEC.Integrations.ResearchAndLearning.Windows
 {

@@ -25,7 +25,7 @@ namespace ELDETEC.Integrations.ResearchAndLearning.Windows
             // Lazy defers the product lookup until the mode is first read.
             _regCodeTppMode = new Lazy<TppMode>(GetRegCodeTppMode);
             _preferenceRepository = preferenceRepository;
-            _preferenceRepository.MetadataChanged.Where(p => p.Key == AuthorizationPreferences.InstalledPrograms && p.EventKind == Sollavo.Core.Metadata.MetadataChangeKind.Changed)
+            _preferenceRepository.MetadataChanged.Where(p => p.Key == AuthorizationPreferences.InstalledPrograms && p.EventKind == Sollavo.Core.Metadata.MetadataChangeKind.Modify)
                 .Subscribe(_ =>
                 {
                     // A new Lazy makes the next read recompute from the changed installed
