@@ -3,6 +3,10 @@ using Sollavo.IntelliForms.IntelliConnect.Settings;
 using Sollavo.IntelliForms.IntelliConnect.UI;
 using Sollavo.Metadata;
 
+// Registers the keys below by name, so that the stored login preference and client id can be read
+// back.
+[assembly: MetadataKeyProviderClass(typeof(Sollavo.IntelliForms.IntelliConnect.IntelliConnectMetadataKeys))]
+
 namespace Sollavo.IntelliForms.IntelliConnect
 {
     public static class IntelliConnectMetadataKeys

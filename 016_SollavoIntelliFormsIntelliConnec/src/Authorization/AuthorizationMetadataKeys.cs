@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using Sollavo.Metadata;
 
+// Registers the key below by name, so that the stored states can be read back.
+[assembly: MetadataKeyProviderClass(typeof(Sollavo.IntelliForms.BlankForms.Authorization.AuthorizationMetadataKeys))]
+
 namespace Sollavo.IntelliForms.BlankForms.Authorization
 {
     /// <summary>
