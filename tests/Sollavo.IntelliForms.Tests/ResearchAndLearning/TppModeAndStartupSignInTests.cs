@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using System.Net;
@@ -8,6 +9,7 @@ using System.Reactive.Subjects;
 using System.ServiceModel;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using ELDETEC.Integrations.ResearchAndLearning;
 using ELDETEC.Integrations.ResearchAndLearning.Windows;
 using Proview.Scion;
 using Sollavo.Brasaren.Updating.SmartFeatures;
@@ -23,8 +25,9 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.ResearchAndLearning
 {
     /// <summary>
-    /// 032's TPP mode from the licensed products, and 016's IntelliConnect sign-in at start-up
-    /// against a refusing Scion stand-in and against no server at all.
+    /// 032's TPP mode from the licensed products and its view model's subscription check, and
+    /// 016's IntelliConnect sign-in at start-up against a refusing Scion stand-in and against no
+    /// server at all.
     /// </summary>
     [Collection(ResearchSettingsCollection.Name)]
     public class TppModeAndStartupSignInTests
@@ -93,6 +96,44 @@ namespace Sollavo.IntelliForms.Tests.ResearchAndLearning
                     features.Tpp.OnNext(unreadable);
                     Assert.Equal("Full", provider.GetTppMode());
                 }
+            }
+        }
+
+        private sealed class InteractionProvider : IResearchAndLearningInteractionProvider
+        {
+            public int SettingsDialogs { get; private set; }
+
+            public IResearchAndLearningSettings Settings => null;
+
+            public bool RequiresTppSubscription => true;
+
+            public string Brand => "Sollavo";
+
+            public string ClientId => "42";
+
+            public void ShowSettingsDialog() => SettingsDialogs++;
+        }
+
+        [Fact]
+        public async Task AResearchLinkIsNotOpenedWhenTheSubscriptionServiceRefusesTheAccount()
+        {
+            using (var scion = HttpStandIn.SoapService(request => new XElement(Auth + "LoginTokenResponse",
+                       new XElement(Auth + "LoginTokenResult", new XElement("LoginToken", new XElement("ErrorCode", 12))))))
+            {
+                var settings = new InMemoryResearchLinkSettingsProvider { UserName = "ann", Password = "secret" };
+                var client = new ScionSoapClient(new BasicHttpBinding(), new EndpointAddress(scion.Url));
+                var authorizer = new ScionSubscriptionResearchLinkAuthorizer(client, ResearchSettings.Get<string>("ApplicationId"), settings);
+                var interaction = new InteractionProvider();
+                var viewModel = new ResearchAndLearningViewModel(null, null, authorizer, interaction, new Uri("https://127.0.0.1/upgrade/"));
+                var errors = new List<ResearchStatus>();
+                viewModel.AccountError += (sender, e) => errors.Add(e.Item);
+                var navigated = false;
+
+                Assert.False(await viewModel.TryAccessByPubId(12, vm => { navigated = true; return Task.CompletedTask; }));
+
+                Assert.False(navigated);
+                Assert.Equal(new[] { ResearchStatus.CredentialsError }, errors);
+                Assert.Equal(1, interaction.SettingsDialogs);
             }
         }
 
