@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Sollavo.Core;
-using Sollavo.UI.Wpf.Exceptions;
 using Sollavo.UI.Wpf.UI;
 
 namespace Sollavo.Taxes.UI
