@@ -1,19 +1,5 @@
 using System.Windows;
 using Prism.Commands;
-using Sollavo.Taxes.Services;
-using Sollavo.Taxes.Data.CodeTables;
-using Sollavo.Taxes.LicenseVersions.Models;
-using Sollavo.Runtime.InteropServices;
-using Sollavo.Taxes.Api;
-using Sollavo.Taxes.Data;
-using Sollavo.Taxes.Dialogs;
-using Sollavo.Taxes.LicenseVersions;
-using Sollavo.Taxes.LicenseVersions.Data;
-using Sollavo.Taxes.Licensing;
-using Sollavo.Taxes.Security;
-using Sollavo.Taxes.Services;
-using Sollavo.Taxes.ViewModels;
-using Sollavo.Taxes.Views.CustomerSupportViews;
 
 namespace Sollavo.Taxes
 {

@@ -1,6 +1,3 @@
-using Sollavo.Taxes.Licensing;
-using Sollavo.Taxes.Services;
-
 namespace Sollavo.Taxes
 {
     /// <summary>

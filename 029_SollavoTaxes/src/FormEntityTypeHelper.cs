@@ -1,5 +1,4 @@
 using Sollavo.Runtime.Structure.Forms.Client;
-using Sollavo.Taxes.Services;
 using System;
 using System.Collections.Generic;
 
