@@ -4,7 +4,6 @@ using Sollavo.Core.Collections.Spans;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Formatting;
-using Sollavo.Runtime.Presentation.Core;
 using Sollavo.Runtime.Presentation.Delta;
 using Sollavo.Runtime.Presentation.Standard;
 using TextAlignment = System.Windows.TextAlignment;
@@ -205,10 +204,10 @@ namespace Sollavo.Runtime.Presentation
 		/// Resolves General to a concrete alignment; here bools centre rather than right-align, and
 		/// any explicit alignment is returned as is.
 		/// </summary>
-		public static Sollavo.Runtime.Presentation.Core.HorizontalAlignment HorizontalAlignmentResolveGeneral(
+		public static HorizontalAlignment HorizontalAlignmentResolveGeneral(
 			this ICellFormat cellFormat, Variant value)
 		{
-			if (cellFormat.HorizontalAlignment == Core.HorizontalAlignment.General)
+			if (cellFormat.HorizontalAlignment == HorizontalAlignment.General)
 			{
 				var valueType = value.ValueType;
 				if (valueType == VariantTypeInfo.Enhanced)
@@ -219,13 +218,13 @@ namespace Sollavo.Runtime.Presentation
 					case VariantTypeInfo.Float:  
 					case VariantTypeInfo.Double: 
 					case VariantTypeInfo.Decimal:
-						return Core.HorizontalAlignment.Right;
+						return HorizontalAlignment.Right;
 					case VariantTypeInfo.Bool:
-						return Core.HorizontalAlignment.Center;
+						return HorizontalAlignment.Center;
 					case VariantTypeInfo.String:   
-						return Core.HorizontalAlignment.Left;
+						return HorizontalAlignment.Left;
 					default :
-						return Core.HorizontalAlignment.Left;
+						return HorizontalAlignment.Left;
 				}
 			}
 			else

@@ -9,7 +9,6 @@ using Sollavo.Core.Metadata;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation;
 using Sollavo.Runtime.Calculation.Formulas;
-using Sollavo.Runtime.Calculation.Tokens;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Calculation.Values.Arrays;
 using Sollavo.Runtime.Structure.Common;
@@ -22,7 +21,7 @@ using Sollavo.Runtime.Structure.Forms.Static;
 using Sollavo.Runtime.UniformIds;
 
 using IRuntimeElement = Sollavo.Runtime.Calculation.Values.IRuntimeElement;
-using StringExtensions = Sollavo.Core.StringExtensions;
+using StringExtensions = System.StringExtensions;
 
 namespace Sollavo.Runtime.Structure.Forms
 {

@@ -1,9 +1,5 @@
 using System;
-using Sollavo.Runtime.Structure.Forms.Client.Publication;
 using Sollavo.Runtime.Structure.Forms.Client;
-using Sollavo.Core.Xml;
-using Sollavo.Core.Utility;
-using Sollavo.Core.MaterializationModels;
 using Sollavo.Core.Storage;
 using Sollavo.Core;
 
@@ -17,7 +13,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
 		/// Turns a loosely typed field value into a decimal; null or text that does not parse
 		/// yields zero, so callers cannot tell a missing value from a real zero.
 		/// </summary>
-		private static decimal GetDecimal (object obj)
+		private decimal GetDecimal (object obj)
 		{
 			if (obj == null) return new decimal();
 			if ((obj is decimal)) return (decimal)obj;
@@ -33,7 +29,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
 			return value is string ? ((string)value).Trim () : string.Empty;
 		}
 
-		private static DateTime GetDate (object obj)
+		private DateTime GetDate (object obj)
 		{
 			if (obj == null) return DateTime.MinValue;
 			if ((obj is DateTime)) return (DateTime)obj;

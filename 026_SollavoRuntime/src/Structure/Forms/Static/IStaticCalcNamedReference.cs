@@ -1,12 +1,11 @@
 using Sollavo.Core.Collections;
 using Sollavo.Core.Metadata;
-using Sollavo.Core.Observables;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Ast;
 using Sollavo.Runtime.Calculation.Reference;
-using Sollavo.Runtime.Calculation.Reference.Named;
 using Sollavo.Runtime.UniformIds;
 using System;
+using Sollavo.Core;
 
 
 namespace Sollavo.Runtime.Structure.Forms.Static

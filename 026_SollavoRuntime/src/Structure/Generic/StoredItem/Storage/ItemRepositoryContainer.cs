@@ -1,11 +1,11 @@
 using System;
 using System.Linq;
 using System.Reactive.Subjects;
-using Sollavo.Core.Local;
 using Sollavo.Core.Metadata;
 using Sollavo.Core.Storage;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Values.Services;
+using Sollavo.Core.Collections;
 
 namespace Sollavo.Runtime.Structure.Generic.StoredItem.Storage
 {
