@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Media;
 using Sollavo.Core.Layout;
 using Sollavo.Runtime.Presentation.Layout;
-using Color = Sollavo.Core.Layout.Color;
+using Color = Sollavo.Runtime.Presentation.Color;
 
 namespace Sollavo.Runtime.Presentation.Rendering
 {

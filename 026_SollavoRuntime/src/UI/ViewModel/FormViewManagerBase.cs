@@ -169,6 +169,24 @@ namespace Sollavo.Runtime.UI.ViewModel
             return BuildView(owner, info, viewContext, info.SheetPresentation);
         }
 
+        /// <summary>
+        /// The presentation cells of the view whose bound cell, resolved in the view context, is
+        /// the element.
+        /// </summary>
+        public IEnumerable<IUniformId> GetViewLocations(Guid sheetViewId, INavigableByUniformId viewContext, IUniformId element)
+        {
+            var presentation = GetSheetInfo(sheetViewId).SheetPresentation;
+            var cells = presentation.PositionedCells.Cast<ICellPresentation>().Concat(presentation.SpreadsheetCells.Items);
+            foreach (var cell in cells)
+            {
+                if (cell.BoundCellId == null)
+                    continue;
+                var resolved = viewContext.ResolveId(cell.BoundCellId);
+                if (resolved != null && resolved.UniformId.Matches(element))
+                    yield return cell.UniformId;
+            }
+        }
+
         protected abstract ISimpleSheetViewModel BuildView(TOwner owner, ISheetViewInfo viewInfo,
             INavigableByUniformId viewContext, ISheetPresentation presentation);
 

@@ -1,6 +1,4 @@
 using Sollavo.Core.Model;
-using Sollavo.Core.Services;
-using Sollavo.Runtime.Actions;
 using System.Reactive.Subjects;
 
 namespace Sollavo.Runtime.UI.ViewModel

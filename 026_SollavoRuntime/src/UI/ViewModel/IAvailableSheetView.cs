@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Sollavo.Runtime.UniformIds;
-using Sollavo.Runtime.Utilities;
 
 namespace Sollavo.Runtime.UI.ViewModel
 {

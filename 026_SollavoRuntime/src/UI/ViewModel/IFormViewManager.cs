@@ -6,22 +6,12 @@ using Prism.Regions;
 using Sollavo.Core;
 using Sollavo.Core.Collections;
 using Sollavo.Core.Metadata;
-using Sollavo.Core.Metadata.Keys;
-using Sollavo.Core.Metadata.Values;
 using Sollavo.Core.Model;
-using Sollavo.Core.Observables;
-using Sollavo.Core.PathExtensions;
-using Sollavo.Core.TypeExtensions.Observable;
 using Sollavo.Core.Values;
-using Sollavo.Core.Values.Variable;
-using Sollavo.Core.Watermark;
 using Sollavo.Runtime.Calculation.Values;
-using Sollavo.Runtime.Utilities;
 using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Presentation.Layout;
-using Sollavo.Runtime.Presentation.Layout.Coordinators;
-using Sollavo.Runtime.Presentation.Layout.Types;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Runtime.Structure.Forms.Common;
@@ -31,17 +21,13 @@ using Sollavo.Runtime.UI.ViewModel;
 using Sollavo.Core.Matrix;
 using System.Reactive.Subjects;
 
-using Sollavo.Core.TEST;
 using Sollavo.Runtime.UniformIds;
 using System.Collections.Immutable;
 using Sollavo.Runtime.Structure.Forms.Static;
-using Sollavo.Runtime.Presentation.Layout.Lib;
 using Sollavo.Runtime.Calculation.Validation;
 using Sollavo.Runtime.Diagnostics;
 using Sollavo.Runtime.Calculation.Ast;
-using Sollavo.Runtime.Inspection;
 using System.Reactive;
-using Sollavo.Runtime.Settings;
 
 namespace Sollavo.Runtime.UI.ViewModel
 {

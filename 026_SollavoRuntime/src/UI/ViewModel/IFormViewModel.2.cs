@@ -3,11 +3,7 @@ using Sollavo.Core;
 using Sollavo.Core.Collections;
 using Sollavo.Core.Metadata;
 using Sollavo.Core.Model;
-using Sollavo.Core.Observables;
-using Sollavo.Core.PathExtensions;
-using Sollavo.Core.TypeExtensions.Observable;
 using Sollavo.Core.Values;
-using Sollavo.Core.Watermark;
 using Sollavo.Runtime.Presentation.Layout;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.StoredFormset.Storage;
@@ -19,7 +15,6 @@ using System.Collections.ObjectModel;
 using System.Collections.Immutable;
 using System.Windows;
 using Sollavo.Runtime.UniformIds;
-using Sollavo.Runtime.Logging;
 using Sollavo.Runtime.Structure.Forms.Common;
 
 namespace Sollavo.Runtime.UI.ViewModel

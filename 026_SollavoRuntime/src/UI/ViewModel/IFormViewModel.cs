@@ -3,17 +3,12 @@ using Sollavo.Core;
 using Sollavo.Core.Collections;
 using Sollavo.Core.Metadata;
 using Sollavo.Core.Model;
-using Sollavo.Core.Observables;
-using Sollavo.Core.PathExtensions;
-using Sollavo.Core.TypeExtensions.Observable;
 using Sollavo.Core.Values;
-using Sollavo.Core.Watermark;
 using Sollavo.Runtime.Diagnostics;
 using Sollavo.Runtime.Presentation.Layout;
-using Sollavo.Runtime.Settings;
 using Sollavo.Runtime.Structure.Forms;
+using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Structure.Forms.StoredFormset.Storage;
-using Sollavo.Runtime.Utilities;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -23,7 +18,6 @@ using System.Reactive.Linq;
 using System.Windows;
 using System.Windows.Input;
 using Sollavo.Runtime.UniformIds;
-using Sollavo.Runtime.Logging;
 using System.Reactive.Subjects;
 
 namespace Sollavo.Runtime.UI.ViewModel

@@ -1,4 +1,3 @@
-using Sollavo.Core.Values.Variable;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Static;
 using Sollavo.Runtime.Structure.Forms.Masters;

@@ -1,9 +1,6 @@
 using Prism.Events;
 using Sollavo.Core.Metadata;
 using Sollavo.Core.Model;
-using Sollavo.Core.Observables;
-using Sollavo.Core.PathExtensions;
-using Sollavo.Core.TypeExtensions.Observable;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Parser;
 using Sollavo.Runtime.Calculation.Validation;
@@ -17,7 +14,6 @@ using Sollavo.Runtime.Structure.Forms.Data;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.Structure.Forms.Static;
 using Sollavo.Runtime.Structure.Forms.StoredFormset.Storage;
-using Sollavo.Runtime.Structure.Generic.Files;
 using Sollavo.Runtime.UniformIds;
 using System;
 using System.Collections.Concurrent;

@@ -4,7 +4,6 @@ using Sollavo.Core.Metadata;
 using Sollavo.Core.Values;
 
 using Sollavo.Runtime.Presentation;
-using Sollavo.Runtime.Utilities;
 using Sollavo.Runtime.UniformIds;
 
 namespace Sollavo.Runtime.UI.ViewModel

@@ -2,12 +2,10 @@ using System;
 using System.Linq;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Presentation;
+using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.UI.ViewModel.Sheet.Elements;
-using Sollavo.Runtime.UI.ViewModel.Sheet.Elements.Matrix;
-using Sollavo.Runtime.UI.ViewModel.Sheet.Elements.Numeric;
-using Sollavo.Runtime.UI.ViewModel.Sheet.Elements.Text;
 using Sollavo.Runtime.UniformIds;
 
 namespace Sollavo.Runtime.UI.ViewModel

@@ -6,13 +6,12 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Sollavo.Core.Layout;
-using Sollavo.Runtime.Imaging;
 using Sollavo.Runtime.Presentation.Layout;
 using Sollavo.Runtime.Presentation.Layout.Text;
 using Sollavo.Runtime.UI.ViewModel.Sheet.Elements;
-using Color = Sollavo.Core.Layout.Color;
+using Color = Sollavo.Runtime.Presentation.Color;
 using FontStyle = System.Drawing.FontStyle;
-using HorizontalAlignment = Sollavo.Runtime.Structure.Forms.Common.HorizontalAlignment;
+using HorizontalAlignment = Sollavo.Runtime.Presentation.HorizontalAlignment;
 using Point = System.Windows.Point;
 
 namespace Sollavo.Runtime.Presentation.Rendering.Standard

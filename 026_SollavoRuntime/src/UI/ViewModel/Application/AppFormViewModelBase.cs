@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Common;
-using Sollavo.Runtime.UI.Interactivity.Navigation;
-using Sollavo.Runtime.UI.ViewModel.Formset;
 using Sollavo.Runtime.UI.ViewModel.Sheet;
 
 namespace Sollavo.Runtime.UI.ViewModel.Application

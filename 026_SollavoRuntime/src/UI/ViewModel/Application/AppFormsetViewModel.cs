@@ -7,15 +7,11 @@ using Sollavo.Core.Values;
 using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Active;
-using Sollavo.Runtime.Structure.Forms.Calculation;
 using Sollavo.Runtime.Structure.Forms.Client;
 using Sollavo.Runtime.Structure.Forms.Client.ActiveAdaptor;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.Structure.Forms.Masters.Storage;
-using Sollavo.Runtime.UI.Interactivity.Navigation;
-using Sollavo.Runtime.UI.ViewModel.Dialogs;
-using Sollavo.Runtime.UI.ViewModel.Formset;
 using Sollavo.Runtime.UI.ViewModel.Sheet;
 
 namespace Sollavo.Runtime.UI.ViewModel.Application

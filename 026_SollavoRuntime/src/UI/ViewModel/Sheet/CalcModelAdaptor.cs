@@ -14,7 +14,6 @@ using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Runtime.UniformIds;
-using EventAggregatorExtensions = Sollavo.Runtime.UI.Events.EventAggregatorExtensions;
 
 namespace Sollavo.Runtime.UI.ViewModel.Sheet
 {

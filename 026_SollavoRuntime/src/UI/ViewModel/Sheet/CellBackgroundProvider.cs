@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Media;
 
 using Sollavo.Runtime.Presentation;
+using Color = System.Windows.Media.Color;
 
 namespace Sollavo.Runtime.UI.ViewModel.Sheet
 {

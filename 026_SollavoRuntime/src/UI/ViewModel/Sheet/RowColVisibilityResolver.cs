@@ -28,7 +28,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
         private readonly ILayedOutCellResolver _layedOutCellResolver;
         private readonly Dictionary<MatrixAxis, Dictionary<int, IRuntimeElement>> _visibilityElements = new Dictionary<MatrixAxis, Dictionary<int, IRuntimeElement>>();
         private readonly ISheetPresentation _sheetPresentation;
-        private readonly Subject<Unit> _redrawRequired = new Subject<Unit>();
+        private readonly Subject<UnusedType> _redrawRequired = new Subject<UnusedType>();
         private bool _disposed;
 
         public RowColVisibilityResolver(ISheetPresentation sheetPresentation, ICalcModelAdaptor calcModelAdaptor,
@@ -45,7 +45,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
             BindAndWatchElements(_sheetPresentation.RowColBindings);
         }
 
-        public IObservable<Unit> RedrawRequired => _redrawRequired;
+        public IObservable<UnusedType> RedrawRequired => _redrawRequired;
 
         public bool GetIsVisible(MatrixAxis axis, int index)
         {
@@ -204,7 +204,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
         /// </summary>
         private void SetRefreshRequiredBecauseOfUpdate(ICell cell)
         {
-            _redrawRequired.OnNext(Unit.Default);
+            _redrawRequired.OnNext(UnusedType.Value);
         }
     }
 }

@@ -1,17 +1,10 @@
 using Sollavo.Core;
 using Sollavo.Core.Model;
-using Sollavo.Core.Rendering;
 using Sollavo.Core.Layout;
-using Sollavo.Runtime.UI.ViewModel.ContentManager;
-using Sollavo.Runtime.UI.ViewModel.Core;
 using Sollavo.Runtime.UI.ViewModel.Sheet.Elements;
 using System;
-using Sollavo.Runtime.Collector;
 using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Presentation.Layout;
-using Sollavo.Runtime.Replication;
-using Sollavo.Runtime.UI.ToolTips;
-using Sollavo.Runtime.UI.Validation;
 using Sollavo.Runtime.UniformIds;
 
 namespace Sollavo.Runtime.UI.ViewModel.Sheet

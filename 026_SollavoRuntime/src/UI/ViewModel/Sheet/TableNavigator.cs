@@ -1,5 +1,4 @@
 using Sollavo.Runtime.Calculation.Values.Tables;
-using Sollavo.Runtime.Extensions;
 
 namespace Sollavo.Runtime.UI.ViewModel.Sheet
 {

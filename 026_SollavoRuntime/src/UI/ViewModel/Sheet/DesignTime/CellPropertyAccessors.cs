@@ -6,7 +6,6 @@ using Sollavo.Core.Metadata;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Formatting;
 using Sollavo.Runtime.Calculation.Values;
-using Sollavo.Runtime.Localization;
 using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Presentation.Delta;
 using Sollavo.Runtime.Structure.Forms;

@@ -7,7 +7,6 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
     using Calculation.Formatting;
     using Calculation.Values;
     using Core.Layout;
-    using Core.Media;
     using Presentation;
     using Presentation.Layout;
 

@@ -8,7 +8,7 @@ using Sollavo.Runtime.Structure.Forms.Active;
 
 namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
 {
-    public static class CellElementExtensions
+    public static partial class CellElementExtensions
     {
         /// <summary>
         /// True when the bound element reports itself customized, or when the cell's row and column

@@ -2,7 +2,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
 {
     using Structure.Forms;
 
-    public static class CellElementExtensions
+    public static partial class CellElementExtensions
     {
         /// <summary>
         /// Null when the element has no bound cell.

@@ -1,4 +1,3 @@
-using Sollavo.Runtime.Extensions;
 using Sollavo.Runtime.UI.ViewModel.Sheet.Elements;
 
 namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements

@@ -1,6 +1,5 @@
 using System.Diagnostics.Contracts;
 using System.Windows;
-using Sollavo.Runtime.Calculation.Values.Data;
 using Sollavo.Runtime.Structure.Forms;
 
 namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements

@@ -1,8 +1,6 @@
 using System.Windows.Media;
 using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Calculation.Values;
-using Sollavo.Runtime.Calculation.Values.Data;
-using Sollavo.Runtime.Presentation.Layout.Paginator.ColumnUIDs;
 using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Client;

@@ -1,0 +1,995 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Reactive.Subjects;
+using System.Windows;
+using System.Windows.Media;
+using Sollavo.Core;
+using Sollavo.Core.Layout;
+using Sollavo.Core.Matrix;
+using Sollavo.Core.Values;
+using Sollavo.Runtime.Presentation;
+using Sollavo.Runtime.Presentation.Layout;
+using Sollavo.Runtime.Structure.Forms;
+using Sollavo.Runtime.Structure.Forms.Common;
+using Sollavo.Runtime.Calculation.Values;
+using Sollavo.Runtime.UI.ViewModel.Sheet.Elements;
+using Sollavo.Runtime.UI.ViewModel.Sheet.Interactivity;
+using Sollavo.Runtime.UI.Views.Controls;
+using Sollavo.Runtime.UniformIds;
+
+namespace Sollavo.Runtime.UI.ViewModel.Sheet
+{
+	/// <summary>
+	/// The view model of one sheet on screen. It owns the sheet's elements (cells, borders,
+	/// graphics, watermarks), the selection and the active cell, the cell editor while a cell is
+	/// edited, and hands layout and refresh work to its <see cref="SheetViewModelController"/>.
+	/// </summary>
+	public abstract class SheetViewModel : SimpleSheetViewModelBase, ISheetViewModel, ISheetViewModelTarget, IFocusable, ISupportUiEventHandler<SheetViewModel>, ISheetSectionCursorProvider
+	{
+		private readonly ISheetPresentation _presentation;
+		private readonly ICalcModelAdaptor _calcModelAdaptor;
+		private readonly ISheetViewModelServices _services;
+		private readonly IWatermarkProvider _watermarkProvider;
+		private readonly Func<object> _controlTemplateFactory;
+		private readonly Subject<IActiveCellViewModel> _activeCellViewChanged = new Subject<IActiveCellViewModel>();
+		private readonly Subject<IUndoItem> _undoableActionOccured = new Subject<IUndoItem>();
+		private readonly Dictionary<ViewPosId, CellElement> _cellsByViewPos = new Dictionary<ViewPosId, CellElement>();
+		private readonly List<WatermarkElement> _watermarks = new List<WatermarkElement>();
+		private readonly ActiveCellViewModel _activeCellView;
+		private SheetViewModelController _controller;
+		private IViewportMapping _viewportMapping;
+		private IEditControlView _activeEditControl;
+		private EditingState _editingState = EditingState.None;
+		private IEnumerable<MatrixRange> _navigableCellRanges = Enumerable.Empty<MatrixRange>();
+		private bool _wantsFocus;
+		private bool _isDisposed;
+		private bool _isActive;
+
+		protected SheetViewModel(
+			ISheetViewInfo viewInfo,
+			INavigableByUniformId viewContext,
+			ISheetPresentation presentation,
+			ICalcModelAdaptor calcModelAdaptor,
+			ISheetViewModelServices sheetViewModelServices,
+			IWatermarkProvider watermarkProvider,
+			Func<object> controlTemplateFactory)
+			: base(viewInfo, viewContext)
+		{
+			Sheet = this;
+			_presentation = presentation;
+			_calcModelAdaptor = calcModelAdaptor;
+			_services = sheetViewModelServices;
+			_watermarkProvider = watermarkProvider;
+			_controlTemplateFactory = controlTemplateFactory;
+
+			Elements = new ObservableCollection<SheetViewModelElement>();
+			Selection = new SelectionViewModel(this);
+			Selection.SelectionChanged += (s, e) => OnSelectionChanged();
+			_activeCellView = new ActiveCellViewModel(this);
+
+			VerticalScrollBar = new SheetScrollBar(this, "VerticalScrollBar");
+			HorizontalScrollBar = new SheetScrollBar(this, "HorizontalScrollBar");
+			ZoomScrollBar = new SheetScrollBar(this, "ZoomScrollBar") { Minimum = 0.25, Maximum = 4.0, Value = 1.0 };
+
+			OutsidePrintAreaBackground = Brushes.LightGray;
+			ActiveCellEditorBackground = Brushes.White;
+		}
+
+		#region Events
+
+		/// <summary>
+		/// Raised each time the sheet becomes the active sheet of its form.
+		/// </summary>
+		public event EventHandler Activated = (s, e) => { };
+
+		#endregion
+
+		#region Elements
+
+		/// <summary>
+		/// Every element on the sheet, in creation order; the view binds to it.
+		/// </summary>
+		public ObservableCollection<SheetViewModelElement> Elements { get; private set; }
+
+		public IEnumerable<CellElement> Cells
+		{
+			get { return _cellsByViewPos.Values; }
+		}
+
+		public IEnumerable<WatermarkElement> Watermarks
+		{
+			get { return _watermarks; }
+		}
+
+		#endregion
+
+		#region Presentation and layout
+
+		public override ISheetPresentation Presentation
+		{
+			get { return _presentation; }
+		}
+
+		public override ISheetLayout SheetLayout
+		{
+			get { return _controller == null ? null : _controller.SheetLayout; }
+		}
+
+		public override IViewportMapping ViewportMapping
+		{
+			get { return _controller == null ? _viewportMapping : _controller.ViewportMapping; }
+			set
+			{
+				_viewportMapping = value;
+				if (_controller != null)
+				{
+					_controller.SheetLayout.SetViewportMapping(value);
+				}
+				OnPropertyChanged("ViewportMapping");
+			}
+		}
+
+		public override ISheetViewDataSourceContext DataSourceContext
+		{
+			get { return null; }
+		}
+
+		public ICalcModelAdaptor CalcModelAdaptor
+		{
+			get { return _calcModelAdaptor; }
+		}
+
+		public ISheetViewModelServices Services
+		{
+			get { return _services; }
+		}
+
+		protected SheetViewModelController Controller
+		{
+			get { return _controller; }
+		}
+
+		/// <summary>
+		/// The sheet's place in the uniform id tree: a child of its view context on the SheetView
+		/// axis, keyed by the sheet's id.
+		/// </summary>
+		public virtual IUniformId UniformId
+		{
+			get
+			{
+				return ViewContext == null || ViewContext.UniformId == null ? null : ViewContext.UniformId.CreateChildId(FormsetUniformIdAxis.SheetView, Id);
+			}
+		}
+
+		public string Name
+		{
+			get { return _presentation.Name; }
+		}
+
+		/// <summary>
+		/// The form that the sheet's view context resolves to.
+		/// </summary>
+		public IForm ActiveForm
+		{
+			get { return ViewContext as IForm; }
+		}
+
+		public bool ShowHiddenRowsAndColumns
+		{
+			get { return _controller != null && _controller.ShowHiddenRowsAndColumns; }
+			set
+			{
+				if (_controller == null || _controller.ShowHiddenRowsAndColumns == value)
+					return;
+				_controller.ShowHiddenRowsAndColumns = value;
+				OnPropertyChanged("ShowHiddenRowsAndColumns");
+			}
+		}
+
+		public SheetScrollBar VerticalScrollBar { get; private set; }
+
+		public SheetScrollBar HorizontalScrollBar { get; private set; }
+
+		public SheetScrollBar ZoomScrollBar { get; private set; }
+
+		public Brush OutsidePrintAreaBackground { get; set; }
+
+		public Brush ActiveCellEditorBackground { get; set; }
+
+		/// <summary>
+		/// A hidden sheet still navigates, but never into cells outside its bound cells.
+		/// </summary>
+		public bool IsHidden
+		{
+			get { return !IsVisible; }
+		}
+
+		public bool AllowFormulaInput { get; set; }
+
+		public bool IsActive
+		{
+			get { return _isActive; }
+		}
+
+		public object GetSheetControlTemplate()
+		{
+			return _controlTemplateFactory == null ? null : _controlTemplateFactory();
+		}
+
+		/// <summary>
+		/// Creates the controller, which lays the sheet out and creates the elements through this
+		/// view model's Create methods.
+		/// </summary>
+		public virtual void InitializeViewModel()
+		{
+			if (_controller != null)
+				return;
+
+			var viewportMapping = _viewportMapping ?? Core.Layout.ViewportMapping.Create(_presentation.Width, _presentation.Height, 96, 96);
+
+			_controller = new SheetViewModelController(this,
+				_services.GetTextMetricCalculator(), _calcModelAdaptor, _presentation, viewportMapping,
+				_services.GetValueFormattingServices(), this, this);
+
+			_controller.MarkCellsWatched();
+			LayoutWatermarks();
+			Refresh(true);
+		}
+
+		public override void Refresh(bool forceRefresh = false)
+		{
+			if (_controller == null)
+				return;
+			_controller.Refresh(forceRefresh);
+		}
+
+		public void RefreshScrollbars()
+		{
+			if (SheetLayout == null)
+				return;
+			var mapping = SheetLayout.ViewportMapping;
+			VerticalScrollBar.ViewportSize = mapping.DeviceViewport.Height;
+			HorizontalScrollBar.ViewportSize = mapping.DeviceViewport.Width;
+		}
+
+		public void RefreshNavigableCellRanges()
+		{
+			_navigableCellRanges = ComputeNavigableCellRanges().ToList();
+		}
+
+		/// <summary>
+		/// The ranges a user may move into: the unlocked spreadsheet cells, merged cells as one
+		/// range.
+		/// </summary>
+		public IEnumerable<MatrixRange> NavigableCellRanges
+		{
+			get { return _navigableCellRanges; }
+		}
+
+		protected virtual IEnumerable<MatrixRange> ComputeNavigableCellRanges()
+		{
+			if (SheetLayout == null)
+				yield break;
+			var seen = new HashSet<MatrixRange>();
+			foreach (var cell in _presentation.SpreadsheetCells.Items)
+			{
+				if (cell == null || cell.LockState == CellPresentationLockState.Locked)
+					continue;
+				bool isMerged;
+				var range = SheetLayout.GetMergedRange(cell.CellPosition, out isMerged);
+				if (seen.Add(range))
+					yield return range;
+			}
+		}
+
+		public bool IsMatrixPosVisibile(MatrixPos pos)
+		{
+			return SheetLayout != null && SheetLayout.MatrixPosVisible(SheetLayout.GetViewPosId(pos));
+		}
+
+		public bool GetRowColVisibility(MatrixAxis axis, int rowColNum)
+		{
+			return _controller == null || _controller.GetRowColVisibility(axis, rowColNum);
+		}
+
+		public IEnumerable<CellElement> GetCellsInRange(MatrixRange range)
+		{
+			return Cells.Where(c => c.LayedOutMatrixPos.HasValue && range.Contains(c.LayedOutMatrixPos.Value));
+		}
+
+		public bool ScrollIntoView(MatrixRange range)
+		{
+			return _controller != null && _controller.ScrollIntoView(range);
+		}
+
+		/// <summary>
+		/// Scrolls once the current layout pass is done, so the range's final position is used.
+		/// </summary>
+		public void DelayScrollIntoView(MatrixRange range)
+		{
+			Dispatcher.BeginInvoke(new Action(() => ScrollIntoView(range)));
+		}
+
+		public void SetZoomScrollbar(double value, bool notify)
+		{
+			ZoomScrollBar.SetValue(value, notify);
+		}
+
+		#endregion
+
+		#region Hit testing
+
+		/// <summary>
+		/// Finds the cell under a point of the sheet control: a positioned cell when one covers the
+		/// point, otherwise the spreadsheet cell (its merged range in range). Returns null with an
+		/// invalid range when the point is off the cells.
+		/// </summary>
+		public ICellPresentation HitTestCell(Point pt, out MatrixPos matrixPos, out MatrixRange matrixRange)
+		{
+			matrixPos = MatrixPos.Invalid;
+			matrixRange = MatrixRange.Invalid;
+			if (SheetLayout == null)
+				return null;
+
+			var devicePoint = new PointInt((int)pt.X, (int)pt.Y);
+			foreach (var positioned in _presentation.PositionedCells)
+			{
+				if (SheetLayout.ViewportMapping.ToDevice(positioned.Position).Contains(devicePoint))
+					return positioned;
+			}
+
+			matrixPos = SheetLayout.ScreenPosToMatrixPos(devicePoint);
+			if (matrixPos.Invalid)
+				return null;
+
+			bool isMerged;
+			matrixRange = SheetLayout.GetMergedRange(matrixPos, out isMerged);
+			return SheetLayout.GetMatrixCellPresentationFromViewPos(matrixRange.Cell1);
+		}
+
+		#endregion
+
+		#region Selection and the active cell
+
+		public SelectionViewModel Selection { get; private set; }
+
+		public IActiveCellViewModel ActiveCellView
+		{
+			get { return _activeCellView; }
+		}
+
+		public IObservable<IActiveCellViewModel> ActiveCellViewChanged
+		{
+			get { return _activeCellViewChanged; }
+		}
+
+		/// <summary>
+		/// The presentation of the active cell: the positioned cell, or the spreadsheet cell at the
+		/// head of the active range.
+		/// </summary>
+		public ICellPresentation SelectedCellPresentation
+		{
+			get
+			{
+				var active = Selection.ActiveCell;
+				var positioned = active as SelectedPositionedCellViewModel;
+				if (positioned != null)
+					return positioned.Cell;
+				var range = active as SelectedRangeViewModel;
+				if (range != null && SheetLayout != null)
+					return (ICellPresentation)SheetLayout.GetMatrixCellPresentationFromViewPos(range.Range.Cell1)
+						?? GetTrampolineCellPresentation(range.Range.Cell1);
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// The presentation to show for a cell that has none yet; null when such cells are not
+		/// shown.
+		/// </summary>
+		protected virtual ICellPresentation GetTrampolineCellPresentation(MatrixPos pos)
+		{
+			return null;
+		}
+
+		/// <summary>
+		/// The model cell that the active cell's presentation is bound to.
+		/// </summary>
+		public ICell SelectedActiveModelCell
+		{
+			get
+			{
+				var presentation = SelectedCellPresentation;
+				if (presentation == null || presentation.BoundCellId == null)
+					return null;
+				ICell cell;
+				_calcModelAdaptor.ResolveActiveModelCell(presentation.BoundCellId, out cell);
+				return cell;
+			}
+		}
+
+		/// <summary>
+		/// The runtime element shown in the active cell, which for a cell inside an expanded
+		/// section is the element of the active record.
+		/// </summary>
+		public IRuntimeElement SelectedActiveModelElement
+		{
+			get
+			{
+				var cell = SelectedActiveModelCell;
+				return cell == null ? null : _calcModelAdaptor.ResolveEffectiveElement(cell);
+			}
+		}
+
+		/// <summary>
+		/// Asks whether the selection may change now: an edit in progress is committed first, and a
+		/// commit that fails keeps the selection.
+		/// </summary>
+		public virtual bool BeginSelectionChange()
+		{
+			if (_editingState == EditingState.Editing)
+				return CommitEdit();
+			if (_editingState == EditingState.Created)
+				CancelEdit();
+			return true;
+		}
+
+		protected virtual void OnSelectionChanged()
+		{
+			OnPropertyChanged("SelectedCellPresentation");
+			_activeCellViewChanged.OnNext(_activeCellView);
+			ActiveCellChanged();
+		}
+
+		public bool SetActiveCellView(ViewPosId sheetElement, bool scrollIntoView = true, bool doNotFocus = false)
+		{
+			if (_controller == null)
+				return false;
+
+			var positioned = _controller.ToPositionedPos(sheetElement);
+			bool selected;
+			if (positioned != null)
+			{
+				selected = Selection.AddSelection(positioned, true);
+			}
+			else
+			{
+				var pos = _controller.ToViewMatrixPos(sheetElement);
+				bool isMerged;
+				var range = _controller.GetMergedRange(pos, out isMerged);
+				selected = Selection.SetSelection(range);
+				if (selected && scrollIntoView)
+					ScrollIntoView(range);
+			}
+
+			if (selected && !doNotFocus)
+				WantsFocus = true;
+			return selected;
+		}
+
+		public IUniformId GetNextViewLocation(NextViewLocationFlags flags, IUniformId priorLocation)
+		{
+			if (_controller == null)
+				return null;
+			var prior = priorLocation == null ? default(ViewPosId) : ToViewPosId(priorLocation);
+			var next = _controller.GetNextViewPosId(flags, prior);
+			return UniformId == null ? null : UniformId.CreateChildId(FormsetUniformIdAxis.ElementView, next);
+		}
+
+		public IEnumerable<IUniformId> GetViewLocations(IUniformId element)
+		{
+			if (_controller == null)
+				return Enumerable.Empty<IUniformId>();
+			return _controller.GetPresentationLocationsForElement(ViewContext, element);
+		}
+
+		public IUniformId GetViewLocation(IUniformId element, ViewLocationHints hintFlags)
+		{
+			return GetViewLocations(element).FirstOrDefault();
+		}
+
+		public bool SetActiveViewLocation(IUniformId location, bool doNotFocus = false)
+		{
+			if (!IsLocationOnSheet(location))
+				return false;
+			return SetActiveCellView(ToViewPosId(location), true, doNotFocus);
+		}
+
+		public bool IsLocationOnSheet(IUniformId location)
+		{
+			return location != null && UniformId != null && location.Parent != null && location.Parent.Equals(UniformId)
+				&& location.Segment.Value is ViewPosId;
+		}
+
+		private static ViewPosId ToViewPosId(IUniformId location)
+		{
+			var value = location.Segment.Value;
+			return value is ViewPosId ? (ViewPosId)value : default(ViewPosId);
+		}
+
+		public ICell ResolveBackingCell(UniformId id)
+		{
+			ICell cell;
+			_calcModelAdaptor.ResolveBackingCell(id, out cell);
+			return cell;
+		}
+
+		/// <summary>
+		/// Clears the override on the active cell so it shows its calculated value again.
+		/// </summary>
+		public void ClearActiveCellViewOverride()
+		{
+			var element = SelectedActiveModelElement;
+			if (element != null && element.IsOverridden)
+			{
+				element.Value = element.CalculatedValue;
+				EditsOccurred = true;
+			}
+		}
+
+		/// <summary>
+		/// Whether tab navigation may stop on the cell: it must be unlocked and shown.
+		/// </summary>
+		public virtual bool CellCanBeTabbedInto(IMatrixCellPresentation cell)
+		{
+			return cell.LockState != CellPresentationLockState.Locked && IsMatrixPosVisibile(cell.CellPosition);
+		}
+
+		#endregion
+
+		#region Editing
+
+		public EditingState EditingState
+		{
+			get { return _editingState; }
+			private set
+			{
+				if (_editingState == value)
+					return;
+				_editingState = value;
+				OnPropertyChanged("EditingState");
+			}
+		}
+
+		/// <summary>
+		/// The editor of the active cell while it is being edited, otherwise null.
+		/// </summary>
+		public IEditControlView ActiveEditControl
+		{
+			get { return _activeEditControl; }
+			private set
+			{
+				_activeEditControl = value;
+				OnPropertyChanged("ActiveEditControl");
+			}
+		}
+
+		public IEditControlView ActiveCellModel
+		{
+			get { return _activeEditControl; }
+		}
+
+		/// <summary>
+		/// Set once a user edit has been made since the last save or clear.
+		/// </summary>
+		public bool EditsOccurred { get; set; }
+
+		/// <summary>
+		/// Opens an editor on the active cell. Locked cells and cells with no model cell cannot be
+		/// edited.
+		/// </summary>
+		public virtual bool BeginEdit(bool makeActive = true)
+		{
+			if (!IsEditable)
+				return false;
+			if (_editingState == EditingState.Editing)
+				return true;
+
+			var presentation = SelectedCellPresentation;
+			if (presentation == null || presentation.LockState == CellPresentationLockState.Locked)
+				return false;
+
+			ICell cell;
+			bool isSubCellElement = false;
+			if (presentation.BoundCellId == null)
+				return false;
+			_calcModelAdaptor.ResolveActiveModelCell(presentation.BoundCellId, out cell);
+			if (cell == null)
+				return false;
+
+			var control = _activeEditControl ?? _services.GetViewModelElementFactory().CreateCellEditControl(this, cell, presentation, _services, isSubCellElement);
+			if (control == null)
+				return false;
+
+			ActiveEditControl = control;
+			EditingState = EditingState.Created;
+			if (!control.BeginEdit(makeActive))
+			{
+				ActiveEditControl = null;
+				EditingState = EditingState.None;
+				return false;
+			}
+			EditingState = EditingState.Editing;
+			return true;
+		}
+
+		/// <summary>
+		/// Writes the editor's value into the cell. A value the editor refuses keeps the edit open
+		/// and returns false.
+		/// </summary>
+		public virtual bool CommitEdit()
+		{
+			var control = _activeEditControl;
+			if (control == null || _editingState == EditingState.None)
+				return true;
+
+			control.PrepareForCommit();
+			if (!control.CommitEdit())
+				return false;
+
+			EditsOccurred = true;
+			EndEdit();
+			return true;
+		}
+
+		public virtual void CancelEdit()
+		{
+			var control = _activeEditControl;
+			if (control != null)
+				control.CancelEdit();
+			EndEdit();
+		}
+
+		private void EndEdit()
+		{
+			ActiveEditControl = null;
+			EditingState = EditingState.None;
+			WantsFocus = true;
+		}
+
+		/// <summary>
+		/// Zero is entered in the active cell as a hard-coded value.
+		/// </summary>
+		public virtual void SetHardCodedZero()
+		{
+			var element = SelectedActiveModelElement;
+			if (element == null)
+				return;
+			element.Value = RuntimeValue.Create(0);
+			EditsOccurred = true;
+		}
+
+		public virtual void Recalculate()
+		{
+			_calcModelAdaptor.Recalculate();
+		}
+
+		public void SendDebugCommand(string cmd)
+		{
+			if (_controller == null)
+				return;
+			var active = Selection.ActiveCell as SelectedRangeViewModel;
+			var viewPos = active == null ? default(ViewPosId) : active.HeadCellViewPosId();
+			_controller.SendDebugCommand(cmd, viewPos, SelectedActiveModelCell);
+		}
+
+		#endregion
+
+		#region Focus and UI events
+
+		public bool WantsFocus
+		{
+			get { return _wantsFocus; }
+			set
+			{
+				_wantsFocus = value;
+				OnPropertyChanged("WantsFocus");
+			}
+		}
+
+		/// <summary>
+		/// Moves the keyboard focus to the given element of this sheet.
+		/// </summary>
+		public void SetFocus(IFocusable focusable)
+		{
+			if (focusable == null)
+				return;
+			focusable.WantsFocus = true;
+		}
+
+		public ISheetUiEventHandler<SheetViewModel> SheetUiEventHandler { get; set; }
+
+		/// <summary>
+		/// Runs one of the sheet's own actions by name, for automated control of the sheet.
+		/// </summary>
+		public virtual void ProcessAutomationCommand(string command, params string[] args)
+		{
+			switch (command)
+			{
+				case "BeginEdit":
+					BeginEdit();
+					break;
+				case "CommitEdit":
+					CommitEdit();
+					break;
+				case "CancelEdit":
+					CancelEdit();
+					break;
+				case "Recalculate":
+					Recalculate();
+					break;
+				case "Refresh":
+					Refresh(true);
+					break;
+				case "SetHardCodedZero":
+					SetHardCodedZero();
+					break;
+				default:
+					throw new NotSupportedException("Unknown sheet automation command: " + command);
+			}
+		}
+
+		#endregion
+
+		#region Evaluation
+
+		public Variant Evaluate(string formula)
+		{
+			return Evaluate(formula, (INavigableByUniformId)null);
+		}
+
+		public Variant Evaluate(string formula, INavigableByUniformId context)
+		{
+			var evaluator = ActiveForm as IContextAwareFormulaEvaluator;
+			if (evaluator == null)
+				return Variant.Empty;
+			return evaluator.Evaluate(formula, context ?? ViewContext);
+		}
+
+		public Variant Evaluate(string formula, IUniformIdSegment context)
+		{
+			var evaluator = ActiveForm as IContextAwareFormulaEvaluator;
+			if (evaluator == null)
+				return Variant.Empty;
+			return evaluator.Evaluate(formula, context);
+		}
+
+		#endregion
+
+		#region ISheetSectionCursorProvider
+
+		public virtual SheetSectionCursor GetCursor(string activeRecordName)
+		{
+			return null;
+		}
+
+		#endregion
+
+		#region ISheetViewModelTarget
+
+		public CellElement CreateCellElement(ILayedOutCell layoutInfo, bool updating)
+		{
+			var viewPos = layoutInfo.ViewPosId;
+			CellElement element;
+			if (_cellsByViewPos.TryGetValue(viewPos, out element))
+			{
+				element.UpdateLayedOutCell(layoutInfo);
+				return element;
+			}
+
+			element = _services.GetViewModelElementFactory().CreateCellElement(this, layoutInfo) as CellElement;
+			if (element == null)
+				return null;
+			_cellsByViewPos[viewPos] = element;
+			Elements.Add(element);
+			foreach (var widget in _services.GetViewModelElementFactory().CreateWidgetElements(this, element))
+			{
+				Elements.Add(widget);
+			}
+			return element;
+		}
+
+		public TextBlockElement CreateTextBlockElement(IHasSheetUniqueId sourceObject, bool updating)
+		{
+			var element = new TextBlockElement(this);
+			Elements.Add(element);
+			return element;
+		}
+
+		public BorderElement CreateBorderElement(LayedOutBorder layoutInfo, bool updating)
+		{
+			var element = new BorderElement(this);
+			Elements.Add(element);
+			return element;
+		}
+
+		public SheetViewModelElement CreateGraphicElement(LayedOutGraphic layoutInfo, bool updating)
+		{
+			var element = new LineGraphicElement(this);
+			Elements.Add(element);
+			return element;
+		}
+
+		public WatermarkElement CreateWatermarkElement(LayedOutTextWatermark layoutInfo, bool updating)
+		{
+			var element = _services.GetViewModelElementFactory().CreateWatermarkElement(this, layoutInfo);
+			_watermarks.Add(element);
+			Elements.Add(element);
+			return element;
+		}
+
+		public ButtonElement CreateButtonCellElement(LayedOutCell layoutInfo, bool updating)
+		{
+			var element = _services.GetViewModelElementFactory().CreateButtonElement(this, layoutInfo) as ButtonElement;
+			if (element != null)
+				Elements.Add(element);
+			return element;
+		}
+
+		public CellGraphicElement CreateCellGraphicElement(LayedOutCell layoutInfo, bool updating)
+		{
+			var element = _services.GetViewModelElementFactory().CreateCellGraphicElement(this, layoutInfo);
+			if (element != null)
+				Elements.Add(element);
+			return element;
+		}
+
+		public BarcodeElement CreateBarcodeElement(LayedOutCell layoutInfo, bool updating)
+		{
+			var element = _services.GetViewModelElementFactory().CreateBarcodeElement(this, layoutInfo) as BarcodeElement;
+			if (element != null)
+				Elements.Add(element);
+			return element;
+		}
+
+		public void ActiveCellChanged()
+		{
+			OnPropertyChanged("ActiveCellView");
+		}
+
+		public void Reset()
+		{
+			if (_editingState != EditingState.None)
+				CancelEdit();
+			_cellsByViewPos.Clear();
+			_watermarks.Clear();
+			Elements.Clear();
+		}
+
+		public virtual void AfterRefresh()
+		{
+			RefreshScrollbars();
+			RefreshNavigableCellRanges();
+			foreach (var item in Selection.SelectedItems)
+				item.UpdateLayout();
+		}
+
+		public virtual void ViewChanged()
+		{
+			RefreshScrollbars();
+		}
+
+		public virtual void UpdateVisibleRange(IList<PositionedRow> visiblePositionedRows, IList<PositionedColumn> visiblePositionedCols)
+		{
+		}
+
+		public virtual void InvalidateRegion(RectInt region)
+		{
+			OnPropertyChanged("Elements");
+		}
+
+		private void LayoutWatermarks()
+		{
+			if (_watermarkProvider == null)
+				return;
+			_controller.LayoutWatermarks(_watermarkProvider.Watermarks);
+		}
+
+		#endregion
+
+		#region Activation and closing
+
+		/// <summary>
+		/// Marks the sheet active and tells the subscribers of <see cref="Activated"/>.
+		/// </summary>
+		public virtual void Activate()
+		{
+			_isActive = true;
+			Activated(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Called when another sheet becomes active: an edit in progress is committed.
+		/// </summary>
+		public virtual void IsBeingDeactivated()
+		{
+			if (_editingState == EditingState.Editing && !CommitEdit())
+				CancelEdit();
+			_isActive = false;
+		}
+
+		public IObservable<IUndoItem> UndoableActionOccured
+		{
+			get { return _undoableActionOccured; }
+		}
+
+		protected void OnUndoableAction(IUndoItem item)
+		{
+			_undoableActionOccured.OnNext(item);
+		}
+
+		public void Close()
+		{
+			InternalClose();
+			Dispose();
+		}
+
+		public bool IsDisposed
+		{
+			get { return _isDisposed; }
+		}
+
+		public void Dispose()
+		{
+			Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+
+		protected virtual void Dispose(bool disposing)
+		{
+			if (_isDisposed)
+				return;
+			_isDisposed = true;
+			if (disposing)
+			{
+				if (_controller != null)
+				{
+					_controller.MarkCellsUnwatched();
+					_controller.Dispose();
+				}
+				_activeCellViewChanged.OnCompleted();
+				_undoableActionOccured.OnCompleted();
+			}
+		}
+
+		#endregion
+
+		/// <summary>
+		/// State of one of the sheet's scroll bars; a change of Value is told to the sheet's
+		/// listeners under the scroll bar's name.
+		/// </summary>
+		public class SheetScrollBar
+		{
+			private readonly SheetViewModel _owner;
+			private readonly string _name;
+			private double _value;
+
+			internal SheetScrollBar(SheetViewModel owner, string name)
+			{
+				_owner = owner;
+				_name = name;
+			}
+
+			public double Minimum { get; set; }
+			public double Maximum { get; set; }
+			public double ViewportSize { get; set; }
+
+			public double Value
+			{
+				get { return _value; }
+				set { SetValue(value, true); }
+			}
+
+			internal void SetValue(double value, bool notify)
+			{
+				if (_value == value)
+					return;
+				_value = value;
+				if (notify)
+					_owner.OnPropertyChanged(_name);
+			}
+		}
+	}
+}
