@@ -12,7 +12,8 @@ namespace Sollavo.Runtime.Presentation
 		Button,
 		CheckBox,
 		Graphic,
-		Barcode
+		Barcode,
+		Dropdown
 	}
 
 	/// <summary>Describes the current state of a cell, Normal being the default but

@@ -9,6 +9,18 @@ namespace System.Linq
     public static class EnumerableExtensions
     {
         /// <summary>
+        /// Each item as many times in a row as count gives for it (none for zero or less).
+        /// </summary>
+        public static IEnumerable<T> RepeatItems<T>(this IEnumerable<T> source, Func<T, int> count)
+        {
+            foreach (var item in source)
+            {
+                for (int i = count(item); i > 0; i--)
+                    yield return item;
+            }
+        }
+
+        /// <summary>
         /// True for a null sequence or one without items.
         /// </summary>
         public static bool IsNullOrEmpty<T>(this IEnumerable<T> source)

@@ -434,7 +434,7 @@ namespace Sollavo.Runtime.Presentation.Layout
 					int recordNum = 1;
 					for (int i = curStartRow; i < curStartRow + data.NumRecords; i++)
 					{
-						if (!GetIsHidden(section.Orientation == SectionOrientation.Vertical ? MatrixAxis.Row : MatrixAxis.Column, section.Start, recordNum))
+						if (!GetIsHidden(section.Orientation == SectionOrientation.Vertical ? MatrixAxis.Row : MatrixAxis.Col, section.Start, recordNum))
 						{
 							numVisibleRecords++;
 						}
@@ -549,7 +549,7 @@ namespace Sollavo.Runtime.Presentation.Layout
 		                int recordNum = 1;
 		                for (int i = curStartRow; i < curStartRow + data.NumRecords; i++)
 		                {
-		                    if (!GetIsHidden(section.Orientation == SectionOrientation.Vertical ? MatrixAxis.Row : MatrixAxis.Column, section.Start, recordNum))
+		                    if (!GetIsHidden(section.Orientation == SectionOrientation.Vertical ? MatrixAxis.Row : MatrixAxis.Col, section.Start, recordNum))
 		                    {
 		                        numVisibleRecords++;
 		                    }
@@ -634,7 +634,7 @@ namespace Sollavo.Runtime.Presentation.Layout
                         int recordNum = 1;
                         for (int i = curStartRow; i < curStartRow + data.NumRecords; i++)
                         {
-                            if (!GetIsHidden(section.Orientation == SectionOrientation.Vertical ? MatrixAxis.Row : MatrixAxis.Column, section.Start, recordNum))
+                            if (!GetIsHidden(section.Orientation == SectionOrientation.Vertical ? MatrixAxis.Row : MatrixAxis.Col, section.Start, recordNum))
                             {
                                 numVisibleRecords++;
                             }
@@ -894,7 +894,7 @@ namespace Sollavo.Runtime.Presentation.Layout
                                 int christ = forcedRecord ? 1 : colSection.Cursor.SectionPosToRecord(sectionCol);
                                 RowColDimension r = new RowColDimension()
                                 {
-                                    Size = (forcedRecord && !ShowHiddenRowsAndColumns) || GetIsHidden(MatrixAxis.Column, srcIndex + j, christ) ? Dimension.Zero : blk[j].Width,
+                                    Size = (forcedRecord && !ShowHiddenRowsAndColumns) || GetIsHidden(MatrixAxis.Col, srcIndex + j, christ) ? Dimension.Zero : blk[j].Width,
                                     Id = new RowColId(sectionNumber, srcIndex + j, christ),
                                     RowColNumber = index++
                                 };
@@ -992,7 +992,7 @@ namespace Sollavo.Runtime.Presentation.Layout
 		{
             // Records the hidden state on the format as a side effect; a size override from the
             // cell in row 1 of the column wins over the format width.
-            colFormat.IsCurrentlyHidden = GetIsHidden(MatrixAxis.Column, colNumber, colFormat.Hidden);
+            colFormat.IsCurrentlyHidden = GetIsHidden(MatrixAxis.Col, colNumber, colFormat.Hidden);
 			ICell cell;
 			PortableId portableId = CreatePortableMatrixId(MatrixPos.Create(1, colNumber));
 			_calcModelAdaptor.ResolveBackingCell(portableId, out cell);

@@ -337,6 +337,14 @@ namespace Sollavo.Runtime.Presentation.Layout
 			return new MatrixPos(rowVal, colVal);
 		}
 
+		/// <summary>
+		/// The positioned cell with that sheet id, or null when the id is not a positioned cell's.
+		/// </summary>
+		public IPositionedCellPresentation ToPositionedPos(ViewPosId sheetElement)
+		{
+			return Sheet.PositionedCells.FirstOrDefault(c => c.SheetUniqueId.Equals(sheetElement));
+		}
+
 		public bool MatrixPosVisible(ViewPosId sheetElement)
 		{
 			// Only the Index is compared here, unlike the full Equals in ToViewMatrixPos. If there
@@ -389,7 +397,7 @@ namespace Sollavo.Runtime.Presentation.Layout
 
 		public bool IsColVisible(int col)
 		{
-			return GetRowColVisibility(MatrixAxis.Column, col);
+			return GetRowColVisibility(MatrixAxis.Col, col);
 		}
 
 		public bool GetRowColVisibility(MatrixAxis axis, int rowColIndex)
@@ -418,7 +426,7 @@ namespace Sollavo.Runtime.Presentation.Layout
 			ResetLayout(); // changing the viewport forces us to re-generate all the cells.
 
 			// and ask for all changes to the cells on the page...
-			_matrixCellPresentationChanges.Inner = Sheet.MatrixCellChanges(VisibleRange);
+			_matrixCellPresentationChanges.Inner = Sheet.MatrixCellChanges(new[] { VisibleRange });
 		}
 
 		#endregion

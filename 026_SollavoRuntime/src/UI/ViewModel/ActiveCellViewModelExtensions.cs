@@ -1,3 +1,4 @@
+using System.Linq;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.UniformIds;

@@ -58,11 +58,12 @@ namespace Sollavo.Runtime.UI.ViewModel
             var isMasterPastApproval = false;
             var waterMark = "";
 
-            if (form?.Metadata != null)
+            var metadata = (form as IHasMetadata)?.Metadata;
+            if (metadata != null)
             {
-                if (form.Metadata.HasValue(FormMasterMetadata.ApprovalVersion))
+                if (metadata.HasValue(FormMasterMetadata.ApprovalVersion))
                 {
-                    var approvalVersionString = form.Metadata.GetValue(FormMasterMetadata.ApprovalVersion).ToString();
+                    var approvalVersionString = metadata.GetValue(FormMasterMetadata.ApprovalVersion).ToString();
                     // A value that does not parse, such as a non-numeric string, leaves the major
                     // version at 0, which never counts as approved.
                     var approvalMajorVersion = 0;
@@ -80,9 +81,9 @@ namespace Sollavo.Runtime.UI.ViewModel
                     }
                 }
 
-                if (form.Metadata.HasValue(FormMasterMetadata.Watermark))
+                if (metadata.HasValue(FormMasterMetadata.Watermark))
                 {
-                    waterMark = form.Metadata.GetValue(FormMasterMetadata.Watermark).ToString();
+                    waterMark = metadata.GetValue(FormMasterMetadata.Watermark).ToString();
                 }
             }
 

@@ -21,6 +21,15 @@ namespace Sollavo.Runtime.UI.ViewModel
 		Down,
 		Left,
 		Right,
+
+		// The names the sheet layout asks by.
+		FirstItem = StartLocation,
+		NextItem = Forward,
+		PriorItem = Backward,
+		LastItem = Right + 1,
+		FirstInList,
+		LastInList,
+		Unknown,
 	}
 
 	public enum ViewLocationHints

@@ -34,6 +34,19 @@ namespace System.Collections.Generic
             return result;
         }
         /// <summary>
+        /// The index of the first item that matches, or -1.
+        /// </summary>
+        public static int FindIndex<T>(this IList<T> list, Predicate<T> match)
+        {
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (match(list[i]))
+                    return i;
+            }
+            return -1;
+        }
+
+        /// <summary>
         /// The last item of the list.
         /// </summary>
         public static T LastItem<T>(this IList<T> list)

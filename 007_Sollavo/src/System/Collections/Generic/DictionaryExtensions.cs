@@ -18,6 +18,20 @@ namespace System.Collections.Generic
         }
 
         /// <summary>
+        /// As GetOrAdd, with a factory that is given the key.
+        /// </summary>
+        public static TValue GetOrAdd<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, Func<TKey, TValue> createValue)
+        {
+            TValue value;
+            if (!dictionary.TryGetValue(key, out value))
+            {
+                value = createValue(key);
+                dictionary.Add(key, value);
+            }
+            return value;
+        }
+
+        /// <summary>
         /// Adds each item under the key the selector gives it; a key already present throws, as
         /// Add does.
         /// </summary>

@@ -142,7 +142,7 @@ namespace Sollavo.Runtime.Presentation.Rendering.Standard {
                 if (ft == null) continue;
 
                 // align the font's baseline to device pixel and calculate printing pos
-                textChunk.PrintLocation = (textChunk.DrawPos.ToDevicePrecise(_viewDef));
+                textChunk.PrintLocation = (_viewDef.ToDevicePrecise(textChunk.DrawPos));
                 ftList.Add(Tuple.Create(textChunk, ft));
 
                 if (ft.Baseline > maxBaseline)
@@ -222,7 +222,7 @@ namespace Sollavo.Runtime.Presentation.Rendering.Standard {
                 if (ft == null) continue;
 
                 // align the font's baseline to device pixel and calculate printing pos
-                textChunk.PrintLocation = textChunk.DrawPos.ToDevicePrecise(_viewDef);
+                textChunk.PrintLocation = _viewDef.ToDevicePrecise(textChunk.DrawPos);
                 double allowedWidthPixels = chunkAutosizeScale.DimensionToDoublePixels(textChunk.BoundingRect.Width);
                 // Half a pixel of tolerance stops rounding noise from causing a retry.
                 if (ft.Width > allowedWidthPixels + 0.5) {

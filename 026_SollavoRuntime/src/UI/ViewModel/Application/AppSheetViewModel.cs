@@ -956,7 +956,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Application
             // The flag suppresses SetRecordNumberBasedOnUISelection while the selection is moved
             // in code, so the change does not feed back into RecordNumber.
             _internalSelection = true;
-            this.Selection.AddSelection(mergedRange, isPrimary: true);
+            this.Selection.AddSelection(mergedRange, clearFirst: true);
             _internalSelection = false;
 
             if (this.SelectedCellPresentation.LockState == CellPresentationLockState.Unlocked)
@@ -1019,7 +1019,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Application
             var validCols = new List<int>();
             foreach (var col in presRange.Select(x => x.CellPosition.Column).Distinct())
             {
-                if (GetRowColVisibility(MatrixAxis.Column, col))
+                if (GetRowColVisibility(MatrixAxis.Col, col))
                 {
                     validCols.Add(col);
                 }
@@ -1674,7 +1674,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Application
             Sheet.Recalculate();
 
             RecordNumber = record;
-            Refresh(force: true);
+            Refresh(forceRefresh: true);
         }
 
         public override void SetHardCodedZero()

@@ -34,9 +34,10 @@ namespace Sollavo.Runtime.UI.ViewModel.DataDescriptors
 
 			// Shown as "Unknown" when the form's metadata has no master location.
 			var masterLocation = "Unknown";
-			if (form.Metadata.HasValue(FormsetMetadata.MasterLocation))
+			var formMetadata = ((IHasMetadata)form).Metadata;
+			if (formMetadata.HasValue(FormsetMetadata.MasterLocation))
 			{
-				masterLocation = form.Metadata[FormsetMetadata.MasterLocation].AsString;
+				masterLocation = formMetadata[FormsetMetadata.MasterLocation].AsString;
 			}
 			this.AddData("SFSFMZ Location", masterLocation);
 

@@ -73,7 +73,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
                 if (_sheetPresentation == null)
                     return false;
 
-                if (axis == MatrixAxis.Rows)
+                if (axis == MatrixAxis.Row)
                     return _sheetPresentation.RowFormats?.GetFormat(index).Hidden ?? false;
 
                 return _sheetPresentation.ColFormats?.GetFormat(index).Hidden ?? false;
@@ -119,7 +119,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
                 case BindingAction.Add:
                     var topLeft = firstCell.Range.UpperLeftCell;
                     // The binding is keyed by the top-left row or column of the cell's range.
-                    var val = matrixAxis == MatrixAxis.Rows ? topLeft.Row : topLeft.Column;
+                    var val = matrixAxis == MatrixAxis.Row ? topLeft.Row : topLeft.Column;
 
                     var bindingData = new RowColVisibilityBinding(matrixAxis, val, id);
                     _sheetPresentation.AddRowColVisibilityBinding(bindingData);

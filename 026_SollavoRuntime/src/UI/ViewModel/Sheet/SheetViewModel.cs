@@ -7,11 +7,13 @@ using System.Windows;
 using System.Windows.Media;
 using Sollavo.Core;
 using Sollavo.Core.Layout;
+using Sollavo.Core.Data;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Presentation.Layout;
 using Sollavo.Runtime.Structure.Forms;
+using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.UI.ViewModel.Sheet.Elements;
@@ -26,7 +28,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 	/// graphics, watermarks), the selection and the active cell, the cell editor while a cell is
 	/// edited, and hands layout and refresh work to its <see cref="SheetViewModelController"/>.
 	/// </summary>
-	public abstract class SheetViewModel : SimpleSheetViewModelBase, ISheetViewModel, ISheetViewModelTarget, IFocusable, ISupportUiEventHandler<SheetViewModel>, ISheetSectionCursorProvider
+	public abstract class SheetViewModel : SimpleSheetViewModelBase, ISheetViewModel, ISheetViewModelTarget, IFocusable, ISupportUiEventHandler<SheetViewModel>, ISheetSectionCursorProvider, IHasSelectedActiveModelCell
 	{
 		private readonly ISheetPresentation _presentation;
 		private readonly ICalcModelAdaptor _calcModelAdaptor;
@@ -83,6 +85,16 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 		/// Raised each time the sheet becomes the active sheet of its form.
 		/// </summary>
 		public event EventHandler Activated = (s, e) => { };
+
+		/// <summary>
+		/// Raised when an editor is about to commit a new value into a cell.
+		/// </summary>
+		public event EventHandler<EventArgs<ICell>> CellCommiting = (s, e) => { };
+
+		public void NotifyCellCommiting(EventArgs<ICell> args)
+		{
+			CellCommiting(this, args);
+		}
 
 		#endregion
 
@@ -169,11 +181,15 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 		}
 
 		/// <summary>
-		/// The form that the sheet's view context resolves to.
+		/// The form that the sheet's view context belongs to.
 		/// </summary>
-		public IForm ActiveForm
+		public virtual IForm ActiveForm
 		{
-			get { return ViewContext as IForm; }
+			get
+			{
+				var sheet = ViewContext as ISheet;
+				return sheet != null ? sheet.Form : ViewContext as IForm;
+			}
 		}
 
 		public bool ShowHiddenRowsAndColumns
@@ -296,7 +312,9 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 
 		public IEnumerable<CellElement> GetCellsInRange(MatrixRange range)
 		{
-			return Cells.Where(c => c.LayedOutMatrixPos.HasValue && range.Contains(c.LayedOutMatrixPos.Value));
+			if (_controller == null)
+				return Enumerable.Empty<CellElement>();
+			return _cellsByViewPos.Where(kv => range.Contains(_controller.ToViewMatrixPos(kv.Key))).Select(kv => kv.Value).ToList();
 		}
 
 		public bool ScrollIntoView(MatrixRange range)
@@ -319,6 +337,99 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 
 		#endregion
 
+		/// <summary>
+		/// The event aggregator the sheet publishes its messages through.
+		/// </summary>
+		public Prism.Events.IEventAggregator EventAggregator { get; set; }
+
+		/// <summary>
+		/// Whether a sheet with record sections shows one record at a time.
+		/// </summary>
+		public virtual bool IsRecordBased
+		{
+			get { return false; }
+		}
+
+		/// <summary>
+		/// A click on a check box cell commits the new value at once.
+		/// </summary>
+		public bool CommitCheckBoxChangesImmediately { get; set; }
+
+		/// <summary>
+		/// The cell editor shows the cell's formula rather than its value.
+		/// </summary>
+		public bool ShowFormulaInCellEditor { get; set; }
+
+		/// <summary>
+		/// While set, a committed edit does not recalculate the formset.
+		/// </summary>
+		public bool LockEditUpdates { get; set; }
+
+		public void SetGlobalName(string identifier, IUniformId uniformId)
+		{
+			_calcModelAdaptor.SetGlobalName(identifier, uniformId);
+		}
+
+		/// <summary>
+		/// Redraws a cell whose value an edit has just changed.
+		/// </summary>
+		public void InvalidateCell(ICell cell, RuntimeValue newValue)
+		{
+			if (_controller != null)
+				_controller.CellValueUpdated(cell, newValue);
+		}
+
+		public void HandleHideRowOrColBinding(IUniformId uniformId, MatrixAxis axis, BindingAction action)
+		{
+			if (_controller != null)
+				_controller.HandleRowColVisibility(uniformId, axis, action);
+		}
+
+		/// <summary>
+		/// Turns a point of the sheet control into a point of the scrolled sheet.
+		/// </summary>
+		public Point NormalizeToScrollPosition(Point pt)
+		{
+			return new Point(pt.X + HorizontalScrollBar.Value, pt.Y + VerticalScrollBar.Value);
+		}
+
+		/// <summary>
+		/// Where the active cell is on the sheet, in device pixels; empty with no active cell.
+		/// </summary>
+		public RectInt GetActiveCellLocation()
+		{
+			var range = Selection.ActiveCell as SelectedRangeViewModel;
+			if (range != null)
+				return range.Position;
+			var positioned = Selection.ActiveCell as SelectedPositionedCellViewModel;
+			if (positioned != null)
+				return positioned.Position;
+			return RectInt.Empty;
+		}
+
+		/// <summary>
+		/// The view position of the active cell: the head of the active range or the positioned
+		/// cell's sheet id.
+		/// </summary>
+		public ViewPosId ActiveViewPosition
+		{
+			get
+			{
+				var range = Selection.ActiveCell as SelectedRangeViewModel;
+				if (range != null)
+					return range.HeadCellViewPosId();
+				var positioned = Selection.ActiveCell as SelectedPositionedCellViewModel;
+				if (positioned != null && positioned.Cell != null)
+					return positioned.Cell.SheetUniqueId;
+				return default(ViewPosId);
+			}
+		}
+
+		/// <summary>
+		/// Moves the sheet to the form's start cell when the sheet opens.
+		/// </summary>
+		public IStartCellProcessor StartCellProcessor { get; set; }
+
 		#region Hit testing
 
 		/// <summary>
@@ -328,8 +439,8 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 		/// </summary>
 		public ICellPresentation HitTestCell(Point pt, out MatrixPos matrixPos, out MatrixRange matrixRange)
 		{
-			matrixPos = MatrixPos.Invalid;
-			matrixRange = MatrixRange.Invalid;
+			matrixPos = MatrixPos.InvalidCell;
+			matrixRange = MatrixRange.InvalidRange;
 			if (SheetLayout == null)
 				return null;
 
@@ -577,6 +688,44 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 		public bool EditsOccurred { get; set; }
 
 		/// <summary>
+		/// Set when the user explicitly entered edit mode in the cell editor (arrow keys then move
+		/// the caret instead of the active cell); cleared when an edit begins or ends.
+		/// </summary>
+		public bool EnteredEditMode { get; set; }
+
+		/// <summary>
+		/// The text being edited, as the last editor to change it reported it.
+		/// </summary>
+		public string EditText { get; private set; }
+
+		/// <summary>
+		/// An editor (cell editor or formula bar) reports its text; the active cell editor is kept
+		/// in step with it.
+		/// </summary>
+		public void ReportEditTextChanged(string text)
+		{
+			EditText = text;
+			var control = _activeEditControl;
+			if (control != null && control.Text != text)
+				control.Text = text;
+			OnPropertyChanged("EditText");
+		}
+
+		/// <summary>
+		/// An editor reports its selection; the active cell editor takes the same selection.
+		/// </summary>
+		public void ReportEditTextSelectionChanged(int selectionStart, int selectionLength)
+		{
+			var control = _activeEditControl;
+			if (control == null)
+				return;
+			if (control.SelectionStart != selectionStart)
+				control.SelectionStart = selectionStart;
+			if (control.SelectionLength != selectionLength)
+				control.SelectionLength = selectionLength;
+		}
+
+		/// <summary>
 		/// Opens an editor on the active cell. Locked cells and cells with no model cell cannot be
 		/// edited.
 		/// </summary>
@@ -604,6 +753,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 				return false;
 
 			ActiveEditControl = control;
+			EnteredEditMode = false;
 			EditingState = EditingState.Created;
 			if (!control.BeginEdit(makeActive))
 			{
@@ -644,6 +794,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 
 		private void EndEdit()
 		{
+			EnteredEditMode = false;
 			ActiveEditControl = null;
 			EditingState = EditingState.None;
 			WantsFocus = true;
@@ -670,9 +821,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 		{
 			if (_controller == null)
 				return;
-			var active = Selection.ActiveCell as SelectedRangeViewModel;
-			var viewPos = active == null ? default(ViewPosId) : active.HeadCellViewPosId();
-			_controller.SendDebugCommand(cmd, viewPos, SelectedActiveModelCell);
+			_controller.SendDebugCommand(cmd, ActiveViewPosition, SelectedActiveModelCell);
 		}
 
 		#endregion
@@ -771,7 +920,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 
 		public CellElement CreateCellElement(ILayedOutCell layoutInfo, bool updating)
 		{
-			var viewPos = layoutInfo.ViewPosId;
+			var viewPos = layoutInfo.SheetUniqueId;
 			CellElement element;
 			if (_cellsByViewPos.TryGetValue(viewPos, out element))
 			{

@@ -19,6 +19,7 @@ using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Runtime.Structure.Forms.Client;
+using Sollavo.Runtime.UI.ViewModel;
 using Sollavo.Runtime.UI.ViewModel.Sheet;
 using Sollavo.Runtime.UI.ViewModel.Sheet.DesignTime;
 using Sollavo.Runtime.UI.ViewModel.Sheet.Elements;
@@ -718,7 +719,7 @@ namespace Sollavo.Runtime.UI.Views.Controls
 			var containsHideCol = cell.Formula.ContainsIgnoreCase("HIDECOL");
 			if (containsHideRow || containsHideCol)
 			{
-				Sheet.HandleHideRowOrColBinding(cell.UniformId, containsHideRow ? MatrixAxis.Row : MatrixAxis.Column, action);
+				Sheet.HandleHideRowOrColBinding(cell.UniformId, containsHideRow ? MatrixAxis.Row : MatrixAxis.Col, action);
 			}
 		}
 

@@ -236,7 +236,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.DesignTime
 		/// <returns></returns>
 		public IUniformId ResolveRelativeId(IUniformId id)
 		{
-			return id.MakeNonRelative(_sheet);
+			return _sheet.MakeNonRelative(id);
 		}
 
 		private void FormsetRecalculated(EventArgs e)
@@ -284,7 +284,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.DesignTime
 			if (cellId != null)
 			{
 				// get the cell reference
-				var nonRelativeId = cellId.MakeNonRelative(sheet);
+				var nonRelativeId = sheet.MakeNonRelative(cellId);
 				// If the id points at a link element, its indirect reference is followed to the
 				// target cell. Otherwise the non-relative id itself is looked up.
 				var linkCell = sheet.Form.Formset.ResolveId(nonRelativeId) as IHasIndirectReference;
@@ -312,7 +312,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.DesignTime
 			cell = new CellBaseWithTrampoline(() => CreateRealCell(sheet, cellId), DefaultReadOnlyCell);
 			// The returned id is the non-relative form, matching the id under which CreateRealCell
 			// will create the cell.
-			return cellId.MakeNonRelative(sheet);
+			return sheet.MakeNonRelative(cellId);
 		}
 
 		private static ICell CreateRealCell(ISheet sheet, IUniformId cellId)

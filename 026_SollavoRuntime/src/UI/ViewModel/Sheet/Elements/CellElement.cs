@@ -1,5 +1,6 @@
 namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
 {
+    using System;
     using System.Collections.Generic;
     using System.Diagnostics;
     using System.Windows;

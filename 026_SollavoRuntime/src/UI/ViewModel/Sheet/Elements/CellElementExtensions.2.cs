@@ -5,6 +5,7 @@ using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Calculation.Values.Tables;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Active;
+using Sollavo.Runtime.Structure.Forms.Client;
 
 namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
 {
