@@ -428,6 +428,23 @@ namespace Sollavo.Runtime.Presentation.Layout
 		}
 
 		/// <summary>
+		/// Where a range prints: its rectangle in unrounded device pixels; empty when the range is
+		/// not on the sheet.
+		/// </summary>
+		public RectFloat MatrixRangeToPrintLocation(MatrixRange range)
+		{
+			PositionedRow top, bottom;
+			PositionedColumn left, right;
+			if (!_rowsByNumber.TryGetValue(range.Row1, out top) || !_rowsByNumber.TryGetValue(range.Row2, out bottom)
+				|| !_colsByNumber.TryGetValue(range.Column1, out left) || !_colsByNumber.TryGetValue(range.Column2, out right))
+			{
+				return new RectFloat(0, 0, 0, 0);
+			}
+			return new RectFloat((float)left.StartDoublePixel, (float)top.StartDoublePixel,
+				(float)(right.EndDoublePixel - left.StartDoublePixel), (float)(bottom.EndDoublePixel - top.StartDoublePixel));
+		}
+
+		/// <summary>
 		/// A range that is not on the sheet gives an empty screen rectangle and an invalid model
 		/// rectangle.
 		/// </summary>

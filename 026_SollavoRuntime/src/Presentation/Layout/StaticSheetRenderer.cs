@@ -487,7 +487,7 @@ namespace Sollavo.Runtime.Presentation.Layout
             // This mutates the cell itself, so the right alignment persists after this render.
             if (toDecorate.BoundCell.IsHardCodedZero())
             {
-                toDecorate.HorizontalAlignment = Structure.HorizontalAlignment.Right;
+                toDecorate.HorizontalAlignment = Sollavo.Runtime.Presentation.HorizontalAlignment.Right;
             }
 
             return toDecorate;
@@ -535,15 +535,15 @@ namespace Sollavo.Runtime.Presentation.Layout
 
                 switch (cell.Cell.HorizontalAlignment)
                 {
-                    case Structure.HorizontalAlignment.Left:
-                    case Structure.HorizontalAlignment.General:                                          
+                    case Sollavo.Runtime.Presentation.HorizontalAlignment.Left:
+                    case Sollavo.Runtime.Presentation.HorizontalAlignment.General:                                          
                         clippingRect = new RectDimension(textBlock.ClippingRect.Left + xOffset + _offset32,
                             textBlock.ClippingRect.Top + yOffset,
                             textBlock.ClippingRect.Width - xOffset - _offset32,
                             textBlock.ClippingRect.Height);
                         break;
-                    case Structure.HorizontalAlignment.Center:
-                    case Structure.HorizontalAlignment.CenterAcrossCells:
+                    case Sollavo.Runtime.Presentation.HorizontalAlignment.Center:
+                    case Sollavo.Runtime.Presentation.HorizontalAlignment.CenterAcrossCells:
                         // Centered text splits the offset. The left edge moves by half of
                         // xOffset+_offset32, and the width shrinks by the same half, so the center
                         // shifts only slightly.
@@ -552,7 +552,7 @@ namespace Sollavo.Runtime.Presentation.Layout
                             textBlock.ClippingRect.Width - (xOffset + _offset32) / 2,
                             textBlock.ClippingRect.Height);
                         break;
-                    case Structure.HorizontalAlignment.Right:
+                    case Sollavo.Runtime.Presentation.HorizontalAlignment.Right:
                         clippingRect = new RectDimension(textBlock.ClippingRect.Left + xOffset + _offset32,
                             textBlock.ClippingRect.Top + yOffset,
                             textBlock.ClippingRect.Width - xOffset - _offset32,

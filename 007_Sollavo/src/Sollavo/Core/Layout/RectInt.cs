@@ -28,6 +28,10 @@ namespace Sollavo.Core.Layout
 
 		public int Height { get; set; }
 
+		public int X => Left;
+
+		public int Y => Top;
+
 		public bool IsEmpty => Width <= 0 || Height <= 0;
 
 		public bool Equals(RectInt other)
