@@ -58,11 +58,12 @@ namespace Sollavo.Runtime.UI.ViewModel
             var isMasterPastApproval = false;
             var waterMark = "";
 
-            if (form?.Metadata != null)
+            var metadata = (form as IHasMetadata)?.Metadata;
+            if (metadata != null)
             {
-                if (form.Metadata.HasValue(FormMasterMetadata.ApprovalVersion))
+                if (metadata.HasValue(FormMasterMetadata.ApprovalVersion))
                 {
-                    var approvalVersionString = form.Metadata.GetValue(FormMasterMetadata.ApprovalVersion).ToString();
+                    var approvalVersionString = metadata.GetValue(FormMasterMetadata.ApprovalVersion).ToString();
                     // A value that does not parse, such as a non-numeric string, leaves the major
                     // version at 0, which never counts as approved.
                     var approvalMajorVersion = 0;
@@ -80,9 +81,9 @@ namespace Sollavo.Runtime.UI.ViewModel
                     }
                 }
 
-                if (form.Metadata.HasValue(FormMasterMetadata.Watermark))
+                if (metadata.HasValue(FormMasterMetadata.Watermark))
                 {
-                    waterMark = form.Metadata.GetValue(FormMasterMetadata.Watermark).ToString();
+                    waterMark = metadata.GetValue(FormMasterMetadata.Watermark).ToString();
                 }
             }
 
@@ -167,6 +168,24 @@ namespace Sollavo.Runtime.UI.ViewModel
             }
 
             return BuildView(owner, info, viewContext, info.SheetPresentation);
+        }
+
+        /// <summary>
+        /// The presentation cells of the view whose bound cell, resolved in the view context, is
+        /// the element.
+        /// </summary>
+        public IEnumerable<IUniformId> GetViewLocations(Guid sheetViewId, INavigableByUniformId viewContext, IUniformId element)
+        {
+            var presentation = GetSheetInfo(sheetViewId).SheetPresentation;
+            var cells = presentation.PositionedCells.Cast<ICellPresentation>().Concat(presentation.SpreadsheetCells.Items);
+            foreach (var cell in cells)
+            {
+                if (cell.BoundCellId == null)
+                    continue;
+                var resolved = viewContext.ResolveId(cell.BoundCellId);
+                if (resolved != null && resolved.UniformId.Matches(element))
+                    yield return cell.UniformId;
+            }
         }
 
         protected abstract ISimpleSheetViewModel BuildView(TOwner owner, ISheetViewInfo viewInfo,

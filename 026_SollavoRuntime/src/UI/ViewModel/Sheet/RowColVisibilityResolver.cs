@@ -28,7 +28,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
         private readonly ILayedOutCellResolver _layedOutCellResolver;
         private readonly Dictionary<MatrixAxis, Dictionary<int, IRuntimeElement>> _visibilityElements = new Dictionary<MatrixAxis, Dictionary<int, IRuntimeElement>>();
         private readonly ISheetPresentation _sheetPresentation;
-        private readonly Subject<Unit> _redrawRequired = new Subject<Unit>();
+        private readonly Subject<UnusedType> _redrawRequired = new Subject<UnusedType>();
         private bool _disposed;
 
         public RowColVisibilityResolver(ISheetPresentation sheetPresentation, ICalcModelAdaptor calcModelAdaptor,
@@ -45,7 +45,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
             BindAndWatchElements(_sheetPresentation.RowColBindings);
         }
 
-        public IObservable<Unit> RedrawRequired => _redrawRequired;
+        public IObservable<UnusedType> RedrawRequired => _redrawRequired;
 
         public bool GetIsVisible(MatrixAxis axis, int index)
         {
@@ -73,7 +73,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
                 if (_sheetPresentation == null)
                     return false;
 
-                if (axis == MatrixAxis.Rows)
+                if (axis == MatrixAxis.Row)
                     return _sheetPresentation.RowFormats?.GetFormat(index).Hidden ?? false;
 
                 return _sheetPresentation.ColFormats?.GetFormat(index).Hidden ?? false;
@@ -119,7 +119,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
                 case BindingAction.Add:
                     var topLeft = firstCell.Range.UpperLeftCell;
                     // The binding is keyed by the top-left row or column of the cell's range.
-                    var val = matrixAxis == MatrixAxis.Rows ? topLeft.Row : topLeft.Column;
+                    var val = matrixAxis == MatrixAxis.Row ? topLeft.Row : topLeft.Column;
 
                     var bindingData = new RowColVisibilityBinding(matrixAxis, val, id);
                     _sheetPresentation.AddRowColVisibilityBinding(bindingData);
@@ -204,7 +204,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
         /// </summary>
         private void SetRefreshRequiredBecauseOfUpdate(ICell cell)
         {
-            _redrawRequired.OnNext(Unit.Default);
+            _redrawRequired.OnNext(UnusedType.Value);
         }
     }
 }

@@ -1,5 +1,6 @@
 namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
 {
+    using System;
     using System.Collections.Generic;
     using System.Diagnostics;
     using System.Windows;
@@ -7,7 +8,6 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
     using Calculation.Formatting;
     using Calculation.Values;
     using Core.Layout;
-    using Core.Media;
     using Presentation;
     using Presentation.Layout;
 

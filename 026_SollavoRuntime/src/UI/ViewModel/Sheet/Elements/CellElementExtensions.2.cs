@@ -5,10 +5,11 @@ using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Calculation.Values.Tables;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Active;
+using Sollavo.Runtime.Structure.Forms.Client;
 
 namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
 {
-    public static class CellElementExtensions
+    public static partial class CellElementExtensions
     {
         /// <summary>
         /// True when the bound element reports itself customized, or when the cell's row and column
