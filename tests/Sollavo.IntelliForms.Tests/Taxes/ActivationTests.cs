@@ -14,13 +14,11 @@ namespace Sollavo.IntelliForms.Tests.Taxes
 {
     /// <summary>
     /// The activation dialog's logic stays a real check: the shipped product table is empty, so a
-    /// made-up code is refused; the demo-client rules are shown with a product table the test
-    /// makes.
+    /// made-up code is refused, and no test makes a code that passes it.
     /// </summary>
     public class ActivationTests
     {
         private const string InvalidCode = "An invalid activation code was entered. \nPlease check your code and re-enter.";
-        private const string ClientMismatch = "The client ID for this code does not match \nthe client ID of previously entered code(s).";
 
         private class NoStorage : IPreferencesStorage
         {
@@ -69,34 +67,15 @@ namespace Sollavo.IntelliForms.Tests.Taxes
         }
 
         [Fact]
-        public void DemoClientRulesHold()
+        public void PayrollGroupSeedsAreRefusedEvenWhenTheTableListsThem()
         {
             // seed, group, components, root, standalone, taxprep, description, program code
-            var table = "430100,Federal,,root,N,1,Federal 1040,101,\n" +
-                        "430110,Federal,,root,Y,1,Federal 1040 Standalone,111,\n" +
-                        "430206,Payroll,,root,Y,1,Payroll W2,206,\n";
-            var lookup = new ProductCodeLookup(new MemoryStream(Encoding.UTF8.GetBytes(table)));
-            var model = Create(lookup);
+            var table = "430206,Payroll,,root,Y,1,Payroll W2,206,\n";
+            var model = Create(new ProductCodeLookup(new MemoryStream(Encoding.UTF8.GetBytes(table))));
 
-            // An evaluation code (customer 009990000) is accepted and shown as an evaluation.
-            Assert.True(Enter(model, "00999-00004-30100-00001"));
-            Assert.Equal("Evaluation Federal 1040", model.AcceptedCodes.Single().ProgramDescription);
-            Assert.True(model.ActivateCodesCommand.CanExecute(null));
-
-            // A standalone product of a real customer replaces the evaluation codes.
-            Assert.True(Enter(model, "12345-67894-30110-00002"));
-            Assert.Equal("Federal 1040 Standalone", model.AcceptedCodes.Single().ProgramDescription);
-
-            // After a real customer's code, evaluation codes and other customers are refused.
-            Assert.False(Enter(model, "00999-00004-30100-00003"));
-            Assert.Equal(InvalidCode, model.ErrorMessage);
-            Assert.False(Enter(model, "55555-55554-30100-00004"));
-            Assert.Equal(ClientMismatch, model.ErrorMessage);
-
-            // Seeds of the third payroll group are refused even though the table lists them.
             Assert.False(Enter(model, "12345-67894-30206-00005"));
             Assert.Equal(InvalidCode, model.ErrorMessage);
-            Assert.Single(model.AcceptedCodes);
+            Assert.Empty(model.AcceptedCodes);
         }
     }
 }
