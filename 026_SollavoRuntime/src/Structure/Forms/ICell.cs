@@ -1,3 +1,4 @@
+using Sollavo.Runtime.Calculation.Formulas;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Runtime.UniformIds;
@@ -28,6 +29,8 @@ namespace Sollavo.Runtime.Structure.Forms
         RuntimeValue EnteredValue { get; }
         RuntimeValue CalculatedValue { set; get; }
         RuntimeValue Value { set; get; }
+
+        IActiveFormulaSlot FormulaSlot { get; }
 
         string GetCellName();
     }

@@ -116,9 +116,9 @@ namespace Sollavo.Runtime.Structure.Forms
             using (var csvWriter = new CsvWriter(writer))
             {
                 csvWriter.WriteLine("Form", "Instance", "Sheet", "Position", "CalculatedValue", "EnteredValue", "Formula");
-                foreach (var form in formset.Forms.SortedItems)
+                foreach (var form in ((IFormProvider)formset).Forms.SortedItems)
                 {
-                    foreach (var sheet in form.Sheets.SortedItems)
+                    foreach (var sheet in ((ISheetProvider)form).Sheets.SortedItems)
                     {
                         foreach (var calc in sheet.SpreadsheetCells.Items)
                         {

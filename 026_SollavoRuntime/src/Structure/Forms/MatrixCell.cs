@@ -218,14 +218,14 @@ namespace Sollavo.Runtime.Structure.Forms
 								newCellDataArray.GetItem(pair.Position).Value = pair.Item.EnteredValue;
 						}
 						//finally set new cell's calculated value
-						_cellData.CalculatedValue = RuntimeValueProxy.Proxy.CreateValue(newCellDataArray);
+						_cellData.CalculatedValue = RuntimeValueProxy.Proxy.CreateValue((ICellDataArray)newCellDataArray);
 					}
 					else
 					{
 						//create new underlying ValueArray to avoid multiple cells resuing the SAME underlying array
 						//updating one will update all the others
 						var newCellDataArray = new CellDataArray(Reference.Node, dataBase.ValueArray);
-						_cellData.CalculatedValue = RuntimeValueProxy.Proxy.CreateValue(newCellDataArray);
+						_cellData.CalculatedValue = RuntimeValueProxy.Proxy.CreateValue((ICellDataArray)newCellDataArray);
 					}
 				}
 			}

@@ -341,7 +341,7 @@ namespace Sollavo.Runtime.Structure.Forms
 			set
 			{
 				// Renaming goes through the parent's sheet collection, which re-keys the sheet.
-				Parent.Sheets.ChangeKey(Name, value);
+				((ISheetProvider)Parent).Sheets.ChangeKey(Name, value);
 			}
 		}
 

@@ -81,7 +81,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
 			}
 
 			var matchingForms = new List<IForm>();
-			foreach (var form in formset.Forms.SortedItems)
+			foreach (var form in ((IFormProvider)formset).Forms.SortedItems)
 			{
 				var id = form.Id;
 				string tableName = id.TableName;

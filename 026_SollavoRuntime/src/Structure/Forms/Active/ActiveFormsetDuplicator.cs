@@ -32,7 +32,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active
 
     private void DuplicateFormsetContents(IFormset source, IFormset dest)
     {
-      foreach(IForm sourceForm in source.Forms.Items)
+      foreach(IForm sourceForm in source.Forms)
       {
         DuplicateForm(sourceForm, dest);
       }
@@ -42,7 +42,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active
     {
       // Forms are matched by id rather than name, so a form already present under that id receives
       // the copied contents.
-      IForm newForm = dest.Forms.GetItem(source.Id, true);
+      IForm newForm = ((IFormProvider)dest).Forms.GetItem(source.Id, true);
 
       // The destination formset's reference creator is threaded down so copied references are
       // built for the new host, not the source one.
@@ -53,13 +53,13 @@ namespace Sollavo.Runtime.Structure.Forms.Active
 
     private void DuplicateFormContents(IReferenceCreator destRefCreator, IForm source, IForm dest)
     {
-      foreach(ISheet sourceSheet in source.Sheets.Items)
+      foreach(ISheet sourceSheet in source.Sheets)
         DuplicateSheet(destRefCreator, sourceSheet, dest);
     }
 
     private ISheet DuplicateSheet(IReferenceCreator destRefCreator, ISheet source, IForm dest)
     {
-      var newSheet = dest.Sheets.GetItem(source.Name, true);
+      var newSheet = ((ISheetProvider)dest).Sheets.GetItem(source.Name, true);
 
       DuplicateSheetContents(destRefCreator, source, newSheet);
 
@@ -131,41 +131,41 @@ namespace Sollavo.Runtime.Structure.Forms.Active
     {
       switch(source.GetValueType())
       {
-        case ValueType.Unset:
+        case VariantTypeInfo.Unset:
           return Variant.Unset;
-        case ValueType.Double:
+        case VariantTypeInfo.Double:
           return Proxy.CreateValue(source.ActualValue<double>());
-        case ValueType.Int:
+        case VariantTypeInfo.Int32:
           return Proxy.CreateValue(source.ActualValue<int>());
-        case ValueType.String:
+        case VariantTypeInfo.String:
           return Proxy.CreateValue(source.ActualValue<string>());
-        case ValueType.Bool:
+        case VariantTypeInfo.Boolean:
           return Proxy.CreateValue(source.ActualValue<bool>());
-        case ValueType.Guid:
+        case VariantTypeInfo.Guid:
           return Proxy.CreateValue(source.ActualValue<Guid>());
-        case ValueType.DateTime:
+        case VariantTypeInfo.DateTime:
           return Proxy.CreateValue(source.ActualValue<DateTime>());
-        case ValueType.Error:
+        case VariantTypeInfo.Error:
           return Proxy.CreateValue(source.ActualValue<CalcValueError>());
-        case ValueType.MonetaryAmount:
+        case VariantTypeInfo.Decimal:
           return Proxy.CreateValue(source.ActualValue<decimal>());
-        case ValueType.Blob:
+        case VariantTypeInfo.ByteArray:
           return Proxy.CreateValue(source.ActualValue<byte[]>());
-        case ValueType.ListOfVariants:
+        case VariantTypeInfo.ValueList:
           return DuplicateValueList(sourceNavigator, destNavigator, destRefCreator, source.ActualValue<IEnumerable<Variant>>());
-        case ValueType.Empty:
+        case VariantTypeInfo.Empty:
           return Variant.Empty;
-        case ValueType.StickyEmpty:
+        case VariantTypeInfo.StickyEmpty:
           return Variant.StickyEmpty;
-        case ValueType.Reference:
+        case VariantTypeInfo.Reference:
           return Proxy.CreateValue(destRefCreator.DuplicateReference(destNavigator.UniformId, source.ActualValue<IReference>()));
-        case ValueType.CellDataArray:
+        case VariantTypeInfo.CellDataArray:
           // A cell data array is duplicated through its array base type, so it comes back as a
           // plain value array.
           return Proxy.CreateValue(DuplicateArray(sourceNavigator, destNavigator, destRefCreator, (IValueArrayBase)source.ActualValue<ICellDataArray>()));
-        case ValueType.ValueArray:
+        case VariantTypeInfo.ValueArray:
           return Proxy.CreateValue(DuplicateArray(sourceNavigator, destNavigator, destRefCreator, source.ActualValue<IValueArray>()));
-        case ValueType.ValueArrayRef:
+        case VariantTypeInfo.ValueArrayRef:
           return DuplicateArrayRef(sourceNavigator, destNavigator, destRefCreator, source.ActualValue<IValueArrayRef>());
         default:
           throw new ArgumentOutOfRangeException();

@@ -76,12 +76,12 @@ namespace Sollavo.Runtime.Structure.Forms.Active
 			    || arrayKey      == null
 			    || cell.Metadata == null
 			    || cell.Value    == null
-			    || cell.Value.ValueType != RuntimeVariantTypeInfo.CellDataArray)
+			    || cell.Value.ValueTypeInfo != RuntimeVariantTypeInfo.CellDataArray)
 			{
 				return Enumerable.Empty<string>();
 			}
 
-			ICellDataArray? cda = cell.Value.ActualValue<ICellDataArray>();
+			ICellDataArray? cda = cell.Value.CellDataArray();
 			if (cda == null || !cda.IsPrimaryDataArray)
 			{
 				return Enumerable.Empty<string>();

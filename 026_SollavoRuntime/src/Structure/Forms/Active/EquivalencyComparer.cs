@@ -62,7 +62,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active
 
       // Counts are checked first so a size mismatch fails with its own reason before any pairwise
       // comparison.
-      if (left.Forms.Count != right.Forms.Count)
+      if (((IFormProvider)left).Forms.Count != ((IFormProvider)right).Forms.Count)
       {
         Reason("Form Counts differ");
         return false;
@@ -71,14 +71,14 @@ namespace Sollavo.Runtime.Structure.Forms.Active
       {
         // Maps the boolean result to a compare result, 0 for equal and 1 for different. The
         // formsets count as equivalent only when the overall result is 0.
-        return left.Forms.CompareItemProviderTo(right.Forms, (l, r) => CompareForms(l, r) ? 0 : 1, null) == 0;
+        return ((IFormProvider)left).Forms.CompareItemProviderTo(((IFormProvider)right).Forms, (l, r) => CompareForms(l, r) ? 0 : 1, null) == 0;
       }
     }
 
     private bool CompareForms(IForm left,
                               IForm right)
     {
-      if (left.Sheets.Count != right.Sheets.Count)
+      if (((ISheetProvider)left).Sheets.Count != ((ISheetProvider)right).Sheets.Count)
       {
         Reason("Sheet Counts differ");
         return false;
@@ -87,7 +87,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active
       {
         // Same mapping as for forms, but a logger is passed here where the formset comparison
         // passes null.
-        bool success = (left.Sheets.CompareItemProviderTo(right.Sheets, (l, r) => CompareSheets(l, r) ? 0 : 1, LogFactory.Create<EquivalencyComparer>()) == 0);
+        bool success = (((ISheetProvider)left).Sheets.CompareItemProviderTo(((ISheetProvider)right).Sheets, (l, r) => CompareSheets(l, r) ? 0 : 1, LogFactory.Create<EquivalencyComparer>()) == 0);
         if (!success)
         {
           Reason("Forms {0} and {1} differ".FormatWith(left.Id.TableName, right.Id.TableName));
@@ -427,13 +427,13 @@ namespace Sollavo.Runtime.Structure.Forms.Active
         case VariantTypeInfo.Reference:
           result = CompareReferences(leftNavigator, rightNavigator, left.ActualValue<IReference>(), right.ActualValue<IReference>());
           break;
-        case VariantTypeInfo.CellData:
+        case VariantTypeInfo.CellDataArray:
           result = CompareArrays(leftNavigator, rightNavigator, left.ActualValue<ICellDataArray>().ValueArray, right.ActualValue<ICellDataArray>().ValueArray);
           break;
         case VariantTypeInfo.ValueArray:
           result = CompareArrays(leftNavigator, rightNavigator, left.ActualValue<IValueArray>(), right.ActualValue<IValueArray>());
           break;
-        case VariantTypeInfo.ArrayReference:
+        case VariantTypeInfo.ValueArrayRef:
           result = CompareArrayRefs(left.ActualValue<IValueArrayRef>(), right.ActualValue<IValueArrayRef>());
           break;
         default:

@@ -16,7 +16,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active
     /// </summary>
     public void Accept(Action<ISheet> visitor)
     {
-      foreach (var sheet in _form.Sheets.Items)
+      foreach (var sheet in _form.Sheets)
       {
         visitor(sheet);
       }
@@ -28,7 +28,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active
     /// </summary>
     public void Accept(Action<ICell> visitor)
     {
-      foreach (var sheet in _form.Sheets.Items)
+      foreach (var sheet in _form.Sheets)
       {
         var sheetVisitor = new SheetVisitor(sheet);
         sheetVisitor.Accept(visitor);

@@ -123,10 +123,10 @@ namespace Sollavo.Runtime.Structure.Forms.Active
                         // cell position is not needed to find the sheet.
                         var formKey = ActiveModelUniformIdExtensions.GetFormKey(matrixCellRef.ReferenceUniformId);
                         var sheetName = ActiveModelUniformIdExtensions.GetSheetName(matrixCellRef.ReferenceUniformId);
-                        var form = formset.Forms.GetItem(formKey);
+                        var form = ((IFormProvider)formset).Forms.GetItem(formKey);
                         if (form != null)
                         {
-                            sheet = form.Sheets.GetItem(sheetName);
+                            sheet = ((ISheetProvider)form).Sheets.GetItem(sheetName);
                             return sheet != null;
                         }
                         break;
@@ -137,10 +137,10 @@ namespace Sollavo.Runtime.Structure.Forms.Active
                         var matrixCellRef = (IMatrixRangeReference)reference;
                         var formKey = ActiveModelUniformIdExtensions.GetFormKey(matrixCellRef.ReferenceUniformId);
                         var sheetName = ActiveModelUniformIdExtensions.GetSheetName(matrixCellRef.ReferenceUniformId);
-                        var form = formset.Forms.GetItem(formKey);
+                        var form = ((IFormProvider)formset).Forms.GetItem(formKey);
                         if (form != null)
                         {
-                            sheet = form.Sheets.GetItem(sheetName);
+                            sheet = ((ISheetProvider)form).Sheets.GetItem(sheetName);
                             return sheet != null;
                         }
                         break;
@@ -207,11 +207,11 @@ namespace Sollavo.Runtime.Structure.Forms.Active
                         var formKey = ActiveModelUniformIdExtensions.GetFormKey(matrixCellRef.ReferenceUniformId);
                         // When the element is itself the target form, it is used directly and the
                         // formset lookup is skipped.
-                        var form = element is IForm frm && frm.Id == formKey ? frm : element.Formset.Forms.GetItem(formKey);
+                        var form = element is IForm frm && frm.Id == formKey ? frm : ((IFormProvider)element.Formset).Forms.GetItem(formKey);
                         if (form != null)
                         {
                             var sheetName = ActiveModelUniformIdExtensions.GetSheetName(matrixCellRef.ReferenceUniformId);
-                            var sheet = form.Sheets.GetItem(sheetName);
+                            var sheet = ((ISheetProvider)form).Sheets.GetItem(sheetName);
                             if (sheet != null)
                             {
                                 cell = sheet.SpreadsheetCells.GetItem(matrixCellRef.Position);
@@ -226,10 +226,10 @@ namespace Sollavo.Runtime.Structure.Forms.Active
                         var matrixCellRef = (IMatrixRangeReference)reference;
                         var formKey = ActiveModelUniformIdExtensions.GetFormKey(matrixCellRef.ReferenceUniformId);
                         var sheetName = ActiveModelUniformIdExtensions.GetSheetName(matrixCellRef.ReferenceUniformId);
-                        var form = formset.Forms.GetItem(formKey);
+                        var form = ((IFormProvider)formset).Forms.GetItem(formKey);
                         if (form != null)
                         {
-                            var sheet = form.Sheets.GetItem(sheetName);
+                            var sheet = ((ISheetProvider)form).Sheets.GetItem(sheetName);
                             if (sheet != null)
                             {
                                 // A range resolves to a cell only when it covers exactly one cell;

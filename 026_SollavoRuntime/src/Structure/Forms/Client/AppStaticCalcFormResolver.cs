@@ -129,7 +129,7 @@ namespace Sollavo.Runtime.Structure.Forms.Client
 
             // Among several candidates the highest version wins; for candidates at versions 2, 5
             // and 5, one of the version-5 ids is returned.
-            return candidateIds.MaxBy(c => c.Version).FirstOrDefault();
+            return candidateIds.MaxBy(c => c.Version);
         }
 
         private FormMasterId[] GetCandidates(FormMasterId matchId, bool allowUpdates)

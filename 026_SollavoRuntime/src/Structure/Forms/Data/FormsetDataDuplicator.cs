@@ -143,7 +143,7 @@ namespace Sollavo.Runtime.Structure.Forms.Data
 					return RuntimeValueProxy.Proxy.CreateValue(source.ActualValue<decimal>());
 				case VariantTypeInfo.Double:
 					return RuntimeValueProxy.Proxy.CreateValue(source.ActualValue<double>());
-				case VariantTypeInfo.Integer:
+				case VariantTypeInfo.Int32:
 					return RuntimeValueProxy.Proxy.CreateValue(source.ActualValue<Int32>());
 				case VariantTypeInfo.String:
 					return RuntimeValueProxy.Proxy.CreateValue(source.ActualValue<string>());
@@ -151,9 +151,9 @@ namespace Sollavo.Runtime.Structure.Forms.Data
 					return RuntimeValueProxy.Proxy.CreateValue(source.ActualValue<bool>());
 				case VariantTypeInfo.Guid:
 					return RuntimeValueProxy.Proxy.CreateValue(source.ActualValue<Guid>());
-				case VariantTypeInfo.List:
+				case VariantTypeInfo.ValueList:
 					return DuplicateValueList(source.ActualValue<IEnumerable<Variant>>());
-				case VariantTypeInfo.Binary:
+				case VariantTypeInfo.ByteArray:
 					return RuntimeValueProxy.Proxy.CreateValue(source.ActualValue<byte[]>());
 				case VariantTypeInfo.DateTime:
 					return RuntimeValueProxy.Proxy.CreateValue(source.ActualValue<DateTime>());
@@ -184,9 +184,9 @@ namespace Sollavo.Runtime.Structure.Forms.Data
 					return RuntimeValueProxy.Proxy.CreateValue(source.AsAppDefinedValue);
 				case VariantTypeInfo.Reference:
 					throw new NotImplementedException("References not (yet?) supported");
-				case VariantTypeInfo.Array:
+				case VariantTypeInfo.ValueArray:
 					throw new NotImplementedException("Arrays not yet supported");
-				case VariantTypeInfo.ArrayRef:
+				case VariantTypeInfo.ValueArrayRef:
 					throw new NotImplementedException("ArrayRefs not (yet?) supported");
 				default:
 					throw new ArgumentOutOfRangeException("source", "{0} cannot be duplicated.".FormatWith(valueType.Name));

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Sollavo.Core.Diagnostics;
 using Sollavo.Core.IO;
+using Sollavo.Core.Storage;
 using Sollavo.Core.Matrix;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.Structure.Forms.Masters.Storage;

@@ -181,7 +181,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active.FluentBuilder
         internal FForm(FFormset<TValue> parent, string name, string originalTableName = null) : base(parent, name)
         {
             // The form key is built with a fixed 1 as its third part.
-            _form = parent.Object.Forms.GetItem(new FormKey(name, originalTableName, 1), true);
+            _form = ((IFormProvider)parent.Object).Forms.GetItem(new FormKey(name, originalTableName, 1), true);
         }
 
         public IForm Object => _form;
@@ -377,7 +377,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active.FluentBuilder
 
         internal FSheet(FForm<TValue> parent, string name) : base(parent, name)
         {
-            _sheet = parent.Object.Sheets.GetItem(name, true);
+            _sheet = ((ISheetProvider)parent.Object).Sheets.GetItem(name, true);
         }
 
         public ISheet Object => _sheet;

@@ -72,14 +72,14 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
     /// </summary>
     public void AddCellWatch(FormKey formKey, string sheetName, MatrixPos pos)
     {
-      var form = _formset.Forms.GetItem(formKey);
+      var form = ((IFormProvider)_formset).Forms.GetItem(formKey);
       if (form == null)
       {
         ReportError("Unable to resolve {0} to a form instance.", formKey);
         return;
       }
 
-      var sht = form.Sheets.GetItem(sheetName);
+      var sht = ((ISheetProvider)form).Sheets.GetItem(sheetName);
       if (sht == null)
       {
         ReportError("Unable to resolve {0} to a sheet instance.", sheetName);
@@ -159,7 +159,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
     /// </summary>
     public INavigableByUniformId ResolveContext(FormKey key, string sheetName = "")
     {
-      var form = _formset.Forms.GetItem(key);
+      var form = ((IFormProvider)_formset).Forms.GetItem(key);
       if (form == null)
       {
         ReportError("Unable to resolve {0} to a form instance.", key);
@@ -171,7 +171,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
         return form;
       }
 
-      var sht = form.Sheets.GetItem(sheetName);
+      var sht = ((ISheetProvider)form).Sheets.GetItem(sheetName);
       if (sht == null)
       {
         ReportError("Unable to resolve {0} to a sheet in the form {1}.", sheetName, key);

@@ -129,7 +129,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
                             {
                                 if (_formset.TryResolveToCell(nr.IndirectReference, out var cell))
                                 {
-                                    obs2.Add(cell.Parent.ObserveMatrixCellValues(cell.Position.AsRange()));
+                                    obs2.Add(cell.Parent.ObserveMatrixCellValues(new[] { cell.Position.AsRange() }));
                                 }
                                 else
                                 {

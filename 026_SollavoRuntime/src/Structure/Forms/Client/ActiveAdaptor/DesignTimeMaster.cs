@@ -60,7 +60,7 @@ namespace Sollavo.Runtime.Structure.Forms.Client.ActiveAdaptor
 
         private void SetupSheets(IForm form)
         {
-            foreach (var formSheet in form.Sheets.Items)
+            foreach (var formSheet in form.Sheets)
             {
                 SheetCreated(formSheet);
             }
@@ -78,7 +78,7 @@ namespace Sollavo.Runtime.Structure.Forms.Client.ActiveAdaptor
 
             foreach (var formCell in newSheet.SpreadsheetCells.ItemsWithPosition())
             {
-                var presSheetCell = presSheet.SpreadsheetCells.GetItem(formCell.Position, createIfNecessary: true);
+                var presSheetCell = presSheet.SpreadsheetCells.GetItem(formCell.Position, createIfNotFound: true);
                 // The static model is resolved from the id's grandparent, so every cell id must
                 // have at least two parent levels.
                 presSheetCell.BoundCellId = StaticModelReferenceCreator.MapToStaticModel(formCell.Item.UniformId, formCell.Item.UniformId.Parent.Parent);

@@ -620,7 +620,7 @@ namespace Sollavo.Runtime.Structure.Forms.Masters.Storage
             var candidates = GetIds(dir, StorageFormMasterIdParser.Default.Parse, searchPattern).Where(x => x.Version < toVersion);
             if (!candidates.IsNullOrEmpty())
             {
-                id = candidates.MaxBy(x => x.Version).FirstOrDefault();
+                id = candidates.MaxBy(x => x.Version);
             }
             if (id == null)
             {
@@ -628,7 +628,7 @@ namespace Sollavo.Runtime.Structure.Forms.Masters.Storage
                 var originalCandidates = GetIds(dir, StorageFormMasterIdParser.Default.Parse, searchPattern).Where(x => x.Version < toVersion);
                 if (!originalCandidates.IsNullOrEmpty())
                 {
-                    id = originalCandidates.MaxBy(x => x.Version).FirstOrDefault();
+                    id = originalCandidates.MaxBy(x => x.Version);
                 }
                 if (id == null)
                 {

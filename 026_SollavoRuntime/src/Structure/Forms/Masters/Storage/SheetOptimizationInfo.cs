@@ -73,7 +73,7 @@ namespace Sollavo.Runtime.Structure.Forms.Masters.Storage
             //Calculate matrix maximums for each row
             IEnumerable<MatrixPos> maxPositions = _cells.Select(kvp => kvp.Key)
                 .GroupBy(p => p.Row)
-                .Select(g => g.MaxBy(p => p.Column).First());
+                .Select(g => g.MaxBy(p => p.Column));
 
             // Replaces the list each time, so call this after all cells have been added.
             SheetMatrixMaximums = maxPositions.OrderByDescending(p => p.Row).ToList();

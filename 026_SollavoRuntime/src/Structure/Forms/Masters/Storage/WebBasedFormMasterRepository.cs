@@ -93,14 +93,14 @@ namespace Sollavo.Runtime.Structure.Forms.Masters.Storage
             // point for patching.
             var originalStartId = GetMasterIds(type).Where(x => x.Name.EqualsIgnoreCase(formName) && x.Version.HasValue && x.Version.Value < toVersion).ToArray();
             var originalStartingForm = originalStartId.IsNullOrEmpty() ? null
-                : originalStartId.MaxBy(x => x.Version).FirstOrDefault();
+                : originalStartId.MaxBy(x => x.Version);
 
             if (originalStartingForm == null)
             {
                 type = MasterType.Original;
                 var originalStartIdGen2 = GetMasterIds(type).Where(x => x.Name.EqualsIgnoreCase(formName) && x.Version.HasValue && x.Version.Value < toVersion).ToArray();
                 originalStartingForm = originalStartIdGen2.IsNullOrEmpty() ? null
-                    : originalStartIdGen2.MaxBy(x => x.Version).FirstOrDefault();
+                    : originalStartIdGen2.MaxBy(x => x.Version);
                 if (originalStartingForm == null)
                 {
                     return false;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using Sollavo.Core;
 using Sollavo.Core.Metadata;
+using Sollavo.Core.Values;
 using Sollavo.Runtime.Structure.Forms.Client;
 using Sollavo.Runtime.Structure.Forms.Common;
 
