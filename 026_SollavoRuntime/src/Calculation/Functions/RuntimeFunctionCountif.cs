@@ -337,7 +337,7 @@ namespace Sollavo.Runtime.Calculation.Functions
         }
 
         private static Variant ExpDoubleValue(IRuntimeFunctionContext context, Variant value) =>
-            context.UnaryOpDouble(value, Math.Exp);
+            context.UnaryOpDouble(VariantConversionErrors.Reject, value, Math.Exp);
 
         public Variant Implementation(IRuntimeFunctionContext context, Variant number)
         {

@@ -584,7 +584,7 @@ namespace Sollavo.Runtime.Calculation.Functions
             ValueCriterion criterion = new ValueCriterion(arg2Val);
 
             var sumArrayResult = context.ResolveToEnumerable(arguments.Arg0);
-            if (!sumArrayResult)
+            if (sumArrayResult.IsFailure)
             {
                 return RuntimeValueProxy.RuntimeErrorInvalidReference;
             }

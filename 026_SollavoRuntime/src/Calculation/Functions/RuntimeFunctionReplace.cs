@@ -45,7 +45,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 			new CurryText<System.Tuple<string, int, int, string>>(
 				CurryArgument.Assign4Of4,
 				CurryResult.InvalidValue,
-				CurryVisitor.CalculatedReturn(Implementation));
+				CurryVisitor.CalculatedReturn<System.Tuple<string, int, int, string>>(Implementation));
 
 		static readonly ICurryingVisitor<System.Tuple<string, int, int, string>> _arg3Visitor =
 			new CurryInt<System.Tuple<string, int, int, string>>(

@@ -89,7 +89,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 			new CurryInt<Tuple<string, string, int>>(
 				CurryArgument.Assign3Of3,
 				ImplementationFor2Args,
-				CurryVisitor.CalculatedReturn(Implementation));
+				CurryVisitor.CalculatedReturn<Tuple<string, string, int>>(Implementation));
 
 		static readonly ICurryingVisitor<Tuple<string, string, int>> _arg2Visitor =
 			new CurryText<Tuple<string, string, int>>(

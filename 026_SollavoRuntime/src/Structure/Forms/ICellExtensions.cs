@@ -144,7 +144,7 @@ namespace Sollavo.Runtime.Structure.Forms
             string supplementalData = null)
         {
             bool errValue = false;
-            ICellDataArray valueSlotValueArray = arrayCell.Value.ConvertToCellDataArray(ref errValue);
+            ICellDataArray valueSlotValueArray = RuntimeValueProxy.ConvertToCellDataArray(arrayCell.Value.Variant, ref errValue);
             if (valueSlotValueArray == null)
             {
                 return null;

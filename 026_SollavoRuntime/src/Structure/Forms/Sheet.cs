@@ -65,7 +65,7 @@ namespace Sollavo.Runtime.Structure.Forms
 			_astReferenceConverter = new DelegateConverter<AstReference, IReference>(ConvertAstReference);
 			// Cells are created on demand by CreateCell; the matrix is bounded at 65536 rows by
 			// 256 columns.
-			_realCells = new DictionaryMatrix<MatrixCell>(CreateCell, 65536, 256);
+			_realCells = new DictionaryMatrix<MatrixCell>(new MatrixRange(1, 1, 65536, 256), CreateCell);
 			// _cells starts as the plain matrix and is swapped for an observing wrapper only while
 			// CellCreated has subscribers; _realCells always keeps the underlying store.
 			_cells = _realCells;

@@ -138,7 +138,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
             {          
               // Streamed rows are looked up by their unique row id rather than by position, and
               // the id is stored as text.
-              Guid rowUniqueId = rowDetail.RowUniqueId;
+              int rowUniqueId = rowDetail.RowUniqueId;
               Core.Values.Variant value = streamed.GetRowId(rowUniqueId);
               values.Add(Core.Values.Variant.Create(value.ToString()));
             }

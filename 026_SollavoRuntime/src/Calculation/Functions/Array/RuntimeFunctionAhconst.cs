@@ -29,7 +29,7 @@ public class RuntimeFunctionAhconst
     public Variant Implementation(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)
     {
         var numArgs = arguments.NumArguments;
-        var first = arguments.Arg0.DeepResolveToValue(context);
+        var first = context.DeepResolveToValue(arguments.Arg0);
         // If the first argument is already an array, the result is an empty zero-by-zero array and
         // the other arguments are not read.
         if (first.IsCellDataArray() || first.IsValueArray())
@@ -46,7 +46,7 @@ public class RuntimeFunctionAhconst
             vars[i] = ResolveValueVisitor.Resolve(context, arguments.PopArg());
         }
 
-        var array = new CalcValueArray(vars);
+        var array = new CalcValueArray(vars, false);
         return RuntimeValueProxy.Proxy.CreateValue(array);
     }
 }

@@ -127,7 +127,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
                     {
                         var r = arrayRow.GetItem(i, 1);
                         return ValueResolver.ResolveInt(context, r);
-                    }).Select(r => GetValue(context, array, r, col)).ToList(), ownsCollection: true);
+                    }).Select(r => GetValue(context, array, r, col)).ToList(), isColumn: true);
             return RuntimeValueProxy.Proxy.CreateValue(rowArray);
         }
     }

@@ -452,7 +452,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active
                                       IEnumerable<KeyValuePair<string, Variant>> leftList,
                                       IEnumerable<KeyValuePair<string, Variant>> rightList)
     {
-      return leftList.SequenceEqual(rightList,
+      return System.Linq.EnumerableExtensions.SequenceEqual(leftList, rightList,
                                     (l, r) => CompareKeyValuePair(leftNavigator, rightNavigator, l, r));
     }
 
@@ -478,7 +478,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active
                                    IEnumerable<Variant> rightList)
     {
       // Lists must have the same length and be equal element by element, in order.
-      return leftList.SequenceEqual(rightList,
+      return System.Linq.EnumerableExtensions.SequenceEqual(leftList, rightList,
                                     (l, r) => CompareValues(leftNavigator, rightNavigator, l, r));
     }
 

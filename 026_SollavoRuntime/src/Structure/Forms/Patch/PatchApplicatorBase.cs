@@ -240,10 +240,9 @@ namespace Sollavo.Runtime.Structure.Forms.Patch
 		/// </summary>
 		private static Stack<PatchMasterId> StackPatches(List<PatchMasterId> patches)
 		{
-			return patches
+			return new Stack<PatchMasterId>(patches
 				.OrderBy(x => x.FromVersion).ThenByDescending(x => x.ToVersion)
-				.Reverse()
-				.ToStack();
+				.Reverse());
 		}
 	}
 }

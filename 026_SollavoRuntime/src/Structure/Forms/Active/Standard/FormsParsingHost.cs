@@ -19,7 +19,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
     {
 
         public FormsParsingHost(IReferenceCreator referenceCreator)
-            : base(FunctionLibrary.Default, new FormulaParser(), referenceCreator)
+            : base(Sollavo.Runtime.Calculation.Functions.FunctionLibrary.Default, new FormulaParser(), referenceCreator)
         {
         }
 

@@ -42,7 +42,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
         /// </summary>
         public void DisconnectAll()
         {
-            _observables.ForEach(mco => mco.OnCompleted());
+            foreach (var mco in _observables) mco.OnCompleted();
             _observables.Clear();
         }
     }

@@ -117,7 +117,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
 
         public IEnumerator<TCell> GetEnumerator()
         {
-            return _cells.WhereNotNull().SelectNonNull(c => c.Target as TCell).GetEnumerator();
+            return _cells.WhereNotNull().Select(c => c.Target as TCell).WhereNotNull().GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()

@@ -175,7 +175,7 @@ namespace Sollavo.Runtime.Structure.Forms.Masters.Storage
                             var host = new FormulaWritingFormsParsingHost();
                             var builder = new BinaryWriterFormulaBuilder(_writeContext, writeStream);
                             Parser.Parse(host, sheet, builder, cell.FormulaAst);
-                            cell.FormulaBytes = writeStream.GetBytes();
+                            cell.FormulaBytes = writeStream.BaseStream.GetBytes();
                         }
                     }
                 }
@@ -391,7 +391,7 @@ namespace Sollavo.Runtime.Structure.Forms.Masters.Storage
                             var host = new FormulaWritingFormsParsingHost();
                             var builder = new BinaryWriterFormulaBuilder(_writeContext, writeStream);
                             Parser.Parse(host, sheet, builder, cell.FormulaAst);
-                            cell.FormulaBytes = writeStream.GetBytes();
+                            cell.FormulaBytes = writeStream.BaseStream.GetBytes();
                         }
                     }
                 }

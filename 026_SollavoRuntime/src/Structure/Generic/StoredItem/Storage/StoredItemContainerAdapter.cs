@@ -62,7 +62,7 @@ namespace Sollavo.Runtime.Structure.Generic.StoredItem.Storage
       if (!created)
       {
         using (var ms = new MemoryStream(itemData.ReadData()))
-          data = new StoredItemVariantReader<T>(new PackedBinaryVariantReader(ms, _arrayCreator)).Read();
+          data = new StoredItemVariantReader<T>(new PackedBinaryVariantReader(ms, _arrayCreator, null)).Read();
         // When metadata on the container differs from the values read, the item is written back at
         // once so both stay in step.
         if (MetadataSynchronizer.Synchronize(GetDescriptor().Metadata, data)) Save(data);
