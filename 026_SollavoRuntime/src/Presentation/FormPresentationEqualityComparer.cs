@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Sollavo.Core;
+using Sollavo.Core.Extensions;
 
 namespace Sollavo.Runtime.Presentation
 {

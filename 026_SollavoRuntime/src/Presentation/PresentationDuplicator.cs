@@ -30,7 +30,7 @@ namespace Sollavo.Runtime.Presentation
 
 		public ISheetPresentation DuplicateSheet(ISheetPresentation source, IFormPresentation destination)
 		{
-			var dest = destination.GetSheet(source.Name, create: true);
+			var dest = destination.GetSheet(source.Name, createIfNotFound: true);
 			dest.Name = source.Name;
 			dest.Width = source.Width;
 			dest.Height = source.Height;

@@ -147,12 +147,11 @@ namespace Sollavo.Runtime.Presentation
 		{
 			switch (value.ValueType)
 			{
-				case VariantTypeInfo.Int:    
-				case VariantTypeInfo.Float:  
+				case VariantTypeInfo.Int32:    
 				case VariantTypeInfo.Double: 
 				case VariantTypeInfo.Decimal:
 					return TextAlignment.Right;
-				case VariantTypeInfo.Bool:
+				case VariantTypeInfo.Boolean:
 					return TextAlignment.Right; //For some reason excel aligns bools as if they are numbers.
 				case VariantTypeInfo.String:   
 					return TextAlignment.Left;
@@ -172,12 +171,11 @@ namespace Sollavo.Runtime.Presentation
 			{
 				switch (value.ValueType)
 				{
-					case VariantTypeInfo.Int:    
-					case VariantTypeInfo.Float:  
+					case VariantTypeInfo.Int32:    
 					case VariantTypeInfo.Double: 
 					case VariantTypeInfo.Decimal:
 						return System.Windows.HorizontalAlignment.Right;
-					case VariantTypeInfo.Bool:
+					case VariantTypeInfo.Boolean:
 						return System.Windows.HorizontalAlignment.Right; //For some reason excel aligns bools as if they are numbers.
 					case VariantTypeInfo.String:   
 						return System.Windows.HorizontalAlignment.Left;
@@ -210,16 +208,15 @@ namespace Sollavo.Runtime.Presentation
 			if (cellFormat.HorizontalAlignment == HorizontalAlignment.General)
 			{
 				var valueType = value.ValueType;
-				if (valueType == VariantTypeInfo.Enhanced)
+				if (valueType == VariantTypeInfo.EnhancedValue)
 					valueType = value.AsEnhancedValue.Value.ValueType;
 				switch (valueType)
 				{
-					case VariantTypeInfo.Int:    
-					case VariantTypeInfo.Float:  
+					case VariantTypeInfo.Int32:    
 					case VariantTypeInfo.Double: 
 					case VariantTypeInfo.Decimal:
 						return HorizontalAlignment.Right;
-					case VariantTypeInfo.Bool:
+					case VariantTypeInfo.Boolean:
 						return HorizontalAlignment.Center;
 					case VariantTypeInfo.String:   
 						return HorizontalAlignment.Left;

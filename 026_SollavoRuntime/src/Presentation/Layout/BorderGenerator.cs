@@ -289,7 +289,7 @@ namespace Sollavo.Runtime.Presentation.Layout
                         // AdjustThicknessForStyle. On screen, it is drawn as a 1-on, 1-off pattern
                         // instead.
                         if( forPrinting ) {
-                            var rect = CreateBorderRectWithOverhang(sheet, border, border.Item2, forPrinting, visibleBorders);
+                            var rect = CreateBorderRectWithOverhang(sheet, border.Item1, border.Item2, forPrinting, visibleBorders);
                             var layedOutBorder = CreateBorder(new CellBorderWithIndex(border.Item1.Item2, border.Item2), rect, forPrinting, border.Item1.Item1);
                             layedOutBorders.Add(layedOutBorder);
                         } else {
@@ -307,7 +307,7 @@ namespace Sollavo.Runtime.Presentation.Layout
                     case CellBorderStyle.MediumSolid:
                     case CellBorderStyle.ThickSolid:
                         // Solid borders are a single rect, stretched by the corner overhang.
-                        var border1 = CreateBorderRectWithOverhang(sheet, border, border.Item2, forPrinting, visibleBorders);
+                        var border1 = CreateBorderRectWithOverhang(sheet, border.Item1, border.Item2, forPrinting, visibleBorders);
                         var layedOutBorder1 = CreateBorder(new CellBorderWithIndex(border.Item1.Item2, border.Item2), border1, forPrinting, border.Item1.Item1);
                         layedOutBorders.Add(layedOutBorder1);
                         break;

@@ -217,7 +217,7 @@ namespace Sollavo.Runtime.Presentation.Layout
       { 
         return null;
       }
-      var hash = imgBytes.Fnv1Hash();
+      var hash = Hashing.Fnv1Hash( imgBytes );
       var hashCode = hash.ToString( CultureInfo.InvariantCulture );
       return "{0}_{1}px".FormatWith( hashCode, width );
     }

@@ -196,7 +196,7 @@ namespace Sollavo.Runtime.Presentation.Layout
                 // A cell that is not centre-across-cells ends the run. If that cell is already
                 // past the visible edge, it was only reached because of the run and is not laid
                 // out.
-                if (inThisSector && currentPresentation.CellFormat.HorizontalAlignment != Calculation.Formatting.HorizontalAlignment.CenterAcrossCells)
+                if (inThisSector && currentPresentation.CellFormat.HorizontalAlignment != HorizontalAlignment.CenterAcrossCells)
                 {
                     // Require loop to check if merged
                     inThisSector = false;
@@ -241,7 +241,7 @@ namespace Sollavo.Runtime.Presentation.Layout
                         lastCenteredOpen = ToLayoutCell(_current, r, _current.Layout.ViewPosition.AsRange(), dest);
                     }
 
-                    inThisSector = currentPresentation.CellFormat.HorizontalAlignment == Calculation.Formatting.HorizontalAlignment.CenterAcrossCells;
+                    inThisSector = currentPresentation.CellFormat.HorizontalAlignment == HorizontalAlignment.CenterAcrossCells;
                 }
 
                 _sourceHasCurrent = _sourceEnum.MoveNext();
@@ -265,7 +265,7 @@ namespace Sollavo.Runtime.Presentation.Layout
                         goToNextRow = false;
                     }
                 }
-                else if (lastCenteredOpen.Range.Column2 >= _visibleRange.Column2 && HasContents(lastOpen) && lastOpen.CellPresentation.CellFormat.HorizontalAlignment != Calculation.Formatting.HorizontalAlignment.CenterAcrossCells)
+                else if (lastCenteredOpen.Range.Column2 >= _visibleRange.Column2 && HasContents(lastOpen) && lastOpen.CellPresentation.CellFormat.HorizontalAlignment != HorizontalAlignment.CenterAcrossCells)
                 {
                     goToNextRow = false;
                 }
@@ -291,7 +291,7 @@ namespace Sollavo.Runtime.Presentation.Layout
                     cell.TextHorizontalCenter = cell.TextRect.HorizontalCenter();
                     cell.ModelTextHorizontalCenter = cell.ModelTextRect.HorizontalCenter();
                 }
-                else if (cell.HorizontalAlignment == Calculation.Formatting.HorizontalAlignment.CenterAcrossCells)
+                else if (cell.HorizontalAlignment == HorizontalAlignment.CenterAcrossCells)
                 {
                     cell.TextHorizontalCenter = cell.TextRect.HorizontalCenter();
                     cell.ModelTextHorizontalCenter = cell.ModelTextRect.HorizontalCenter();
@@ -317,7 +317,7 @@ namespace Sollavo.Runtime.Presentation.Layout
             {
                 // For centre-across-cells the primary rectangle was set from the centre range and
                 // stays as it is. Only the alternate rectangle is closed at the next cell.
-                if (lastOpen.HorizontalAlignment == Calculation.Formatting.HorizontalAlignment.CenterAcrossCells)
+                if (lastOpen.HorizontalAlignment == HorizontalAlignment.CenterAcrossCells)
                 {
                     lastOpen.AltModelTextRect = new RectDimension {Left = lastOpen.AltModelTextRect.Left, Top = lastOpen.ModelDimensions.Top, Width = current.ModelDimensions.Left - lastOpen.AltModelTextRect.Left, Height = lastOpen.ModelDimensions.Height };
                     lastOpen.AltTextRect = new RectInt {Left = lastOpen.AltTextRect.Left, Top = lastOpen.ScreenLocation.Top, Width = current.ScreenLocation.Left - lastOpen.AltTextRect.Left, Height = lastOpen.ScreenLocation.Height };
@@ -402,7 +402,7 @@ namespace Sollavo.Runtime.Presentation.Layout
                         switch (cell.HorizontalAlignment)
                         {
                             // search right/down t - more content limit
-                            case Calculation.Formatting.HorizontalAlignment.Left:
+                            case HorizontalAlignment.Left:
                                 cell.TextRect = cell.ScreenLocation;
                                 cell.ModelTextRect = cell.ModelDimensions;
                                 CloseLastOpen(ref lastOpen, ref inCenterAcrossCells, cell, true);
@@ -410,7 +410,7 @@ namespace Sollavo.Runtime.Presentation.Layout
 
                             // search left - new horizontal alignment limit 
                             // search right/down - more content limit
-                            case Calculation.Formatting.HorizontalAlignment.Center:
+                            case HorizontalAlignment.Center:
                                 // Centred text may extend left back to the previous occupied cell
                                 // and right until closed, so it is left open too.
                                 cell.TextRect = cell.ScreenLocation.WithLeft(rightOfLastBumpedOffset);
@@ -420,7 +420,7 @@ namespace Sollavo.Runtime.Presentation.Layout
 
                             // search left- more content or new horizontal alignment
                             // search right/down - new horizontal alignment limit
-                            case Calculation.Formatting.HorizontalAlignment.Right:
+                            case HorizontalAlignment.Right:
                                 // Right-aligned text may extend left to the previous occupied cell
                                 // but never to the right, so nothing stays open after it.
                                 cell.TextRect = cell.ScreenLocation.WithLeft(rightOfLastBumpedOffset);
@@ -430,7 +430,7 @@ namespace Sollavo.Runtime.Presentation.Layout
 
                             // search left - clip to extents until empty
                             // search right/down- clip to extents until empty
-                            case Calculation.Formatting.HorizontalAlignment.CenterAcrossCells:
+                            case HorizontalAlignment.CenterAcrossCells:
                                 if (hasCenterAcorssCells)
                                 { 
                                     // Matches explicit centre-across ranges whose top-left screen
@@ -473,7 +473,7 @@ namespace Sollavo.Runtime.Presentation.Layout
                     else if (inCenterAcrossCells && !hasCenterAcorssCells)
                     {
                         // Empty cell extends the open center across cells text
-                        if (cell.CellPresentation.CellFormat.HorizontalAlignment == Calculation.Formatting.HorizontalAlignment.CenterAcrossCells)
+                        if (cell.CellPresentation.CellFormat.HorizontalAlignment == HorizontalAlignment.CenterAcrossCells)
                         {
                             lastOpen.ModelTextRect = new RectDimension()
                             {
@@ -530,7 +530,7 @@ namespace Sollavo.Runtime.Presentation.Layout
         {
             if (lastOpen != null)
             {
-                if (!inCenterAcrossCells && lastOpen.HorizontalAlignment != Calculation.Formatting.HorizontalAlignment.CenterAcrossCells)
+                if (!inCenterAcrossCells && lastOpen.HorizontalAlignment != HorizontalAlignment.CenterAcrossCells)
                 {
                     lastOpen.ModelTextRect = new RectDimension()
                     {
@@ -549,7 +549,7 @@ namespace Sollavo.Runtime.Presentation.Layout
                     };
                 }
 
-                if (lastOpen.HorizontalAlignment == Calculation.Formatting.HorizontalAlignment.CenterAcrossCells)
+                if (lastOpen.HorizontalAlignment == HorizontalAlignment.CenterAcrossCells)
                 {
                     lastOpen.AltModelTextRect = new RectDimension()
                     {

@@ -104,7 +104,7 @@ namespace Sollavo.Runtime.Presentation.Layout
 			if (!_boundId.IsEqualTo(id))
 			{
 				var applicator = resolver.CreateCellObservable();
-				applicator.StartWatching(id);
+				applicator.StartWatching(new[] { id });
 				var oldBoundCellSub = _boundCellUpdatedSubscription;
 				_boundCellUpdatedSubscription = applicator.Subscribe(BoundArrayCellUpdated);
 				if (oldBoundCellSub != null) oldBoundCellSub.Dispose();

@@ -479,7 +479,7 @@ namespace Sollavo.Runtime.Presentation.Layout
             // Masking takes precedence. A masked cell returns the decorator and skips the
             // right-alignment applied to hard-coded zeros.
             if (MaskSensitiveInformation && privateDataType !=
-                PrivateDataType.UnSpecified)
+                PrivateDataType.None)
             {
                 return new PrivacyLayedOutTextDecorator(privateDataType, toDecorate);
             }

@@ -76,7 +76,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
             }
             _updatePayerManagerSubscription = _eventAggregator.GetEvent<PayerListUpdatedEvent>().Subscribe(UpdatePayerManagerList);
             _metadataChangedDisp = PreferenceRepository.Current.MetadataChanged
-                .Where(p => p.Key.Name == "PayerEINSort" && p.EventKind == MetadataChangeKind.Update)
+                .Where(p => p.Key.Name == "PayerEINSort" && p.EventKind == MetadataChangeKind.Modify)
                 .Subscribe(UpdatePayerManagerList);
         }
 

@@ -111,7 +111,7 @@ namespace Sollavo.Runtime.UI.Views.Controls
 					{
 						case CellPresentationType.CheckBox:
 							return HostedControlType.CheckBox;
-						case CellPresentationType.Default:
+						case CellPresentationType.Standard:
 						{
 							// A non-empty selection list turns a default text cell into a combo
 							// box.
