@@ -28,7 +28,7 @@ namespace Sollavo.Runtime.Presentation
                 return false;
             // Positioned cells and graphics are sorted before comparison, so their stored order
             // does not affect equality.
-            var cellComparer = new DelegateComparer<IPositionedCellPresentation>((l, r) => l.CompareTo(r));
+            var cellComparer = Comparer<IPositionedCellPresentation>.Create((l, r) => l.CompareTo(r));
             // ComparisonDebug is turned off only around the sorts and turned back on before the
             // element-by-element comparison.
             ComparisonDebug.Enabled = false;
@@ -37,7 +37,7 @@ namespace Sollavo.Runtime.Presentation
             ComparisonDebug.Enabled = true;
             if (!leftCells.SequenceEqual(rightCells, (l, r) => l.CompareTo(r) == 0))
                 return false;
-            var flexSheetGraphicComparer = new DelegateComparer<IGraphic>((l, r) => l.CompareTo(r));
+            var flexSheetGraphicComparer = Comparer<IGraphic>.Create((l, r) => l.CompareTo(r));
             ComparisonDebug.Enabled = false;
             var leftGraphics = left.Graphics.OrderBy(k => k, flexSheetGraphicComparer).ToList();
             var rightGraphics = right.Graphics.OrderBy(k => k, flexSheetGraphicComparer).ToList();
