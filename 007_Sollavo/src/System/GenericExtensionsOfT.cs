@@ -14,11 +14,11 @@ namespace System
         /// <typeparam name="T">A class implementing any <see cref="Type"/>.</typeparam>
         /// <param name="obj">An object instance for this context.</param>
         /// <returns>True if object is not null, else false.</returns>
-        public static bool NotNullPredicate<T>(T? obj)
+        public static bool NotNullPredicate<T>(this T? obj)
             where T : class
         {
-            // Written as a plain static method so it can be passed as a method group, as in
-            // Where(NotNullPredicate).
+            // Can be passed as a method group, as in Where(NotNullPredicate), or called on the
+            // object itself.
             return obj != null;
         }
 

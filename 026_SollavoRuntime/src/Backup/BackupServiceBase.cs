@@ -492,6 +492,13 @@ namespace Sollavo.Runtime.Backup
                 return backupDescriptorsToDescriptors;
             }
         }
+        /// <summary>
+        /// A live item joins its backups by the BackupId in its own metadata.
+        /// </summary>
+        protected virtual Variant DescriptorToJoinObject(TDescriptor d)
+        {
+            return GetBackedUpItemId(d.Metadata);
+        }
         protected virtual Variant BackupDescriptorToJoinObject(TDescriptor b)
         {
             return GetBackedUpItemId(b.Metadata);

@@ -29,8 +29,8 @@ namespace Sollavo.Runtime.Notes
             // The permanent-only branch is materialized with ToList, while the other branch stays
             // lazy and re-reads the cells on each enumeration.
             return onlyPermanentNotes 
-                            ? notes.Where(cell => cell.HasNoteMetadata())
-                                    .Select(cell => new { cell, note = cell.GetOrCreateNote() })
+                            ? notes.Where(cell => ((IHasMetadata)cell).HasNoteMetadata())
+                                    .Select(cell => new { cell, note = ((IHasMetadata)cell).GetOrCreateNote() })
                                     .Where(a => a.note != null && a.note.IsPermanent)
                                     .Select(a => a.cell)
                                     .ToList() 

@@ -60,6 +60,15 @@ namespace Sollavo.Runtime.Presentation
 			return (x).CompareTo((y), (a, b) => a.CompareTo(b));
 		}
 
+		/// <summary>
+		/// Compares two span lists span by span, in order, with the given comparison; the first
+		/// pair that differs decides, and a list that is a prefix of the other sorts first.
+		/// </summary>
+		public static int CompareTo<T>(this ISpans<T> x, ISpans<T> y, Func<IValueSpan<T>, IValueSpan<T>, int> compare)
+		{
+			return x.Spans.SequenceCompare(y.Spans, compare);
+		}
+
 		public static int CompareTo(this ITextGraphic x, ITextGraphic y)
 		{
 			var compare = x.Position.CompareTo(y.Position);

@@ -126,5 +126,14 @@ namespace System.Linq
                 }
             }
         }
+
+        /// <summary>
+        /// Projects each item and leaves out the projections that are null.
+        /// </summary>
+        public static IEnumerable<TResult> SelectNonNull<TSource, TResult>(this IEnumerable<TSource> source, Func<TSource, TResult> selector)
+            where TResult : class
+        {
+            return source.Select(selector).Where(result => result != null);
+        }
     }
 }

@@ -23,7 +23,10 @@ namespace Sollavo.Runtime.Calculation.Formatting
         Excel,
 
         [EnumMember]
-        NextGen
+        NextGen,
+
+        // The general format is no particular format type, the type a ValueFormat has by default.
+        General = None
     }
 
     /// <summary>

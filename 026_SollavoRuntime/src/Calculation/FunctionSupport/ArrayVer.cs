@@ -127,7 +127,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
               // not yet in the dictionary
               if (primaryCount == 0)
               {
-                dictItem = new ArrayVerResult(isInclude: true, isFinal: false);
+                dictItem = new ArrayVerResult(useAndOperation, true);
               }
               else
               {
@@ -143,7 +143,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
                 MatrixPos.Create(row: primaryNum, col: secondaryNum);
 
               var val = array.GetItem(newPos);
-              bool isVer = ResolveValueVisitor.Resolve(context, val, resolveSingleRef: false).Verify(isZeroSignificant);
+              bool isVer = ResolveValueVisitor.Resolve(context, val, false).Verify(isZeroSignificant);
               dictItem.Include(isVer);
 
               // Once an entry is final, later values cannot change it, so the scan stops and the

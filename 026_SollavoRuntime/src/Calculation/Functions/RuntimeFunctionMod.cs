@@ -72,7 +72,7 @@ namespace Sollavo.Runtime.Calculation.Functions
         {
             Variant arg0    = arguments.PopArg();
             Variant arg1    = arguments.HasArgsRemaining ? arguments.PopArg() : RuntimeValueProxy.Empty;
-            Variant arg0Val = ResolveValueVisitor.Resolve(context, arg0, addReference:false);
+            Variant arg0Val = ResolveValueVisitor.Resolve(context, arg0, false);
 
             // When the first argument resolves to an error, the second argument is returned in its
             // place. That second argument is Empty when it was omitted.
@@ -123,7 +123,7 @@ namespace Sollavo.Runtime.Calculation.Functions
         {
             if (arguments.HasArgsRemaining)
             {
-                Variant arg0Val = ResolveValueVisitor.Resolve(context, arguments.PopArg(), addReference:false);
+                Variant arg0Val = ResolveValueVisitor.Resolve(context, arguments.PopArg(), false);
 
                 // An empty input, or no argument at all, becomes StickyEmpty rather than plain
                 // Empty. Zero arguments are accepted.
@@ -583,7 +583,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 
             ValueCriterion criterion = new ValueCriterion(arg2Val);
 
-            var sumArrayResult = context.ResolveToEnumerable(arguments.Arg0);
+            var sumArrayResult = context.ResolveToEnumerable(arguments.Arg0, MissingItemHandling.Skip);
             if (sumArrayResult.IsFailure)
             {
                 return RuntimeValueProxy.RuntimeErrorInvalidReference;
@@ -631,7 +631,7 @@ namespace Sollavo.Runtime.Calculation.Functions
                         MatrixPos mappedPos = new MatrixPos(sumRangeRange.Row1 + Math.Abs(item.Position.Row - rangeRange.Row1),
                             sumRangeRange.Column1 + Math.Abs(item.Position.Column - rangeRange.Column1));
 
-                        CellReference childReference = new CellReference(sumRangeReference.Sheet.GetChildReference(mappedPos, mutable:true), addReference:true, checkSpillReference: true);
+                        CellReference childReference = new CellReference(sumRangeReference.Sheet.GetChildReference(mappedPos, createIfNotFound: true), false, false);
                         if (!context.ReferenceResolver.TryResolveToValue(childReference, out Variant value))
                         {
                             value = zeroVariant;

@@ -54,7 +54,7 @@ namespace Sollavo.Runtime.Calculation.Functions
                         case 1:
                             // Mode 1 resolves the value without following references and pairs it
                             // with integer zero as the replacement.
-                            var v = ResolveValueVisitor.Resolve(context, arguments.Arg0, resolveReference: false);
+                            var v = ResolveValueVisitor.Resolve(context, arguments.Arg0, false);
                             return v.Accept(context, new Tuple<Variant, Variant>(v, Variant.ZeroInt32), _visitor);
                         default:
                             return RuntimeValueProxy.RuntimeErrorInvalidValue;
@@ -64,14 +64,14 @@ namespace Sollavo.Runtime.Calculation.Functions
                 {
                     // Both replacement values are resolved without following references before
                     // visiting the first argument.
-                    var v = ResolveValueVisitor.Resolve(context, arguments.Arg1, resolveReference: false);
-                    var th = ResolveValueVisitor.Resolve(context, arguments.Arg2, resolveReference: false);
+                    var v = ResolveValueVisitor.Resolve(context, arguments.Arg1, false);
+                    var th = ResolveValueVisitor.Resolve(context, arguments.Arg2, false);
                     return arguments.Arg0.Accept(context, new Tuple<Variant, Variant>(v, th), _visitor);
                 }
                 case 4:
                 {
-                    var v = ResolveValueVisitor.Resolve(context, arguments.Arg1, resolveReference: false);
-                    var th = ResolveValueVisitor.Resolve(context, arguments.Arg2, resolveReference: false);
+                    var v = ResolveValueVisitor.Resolve(context, arguments.Arg1, false);
+                    var th = ResolveValueVisitor.Resolve(context, arguments.Arg2, false);
                     var visibilitySetting = ValueResolver.ResolveInt(context, arguments.Arg3);
 
                     // Only a visibility setting of 0 is accepted; a null or any other value gives

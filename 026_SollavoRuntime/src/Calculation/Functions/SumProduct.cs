@@ -60,13 +60,13 @@ public class RuntimeFunctionSumproduct : IRuntimeFunction
 				var hasError = false;
 				var reference = context.ExtractMatrixRangeReferenceArgument(arguments.NumArguments, array, index, ref hasError);
 				return hasError
-					? Result.Failure<MatrixRange>("Unable to resolve to an IMatrixRangeReference.")
+					? (Result<MatrixRange>)Result.Failure<MatrixRange>("Unable to resolve to an IMatrixRangeReference.")
 					: Result.Success(reference.Range);
 			})
 			.ToResult();
 		// Any argument that cannot be extracted as a matrix range reference makes the whole check
 		// fail, so plain numbers or single values are rejected here.
-		if (!dims)
+		if (dims.IsFailure)
 			return false;
 		// Only the shape is compared, not position: all ranges must share one distinct (columns,
 		// rows) pair for the count to be exactly one.
@@ -91,13 +91,13 @@ public class RuntimeFunctionSumproduct : IRuntimeFunction
 			.ToArray()
 			.Take(arguments.NumArguments)
 			.Select(range => IsEnumerable(context, range))
-			.Select(cv => context.ResolveToEnumerable(cv))
-			.Select(rangeCalcValue => ResolveAndConvertToDouble(context, rangeCalcValue))
+			.Select(cv => cv.Bind(value => context.ResolveToEnumerable(value)))
+			.Select(rangeCalcValue => rangeCalcValue.Bind(values => ResolveAndConvertToDouble(context, values)))
 			.ToResult();
 		
 		// A failed result from any argument, such as one that is not an enumerable reference,
 		// marks the whole call as an error.
-		if(!multlist)
+		if(multlist.IsFailure)
 			hasError = true;
 		
 		if (!hasError)

@@ -451,7 +451,7 @@ public struct CellRangeWithAbsoluteInformation
         MatrixRange pos;
         bool row1Abs, row2Abs, col1Abs, col2Abs;
         // Both corners keep their own absolute flags, as parsed from the reference string.
-        MatrixReferenceParser.StringToRef(refString, out pos, out row1Abs, out col1Abs, out row2Abs, out col2Abs);
+        MatrixReferenceParser.StringToRef(refString, out pos, out row1Abs, out col1Abs, out row2Abs, out col2Abs, true);
         Cell1 = new CellPosWithAboluteInformation(pos.Row1, row1Abs, pos.Column1, col1Abs);
         Cell2 = new CellPosWithAboluteInformation(pos.Row2, row2Abs, pos.Column2, col2Abs);
     }

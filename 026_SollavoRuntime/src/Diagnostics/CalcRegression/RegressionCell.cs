@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Sollavo.Core.Matrix;
 using Sollavo.Runtime.Calculation;

@@ -6,7 +6,7 @@ namespace Sollavo.Runtime.Presentation.Delta {
 	/// Change record for cell formatting. Each setter stores the value and sets the matching Has
 	/// flag, so Flags tells which parts this record changes.
 	/// </summary>
-	public class CellFormatDelta : ICellFormatDelta {
+	public class CellFormatDelta : ICellFormatDelta, ICellFormat {
 		private Color _patternBackgroundColor;
 		private Color _patternForegroundColor;
 		private CellPatternStyle _patternStyle;

@@ -36,6 +36,26 @@ namespace Sollavo.Runtime.Presentation.Standard
             return Spans.GetIndividualValuesInSpan(Span.FromStartEnd(start, end));
         }
 
+        /// <summary>
+        /// Makes the spans cover exactly the positions Start to Start + length - 1: spans past the
+        /// end are dropped or cut, and the last span is stretched when the spans end earlier. An
+        /// empty text keeps one position, the single run a new FormattedText starts with.
+        /// </summary>
+        protected void SetLength(int length)
+        {
+            var list = InternalSpanList;
+            if (list.Count == 0)
+                return;
+
+            var end = Start + Math.Max(length, 1) - 1;
+            while (list.Count > 1 && list[list.Count - 1].Start > end)
+                list.RemoveAt(list.Count - 1);
+
+            var last = list[list.Count - 1];
+            if (last.End != end)
+                list[list.Count - 1] = CreateSpan(last.Start, end - last.Start + 1, last.Value);
+        }
+
         protected override bool CanCombineItems(TFormat span1, TFormat span2)
         {
              // Comparison debugging is switched off around the equality test, so merge checks are

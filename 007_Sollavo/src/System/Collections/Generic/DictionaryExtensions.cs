@@ -52,6 +52,15 @@ namespace System.Collections.Generic
             }
             return Sollavo.Core.Result.Failure<TValue>("The key " + key + " is not in the dictionary.");
         }
+
+        /// <summary>
+        /// As GetOrAdd, with a new TValue made by its parameterless constructor for a missing key.
+        /// </summary>
+        public static TValue GetOrAdd<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
+            where TValue : new()
+        {
+            return dictionary.GetOrAdd(key, () => new TValue());
+        }
     }
 
 }

@@ -29,7 +29,7 @@ namespace Sollavo.Runtime.Structure.Generic.StoredItem.LegacyBrasaren
 			_reader = new LegacyDbReader(_dbContext);
 			_mapper = tableDescription;
 
-			_idPair = _mapper.FindIdPair("Id");
+			_idPair = LegacyMetadataReaderHelper.FindIdPair(_mapper, "Id");
 
 			// Without a mapped "Id" column no row could be given a key, so construction fails.
 			if (null == _idPair.Key)
@@ -57,14 +57,14 @@ namespace Sollavo.Runtime.Structure.Generic.StoredItem.LegacyBrasaren
 				if (!double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
 					return result;
 			}
-			var sql = _mapper.CreateSql() + " WHERE " + _idPair.Value + " = " + quote + value + quote;
+			var sql = LegacyMetadataReaderHelper.CreateSql(_mapper) + " WHERE " + _idPair.Value + " = " + quote + value + quote;
 			var recordSet = _reader.Select(sql);
 
 			using (new RecordSetDisposer(recordSet))
 			{
 				if (recordSet.Read())
 				{
-					var columnHelpers = _mapper.CreateColumnHelper(recordSet);
+					var columnHelpers = LegacyMetadataReaderHelper.CreateColumnHelper(_mapper, recordSet);
 					AddDescriptor(_mapper, columnHelpers, recordSet, list);
 					result = list[0];
 				}
@@ -77,7 +77,7 @@ namespace Sollavo.Runtime.Structure.Generic.StoredItem.LegacyBrasaren
 		{
 			var list = new List<IStoredItemDescriptor>();
 
-			var recordSet = _reader.Select(_mapper.CreateSql());
+			var recordSet = _reader.Select(LegacyMetadataReaderHelper.CreateSql(_mapper));
 
 			using (new RecordSetDisposer(recordSet))
 			{
@@ -88,7 +88,7 @@ namespace Sollavo.Runtime.Structure.Generic.StoredItem.LegacyBrasaren
 				while (recordSet.Read())
 				{
 					if(columnHelper == null)
-						columnHelper = _mapper.CreateColumnHelper(recordSet);
+						columnHelper = LegacyMetadataReaderHelper.CreateColumnHelper(_mapper, recordSet);
 
 					AddDescriptor(_mapper, columnHelper, recordSet, list);
 				}
@@ -115,8 +115,8 @@ namespace Sollavo.Runtime.Structure.Generic.StoredItem.LegacyBrasaren
 				// otherwise the key text itself must convert to a Guid.
 				newKey = mapper.PrimaryKeyInfo.IsHash
 							?
-								key.AsString.BeginHashWithString().ToString().ToGuid()// if there exists a primary key, we can use it's value
-							: key.AsString.ToGuid();
+								LegacyGuidHelper.ToGuid(Hashing.BeginHashWithString(key.AsString).ToString())// if there exists a primary key, we can use it's value
+							: LegacyGuidHelper.ToGuid(key.AsString);
 
 				// The id column in the metadata is replaced with the Guid, so it matches the
 				// descriptor's Id.

@@ -1,0 +1,8 @@
+// Stand-in for Neodynamic.SDK.Barcode.Symbology (outside library, not served). 026 keeps a
+// symbology only as its number and names none of them, so none is listed here.
+namespace Neodynamic.SDK.Barcode
+{
+    public enum Symbology
+    {
+    }
+}
