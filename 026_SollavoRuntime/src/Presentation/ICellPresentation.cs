@@ -23,12 +23,16 @@ namespace Sollavo.Runtime.Presentation
 	public enum CellPresentationLockState
 	{
 		/// <summary>
-		/// Default state; the other three adjust the cell to the current runtime mode.
+		/// Default state; Unlocked, Overridable and Locked adjust the cell to the current runtime mode.
 		/// </summary>
 		Normal,
 		Unlocked,
 		Overridable,
-		Locked
+		Locked,
+		/// <summary>
+		/// A cell the program fills; the user does not edit it.
+		/// </summary>
+		System
 	}
 
 	/// <summary>

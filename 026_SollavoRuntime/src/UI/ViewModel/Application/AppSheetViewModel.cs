@@ -80,6 +80,13 @@ namespace Sollavo.Runtime.UI.ViewModel.Application
         public event EventHandler<SortingRecordsEventArgs> SortingRecords =
             (a, b) => { };
 
+        /// <summary>
+        /// Raised with a record number that is to be written into the record-number cells of the
+        /// Input configuration, whichever sheet this is.
+        /// </summary>
+        public event EventHandler<EventArgs<int>> ForceUpdateRecordNumber =
+            (a, b) => { };
+
         #endregion // Externally Visible Events
 
         #region Private Fields
@@ -563,6 +570,30 @@ namespace Sollavo.Runtime.UI.ViewModel.Application
 
                 return _vcrTableIndex;
             }
+        }
+
+        /// <summary>
+        /// Sheet names starting with these are not details sheets although they begin with "detail".
+        /// </summary>
+        private static readonly string[] ExemptDetails = { "Detail Report" };
+
+        /// <summary>
+        /// An input sheet's name starts with "input", compared case-insensitively.
+        /// </summary>
+        public bool IsInputSheet()
+        {
+            return Name.StartsWith("input", StringComparison.CurrentCultureIgnoreCase) &&
+                   !ExemptDetails.Any(e => Name.StartsWith(e, StringComparison.CurrentCultureIgnoreCase));
+        }
+
+        /// <summary>
+        /// A details sheet's name starts with "detail", compared case-insensitively, unless it is
+        /// one of <see cref="ExemptDetails"/>.
+        /// </summary>
+        public bool IsDetailsSheet()
+        {
+            return Name.StartsWith("detail", StringComparison.CurrentCultureIgnoreCase) &&
+                   !ExemptDetails.Any(e => Name.StartsWith(e, StringComparison.CurrentCultureIgnoreCase));
         }
 
         private int GetVcrTableIndex(bool matchOnInputName = false)

@@ -1003,7 +1003,6 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 			if (_editingState != EditingState.None)
 				CancelEdit();
 			_cellsByViewPos.Clear();
-			_watermarks.Clear();
 			Elements.Clear();
 		}
 
@@ -1031,9 +1030,30 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 
 		private void LayoutWatermarks()
 		{
+			_controller.LayoutWatermarks(GetWatermarks().ToList());
+		}
+
+		/// <summary>
+		/// The watermarks of the form that fall on this sheet.
+		/// </summary>
+		public IEnumerable<LayedOutTextWatermark> GetWatermarks()
+		{
 			if (_watermarkProvider == null)
-				return;
-			_controller.LayoutWatermarks(_watermarkProvider.Watermarks);
+				return Enumerable.Empty<LayedOutTextWatermark>();
+			return _watermarkProvider.Watermarks.Where(w => w.SheetName == Name);
+		}
+
+		/// <summary>
+		/// Drops the sheet's watermark elements and lays the watermarks out again from their
+		/// current values.
+		/// </summary>
+		public void GenerateWatermark()
+		{
+			foreach (var watermark in _watermarks)
+				Elements.Remove(watermark);
+			_watermarks.Clear();
+			if (_controller != null)
+				LayoutWatermarks();
 		}
 
 		#endregion
