@@ -14,6 +14,7 @@ namespace Sollavo.Runtime.Presentation.Rendering.Standard
     using Sollavo.Runtime.UI.ViewModel.Sheet;
     using Sollavo.Runtime.UI.ViewModel.Sheet.Elements;
     using ISS.Pdf;
+    using Color = Sollavo.Runtime.Presentation.Color;
 
     /// <summary>
     /// PDF renderer target.
