@@ -7,7 +7,6 @@ using Gibraltar.Agent;
 using Sollavo.Core.Data.Accessor;
 using Sollavo.Core.Serialization;
 using Sollavo.Core.Storage;
-using Sollavo.Core.Xml;
 using Sollavo.Runtime.Structure.Manifests.App.Storage.Csv;
 
 namespace Sollavo.Brasaren.Updating

@@ -7,7 +7,6 @@ using System.Linq;
 using Gibraltar;
 
 using Sollavo.Core.Serialization;
-using Sollavo.Runtime.Structure.Masters;
 
 using SollavoLog=Gibraltar.Agent.Log;
 
@@ -77,7 +76,7 @@ namespace Sollavo.Brasaren.Updating
 
         public UpdateLog GetLog(DateTime date)
         {
-            var updateLog = new UpdateLog();
+            var updateLog = new UpdateLog { Items = new List<UpdateLogEntry>() };
             try
             {
                 if (DirectoryEx.SafeExists(_updateLogPath))

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 
-using Sollavo.Core.Compression;
 using Sollavo.Core.Data.Accessor;
 using Sollavo.Core.Storage;
 using Sollavo.Runtime.Download;

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
-using Sollavo.Core.Compression;
 using Sollavo.Core.Storage;
 using Sollavo.Runtime.Download;
 using Sollavo.Runtime.Structure.Forms.Masters.Storage;

@@ -48,53 +48,53 @@ namespace Sollavo.IntelliForms.Update
             switch (evt.Event)
             {
                 case UpdateEvent.UpdateStarted:
-                    OverallStatus = OperationStatus.Processing;
+                    OverallStatus = OperationStatus.InProgress;
                     break;
                 case UpdateEvent.ConnectManifest:
                     _connectSection.TotalItems = 1;
-                    _connectSection.Status = OperationStatus.Processing;
+                    _connectSection.Status = OperationStatus.InProgress;
                     break;
                 case UpdateEvent.ConnectManifestSuccess:
                     if (evt.Item.Result == UpdateResult.Success)
                     {
                         _connectSection.CompletedItems++;
-                        _connectSection.Status = OperationStatus.Succeeded;
+                        _connectSection.Status = OperationStatus.CompletedSuccessfully;
                     }
                     else
                     {
-                        _connectSection.Status = OperationStatus.Failed;
+                        _connectSection.Status = OperationStatus.CompletedWithErrors;
                     }
 
                     break;
                 case UpdateEvent.CollectingProgramInfo:
                     _collectProgramInfoSection.TotalItems = 1;
-                    _collectProgramInfoSection.Status = OperationStatus.Processing;
+                    _collectProgramInfoSection.Status = OperationStatus.InProgress;
                     break;
                 case UpdateEvent.CollectingProgramInfoSuccess:
                     _collectProgramInfoSection.CompletedItems++;
-                    _collectProgramInfoSection.Status = OperationStatus.Succeeded;
+                    _collectProgramInfoSection.Status = OperationStatus.CompletedSuccessfully;
                     // When an update is available, the program-download section is marked
                     // succeeded even before any download starts.
                     if (evt.Item.Result == UpdateResult.SuccessWithProgramUpdateAvailable )
                     {
-                        _downloadProgramUpdateSection.Status = OperationStatus.Succeeded;
+                        _downloadProgramUpdateSection.Status = OperationStatus.CompletedSuccessfully;
                     }
 
                     break;
                 case UpdateEvent.StartDownloadingProgramUpdate:
                     _downloadProgramUpdateSection.TotalItems = 1;
-                    _downloadProgramUpdateSection.Status = OperationStatus.Processing;
+                    _downloadProgramUpdateSection.Status = OperationStatus.InProgress;
                     break;
                 case UpdateEvent.CompletedDownloadingProgramUpdate:
                     _downloadProgramUpdateSection.CompletedItems++;
                     if (evt.Item.Result == UpdateResult.Success)
                     {
-                        _downloadProgramUpdateSection.Status = OperationStatus.Succeeded;
+                        _downloadProgramUpdateSection.Status = OperationStatus.CompletedSuccessfully;
                         ProductUpdatePath = evt.Item.Item;
                         _programUpdateDownloaded = true;
                     }
                     else if (evt.Item.Result == UpdateResult.Failed)
-                        _downloadProgramUpdateSection.Status = OperationStatus.Failed;
+                        _downloadProgramUpdateSection.Status = OperationStatus.CompletedWithErrors;
 
                     // A cancel requested during the program download is applied here, because no
                     // separate cancel event may follow.
@@ -105,11 +105,11 @@ namespace Sollavo.IntelliForms.Update
                     break;
                 case UpdateEvent.CollectingInfo:
                     _collectInfoSection.TotalItems++;
-                    _collectInfoSection.Status = OperationStatus.Processing;
+                    _collectInfoSection.Status = OperationStatus.InProgress;
                     break;
                 case UpdateEvent.CollectingInfoSuccess:
                     _collectInfoSection.CompletedItems++;
-                    _collectInfoSection.Status = OperationStatus.Succeeded;
+                    _collectInfoSection.Status = OperationStatus.CompletedSuccessfully;
                     break;
                 case UpdateEvent.UpdateItemsChosen:
                     // Each chosen batch adds to both totals, so several years add up; for example,
@@ -122,7 +122,7 @@ namespace Sollavo.IntelliForms.Update
                     if (!_downloadStarted)
                     {
                         _downloadStarted = true;
-                        _downloadSection.Status = OperationStatus.Processing;
+                        _downloadSection.Status = OperationStatus.InProgress;
                         // The shared error flag is cleared when the first download begins, so
                         // earlier section errors do not mark downloads failed.
                         _sectionHasErrors = false;
@@ -141,8 +141,8 @@ namespace Sollavo.IntelliForms.Update
                     {
                         _downloadCompleted = true;
                         _downloadSection.Status = _sectionHasErrors
-                            ? OperationStatus.Failed
-                            : OperationStatus.Succeeded;
+                            ? OperationStatus.CompletedWithErrors
+                            : OperationStatus.CompletedSuccessfully;
                     }
 
                     break;
@@ -150,7 +150,7 @@ namespace Sollavo.IntelliForms.Update
                     if (!_processingStarted)
                     {
                         _processingStarted = true;
-                        _processSection.Status = OperationStatus.Processing;
+                        _processSection.Status = OperationStatus.InProgress;
                         // The same shared flag is reset for processing, so download errors do not
                         // carry over. Only SuccessWithErrors sets it here.
                         _sectionHasErrors = false;
@@ -175,8 +175,8 @@ namespace Sollavo.IntelliForms.Update
                     {
                         _processingCompleted = true;
                         _processSection.Status = _sectionHasErrors
-                            ? OperationStatus.Failed
-                            : OperationStatus.Succeeded;
+                            ? OperationStatus.CompletedWithErrors
+                            : OperationStatus.CompletedSuccessfully;
                     }
                     break;
                 case UpdateEvent.UpdateCompleted:
@@ -199,12 +199,12 @@ namespace Sollavo.IntelliForms.Update
                             formsBuilder.AppendLine(formName);
                         }
                         _unavailableFormsSection.FailureDescription = formsBuilder.ToString().TrimEnd();
-                        _unavailableFormsSection.Status = OperationStatus.Failed;
+                        _unavailableFormsSection.Status = OperationStatus.CompletedWithErrors;
                         Sections.Add(_unavailableFormsSection);
                     }
                     // This runs after the unavailable-forms section is added, so that section
                     // counts toward the overall result.
-                    this.OverallStatus = Sections.Any(s => s.Status == OperationStatus.Failed) ? OperationStatus.Failed : OperationStatus.Succeeded;
+                    this.OverallStatus = Sections.Any(s => s.Status == OperationStatus.CompletedWithErrors) ? OperationStatus.CompletedWithErrors : OperationStatus.CompletedSuccessfully;
                     CheckForProgramUpdates();
                     InvokeUpdateCompletedEvent();
                     break;
@@ -224,10 +224,10 @@ namespace Sollavo.IntelliForms.Update
         /// </summary>
         private void HandleCancel()
         {
-            OverallStatus = OperationStatus.Cancelled;
-            foreach (var section in Sections.Where(section => section.Status == OperationStatus.Processing))
+            OverallStatus = OperationStatus.CanceledByUser;
+            foreach (var section in Sections.Where(section => section.Status == OperationStatus.InProgress))
             {
-                section.Status = OperationStatus.Cancelled;
+                section.Status = OperationStatus.CanceledByUser;
             }
         }
     }

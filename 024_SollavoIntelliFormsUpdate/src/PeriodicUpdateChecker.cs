@@ -91,19 +91,19 @@ namespace Sollavo.IntelliForms.Update
                 // This path checks forms and manifests. The repository-update path below checks
                 // forms only, and both publish to the same form-status subject.
                 var formUpdatesAvailable = await _updater.CheckForFormsAndManifestsUpdatesAsync();
-                _onFormUpdateChecked.OnNext(formUpdatesAvailable ? UpdateStatus.UpdatesAvailable : UpdateStatus.UpToDate);
+                _onFormUpdateChecked.OnNext(formUpdatesAvailable ? UpdateStatus.UpdateAvailable : UpdateStatus.UpToDate);
             });
             repoModChanged.Subscribe(async _ =>
             {
                 var formUpdatesAvailable = await _updater.CheckForFormsUpdatesAsync();
-                FireFormUpdateStatus(formUpdatesAvailable ? UpdateStatus.UpdatesAvailable : UpdateStatus.UpToDate);
+                FireFormUpdateStatus(formUpdatesAvailable ? UpdateStatus.UpdateAvailable : UpdateStatus.UpToDate);
             });
             // The application check is not filtered by UpdateInProgress, so it can run while an
             // update is in progress.
             Observable.Interval(TimeSpan.FromMinutes(Settings.Default.CheckForUpdateMinutesInterval)).StartWith(0).Subscribe(async _ =>
             {
                 var applicationUpdatesAvailable = await _updater.CheckForApplicationUpdatesAsync();
-                _onApplicationUpdateChecked.OnNext(applicationUpdatesAvailable ? UpdateStatus.UpdatesAvailable : UpdateStatus.UpToDate);
+                _onApplicationUpdateChecked.OnNext(applicationUpdatesAvailable ? UpdateStatus.UpdateAvailable : UpdateStatus.UpToDate);
             });
             // Subscriptions are never disposed, so they last for the whole application run.
             return Task.FromResult(0);

@@ -404,13 +404,13 @@ namespace Sollavo.IntelliForms.Update
 
                 // CompleteWithWarnings counts as success only when some used forms were reported
                 // unavailable.
-                updateResult = progressViewModel.OverallStatus == OperationStatus.Complete ||
-                               (progressViewModel.OverallStatus == OperationStatus.CompleteWithWarnings &&
+                updateResult = progressViewModel.OverallStatus == OperationStatus.CompletedSuccessfully ||
+                               (progressViewModel.OverallStatus == OperationStatus.CompletedWithErrors &&
                                 progressViewModel.UnavailableForms.Any());
 
                 // The dialog closes by itself only on a clean Complete and when no close action is
                 // still pending on the view model.
-                if (closeIfCompletedSuccessfully && progressViewModel.OverallStatus == OperationStatus.Complete && !progressViewModel.CanExecuteDialogClosedEvent)
+                if (closeIfCompletedSuccessfully && progressViewModel.OverallStatus == OperationStatus.CompletedSuccessfully && !progressViewModel.CanExecuteDialogClosedEvent)
                     // all good, just close it
                     closeDialog();
             };

@@ -7,6 +7,6 @@ namespace Sollavo.Brasaren.Updating.SmartFeatures
     /// </summary>
     public interface ISmartFeaturesProvider
     {
-        Task<object> GetFeatures();
+        Task<dynamic> GetFeatures();
     }
 }
