@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.Composition;
 using System.Reactive.Disposables;
 using System.Windows;
-using Sollavo.Core.Infrastructure;
 using Sollavo.IntelliForms.BaseModels.Interfaces;
 using Sollavo.IntelliForms.BaseModels.Plugins;
 using Prism.Commands;

@@ -8,7 +8,6 @@ using System.Windows.Input;
 using System.Collections.Generic;
 using System.IO;
 using System.Reactive;
-using Sollavo.Core.Infrastructure;
 using Sollavo.IntelliForms.BaseModels.Extensions;
 using Sollavo.IntelliForms.BaseModels.Interfaces;
 using Sollavo.IntelliForms.BaseModels.Plugins;

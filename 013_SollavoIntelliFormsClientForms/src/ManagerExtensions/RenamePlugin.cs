@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.Composition;
 using System.Reactive.Disposables;
-using Sollavo.Core.Infrastructure;
 using Sollavo.IntelliForms.BaseModels.Interfaces;
 using Sollavo.IntelliForms.BaseModels.Plugins;
 using Sollavo.IntelliForms.ClientForms;
