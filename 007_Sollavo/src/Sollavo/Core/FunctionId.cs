@@ -10,6 +10,11 @@ namespace Sollavo.Core
 		public const int AVUNIQUE = 370;
 		public const int AVUNIQUEI = 372;
 		public const int AWBGET = 507;
+		/// <summary>
+		/// The function whose call makes a cell a view on a column of an array (ACOL): a cell whose
+		/// formula is exactly such a call is eligible to become a view.
+		/// </summary>
+		public const int ViewDef = 426;
 		public const int ISARRAY = 525;
 	}
 }

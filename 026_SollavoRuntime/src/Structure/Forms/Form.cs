@@ -111,7 +111,7 @@ namespace Sollavo.Runtime.Structure.Forms
                 StringComparer.OrdinalIgnoreCase,
                 sheetName =>
                 {
-                    var sheetRef = Reference.GetChildReference(sheetName, true);
+                    var sheetRef = ((IObjectReferenceOwner<FormRef, SheetRef, string>)Reference).GetChildReference(sheetName, true);
                     return new Sheet(this, _calculationContext, sheetRef);
                 });
 
@@ -225,7 +225,7 @@ namespace Sollavo.Runtime.Structure.Forms
 
         private FormNamedReference CreateNamedRef(string name)
         {
-            var refval = Reference.GetChildReference(name, true);
+            var refval = ((IObjectReferenceOwner<FormRef, FormNamedReferenceRef, string>)Reference).GetChildReference(name, true);
             return new FormNamedReference(this, refval, _calculationContext.NodeList, _currentRef);
         }
 
@@ -302,7 +302,7 @@ namespace Sollavo.Runtime.Structure.Forms
         private FormNamedVariable CreateNamedVariable(string name)
         {
             var namedCell = _data.Cells.GetItem(name, true);
-            var refval = Reference.GetChildReference(name, true);
+            var refval = ((IObjectReferenceOwner<FormRef, FormNamedVariableRef, string>)Reference).GetChildReference(name, true);
             return new FormNamedVariable(this, refval, namedCell);
         }
 
@@ -618,7 +618,7 @@ namespace Sollavo.Runtime.Structure.Forms
 
                     // A range becomes a writable table view over the sheet's cells; writes go back
                     // to the sheet.
-                    return new TableAdapter(new RangeReferenceCellDataArray(sheet, range.Range, name, isReadOnly: false));
+                    return new TableAdapter(new RangeReferenceCellDataArray(sheet, range.Range, name, firstRowHasNames: false));
 
                 default:
                     if (this.TryResolveToCell(reference, out var cell))

@@ -363,7 +363,7 @@ public class Formset : ReferencedObject<FormsetRef, Formset, string>,
                 {
                     var reflectedRef = reflectedField.ActualValue<IReference>();   
                     IUniformId cellId;
-                    if (ReferenceResolver.TryResolveToCellUniformId(reflectedRef, out cellId))
+                    if (ReferenceResolver.TryResolveToCellUniformId(reflectedRef, out cellId, false))
                     {
                         return precedents.Concat(GetCellPrecedents(cellId, navigationMode));
                     }

@@ -9,7 +9,7 @@ namespace Sollavo.Runtime.Structure.Forms
     /// <summary>
     /// A cell with a data binding, a formula, and entered and calculated values.
     /// </summary>
-    public interface ICell : IActiveFormsetElement, ICellData, IRuntimeElement, INavigableChild<ISheet, string, MatrixPos>
+    public interface ICell : IActiveFormsetElement, ICellData, IRuntimeElement, ICalculatedValueSlot, INavigableChild<ISheet, string, MatrixPos>
     {
         IUniformId DataBindingName { get; }
         void UpdateDataBinding(IUniformId dataBindingName);
@@ -30,7 +30,7 @@ namespace Sollavo.Runtime.Structure.Forms
         RuntimeValue CalculatedValue { set; get; }
         RuntimeValue Value { set; get; }
 
-        IActiveFormulaSlot FormulaSlot { get; }
+        new IActiveFormulaSlot FormulaSlot { get; }
 
         string GetCellName();
     }

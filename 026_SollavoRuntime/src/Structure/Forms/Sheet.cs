@@ -90,9 +90,9 @@ namespace Sollavo.Runtime.Structure.Forms
 		{
 			IReference value;
 			if (!_referenceCache.TryGetValue(arg.CachingIndex, out value)) {
-				value = _parsingHost.CreateReference(this, arg);
+				value = _parsingHost.CreateReference(this, arg, false);
 				if (value == null) {
-					value = Formset.ParsingHost.CreateReference(this, arg);
+					value = Formset.ParsingHost.CreateReference(this, arg, false);
 				}
 				_referenceCache[arg.CachingIndex] = value;
 			}
@@ -157,13 +157,13 @@ namespace Sollavo.Runtime.Structure.Forms
 
 		public ISheetNamedReference CreateNamedMatrixCellReference(string name, IUniformId cell)
 		{
-			var reference = ReferenceCreator.CreateMatrixCellReference(UniformId, cell);
+			var reference = ReferenceCreator.CreateMatrixCellReference(UniformId, cell, true, true);
 			return CreateNamedReference(name, reference);
 		}
 
 		public ISheetNamedReference CreateNamedRangeReference(string name, IUniformId sheet, MatrixRange range)
 		{
-			var reference = ReferenceCreator.CreateRangeReference(UniformId, sheet, range);
+			var reference = ReferenceCreator.CreateRangeReference(UniformId, sheet, range, true, true, true, true);
 			return CreateNamedReference(name, reference);
 		}
 

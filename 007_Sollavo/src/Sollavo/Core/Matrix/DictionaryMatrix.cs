@@ -6,9 +6,9 @@ namespace Sollavo.Core.Matrix
 {
 	/// <summary>
 	/// A sparse matrix that keeps its items in a dictionary by position. GetOrCreateItem fills an
-	/// empty cell from the item factory.
+	/// empty cell from the item factory. Disposing it disposes the items it holds.
 	/// </summary>
-	public class DictionaryMatrix<TItem> : IMatrixWithSetItem<TItem>
+	public class DictionaryMatrix<TItem> : IMatrixWithSetItem<TItem>, IDisposable
 	{
 		private readonly Dictionary<MatrixPos, TItem> _items = new Dictionary<MatrixPos, TItem>();
 		private readonly Func<MatrixPos, TItem> _itemFactory;
@@ -105,6 +105,14 @@ namespace Sollavo.Core.Matrix
 		{
 			foreach (var pos in _items.Keys.Where(range.Contains).ToList())
 				_items.Remove(pos);
+		}
+
+		public void Dispose()
+		{
+			// The items are copied first: an item's Dispose may call back into its owner.
+			foreach (var item in _items.Values.OfType<IDisposable>().ToList())
+				item.Dispose();
+			_items.Clear();
 		}
 	}
 }

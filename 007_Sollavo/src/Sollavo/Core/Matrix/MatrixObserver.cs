@@ -18,7 +18,7 @@ namespace Sollavo.Core.Matrix
 			_matrix = matrix ?? throw new ArgumentNullException(nameof(matrix));
 		}
 
-		public IObservable<IItemWithMatrixPos<TItem>> ItemsCreated => _itemsCreated;
+		public IObservable<IItemWithMatrixPos<TItem>> ItemsAdded => _itemsCreated;
 
 		public IObservable<MatrixRange> RangesCleared => _rangesCleared;
 

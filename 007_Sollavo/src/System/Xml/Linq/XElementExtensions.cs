@@ -120,7 +120,7 @@ namespace System.Xml.Linq
             return defaultValue;
         }
 
-        public static int GetAttributeAsInt(this XElement element, string attribute, int defaultValue)
+        public static int GetAttributeAsInt(this XElement element, string attribute, int defaultValue = 0)
         {
             var a = element.Attribute(attribute);
 

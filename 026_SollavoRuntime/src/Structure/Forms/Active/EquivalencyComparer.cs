@@ -388,9 +388,9 @@ namespace Sollavo.Runtime.Structure.Forms.Active
       switch (leftValueType)
       {
         // These markers carry no payload, so two values of the same marker type are equal.
-        case VariantTypeInfo.Null:
-        case VariantTypeInfo.Maybe:
-        case VariantTypeInfo.Nothing:
+        case VariantTypeInfo.Unset:
+        case VariantTypeInfo.Empty:
+        case VariantTypeInfo.StickyEmpty:
         case VariantTypeInfo.Unknown:
           result = true;
           break;

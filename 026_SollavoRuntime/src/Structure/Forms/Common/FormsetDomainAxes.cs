@@ -36,5 +36,9 @@ namespace Sollavo.Runtime.Structure.Forms.Common
     /// Value is 30.
     /// </summary>
     DeepLink,
+    /// <summary>
+    /// Value is 31: ids of a list of ranges. No axis is registered at it yet.
+    /// </summary>
+    RangeList,
   }
 }

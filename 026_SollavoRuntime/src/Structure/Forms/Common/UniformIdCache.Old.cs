@@ -496,8 +496,8 @@ namespace Sollavo.Runtime.Structure.Forms.Common
 
                         for(int j = 0;j < (long)batchCount;j++)
                         {
-                            IUniformIdSegment axisId = ReadUniformIdSegment(reader, (int)axis);
-                            var child = new CacheLeaf(nextLeafIndex++, this, axisId);
+                            IUniformIdSegment leafSegment = ReadUniformIdSegment(reader, (int)axis);
+                            var child = new CacheLeaf(nextLeafIndex++, this, leafSegment);
                             cache.Leaves.Add(child);
                             _leaves.Add(child.UniformId.Segment, child);
                         }

@@ -58,13 +58,13 @@ namespace Sollavo.Runtime.Structure.Forms.Common
 
         public int? Add(IReference reference)
         {
-            // Only the four uniform reference kinds carry an id. Any other kind throws.
+            // Each of the four reference kinds carries a uniform id. Any other value throws.
             switch (reference.ReferenceType)
             {
-                case ReferenceType.UniformRef:
-                case ReferenceType.UniformStaticRef:
-                case ReferenceType.UniformEnumRef:
-                case ReferenceType.UniformRefNonstrict:
+                case ReferenceType.Simple:
+                case ReferenceType.Indirect:
+                case ReferenceType.MatrixCell:
+                case ReferenceType.MatrixRange:
                     return Add(reference.ReferenceUniformId);
                 default:
                     throw new ArgumentOutOfRangeException();

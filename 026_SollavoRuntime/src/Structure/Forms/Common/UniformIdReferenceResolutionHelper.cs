@@ -74,7 +74,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
             bool absoluteX, absoluteY, absoluteX1, absoluteY1;
 
             bool validPosRef = MatrixReferenceParser.StringToRef(extractedRef, out matrixRange, out absoluteX, 
-                                                                 out absoluteY, out absoluteX1, out absoluteY1, supportLongTextFormat: true);
+                                                                 out absoluteY, out absoluteX1, out absoluteY1, allowSingleCellRef: true);
 
             // Only single-cell ranges produce an id; ranges, unparsable references and other
             // targets all yield null.

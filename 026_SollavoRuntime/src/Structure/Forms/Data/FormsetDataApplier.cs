@@ -83,7 +83,7 @@ namespace Sollavo.Runtime.Structure.Forms.Data
          ApplyNonArrayFormData(destForm, formData, primaryArrays, derivedArrays, map, flags);
          ApplyArrayData(destForm.Formset, primaryArrays, derivedArrays, map, flags);
 
-         ApplyMetadataValues(destForm.Metadata, formData, DataApplyFlags.None);
+         ApplyMetadataValues(((IHasMetadata)destForm).Metadata, formData, DataApplyFlags.None);
       }
 
       /// <summary> Applies data into a form, but applies arrays in two phases. </summary>
@@ -129,7 +129,7 @@ namespace Sollavo.Runtime.Structure.Forms.Data
             }
          }
 
-         ApplyMetadataValues(destForm.Metadata, formData, flags);
+         ApplyMetadataValues(((IHasMetadata)destForm).Metadata, formData, flags);
       }
 
       /// <summary> Applies data into a sheet with full array application. </summary>

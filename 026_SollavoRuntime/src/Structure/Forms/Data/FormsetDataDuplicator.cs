@@ -161,7 +161,7 @@ namespace Sollavo.Runtime.Structure.Forms.Data
 					return RuntimeValueProxy.Proxy.CreateValue(source.AsEnhancedValue);
 				case VariantTypeInfo.Error:
 					return RuntimeValueProxy.Proxy.CreateValue(source.ActualValue<CalcValueError>());
-				case VariantTypeInfo.Buffer:
+				case VariantTypeInfo.CellDataArray:
 					// A buffer is copied by a round trip through the packed binary format: it is
 					// written, the stream is rewound to position 0, and a new Variant is read
 					// back. Without the Seek, the reader would start at the end of what was

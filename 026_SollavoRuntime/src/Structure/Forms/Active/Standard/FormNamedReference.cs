@@ -9,7 +9,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
     /// <summary>
     /// A name in SOLLAVO.
     /// </summary>
-    public class FormNamedReference : OwnedReferencedObject<FormNamedReferenceRef, FormNamedReference, string, Form>, IFormNamedReference
+    public class FormNamedReference : OwnedReferencedObject<FormNamedReferenceRef, FormNamedReference, string, Form>, IFormNamedReference, IUpdatableElement
     {
         private IReference _activeReference;
 

@@ -33,7 +33,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
             _forms.ChangeKey(reference.ReferenceId, newId);
         }
 
-        public FormRef GetChildReference(FormKey id, bool createIfNotFound)
+        public FormRef GetChildReference(FormKey id, bool createIfNotFound = true)
         {
             return _forms.GetItem(id, createIfNotFound);
         }
@@ -48,7 +48,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
             throw new NotImplementedException();
         }
 
-        public FormsetNamedVariableRef GetChildReference(string id, bool createIfNotFound)
+        public FormsetNamedVariableRef GetChildReference(string id, bool createIfNotFound = true)
         {
             return _formsetVariables.GetItem(id, createIfNotFound);
         }

@@ -23,8 +23,8 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
         {
             switch (toWatch.Segment.Axis.AxisId)
             {
-                case (ushort)FormsetDomainAxes.MatrixCell:
-                case (ushort)FormsetDomainAxes.MatrixRange:
+                case (ushort)FormsetDomainAxes.Cell:
+                case (ushort)FormsetDomainAxes.Range:
                 case (ushort)FormsetDomainAxes.RangeList:
                     // The id must also expose a calculation node. Ids on these axes that do not
                     // are rejected with NotImplementedException.
@@ -53,8 +53,8 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
         {
             switch (toWatch.Segment.Axis.AxisId)
             {
-                case (ushort)FormsetDomainAxes.MatrixCell:
-                case (ushort)FormsetDomainAxes.MatrixRange:
+                case (ushort)FormsetDomainAxes.Cell:
+                case (ushort)FormsetDomainAxes.Range:
                 case (ushort)FormsetDomainAxes.RangeList:
                     var cn = toWatch as IHasCalculationNode;
                     if (cn != null)

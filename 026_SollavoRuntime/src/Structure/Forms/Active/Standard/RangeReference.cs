@@ -48,7 +48,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard {
                 }
                 // Slices the sheet's resolved values, so the result follows the sheet's current
                 // values.
-                return Sheet.Object.ResolvedCellValues.SubRange(Position);
+                return Sheet.Object.ResolvedCellValues.SubRange(Position, false);
             }
         }
 

@@ -8,7 +8,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard {
     /// <summary>
     /// Sheet-level named reference holding a private copy of the reference it points to.
     /// </summary>
-    public class SheetNamedReference : OwnedReferencedObject<SheetNamedReferenceRef, SheetNamedReference, string, Sheet>, ISheetNamedReference{
+    public class SheetNamedReference : OwnedReferencedObject<SheetNamedReferenceRef, SheetNamedReference, string, Sheet>, ISheetNamedReference, IUpdatableElement{
         public SheetNamedReference(Sheet owner, SheetNamedReferenceRef reference, CalculationNodeList nodeList, IReference iref) : base(owner, reference) {
             if (iref != null) {
                 // The reference is duplicated in the owner sheet's context so the stored copy does

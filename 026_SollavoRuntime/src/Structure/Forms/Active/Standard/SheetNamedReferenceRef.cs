@@ -3,6 +3,7 @@ using Sollavo.Runtime.Calculation;
 using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.Structure.Common;
 using Sollavo.Runtime.UniformIds;
+using Sollavo.Runtime.Structure.Forms.Common;
 
 namespace Sollavo.Runtime.Structure.Forms.Active.Standard {
     /// <summary>

@@ -66,7 +66,7 @@ public class CustomizedMasterRepository : ICustomizedMasterRepository {
 
 	private void WriteToStream(Stream stream, Sollavo.Runtime.Structure.Forms.Data.IFormData data, Sollavo.Runtime.Structure.Forms.Data.IFormsetData formsetData) {
 		bool cellWriterFlag = false;
-		PackedBinaryVariantWriter writer = new PackedBinaryVariantWriter(stream, dataMode: false, formsetData);
+		PackedBinaryVariantWriter writer = new PackedBinaryVariantWriter(stream, saveArrayCalcs: false, formsetData);
 		MetadataVariantWriter metadataWriter = new MetadataVariantWriter(writer);
 		NamedCellDataVariantWriter cell = new NamedCellDataVariantWriter(writer, metadataWriter, cellWriterFlag);
 		SheetDataWriter sheet = new SheetDataWriter(writer, metadataWriter, cell);

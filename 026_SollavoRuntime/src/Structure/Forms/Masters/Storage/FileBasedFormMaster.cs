@@ -177,7 +177,7 @@ namespace Sollavo.Runtime.Structure.Forms.Masters.Storage
 
         private void ApplyPatches()
         {
-            IFormMasterPatchApplicator patchApplicator = _repo.CreatePatchApplicator();
+            IPatchApplicator patchApplicator = _repo.CreatePatchApplicator();
             patchApplicator.ApplyPatchesTo(Id);
 
 

@@ -174,7 +174,7 @@ namespace Sollavo.Runtime.Structure.Forms.Masters.Storage
                         {
                             var host = new FormulaWritingFormsParsingHost();
                             var builder = new BinaryWriterFormulaBuilder(_writeContext, writeStream);
-                            Parser.Parse(host, sheet, builder, cell.FormulaAst);
+                            Parser.Parse(host, sheet, builder, cell.FormulaAst, true);
                             cell.FormulaBytes = writeStream.BaseStream.GetBytes();
                         }
                     }
@@ -307,8 +307,7 @@ namespace Sollavo.Runtime.Structure.Forms.Masters.Storage
                 case FormsetDomainAxes.Sheet:
                     var sheetName = segment.GetValue<string>();
                     return GetSheetInfo(sheetName);
-                case FormsetDomainAxes.MetadataWeak:
-                case FormsetDomainAxes.MetadataStrong:
+                case FormsetDomainAxes.Metadata:
                     throw new NotImplementedException("Metadata Axis not implemented on Form");
                 default:
                     throw new ArgumentOutOfRangeException("segment", "Invalid segment axis");
@@ -390,7 +389,7 @@ namespace Sollavo.Runtime.Structure.Forms.Masters.Storage
                         {
                             var host = new FormulaWritingFormsParsingHost();
                             var builder = new BinaryWriterFormulaBuilder(_writeContext, writeStream);
-                            Parser.Parse(host, sheet, builder, cell.FormulaAst);
+                            Parser.Parse(host, sheet, builder, cell.FormulaAst, true);
                             cell.FormulaBytes = writeStream.BaseStream.GetBytes();
                         }
                     }

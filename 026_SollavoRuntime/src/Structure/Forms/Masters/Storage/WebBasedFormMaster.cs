@@ -119,7 +119,7 @@ namespace Sollavo.Runtime.Structure.Forms.Masters.Storage
 
         private byte[] GetBytes()
         {
-            var data = _accessor.Load<UnversionedBinaryData>(_serverPath, OperationLocks.None);
+            var data = _accessor.Load<UnversionedBinaryData>(_serverPath);
             return data?.Bytes;
         }
 
