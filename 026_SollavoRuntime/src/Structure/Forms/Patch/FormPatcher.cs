@@ -7,7 +7,6 @@ using ICSharpCode.SharpZipLib.Zip;
 using Sollavo.Core.Diagnostics;
 using Sollavo.Core.Storage.Zip.DataSource;
 using IGSollavo = Sollavo.Core.Diagnostics;
-using DiffMatchPatch = Sollavo.Runtime.Structure.Forms.Patch.DiffCreators.DiffMatchPatch;
 
 namespace Sollavo.Runtime.Structure.Forms.Patch
 {
@@ -64,7 +63,7 @@ namespace Sollavo.Runtime.Structure.Forms.Patch
         /// </summary>
         public void CreatePatch(ZipFile originalZip, ZipFile modifiedZip, Stream outputStream)
         {
-            DiffMatchPatch.diff_match_patch dmp = DiffMatchPatch.Create();
+            DiffMatchPatch.diff_match_patch dmp = new DiffMatchPatch.diff_match_patch();
 
             ZipFile outputZip = ZipFile.Create(outputStream);
             outputZip.BeginUpdate();
@@ -390,7 +389,7 @@ namespace Sollavo.Runtime.Structure.Forms.Patch
 
         private object[] GenerateTextPatchResults(byte[] patchBytes, byte[] originalBytes)
         {
-            DiffMatchPatch.diff_match_patch dmp = DiffMatchPatch.Create();
+            DiffMatchPatch.diff_match_patch dmp = new DiffMatchPatch.diff_match_patch();
 
             // Both the original bytes and the patch bytes are decoded as UTF-8.
             var originalText = System.Text.Encoding.UTF8.GetString(originalBytes);
@@ -424,7 +423,7 @@ namespace Sollavo.Runtime.Structure.Forms.Patch
         {
             bool abort = false;
 
-            DiffMatchPatch.diff_match_patch dmp = DiffMatchPatch.Create();
+            DiffMatchPatch.diff_match_patch dmp = new DiffMatchPatch.diff_match_patch();
 
             // An update must be open before any Delete or Add on originalZip.
             originalZip.BeginUpdate();
