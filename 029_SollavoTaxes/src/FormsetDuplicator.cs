@@ -3,7 +3,6 @@ using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Client;
 using Sollavo.Runtime.Structure.Forms.Data;
 using Sollavo.Runtime.Structure.Forms.Data.Standard;
-using Sollavo.Runtime.Structure.Forms.Registry;
 using System;
 
 namespace Sollavo.Taxes

@@ -34,6 +34,13 @@ namespace Sollavo.Runtime.Presentation
 		None,
 		Federal,
 		State,
-		Local
+		Local,
+		Agency,
+		Misc,
+		National,
+		FederalAgency,
+		NotApplicable,
+		Unknown,
+		All
 	}
 }

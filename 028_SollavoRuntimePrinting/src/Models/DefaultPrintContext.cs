@@ -1,16 +1,9 @@
 using System;
 using Sollavo.Runtime.Controls;
-using Sollavo.Runtime.Engine;
 using Sollavo.Runtime.Presentation;
-using Sollavo.Runtime.Structure.Apis;
 using Sollavo.Runtime.Structure.Forms;
-using Sollavo.Runtime.Structure.Forms.Formats;
 using Sollavo.Runtime.Structure.Forms.Masters;
-using Sollavo.Runtime.Structure.Forms.Printers;
-using Sollavo.Runtime.Structure.Tables;
-using Sollavo.Runtime.UI.Common;
 using Sollavo.SecurityManager;
-using Sollavo.Genies;
 
 namespace Sollavo.Runtime.Printing.Models
 {

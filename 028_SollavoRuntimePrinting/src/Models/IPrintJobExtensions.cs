@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Sollavo.Core.Caching;
 using Sollavo.Runtime.Presentation.Layout;
 
 namespace Sollavo.Runtime.Printing.Models

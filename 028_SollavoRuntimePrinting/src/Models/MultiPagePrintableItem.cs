@@ -5,18 +5,12 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using Sollavo.Core.Layout;
 using Sollavo.Runtime.Controls;
-using Sollavo.Runtime.EventData;
 using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Presentation.Layout;
 using Sollavo.Runtime.Printing.Models;
 using Sollavo.Runtime.Printing.Services;
 using Sollavo.Runtime.Structure.Forms;
-using Sollavo.Runtime.Structure.Forms.Formats;
 using Sollavo.Runtime.Structure.Forms.Masters;
-using Sollavo.Runtime.Structure.Tables;
-using Sollavo.Runtime.UI.Common;
-using Sollavo.Runtime.UI.ViewModel.Detail;
-using Sollavo.Runtime.ViewModels;
 namespace Sollavo.Runtime.Printing.Models
 {
     /// <summary>

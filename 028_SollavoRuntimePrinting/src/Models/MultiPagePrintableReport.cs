@@ -7,6 +7,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using HorizontalAlignment = System.Windows.HorizontalAlignment;
 
 namespace Sollavo.Runtime.Printing.Models
 {

@@ -1,5 +1,4 @@
 using Sollavo.Core;
-using Sollavo.Core.Models;
 using Sollavo.Runtime.Presentation;
 using System.Linq;
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using Sollavo.Core.EventArgs;
-using Sollavo.Runtime.Datapoints;
 using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Presentation.Layout;
 using Sollavo.Runtime.Structure.Forms.Common;

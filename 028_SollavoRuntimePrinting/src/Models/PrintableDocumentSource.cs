@@ -5,6 +5,7 @@ using System.Windows.Documents;
 using Sollavo.Core;
 using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Presentation.Layout;
+using Sollavo.Runtime.Structure.Forms.Masters;
 
 namespace Sollavo.Runtime.Printing.Models
 {

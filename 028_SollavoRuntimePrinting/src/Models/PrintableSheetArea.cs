@@ -8,9 +8,7 @@ using Sollavo.Core;
 using Sollavo.Core.Data;
 using Sollavo.Core.Layout;
 using Sollavo.Core.Metadata;
-using Sollavo.Runtime.Contracts;
 using Sollavo.Runtime.Forms;
-using Sollavo.Runtime.Metadata;
 using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Presentation.Layout;
 using Sollavo.Runtime.Presentation.Layout.Paginator;
@@ -22,7 +20,6 @@ using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.UI.ViewModel;
 using Sollavo.Runtime.UI.ViewModel.Sheet.Elements;
 using Sollavo.Runtime.Printing.Properties;
-using Sollavo.Runtime.Taxes.Metadata;
 using CollectionExtensions = Sollavo.Core.CollectionExtensions;
 
 namespace Sollavo.Runtime.Printing.Models;

@@ -1,4 +1,3 @@
-using Sollavo.Core.Equality;
 using System.Printing;
 
 namespace Sollavo.Runtime.Printing.Models

@@ -1,6 +1,5 @@
 using Sollavo.Core;
 using Sollavo.Core.Model;
-using Sollavo.Core.Models;
 using Sollavo.Runtime.Printing.ViewModels;
 using System;
 

@@ -13,7 +13,6 @@ using Sollavo.Runtime.Structure.Forms.Client;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.Structure.Forms.Masters.Storage;
 using Sollavo.Runtime.UI.ViewModel;
-using Sollavo.Serialization;
 using Sollavo.Taxes;
 using Sollavo.Taxes.Structure.Forms.Masters;
 

@@ -2,6 +2,7 @@ namespace Sollavo.Runtime.Printing.Services
 {
     using System.ComponentModel.Composition;
     using Core;
+    using Core.Model;
     using Core.Preferences;
     using Models;
     using Preferences;

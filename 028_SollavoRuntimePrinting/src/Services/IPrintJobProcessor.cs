@@ -1,6 +1,7 @@
 namespace Sollavo.Runtime.Printing.Services
 {
     using Sollavo.Core;
+    using Sollavo.Core.Model;
     using Sollavo.Runtime.Printing.Models;
     using Sollavo.Runtime.Printing.ViewModels;
 

@@ -3,7 +3,6 @@ namespace Sollavo.Runtime.Printing.Services
     using System;
     using System.Collections.Generic;
 
-    using Sollavo.Core.DataAccess;
 
     using Sollavo.Runtime.Presentation;
     using Sollavo.Runtime.Printing.Models;

@@ -7,6 +7,7 @@ namespace Sollavo.Runtime.Printing.Services
     using System.Windows;
     using System.Windows.Threading;
     using Core;
+    using Core.Model;
     using Gibraltar.Agent;
     using Microsoft.Win32;
     using Models;

@@ -3,6 +3,7 @@ namespace Sollavo.Runtime.Printing.Services
     using System;
     using System.ComponentModel.Composition;
     using Core;
+    using Core.Model;
     using Models;
     using ViewModels;
 

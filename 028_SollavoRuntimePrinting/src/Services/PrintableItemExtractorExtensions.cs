@@ -2,7 +2,7 @@ namespace Sollavo.Runtime.Printing.Services
 {
     using System.Collections.Generic;
     using Models;
-    using UI.ViewModel;
+    using Sollavo.Runtime.UI.ViewModel;
 
     public static class PrintableItemExtractorExtensions
     {

@@ -1,6 +1,7 @@
 using Sollavo.Core;
 using Sollavo.Runtime.Printing.Models;
 using Sollavo.Runtime.Presentation;
+using Sollavo.Runtime.Structure.Forms.Masters;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -7,7 +7,6 @@ using System.Runtime;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using Gibraltar.Agent;
-using Sollavo.Runtime.Printing.Contracts;
 using Sollavo.Runtime.Printing.Models;
 
 namespace Sollavo.Runtime.Printing.Services

@@ -2,6 +2,7 @@ using System.ComponentModel.Composition;
 using System.IO;
 
 using Sollavo.Core;
+using Sollavo.Core.Model;
 using Sollavo.Runtime.Printing.Models;
 using Sollavo.Runtime.Printing.ViewModels;
 

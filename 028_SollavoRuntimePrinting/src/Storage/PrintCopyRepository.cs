@@ -10,7 +10,6 @@ namespace Sollavo.Runtime.Printing.Storage
   using Sollavo.Core.Values;
   using Sollavo.Runtime.Structure.Forms.Client;
   using Sollavo.Runtime.Printing.Models;
-  using IMetadataItem = Sollavo.Core.Metadata.IMetadataItem;
   using MetadataKey = Sollavo.Core.Metadata.MetadataKey;
 
 

@@ -218,13 +218,12 @@ namespace Sollavo.Runtime.Printing.ViewModels
 
         public T GetFirstItemInView()
         {
-            // MinBy returns every item tied at the lowest order, so the first of those is taken;
-            // this is null for an empty view.
-            return ChildrenView.OfType<T>().MinBy(c => c.PositionIndex).FirstOrDefault();
+            // MinBy gives the first item with the lowest order; this is null for an empty view.
+            return ChildrenView.OfType<T>().MinBy(c => c.PositionIndex);
         }
         public T GetLastItemInView()
         {
-            return ChildrenView.OfType<T>().MaxBy(c => c.PositionIndex).FirstOrDefault();
+            return ChildrenView.OfType<T>().MaxBy(c => c.PositionIndex);
         }
 
         protected virtual void SetIsEnabled(bool value)

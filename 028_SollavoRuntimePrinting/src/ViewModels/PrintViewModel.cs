@@ -15,19 +15,12 @@ using System.Windows.Threading;
 using Sollavo.Core;
 using Sollavo.Core.Model;
 using Sollavo.Core.Preferences;
-using Sollavo.Core.UI;
-using Sollavo.Core.UI.Wpf;
-using Sollavo.Core.UI.Wpf.Services;
-using Sollavo.Runtime.Controls.BindingSyntax;
 using Sollavo.Runtime.Presentation;
-using Sollavo.Runtime.Presentation.Forms;
-using Sollavo.Runtime.Preferences;
 using Sollavo.Runtime.Printing.Messages;
 using Sollavo.Runtime.Printing.Models;
 using Sollavo.Runtime.Printing.Preferences;
 using Sollavo.Runtime.Printing.Services;
 using Sollavo.Runtime.Printing.Storage;
-using Sollavo.Runtime.Services.BindingService;
 
 namespace Sollavo.Runtime.Printing.ViewModels
 {

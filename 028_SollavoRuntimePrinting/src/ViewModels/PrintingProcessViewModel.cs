@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.Serialization;
-using Sollavo.Runtime.Aspects;
 using Sollavo.UI.Wpf.UI.Progress;
 using SectionProgress = Sollavo.UI.Wpf.UI.Progress.SectionProgress;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 
-using Sollavo.Runtime.Composition;
 using Sollavo.Runtime.Structure.Forms;
 
 namespace Sollavo.Taxes.Diagnostics

@@ -1,4 +1,3 @@
-using Sollavo.Runtime.Composition;
 using Sollavo.Runtime.Structure.Forms;
 
 namespace Sollavo.Taxes.Messages

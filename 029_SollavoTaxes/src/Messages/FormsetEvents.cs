@@ -3,8 +3,6 @@ using System.Reactive.Disposables;
 using Prism.Events;
 
 using Sollavo.Core.Model;
-using Sollavo.Core.Prism.Events;
-using Sollavo.Runtime.Services;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.UniformIds;

@@ -1,4 +1,3 @@
-using Sollavo.UI.Wpf.Services;
 using Sollavo.UI.Wpf.UI;
 using System;
 using System.CodeDom.Compiler;

@@ -7,7 +7,7 @@ namespace Sollavo.Taxes.UI
     /// </summary>
     public interface IDataSourceAware
     {
-        System.IObservable<System.UnusedType> RefreshRequested { get; }
+        System.IObservable<System.Reactive.Unit> RefreshRequested { get; }
         bool AreUpdatesAvailable { get; set; }
     }
     public enum ReturnsActionType

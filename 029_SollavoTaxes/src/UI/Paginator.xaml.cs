@@ -8,7 +8,6 @@ namespace Sollavo.Taxes.UI
     using System.Reactive.Subjects;
     using System.Windows;
     using System.Windows.Controls;
-    using PresentationCommon;
     using Prism.Commands;
 
     /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Sollavo.Runtime.Structure.Forms.Client;
+using Sollavo.Runtime.Structure.Forms.Common;
 
 namespace Sollavo.Taxes.Structure.Forms.Masters
 {

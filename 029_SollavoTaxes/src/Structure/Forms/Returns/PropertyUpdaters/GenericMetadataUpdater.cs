@@ -4,16 +4,10 @@ using System.Linq;
 using Sollavo.Core.Diagnostics;
 using Sollavo.Core.Metadata;
 using Sollavo.Core.Values;
-using Sollavo.Runtime.Common;
 using Sollavo.Runtime.Forms;
-using Sollavo.Runtime.Preparer;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Client;
-using Sollavo.Taxes.Common;
-using Sollavo.Taxes.Structure.Forms.Billing;
 using Sollavo.Taxes.Structure.Forms.Masters;
-using Sollavo.Taxes.Structure.Forms.Metadata;
-using Sollavo.UI.Wpf.Text;
 
 namespace Sollavo.Taxes.Structure.Forms.Returns.PropertyUpdaters
 {
