@@ -21,6 +21,10 @@ namespace Sollavo.Runtime.Structure.Forms
         IHasVariableSet, INamedReferenceCreator<IFormNamedReference>, IHasModifiedFlag, INavigableChild<IFormset, string, FormKey>, IDisposable
     {
         IFormData Data { get; }
+        /// <summary>
+        /// The form's metadata as a dictionary view.
+        /// </summary>
+        IMetadata Metadata { get; }
         FormKey FormKey { get; }
         IEnumerable<ISheet> Sheets { get; }
 
