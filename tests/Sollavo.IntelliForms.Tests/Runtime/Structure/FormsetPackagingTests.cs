@@ -10,6 +10,7 @@ using Sollavo.Runtime.Structure.Forms.Data;
 using Sollavo.Runtime.Structure.Forms.Data.Standard;
 using Sollavo.Runtime.Structure.Forms.StoredFormset.Storage;
 using Xunit;
+using Record = Sollavo.Core.IO.Records.Record;
 
 namespace Sollavo.IntelliForms.Tests.Runtime.Structure
 {
