@@ -2,7 +2,6 @@ extern alias Runtime;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Ast;
 using Sollavo.Runtime.Calculation.Calculator;
-using Sollavo.Runtime.Calculation.Formatting;
 using Sollavo.Runtime.Calculation.Formulas;
 using Sollavo.Runtime.Calculation.Functions;
 using Sollavo.Runtime.Calculation.Parser;
@@ -14,8 +13,9 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.Runtime.Calculation
 {
     /// <summary>
-    /// The three calculation jobs, started as the program starts them (module initializer first):
-    /// parse and print back, evaluate with the function library, and Excel formats.
+    /// The calculation jobs, started as the program starts them (module initializer first):
+    /// parse and print back, and evaluate with the function library. Excel formats return a
+    /// FormattedValue, which holds a WPF alignment, so they cannot load in this headless host.
     /// </summary>
     public class CalculationJobTests
     {
@@ -82,13 +82,5 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Calculation
             Assert.True(new Calculator().EvaluateFormula("=IF(1/0,1,2)").IsError);
         }
 
-        [Fact]
-        public void ExcelFormatsApplyToNumbersAndDates()
-        {
-            bool gotError = false;
-            Assert.Equal("1,234.50", Formatter.ExcelFormat("#,##0.00", Variant.Create(1234.5), ref gotError).Text);
-            Assert.Equal("12/31/2024", Formatter.ExcelFormat("mm/dd/yyyy", Variant.Create(new System.DateTime(2024, 12, 31)), ref gotError).Text);
-            Assert.False(gotError);
-        }
     }
 }
