@@ -9,7 +9,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Sollavo.Runtime.Calculation.Services;
 using Sollavo.Runtime.Calculation.Validation;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.UI.ViewModel.Sheet;

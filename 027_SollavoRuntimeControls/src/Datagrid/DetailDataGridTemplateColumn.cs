@@ -2,7 +2,6 @@ using Sollavo.Core.Preferences;
 using Sollavo.Runtime.Calculation;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Presentation;
-using Sollavo.Runtime.UI.Templates;
 using Sollavo.Runtime.UI.ViewModel.Sheet;
 using Sollavo.Runtime.UI.Views.Controls;
 using Sollavo.UI.Wpf;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Sollavo.Runtime.Structure.Stores.Data;
 using Sollavo.Runtime.UI.ViewModel;
 using Sollavo.Runtime.Calculation.Values.Arrays;
 using Sollavo.Runtime.Structure.Forms.Active;
@@ -10,9 +9,7 @@ using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.UniformIds;
 using Sollavo.Runtime.Structure.Forms.Data;
 using Sollavo.Runtime.Structure.Forms.Common;
-using Sollavo.Runtime.Controls.Viewers;
 using Sollavo.Runtime.Structure.Forms;
-using Sollavo.Runtime.Core.Exceptions;
 using System.Globalization;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
@@ -22,14 +19,11 @@ using Sollavo.Runtime.Calculation.Values.Tables;
 using System.Collections;
 using Sollavo.Core.Extensions;
 using Sollavo.Runtime.Calculation.Formatting;
-using Sollavo.Runtime.Controls.Editors;
 using System.Reactive.Subjects;
 using Sollavo.Core.Model;
 using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Controls.Imports;
 using System.Reactive.Linq;
-using Ace = Sollavo.Runtime.UI.ViewModel.Sheet.AceFormulaRangeChangeEventArgs;
-using Sollavo.Runtime.Evaluation;
 
 namespace Sollavo.Runtime.Controls.Datagrid
 {

@@ -54,7 +54,7 @@ namespace Sollavo.Runtime.Controls.Diagnostics
                                     cell1 = activeSheet.GetCellByLocalName(nameRef.Name);
                                     break;
                                 }
-                            case AstReferenceType.LocalCellRange:
+                            case AstReferenceType.LocalRange:
                                 {
                                     var rangeRef = (AstLocalRangeReference)n;
                                     cell1 = activeSheet.Cell(rangeRef.Cell1.Position);

@@ -4,10 +4,8 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Sollavo.Core;
-using Sollavo.Core.Calculation.Values;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Values;
-using Sollavo.Runtime.Calculation.Values.GenericValues;
 using Sollavo.Runtime.Controls.Datagrid;
 using Sollavo.Runtime.Structure.Forms;
 

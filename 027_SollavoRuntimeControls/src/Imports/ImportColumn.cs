@@ -1,6 +1,5 @@
 using System;
 using Sollavo.Core.Values;
-using Sollavo.Runtime.Calculation.Values.GenericValues;
 
 namespace Sollavo.Runtime.Controls.Imports
 {

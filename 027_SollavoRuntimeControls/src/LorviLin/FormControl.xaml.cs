@@ -3,8 +3,6 @@ using System.Windows.Controls;
 using System.ComponentModel;
 using Prism.Events;
 using Sollavo.Runtime.UI.ViewModel.Sheet;
-using Sollavo.Runtime.UI.Events;
-using Sollavo.Runtime.UI.Styling;
 using Sollavo.Runtime.Presentation.Layout;
 
 namespace Sollavo.Runtime.Controls.LorviLin

@@ -1,5 +1,4 @@
 using Sollavo.Runtime.Calculation.Validation;
-using Sollavo.Runtime.Structure.Declarations;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.UI;
 

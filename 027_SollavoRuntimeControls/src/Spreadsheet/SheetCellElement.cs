@@ -5,8 +5,8 @@ using Core.Metadata;
 using Core.Values;
 using Presentation.Layout;
 using Structure.Forms.Client;
-using UI.ViewModel.Sheet;
-using UI.ViewModel.Sheet.Elements;
+using Sollavo.Runtime.UI.ViewModel.Sheet;
+using Sollavo.Runtime.UI.ViewModel.Sheet.Elements;
 
 public class SheetCellElement : CellElement
 {

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Data;
 
 using Sollavo.Core.Values;
-using Sollavo.Runtime.Calculation.UserLists;
 using Sollavo.Core.Model;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.UI.ViewModel;

@@ -2,7 +2,6 @@ using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Calculation.Values.Arrays;
 using Sollavo.Runtime.Calculation.Values.Tables;
-using Sollavo.Utils;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using Sollavo.Core.Extensions;
 using Sollavo.Runtime.Calculation.Values;
-using Sollavo.Runtime.Controls.Helpers;
 using Sollavo.Runtime.Controls.Imports;
 using Sollavo.Runtime.UI.ViewModel.Sheet;
 using System;

@@ -5,8 +5,6 @@ using System.Windows.Controls;
 using Sollavo.Core.Layout;
 using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Runtime.UI.ViewModel.Sheet;
-using Sollavo.Runtime.UI.ViewModel.Sheet.Scrolling;
-using Sollavo.UI.Wpf.Controls;
 
 namespace Sollavo.Runtime.Controls.Design.Canvases
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Sollavo.Core;
 using Opt;
 
 namespace Sollavo.Runtime.Controls.Diagnostics.Commands

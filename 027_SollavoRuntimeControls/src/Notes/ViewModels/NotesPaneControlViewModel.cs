@@ -8,7 +8,6 @@ namespace Sollavo.Runtime.Controls.Notes.ViewModels
     using System.Windows;
     using System.Windows.Documents;
     using System.Windows.Input;
-    using Core.Linq;
     using Core.Model;
     using Prism.Commands;
     using Runtime.Notes;

@@ -9,7 +9,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using JetBrains.Annotations;
 using Sollavo.Core.Matrix;
-using Sollavo.Core.Values.TypeGroups;
 using Sollavo.Runtime.Calculation.Ast;
 using Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors;
 using Sollavo.Runtime.Calculation.Formulas;
@@ -23,9 +22,6 @@ using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Runtime.Structure.Forms.Active.Standard;
 using Sollavo.Runtime.Structure.Forms.Common;
-using Sollavo.Runtime.Structure.Forms.Control;
-using Sollavo.Runtime.Structure.Forms.Control.Standard;
-using Sollavo.Runtime.Structure.Forms.Standard;
 using Sollavo.Runtime.UI.ViewModel;
 
 namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools.FormulaParserTool

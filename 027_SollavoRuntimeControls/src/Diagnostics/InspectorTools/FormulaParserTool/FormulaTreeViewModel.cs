@@ -18,7 +18,6 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools.FormulaParserTool
     using Sollavo.Runtime.Structure.Forms.Active;
     using Sollavo.Runtime.UI.ViewModel;
     using Sollavo.Runtime.UniformIds;
-    using Sollavo.Runtime.UniformIds.Extensions;
 
     /// <summary>
     /// Inspector model for one calculated cell's formula: holds the parsed tree, the cell's
