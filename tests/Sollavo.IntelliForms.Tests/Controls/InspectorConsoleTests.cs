@@ -1,0 +1,72 @@
+extern alias Runtime;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using Opt;
+using Sollavo.Core.Matrix;
+using Sollavo.Core.Values;
+using Sollavo.Runtime.Calculation;
+using Sollavo.Runtime.Calculation.Calculator;
+using Sollavo.Runtime.Controls.Diagnostics;
+using Sollavo.Runtime.Structure.Forms;
+using Sollavo.Runtime.Structure.Forms.Common;
+using Sollavo.Runtime.UniformIds;
+using Xunit;
+
+namespace Sollavo.IntelliForms.Tests.Controls
+{
+    /// <summary>
+    /// The inspector console hands each typed line, split into words, to OptParser with its
+    /// InspectorCommandContext; eval hands the formula to the formset's inspector and prints the
+    /// result. A real Formset needs WPF (its calculation context), so the inspector here
+    /// evaluates with the program's Calculator.
+    /// </summary>
+    public class InspectorConsoleTests
+    {
+        public InspectorConsoleTests()
+        {
+            Runtime::ModuleInitializer.Initialize();
+        }
+
+        private class Lines : ICommandOutputDisplay
+        {
+            public readonly List<string> Written = new List<string>();
+            public void WriteLine(string text) { Written.Add(text); }
+            public void Clear() { Written.Clear(); }
+        }
+
+        private class CalculatorInspector : IFormsetInspector
+        {
+            public Variant Evaluate(string formula, INavigableByUniformId evaluationContext)
+            {
+                return new Calculator().EvaluateFormula(formula).Variant;
+            }
+
+            public void AddFreeFormulaWatch(string watchName, string formula, INavigableByUniformId evaluationContext) { throw new NotSupportedException(); }
+            public void AddCellWatch(FormKey formKey, string sheetName, MatrixPos pos) { throw new NotSupportedException(); }
+            public void AddCellWatch(IUniformId id) { throw new NotSupportedException(); }
+            public void AddCellWatch(IUniformId sheetContext, MatrixPos pos) { throw new NotSupportedException(); }
+            public ObservableCollection<IFormsetInspectorWatch> Watches { get { throw new NotSupportedException(); } }
+            public void ClearAllWatches() { throw new NotSupportedException(); }
+            public INavigableByUniformId ResolveContext(FormKey key, string sheetName = "") { throw new NotSupportedException(); }
+            public IObservable<string> Error { get { throw new NotSupportedException(); } }
+            public IObservable<RuntimeEvent> RuntimeEvents { get { throw new NotSupportedException(); } }
+            public void Dispose() { }
+        }
+
+        [Fact]
+        public void EvalPrintsTheFormulaResultAndAMalformedLineIsRefused()
+        {
+            var output = new Lines();
+            var context = new InspectorCommandContext { Inspector = new CalculatorInspector(), Output = output };
+
+            // Words left after the formula are joined onto it, so "=1+2" "*3" is one formula.
+            OptParser.ExecuteCommand(new[] { "eval", "=1+2", "*3" }, c => c.Context = context);
+            OptParser.ExecuteCommand(new[] { "eval", "=UPPER(\"ab\")" }, c => c.Context = context);
+
+            Assert.Equal(new[] { "7", "AB" }, output.Written);
+            var error = Assert.Throws<ArgumentException>(() => OptParser.ExecuteCommand(new[] { "eval" }, c => c.Context = context));
+            Assert.Contains("Formula", error.Message);
+        }
+    }
+}
