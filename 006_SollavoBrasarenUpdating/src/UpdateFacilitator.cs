@@ -86,7 +86,10 @@ namespace Sollavo.Brasaren.Updating
 
         public string ProgramPath => Path.Combine(_root, _appId, "Program");
 
-        private string ManifestsPath => $"Assets\\{_appId}\\Manifests";
+        /// <summary>
+        /// Where the app manifest updater and the manifest server keep the year's manifests.
+        /// </summary>
+        private string ManifestsPath => $"Assets/{_appId}/Manifests";
 
         private IServerInfo ReadServerInfo()
         {
@@ -126,21 +129,28 @@ namespace Sollavo.Brasaren.Updating
             var result = new List<UpdateFormMasterId>();
             foreach (var descriptor in args.Filtered.Distinct())
             {
-                var name = descriptor.Metadata.GetValue(FormMasterMetadata.MasterName);
-                var latestRev = descriptor.Metadata.GetValue(FormMasterMetadata.LatestRev);
-                if (name == null || latestRev == null || latestRev.AsInt32 <= 0)
+                // the manifest leaves empty cells unset, and GetValue throws for an unset key
+                var metadata = descriptor.Metadata;
+                if (!metadata.HasValue(FormMasterMetadata.MasterName) || !metadata.HasValue(FormMasterMetadata.LatestRev))
                 {
                     continue;
                 }
 
-                var period = descriptor.Metadata.GetValue(FormMasterMetadata.Period);
+                var name = metadata.GetValue(FormMasterMetadata.MasterName);
+                var latestRev = metadata.GetValue(FormMasterMetadata.LatestRev);
+                if (latestRev.AsInt32 <= 0)
+                {
+                    continue;
+                }
+
+                var period = metadata.HasValue(FormMasterMetadata.Period) ? metadata.GetValue(FormMasterMetadata.Period).AsInt32 : (int?)null;
                 var localVersion = LocalVersion(name.AsString);
                 if (localVersion >= latestRev.AsInt32)
                 {
                     continue;
                 }
 
-                var id = FormMasterId.Create(year, name.AsString, period == null ? (int?)null : period.AsInt32, latestRev.AsInt32);
+                var id = FormMasterId.Create(year, name.AsString, period, latestRev.AsInt32);
                 result.Add(new UpdateFormMasterId(id, false, localVersion == 0) { CurrentVersion = localVersion });
             }
             return result;
@@ -155,7 +165,7 @@ namespace Sollavo.Brasaren.Updating
 
             var version = manifestInfo.Metadata[AppManifestMetadata.Version].AsInt32;
             var fileName = manifestInfo.Metadata[AppManifestMetadata.ServerFileName].AsString + ".full." + version.ToString("00000");
-            var data = _accessor.Load<UnversionedBinaryData>(ManifestsPath + "\\" + fileName);
+            var data = _accessor.Load<UnversionedBinaryData>(Path.Combine(ManifestsPath, fileName));
             if (data == null || data.Bytes == null)
             {
                 return null;
@@ -282,8 +292,8 @@ namespace Sollavo.Brasaren.Updating
                 return;
             }
 
-            var formsManifestStored = _accessor.Load<UnversionedBinaryData>(ManifestsPath + "\\" + formsRecord.Metadata[AppManifestMetadata.ServerFileName].AsString
-                                                                             + ".full." + formsRecord.Metadata[AppManifestMetadata.Version].AsInt32.ToString("00000")) != null;
+            var formsManifestStored = _accessor.Load<UnversionedBinaryData>(Path.Combine(ManifestsPath, formsRecord.Metadata[AppManifestMetadata.ServerFileName].AsString
+                                                                             + ".full." + formsRecord.Metadata[AppManifestMetadata.Version].AsInt32.ToString("00000"))) != null;
             if (appUpdater.IsNewerManifestAvailable(formsRecord) || !formsManifestStored)
             {
                 var manifestResult = new FormsManifestUpdater(_serverInfo.Value, _appId, ManifestsPath, _accessor).GetLatest(formsRecord, cancellationToken);

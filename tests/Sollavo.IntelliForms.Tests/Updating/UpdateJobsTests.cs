@@ -1,7 +1,8 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -9,19 +10,18 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Sollavo.Brasaren.Updating;
-using Sollavo.Core.Metadata;
-using Sollavo.Core.Storage;
-using Sollavo.Core.Values;
+using Sollavo.Core.Data.Accessor;
 using Sollavo.Runtime.Download;
 using Sollavo.Runtime.Structure.Forms.Masters;
-using Sollavo.Runtime.Structure.Manifests.App;
+using Sollavo.Runtime.Structure.Forms.Masters.Storage;
+using Sollavo.Runtime.Structure.Manifests;
 using Xunit;
 
 namespace Sollavo.IntelliForms.Tests.Updating
 {
     /// <summary>
     /// The update server is an outside server: a listener on 127.0.0.1 serves its files from a
-    /// folder, and the server setting the downloader reads points at it.
+    /// folder, and the server list the facilitator reads points at it.
     /// </summary>
     public class UpdateJobsTests : IDisposable
     {
@@ -35,8 +35,8 @@ namespace Sollavo.IntelliForms.Tests.Updating
 
         readonly HttpListener _listener = new HttpListener();
         readonly string _server;
-        readonly string _serverFolder = Path.Combine(Path.GetTempPath(), "upd2-srv-" + Guid.NewGuid().ToString("N"));
-        readonly string _local = Path.Combine(Path.GetTempPath(), "upd2-local-" + Guid.NewGuid().ToString("N"));
+        readonly string _serverFolder = Path.Combine(Path.GetTempPath(), "upd-srv-" + Guid.NewGuid().ToString("N"));
+        readonly string _local = Path.Combine(Path.GetTempPath(), "upd-local-" + Guid.NewGuid().ToString("N"));
 
         public UpdateJobsTests()
         {
@@ -88,61 +88,147 @@ namespace Sollavo.IntelliForms.Tests.Updating
         static string AvailableVersions(string version) =>
             $"<AvailableVersions><Version><colVersion>{version}</colVersion><colLocation>setup.zip</colLocation></Version></AvailableVersions>";
 
+        static int ClosedPort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        static UpdateJobsTests()
+        {
+            // The downloader's connectivity check opens the ConnectivityUrl setting after a failed
+            // request: it points at this machine, where nothing answers.
+            ConfigurationManager.AppSettings.Set("ConnectivityUrl", "127.0.0.1:" + ClosedPort() + "/");
+        }
+
+        string Assets => Path.Combine(_local, "Assets");
+
+        string UpdateLogs => Path.Combine(_local, "UpdateLogs", "2023");
+
+        FileDataAccessor Accessor()
+        {
+            var accessor = new FileDataAccessor(_local);
+            accessor.RegisterSerializer(new BinaryDataSerializer());
+            return accessor;
+        }
+
+        /// <summary>
+        /// The facilitator as the Update plugin's Updater makes it for 2023: the server list file
+        /// names the update server, the program updater downloads into Assets/2023/Program.
+        /// </summary>
+        UpdateFacilitator Facilitator(string server, IDataAccessor accessor, IManifestChangeMonitor monitor)
+        {
+            var serverList = Path.Combine(_local, "ServerInfo.csv");
+            Directory.CreateDirectory(_local);
+            File.WriteAllText(serverList, "Year,Server,ServerType\r\n2023," + server + ",Forms\r\n");
+            return new UpdateFacilitator("2023", "IF.mft", Assets, serverList, accessor, monitor,
+                                         new FileBasedProgramUpdater(new LocalServerInfo(server), "2023", Path.Combine(Assets, "2023", "Program")),
+                                         new FileBasedUpdateLogManager(UpdateLogs));
+        }
+
+        static List<UpdateEventArgs> Run(UpdateFacilitator facilitator, UpdateTypes types)
+        {
+            var events = new List<UpdateEventArgs>();
+            Assert.True(facilitator.AutomaticUpdate(new DirectProgress<UpdateEventArgs>(e => { lock (events) events.Add(e); }),
+                                                    CancellationToken.None, types).Wait(60000));
+            return events;
+        }
+
+        static UpdateItem Item(List<UpdateEventArgs> events, UpdateEvent updateEvent) =>
+            Assert.Single(events, e => e.Event == updateEvent).Item;
+
         [Fact]
         public void ProgramUpdate_NewerVersionIsFoundAndDownloaded_EqualOneIsNot()
         {
             ServerFile("Sollavo/Core/AvailableVersions.xml", AvailableVersions("999.0.0.0"));
             ServerFile("Sollavo/Core/999.0.0.0/setup.zip", "installer");
-            var updater = new FileBasedProgramUpdater(new LocalServerInfo(_server), "2023", _local);
+            var facilitator = Facilitator(_server, Accessor(), new LocalManifestChangeMonitor());
 
-            Assert.True(updater.IsProgramUpdateAvailable(out var parameters, CancellationToken.None));
-            Assert.Equal("999.0.0.0", parameters.UpdateVersion);
-            Assert.True(updater.GetProgram(parameters, CancellationToken.None, out var name));
-            Assert.Equal("installer", File.ReadAllText(Path.Combine(_local, name)));
+            var events = Run(facilitator, UpdateTypes.Program);
+            Assert.Equal(UpdateResult.SuccessWithProgramUpdateAvailable, Item(events, UpdateEvent.CollectingProgramInfoSuccess).Result);
+            var downloaded = Item(events, UpdateEvent.CompletedDownloadingProgramUpdate);
+            Assert.Equal(UpdateResult.Success, downloaded.Result);
+            Assert.Equal(Path.Combine(facilitator.ProgramPath, "setup.zip"), downloaded.Item);
+            Assert.Equal("installer", File.ReadAllText(downloaded.Item));
+            Assert.Equal(UpdateEvent.UpdateCompleted, events.Last().Event);
 
             var running = Assembly.GetEntryAssembly()?.GetName().Version ?? new Version("0.0.0.0");
             ServerFile("Sollavo/Core/AvailableVersions.xml", AvailableVersions(running.ToString()));
-            Assert.False(updater.IsProgramUpdateAvailable(out _, CancellationToken.None));
+            events = Run(facilitator, UpdateTypes.Program);
+            Assert.Equal(UpdateResult.Success, Item(events, UpdateEvent.CollectingProgramInfoSuccess).Result);
+            Assert.DoesNotContain(events, e => e.Event == UpdateEvent.StartDownloadingProgramUpdate);
+        }
+
+        static byte[] Zip(string entryName, string content)
+        {
+            using (var stream = new MemoryStream())
+            {
+                using (var zip = new ZipArchive(stream, ZipArchiveMode.Create))
+                using (var writer = new StreamWriter(zip.CreateEntry(entryName).Open()))
+                    writer.Write(content);
+                return stream.ToArray();
+            }
+        }
+
+        static string LocalMaster(string name, int version) =>
+            StorageFormMasterIdFormatter.Default.Format(FormMasterId.Create(2023, name, null, version)) + ".sfsfmz";
+
+        [Fact]
+        public void FormsUpdate_ManifestIsComparedAndNewAndChangedMastersAreDownloadedAndLogged()
+        {
+            ServerFile("IF.mft", "Year,Type,ServerFileName,ServerPath,Version\r\n2023,FRMFT,IF.frm,Forms2023,3\r\n");
+            var manifestZip = Path.Combine(_serverFolder, "Forms2023", "IF.frm.full.zip.00003");
+            Directory.CreateDirectory(Path.GetDirectoryName(manifestZip));
+            File.WriteAllBytes(manifestZip, Zip("IF.frm.full.00003", "MasterName,LatestRev\r\nW2,3\r\nK1,1\r\n1040,2\r\n"));
+            ServerFile("Forms2023/Revisions/W/W2.sfsfmz.0003", "W2 master v3");
+            ServerFile("Forms2023/Revisions/K/K1.sfsfmz.0001", "K1 master v1");
+            var latest = Path.Combine(Assets, "2023", "Masters", "Latest");
+            Directory.CreateDirectory(latest);
+            File.WriteAllText(Path.Combine(latest, LocalMaster("W2", 1)), "W2 master v1");
+            File.WriteAllText(Path.Combine(latest, LocalMaster("1040", 2)), "1040 master v2");
+
+            var accessor = Accessor();
+            var monitor = new LocalManifestChangeMonitor();
+            var manifestServer = new ManifestServer("2023", "IF.mft", accessor, monitor);
+            var changed = 0;
+            monitor.ManifestChanged.Subscribe(_ => changed++);
+
+            var events = Run(Facilitator(_server, accessor, monitor), UpdateTypes.Forms);
+
+            Assert.Equal(UpdateResult.Success, Item(events, UpdateEvent.ConnectManifestSuccess).Result);
+            Assert.Equal(2, Item(events, UpdateEvent.UpdateItemsChosen).Count);
+            Assert.Equal(1, changed);
+            Assert.Equal(3, manifestServer.FormMasterMetadataLocalVersion());
+            Assert.Equal("W2 master v3", File.ReadAllText(Path.Combine(latest, LocalMaster("W2", 3))));
+            Assert.Equal("K1 master v1", File.ReadAllText(Path.Combine(latest, LocalMaster("K1", 1))));
+            Assert.False(File.Exists(Path.Combine(latest, LocalMaster("1040", 3))));
+
+            var log = new FileBasedUpdateLogManager(UpdateLogs).GetLog(DateTime.Today).Items;
+            Assert.Equal(new[] { "K1/1", "W2/3" }, log.Select(e => e.FormName + "/" + e.FormVersion).OrderBy(n => n));
+            Assert.All(log, e => { Assert.Equal("Success", e.Downloaded); Assert.Equal("Success", e.Processed); });
         }
 
         [Fact]
-        public void FormsUpdate_NewMastersAreDownloadedAndTheDaysLogRecordsThem()
+        public void FormsUpdate_UnreachableServerIsLoggedAndReported()
         {
-            ServerFile("Forms2023/Revisions/W/W2.sfsfmz.0003", "W2 master v3");
-            var metadata = new DictionaryMetadata();
-            metadata.SetValue(AppManifestMetadata.ServerPath, Variant.Create("Forms2023"));
-            var manifestRecord = new StoredItemDescriptor(Variant.Create("FRMFT"), metadata);
-            var masters = Path.Combine(_local, "Masters");
-            var ids = new[] { new UpdateFormMasterId(FormMasterId.Create(2023, "W2", null, 3), false, true) };
+            var events = Run(Facilitator("http://127.0.0.1:" + ClosedPort() + "/", Accessor(), new LocalManifestChangeMonitor()), UpdateTypes.Forms);
 
-            var downloads = new List<DownloadItem>();
-            new FormsUpdater(new LocalServerInfo(_server), "2023", masters)
-                .GetForms(manifestRecord, ids, CancellationToken.None, new BlockingCollection<string>(),
-                          new DirectProgress(e => { if (e.Event == DownloadEvent.DownloadItem) lock (downloads) downloads.Add(e.Item); }));
-
-            Assert.Equal("W2 master v3", File.ReadAllText(Path.Combine(masters, "W2.sfsfmz.0003")));
-
-            var logs = Path.Combine(_local, "UpdateLogs", "2023");
-            var log = new FileBasedUpdateLogManager(logs);
-            foreach (var item in downloads)
-            {
-                var info = UpdateFileInfo.GetUpdateFileInfo(item.LocalItem);
-                log[item.Name] = new UpdateLogEntry { UpdateId = Guid.NewGuid(), Name = item.Name, FormName = info.MasterName,
-                                                      FormVersion = info.Version.ToString(), Downloaded = item.Result.ToString() };
-            }
-            log.MergeOrAdd();
-
-            var entry = Assert.Single(new FileBasedUpdateLogManager(logs).GetLog(DateTime.Today).Items);
-            Assert.Equal("W2", entry.FormName);
-            Assert.Equal("3", entry.FormVersion);
-            Assert.Equal("Success", entry.Downloaded);
+            Assert.Equal(UpdateResult.ResponseErr, Item(events, UpdateEvent.ConnectManifestSuccess).Result);
+            Assert.DoesNotContain(events, e => e.Event == UpdateEvent.DownloadItemStarted);
+            Assert.Equal(UpdateEvent.UpdateCompleted, events.Last().Event);
+            var entry = Assert.Single(new FileBasedUpdateLogManager(UpdateLogs).GetLog(DateTime.Today).Items);
+            Assert.Equal("IF.mft", entry.Name);
+            Assert.Equal("ResponseErr", entry.Downloaded);
         }
 
-        class DirectProgress : IProgress<DownloadEventArgs>
+        class DirectProgress<T> : IProgress<T>
         {
-            readonly Action<DownloadEventArgs> _report;
-            public DirectProgress(Action<DownloadEventArgs> report) { _report = report; }
-            public void Report(DownloadEventArgs value) { _report(value); }
+            readonly Action<T> _report;
+            public DirectProgress(Action<T> report) { _report = report; }
+            public void Report(T value) { _report(value); }
         }
     }
 }
