@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition.Hosting;
+using System.IO;
 using System.ComponentModel.Composition.Primitives;
 using System.Linq;
 using System.Reflection;
@@ -9,6 +10,8 @@ using CommonServiceLocator;
 using Gibraltar.Agent;
 using Microsoft.Mef.CommonServiceLocator;
 using Prism.Events;
+using Sollavo.Brasaren.Updating.Server;
+using Sollavo.Brasaren.Updating.Server.Storage.Csv;
 using Sollavo.Core.Data.Accessor;
 using Sollavo.Core.Framework;
 using Sollavo.Core.IO;
@@ -23,6 +26,9 @@ using Sollavo.IntelliForms.Infrastructure.Interfaces.Processors;
 using Sollavo.IntelliForms.Preferences;
 using Sollavo.IntelliForms.Profiles;
 using Sollavo.IntelliForms.Profiles.Interfaces;
+using Sollavo.IntelliForms.Update;
+using Sollavo.IntelliForms.Update.Interfaces;
+using Sollavo.Runtime.Download;
 using Unity;
 using Unity.Lifetime;
 
@@ -113,9 +119,19 @@ namespace Sollavo.IntelliForms
             // deciphers, so the filter must be applied on writing too, or nothing written reads back.
             Unity.RegisterInstance<IContainerContext>(new ContainerContext(PathProvider.GetRoot(PathClassifications.Application).FullName, true));
 
+            // The update servers' list (CSV: Year, Server, ServerType) in the program's data folder,
+            // where an installation puts it: the Update plugin reads it by its path, and IServerInfo
+            // (006's ServerInfoAdapter) answers from it, read when first asked for.
+            var serverInfoPath = Path.Combine(PathProvider.GetRoot(PathClassifications.Application).FullName, "ServerInfo.csv");
+            Unity.RegisterInstance<IServerInfoPathProvider>(new ServerInfoPathProvider(serverInfoPath));
+            Unity.RegisterFactory<IServerInfo>(c =>
+            {
+                using (var reader = new StreamReader(new FileStream(serverInfoPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                    return new ServerInfoAdapter(new CsvServerInfoRepository(new StringReader(reader.ReadToEnd())));
+            }, new ContainerControlledLifetimeManager());
+
             // Not registered yet, as their classes do not build yet: IFormAuthorizer (015's
-            // FormAuthorizer, over 029's TaxFormDescriptor), IServerInfo (006's ServerInfoAdapter,
-            // over the server list of 006's CsvServerInfoRepository), and the preferences' storage
+            // FormAuthorizer, over 029's TaxFormDescriptor), and the preferences' storage
             // (IPreferencesStorage: 018's FileBasedPreferencesStorage or JsonStreamBasedPreferencesStorage),
             // without which the preferences, and what reads them, do not resolve.
         }
