@@ -34,16 +34,16 @@ namespace Sollavo.Infrastructure.UI
             return Resources[GetResourceName(v.Type)] as Style;
         }
         /// <summary>
-        /// Types other than plain text and image map to the empty key, so the lookup finds a style
+        /// Types other than plain text (Standard) and image (Graphic) map to the empty key, so the lookup finds a style
         /// only if the dictionary holds one under that key.
         /// </summary>
         private static string GetResourceName(CellPresentationType type)
         {
             switch (type)
             {
-                case CellPresentationType.PlainText:
+                case CellPresentationType.Standard:
                     return "CustomUserElementTextTemplateStyle";
-                case CellPresentationType.Image:
+                case CellPresentationType.Graphic:
                     return "CustomUserElementImageTemplateStyle";
             }
             return string.Empty;

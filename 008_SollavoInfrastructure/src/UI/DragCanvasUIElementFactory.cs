@@ -11,7 +11,7 @@ namespace Sollavo.Infrastructure.UI
 {
     /// <summary>
     /// Builds the canvas control for a custom user element: a read-only rich text box for
-    /// StandardUi and a stretched image for Graphic. Returns null for a null element or any other
+    /// Standard and a stretched image for Graphic. Returns null for a null element or any other
     /// type.
     /// </summary>
     static class DragCanvasUIElementFactory
@@ -25,7 +25,7 @@ namespace Sollavo.Infrastructure.UI
 
             switch (element.Type)
             {
-                case CellPresentationType.StandardUi:
+                case CellPresentationType.Standard:
                     return (CreateStandardUiElement(element, styleSelector));
                 case CellPresentationType.Graphic:
                     return (CreateGraphicUiElement(element, styleSelector));

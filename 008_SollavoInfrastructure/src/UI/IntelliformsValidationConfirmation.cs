@@ -16,8 +16,8 @@ namespace Sollavo.Infrastructure.UI
         }
 
         /// <summary>
-        /// Edit is returned only when the dialog closes with true. A false or empty result, or a
-        /// suppressed dialog, gives Continue.
+        /// Invalid (back to editing) is returned only when the dialog closes with true. A false or empty result, or a
+        /// suppressed dialog, gives Valid: the input is kept as entered.
         /// </summary>
         public ValidationResultState Confirm(ValidationContext context)
         {
@@ -29,11 +29,11 @@ namespace Sollavo.Infrastructure.UI
                 var result = dialog.ShowDialog();
                 if (result.HasValue && result.Value)
                 {
-                    return ValidationResultState.Edit;
+                    return ValidationResultState.Invalid;
                 }
             }
 
-            return ValidationResultState.Continue;
+            return ValidationResultState.Valid;
         }
     }
 }

@@ -1,4 +1,3 @@
-using Sollavo.Runtime.UI.Display.ViewModel.Integration.File.View.Container;
 using Sollavo.UI.Wpf.UI;
 using System.Windows.Controls;
 

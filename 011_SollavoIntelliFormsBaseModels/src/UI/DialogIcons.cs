@@ -14,6 +14,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI
 		public static readonly Image Information = new Image { Height = 32, Width = 32, Source = new BitmapImage(new Uri("/Sollavo.IntelliForms.BaseModels;component/Images/MsgInformation.png", UriKind.Relative)) };
 		public static readonly Image Exclamation = new Image { Height = 32, Width = 32, Source = new BitmapImage(new Uri("/Sollavo.IntelliForms.BaseModels;component/Images/MsgExclamation.png", UriKind.Relative)) };
 		public static readonly Image Lightning = new Image { Height = 32, Width = 32, Source = new BitmapImage(new Uri("/Sollavo.IntelliForms.BaseModels;component/Images/MsgLightning.png", UriKind.Relative)) };
+		public static readonly Image Error = new Image { Height = 32, Width = 32, Source = new BitmapImage(new Uri("/Sollavo.IntelliForms.BaseModels;component/Images/MsgError.png", UriKind.Relative)) };
 		public static readonly Image Warning = new Image { Height = 32, Width = 32, Source = new BitmapImage(new Uri("/Sollavo.IntelliForms.BaseModels;component/Images/MsgWarning.png", UriKind.Relative)) };
 		public static readonly Image User = new Image { Height = 32, Width = 32, Source = new BitmapImage(new Uri("/Sollavo.IntelliForms.BaseModels;component/Images/UserGray.png", UriKind.Relative)) };
 	}

@@ -23,6 +23,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI
 		{
 		    //This order is the order in which the dialog buttons will be displayed.
 			[Description("_OK")]   Ok = 0x01,
+			OK = Ok,
 			[Description("_Yes")]  Yes = 0x02,
 			[Description("_No")]   No = 0x04,
 			[Description("Retry")] Retry = 0x08,
@@ -51,7 +52,8 @@ namespace Sollavo.IntelliForms.BaseModels.UI
 			Information,
 			Lightning,
 			Question,
-			Warning
+			Warning,
+			Error
 		}
 
 		/// <summary>
@@ -61,6 +63,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI
 		public enum SimpleMessageBoxResult
 		{
 			Ok = 0x01,
+			OK = Ok,
 			Yes = 0x02,
 			No = 0x04,
 			Retry = 0x08,
@@ -108,13 +111,18 @@ namespace Sollavo.IntelliForms.BaseModels.UI
 				case SimpleMessageBoxIcon.Warning:
 					ContentIcon = DialogIcons.Warning;
 					break;
+
+				case SimpleMessageBoxIcon.Error:
+					ContentIcon = DialogIcons.Error;
+					break;
 			}
 
 			// Keeps only single-bit values that are requested. For example, OkCancel is 0x101, and
 			// 0x101 & 0x100 is nonzero, so it is dropped. Cancel is 0x100, and 0x100 & 0xFF is 0,
-			// so it is kept.
+			// so it is kept. OK is another name of Ok: Distinct keeps one button for both.
 			var orderedButtons = Enum.GetValues(typeof(SimpleMessageBoxButtons))
 									 .OfType<SimpleMessageBoxButtons>()
+									 .Distinct()
 									 .Where(b => ((int)b & ((int)b - 1)) == 0 && buttons.HasFlag(b))
 									 .OrderBy(boxButtons => (int)boxButtons)
 									 .ToList();

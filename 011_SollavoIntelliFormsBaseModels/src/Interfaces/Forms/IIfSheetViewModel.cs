@@ -15,7 +15,7 @@ namespace Sollavo.IntelliForms.BaseModels.Interfaces.Forms
     /// Sheet contract that ties together the If formset, form and sheet view models. It adds record
     /// commands, the active edit control and cell-level actions.
     /// </summary>
-    public interface IIfSheetViewModel : ISheetViewModel<IIfFormsetViewModel, IIfFormViewModel, IIfSheetViewModel>
+    public interface IIfSheetViewModel : ISheetViewModel<IIfFormsetViewModel, IIfFormViewModel, IIfSheetViewModel>, IInternalViewModel
     {
         ICommand AddRecordCommand { get; }
         ICommand DeleteRecordCommand { get; }

@@ -6,17 +6,14 @@ using Sollavo.Core.Matrix.Tables;
 using Sollavo.Core.Values;
 using Sollavo.Infrastructure.Taxes;
 using Sollavo.IntelliForms.BaseModels.Interfaces.Forms;
-using Sollavo.IntelliForms.BaseModels.UI.Elements;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Calculation.Values.Tables;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.UI.ViewModel;
 using Sollavo.Runtime.UI.ViewModel.Application;
-using Sollavo.Runtime.UI.ViewModel.IO;
 using Sollavo.Runtime.UI.ViewModel.Sheet;
 using Sollavo.Runtime.UI.ViewModel.Sheet.Elements.CellDecoration;
-using Sollavo.Runtime.UI.ViewModel.Sheet.Elements.Validation;
 using Sollavo.Runtime.UniformIds;
 using Sollavo.Taxes.Structure.Forms.Masters;
 
@@ -197,6 +194,17 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
 
 		public void Update()
 		{
+		}
+
+		/// <summary>
+		/// Position among the form views, as the sheet views keep theirs.
+		/// </summary>
+		public int Index { get; private set; }
+
+		public void SetIndex(int idx)
+		{
+			Index = idx;
+			OnPropertyChanged("Index");
 		}
 
 		public override void InternalClose()

@@ -7,9 +7,8 @@ using Sollavo.Core;
 using Sollavo.Core.Metadata;
 using Sollavo.IntelliForms.BaseModels.Interfaces.Forms;
 using Sollavo.Runtime.Presentation;
-using Sollavo.Runtime.Presentation.Views.Renderables;
+using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Runtime.Structure.Forms.Masters.Storage;
-using Sollavo.Runtime.Structure.Sheets.Elements.Interfaces;
 using Sollavo.Runtime.UI.ViewModel;
 using Sollavo.Runtime.UI.ViewModel.Application;
 using Sollavo.Runtime.UI.ViewModel.Sheet;
@@ -191,7 +190,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
 
 		void IIfSheetViewModel.ToggleCurrentCellIsEstimated()
 		{
-			base.ToggleCurrentCellIsEstimated();
+			this.ToggleCurrentCellIsEstimated();
 		}
 
 		string IIfSheetViewModel.Name

@@ -8,7 +8,6 @@ using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.UI.ViewModel.Sheet;
 using Sollavo.Runtime.UI.ViewModel;
-using Sollavo.IntelliForms.BaseModels.Utilities;
 
 namespace Sollavo.IntelliForms.BaseModels.UI.Forms
 {
@@ -83,11 +82,11 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
             }
 
             // if no startcell was found or if the start cell is locked then skip to the next unlocked cell
-            if (startCell?.CellPresentation.LockState != CellPresentationLockState.Open)
+            if (startCell?.CellPresentation.LockState != CellPresentationLockState.Unlocked)
             {
-                // A missing start cell also lands here, because null is never equal to Open. If no
+                // A missing start cell also lands here, because null is never equal to Unlocked. If no
                 // visible cell is open, a locked named start cell is still used.
-                var fallbackStartCell = sheet.SheetLayout.VisibleCells.FirstOrDefault(c => c.CellPresentation.LockState == CellPresentationLockState.Open);
+                var fallbackStartCell = sheet.SheetLayout.VisibleCells.FirstOrDefault(c => c.CellPresentation.LockState == CellPresentationLockState.Unlocked);
                 if (fallbackStartCell != null)
                     startCell = fallbackStartCell;
             }

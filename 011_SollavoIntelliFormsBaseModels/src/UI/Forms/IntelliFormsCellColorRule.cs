@@ -168,7 +168,8 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
             // inbound cell references
             switch (reference.ReferenceType)
             {
-                case ReferenceType.CellReference:
+                case ReferenceType.Simple:
+                case ReferenceType.Indirect:
                     var indirectReference = reference.ResolveIndirect();
                     if (indirectReference == null)
                     {
@@ -192,8 +193,8 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
                         return GetColorRuleForMatrixRef(sourceCellId, indirectReference);
                     }
                     break;
-                case ReferenceType.MatrixReference:
-                case ReferenceType.Range:
+                case ReferenceType.MatrixCell:
+                case ReferenceType.MatrixRange:
                     return GetColorRuleForMatrixRef(sourceCellId, reference);
             }
             return IfColorRule.Green;
@@ -260,7 +261,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
         {
             // A sheet counts as a page reference if any of its print areas resolves to PageView.
             return sheet != null && sheet.Presentation.PrintAreas.Items.Any(pa =>
-                      PageCategoryResolver.GetPageCategory(pa) == PageCategory.PageView);
+                      PageCategoryResolver.GetPageCategory(pa) == PageCategory.Page);
         }
 
         private void SetCellGreen(CellElement cell)
@@ -271,7 +272,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
 
         private void SetCellUnlocked(CellElement cell)
         {
-            cell.CellPresentation.LockState = CellPresentationLockState.Open;
+            cell.CellPresentation.LockState = CellPresentationLockState.Unlocked;
             cell.Background = _unlockedCellBackgroundBrush;
             if (cell.BoundCell != null && cell.BoundCell.UniformId != null)
             {

@@ -69,6 +69,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 			Elements = new ObservableCollection<SheetViewModelElement>();
 			Selection = new SelectionViewModel(this);
 			Selection.SelectionChanged += (s, e) => OnSelectionChanged();
+			MouseHoverSelection = new SelectionViewModel(this) { IsHoverSelection = true };
 			_activeCellView = new ActiveCellViewModel(this);
 
 			VerticalScrollBar = new SheetScrollBar(this, "VerticalScrollBar");
@@ -465,6 +466,12 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 		#region Selection and the active cell
 
 		public SelectionViewModel Selection { get; private set; }
+
+		/// <summary>
+		/// The range under the resting mouse (a cell's note shown on hover), kept apart from the
+		/// user's selection; its changes are not vetoed by the sheet.
+		/// </summary>
+		public SelectionViewModel MouseHoverSelection { get; private set; }
 
 		public IActiveCellViewModel ActiveCellView
 		{
