@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition.Hosting;
 using System.ComponentModel.Composition.Primitives;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
@@ -9,6 +10,7 @@ using CommonServiceLocator;
 using Gibraltar.Agent;
 using Microsoft.Mef.CommonServiceLocator;
 using Prism.Events;
+using Sollavo.Core.Authorization;
 using Sollavo.Core.Data.Accessor;
 using Sollavo.Core.Framework;
 using Sollavo.Core.IO;
@@ -18,6 +20,7 @@ using Sollavo.Infrastructure.Utilities;
 using Sollavo.IntelliForms.BaseModels;
 using Sollavo.IntelliForms.BaseModels.Interfaces;
 using Sollavo.IntelliForms.Infrastructure;
+using Sollavo.IntelliForms.Infrastructure.Authorization;
 using Sollavo.IntelliForms.Infrastructure.Interfaces;
 using Sollavo.IntelliForms.Infrastructure.Interfaces.Processors;
 using Sollavo.IntelliForms.Preferences;
@@ -98,9 +101,20 @@ namespace Sollavo.IntelliForms
             Unity.RegisterInstance(PathProvider);
             Unity.RegisterType<IUserProfilesConfiguration, UserProfilesConfiguration>(new ContainerControlledLifetimeManager());
             Unity.RegisterType<IPreferenceRepository, PreferencesRepository>(new ContainerControlledLifetimeManager());
+            // The preferences are kept beside devMode.prefs, in the machine's configuration folder.
+            Unity.RegisterInstance<IPreferencesStorage>(new FileBasedPreferencesStorage(
+                Path.Combine(PathProvider.GetRoot(PathClassifications.CommonConfigurationData).FullName, "IntelliForms.prefs")));
             Unity.RegisterType<IProfileFormResolver, ProfileFormResolver>(new ContainerControlledLifetimeManager());
             Unity.RegisterType<ITopLevelRegionManager, TopLevelRegionManager>(new ContainerControlledLifetimeManager());
             Unity.RegisterType<IAccessVerifier, AccessVerifier>(new ContainerControlledLifetimeManager());
+
+            // The form locks: a form opens only when an installed program's product (looked up in
+            // the product table, which ships empty) covers its agency. The installed programs are
+            // in the application's preferences, which activation writes.
+            Unity.RegisterInstance(new Sollavo.Core.Preferences.PreferenceRepository(new FilePreferencesStorage(
+                Path.Combine(PathProvider.GetRoot(PathClassifications.CommonConfigurationData).FullName, "Sollavo.prefs"))));
+            Unity.RegisterInstance(new ProductCodeLookup());
+            Unity.RegisterType<IFormAuthorizer, FormAuthorizer>(new ContainerControlledLifetimeManager());
 
             // Records (cached manifests, form masters and the like, binary records all) are kept
             // under the program's data folder.
@@ -113,11 +127,8 @@ namespace Sollavo.IntelliForms
             // deciphers, so the filter must be applied on writing too, or nothing written reads back.
             Unity.RegisterInstance<IContainerContext>(new ContainerContext(PathProvider.GetRoot(PathClassifications.Application).FullName, true));
 
-            // Not registered yet, as their classes do not build yet: IFormAuthorizer (015's
-            // FormAuthorizer, over 029's TaxFormDescriptor), IServerInfo (006's ServerInfoAdapter,
-            // over the server list of 006's CsvServerInfoRepository), and the preferences' storage
-            // (IPreferencesStorage: 018's FileBasedPreferencesStorage or JsonStreamBasedPreferencesStorage),
-            // without which the preferences, and what reads them, do not resolve.
+            // Not registered yet, as its classes do not build yet: IServerInfo (006's
+            // ServerInfoAdapter, over the server list of 006's CsvServerInfoRepository).
         }
 
         /// <summary>

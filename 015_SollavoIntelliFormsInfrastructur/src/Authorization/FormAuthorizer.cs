@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using Sollavo.Core.Authorization;
+using Sollavo.Core.Preferences;
 using Sollavo.Core.Values;
-using Sollavo.IntelliForms.Infrastructure.Interfaces;
 using Sollavo.Runtime.Presentation;
 using Sollavo.Taxes.Structure.Forms.Masters;
 
@@ -10,7 +10,8 @@ namespace Sollavo.IntelliForms.Infrastructure.Authorization
 {
     /// <summary>
     /// A form is open to the user only when an activated product covers its agency: the seeds of
-    /// the installed programs (AuthorizationPreferences.InstalledPrograms) are looked up in the
+    /// the installed programs (AuthorizationPreferences.InstalledPrograms, in the preferences that
+    /// activation writes) are looked up in the
     /// product table, with the components of each product found, and a federal form needs a
     /// product of the group "Federal", a state form one whose group is the form's state. The
     /// product table that ships is empty, so every form is locked.
@@ -19,10 +20,10 @@ namespace Sollavo.IntelliForms.Infrastructure.Authorization
     {
         private const string FederalGroup = "Federal";
 
-        private readonly IPreferenceRepository _preferences;
+        private readonly PreferenceRepository _preferences;
         private readonly ProductCodeLookup _productCodeLookup;
 
-        public FormAuthorizer(IPreferenceRepository preferences, ProductCodeLookup productCodeLookup)
+        public FormAuthorizer(PreferenceRepository preferences, ProductCodeLookup productCodeLookup)
         {
             _preferences = preferences;
             _productCodeLookup = productCodeLookup;
@@ -40,7 +41,7 @@ namespace Sollavo.IntelliForms.Infrastructure.Authorization
 
         private IEnumerable<ProductTableEntry> LicensedProducts()
         {
-            var installed = _preferences.GetValue<Variant>(AuthorizationPreferences.InstalledPrograms.Name);
+            var installed = _preferences.Metadata[AuthorizationPreferences.InstalledPrograms];
             if (installed.IsEmpty || !installed.IsValueList)
                 return Enumerable.Empty<ProductTableEntry>();
 
