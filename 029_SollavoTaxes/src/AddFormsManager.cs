@@ -88,7 +88,7 @@ namespace Sollavo.Taxes
 								into g
 								join formDescriptor in formsInManifest on g.Key equals 
 										((IHasMetadata)formDescriptor).Metadata[FormMasterMetadata.MasterName].AsString
-								select g.MaxBy(i => i.Version).First());
+								select g.MaxBy(i => i.Version));
 
 						// Distinct by name protects ToDictionary from throwing on a duplicate key.
 						// The dictionary maps master name to its newest installed version.

@@ -11,7 +11,7 @@ namespace Sollavo.Taxes
         /// Returns true when the output differs in format from the input. Ten bare digits become
         /// "(555) 123-4567", or "555-123-4567" when dashesOnly is set.
         /// </summary>
-        public static bool TryFormatPhone(string phone, out string formattedPhone, bool dashesOnly)
+        public static bool TryFormatPhone(string phone, out string formattedPhone, bool dashesOnly = false)
         {
             Regex parenthesesRegex = new Regex(@"\(\d{3}\)\s\d{3}\-\d{4}", RegexOptions.None, Constants.RegexTimeout);
             string parenthesesFormat = "({0}) {1}-{2}";

@@ -1,5 +1,6 @@
 namespace Sollavo.Taxes.UI
 {
+    using System;
     using System.Windows;
 
     using Sollavo.Runtime.Calculation.Validation;

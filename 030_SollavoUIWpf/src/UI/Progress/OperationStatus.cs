@@ -28,6 +28,26 @@ namespace Sollavo.UI.Wpf.UI.Progress
         /// <summary>
         /// The operation was canceled by user action.
         /// </summary>
-        CanceledByUser = 4
+        CanceledByUser = 4,
+
+        /// <summary>
+        /// The operation was canceled (the name the printing and add-forms code uses).
+        /// </summary>
+        Canceled = CanceledByUser,
+
+        /// <summary>
+        /// The operation has completed, and errors occurred (the name the printing code uses).
+        /// </summary>
+        CompleteWithErrors = CompletedWithErrors,
+
+        /// <summary>
+        /// The operation has successfully completed (the name the printing code uses).
+        /// </summary>
+        CompleteSuccessfully = CompletedSuccessfully,
+
+        /// <summary>
+        /// The operation was not needed and was not run.
+        /// </summary>
+        Skipped = 5
     }
 }

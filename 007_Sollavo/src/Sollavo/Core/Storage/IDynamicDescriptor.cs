@@ -10,7 +10,7 @@ namespace Sollavo.Core.Storage
     public interface IDynamicDescriptor<TId> : IDescriptor<TId>, INotifyPropertyChanged, IHasMetadata
         where TId : System.IComparable<TId>, System.IEquatable<TId>
     {
-        object Bag { get; }
+        dynamic Bag { get; }
         DynamicMetadata Data { get; set; }
     }
 }

@@ -19,6 +19,10 @@ namespace Sollavo.Runtime.Structure.Forms.Data
     /// <summary>
     /// Keeps the same formset id in the copy.
     /// </summary>
-    DuplicateFormsetID = 1 << 1
+    DuplicateFormsetID = 1 << 1,
+    /// <summary>
+    /// Leaves the forms out of the copy.
+    /// </summary>
+    SkipForms = 1 << 2
   }
 }

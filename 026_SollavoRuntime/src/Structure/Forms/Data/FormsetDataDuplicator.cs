@@ -58,7 +58,10 @@ namespace Sollavo.Runtime.Structure.Forms.Data
 		/// </summary>
 		public void DuplicateFormsetContents(IFormsetData source, IFormsetData destination, FormsetDataDuplicaterOptions options = FormsetDataDuplicaterOptions.None)
 		{
-			source.Forms.DuplicateIntoEmpty(destination.Forms, DuplicateFormContents);
+			if (!options.HasFlag(FormsetDataDuplicaterOptions.SkipForms))
+			{
+				source.Forms.DuplicateIntoEmpty(destination.Forms, DuplicateFormContents);
+			}
 			source.MetadataValues.DuplicateIntoEmpty(destination.MetadataValues, DuplicateMetadataValueContents);
 			source.Cells.DuplicateIntoEmpty(destination.Cells, DuplicateNamedCellContents);
 			if (options.HasFlag(FormsetDataDuplicaterOptions.DuplicateAttachments))

@@ -101,7 +101,7 @@ namespace Sollavo.Runtime.Forms
 		/// </summary>
 		/// <param name="cell">The cell.</param>
 		/// <returns>The cell's string.</returns>
-		public static string ValueAsString( this ICell cell, bool trim )
+		public static string ValueAsString( this ICell cell, bool trim = false )
 		{
 			// Unlike the other readers, a missing cell gives an empty string rather than null.
 			if ( cell == null || cell.Value == null ) return string.Empty;

@@ -34,7 +34,7 @@ namespace Sollavo.Taxes.Structure.Forms.Masters
         /// <remarks>The replacementForm will be null if no replacement form is found.</remarks>
         TDescriptor ResolveReplacementForm(FormMasterId form);
 
-        /// <summary>Answers the availability for a form.</summary>
-        FormAvailability ResolveAvailability(IStoredItemDescriptor descriptor, int? installedVersion);
+        /// <summary>Answers the availability for a form, in the type its descriptor holds.</summary>
+        Sollavo.Runtime.Structure.Forms.Common.FormAvailability ResolveAvailability(IStoredItemDescriptor descriptor, int? installedVersion);
     }
 }
