@@ -23,8 +23,9 @@ namespace Sollavo.Core.Diagnostics
 
         public static ILog Create(LogTypes logType)
         {
-            // The enum member name becomes the logger name.
-            return Create(Enum.GetName(typeof (LogTypes), logType));
+            // The enum member name becomes the logger name; a combination of flags gives its
+            // members' names joined by commas.
+            return Create(logType.ToString());
         }
 
         public static ILog Create(Type type)
