@@ -39,9 +39,9 @@ namespace Sollavo.Runtime.Controls
         /// </summary>
         private CommandPresentationProperty _separatorPresentationProperty = new CommandPresentationProperty { DefaultValue = "---", IsEditable = false, IsSeparator = true };
         private CommandPresentationProperty _resetCommandPresentationProperty = new CommandPresentationProperty { DefaultValue= Resources.StrReset, IsEditable = false };
-        private CommandPresentationProperty _defaultStylePresentationProperty = new CommandPresentationProperty { DefaultValue = Resources.StrDefaultStyle, IsEditable = false, PresentationStyle = CommandPresentationStyle.Default };
+        private CommandPresentationProperty _defaultStylePresentationProperty = new CommandPresentationProperty { DefaultValue = Resources.StrDefaultStyle, IsEditable = false, PresentationStyle = CommandPresentationStyle.DefaultStyle };
         private CommandPresentationProperty _textOnlyPresentationProperty = new CommandPresentationProperty { DefaultValue = Resources.StrTextOnly, IsEditable = false, PresentationStyle = CommandPresentationStyle.TextOnly };
-        private CommandPresentationProperty _textOnlyInMenusPresentationProperty = new CommandPresentationProperty { DefaultValue = Resources.StrTextOnlyInMenus, IsEditable = false, PresentationStyle = CommandPresentationStyle.TextOnlyInMenus };
+        private CommandPresentationProperty _textOnlyInMenusPresentationProperty = new CommandPresentationProperty { DefaultValue = Resources.StrTextOnlyInMenus, IsEditable = false, PresentationStyle = CommandPresentationStyle.TextOnlyInMenu };
         private CommandPresentationProperty _imageAndTextPresentationProperty = new CommandPresentationProperty { DefaultValue = Resources.StrImageAndText, IsEditable = false, PresentationStyle = CommandPresentationStyle.ImageAndText };
         private CommandPresentationProperty _imageOnlyPresentationProperty = new CommandPresentationProperty { DefaultValue = Resources.StrImageOnly, IsEditable = false, PresentationStyle = CommandPresentationStyle.ImageOnly };
 
@@ -92,7 +92,7 @@ namespace Sollavo.Runtime.Controls
             get
             {
                 if (_menuItems == null) { _menuItems = new SortableObservableCollection<PresentationTypeItem>(); }
-                return GetPresentationTypeItems(_menuItems, CommandPresentationType.Menu);
+                return GetPresentationTypeItems(_menuItems, CommandPresentationType.Menubar);
             }
         }
 
@@ -217,7 +217,7 @@ namespace Sollavo.Runtime.Controls
             {
                 case CommandPresentationType.ContextMenu:
                     return ContextMenus;
-                case CommandPresentationType.Menu:
+                case CommandPresentationType.Menubar:
                     return Menus;
                 case CommandPresentationType.Toolbar:
                     return Toolbars;
@@ -301,7 +301,7 @@ namespace Sollavo.Runtime.Controls
             }
             if (_defaultStylePresentationProperty.Command == null)
             {
-                _defaultStylePresentationProperty.Command = new PresentationStyleCommand(this, CommandPresentationStyle.Default, _commandManager);
+                _defaultStylePresentationProperty.Command = new PresentationStyleCommand(this, CommandPresentationStyle.DefaultStyle, _commandManager);
             }
             if (_textOnlyPresentationProperty.Command == null)
             {

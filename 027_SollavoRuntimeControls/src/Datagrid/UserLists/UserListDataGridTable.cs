@@ -240,7 +240,15 @@ namespace Sollavo.Runtime.Controls.Datagrid.UserLists
 
         #region IDetailTable implementation
         public Structure.Forms.ICell ArrayTable { get; }
-        public ICellDataArray AddArrayTable => null;
+        public ICellDataArray AddArrayTable { get => null; set { } }
+
+        public IComparer GetSortComparer(SortDescription sortDescription)
+            => new DetailRowViewSortComparer(sortDescription, Columns.FirstOrDefault(c => c.Name == sortDescription.PropertyName));
+
+        /// <summary>
+        /// A user list is no array of the form, so there is no data to write a sort back to.
+        /// </summary>
+        public bool ApplySortData(ITable table, SortDescription sortDescription) => false;
         #endregion
     }
 }
