@@ -50,7 +50,7 @@ namespace Sollavo.Runtime.Controls.Datagrid
 			set
 			{
 				_table.GetElement(_index, colName).Value = value as RuntimeValue ?? RuntimeValue.CreateFromObject(value);
-				PropertyChanged(this, new PropertyChangedEventArgs(System.Windows.Data.Binding.IndexerName));
+				PropertyChanged(this, new PropertyChangedEventArgs("Item[]"));
 			}
 		}
 
