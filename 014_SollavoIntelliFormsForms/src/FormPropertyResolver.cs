@@ -11,18 +11,15 @@ using Sollavo.Infrastructure.Taxes;
 using Sollavo.Taxes;
 using Sollavo.Core;
 using Sollavo.IntelliForms.Infrastructure;
-using Sollavo.Runtime.CommitChanges.FormMasterRepository.Storage;
-using Sollavo.Runtime.Forms.Masters.Text.Storage;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Client;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Taxes.Structure;
 using Sollavo.Taxes.Structure.Forms.Masters;
-using Sollavo.Composition.Infrastructure.Adapters.FormMasterRepository;
 using Sollavo.Runtime.Structure.Forms.Masters.Storage;
 using System.Reactive.Linq;
 using System.IO;
-using FormCountCategory = Sollavo.Infrastructure.Taxes.FormPropertyResolver.FormCountCategory;
+using FormCountCategory = Sollavo.IntelliForms.Forms.FormPropertyResolver.FormCountCategory;
 
 namespace Sollavo.IntelliForms.Forms
 {
@@ -195,12 +192,12 @@ namespace Sollavo.IntelliForms.Forms
                 : -1;
 
             // Zero is handled like null, meaning not installed. For example, installed 3 with
-            // latest 5 gives Update, and installed 5 with latest 5 gives Installed.
+            // latest 5 gives HasUpdate, and installed 5 with latest 5 gives Installed.
             if (installedVersion.HasValue && installedVersion != 0)
             {
                 return installedVersion >= latestRev
                     ? FormAvailability.Installed
-                    : FormAvailability.Update;
+                    : FormAvailability.HasUpdate;
             }
             else
             {
@@ -211,7 +208,28 @@ namespace Sollavo.IntelliForms.Forms
                 // A latest revision of 0 or less means there is nothing to download.
                 return latestRev < 1
                     ? FormAvailability.Unavailable
-                   : FormAvailability.Download;
+                   : FormAvailability.AvailableNow;
+            }
+        }
+
+        /// <summary>
+        /// The descriptor's availability for a catalog availability: an update stays an update, a
+        /// form to download or an online form is available now, and anything else not installed
+        /// is unavailable.
+        /// </summary>
+        private static Sollavo.Runtime.Structure.Forms.Common.FormAvailability ToDescriptorAvailability(FormAvailability availability)
+        {
+            switch (availability)
+            {
+                case FormAvailability.Installed:
+                    return Sollavo.Runtime.Structure.Forms.Common.FormAvailability.Installed;
+                case FormAvailability.HasUpdate:
+                    return Sollavo.Runtime.Structure.Forms.Common.FormAvailability.HasUpdate;
+                case FormAvailability.AvailableNow:
+                case FormAvailability.Online:
+                    return Sollavo.Runtime.Structure.Forms.Common.FormAvailability.AvailableNow;
+                default:
+                    return Sollavo.Runtime.Structure.Forms.Common.FormAvailability.Unavailable;
             }
         }
 
@@ -263,7 +281,7 @@ namespace Sollavo.IntelliForms.Forms
             // GetEntityTypeFromFormType.
             if (!Enum.TryParse(formType, out formEntityType))
             {
-                formEntityType = formType.GetEntityTypeFromFormType();
+                formEntityType = FormEntityTypeHelper.GetEntityTypeFromFormType(formType);
             }
 
             return formEntityType;
@@ -366,7 +384,7 @@ namespace Sollavo.IntelliForms.Forms
             // Installed descriptors are grouped per name and year, and only the highest version in
             // each group is kept. Single() throws if that group still holds more than one distinct
             // descriptor at the top version.
-            var sortedNames = installedDescriptors.GroupBy(d => d.Id.Name + ";" + d.Id.Year).Select(g => g.MaxBy(d => d.Id.Version).Distinct().Single()).OrderBy(x => x.Id.Name);
+            var sortedNames = installedDescriptors.GroupBy(d => d.Id.Name + ";" + d.Id.Year).Select(g => g.Where(d => d.Id.Version == g.Max(m => m.Id.Version)).Distinct().Single()).OrderBy(x => x.Id.Name);
 
             // The key has the form "name;year", for example "1040;2023", and maps to the installed
             // version, with a null version stored as 0. An available descriptor with the same name
@@ -452,7 +470,7 @@ namespace Sollavo.IntelliForms.Forms
                 Mastername = masterName,
                 TableName = metadata[FormMasterMetadata.TableName].AsString,
                 Name = metadata[FormMasterMetadata.MenuName].AsString,
-                Availability = FormAvailability.Installed,
+                Availability = Sollavo.Runtime.Structure.Forms.Common.FormAvailability.Installed,
                 Agency = GetAgency(metadata[FormMasterMetadata.FormGroup].AsString, masterName),
                 EntityType = GetFormEntityType(descriptor, masterName),
                 FormRecordType = GetFormRecordType(descriptor),
@@ -511,7 +529,7 @@ namespace Sollavo.IntelliForms.Forms
                 Mastername = masterName,
                 TableName = metadata[FormMasterMetadata.TableName].AsString,
                 Name = metadata[FormMasterMetadata.MenuName].AsString,
-                Availability = GetAvailability(descriptor, latestInstalledVersion),
+                Availability = ToDescriptorAvailability(GetAvailability(descriptor, latestInstalledVersion)),
                 Agency = GetAgency(metadata[FormMasterMetadata.FormGroup].AsString, masterName),
                 EntityType = GetFormEntityType(descriptor, masterName),
                 FormRecordType = GetFormRecordType(descriptor),

@@ -3,7 +3,6 @@ using Sollavo.Runtime.Structure.Manifests;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Sollavo.Runtime.Structure.Manifests.Storage;
 
 namespace Sollavo.IntelliForms.Forms
 {

@@ -12,7 +12,6 @@ using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Structure.Forms.Data;
 using Sollavo.Runtime.Structure.Forms.Data.Serialization;
 using Sollavo.Runtime.Structure.Forms.Data.Standard;
-using Sollavo.Runtime.Structure.Forms.Data.Values;
 using Sollavo.Runtime.UniformIds;
 using System;
 using System.IO;
@@ -112,7 +111,7 @@ namespace Sollavo.IntelliForms.Forms.Storage
 
 						using (var inputStream = file.GetInputStream(file[formDataIndex]))
 						{
-							var formReader = new PackedBinaryVariantReader(inputStream, ArrayCreator.Default);
+							var formReader = new PackedBinaryVariantReader(inputStream, ArrayCreator.Default, null);
 							// The first int of the entry is the format version written by
 							// UpdateAsync. It must be set on the reader before anything else is
 							// read.
@@ -173,7 +172,7 @@ namespace Sollavo.IntelliForms.Forms.Storage
 							{
 								var formWriter = new PackedBinaryVariantWriter(dataStream, false, ((INavigableChild<IFormsetData, string, FormKey>)formData).Parent);
 								var metadataWriter = new MetadataVariantWriter(formWriter);
-								var namedCellWriter = new NamedCellDataVariantWriter(formWriter, metadataWriter);
+								var namedCellWriter = new NamedCellDataVariantWriter(formWriter, metadataWriter, false);
 								var sheetWriter = new SheetDataWriter(formWriter, metadataWriter, namedCellWriter);
 								var formWriter2 = new FormDataWriter(formWriter, metadataWriter, namedCellWriter, sheetWriter);
 								// This version int must come first; LoadDataAsync reads it before

@@ -10,7 +10,6 @@ using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Structure.Forms.Data;
 using Sollavo.Runtime.Structure.Forms.Data.Serialization;
 using Sollavo.Runtime.Structure.Forms.Data.Standard;
-using Sollavo.Runtime.Structure.Forms.Data.Values;
 using Sollavo.Runtime.Structure.Forms.Masters.Customizations;
 using Sollavo.Runtime.UniformIds;
 using System.Collections.Generic;
@@ -52,7 +51,7 @@ namespace Sollavo.IntelliForms.Forms.Storage
 			{
 				var formWriter = new PackedBinaryVariantWriter(fileStream, false, ((INavigableChild<IFormsetData, string, FormKey>) data).Parent);
 				var metadataWriter = new MetadataVariantWriter(formWriter);
-				var namedCellWriter = new NamedCellDataVariantWriter(formWriter, metadataWriter);
+				var namedCellWriter = new NamedCellDataVariantWriter(formWriter, metadataWriter, false);
 				var sheetWriter = new SheetDataWriter(formWriter, metadataWriter, namedCellWriter);
 				var formWriter2 = new FormDataWriter(formWriter, metadataWriter, namedCellWriter, sheetWriter);
 				formWriter.Write(FormatVersion);
@@ -82,7 +81,7 @@ namespace Sollavo.IntelliForms.Forms.Storage
 
 			using (var fileStream = File.OpenRead(fileName))
 			{
-				var formReader = new PackedBinaryVariantReader(fileStream, ArrayCreator.Default);
+				var formReader = new PackedBinaryVariantReader(fileStream, ArrayCreator.Default, null);
 				formReader.FormatVersion = formReader.ReadInt();
 
 				var metadataReader = new MetadataVariantReader(formReader);
