@@ -17,9 +17,7 @@ using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.Windows;
-using Sollavo.Taxes.Infrastructure;
 using Sollavo.Taxes.Structure.Forms.Masters;
-using Sollavo.UI.Actions;
 using Sollavo.UI.Wpf.UserInput;
 
 namespace Sollavo.IntelliForms.Profiles

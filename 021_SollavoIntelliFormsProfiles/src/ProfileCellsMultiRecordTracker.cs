@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Values;
-using Sollavo.Text;
 
 namespace Sollavo.IntelliForms.Profiles
 {

@@ -13,7 +13,6 @@ using Sollavo.IntelliForms.BaseModels.Interfaces;
 using Sollavo.IntelliForms.Forms;
 using Sollavo.IntelliForms.Forms.Storage;
 using Sollavo.IntelliForms.Infrastructure;
-using Sollavo.IntelliForms.Infrastructure.ViewModels;
 using Sollavo.IntelliForms.Profiles.UI;
 
 namespace Sollavo.IntelliForms.Profiles

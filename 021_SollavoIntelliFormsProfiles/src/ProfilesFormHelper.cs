@@ -5,7 +5,6 @@ using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Client;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Structure.Forms.Data;
-using Sollavo.Text;
 
 namespace Sollavo.IntelliForms.Profiles
 {

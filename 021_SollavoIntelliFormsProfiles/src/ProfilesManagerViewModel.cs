@@ -15,14 +15,12 @@ using Sollavo.IntelliForms.BaseModels.Plugins;
 using Sollavo.IntelliForms.Forms;
 using Sollavo.IntelliForms.Forms.Storage;
 using Sollavo.IntelliForms.Infrastructure;
-using Sollavo.IntelliForms.Infrastructure.Extensions;
 using Sollavo.IntelliForms.Infrastructure.Interfaces;
 using Sollavo.IntelliForms.Infrastructure.Interfaces.Processors;
 using Sollavo.IntelliForms.Infrastructure.Settings;
 using Sollavo.IntelliForms.Profiles.Interfaces;
 using Sollavo.IntelliForms.Profiles.UI;
 using Sollavo.Metadata;
-using Sollavo.Runtime.Extensions;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Unity;
 using System.ComponentModel.Composition;
@@ -343,9 +341,9 @@ namespace Sollavo.IntelliForms.Profiles
                     form.Metadata.GetValue(FormMasterMetadata.Period).AsInt32,
                     form.Metadata.GetValue(FormMasterMetadata.FormVer).AsInt32));
 
-            // The update runs silently and does not auto-accept the EULA. The result comes from
-            // the verifier, not from this call.
-            await _updater.UpdateFormMastersAsync(neededVersions, autoAcceptEula: false, silent: true);
+            // The update runs silently: no dialog when nothing is needed, and it closes once done.
+            // The result comes from the verifier, not from this call.
+            await _updater.UpdateFormMastersAsync(neededVersions, showDialogIfNoUpdateNeeded: false, closeIfCompletedSuccessfully: true);
             // Success means both needed versions are available after the silent update. One
             // available form is still a failure.
             return _formAvailableVerifier.FilterAvailableForms(neededVersions).Count() == 2;
