@@ -7,8 +7,9 @@ namespace Sollavo.IntelliForms.Tests.UiWpf
 {
     /// <summary>
     /// The connectivity check opens the address of its ConnectivityUrl setting, which points at
-    /// this machine (127.0.0.1:18030); the test serves or leaves that address.
+    /// this machine (127.0.0.1); the test serves or leaves that address.
     /// </summary>
+    [Collection("ConnectivityUrl")]
     public class ConnectivityTests
     {
         [Fact]
@@ -36,7 +37,7 @@ namespace Sollavo.IntelliForms.Tests.UiWpf
         [Fact]
         public void InternetIsNotAvailableWhenNothingAnswersAtTheSettingsAddress()
         {
-            Assert.Equal("127.0.0.1:18030/", Connectivity.GetConnectivityUrl());
+            Assert.StartsWith("127.0.0.1:", Connectivity.GetConnectivityUrl());
             Assert.False(Connectivity.IsInternetAvailable);
         }
     }

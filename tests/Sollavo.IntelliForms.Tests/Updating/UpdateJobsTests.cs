@@ -23,6 +23,7 @@ namespace Sollavo.IntelliForms.Tests.Updating
     /// The update server is an outside server: a listener on 127.0.0.1 serves its files from a
     /// folder, and the server list the facilitator reads points at it.
     /// </summary>
+    [Collection("ConnectivityUrl")]
     public class UpdateJobsTests : IDisposable
     {
         class LocalServerInfo : IServerInfo
