@@ -6,6 +6,12 @@ using Sollavo.IntelliForms.Forms.Storage;
 using Sollavo.IntelliForms.Infrastructure.Storage;
 using Xunit;
 
+// 025's key registry reads the loaded assemblies once and then hears each new load; a part
+// loaded by one test while another first touches the registry can fall between the two, and its
+// keys never register. The program loads its parts before it reads any metadata; the tests run
+// one at a time to keep that order.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Sollavo.IntelliForms.Tests.Forms
 {
     /// <summary>
