@@ -21,6 +21,8 @@ using Sollavo.Infrastructure.MefUnityIntegration;
 using Sollavo.Infrastructure.Utilities;
 using Sollavo.IntelliForms.BaseModels;
 using Sollavo.IntelliForms.BaseModels.Interfaces;
+using Sollavo.IntelliForms.Forms;
+using Sollavo.IntelliForms.Forms.Storage;
 using Sollavo.IntelliForms.Infrastructure;
 using Sollavo.IntelliForms.Infrastructure.Authorization;
 using Sollavo.IntelliForms.Infrastructure.Interfaces;
@@ -31,6 +33,10 @@ using Sollavo.IntelliForms.Profiles.Interfaces;
 using Sollavo.IntelliForms.Update;
 using Sollavo.IntelliForms.Update.Interfaces;
 using Sollavo.Runtime.Download;
+using Sollavo.Runtime.Structure.Forms.Client;
+using Sollavo.Runtime.Structure.Forms.Masters;
+using Sollavo.Runtime.Structure.Forms.Masters.Storage;
+using Sollavo.Runtime.Structure.Manifests;
 using Unity;
 using Unity.Lifetime;
 
@@ -127,6 +133,23 @@ namespace Sollavo.IntelliForms
             dataAccessor.RegisterSerializer(new BinaryDataSerializer());
             Unity.RegisterInstance<IDataAccessor>(dataAccessor);
 
+            // The form masters of every year, as 006's updater lays them out under the data
+            // folder's Assets: Assets/{year}/Masters (Latest, Original, Patches) read by 026's
+            // file-based repository, the year's manifests (app manifest IF.mft) in
+            // Assets/{year}/Manifests served through the data accessor, told of changes by the
+            // monitor that the updater signals; customized masters in Assets/{year}/Masters/Customized.
+            var dataRoot = PathProvider.GetRoot(PathClassifications.Application).FullName;
+            var assetsRoot = Path.Combine(dataRoot, BaseManifestServer.AssetsFolder);
+            var formMasters = new FileBasedMultiYearFormMasterRepository(dataRoot, AvailableYears(assetsRoot),
+                year => CreateYearRepository(assetsRoot, year, dataAccessor));
+            Unity.RegisterInstance<IFileBasedMultiYearFormMasterRepository>(formMasters);
+            Unity.RegisterInstance<IMultiYearFormMasterRepository>(formMasters);
+            Unity.RegisterInstance<IMultiYearCustomizedMasterRepository>(new FileBasedMultiYearCustomizedMasterRepository(assetsRoot));
+            Unity.RegisterInstance<IFormPropertiesLoader>(new MultiYearFormPropertiesLoader(formMasters));
+            var formsetFactory = new MultiYearFormsetFactory(formMasters);
+            Unity.RegisterInstance<IMultiYearFormsetFactory>(formsetFactory);
+            Unity.RegisterInstance<IFormsetPreCalculateInterceptor>(formsetFactory);
+
             // The root context of the program's container storage, over its data folder. Its
             // filter enciphers what is written and deciphers what is read; reading always
             // deciphers, so the filter must be applied on writing too, or nothing written reads back.
@@ -142,6 +165,35 @@ namespace Sollavo.IntelliForms
                 using (var reader = new StreamReader(new FileStream(serverInfoPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
                     return new ServerInfoAdapter(new CsvServerInfoRepository(new StringReader(reader.ReadToEnd())));
             }, new ContainerControlledLifetimeManager());
+        }
+
+        /// <summary>
+        /// The years of the Assets folder (its subfolders named by a year), read anew on each
+        /// enumeration, so a year that an update adds is seen.
+        /// </summary>
+        private static IEnumerable<int> AvailableYears(string assetsRoot)
+        {
+            if (!Directory.Exists(assetsRoot))
+                yield break;
+            foreach (var folder in Directory.EnumerateDirectories(assetsRoot))
+            {
+                int year;
+                if (int.TryParse(Path.GetFileName(folder), out year))
+                    yield return year;
+            }
+        }
+
+        /// <summary>
+        /// One year's master repository and manifest server, each knowing the other.
+        /// </summary>
+        private Tuple<IFormMasterRepository, IManifestServer> CreateYearRepository(string assetsRoot, int year, IDataAccessor dataAccessor)
+        {
+            var repository = new FileBasedFormMasterRepository(Path.Combine(assetsRoot, year.ToString(), "Masters"));
+            var manifestServer = new ManifestServer(year.ToString(), "IF.mft", dataAccessor,
+                Mef.GetExportedValue<IManifestChangeMonitorFactory>().GetChangeMonitor(year));
+            manifestServer.MasterRepository = repository;
+            repository.ManifestServer = manifestServer;
+            return Tuple.Create<IFormMasterRepository, IManifestServer>(repository, manifestServer);
         }
 
         /// <summary>
