@@ -53,7 +53,7 @@ namespace Sollavo.UI.Wpf
         /// Every descendant of type T, in visual-tree order. Below a match the search goes on, so
         /// nested matches are found too.
         /// </summary>
-        public static IEnumerable<T> FindChildren<T>(DependencyObject parent) where T : DependencyObject
+        public static IEnumerable<T> FindChildren<T>(this DependencyObject parent) where T : DependencyObject
         {
             if (parent == null)
             {

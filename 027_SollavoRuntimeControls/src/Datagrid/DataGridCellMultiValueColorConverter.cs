@@ -101,7 +101,7 @@ namespace Sollavo.Runtime.Controls.Datagrid
             // Locked columns show the overridden color only when the dev mode preference allows
             // it.
             if (dtCol.CellLockState == CellPresentationLockState.Overridable ||
-                (dtCol.CellLockState == CellPresentationLockState.XLocked && RuntimeDevModePreferences.AllowXlockedOverridePinkColor))
+                (dtCol.CellLockState == CellPresentationLockState.Locked && RuntimeDevModePreferences.AllowXlockedOverridePinkColor))
             {
                 if (dtRow.IsCellOverriden(dtCol.Name))
                 {

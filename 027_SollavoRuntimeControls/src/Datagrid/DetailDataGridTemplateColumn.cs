@@ -191,8 +191,8 @@ namespace Sollavo.Runtime.Controls.Datagrid
 
                     if (ViewModel.CanUpdateCellMetadata)
                     {
-                        // An override is reported only for columns whose lock state is Protected.
-                        var cellColumnPresentationLockState = ((IColumnDescriptor)dgtc.Header).CellLockState == CellPresentationLockState.Protected;
+                        // An override is reported only for columns whose lock state is Locked.
+                        var cellColumnPresentationLockState = ((IColumnDescriptor)dgtc.Header).CellLockState == CellPresentationLockState.Locked;
                         var cellIsOverridden = cellColumnPresentationLockState && dataRow.IsCellOverriden(columnName);
 
                         // update cell metadata

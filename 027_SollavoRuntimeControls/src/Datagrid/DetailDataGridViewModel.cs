@@ -434,7 +434,7 @@ namespace Sollavo.Runtime.Controls.Datagrid
         private void BeginEditConfirmation(BeginEditConfirmationEventArgs args)
         {
             // On this grid, protected cells stay editable, and the lock state is ignored for them.
-            if (args.LockState == CellPresentationLockState.Protected)
+            if (args.LockState == CellPresentationLockState.Locked)
             {
                 args.IsEditAllowed = true;
                 args.IgnoreLockedState = true;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Prism.Events;
 using Sollavo.Core;
 using Sollavo.Core.Matrix;

@@ -35,7 +35,7 @@ namespace Sollavo.Runtime.Controls.Spreadsheet
                     if (displayMode == EditDisplayMode.Edit) { return Visibility.Visible; }
                     break;
                 case "R":
-                    if (displayMode == EditDisplayMode.ReadOnly) { return Visibility.Visible; }
+                    if (displayMode == EditDisplayMode.Selection) { return Visibility.Visible; }
                     break;
                 default:
                     // an invalid mode, we'll never display anything

@@ -9,14 +9,14 @@ namespace Sollavo.Runtime.Controls.TickMarks
     {
         /// <summary>
         /// Decides whether the tick mark sits at the right edge. That happens for right alignment,
-        /// or for auto alignment when the cell holds a non-empty string.
+        /// or for general (auto) alignment when the cell holds a non-empty string.
         /// </summary>
         private static bool GoRight(this CellElement cell)
         {
             if (cell.CellFormat.HorizontalAlignment is Sollavo.Runtime.Presentation.HorizontalAlignment.Right)
                 return true;
 
-            if (cell.CellFormat.HorizontalAlignment is Sollavo.Runtime.Presentation.HorizontalAlignment.Auto &&
+            if (cell.CellFormat.HorizontalAlignment is Sollavo.Runtime.Presentation.HorizontalAlignment.General &&
                 cell.BoundCell.Value.IsString &&
                 !cell.BoundCell.Value.AsString.IsNullOrEmpty())
                 return true;

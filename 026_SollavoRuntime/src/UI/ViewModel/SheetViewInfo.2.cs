@@ -50,6 +50,10 @@ namespace Sollavo.Runtime.UI.ViewModel
 		Development = 8,
 		ItemizedList = 0x10,
 		Hidden = 0x20,
+		// A sheet any form view can show (ClientAppFormViewManager gives every sheet this flag).
+		IsGlobal = 0x40,
+		// A sheet the sheet-is-internal resolver names internal.
+		Internal = 0x80,
 	}
 
 	/// <summary>

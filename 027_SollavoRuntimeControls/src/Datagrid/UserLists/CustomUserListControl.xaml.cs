@@ -196,7 +196,7 @@ namespace Sollavo.Runtime.Controls.Datagrid.UserLists
                     _model.SheetViewModel.FormsetViewModel.Formset,
                     importDefinition,
                     info,
-                    _model._table.Title);
+                    _model.ListName);
 
                 var window = new ImportDataGridDataDialog(viewModel)
                 {

@@ -74,7 +74,7 @@ namespace Sollavo.Runtime.Controls.Exports.DataGridExport
                 case ExportDataEvent.ExportCompleted:
                     // Any row recorded as failed turns the whole rows section to Failed even
                     // though the export ran to its end.
-                    _rowsSection.Status = (_rowsSection.FailedItems.Any()) ? OperationStatus.Failed : OperationStatus.Success;
+                    _rowsSection.Status = (_rowsSection.FailedItems.Any()) ? OperationStatus.CompletedWithErrors : OperationStatus.CompletedSuccessfully;
                     OnPropertyChanged("CurrentAttemptedItems");
                     OnPropertyChanged("CompletionPercentage");
                     break;
@@ -85,7 +85,7 @@ namespace Sollavo.Runtime.Controls.Exports.DataGridExport
 
                 case ExportDataEvent.FileSaved:
                     _saveFileSection.CompletedItems++;
-                    _saveFileSection.Status = OperationStatus.Success;
+                    _saveFileSection.Status = OperationStatus.CompletedSuccessfully;
                     OnPropertyChanged("CurrentAttemptedItems");
                     OnPropertyChanged("CompletionPercentage");
                     break;
@@ -94,11 +94,11 @@ namespace Sollavo.Runtime.Controls.Exports.DataGridExport
                     // A failed save still counts as attempted, so the percentage reaches its end
                     // while the status shows the failure.
                     _saveFileSection.CompletedItems++;
-                    _saveFileSection.Status = OperationStatus.Failed;
+                    _saveFileSection.Status = OperationStatus.CompletedWithErrors;
                     // The export location is listed as the failed item, since the file as a whole
                     // was not saved.
                     _saveFileSection.FailedItems.Add(Location);
-                    OverallStatus = OperationStatus.Failed;
+                    OverallStatus = OperationStatus.CompletedWithErrors;
                     OnPropertyChanged("CurrentAttemptedItems");
                     OnPropertyChanged("CompletionPercentage");
                     break;
@@ -106,22 +106,22 @@ namespace Sollavo.Runtime.Controls.Exports.DataGridExport
                 case ExportDataEvent.Aborted:
                     // Sections that already finished keep their Success or Failed result; only
                     // unfinished ones are marked Aborted.
-                    if (_rowsSection.Status != OperationStatus.Success && _rowsSection.Status != OperationStatus.Failed)
+                    if (_rowsSection.Status != OperationStatus.CompletedSuccessfully && _rowsSection.Status != OperationStatus.CompletedWithErrors)
                     {
-                        _rowsSection.Status = OperationStatus.Aborted;
+                        _rowsSection.Status = OperationStatus.CanceledByUser;
                     }
-                    if (_saveFileSection.Status != OperationStatus.Success && _saveFileSection.Status != OperationStatus.Failed)
+                    if (_saveFileSection.Status != OperationStatus.CompletedSuccessfully && _saveFileSection.Status != OperationStatus.CompletedWithErrors)
                     {
-                        _saveFileSection.Status = OperationStatus.Aborted;
+                        _saveFileSection.Status = OperationStatus.CanceledByUser;
                     }
-                    OverallStatus = OperationStatus.Aborted;
+                    OverallStatus = OperationStatus.CanceledByUser;
                     break;
 
                 case ExportDataEvent.Completed:
                     // Forces the rows section to Success here, overriding a Failed status set at
                     // ExportCompleted.
-                    _rowsSection.Status = OperationStatus.Success;
-                    OverallStatus = OperationStatus.Success;
+                    _rowsSection.Status = OperationStatus.CompletedSuccessfully;
+                    OverallStatus = OperationStatus.CompletedSuccessfully;
                     break;
             }
             // A new collection instance is assigned so bindings see a changed reference and redraw

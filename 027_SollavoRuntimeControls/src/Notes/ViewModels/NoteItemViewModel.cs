@@ -22,7 +22,7 @@ namespace Sollavo.Runtime.Controls.Notes.ViewModels
         {
             _name = name;
         }
-        public NoteItemViewModel(INote noteItem, IEnumerable<NoteItemViewModel> children)
+        public NoteItemViewModel(INote noteItem, IEnumerable<NoteItemViewModel> children = null)
             : this(children)
         {
             NoteItem = noteItem;

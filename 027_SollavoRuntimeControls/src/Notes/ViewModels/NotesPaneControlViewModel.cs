@@ -12,7 +12,6 @@ namespace Sollavo.Runtime.Controls.Notes.ViewModels
     using Prism.Commands;
     using Runtime.Notes;
     using Runtime.UI;
-    using Utils;
 
     public class NotesPaneControlViewModel : ViewModelBase
     {

@@ -797,6 +797,14 @@ namespace Sollavo.Runtime.UI.ViewModel.Application
             }
         }
 
+        /// <summary>
+        /// The detail grid moves the sheet to the record of its selected row.
+        /// </summary>
+        public override void UpdateRecordNumber(int recordNumber)
+        {
+            RecordNumber = recordNumber;
+        }
+
         private void SetRecordNumber(int value, bool syncWithUI)
         {
             // When syncing with the UI, the selection moves to the record and the sheet

@@ -16,6 +16,7 @@ using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Calculation.Values;
+using Sollavo.Runtime.Calculation.Values.Arrays;
 using Sollavo.Runtime.UI.ViewModel.Sheet.Elements;
 using Sollavo.Runtime.UI.ViewModel.Sheet.Interactivity;
 using Sollavo.Runtime.UI.Views.Controls;
@@ -214,6 +215,71 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 		public Brush OutsidePrintAreaBackground { get; set; }
 
 		public Brush ActiveCellEditorBackground { get; set; }
+
+		/// <summary>
+		/// The editor of the active cell takes the cell's own font: its size in WPF units and its
+		/// family. With no active cell presentation the system message font is used.
+		/// </summary>
+		public double ActiveCellEditorFontSize
+		{
+			get
+			{
+				var format = SelectedCellPresentation?.TextFormat;
+				return format != null ? format.Size.WpfUnits : SystemFonts.MessageFontSize;
+			}
+		}
+
+		public string ActiveCellEditorFontFamily
+		{
+			get
+			{
+				var format = SelectedCellPresentation?.TextFormat;
+				return format != null && !string.IsNullOrEmpty(format.Family) ? format.Family : SystemFonts.MessageFontFamily.Source;
+			}
+		}
+
+		/// <summary>
+		/// Edit events of this sheet; BeginEdit asks BeginEditConfirmation whether the active cell
+		/// may be edited.
+		/// </summary>
+		public SheetViewModelObservableSubjectHost ObservableSubjectHost { get; } = new SheetViewModelObservableSubjectHost();
+
+		/// <summary>
+		/// Moves the sheet to a record of its detail table; a sheet without records has none to move.
+		/// </summary>
+		public virtual void UpdateRecordNumber(int recordNumber)
+		{
+		}
+
+		/// <summary>
+		/// The array a table cell holds, or null when the cell holds no array.
+		/// </summary>
+		public IValueArray GetValueArray(ICell arrayCell)
+		{
+			if (arrayCell == null || arrayCell.Value == null)
+				return null;
+			return arrayCell.Value.RawArrayValue();
+		}
+
+		/// <summary>
+		/// The 1-based row of the array whose row id (as IDX gives it: the associated data array's
+		/// row id, else the array's own) is rowId; -1 when no row has it.
+		/// </summary>
+		public int GetRowIndex(IValueArray valueArray, string rowId)
+		{
+			if (valueArray == null || string.IsNullOrEmpty(rowId))
+				return -1;
+			for (int row = 1; row <= valueArray.NumRows; row++)
+			{
+				var association = valueArray.RowAssociations.AssociatedRow(row);
+				var id = association.AssociatedArray is DataArrayBase dataArray
+					? dataArray.GetRowId(association.RowUniqueId).ToString()
+					: valueArray.GetRowId(row).ToString();
+				if (string.Equals(id, rowId, StringComparison.OrdinalIgnoreCase))
+					return row;
+			}
+			return -1;
+		}
 
 		/// <summary>
 		/// A hidden sheet still navigates, but never into cells outside its bound cells.
@@ -744,7 +810,11 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 				return true;
 
 			var presentation = SelectedCellPresentation;
-			if (presentation == null || presentation.LockState == CellPresentationLockState.Locked)
+			if (presentation == null)
+				return false;
+			var confirmation = new BeginEditConfirmationEventArgs(true, presentation.LockState, false, false);
+			ObservableSubjectHost.OnNextBeginEditConfirmation(confirmation);
+			if (!confirmation.IsEditAllowed)
 				return false;
 
 			ICell cell;
@@ -1127,6 +1197,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 				}
 				_activeCellViewChanged.OnCompleted();
 				_undoableActionOccured.OnCompleted();
+				ObservableSubjectHost.Dispose();
 			}
 		}
 

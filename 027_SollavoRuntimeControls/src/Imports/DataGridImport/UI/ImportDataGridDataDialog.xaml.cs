@@ -109,7 +109,7 @@ namespace Sollavo.Runtime.Controls.Imports.DataGridImport.UI
             catch (Exception )
             {
                 waitCursor.Dispose();
-                SimpleMessage.ShowDialog(this, "Read Error", "There was an error reading your file and some of the data may be incorrect. Please review your data before importing.");
+                SimpleMessage.ShowDialog(this, "Read Error", "There was an error reading your file and some of the data may be incorrect. Please review your data before importing.", null);
                 if (records == null || records.Count == 0)
                     return;
                 waitCursor = new WaitCursor();
@@ -145,7 +145,7 @@ namespace Sollavo.Runtime.Controls.Imports.DataGridImport.UI
 
             // A second handler per row keeps AtLeastOneRowSelected in step with the ticks; it is
             // added after the rows so each row gets exactly one.
-            _viewModel.ArrayResult.ForEach(x =>
+            Sollavo.UI.Wpf.ExtensionMethods.EnumerableExtensions.ForEach(_viewModel.ArrayResult, x =>
             {
                 x.IsSelectedChanged += (s, f) =>
                 {

@@ -43,8 +43,8 @@ namespace Sollavo.Runtime.Controls.Imports.DataGridImport.ViewModels
             switch (importEvent)
             {
                 case ImportDataEvent.Started:
-                    base.OverallStatus = OperationStatus.Working;
-                    _rowsSection.Status = OperationStatus.Working;
+                    base.OverallStatus = OperationStatus.InProgress;
+                    _rowsSection.Status = OperationStatus.InProgress;
                     break;
                 case ImportDataEvent.ItemImported:
                     // Each ItemImported adds one, so with 10 rows and SetCount(10) the text reads
@@ -54,12 +54,12 @@ namespace Sollavo.Runtime.Controls.Imports.DataGridImport.ViewModels
                     OnPropertyChanged("CompletionPercentage");
                     break;
                 case ImportDataEvent.Aborted:
-                    _rowsSection.Status = OperationStatus.Aborted;
-                    base.OverallStatus = OperationStatus.Aborted;
+                    _rowsSection.Status = OperationStatus.CanceledByUser;
+                    base.OverallStatus = OperationStatus.CanceledByUser;
                     break;
                 case ImportDataEvent.Completed:
-                    _rowsSection.Status = OperationStatus.Success;
-                    base.OverallStatus = OperationStatus.Success;
+                    _rowsSection.Status = OperationStatus.CompletedSuccessfully;
+                    base.OverallStatus = OperationStatus.CompletedSuccessfully;
                     break;
                 // Other events still refresh the sections and are passed on below.
                 default:
