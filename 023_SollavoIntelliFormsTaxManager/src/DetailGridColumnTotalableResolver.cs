@@ -1,3 +1,4 @@
+using System;
 using Sollavo.Runtime.Calculation.Formatting;
 using Sollavo.Runtime.Controls.Datagrid.UserLists;
 using System.ComponentModel.Composition;

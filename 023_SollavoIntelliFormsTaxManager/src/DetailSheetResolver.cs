@@ -9,7 +9,6 @@ using Sollavo.Runtime.Controls;
 using Sollavo.Runtime.Controls.Datagrid;
 using Sollavo.Runtime.Controls.Datagrid.Printing;
 using Sollavo.Runtime.Controls.Datagrid.UserLists;
-using Sollavo.Runtime.Controls.Datagrid.Validation;
 using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Active;

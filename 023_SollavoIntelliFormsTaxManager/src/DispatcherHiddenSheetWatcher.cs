@@ -1,6 +1,7 @@
 using System;
 using System.Reactive.Disposables;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using System.ComponentModel.Composition;
 using System.Reactive.Linq;

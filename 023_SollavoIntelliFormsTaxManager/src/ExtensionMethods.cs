@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Sollavo.Core.Application;
 using Sollavo.IntelliForms;
 using Sollavo.IntelliForms.Infrastructure.Interfaces;
 using Sollavo.IntelliForms.Forms.Storage;
@@ -9,7 +8,6 @@ using Sollavo.IntelliForms.Forms.Processors;
 using Sollavo.IntelliForms.BaseModels.UI.Forms;
 using Sollavo.Metadata;
 using Sollavo.Runtime.UI;
-using Sollavo.Runtime.Extensions;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Structure.Forms.Masters;

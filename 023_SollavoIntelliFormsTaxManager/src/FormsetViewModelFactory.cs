@@ -6,7 +6,6 @@ using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Structure.Forms.Client;
 using Sollavo.Runtime.Structure.Forms.Data;
 using Sollavo.Runtime.Structure.Forms.Data.Standard;
-using Sollavo.Runtime.UI.Messaging;
 using Sollavo.Runtime.UI.ViewModel;
 using System.ComponentModel.Composition;
 using Sollavo.IntelliForms.BaseModels.Interfaces.Forms;

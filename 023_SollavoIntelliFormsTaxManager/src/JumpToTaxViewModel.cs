@@ -6,28 +6,19 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
 
-using Sollavo.Executives.Taxpayers.Applications.Business;
 using Sollavo.IntelliForms.BaseModels.Interfaces.Forms;
 using Sollavo.IntelliForms.Forms;
-using Sollavo.IntelliForms.TaxManager.ViewModels;
-using Sollavo.IntelliForms.TaxManager.Views.Dialogs;
 using Sollavo.Runtime;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Client;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Structure.Forms.Masters;
+using Sollavo.Runtime.Structure.Forms.Masters.Storage;
 using Sollavo.Runtime.UI.ViewModel;
 using Sollavo.Runtime.UniformIds;
-using Sollavo.Taxes.Infrastructure;
-using Sollavo.Taxes.Structure.ClientServices.Forms;
 using Sollavo.Taxes.Structure.Forms.Masters;
-using Sollavo.Taxes.Structure.Forms.Services.Storage;
-using Sollavo.Taxes.TaxForms.Models;
 using Sollavo.Utilities;
-using Sollavo.Validations;
-using Sollavo.IntelliForms.TaxManager.Services;
-using Sollavo.Common;
 using Sollavo.Infrastructure;
 using Sollavo.Infrastructure.Taxes;
 using System.Linq.Expressions;
@@ -340,7 +331,7 @@ namespace Sollavo.IntelliForms.TaxManager
 			// code falls back to the sheet name or to the form's first sheet.
 			if (target.ViewLocation != null && (navigationType != "JumpTo" || target.ViewLocation.IsDeepLink()))
 			{
-				FormsetViewModel.SetActiveViewLocation(target.ViewLocation, activateReferencedForm: false);
+				FormsetViewModel.SetActiveViewLocation(target.ViewLocation);
 			}
 			else if (!string.IsNullOrEmpty(target.SheetName))
 			{

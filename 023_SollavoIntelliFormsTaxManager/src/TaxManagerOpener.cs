@@ -18,7 +18,6 @@ using Sollavo.Infrastructure;
 using Sollavo.IntelliForms.BaseModels.Interfaces;
 using Sollavo.IntelliForms.BaseModels.Interfaces.Forms;
 using Sollavo.IntelliForms.Forms;
-using Sollavo.IntelliForms.Forms.Index;
 using Sollavo.IntelliForms.Forms.Processors;
 using Sollavo.IntelliForms.Forms.Storage;
 using Sollavo.IntelliForms.Infrastructure.Interfaces;

@@ -94,11 +94,10 @@ namespace Sollavo.IntelliForms.TaxManager
                 CommandParameter = "Menu",
                 InputGesture = "F6",
             }, 2, "TopMenu", "_Navigate", "Operations", "_JumpTo");
-            // This F6 binding has no command, so the key does nothing through it; the "F6" on Jump
-            // To is shown text only.
+            // F6 runs Jump To from the keyboard, as the menu item's InputGesture shows.
             host.AddKeyBinding(new PluginCommand
             {
-                Command = null,
+                Command = taxManagerViewModel.JumpToCommand,
                 CommandParameter = "Keyboard",
                 ShortcutKey = new KeyGesture(Key.F6)
             });

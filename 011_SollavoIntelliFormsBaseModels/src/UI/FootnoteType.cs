@@ -10,6 +10,8 @@ namespace Sollavo.IntelliForms.BaseModels.UI
         /// <summary>
         /// A line that must catch the eye, such as that deleted files cannot be recovered.
         /// </summary>
-        AlertedText
+        AlertedText,
+        Default,
+        Critical
     }
 }

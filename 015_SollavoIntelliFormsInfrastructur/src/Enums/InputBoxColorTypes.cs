@@ -21,6 +21,11 @@ namespace Sollavo.IntelliForms.Infrastructure.Enums
         [AccessText("_Peach")]
         Peach = 4,
         [AccessText("_Yellow")]
-        Yellow = 5
+        Yellow = 5,
+        /// <summary>
+        /// The system's own input box colour, the preference's default.
+        /// </summary>
+        [AccessText("_System")]
+        SYSTEM = 6
     }
 }

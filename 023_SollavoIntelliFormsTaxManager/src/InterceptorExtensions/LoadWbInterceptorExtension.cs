@@ -27,6 +27,7 @@ using Sollavo.Runtime.Structure.Forms.Data;
 using Sollavo.Runtime.Structure.Forms.Data.Standard;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.Structure.Forms.Masters.Storage;
+using Sollavo.Runtime.Structure.Forms.StoredFormset.Metadata;
 using Sollavo.Runtime.UniformIds;
 using Sollavo.UI.Wpf.UI;
 
@@ -229,12 +230,12 @@ namespace Sollavo.IntelliForms.TaxManager.InterceptorExtensions
         /// <summary>
         /// Returns null instead of throwing when the service locator cannot resolve the handler.
         /// </summary>
-        private static ItemHandler? GetItemHandler()
+        private static IItemHandler? GetItemHandler()
         {
-            ItemHandler itemHandler;
+            IItemHandler itemHandler;
             try
             {
-                itemHandler = ServiceLocator.Current.GetInstance<ItemHandler>();
+                itemHandler = ServiceLocator.Current.GetInstance<IItemHandler>();
             }
             catch (Exception)
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Threading.Tasks;
 
 namespace Sollavo.IntelliForms.TaxManager.InterceptorExtensions

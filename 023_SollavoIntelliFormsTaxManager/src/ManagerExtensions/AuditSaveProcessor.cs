@@ -4,8 +4,6 @@ using System.ComponentModel.Composition;
 using System.Threading.Tasks;
 using Sollavo.Infrastructure.Identification;
 using Sollavo.IntelliForms.Infrastructure.Interfaces.Processors;
-using Sollavo.Runtime.Controls.Delegation;
-using Sollavo.Runtime.Logic.NonModificationAreas;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Client;
 

@@ -8,7 +8,6 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using Prism.Commands;
-using Sollavo.Builders;
 using Sollavo.IntelliForms.BaseModels.Interfaces;
 using Sollavo.IntelliForms.BaseModels.Interfaces.Forms;
 using Sollavo.IntelliForms.BaseModels.Plugins;
@@ -18,12 +17,8 @@ using Sollavo.IntelliForms.Forms.Storage;
 using Sollavo.Core;
 using Sollavo.Core.Diagnostics;
 using Sollavo.Core.Diagnostics.Metrics.EventMetrics;
-using Sollavo.Reactive.Factory;
-using Sollavo.Runtime.Documents;
 using Sollavo.Runtime.Structure.Forms.Common;
-using Sollavo.Runtime.Structure.Forms.Documents;
 using Sollavo.Taxes;
-using Sollavo.Validation;
 using static Sollavo.IntelliForms.BaseModels.UI.SimpleMessageBox;
 
 

@@ -6,7 +6,6 @@ using System.Windows.Threading;
 using Prism.Commands;
 using Sollavo.Core.Diagnostics.Metrics.EventMetrics;
 using Sollavo.IntelliForms.BaseModels.Interfaces;
-using Sollavo.IntelliForms.BaseModels.Interfaces.ClientProperties;
 using Sollavo.IntelliForms.BaseModels.Interfaces.Forms;
 using Sollavo.IntelliForms.BaseModels.Plugins;
 using Sollavo.IntelliForms.Forms;

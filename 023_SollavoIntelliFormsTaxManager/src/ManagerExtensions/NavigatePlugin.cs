@@ -172,14 +172,4 @@ namespace Sollavo.IntelliForms.TaxManager.ManagerExtensions {
 
         #endregion
     }
-
-    public class TaxManagerHistory {
-        #region Properties
-
-        public IIfFormViewModel Form { get; set; }
-
-        public IIfSheetViewModel Sheet { get; set; }
-
-        #endregion
-    }
 }

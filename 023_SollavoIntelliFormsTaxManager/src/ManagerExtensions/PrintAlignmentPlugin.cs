@@ -21,7 +21,7 @@ namespace Sollavo.IntelliForms.TaxManager.ManagerExtensions {
     using Runtime.Structure.Forms.Masters;
     using Runtime.UI.ViewModel;
     using Runtime.UI.ViewModel.Sheet;
-    using BaseModels.UI.SimpleMessageBox;
+    using static BaseModels.UI.SimpleMessageBox;
 
     #endregion
 

@@ -61,7 +61,7 @@ namespace Sollavo.IntelliForms.TaxManager.ManagerExtensions
                 var showDialog = dialog.ShowDialog();
                 // A null dialog result falls through and applies the name; only an explicit false
                 // or a non-Ok option cancels.
-                if (showDialog != null && (!showDialog.Value || viewModel1.SelectedOption != RenameFormAction.Ok))
+                if (showDialog != null && (!showDialog.Value || viewModel1.SelectedOption != RenameFormResult.Rename))
                     return;
                 // Read again after the dialog closes rather than reusing the view whose nickname
                 // filled the dialog.

@@ -9,7 +9,6 @@ using Sollavo.Infrastructure.Taxes;
 using Sollavo.IntelliForms.Forms.Storage;
 using Sollavo.IntelliForms.Infrastructure.Interfaces.Processors;
 using Sollavo.IntelliForms.TaxManager.UI;
-using Sollavo.Runtime.Controls.InPlace;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Client;
 using Sollavo.Runtime.Structure.Forms.Common;

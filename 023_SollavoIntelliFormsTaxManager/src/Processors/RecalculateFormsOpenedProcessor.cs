@@ -1,13 +1,8 @@
 using System.ComponentModel.Composition;
 using System.Threading.Tasks;
-using Sollavo.Infrastructure.Taxes.Linq.BudgetTypes;
 using Sollavo.IntelliForms.BaseModels.Interfaces.Forms;
-using Sollavo.IntelliForms.Controls.Logic.Utils;
 using Sollavo.IntelliForms.Infrastructure.Interfaces.Processors;
-using Sollavo.IntelliForms.TaxManager.Common;
-using Sollavo.IntelliForms.TaxManager.ViewModels.Forms;
 using Sollavo.Runtime.Structure.Forms;
-using Sollavo.Taxes.Structure.Forms.Masters.PropertyValues;
 
 namespace Sollavo.IntelliForms.TaxManager.Processors
 {

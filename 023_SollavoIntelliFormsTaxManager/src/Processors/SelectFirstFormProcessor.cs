@@ -1,12 +1,8 @@
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Threading.Tasks;
-using Sollavo.Infrastructure.Taxes.Linq.BudgetTypes;
 using Sollavo.IntelliForms.BaseModels.Interfaces.Forms;
-using Sollavo.IntelliForms.Controls.Logic.Utils;
-using Sollavo.IntelliForms.Forms.Views.Forms;
 using Sollavo.IntelliForms.Infrastructure.Interfaces.Processors;
-using Sollavo.IntelliForms.TaxManager.Common;
 using Sollavo.Runtime.Structure.Forms;
 
 namespace Sollavo.IntelliForms.TaxManager.Processors

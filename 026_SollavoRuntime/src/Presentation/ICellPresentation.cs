@@ -13,7 +13,9 @@ namespace Sollavo.Runtime.Presentation
 		CheckBox,
 		Graphic,
 		Barcode,
-		Dropdown
+		Dropdown,
+		// A text element a user inserts on a sheet (023's Insert Text Field).
+		String
 	}
 
 	/// <summary>Describes the current state of a cell, Normal being the default but

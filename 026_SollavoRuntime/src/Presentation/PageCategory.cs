@@ -16,5 +16,11 @@ namespace Sollavo.Runtime.Presentation {
 		EstVoucherCoverSheet,
 		ReturnMailingSlip,
 		Detail,
+		// The categories the Tax Manager (023) asks about: no print area (None), any category
+		// (All), the main form's pages and the pages aligned to a suspense form.
+		None,
+		All,
+		MainForm,
+		SuspenseAligned,
 	}
 }

@@ -4,8 +4,6 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using System.Windows.Threading;
-using Sollavo.IntelliForms.BaseModels.ClientProperties;
-using Sollavo.IntelliForms.BaseModels.Interfaces.ClientProperties;
 using Sollavo.IntelliForms.BaseModels.Interfaces.Forms;
 using Sollavo.IntelliForms.Forms;
 using Sollavo.IntelliForms.Infrastructure.Interfaces;

@@ -25,6 +25,10 @@ namespace Sollavo.Runtime.Calculation.Formatting
         [EnumMember]
         NextGen,
 
+        // A format given by its own pattern rather than by one of the types above.
+        [EnumMember]
+        Custom,
+
         // The general format is no particular format type, the type a ValueFormat has by default.
         General = None
     }
