@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Printing;
 using System.Threading.Tasks;
 using System.Windows;
