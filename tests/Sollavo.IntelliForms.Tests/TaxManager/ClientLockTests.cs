@@ -1,0 +1,75 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reactive.Disposables;
+using System.Reactive.Linq;
+using System.Threading.Tasks;
+using Sollavo.IntelliForms.Forms.Storage;
+using Sollavo.IntelliForms.Infrastructure.Interfaces;
+using Sollavo.IntelliForms.Infrastructure.Interfaces.Processors;
+using Sollavo.IntelliForms.Infrastructure.Storage;
+using Sollavo.IntelliForms.TaxManager;
+using Sollavo.IntelliForms.Tests.Research;
+using Xunit;
+
+namespace Sollavo.IntelliForms.Tests.TaxManager
+{
+    /// <summary>
+    /// Job 1 of issue 18: a client opens through 023's opening processor, which takes the lock file
+    /// of the client's year in its folder; the lock refuses a second open of that year and is
+    /// released when the client closes (TaxManagerViewModel disposes what SetLock was given).
+    /// </summary>
+    public class ClientLockTests : IDisposable
+    {
+        private readonly string _clients = Path.Combine(Directory.CreateTempSubdirectory("tm-lock").FullName, RepositoryResolver.ClientsDirectory);
+
+        public ClientLockTests()
+        {
+            Directory.CreateDirectory(_clients);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(Path.GetDirectoryName(_clients), true);
+        }
+
+        private IClientRepository ClientRepository()
+        {
+            return new FolderBasedClientRepository(_clients,
+                new FileSystemObservableWatcher(_clients, "*", NotifyFilters.DirectoryName, null),
+                new FileSystemObservableWatcher(_clients, "*.ifform", NotifyFilters.FileName | NotifyFilters.LastWrite, "ifform"),
+                new FileSystemObservableWatcher(_clients, "*.iflock", NotifyFilters.FileName | NotifyFilters.LastWrite, null),
+                "ifform", new JsonMetadataSerializer(), formId => new FormDescriptor(formId));
+        }
+
+        [Fact]
+        public async Task OpeningTakesTheYearLockWhichRefusesASecondOpenUntilReleased()
+        {
+            using (var clients = ClientRepository())
+            {
+                var forms = clients.Items.GetOrCreateItemAsync("Smith").Result.Item2;
+                IClientOpeningProcessor processor = new LockClientYearWhenOpening(
+                    Fake<IRepositoryResolver>.With(("get_ClientRepository", a => Observable.Return(clients))));
+
+                var held = await processor.ProcessAsync("Smith", 2024);
+                Assert.Equal("2024", Assert.Single(forms.Locks.ToEnumerable()).LockName);
+
+                var refused = await Assert.ThrowsAsync<OpenException>(() => processor.ProcessAsync("Smith", 2024));
+                Assert.Contains("Smith's 2024 forms", refused.Message);
+
+                // Another year of the same client is a lock of its own.
+                using (await processor.ProcessAsync("Smith", 2023))
+                {
+                    Assert.Equal(2, forms.Locks.ToEnumerable().Count());
+                }
+
+                held.Dispose();
+                Assert.Empty(forms.Locks.ToEnumerable());
+                using (await processor.ProcessAsync("Smith", 2024)) { }
+
+                // A client not saved yet has no folder to lock.
+                Assert.Same(Disposable.Empty, await processor.ProcessAsync(null, 2024));
+            }
+        }
+    }
+}
