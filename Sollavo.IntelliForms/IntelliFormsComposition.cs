@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition.Hosting;
-using System.IO;
 using System.ComponentModel.Composition.Primitives;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
@@ -12,6 +12,7 @@ using Microsoft.Mef.CommonServiceLocator;
 using Prism.Events;
 using Sollavo.Brasaren.Updating.Server;
 using Sollavo.Brasaren.Updating.Server.Storage.Csv;
+using Sollavo.Core.Authorization;
 using Sollavo.Core.Data.Accessor;
 using Sollavo.Core.Framework;
 using Sollavo.Core.IO;
@@ -21,6 +22,7 @@ using Sollavo.Infrastructure.Utilities;
 using Sollavo.IntelliForms.BaseModels;
 using Sollavo.IntelliForms.BaseModels.Interfaces;
 using Sollavo.IntelliForms.Infrastructure;
+using Sollavo.IntelliForms.Infrastructure.Authorization;
 using Sollavo.IntelliForms.Infrastructure.Interfaces;
 using Sollavo.IntelliForms.Infrastructure.Interfaces.Processors;
 using Sollavo.IntelliForms.Preferences;
@@ -104,9 +106,20 @@ namespace Sollavo.IntelliForms
             Unity.RegisterInstance(PathProvider);
             Unity.RegisterType<IUserProfilesConfiguration, UserProfilesConfiguration>(new ContainerControlledLifetimeManager());
             Unity.RegisterType<IPreferenceRepository, PreferencesRepository>(new ContainerControlledLifetimeManager());
+            // The preferences are kept beside devMode.prefs, in the machine's configuration folder.
+            Unity.RegisterInstance<IPreferencesStorage>(new FileBasedPreferencesStorage(
+                Path.Combine(PathProvider.GetRoot(PathClassifications.CommonConfigurationData).FullName, "IntelliForms.prefs")));
             Unity.RegisterType<IProfileFormResolver, ProfileFormResolver>(new ContainerControlledLifetimeManager());
             Unity.RegisterType<ITopLevelRegionManager, TopLevelRegionManager>(new ContainerControlledLifetimeManager());
             Unity.RegisterType<IAccessVerifier, AccessVerifier>(new ContainerControlledLifetimeManager());
+
+            // The form locks: a form opens only when an installed program's product (looked up in
+            // the product table, which ships empty) covers its agency. The installed programs are
+            // in the application's preferences, which activation writes.
+            Unity.RegisterInstance(new Sollavo.Core.Preferences.PreferenceRepository(new FilePreferencesStorage(
+                Path.Combine(PathProvider.GetRoot(PathClassifications.CommonConfigurationData).FullName, "Sollavo.prefs"))));
+            Unity.RegisterInstance(new ProductCodeLookup());
+            Unity.RegisterType<IFormAuthorizer, FormAuthorizer>(new ContainerControlledLifetimeManager());
 
             // Records (cached manifests, form masters and the like, binary records all) are kept
             // under the program's data folder.
@@ -129,11 +142,6 @@ namespace Sollavo.IntelliForms
                 using (var reader = new StreamReader(new FileStream(serverInfoPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
                     return new ServerInfoAdapter(new CsvServerInfoRepository(new StringReader(reader.ReadToEnd())));
             }, new ContainerControlledLifetimeManager());
-
-            // Not registered yet, as their classes do not build yet: IFormAuthorizer (015's
-            // FormAuthorizer, over 029's TaxFormDescriptor), and the preferences' storage
-            // (IPreferencesStorage: 018's FileBasedPreferencesStorage or JsonStreamBasedPreferencesStorage),
-            // without which the preferences, and what reads them, do not resolve.
         }
 
         /// <summary>
