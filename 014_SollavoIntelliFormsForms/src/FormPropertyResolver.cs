@@ -178,9 +178,12 @@ namespace Sollavo.IntelliForms.Forms
             return GetFormRecordType(descriptor);
         }
 
-        public FormAvailability ResolveAvailability(IStoredItemDescriptor descriptor, int? installedVersion)
+        /// <summary>
+        /// The availability in the descriptor's terms, as 029's IFormPropertyResolver gives it.
+        /// </summary>
+        public Sollavo.Runtime.Structure.Forms.Common.FormAvailability ResolveAvailability(IStoredItemDescriptor descriptor, int? installedVersion)
         {
-            return GetAvailability(descriptor, installedVersion);
+            return ToDescriptorAvailability(GetAvailability(descriptor, installedVersion));
         }
 
         public static FormAvailability GetAvailability(IStoredItemDescriptor descriptor, int? installedVersion)
