@@ -539,6 +539,12 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 		/// </summary>
 		public SelectionViewModel MouseHoverSelection { get; private set; }
 
+		/// <summary>
+		/// The rule that colours this sheet's cells; the program's form view manager sets it when it
+		/// builds the sheet.
+		/// </summary>
+		public Sollavo.Runtime.UI.ViewModel.Sheet.Elements.CellDecoration.ICellColorRule CellColorRule { get; set; }
+
 		public IActiveCellViewModel ActiveCellView
 		{
 			get { return _activeCellView; }
