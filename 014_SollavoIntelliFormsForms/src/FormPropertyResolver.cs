@@ -178,9 +178,9 @@ namespace Sollavo.IntelliForms.Forms
             return GetFormRecordType(descriptor);
         }
 
-        public FormAvailability ResolveAvailability(IStoredItemDescriptor descriptor, int? installedVersion)
+        public Sollavo.Runtime.Structure.Forms.Common.FormAvailability ResolveAvailability(IStoredItemDescriptor descriptor, int? installedVersion)
         {
-            return GetAvailability(descriptor, installedVersion);
+            return ToDescriptorAvailability(GetAvailability(descriptor, installedVersion));
         }
 
         public static FormAvailability GetAvailability(IStoredItemDescriptor descriptor, int? installedVersion)
