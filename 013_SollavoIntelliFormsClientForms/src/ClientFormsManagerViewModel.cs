@@ -437,7 +437,7 @@ namespace Sollavo.IntelliForms.ClientForms
 
 				_messagePresenter.ShowMessageBox("The form you are attempting to mark as complete cannot be updated.",
 					"Cannot Complete Open Form", SimpleMessageBox.SimpleMessageBoxButtons.OK,
-					SimpleMessageBox.SimpleMessageBoxIcon.BiohazardSymbol);
+					SimpleMessageBox.SimpleMessageBoxIcon.Lightning);
 			}
 		}
 

@@ -171,14 +171,14 @@ namespace Sollavo.Intelliforms.ClientForms.ManagerExtensions
                     var locked = await _clientFormsManagerViewModel.SelectedClientFormRepository.Locks.Any();
                     if (locked)
                     {
-                        SimpleMessageBox.Show("The client you are attempting to delete is currently open. Please close the client and try again.", "Cannot Delete Open Client", SimpleMessageBox.SimpleMessageBoxButtons.OK, SimpleMessageBox.SimpleMessageBoxIcon.Stop);
+                        SimpleMessageBox.Show("The client you are attempting to delete is currently open. Please close the client and try again.", "Cannot Delete Open Client", SimpleMessageBox.SimpleMessageBoxButtons.OK, SimpleMessageBox.SimpleMessageBoxIcon.Error);
                     }
                     else
                     {
                         var result = SimpleMessageBox.Show(
                             $"Are you sure that you want to permanently delete this folder and all of its contents?\n\n{_clientFormsManagerViewModel.SelectedClient.Header}",
                             "Delete Client Folder",
-                            SimpleMessageBox.SimpleMessageBoxButtons.OKCancel, SimpleMessageBox.SimpleMessageBoxIcon.Warning, new[]
+                            SimpleMessageBox.SimpleMessageBoxButtons.OkCancel, SimpleMessageBox.SimpleMessageBoxIcon.Warning, new[]
                                 {
                                     new FootnoteViewModel("WARNING: Deleted client folders cannot be recovered!",
                                                           FootnoteType.AlertedText)
@@ -222,7 +222,7 @@ namespace Sollavo.Intelliforms.ClientForms.ManagerExtensions
                 // name.
                 var candidates =
                     (await Task.WhenAll(
-                        _clientFormsManagerViewModel.Forms.Where(i => i[ClientFormsManagerViewModel.IsMarkedKey])
+                        _clientFormsManagerViewModel.Forms.Where(i => i.GetValue(ClientFormsManagerViewModel.IsMarkedKey))
                             .Select(
                                 async i =>
                                     {
@@ -237,7 +237,7 @@ namespace Sollavo.Intelliforms.ClientForms.ManagerExtensions
                                             Details = locked ? "Locked" : "",
                                             IsSelected = !locked,
                                             Year = masterId.Year,
-                                            Name = i[FormDescriptor.FormDisplayNameKey],
+                                            Name = i.GetValue(FormDescriptor.FormDisplayNameKey),
                                             Type = "Form"
                                         };
                                     })))
@@ -249,7 +249,7 @@ namespace Sollavo.Intelliforms.ClientForms.ManagerExtensions
                 // when at least one marked form was left out.
                 if (candidates.Any(c => c.Details != ""))
                 {
-                    footnotes.Add(new FootnoteViewModel("Some marked forms cannot be deleted and have been unmarked.", FootnoteType.NormalText));
+                    footnotes.Add(new FootnoteViewModel("Some marked forms cannot be deleted and have been unmarked.", FootnoteType.Information));
                 }
 
                 footnotes.Add(new FootnoteViewModel("WARNING: Deleted forms cannot be recovered!", FootnoteType.AlertedText));
@@ -311,7 +311,7 @@ namespace Sollavo.Intelliforms.ClientForms.ManagerExtensions
                     var locked = await _clientFormsManagerViewModel.SelectedClientFormRepository.Locks.Any(l => l.LockName == _clientFormsManagerViewModel.SelectedForm.GetValue(FormDescriptor.FormMasterKey).Year.ToString());
                     if (locked)
                     {
-                        SimpleMessageBox.Show("The client from which you are attempting to delete a form from is currently open. Please close the client and try again.", "Cannot Delete Form", SimpleMessageBox.SimpleMessageBoxButtons.OK, SimpleMessageBox.SimpleMessageBoxIcon.Stop);
+                        SimpleMessageBox.Show("The client from which you are attempting to delete a form from is currently open. Please close the client and try again.", "Cannot Delete Form", SimpleMessageBox.SimpleMessageBoxButtons.OK, SimpleMessageBox.SimpleMessageBoxIcon.Error);
                     }
                     else
                     {
@@ -319,7 +319,7 @@ namespace Sollavo.Intelliforms.ClientForms.ManagerExtensions
                         var result = SimpleMessageBox.Show(
                             $"Are you sure that you want to permanently delete this form? \n\n{displayName}",
                             "Delete Form",
-                            SimpleMessageBox.SimpleMessageBoxButtons.OKCancel, SimpleMessageBox.SimpleMessageBoxIcon.Warning, new List<FootnoteViewModel>
+                            SimpleMessageBox.SimpleMessageBoxButtons.OkCancel, SimpleMessageBox.SimpleMessageBoxIcon.Warning, new List<FootnoteViewModel>
                                 {
                                     new FootnoteViewModel("WARNING: Deleted forms cannot be recovered!",
                                                           FootnoteType.AlertedText)

@@ -1,6 +1,7 @@
 using System;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
+using Sollavo.Core;
 using Sollavo.IntelliForms.BaseModels;
 using Sollavo.IntelliForms.BaseModels.Interfaces;
 using Sollavo.IntelliForms.BaseModels.UI;
@@ -14,7 +15,7 @@ namespace Sollavo.Intelliforms.ClientForms.UI
 	/// starts only while none of the client's forms is open (the client's form repository holds
 	/// no lock); ending the edit renames the client's folder in the client repository.
 	/// </summary>
-	public class EditableClient : BaseModel, IEditableControl
+	public class EditableClient : BaseModel, IEditableControl, IIdentifiable<string>
 	{
 		private readonly IClientRepository _clientRepository;
 		private readonly IMessagePresenter _messagePresenter;
@@ -42,6 +43,14 @@ namespace Sollavo.Intelliforms.ClientForms.UI
 				_header = value;
 				OnPropertyChanged("Header");
 			}
+		}
+
+		/// <summary>
+		/// The client's key in the client repository: its name.
+		/// </summary>
+		public string Id
+		{
+			get { return Header; }
 		}
 
 		/// <summary>
@@ -75,7 +84,7 @@ namespace Sollavo.Intelliforms.ClientForms.UI
 			var formRepository = await _clientRepository.Items.GetItemAsync(Header);
 			if (formRepository != null && await formRepository.Locks.Any())
 			{
-				_messagePresenter.ShowMessageBox("The client you are attempting to rename is currently open. Please close the client and try again.", "Cannot Rename Open Client", SimpleMessageBox.SimpleMessageBoxButtons.OK, SimpleMessageBox.SimpleMessageBoxIcon.Stop);
+				_messagePresenter.ShowMessageBox("The client you are attempting to rename is currently open. Please close the client and try again.", "Cannot Rename Open Client", SimpleMessageBox.SimpleMessageBoxButtons.OK, SimpleMessageBox.SimpleMessageBoxIcon.Error);
 				return false;
 			}
 
