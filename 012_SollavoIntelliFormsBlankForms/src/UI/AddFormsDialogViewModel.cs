@@ -5,6 +5,7 @@ using System.Windows.Input;
 using Prism.Commands;
 using Sollavo.Core.Diagnostics.Metrics.EventMetrics;
 using Sollavo.IntelliForms.BaseModels;
+using Sollavo.IntelliForms.BaseModels.Extensions;
 using Sollavo.IntelliForms.BaseModels.Plugins;
 using Sollavo.IntelliForms.Infrastructure;
 using Sollavo.Runtime.Structure.Forms.Masters;
