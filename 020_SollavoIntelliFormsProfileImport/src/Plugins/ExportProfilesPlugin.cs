@@ -8,6 +8,7 @@ using System.Windows.Input;
 using Prism.Commands;
 using Sollavo.Core.Diagnostics;
 using Sollavo.Core.Diagnostics.Metrics;
+using EventMetrics = Sollavo.Core.Diagnostics.Metrics.EventMetrics;
 using Sollavo.IntelliForms.BaseModels.Interfaces;
 using Sollavo.IntelliForms.BaseModels.Plugins;
 using Sollavo.IntelliForms.BaseModels.UI;
