@@ -61,9 +61,9 @@ namespace Sollavo.IntelliForms.IntelliConnect.UI
 
         private void AuthenticationFailed(object sender, AuthenticationEventArgs e)
         {
-            var result = SimpleMessageBox.Show("Authentication cannot be performed.\n\nPlease enter a valid Tax Research username and password.\n\nHas your Tax Research password changed recently?\n\nFor additional information, click the KB button to access our knowledge base.\n\n", "Internet Login", SimpleMessageBox.SimpleMessageBoxButtons.OK | SimpleMessageBox.SimpleMessageBoxButtons.KB, SimpleMessageBox.SimpleMessageBoxIcon.Warning);
+            var result = SimpleMessageBox.Show("Authentication cannot be performed.\n\nPlease enter a valid Tax Research username and password.\n\nHas your Tax Research password changed recently?\n\nFor additional information, click the KB button to access our knowledge base.\n\n", "Internet Login", SimpleMessageBox.SimpleMessageBoxButtons.OK | SimpleMessageBox.SimpleMessageBoxButtons.Kb, SimpleMessageBox.SimpleMessageBoxIcon.Warning);
             // Only the KB button opens the knowledge base page. OK just closes the message.
-            if (result == SimpleMessageBox.SimpleMessageBoxResult.KB)
+            if (result == SimpleMessageBox.SimpleMessageBoxResult.Kb)
             {
                 System.Diagnostics.ProcessHelper.Start("https://support.example/answerdoc.aspx?id=rp5605");
             }
