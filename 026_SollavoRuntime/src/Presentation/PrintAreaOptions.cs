@@ -20,6 +20,10 @@ namespace Sollavo.Runtime.Presentation
         BlackAndWhite = 0x80,
         RowHeadings = 0x100,
         ColHeadings = 0x200,
-        AutoPageNumber = 0x400
+        AutoPageNumber = 0x400,
+        TransposePage = 0x800,
+        Horizontal = 0x1000,
+        Vertical = 0x2000,
+        DynamicSize = 0x4000
     }
 }

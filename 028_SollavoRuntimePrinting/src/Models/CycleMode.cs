@@ -7,6 +7,10 @@ namespace Sollavo.Runtime.Printing.Models
     {
         Default,
         CollatePages,
-        CollateCycleInstances
+        CollateCycleInstances,
+        Small,
+        Large,
+        Outward,
+        Inward
     }
 }

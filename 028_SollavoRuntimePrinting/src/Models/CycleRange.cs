@@ -6,6 +6,7 @@ using Sollavo.Core;
 using Sollavo.Core.Diagnostics;
 using Sollavo.Runtime.Structure;
 using Sollavo.Runtime.Structure.Forms;
+using Range = Sollavo.Core.Range;
 
 namespace Sollavo.Runtime.Printing.Models
 {

@@ -8,5 +8,6 @@ namespace Sollavo.Runtime.Printing.Models
         DuplexAllowed,
         DuplexNotAllowed,
         DuplexRequired,
+        Unknown,
     };
 }

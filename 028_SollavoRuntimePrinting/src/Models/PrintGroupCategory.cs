@@ -12,5 +12,6 @@ namespace Sollavo.Runtime.Printing.Models
         Worksheets,
         Reports,
         FederalAttachmentsForState,
+        Main,
     }
 }

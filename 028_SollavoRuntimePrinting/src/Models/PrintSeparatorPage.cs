@@ -16,7 +16,7 @@ namespace Sollavo.Runtime.Printing.Models
         /// Shared by every instance, so all separator titles are 48 pt Arial.
         /// </summary>
         private static readonly TextFormat DefaultFormat = new TextFormat(TextFormat.DefaultWeight, Dimension.FromPoints(48), "Arial",
-                                                                          italicUnderline: false, displayedUnderline: false, isSlash: false, stretch: TextFormat.DefaultStretch, TextFormat.DefaultTextColor);
+                                                                          italic: false, underline: false, strikethrough: false, stretch: TextFormat.DefaultStretch, TextFormat.DefaultTextColor);
 
         private bool _disposed;
 

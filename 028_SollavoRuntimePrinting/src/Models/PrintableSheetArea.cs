@@ -20,7 +20,6 @@ using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.UI.ViewModel;
 using Sollavo.Runtime.UI.ViewModel.Sheet.Elements;
 using Sollavo.Runtime.Printing.Properties;
-using CollectionExtensions = Sollavo.Core.CollectionExtensions;
 
 namespace Sollavo.Runtime.Printing.Models;
 
@@ -513,7 +512,7 @@ public class PrintableSheetArea : IPrintableItem, IIsFormSource, IPrintableWater
 
         // The custom graphics are keyed by the sheet's presentation name. A null result means the
         // sheet has none.
-        var graphics = _form.GetCustomUserDataAs<GraphicImageSheetItem>(_sheet.SheetPresentation.Name);
+        var graphics = _form.Metadata.GetCustomUserDataAs<GraphicImageSheetItem>(_sheet.SheetPresentation.Name);
         if (graphics is null)
         {
             return Enumerable.Empty<GraphicImageSheetItem>();

@@ -1,3 +1,4 @@
+using System;
 using Sollavo.Runtime.Presentation;
 using System.Windows;
 using System.Windows.Media;

@@ -102,6 +102,19 @@ namespace Sollavo.Runtime.Printing.Models
 			return new PrintOptions(deviceLayout.GetDeviceViewport(), (_isLandscape && deviceLayout.SupportsMixedPageOrientation), PageMediaSizeName.NorthAmericaLetter);
 		}
 
+		/// <summary>
+		/// A visual is printed through GetVisual only (SupportsDirectRendering is false).
+		/// </summary>
+		public Sollavo.Core.Layout.ILayoutTargetCoordinates GetTargetCoordinates(IPrintLayout deviceLayout)
+		{
+			throw new NotSupportedException();
+		}
+
+		public System.Collections.Generic.IEnumerable<SignatureBlock> RenderItem(Sollavo.Runtime.Presentation.Rendering.IDirectDrawRendererTarget target, IPrintLayout deviceLayout, Point offset)
+		{
+			throw new NotSupportedException();
+		}
+
 		public IPrintableItem Clone()
 		{
 			// Only the name, the visual and the bookmark are carried over. Orientation, nickname

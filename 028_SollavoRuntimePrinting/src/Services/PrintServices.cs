@@ -221,7 +221,7 @@ namespace Sollavo.Runtime.Printing.Services
                             ?.GetCurrentActiveWindow(),
                         description,
                         "There was an error initializing the printer. Please check your printer’s status.",
-                        icon: SollavoDialogIcons.Information);
+                        contentIcon: SollavoDialogIcons.Information);
 
                     return false;
                 }
@@ -728,6 +728,114 @@ namespace Sollavo.Runtime.Printing.Services
             Application.Current.Dispatcher.Invoke(
                 new Action<IPrintJob, IProgressViewModel<PrintingProcessEventArgs>, string, Action<IPrintJob, bool>, DateTime, bool>(ReportPrintingCompleted),
                 job, progress, err, onCompletePlusDispose, timeStart, cancelState.Cancel);
+        }
+
+        /// <summary>
+        /// Prints the job on its printer's queue through an XPS document writer. Runs on the UI
+        /// thread (STA). A job whose processor asked for RequiresSynchronousWrite is written in
+        /// one call; any other job is written asynchronously and completes in WritingCompleted.
+        /// </summary>
+        private void PrintJobToPrinter(IPrintJob job, IProgressViewModel<PrintingProcessEventArgs> progress, Action<IPrintJob, bool> onCompleteCallback)
+        {
+            DateTime timeStart = DateTime.Now;
+            ProgressCancellationState cancelState = new ProgressCancellationState();
+            CancellationTokenRegistration? cancellationToken = progress?.Token.Register(OnPrintCancellationTokenRequest, cancelState);
+
+            var onCompletePlusDispose = new Action<IPrintJob, bool>((printJob, b) =>
+            {
+                onCompleteCallback(printJob, b);
+                cancellationToken?.Dispose();
+            });
+
+            if (cancelState.Cancel)
+            {
+                ReportPrintingCompleted(job, progress, Resources.PrintDocumentCanceled, onCompletePlusDispose, timeStart, true);
+                return;
+            }
+
+            using (new WaitCursor())
+            {
+                if (job.Settings != null)
+                {
+                    job.DocumentPaginator.UpdateSettings(job.PrintDevice, job.Settings);
+                }
+                job.DocumentPaginator.InitializePaginator(job.PrintDevice, job.Settings);
+            }
+
+            if (job.DocumentPaginator.PageCount == 0)
+            {
+                ReportNoJobToPrint(progress, job, onCompleteCallback);
+                cancellationToken?.Dispose();
+                return;
+            }
+
+            try
+            {
+                PrintQueue queue = _queueManager?.GetQueues()
+                    .FirstOrDefault(q => string.Equals(q.FullName, job.PrintDevice.UNCName, StringComparison.OrdinalIgnoreCase));
+                if (queue == null)
+                {
+                    ReportPrintingCompleted(job, progress, Resources.GenericPrintErrorMessage, onCompletePlusDispose, timeStart);
+                    return;
+                }
+
+                if (!string.IsNullOrEmpty(job.TitleOfPrintJob))
+                {
+                    queue.CurrentJobSettings.Description = job.TitleOfPrintJob;
+                }
+
+                PrintTicket ticket = job.Settings?.CreatePrintTicket() ?? job.PrintDevice.Ticket;
+                XpsDocumentWriter writer = PrintQueue.CreateXpsDocumentWriter(queue);
+                DocumentPaginator paginator = job.DocumentPaginator.DocumentPaginator;
+
+                if (job.RequiresSynchronousWrite)
+                {
+                    writer.Write(paginator, ticket);
+                    ReportPrintingCompleted(job, progress, null, onCompletePlusDispose, timeStart, cancelState.Cancel);
+                    return;
+                }
+
+                writer.WritingProgressChanged += OnXpsWriterProgressChanged;
+                writer.WritingCompleted += (sender, e) =>
+                {
+                    cancelState.XpsWriter = null;
+                    string err = e.Cancelled || cancelState.Cancel
+                        ? Resources.PrintDocumentCanceled
+                        : e.Error != null ? Resources.GenericPrintErrorMessage : null;
+                    if (e.Error != null)
+                    {
+                        Log.Warning(e.Error, LogWriteMode.Queued, "Print", nameof(PrintJobToPrinter), "Printing document failed");
+                    }
+                    ReportPrintingCompleted(job, progress, err, onCompletePlusDispose, timeStart, cancelState.Cancel);
+                };
+                cancelState.XpsWriter = writer;
+                writer.WriteAsync(paginator, ticket, new XpsWriterUserState
+                {
+                    PrintJob = job,
+                    ProgressViewModel = progress,
+                    PageOffset = 0
+                });
+            }
+            catch (Exception ex)
+            {
+                Log.Warning(ex, LogWriteMode.Queued, "Print", nameof(PrintJobToPrinter), "Printing document failed");
+                cancelState.XpsWriter = null;
+                ReportPrintingCompleted(job, progress, Resources.GenericPrintErrorMessage, onCompletePlusDispose, timeStart, cancelState.Cancel);
+            }
+        }
+
+        /// <summary>
+        /// Starts writing the paginator's pages into the XPS document and returns the writer, so
+        /// the caller can cancel it. resetEvent is set when the write completes or is cancelled.
+        /// </summary>
+        private XpsDocumentWriter AsyncWriteToXpsDocument(XpsDocument xpsDocument, XpsWriterUserState state, ConsecutiveNonRenderingPaginatorProxy paginator, ManualResetEventSlim resetEvent)
+        {
+            XpsDocumentWriter writer = XpsDocument.CreateXpsDocumentWriter(xpsDocument);
+            writer.WritingProgressChanged += OnXpsWriterProgressChanged;
+            writer.WritingCompleted += (sender, e) => resetEvent.Set();
+            writer.WritingCancelled += (sender, e) => resetEvent.Set();
+            writer.WriteAsync(paginator, state);
+            return writer;
         }
 
         private static void OnXpsWriterProgressChanged(object sender, WritingProgressChangedEventArgs e)

@@ -9,6 +9,7 @@ using System.Printing;
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media;
+using Range = Sollavo.Core.Range;
 
 namespace Sollavo.Runtime.Printing.Services
 {

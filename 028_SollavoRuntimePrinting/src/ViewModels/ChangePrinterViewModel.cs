@@ -14,6 +14,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows;
 using System.Windows.Interop;
+using PrinterSettings = System.Drawing.Printing.PrinterSettings;
 
 namespace Sollavo.Runtime.Printing.ViewModels
 {

@@ -82,7 +82,7 @@ namespace System.Linq
         /// <summary>
         /// A sequence of one item.
         /// </summary>
-        public static IEnumerable<T> Return<T>(T value)
+        public static IEnumerable<T> Return<T>(this T value)
         {
             yield return value;
         }

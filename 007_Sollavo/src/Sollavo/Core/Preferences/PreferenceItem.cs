@@ -27,5 +27,16 @@ namespace Sollavo.Core.Preferences
             get { return Metadata[Key]; }
             set { Metadata[Key] = value; }
         }
+
+        /// <summary>
+        /// The value an editor fills in when the preference has none of its own; null until one
+        /// is set.
+        /// </summary>
+        public object DefaultValue { get; set; }
+
+        /// <summary>
+        /// Raised when the preference's value is reset, so an open editor reads it again.
+        /// </summary>
+        public event System.EventHandler ValueReset;
     }
 }
