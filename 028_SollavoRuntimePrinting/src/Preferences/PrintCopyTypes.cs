@@ -10,6 +10,8 @@ namespace Sollavo.Runtime.Printing.Preferences
     public enum PrintCopyTypes
     {
         None                                     = 0,
+        // The print dialog's front page, which is no copy of its own.
+        Front                                    = None,
         [Description("Filing Copy")]
         Filing                                   = 0b0000000_00000001,
         [Description("Client Copy")]
