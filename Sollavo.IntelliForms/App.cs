@@ -3,6 +3,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
 using Sollavo.IntelliForms.BaseModels.Interfaces;
+using Sollavo.IntelliForms.BlankForms;
+using Sollavo.IntelliForms.BlankForms.UI;
+using Sollavo.IntelliForms.ClientForms;
+using Sollavo.IntelliForms.Profiles;
+using Sollavo.IntelliForms.Profiles.UI;
+using Sollavo.Intelliforms.ClientForms.UI;
 using Unity;
 
 namespace Sollavo.IntelliForms
@@ -49,14 +55,14 @@ namespace Sollavo.IntelliForms
         /// <summary>
         /// The managers, the default one first: Client Forms (013), Blank Forms (012) and Profiles
         /// (021). Each is the view (an ITopLevelManager) over the manager view model that its part
-        /// exports to MEF (ClientFormsManagerViewModel, BlankFormsManagerViewModel,
-        /// ProfilesManagerViewModel, each resolved through _composition.Unity); the views are not
-        /// written yet and join here as their parts come in. The Tax Manager (023) adds one view
+        /// exports to MEF, resolved through _composition.Unity. The Tax Manager (023) adds one view
         /// per open client itself, through TaxManagerOpener.
         /// </summary>
         private IEnumerable<ITopLevelManager> CreateManagers()
         {
-            yield break;
+            yield return new ClientFormsManagerView(_composition.Unity.Resolve<ClientFormsManagerViewModel>());
+            yield return new BlankFormsManagerView(_composition.Unity.Resolve<BlankFormsManagerViewModel>());
+            yield return new ProfilesManagerView(_composition.Unity.Resolve<ProfilesManagerViewModel>());
         }
 
         private async void OnShellShown(object sender, EventArgs e)
