@@ -1,3 +1,4 @@
+using System;
 using Sollavo.IntelliForms.Forms;
 using Sollavo.IntelliForms.Forms.Storage;
 using Sollavo.Metadata;

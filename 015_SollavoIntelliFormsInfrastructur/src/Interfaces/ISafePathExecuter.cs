@@ -12,6 +12,6 @@ namespace Sollavo.IntelliForms.Infrastructure.Interfaces
     public interface ISafePathExecuter
     {
         Task<Result<T>> DoAsync<T>(Func<ISafeExecuterContext, Task<T>> action, bool retryAfterLocationChange = false);
-        Task<Result<Unit>> DoAsync(Func<ISafeExecuterContext, Task> action, bool retryAfterLocationChange = false);
+        Task<Result<Unit>> DoAsync(Func<ISafeExecuterContext, Task> action, bool retryAfterLocationChange = false, bool throwExceptionOnError = false);
     }
 }

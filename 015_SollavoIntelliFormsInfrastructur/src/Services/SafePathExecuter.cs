@@ -147,14 +147,18 @@ namespace Sollavo.IntelliForms.Infrastructure.Services
         /// <summary>
         /// Adapts a void action to return Unit.Default so both overloads share one retry loop.
         /// </summary>
-        public Task<Result<Unit>> DoAsync(Func<ISafeExecuterContext, Task> action, bool retryAfterLocationChange = false)
+        public async Task<Result<Unit>> DoAsync(Func<ISafeExecuterContext, Task> action, bool retryAfterLocationChange = false, bool throwExceptionOnError = false)
         {
-            return DoAsync(async context =>
+            var result = await DoAsync(async context =>
                            {
                                await action(context);
                                return Unit.Default;
                            },
                            retryAfterLocationChange);
+            // With throwExceptionOnError a failure is rethrown rather than only reported.
+            if (throwExceptionOnError && result.IsFailure && result.Exception != null)
+                throw result.Exception;
+            return result;
 #pragma warning restore VSTHRD010 // Invoke single-threaded types on Main thread
         }
     }

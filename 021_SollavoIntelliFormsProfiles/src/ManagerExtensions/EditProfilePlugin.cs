@@ -145,7 +145,7 @@ namespace Sollavo.IntelliForms.Profiles.ManagerExtensions
                     var loaded = result.Value;
                     // The lock is held across the forms check and the whole modal dialog, and is
                     // released when the dialog closes.
-                    using (loaded.Lock())
+                    using (loaded.Lock)
                     {
                         // Forms for the profile's master form are refreshed first; if they cannot
                         // be obtained, the editor is not opened.

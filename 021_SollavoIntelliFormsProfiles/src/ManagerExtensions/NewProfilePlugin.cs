@@ -105,7 +105,7 @@ namespace Sollavo.IntelliForms.Profiles.ManagerExtensions
                 {
                     // The form name is derived from the type text chosen in the dialog, while Init
                     // and tab selection below use the view model's SelectedProfileType.
-                    var newProfileFormName = _profileFormResolver.GetProfileFormName(selectProfileDlg.ProfileType.Text);
+                    var newProfileFormName = _profileFormResolver.GetProfileFormName(selectProfileDlgVm.SelectedProfileType.ToString());
                     bool isProfileFormAvailable = await _profilesManagerViewModel.TryUpdateProfileFormsAsync(newProfileFormName);
                     if (isProfileFormAvailable)
                     {

@@ -106,6 +106,13 @@ namespace Sollavo.IntelliForms.Profiles.UI
 			}
 		}
 
+		private bool IsValidForm()
+		{
+			// The committed entry in the active cell must pass validation.
+			var sheetView = FormsetViewModel.ActiveSheetView;
+			return sheetView == null || sheetView.ActiveCellView == null || sheetView.ActiveCellView.IsValid;
+		}
+
 		private void InitForms(Func<IForm> addForm)
 		{
 			//Add main form

@@ -24,9 +24,11 @@ namespace Sollavo.IntelliForms.Tests.Managers
             catch (Exception e) { return Result.Failure<T>(e); }
         }
 
-        public Task<Result<Unit>> DoAsync(Func<ISafeExecuterContext, Task> action, bool retryAfterLocationChange = false)
+        public async Task<Result<Unit>> DoAsync(Func<ISafeExecuterContext, Task> action, bool retryAfterLocationChange = false, bool throwExceptionOnError = false)
         {
-            return DoAsync(async c => { await action(c); return Unit.Default; }, retryAfterLocationChange);
+            var result = await DoAsync(async c => { await action(c); return Unit.Default; }, retryAfterLocationChange);
+            if (throwExceptionOnError && result.IsFailure) throw result.Exception;
+            return result;
         }
 
         public void JumpToError()
