@@ -371,7 +371,7 @@ namespace Sollavo.Taxes
 										_eventAggregator.GetEvent<UpdateFormsEvent>().Publish(eventArgs);
 								}//fi
 								else
-										callback?.Invoke(new Tuple<OperationStatus, IEnumerable<Tuple<IFormsetDescriptor, IEnumerable<TaxFormDescriptor>>>>(OperationStatus.Canceled, downloadInfo));
+										callback?.Invoke(new Tuple<OperationStatus, IEnumerable<Tuple<IFormsetDescriptor, IEnumerable<TaxFormDescriptor>>>>(OperationStatus.CanceledByUser, downloadInfo));
 						}//fi
 						else
 								callback?.Invoke(new Tuple<OperationStatus, IEnumerable<Tuple<IFormsetDescriptor, IEnumerable<TaxFormDescriptor>>>>(OperationStatus.Skipped, downloadInfo));

@@ -143,25 +143,25 @@ namespace Sollavo.Runtime.Printing.ViewModels
 
                     if (!printingEvent.ErrorMessage.IsNullOrWhiteSpace())
                     {
-                        section.Status = OperationStatus.CompleteWithErrors;
+                        section.Status = OperationStatus.CompletedWithErrors;
                         // Errors are appended on new lines, so a section can collect several
                         // messages.
                         section.FailureDescription += System.Environment.NewLine + e.Data.ErrorMessage;
                     }
                     else
-                        section.Status = OperationStatus.CompleteSuccessfully;
+                        section.Status = OperationStatus.CompletedSuccessfully;
 
                     break;
 
                 case PrintingEvent.Completed:
                     Location = string.Empty;
                     // A canceled section also makes the overall result count as having errors.
-                    OverallStatus = Sections.Any(s => s.Status == OperationStatus.CompleteWithErrors || s.Status == OperationStatus.Canceled)
-                        ? OperationStatus.CompleteWithErrors : OperationStatus.CompleteSuccessfully;
+                    OverallStatus = Sections.Any(s => s.Status == OperationStatus.CompletedWithErrors || s.Status == OperationStatus.CanceledByUser)
+                        ? OperationStatus.CompletedWithErrors : OperationStatus.CompletedSuccessfully;
 
                     // Auto-close is suppressed while the cancel confirmation is open and whenever
                     // there were errors.
-                    if (_canCloseProgressWindow && CloseProgressWindowAfterPrinting && OverallStatus != OperationStatus.CompleteWithErrors)
+                    if (_canCloseProgressWindow && CloseProgressWindowAfterPrinting && OverallStatus != OperationStatus.CompletedWithErrors)
                         ExecuteRequestCloseEvent();
                     break;
 
@@ -171,10 +171,10 @@ namespace Sollavo.Runtime.Printing.ViewModels
                     // finished keeps its result.
                     if (OverallStatus == OperationStatus.InProgress)
                     {
-                        OverallStatus = OperationStatus.Canceled;
+                        OverallStatus = OperationStatus.CanceledByUser;
                         foreach (var s in Sections.Where(sectionProgress => sectionProgress.Status == OperationStatus.InProgress))
                         {
-                            s.Status = OperationStatus.Canceled;
+                            s.Status = OperationStatus.CanceledByUser;
                             // Updating sections' failure description with cancelled job description (if there isn't already one).
                             if (s.FailureDescription.IsNullOrWhiteSpace())
                                 s.FailureDescription = JobCancelDescription;

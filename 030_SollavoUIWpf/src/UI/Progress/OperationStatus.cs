@@ -31,21 +31,6 @@ namespace Sollavo.UI.Wpf.UI.Progress
         CanceledByUser = 4,
 
         /// <summary>
-        /// The operation was canceled (the name the printing and add-forms code uses).
-        /// </summary>
-        Canceled = CanceledByUser,
-
-        /// <summary>
-        /// The operation has completed, and errors occurred (the name the printing code uses).
-        /// </summary>
-        CompleteWithErrors = CompletedWithErrors,
-
-        /// <summary>
-        /// The operation has successfully completed (the name the printing code uses).
-        /// </summary>
-        CompleteSuccessfully = CompletedSuccessfully,
-
-        /// <summary>
         /// The operation was not needed and was not run.
         /// </summary>
         Skipped = 5
