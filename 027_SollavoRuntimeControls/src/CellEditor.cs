@@ -953,7 +953,7 @@ namespace Sollavo.Runtime.Controls
 			// Only managed-value cells use the checkbox; they start the timer instead of draining
 			// the queue immediately, presumably leaving pending values to be applied after the
 			// editor is swapped in.
-			if (CellElement.CellPresentation.PresentationTypeHint == Presentation.CellPresentationType.ManagedValue)
+			if (CellElement.CellPresentation.PresentationTypeHint == Presentation.CellPresentationType.CheckBox)
 			{
 				_activeEditor = _logicalEditor;
 				startProcessors = true;

@@ -357,7 +357,7 @@ namespace Sollavo.Runtime.Controls.Design {
 					var text = item.Value;
 
 					var screenLocationX = textChunk.ScreenLocation.X;
-					var screenLocationY = textChunk.ScreenLocation.Y;
+					double screenLocationY = textChunk.ScreenLocation.Y;
 
 					if (maxBaseline > text.Baseline) {
 						screenLocationY = minTextY + maxBaseline - text.Baseline;
@@ -427,7 +427,7 @@ namespace Sollavo.Runtime.Controls.Design {
 					var text = item.Value;
 
 					var screenLocationX = textChunk.ScreenLocation.X;
-					var screenLocationY = textChunk.ScreenLocation.Y;
+					double screenLocationY = textChunk.ScreenLocation.Y;
 
 					if (maxBaseline > text.Baseline) {
 						screenLocationY = minTextY + maxBaseline - text.Baseline;
@@ -555,7 +555,7 @@ namespace Sollavo.Runtime.Controls.Design {
 
 				//Show a indicator that a cell has a metadata note attached.  
 				//We don't apply a valuechange comment because the data is received out of sync from the model so the boundcell doesn't reflect the actual change.
-				if (cell.BoundCell.HasNoteMetadata()){
+				if (((IHasMetadata)cell.BoundCell).HasNoteMetadata()){
 					// The note marker is a red triangle in the top-right corner, with legs 40% of
 					// the cell height. For a cell 20 px high that is 8 px.
 					var cellHeight = (cellRect.Bottom - cellRect.Top) * 0.4;
@@ -649,12 +649,12 @@ namespace Sollavo.Runtime.Controls.Design {
 					cellRect = new Rect(cell.Left, cell.Top, cell.Width, cell.Height);
 				}
 
-				var cellValue = cell.ValueToString();
+				var cellValue = cell.Value;
 
 				var valign = cell.CellPresentation.CellFormat.VerticalAlignment;
 				var format = cell.CellPresentation.TextFormat;
 				if (Model.IsEstimated(cell)) {
-					format = format.WithItalic();
+					format = format.WithItalic(true);
 				}
 				var ocrAlign = cell.CellPresentation.CellFormat.OcrAlignment;
 				var scale = Model.SheetLayout.HorizontalScale;
@@ -758,8 +758,8 @@ namespace Sollavo.Runtime.Controls.Design {
 			// In read-only or read-write presentation, text that fits once trailing spaces, dots,
 			// dashes and underscores are trimmed is left at full size. The untrimmed text is still
 			// drawn and clipped.
-			if (cell.CellPresentation.LockState == CellPresentationLockState.ReadPresentation ||
-				cell.CellPresentation.LockState == CellPresentationLockState.ReadWritePresentation) {
+			if (cell.CellPresentation.LockState == CellPresentationLockState.Locked ||
+				cell.CellPresentation.LockState == CellPresentationLockState.Unlocked) {
 
 				string revisedValue = TrimDots(value);
 				if (revisedValue.Length < value.Length) {
@@ -809,7 +809,7 @@ namespace Sollavo.Runtime.Controls.Design {
 			if (AutosizeCells && !cell.CellPresentation.CellFormat.OcrAlignment) {
 				var autosizeAttributes = new AutosizeTextAttributes() {
 					Alignment = cell.CellFormat.HorizontalAlignment,
-					AutosizeEnabled = AutosizeCells && cell.CellPresentation.LockState != CellPresentationLockState.ReadWritePresentation,
+					AutosizeEnabled = AutosizeCells && cell.CellPresentation.LockState != CellPresentationLockState.Unlocked,
 					ClippingRect = layedOutBlock.ClippingRect
 				};
 
@@ -928,8 +928,8 @@ namespace Sollavo.Runtime.Controls.Design {
 			if (Model.Presentation.ExpandableSections.Count == 0) return output;
 
 			var expandedSections = Model.ExpandedSections.OfType<SheetDimensionAdapter.SectionData>();
-			var rows = expandedSections.Where(a => a.Section.Orientation == SectionOrientation.Rows);
-			var cols = expandedSections.Where(a => a.Section.Orientation == SectionOrientation.Cols);
+			var rows = expandedSections.Where(a => a.Section.Orientation == SectionOrientation.Vertical);
+			var cols = expandedSections.Where(a => a.Section.Orientation == SectionOrientation.Horizontal);
 
 			// Each expanded section adds at least one stride even when it has zero records.
 			var sumRows = rows.Sum(a => Math.Max(a.NumRecords * a.Stride, a.Stride));

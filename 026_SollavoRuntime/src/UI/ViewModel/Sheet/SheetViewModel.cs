@@ -12,6 +12,7 @@ using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Presentation.Layout;
+using Sollavo.Runtime.Presentation.Layout.Text;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Runtime.Structure.Forms.Common;
@@ -619,6 +620,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 		/// </summary>
 		public virtual bool BeginSelectionChange()
 		{
+			_cellElementChanging.OnNext(ActiveCellElement);
 			if (_editingState == EditingState.Editing)
 				return CommitEdit();
 			if (_editingState == EditingState.Created)
@@ -716,6 +718,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 			{
 				element.Value = element.CalculatedValue;
 				EditsOccurred = true;
+				_cellElementOverrideChanging.OnNext(ActiveCellElement);
 			}
 		}
 
@@ -854,6 +857,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 		/// </summary>
 		public virtual bool CommitEdit()
 		{
+			_cellElementCommitEdit.OnNext(ActiveCellElement);
 			var control = _activeEditControl;
 			if (control == null || _editingState == EditingState.None)
 				return true;
@@ -869,6 +873,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 
 		public virtual void CancelEdit()
 		{
+			_cellElementCancelEdit.OnNext(ActiveCellElement);
 			var control = _activeEditControl;
 			if (control != null)
 				control.CancelEdit();
@@ -893,6 +898,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 				return;
 			element.Value = RuntimeValue.Create(0);
 			EditsOccurred = true;
+			_cellElementOverrideChanging.OnNext(ActiveCellElement);
 		}
 
 		public virtual void Recalculate()
@@ -1104,6 +1110,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 
 		public virtual void UpdateVisibleRange(IList<PositionedRow> visiblePositionedRows, IList<PositionedColumn> visiblePositionedCols)
 		{
+			UpdateHeaders(visiblePositionedRows, visiblePositionedCols);
 		}
 
 		public virtual void InvalidateRegion(RectInt region)
@@ -1244,5 +1251,350 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 					_owner.OnPropertyChanged(_name);
 			}
 		}
+
+		#region Cell element notifications
+
+		private readonly Subject<CellElement> _cellElementChanging = new Subject<CellElement>();
+		private readonly Subject<CellElement> _cellElementCommitEdit = new Subject<CellElement>();
+		private readonly Subject<CellElement> _cellElementCancelEdit = new Subject<CellElement>();
+		private readonly Subject<CellElement> _cellElementShowValueList = new Subject<CellElement>();
+		private readonly Subject<CellElement> _cellElementOverrideChanging = new Subject<CellElement>();
+		private readonly Subject<CellElement> _cellElementLockChanging = new Subject<CellElement>();
+
+		/// <summary>
+		/// The active cell is about to move away from this element (null when no element was
+		/// active); an in-place editor commits its pending edit.
+		/// </summary>
+		public IObservable<CellElement> CellElementChanging
+		{
+			get { return _cellElementChanging; }
+		}
+
+		/// <summary>
+		/// The edit of the active cell element is being committed.
+		/// </summary>
+		public IObservable<CellElement> CellElementCommitEdit
+		{
+			get { return _cellElementCommitEdit; }
+		}
+
+		/// <summary>
+		/// The edit of the active cell element is being cancelled.
+		/// </summary>
+		public IObservable<CellElement> CellElementCancelEdit
+		{
+			get { return _cellElementCancelEdit; }
+		}
+
+		/// <summary>
+		/// The value list of the active cell element is asked to open.
+		/// </summary>
+		public IObservable<CellElement> CellElementShowValueList
+		{
+			get { return _cellElementShowValueList; }
+		}
+
+		/// <summary>
+		/// The override of the active cell element has changed (cleared, or a hard-coded zero
+		/// entered); an editor shows the element again.
+		/// </summary>
+		public IObservable<CellElement> CellElementOverrideChanging
+		{
+			get { return _cellElementOverrideChanging; }
+		}
+
+		/// <summary>
+		/// The lock of a cell element is changing; an editor commits its pending edit first.
+		/// </summary>
+		public IObservable<CellElement> CellElementLockChanging
+		{
+			get { return _cellElementLockChanging; }
+		}
+
+		/// <summary>
+		/// The cell element at the active view position, or null when none is laid out there.
+		/// </summary>
+		public CellElement ActiveCellElement
+		{
+			get
+			{
+				CellElement element;
+				return _cellsByViewPos.TryGetValue(ActiveViewPosition, out element) ? element : null;
+			}
+		}
+
+		/// <summary>
+		/// Asks the editor of the active cell to open its value list.
+		/// </summary>
+		public void ShowCellValueList()
+		{
+			_cellElementShowValueList.OnNext(ActiveCellElement);
+		}
+
+		/// <summary>
+		/// Tells the editors that the lock of the given cell element is about to change.
+		/// </summary>
+		public void NotifyCellElementLockChanging(CellElement element)
+		{
+			_cellElementLockChanging.OnNext(element);
+		}
+
+		/// <summary>
+		/// While set, the form's defaults are being edited: locked cells take entries too.
+		/// </summary>
+		public bool IsInEditDefaultsMode { get; set; }
+
+		#endregion
+
+		#region Freeze panes
+
+		private GridLength _row1Height = new GridLength(0);
+		private GridLength _row2Height = new GridLength(0);
+		private GridLength _column1Width = new GridLength(0);
+		private GridLength _column2Width = new GridLength(0);
+
+		/// <summary>
+		/// The number of rows at the top of the sheet that stay in place while the sheet scrolls.
+		/// </summary>
+		public int FrozenRows { get; set; }
+
+		/// <summary>
+		/// The number of columns at the left of the sheet that stay in place while the sheet
+		/// scrolls.
+		/// </summary>
+		public int FrozenColumns { get; set; }
+
+		public bool HasFreezePanes
+		{
+			get { return FrozenRows > 0 || FrozenColumns > 0; }
+		}
+
+		/// <summary>
+		/// Height in pixels of the frozen rows (pane 1 and 2).
+		/// </summary>
+		public GridLength Row1Height
+		{
+			get { return _row1Height; }
+		}
+
+		/// <summary>
+		/// Height in pixels of the rows below the frozen rows, up to the sheet's limit (pane 3
+		/// and 4).
+		/// </summary>
+		public GridLength Row2Height
+		{
+			get { return _row2Height; }
+		}
+
+		/// <summary>
+		/// Width in pixels of the frozen columns (pane 1 and 3).
+		/// </summary>
+		public GridLength Column1Width
+		{
+			get { return _column1Width; }
+		}
+
+		/// <summary>
+		/// Width in pixels of the columns right of the frozen columns, up to the sheet's limit
+		/// (pane 2 and 4).
+		/// </summary>
+		public GridLength Column2Width
+		{
+			get { return _column2Width; }
+		}
+
+		/// <summary>
+		/// Measures the four panes again from the current layout: the frozen rows and columns,
+		/// and the rest of the sheet up to its limit as the expanded sections stretch it.
+		/// </summary>
+		public void RefreshFreezePanes()
+		{
+			if (SheetLayout == null)
+				return;
+
+			var limit = SheetLayout.ExpandPrintArea(_presentation.SheetLimit);
+			var whole = SheetLayout.MatrixRangeToModelDimensions(new MatrixRange(1, 1, Math.Max(limit.Row2, 1), Math.Max(limit.Column2, 1)));
+			var totalWidth = SheetLayout.HorizontalScale.PixelsAtDpiToPixels(whole.Width.WpfUnits, 96);
+			var totalHeight = SheetLayout.VerticalScale.PixelsAtDpiToPixels(whole.Height.WpfUnits, 96);
+
+			double frozenWidth = 0;
+			double frozenHeight = 0;
+			if (FrozenColumns > 0)
+			{
+				var columns = SheetLayout.MatrixRangeToModelDimensions(new MatrixRange(1, 1, 1, FrozenColumns));
+				frozenWidth = SheetLayout.HorizontalScale.PixelsAtDpiToPixels(columns.Width.WpfUnits, 96);
+			}
+			if (FrozenRows > 0)
+			{
+				var rows = SheetLayout.MatrixRangeToModelDimensions(new MatrixRange(1, 1, FrozenRows, 1));
+				frozenHeight = SheetLayout.VerticalScale.PixelsAtDpiToPixels(rows.Height.WpfUnits, 96);
+			}
+
+			SetPaneSize(ref _column1Width, frozenWidth, "Column1Width");
+			SetPaneSize(ref _column2Width, Math.Max(totalWidth - frozenWidth, 0), "Column2Width");
+			SetPaneSize(ref _row1Height, frozenHeight, "Row1Height");
+			SetPaneSize(ref _row2Height, Math.Max(totalHeight - frozenHeight, 0), "Row2Height");
+		}
+
+		private void SetPaneSize(ref GridLength field, double pixels, string propertyName)
+		{
+			if (field.Value == pixels)
+				return;
+			field = new GridLength(pixels);
+			OnPropertyChanged(propertyName);
+		}
+
+		#endregion
+
+		#region Canvas support
+
+		private readonly List<HeaderViewModel> _rowHeaders = new List<HeaderViewModel>();
+		private readonly List<HeaderViewModel> _columnHeaders = new List<HeaderViewModel>();
+
+		/// <summary>
+		/// Sizes the sheet's viewport to the control that shows it and lays the sheet out again.
+		/// </summary>
+		public void Resize(int width, int height)
+		{
+			if (SheetLayout == null)
+				return;
+			SheetLayout.Resize(width, height);
+			Refresh();
+		}
+
+		/// <summary>
+		/// Lays out a cell's text as lines of chunks on the sheet.
+		/// </summary>
+		public LayedOutTextBlock LayoutTextBlock(ILayedOutText text, bool useTextBaseline)
+		{
+			return _controller == null ? null : _controller.LayoutTextBlock(text, useTextBaseline);
+		}
+
+		/// <summary>
+		/// Set when the sheet scrolls by moving its own viewport; clear when the control that
+		/// shows it scrolls (a scroll viewer around the canvas).
+		/// </summary>
+		public bool HandleScrolling { get; set; }
+
+		/// <summary>
+		/// The headers of the rows laid out at the last refresh.
+		/// </summary>
+		public IEnumerable<HeaderViewModel> RowHeaders
+		{
+			get { return _rowHeaders; }
+		}
+
+		/// <summary>
+		/// The headers of the columns laid out at the last refresh.
+		/// </summary>
+		public IEnumerable<HeaderViewModel> ColumnHeaders
+		{
+			get { return _columnHeaders; }
+		}
+
+		/// <summary>
+		/// Builds the row and column headers from the rows and columns the layout has placed.
+		/// </summary>
+		private void UpdateHeaders(IList<PositionedRow> rows, IList<PositionedColumn> columns)
+		{
+			_rowHeaders.Clear();
+			_columnHeaders.Clear();
+			var viewport = SheetLayout == null ? RectInt.Empty : SheetLayout.ViewportMapping.DeviceViewport;
+			if (rows != null)
+			{
+				foreach (var row in rows)
+				{
+					_rowHeaders.Add(new HeaderViewModel
+					{
+						Index = row.RowNumber,
+						Text = row.RowNumber.ToString(),
+						Left = 0,
+						Top = row.StartDoublePixel,
+						Width = viewport.Width,
+						Height = row.IsVisible ? row.DoublePixelHeight : 0
+					});
+				}
+			}
+			if (columns != null)
+			{
+				foreach (var column in columns)
+				{
+					_columnHeaders.Add(new HeaderViewModel
+					{
+						Index = column.ColumnNumber,
+						Text = MatrixReferenceParser.ColNumToString(column.ColumnNumber),
+						Left = column.StartDoublePixel,
+						Top = 0,
+						Width = column.IsVisible ? column.DoublePixelWidth : 0,
+						Height = viewport.Height
+					});
+				}
+			}
+		}
+
+		public IEnumerable<TextBlockElement> TextBlocks
+		{
+			get { return Elements.OfType<TextBlockElement>(); }
+		}
+
+		public IEnumerable<BorderElement> Borders
+		{
+			get { return Elements.OfType<BorderElement>(); }
+		}
+
+		public IEnumerable<LineGraphicElement> LineGraphics
+		{
+			get { return Elements.OfType<LineGraphicElement>(); }
+		}
+
+		public IEnumerable<IImageElement> Images
+		{
+			get { return Elements.OfType<IImageElement>(); }
+		}
+
+		/// <summary>
+		/// The colour behind the cells inside the print areas; outside them the sheet shows
+		/// <see cref="OutsidePrintAreaBackground"/>.
+		/// </summary>
+		public Brush PrintAreaBackground { get; set; } = Brushes.White;
+
+		/// <summary>
+		/// Where on screen the sheet's content ends: each print area as the expanded sections
+		/// stretch it, or the sheet's limit when it has no print area.
+		/// </summary>
+		public IEnumerable<RectInt> GetSheetLimits()
+		{
+			if (SheetLayout == null)
+				yield break;
+			var printAreas = _presentation.PrintAreas.Items.Select(p => p.PrintArea).ToList();
+			if (printAreas.Count == 0)
+				printAreas.Add(_presentation.SheetLimit);
+			foreach (var area in printAreas)
+				yield return SheetLayout.MatrixRangeToScreenLocation(SheetLayout.ExpandPrintArea(area));
+		}
+
+		/// <summary>
+		/// The sheet's expandable sections as the layout has expanded them.
+		/// </summary>
+		public IEnumerable<IExpandedSection> ExpandedSections
+		{
+			get { return SheetLayout == null ? Enumerable.Empty<IExpandedSection>() : SheetLayout.ExpandedSections; }
+		}
+
+		/// <summary>
+		/// The sheet's state for automated tests: the active cell, its value and the edit.
+		/// </summary>
+		public IEnumerable<KeyValuePair<string, object>> GetAutomationResults()
+		{
+			var element = SelectedActiveModelElement;
+			yield return new KeyValuePair<string, object>("IsActive", IsActive);
+			yield return new KeyValuePair<string, object>("EditingState", EditingState);
+			yield return new KeyValuePair<string, object>("EditText", EditText);
+			yield return new KeyValuePair<string, object>("EditsOccurred", EditsOccurred);
+			yield return new KeyValuePair<string, object>("CurrentCellValue", element == null ? null : element.Value.AsString);
+			yield return new KeyValuePair<string, object>("CurrentCellIsOverridden", element != null && element.IsOverridden);
+		}
+
+		#endregion
 	}
 }

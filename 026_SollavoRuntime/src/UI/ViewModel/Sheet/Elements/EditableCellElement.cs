@@ -1,3 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Sollavo.Runtime.Structure.Forms;
+
 namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
 {
     /// <summary>
@@ -30,6 +35,39 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
         {
             get { return Sheet.EditsOccurred; }
             set { Sheet.EditsOccurred = value; }
+        }
+
+        /// <summary>
+        /// The values the cell's value list offers; none when the cell has no bound cell.
+        /// </summary>
+        public IEnumerable<CellValueItem> SelectableValues
+        {
+            get
+            {
+                if (_cellElement == null || _cellElement.BoundCell == null)
+                    return Enumerable.Empty<CellValueItem>();
+                var list = Sheet.Services.GetCellValueListServices().GetList(_cellElement.BoundCell);
+                return list == null ? Enumerable.Empty<CellValueItem>() : list.Items;
+            }
+        }
+
+        /// <summary>
+        /// An editor has written a value into the cell: as for a commit in the cell editor, the
+        /// sheet hears of it, the formset is recalculated (unless edit updates are locked), the
+        /// cell is redrawn and marked modified.
+        /// </summary>
+        public void CommitEditComplete(CellElement cell)
+        {
+            var boundCell = cell == null ? null : cell.BoundCell;
+            if (boundCell == null)
+                return;
+            Sheet.NotifyCellCommiting(new EventArgs<ICell>(boundCell));
+            if (!Sheet.LockEditUpdates)
+            {
+                Sheet.Recalculate();
+            }
+            Sheet.InvalidateCell(boundCell, cell.BoundElement.Value);
+            boundCell.SetModified();
         }
     }
 }

@@ -95,5 +95,13 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
                 OnPropertyChanged("Opacity");
             }
         }
+
+        /// <summary>
+        /// The laid-out watermark this element shows.
+        /// </summary>
+        public LayedOutTextWatermark Watermark
+        {
+            get { return _watermark; }
+        }
     }
 }
