@@ -66,14 +66,6 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 			throw new NotSupportedException();
 		}
 
-		/// <summary>
-		/// The sheet's expanded sections as the layout has expanded them for the current data.
-		/// </summary>
-		public IEnumerable<IExpandedSection> ExpandedSections
-		{
-			get { return SheetLayout == null ? Enumerable.Empty<IExpandedSection>() : SheetLayout.ExpandedSections; }
-		}
-
 		public virtual IEnumerable<MatrixRange> ExpandedSectionRanges
 		{
 			get { return Enumerable.Empty<MatrixRange>(); }

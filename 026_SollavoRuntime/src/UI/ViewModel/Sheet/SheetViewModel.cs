@@ -1210,6 +1210,12 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 				}
 				_activeCellViewChanged.OnCompleted();
 				_undoableActionOccured.OnCompleted();
+				_cellElementChanging.OnCompleted();
+				_cellElementCommitEdit.OnCompleted();
+				_cellElementCancelEdit.OnCompleted();
+				_cellElementShowValueList.OnCompleted();
+				_cellElementOverrideChanging.OnCompleted();
+				_cellElementLockChanging.OnCompleted();
 				ObservableSubjectHost.Dispose();
 			}
 		}
