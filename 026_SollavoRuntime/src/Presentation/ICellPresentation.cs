@@ -15,7 +15,9 @@ namespace Sollavo.Runtime.Presentation
 		Barcode,
 		Dropdown,
 		// A text element a user inserts on a sheet (023's Insert Text Field).
-		String
+		String,
+		// A cell that takes its value as typed, with no value list to pick from.
+		Value
 	}
 
 	/// <summary>Describes the current state of a cell, Normal being the default but

@@ -21,9 +21,9 @@ namespace Sollavo.Runtime.Controls.LorviLin
         /// </summary>
         public virtual CellElementBase CreateCellElement(SheetViewModel viewModel, ILayedOutCell layedOutCell)
         {
-            // Only cells hinted Normal get a logical cell; every other hint, not just numeric
+            // Only cells hinted Standard get a logical cell; every other hint, not just numeric
             // ones, gets a numeric cell.
-            if (layedOutCell.CellPresentation.PresentationTypeHint == CellPresentationType.Normal)
+            if (layedOutCell.CellPresentation.PresentationTypeHint == CellPresentationType.Standard)
                 return new LogicalCellElement(viewModel, layedOutCell);
             else 
                 return new NumericCellElement(viewModel, layedOutCell);           
@@ -54,7 +54,7 @@ namespace Sollavo.Runtime.Controls.LorviLin
             // The widget sits one unit to the right of the cell's right edge, e.g. a cell at Left
             // 100 with Width 80 puts it at 181.
             var widgetElement =
-                 new JumpToWidget(viewModel, SheetViewModelCommands.JumpTo, cellElement)
+                 new JumpToWidget(viewModel, LorviLinSheetViewModelCommands.JumpTo, cellElement)
                  {
                      Top = cellElement.Top,
                      Left = cellElement.Left + cellElement.Width + 1

@@ -10,7 +10,7 @@ namespace Sollavo.Runtime.Controls.LorviLin
     {
         protected override void Execute(SheetViewModel viewModel, SheetViewModelElement element)
         {
-            viewModel.ActiveCellModel.ShowCellValueList();
+            viewModel.ShowCellValueList();
         }
 
        

@@ -1,16 +1,22 @@
-using System;
+using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.UI.ViewModel.Sheet.Elements;
 
 namespace Sollavo.Runtime.UI.ViewModel.Sheet
 {
     /// <summary>
-    /// Focusing a cell through this command always throws NotImplementedException.
+    /// Makes the cell element the sheet's active cell (scrolled into view, with the keyboard
+    /// focus); a navigation in progress ends here.
     /// </summary>
     public class FocusCellElementCommand : SheetViewModelCommand<CellElement>
     {
         protected override void Execute(SheetViewModel viewModel, CellElement element)
         {
-            throw new NotImplementedException();
+            var located = element.LayedOutText as IHasSheetUniqueId;
+            if (located != null)
+            {
+                viewModel.SetActiveCellView(located.SheetUniqueId);
+            }
+            viewModel.NavigationInProgress = false;
         }
     }
 }

@@ -1244,5 +1244,117 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 					_owner.OnPropertyChanged(_name);
 			}
 		}
+
+		#region Navigation and commands
+
+		private INavigationServices _navigationServices;
+		private bool _navigationWatchesElements;
+		private double _scaleX = 1.0;
+		private double _scaleY = 1.0;
+
+		/// <summary>
+		/// The sheet's element navigators (tab order and the kinds its services add), made from the
+		/// services on first use over the sheet's elements and made again once the elements change.
+		/// </summary>
+		public INavigationServices NavigationServices
+		{
+			get
+			{
+				if (_navigationServices == null)
+				{
+					if (!_navigationWatchesElements)
+					{
+						Elements.CollectionChanged += (s, e) => _navigationServices = null;
+						_navigationWatchesElements = true;
+					}
+					var services = _services.GetNavigationServices();
+					services.Initialize(Elements.ToList());
+					_navigationServices = services;
+				}
+				return _navigationServices;
+			}
+		}
+
+		/// <summary>
+		/// Set by a navigation command just before it focuses the element it moved to, so that the
+		/// focus change is known to come from navigation; focusing the element clears it.
+		/// </summary>
+		public bool NavigationInProgress { get; set; }
+
+		/// <summary>
+		/// Runs a sheet command with an element of this sheet as its argument, when the command
+		/// accepts that element.
+		/// </summary>
+		public void ExecuteCommand(System.Windows.Input.ICommand command, SheetViewModelElement element)
+		{
+			if (command != null && command.CanExecute(element))
+				command.Execute(element);
+		}
+
+		/// <summary>
+		/// The horizontal scale the sheet is shown at (1 is full size).
+		/// </summary>
+		public double ScaleX
+		{
+			get { return _scaleX; }
+			set
+			{
+				if (_scaleX == value)
+					return;
+				_scaleX = value;
+				OnPropertyChanged("ScaleX");
+			}
+		}
+
+		/// <summary>
+		/// The vertical scale the sheet is shown at (1 is full size).
+		/// </summary>
+		public double ScaleY
+		{
+			get { return _scaleY; }
+			set
+			{
+				if (_scaleY == value)
+					return;
+				_scaleY = value;
+				OnPropertyChanged("ScaleY");
+			}
+		}
+
+		#endregion
+
+		#region Cell element notifications
+
+		private readonly Subject<CellElement> _cellElementShowValueList = new Subject<CellElement>();
+
+		/// <summary>
+		/// The value list of the active cell element is asked to open.
+		/// </summary>
+		public IObservable<CellElement> CellElementShowValueList
+		{
+			get { return _cellElementShowValueList; }
+		}
+
+		/// <summary>
+		/// The cell element at the active view position, or null when none is laid out there.
+		/// </summary>
+		public CellElement ActiveCellElement
+		{
+			get
+			{
+				CellElement element;
+				return _cellsByViewPos.TryGetValue(ActiveViewPosition, out element) ? element : null;
+			}
+		}
+
+		/// <summary>
+		/// Asks the editor of the active cell to open its value list.
+		/// </summary>
+		public void ShowCellValueList()
+		{
+			_cellElementShowValueList.OnNext(ActiveCellElement);
+		}
+
+		#endregion
 	}
 }

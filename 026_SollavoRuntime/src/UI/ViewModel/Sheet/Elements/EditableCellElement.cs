@@ -31,5 +31,13 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
             get { return Sheet.EditsOccurred; }
             set { Sheet.EditsOccurred = value; }
         }
+
+        /// <summary>
+        /// The context menu of the cell being edited, from the sheet's context menu services.
+        /// </summary>
+        public System.Collections.Generic.IEnumerable<ContextMenuItem> ContextMenuItems
+        {
+            get { return Sheet.Services.GetContextMenuServices().GetMenuContent(_cellElement == null ? null : _cellElement.BoundCell); }
+        }
     }
 }

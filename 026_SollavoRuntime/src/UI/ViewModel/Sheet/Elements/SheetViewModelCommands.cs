@@ -13,6 +13,21 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
 		/// </summary>
 		public static readonly ICommand Null = new NullCommand();
 
+		/// <summary>
+		/// Makes the cell element the sheet's active cell.
+		/// </summary>
+		public static readonly ICommand FocusCellElement = new FocusCellElementCommand();
+
+		/// <summary>
+		/// Commits the edit of the sheet's active cell.
+		/// </summary>
+		public static readonly ICommand CommitEditCellElement = new CommitEditCellElementCommand();
+
+		/// <summary>
+		/// Moves the active cell to the next cell in tab order.
+		/// </summary>
+		public static readonly ICommand NextCellInTabOrder = new TabNavigationCommand(FocusNavigationDirection.Next);
+
 		private sealed class NullCommand : ICommand
 		{
 			public event EventHandler CanExecuteChanged { add { } remove { } }
