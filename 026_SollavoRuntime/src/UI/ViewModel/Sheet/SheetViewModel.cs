@@ -1254,7 +1254,8 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 
 		/// <summary>
 		/// The sheet's element navigators (tab order and the kinds its services add), made from the
-		/// services on first use over the sheet's elements and made again once the elements change.
+		/// services on first use over the sheet's cell elements (the elements a navigation can
+		/// focus) and made again once the elements change.
 		/// </summary>
 		public INavigationServices NavigationServices
 		{
@@ -1268,7 +1269,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 						_navigationWatchesElements = true;
 					}
 					var services = _services.GetNavigationServices();
-					services.Initialize(Elements.ToList());
+					services.Initialize(Elements.OfType<CellElement>().ToList());
 					_navigationServices = services;
 				}
 				return _navigationServices;
