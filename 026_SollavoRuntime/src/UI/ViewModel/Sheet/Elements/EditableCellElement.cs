@@ -69,5 +69,13 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
             Sheet.InvalidateCell(boundCell, cell.BoundElement.Value);
             boundCell.SetModified();
         }
+
+        /// <summary>
+        /// The context menu of the cell being edited, from the sheet's context menu services.
+        /// </summary>
+        public IEnumerable<ContextMenuItem> ContextMenuItems
+        {
+            get { return Sheet.Services.GetContextMenuServices().GetMenuContent(_cellElement == null ? null : _cellElement.BoundCell); }
+        }
     }
 }
