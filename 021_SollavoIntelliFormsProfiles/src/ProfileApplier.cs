@@ -85,7 +85,7 @@ namespace Sollavo.IntelliForms.Profiles
             bool bShowDialog = true;
 
             // determine list of available forms 
-            if (((IMetadata)profile)[ProfileDescriptor.ProfileTypeKey] == ProfileTypes.Business && forms.Count == 1)
+            if (((IMetadata)profile).GetValue(ProfileDescriptor.ProfileTypeKey) == ProfileTypes.Business && forms.Count == 1)
             {
                 // determine if selected forms allows a Business profile (if not, skip and leave the Business profile processing to occur on load)
                 var form = forms.FirstOrDefault();
@@ -135,7 +135,7 @@ namespace Sollavo.IntelliForms.Profiles
             var vm = new SelectFormDialogViewModel(selectableItems);
             // A null result means the dialog was cancelled, so nothing is applied and false is
             // returned.
-            IEnumerable<SelectableForm<IForm>> selectedForms = GetSelectedForms(((IMetadata)profile)[ProfileDescriptor.ProfileTypeKey], vm);
+            IEnumerable<SelectableForm<IForm>> selectedForms = GetSelectedForms(((IMetadata)profile).GetValue(ProfileDescriptor.ProfileTypeKey), vm);
             if (selectedForms == null) return false;
 
             // find the form and apply the profile

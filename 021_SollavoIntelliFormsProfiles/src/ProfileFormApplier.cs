@@ -184,7 +184,7 @@ namespace Sollavo.IntelliForms.Profiles
 			foreach (ICell profCell in cells)
 			{
 				var matrixCell = formSheetPresentation.SpreadsheetCells?.GetItem(MatrixPos.Create(profCell.Row, col));
-				string profileCellName = matrixCell?.GetFormattedText()?.Text;
+				string profileCellName = matrixCell?.GetFormattedText(false)?.Text;
 				if (profileCellName == null)
 					continue;
 

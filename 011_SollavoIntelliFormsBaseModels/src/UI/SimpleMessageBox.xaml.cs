@@ -42,7 +42,12 @@ namespace Sollavo.IntelliForms.BaseModels.UI
 			YesNoCancel = Yes | No | Cancel,
 			RetryCancel = Retry | Cancel,
 			DeleteCancel = Delete | Cancel,
-			KbContinue = Kb | Continue
+			KbContinue = Kb | Continue,
+
+			// Options, not buttons: No answers Enter in place of the first button, and F1 in the
+			// dialog opens the help keyword.
+			NoDefault = 0x800,
+			HelpEnabled = 0x1000
 		}
 
 		public enum SimpleMessageBoxIcon
@@ -88,6 +93,8 @@ namespace Sollavo.IntelliForms.BaseModels.UI
 
 			if (helpKeyword != string.Empty)
 				WebHelp.SetHelpKeyword(Owner, helpKeyword);
+			if (helpKeyword != string.Empty && buttons.HasFlag(SimpleMessageBoxButtons.HelpEnabled))
+				WebHelp.SetHelpKeyword(this, helpKeyword);
 
 			// None and any unlisted value leave ContentIcon unset.
 			switch (icon)
@@ -124,6 +131,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI
 									 .OfType<SimpleMessageBoxButtons>()
 									 .Distinct()
 									 .Where(b => ((int)b & ((int)b - 1)) == 0 && buttons.HasFlag(b))
+									 .Where(b => b != SimpleMessageBoxButtons.NoDefault && b != SimpleMessageBoxButtons.HelpEnabled)
 									 .OrderBy(boxButtons => (int)boxButtons)
 									 .ToList();
 
@@ -135,9 +143,11 @@ namespace Sollavo.IntelliForms.BaseModels.UI
 				if (!buttons.HasFlag(button))
 					continue;
 
-				// The lowest flag answers Enter and the highest answers Esc. A lone button does
-				// both.
-				AddButton(button, button == firstButton, button == lastButton);
+				// The lowest flag (No, with NoDefault) answers Enter and the highest answers Esc.
+				// A lone button does both.
+				AddButton(button,
+					buttons.HasFlag(SimpleMessageBoxButtons.NoDefault) ? button == SimpleMessageBoxButtons.No : button == firstButton,
+					button == lastButton);
 			}
 
 			// Preset result for closing without a click. YesNoCancel closed from the title bar

@@ -39,5 +39,25 @@ namespace Sollavo.Runtime.Structure.Forms.Client
     /// managing/client layers. You should use this flag only if you know what you are doing.
     /// </summary>
     DontAddMainInfo = 1 << 3,
+
+    /// <summary>
+    /// The caller stages values first and calls <see cref="IFormset.Update"/> itself; the factory
+    /// does not update a formset it creates.
+    /// </summary>
+    SuppressUpdate = 1 << 4,
+
+    /// <summary>
+    /// The caller calls <see cref="IFormset.Recalculate"/> itself when it needs values; the
+    /// factory does not recalculate a formset it creates.
+    /// </summary>
+    SuppressRecalculate = 1 << 5,
+
+    /// <summary>
+    /// Link the formset's unposted, posted and closed-posted items to its owner. No code in the
+    /// runtime reads these three yet.
+    /// </summary>
+    LinkUnpostedToOwner = 1 << 6,
+    LinkPostedToOwner = 1 << 7,
+    LinkClosedPostedToOwner = 1 << 8,
   }
 }
