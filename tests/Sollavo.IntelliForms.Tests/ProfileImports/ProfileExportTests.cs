@@ -1,0 +1,81 @@
+extern alias Runtime;
+
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Threading.Tasks;
+using Sollavo.IntelliForms.Forms.Storage;
+using Sollavo.IntelliForms.ProfileImports;
+using Sollavo.IntelliForms.Profiles.Interfaces;
+using Runtime::Sollavo.Runtime.Calculation.Values;
+using Runtime::Sollavo.Runtime.Structure.Forms;
+using Xunit;
+
+namespace Sollavo.IntelliForms.Tests.ProfileImports
+{
+    /// <summary>
+    /// Job 4 of issue 15 (the export half): 020's ProfileExporter writes a profile type's CSV, one
+    /// row per profile, cells in the header's order. The profiles' forms stand in through proxies
+    /// that answer GetCellByName and Value only.
+    /// </summary>
+    public class ProfileExportTests
+    {
+        public class CellProxy : DispatchProxy
+        {
+            public string Text;
+
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                if (method.Name == "get_Value")
+                    return (RuntimeValue)Text;
+                throw new NotSupportedException(method.Name);
+            }
+        }
+
+        public class FormProxy : DispatchProxy
+        {
+            public Dictionary<string, string> Cells;
+
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                if (method.Name != "GetCellByName")
+                    throw new NotSupportedException(method.Name);
+                if (!Cells.TryGetValue((string)args[0], out var text))
+                    return null;
+                var cell = DispatchProxy.Create<ICell, CellProxy>();
+                ((CellProxy)(object)cell).Text = text;
+                return cell;
+            }
+        }
+
+        private class Loader : IProfileFormLoader
+        {
+            public Task<IForm> GetProfileFormFromDescriptor(IFormDescriptor descriptor)
+            {
+                var form = DispatchProxy.Create<IForm, FormProxy>();
+                ((FormProxy)(object)form).Cells = new Dictionary<string, string>
+                {
+                    { "IndFFName", descriptor.Id },
+                    { "IndFLName", "Lee, Jr." }
+                };
+                return Task.FromResult(form);
+            }
+        }
+
+        [Fact]
+        public async Task ProfilesAreWrittenUnderTheirTypeAndHeaderWithMissingCellsLeftEmpty()
+        {
+            Runtime::ModuleInitializer.Initialize();
+            var stream = new MemoryStream();
+            await new ProfileExporter(new Loader()).WriteProfiles(stream, "Individual",
+                new[] { Tuple.Create("First Name", "IndFFName"), Tuple.Create("Last Name", "IndFLName"), Tuple.Create("SSN", "IndFrIDNum") },
+                new IFormDescriptor[] { new ProfileDescriptor("Ann"), new ProfileDescriptor("Bob") });
+
+            Assert.True(stream.CanWrite);
+            var lines = Encoding.UTF8.GetString(stream.ToArray()).TrimStart('\uFEFF').Replace("\r\n", "\n").Split('\n');
+            Assert.Equal(new[] { "Individual", "First Name,Last Name,SSN", "Ann,\"Lee, Jr.\",", "Bob,\"Lee, Jr.\",", "" }, lines);
+        }
+    }
+}
