@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Reactive.Subjects;
 using Sollavo.Core.Diagnostics;
+using Sollavo.Core.Matrix;
+using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Runtime.UniformIds;
 
 namespace Sollavo.Runtime.Calculation
@@ -34,6 +38,7 @@ namespace Sollavo.Runtime.Calculation
         public void Recalculate(ICalculationContext coreContext, bool forceFullRecalc)
         {
             _cancelRequested = false;
+            ClearTimings();
             State = CalcEngineState.Calculating | (forceFullRecalc ? CalcEngineState.FullRecalc : CalcEngineState.Idle);
             try
             {
@@ -76,7 +81,9 @@ namespace Sollavo.Runtime.Calculation
                     ICalculationElement element = node.CalcElement;
                     if (element != null && element.IsUpdatable)
                     {
+                        var started = Stopwatch.GetTimestamp();
                         element.UpdatableElement.Update(coreContext, node, element.FunctionContext);
+                        AddTiming(element.FunctionContext, Stopwatch.GetTimestamp() - started);
                     }
                     if (node.PostUpdate())
                     {
@@ -121,6 +128,47 @@ namespace Sollavo.Runtime.Calculation
         public bool IsCircular(CalculationNode el)
         {
             return el != null && el.IsCircularFeedbackPoint;
+        }
+
+        /// <summary>
+        /// Time spent updating each cell in the last recalculation, in stopwatch ticks, keyed by
+        /// form name, form instance, sheet name and cell position. Shared by all engines.
+        /// </summary>
+        private static readonly Dictionary<Tuple<string, int, string, MatrixPos>, long> Timings =
+            new Dictionary<Tuple<string, int, string, MatrixPos>, long>();
+
+        private static void AddTiming(INavigableByUniformId element, long ticks)
+        {
+            var id = element?.UniformId;
+            if (id == null)
+                return;
+
+            var formKey = id.GetFormKey();
+            var key = Tuple.Create(formKey.Name, formKey.InstanceId, id.GetSheetName(), id.GetCellPosition());
+            lock (Timings)
+            {
+                Timings.TryGetValue(key, out var total);
+                Timings[key] = total + ticks;
+            }
+        }
+
+        /// <summary>
+        /// The per-cell times of the last recalculation, in whole milliseconds.
+        /// </summary>
+        public static IDictionary<Tuple<string, int, string, MatrixPos>, long> GetTimings()
+        {
+            lock (Timings)
+            {
+                return Timings.ToDictionary(pair => pair.Key, pair => pair.Value * 1000 / Stopwatch.Frequency);
+            }
+        }
+
+        public static void ClearTimings()
+        {
+            lock (Timings)
+            {
+                Timings.Clear();
+            }
         }
     }
 }

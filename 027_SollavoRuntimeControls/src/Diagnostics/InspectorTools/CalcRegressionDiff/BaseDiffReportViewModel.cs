@@ -47,7 +47,7 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools.CalcRegressionDiff
         /// Row and column are 1-based. A position outside the array, or a null array, gives the
         /// default, so arrays of different sizes can be compared cell by cell.
         /// </summary>
-        protected static string GetArrValue(IMatrix<Variant> array, int row, int col, string defaultValue)
+        protected static string GetArrValue(IMatrix<Variant> array, int row, int col, string defaultValue = null)
         {
             if (array == null ||
                 col < 1 || col > array.NumCols ||
@@ -59,7 +59,7 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools.CalcRegressionDiff
             return array.GetItem(new MatrixPos(row, col)).AsString;
         }
 
-        protected static string GetColName(IValueArrayBase array, int col, string defaultValue)
+        protected static string GetColName(IValueArrayBase array, int col, string defaultValue = null)
         {
             if (array == null ||
                 col < 1 || col > array.NumCols)

@@ -1,8 +1,12 @@
 namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools.CalcRegressionDiff
 {
+    using System.Windows;
     using System.Windows.Controls;
+    using System.Windows.Controls.Primitives;
 
     using Microsoft.Win32;
+    using Sollavo.Runtime.Controls.Diagnostics.InspectorTools.CalcRegressionDiff.GroupedReportView;
+    using Sollavo.Runtime.Windows;
 
     /// <summary>
     /// Interaction logic for CalcRegressionDiffView.xaml
@@ -43,6 +47,22 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools.CalcRegressionDiff
             };
 
             this.InitializeComponent();
+        }
+
+        /// <summary>
+        /// Holds the keyboard and double-click expand behavior of the grouped report's list.
+        /// </summary>
+        private static readonly DependencyProperty ExpandableItemBehaviorProperty =
+            DependencyProperty.RegisterAttached("ExpandableItemBehavior", typeof(ExpandableGridItemBehavior),
+                typeof(CalcRegressionDiffView),
+                new PropertyMetadata(null, (d, e) => Behavior.UpdateBehavior(d, e.Property,
+                    (ExpandableGridItemBehavior)e.OldValue, (ExpandableGridItemBehavior)e.NewValue)));
+
+        private void GroupedList_OnLoaded(object sender, RoutedEventArgs e)
+        {
+            var list = (Selector)sender;
+            if (Behavior.GetBehavior<ExpandableGridItemBehavior>(list, ExpandableItemBehaviorProperty) == null)
+                Behavior.SetBehavior(list, ExpandableItemBehaviorProperty, new ExpandableGridItemBehavior());
         }
     }
 }

@@ -467,7 +467,7 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools.CalcRegressionDiff
                 return Task.FromResult(Enumerable.Empty<Diff>());
             }
 
-            return Task.Run(() =>
+            return Task.Run<IEnumerable<Diff>>(() =>
                             {
                                 var diffItems = new List<Diff>();
                                 try
@@ -475,12 +475,12 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools.CalcRegressionDiff
                                     crrFormset.VarSet.SetVariable("FakeSystemInfo", true);
                                     // The calculation must run with the variable in place before
                                     // the diffs are read.
-                                    crrFormset.Recalculate(recalculateAllForms: false);
+                                    crrFormset.Recalculate(forceFullRecalc: false);
                                     var tracker = crrFormset.CalculationContext.EventTracker;
-                                    var startEvent = new Calculation.RuntimeEvent(Calculation.RuntimeEventType.Debug, crrFormset.UniformId, "Comparing formset to baseline");
-                                    // The comparison is wrapped in a tracked debug event so that
-                                    // it appears in the formset's event log, followed by a summary
-                                    // event.
+                                    var startEvent = new Calculation.RuntimeEvent(Calculation.RuntimeEventType.RegressionInfo, crrFormset.UniformId, "Comparing formset to baseline");
+                                    // The comparison is wrapped in a tracked regression event so
+                                    // that it appears in the formset's event log, followed by a
+                                    // summary event.
                                     using (tracker.TrackEvent(startEvent))
                                     {
                                         var diffs = baseRegressionFormset.GetDiffs(crrFormset);
@@ -488,13 +488,13 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools.CalcRegressionDiff
                                     }
 
                                     var msg = diffItems.IsNullOrEmpty() ? "No diffs" : "Differences found";
-                                    var doneEvent = new Calculation.RuntimeEvent(Calculation.RuntimeEventType.Debug, crrFormset.UniformId, msg);
+                                    var doneEvent = new Calculation.RuntimeEvent(Calculation.RuntimeEventType.RegressionInfo, crrFormset.UniformId, msg);
                                     tracker.RecordEvent(doneEvent);
                                 }
                                 finally
                                 {
                                     crrFormset.VarSet.RemoveVariable("FakeSystemInfo");
-                                    crrFormset.Recalculate(recalculateAllForms: false);
+                                    crrFormset.Recalculate(forceFullRecalc: false);
                                 }
 
                                 return diffItems;

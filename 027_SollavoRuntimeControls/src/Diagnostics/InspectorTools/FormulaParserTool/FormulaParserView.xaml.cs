@@ -8,7 +8,9 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using JetBrains.Annotations;
+using Sollavo.Core;
 using Sollavo.Core.Matrix;
+using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Ast;
 using Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors;
 using Sollavo.Runtime.Calculation.Formulas;
@@ -71,12 +73,12 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools.FormulaParserTool
                 IValueArray arrayData = null;
                 switch (curValue.ValueType)
                 {
-                    case RuntimeVariantTypes.CellDataArray:
+                    case VariantTypeInfo.CellDataArray:
                         var cellDataArray = curValue.ActualValue<ICellDataArray>();
                         arrayData = cellDataArray.ValueArray;
                         table = new TableAdapter(cellDataArray);
                         break;
-                    case RuntimeVariantTypes.ValueArray:
+                    case VariantTypeInfo.ValueArray:
                         arrayData = curValue.ActualValue<IValueArray>();
                         table = new ValueArrayTableAdapter(arrayData);
                         break;
@@ -234,11 +236,11 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools.FormulaParserTool
 
             switch (curFormulaValue.ValueType)
             {
-                case RuntimeVariantTypes.CellDataArray:
+                case VariantTypeInfo.CellDataArray:
                     var cellarray = curFormulaValue.ActualValue<ICellDataArray>();
                     _value = ConvertToString(cellarray);
                     break;
-                case RuntimeVariantTypes.ValueArray:
+                case VariantTypeInfo.ValueArray:
                     var array = curFormulaValue.ActualValue<IValueArray>();
                     _value = ConvertToString(array);
                     break;
@@ -248,12 +250,11 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools.FormulaParserTool
             }
 
 
-            // Only primary and unary expressions are expanded. Every other node type becomes a
-            // leaf, even when its AST has children.
+            // Only function nodes (calls and operators) are expanded. Every other node type
+            // becomes a leaf, even when its AST has children.
             switch (formulaAst.NodeType)
             {
-                case AstNodeType.PrimaryExpression:
-                case AstNodeType.UnaryOperationExpression:
+                case AstNodeType.Function:
                     foreach (var child in formulaAst.Children)
                     {
                         // Each child AST node is parsed into its own formula and unparsed back to
