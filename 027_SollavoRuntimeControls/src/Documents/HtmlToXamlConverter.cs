@@ -333,10 +333,17 @@ namespace Sollavo.Runtime.Controls.Documents
 						frame.Element.SetAttributeValue("MarkerStyle", tag == "ol" ? "Decimal" : "Disc");
 						break;
 					case "li":
-						while (Top.Holds != Holds.ListItems && Top.Holds != Holds.Blocks)
-							_frames.Pop();
-						if (Top.Holds != Holds.ListItems)
+						// An open list item ends at the next one of its list.
+						if (_frames.Any(f => f.Holds == Holds.ListItems))
+						{
+							while (Top.Holds != Holds.ListItems)
+								_frames.Pop();
+						}
+						else
+						{
+							InBlocks();
 							Push(null, "List", Holds.ListItems).Element.SetAttributeValue("MarkerStyle", "Disc");
+						}
 						frame = Push(tag, "ListItem", Holds.Blocks);
 						break;
 					case "table":
@@ -345,18 +352,18 @@ namespace Sollavo.Runtime.Controls.Documents
 						frame = Push(null, "TableRowGroup", Holds.Rows);
 						break;
 					case "tr":
-						while (Top.Holds != Holds.Rows && Top.Holds != Holds.Blocks)
-							_frames.Pop();
-						if (Top.Holds != Holds.Rows)
+						if (!_frames.Any(f => f.Holds == Holds.Rows))
 							return;
+						while (Top.Holds != Holds.Rows)
+							_frames.Pop();
 						frame = Push(tag, "TableRow", Holds.Cells);
 						break;
 					case "td":
 					case "th":
-						while (Top.Holds != Holds.Cells && Top.Holds != Holds.Rows && Top.Holds != Holds.Blocks)
-							_frames.Pop();
-						if (Top.Holds == Holds.Blocks)
+						if (!_frames.Any(f => f.Holds == Holds.Rows))
 							return;
+						while (Top.Holds != Holds.Cells && Top.Holds != Holds.Rows)
+							_frames.Pop();
 						if (Top.Holds == Holds.Rows)
 							Push(null, "TableRow", Holds.Cells);
 						frame = Push(tag, "TableCell", Holds.Blocks);
