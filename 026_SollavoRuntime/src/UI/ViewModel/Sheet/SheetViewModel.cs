@@ -682,6 +682,8 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 
 		public bool SetActiveViewLocation(IUniformId location, bool doNotFocus = false)
 		{
+			if (location.IsDeepLink())
+				return RaiseDeepLinkSetActiveCellView(location);
 			if (!IsLocationOnSheet(location))
 				return false;
 			return SetActiveCellView(ToViewPosId(location), true, doNotFocus);
@@ -1243,6 +1245,19 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 				if (notify)
 					_owner.OnPropertyChanged(_name);
 			}
+		}
+
+		/// <summary>
+		/// Raised for a deep link (an array row and column, not a cell of the sheet): the control
+		/// that shows the array's rows (a detail grid) shows the cell and sets Successful.
+		/// </summary>
+		public event EventHandler<DeepLinkSetActiveViewEventArgs<IUniformId>> DeepLinkSetActiveCellView;
+
+		private bool RaiseDeepLinkSetActiveCellView(IUniformId location)
+		{
+			var args = new DeepLinkSetActiveViewEventArgs<IUniformId>(location);
+			DeepLinkSetActiveCellView?.Invoke(this, args);
+			return args.Successful;
 		}
 	}
 }
