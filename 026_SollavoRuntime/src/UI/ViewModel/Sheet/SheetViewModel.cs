@@ -1248,6 +1248,14 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 		}
 
 		/// <summary>
+		/// The view position of a cell of the sheet's presentation, for the given record.
+		/// </summary>
+		public ViewPosId GetViewPosIdFromPresentationPos(MatrixPos presentationModelPos, int recordNum = 0)
+		{
+			return _controller.GetViewPosIdFromPresentationPos(presentationModelPos, recordNum);
+		}
+
+		/// <summary>
 		/// Raised for a deep link (an array row and column, not a cell of the sheet): the control
 		/// that shows the array's rows (a detail grid) shows the cell and sets Successful.
 		/// </summary>
