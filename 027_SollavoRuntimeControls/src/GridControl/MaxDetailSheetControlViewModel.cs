@@ -22,7 +22,8 @@ namespace Sollavo.Runtime.Controls.GridControl
         {
             Resolver = resolver;
             Items = resolver.GetDetails(sheetViewModel)
-                .Where(table => table != null)
+                // A table over a value that is no array has no rows to show (Data is null).
+                .Where(table => table != null && table.Data != null)
                 .Select(table => new DetailDataGridViewModel(table) { SheetViewModel = sheetViewModel })
                 .ToList();
         }
