@@ -684,6 +684,8 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 
 		public bool SetActiveViewLocation(IUniformId location, bool doNotFocus = false)
 		{
+			if (location.IsDeepLink())
+				return RaiseDeepLinkSetActiveCellView(location);
 			if (!IsLocationOnSheet(location))
 				return false;
 			return SetActiveCellView(ToViewPosId(location), true, doNotFocus);
@@ -1682,5 +1684,26 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 		}
 
 		#endregion
+
+		/// <summary>
+		/// The view position of a cell of the sheet's presentation, for the given record.
+		/// </summary>
+		public ViewPosId GetViewPosIdFromPresentationPos(MatrixPos presentationModelPos, int recordNum = 0)
+		{
+			return _controller.GetViewPosIdFromPresentationPos(presentationModelPos, recordNum);
+		}
+
+		/// <summary>
+		/// Raised for a deep link (an array row and column, not a cell of the sheet): the control
+		/// that shows the array's rows (a detail grid) shows the cell and sets Successful.
+		/// </summary>
+		public event EventHandler<DeepLinkSetActiveViewEventArgs<IUniformId>> DeepLinkSetActiveCellView;
+
+		private bool RaiseDeepLinkSetActiveCellView(IUniformId location)
+		{
+			var args = new DeepLinkSetActiveViewEventArgs<IUniformId>(location);
+			DeepLinkSetActiveCellView?.Invoke(this, args);
+			return args.Successful;
+		}
 	}
 }
