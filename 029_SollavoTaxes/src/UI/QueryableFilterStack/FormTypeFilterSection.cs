@@ -14,6 +14,9 @@ using Sollavo.Runtime.Structure.Forms.Masters.Storage;
 using Sollavo.Runtime.Structure.Manifests;
 using Sollavo.UI.Wpf.UI.FilterStack;
 using Sollavo.UI.Wpf.UI.QueryableFilterStack;
+using FilterSection = Sollavo.UI.Wpf.UI.QueryableFilterStack.FilterSection;
+using PropertyFilter = Sollavo.UI.Wpf.UI.QueryableFilterStack.PropertyFilter;
+using CompositeFilterRule = Sollavo.UI.Wpf.UI.QueryableFilterStack.CompositeFilterRule;
 
 namespace Sollavo.Taxes.UI.QueryableFilterStack
 {

@@ -26,6 +26,16 @@ namespace Sollavo.UI.Wpf.UI.FilterStack
         /// <summary>
         /// The change source was from a change in the any filters that may affect the visible items in a filter.
         /// </summary>
-        AffectsVisibleFilters = 1 << 2
+        AffectsVisibleFilters = 1 << 2,
+
+        /// <summary>
+        /// The change source was from the filters of a section being added, removed or rebuilt.
+        /// </summary>
+        Filter = 1 << 3,
+
+        /// <summary>
+        /// The change source was from a section whose filters went stale and are built again.
+        /// </summary>
+        Load = 1 << 4
     }
 }
