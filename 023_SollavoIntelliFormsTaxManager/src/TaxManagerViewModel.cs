@@ -170,12 +170,13 @@ namespace Sollavo.IntelliForms.TaxManager
         public ObservableCollection<IPlugin> Plugins { get; private set; }
 
         /// <summary>
-        /// Called by the view once it is built: the view joins the container, so plugins can
-        /// resolve it, and the plugins are initialized with this view model as their host.
+        /// Called by the view once it is built: the view joins the container under its own type
+        /// (TaxManagerView), so plugins can resolve it, and the plugins are initialized with this
+        /// view model as their host.
         /// </summary>
-        internal void AttachView(TaxManagerView view)
+        internal void AttachView(ITopLevelManager view)
         {
-            _container.RegisterInstance(view);
+            _container.RegisterInstance(view.GetType(), view);
             InitializePlugins(this, Plugins);
         }
 

@@ -11,5 +11,7 @@ namespace Sollavo.IntelliForms.BaseModels.Interfaces.Forms
         string NickName { get; set; }
 
         string DisplayName { get; }
+
+        double DisplayOrder { get; }
     }
 }

@@ -1,17 +1,23 @@
 using System;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
+using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using Sollavo.Core;
+using Sollavo.Core.Layout;
 using Sollavo.Core.Metadata;
 using Sollavo.IntelliForms.BaseModels.Interfaces.Forms;
 using Sollavo.Runtime.Presentation;
+using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Active;
 using Sollavo.Runtime.Structure.Forms.Masters.Storage;
 using Sollavo.Runtime.UI.ViewModel;
 using Sollavo.Runtime.UI.ViewModel.Application;
 using Sollavo.Runtime.UI.ViewModel.Sheet;
+using Sollavo.Runtime.UI.ViewModel.Sheet.Elements;
 using Sollavo.Runtime.UI.Views.Controls;
 using Sollavo.Runtime.UI.Views.Interactivity;
 using Sollavo.Runtime.UniformIds;
@@ -211,6 +217,115 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
 		void ISheetViewModel.IsBeingDeactivated()
 		{
 			base.IsBeingDeactivated();
+		}
+
+		private ObservableCollection<ICustomUserElement> _customUserItems;
+		private FrameworkElement _selectedCustomUserElement;
+
+		/// <summary>
+		/// The text items the user placed on this sheet. They are read from the form's custom user
+		/// data under the sheet's name on first use, and written back there whenever the collection
+		/// or one of its items changes, so they are saved with the form.
+		/// </summary>
+		public ObservableCollection<ICustomUserElement> CustomUserItems
+		{
+			get
+			{
+				if (_customUserItems == null)
+				{
+					var stored = ((IHasMetadata)Form).Metadata.GetCustomUserData(Presentation.Name);
+					_customUserItems = new ObservableCollection<ICustomUserElement>(stored ?? Enumerable.Empty<ICustomUserElement>());
+					foreach (var item in _customUserItems.OfType<INotifyPropertyChanged>())
+						item.PropertyChanged += OnCustomUserItemPropertyChanged;
+					_customUserItems.CollectionChanged += OnCustomUserItemsChanged;
+				}
+
+				return _customUserItems;
+			}
+		}
+
+		private void OnCustomUserItemsChanged(object sender, NotifyCollectionChangedEventArgs e)
+		{
+			if (e.OldItems != null)
+			{
+				foreach (var item in e.OldItems.OfType<INotifyPropertyChanged>())
+					item.PropertyChanged -= OnCustomUserItemPropertyChanged;
+			}
+
+			if (e.NewItems != null)
+			{
+				foreach (var item in e.NewItems.OfType<INotifyPropertyChanged>())
+					item.PropertyChanged += OnCustomUserItemPropertyChanged;
+			}
+
+			StoreCustomUserItems();
+		}
+
+		private void OnCustomUserItemPropertyChanged(object sender, PropertyChangedEventArgs e)
+		{
+			StoreCustomUserItems();
+		}
+
+		private void StoreCustomUserItems()
+		{
+			((IHasMetadata)Form).Metadata.SetCustomUserData(Presentation.Name, _customUserItems);
+		}
+
+		/// <summary>
+		/// The view of the custom user item selected on the sheet (its DataContext is the item), or
+		/// null; set by the control that shows the items.
+		/// </summary>
+		public FrameworkElement SelectedCustomUserElement
+		{
+			get { return _selectedCustomUserElement; }
+			set
+			{
+				if (ReferenceEquals(_selectedCustomUserElement, value))
+					return;
+				_selectedCustomUserElement = value;
+				OnPropertyChanged("SelectedCustomUserElement");
+			}
+		}
+
+		/// <summary>
+		/// The size of the whole sheet (its sheet limit laid out) in model units.
+		/// </summary>
+		public RectDimension ActualDimension
+		{
+			get { return SheetLayout.MatrixRangeToModelDimensions(Presentation.SheetLimit); }
+		}
+
+		/// <summary>
+		/// True while the active cell holds a value typed over its calculation; restoring the field
+		/// clears it.
+		/// </summary>
+		public bool IsOverridingCalcCell { get; set; }
+
+		/// <summary>
+		/// Clears the overrides of the option check boxes in the active cell's presentation group,
+		/// so the group shows its calculated values again. The active cell itself is cleared only
+		/// when includeActiveCell is set.
+		/// </summary>
+		public void RestoreOptionCheckBoxes(bool includeActiveCell)
+		{
+			var activeCell = ActiveCellView;
+			if (activeCell == null || activeCell.Presentation == null)
+				return;
+
+			int groupId = activeCell.Presentation.PresentationGroupId;
+			if (groupId <= 0)
+				return;
+
+			foreach (var presentation in Presentation.AllCells.Where(p => p.PresentationGroupId == groupId && p.BoundCellId != null))
+			{
+				if (!includeActiveCell && ReferenceEquals(presentation, activeCell.Presentation))
+					continue;
+
+				ICell cell;
+				CalcModelAdaptor.ResolveActiveModelCell(presentation.BoundCellId, out cell);
+				if (cell != null && cell.IsOverridden)
+					cell.ClearOverride();
+			}
 		}
 	}
 }

@@ -1244,5 +1244,46 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 					_owner.OnPropertyChanged(_name);
 			}
 		}
+
+		/// <summary>
+		/// The view position of a cell of the sheet's presentation, for the given record.
+		/// </summary>
+		public ViewPosId GetViewPosIdFromPresentationPos(MatrixPos presentationModelPos, int recordNum = 0)
+		{
+			return _controller.GetViewPosIdFromPresentationPos(presentationModelPos, recordNum);
+		}
+
+		private double _scaleX = 1.0;
+		private double _scaleY = 1.0;
+
+		/// <summary>
+		/// The horizontal scale the sheet is shown at (1 is full size).
+		/// </summary>
+		public double ScaleX
+		{
+			get { return _scaleX; }
+			set
+			{
+				if (_scaleX == value)
+					return;
+				_scaleX = value;
+				OnPropertyChanged("ScaleX");
+			}
+		}
+
+		/// <summary>
+		/// The vertical scale the sheet is shown at (1 is full size).
+		/// </summary>
+		public double ScaleY
+		{
+			get { return _scaleY; }
+			set
+			{
+				if (_scaleY == value)
+					return;
+				_scaleY = value;
+				OnPropertyChanged("ScaleY");
+			}
+		}
 	}
 }
