@@ -153,7 +153,7 @@ namespace Sollavo.IntelliForms.Profiles
         /// </summary>
         private async Task UpdateClientName(IFormDescriptor selectedProfile, TaxManagerViewModel taxManagerVm)
         {
-            var profileType = selectedProfile[ProfileDescriptor.ProfileTypeKey];
+            var profileType = selectedProfile.GetValue(ProfileDescriptor.ProfileTypeKey);
             
             if (profileType != ProfileTypes.Individual && profileType != ProfileTypes.Corporation)
             {

@@ -79,11 +79,6 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 			get { return Enumerable.Empty<MatrixRange>(); }
 		}
 
-		public virtual bool HasRowBasedRecords
-		{
-			get { return false; }
-		}
-
 		public virtual DetailViewType DetailViewType
 		{
 			get { return DetailViewType.None; }

@@ -1285,5 +1285,14 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 				OnPropertyChanged("ScaleY");
 			}
 		}
+
+		/// <summary>
+		/// True when the sheet's records are rows of a table (the record number picks the row);
+		/// false for a plain sheet.
+		/// </summary>
+		public virtual bool HasRowBasedRecords
+		{
+			get { return false; }
+		}
 	}
 }
