@@ -1705,5 +1705,14 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 			DeepLinkSetActiveCellView?.Invoke(this, args);
 			return args.Successful;
 		}
+
+		/// <summary>
+		/// True when the sheet's records are rows of a table (the record number picks the row);
+		/// false for a plain sheet.
+		/// </summary>
+		public virtual bool HasRowBasedRecords
+		{
+			get { return false; }
+		}
 	}
 }
