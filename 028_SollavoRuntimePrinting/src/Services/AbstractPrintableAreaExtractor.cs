@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Sollavo.Core;
+using Sollavo.Core.Layout;
 using Sollavo.Core.Metadata;
 using Sollavo.Runtime.Forms;
 using Sollavo.Runtime.Presentation;
@@ -13,6 +14,7 @@ using Sollavo.Runtime.Structure.Forms.Client;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.Structure.Forms.Masters.Storage;
 using Sollavo.Runtime.UI.ViewModel;
+using Sollavo.Runtime.UI.ViewModel.Sheet.Elements;
 using Sollavo.Taxes;
 using Sollavo.Taxes.Structure.Forms.Masters;
 
@@ -420,6 +422,75 @@ namespace Sollavo.Runtime.Printing.Services
             // In every other group, the parent bookmark already names the form, so the title is
             // just the print name.
             return printName;
+        }
+
+        /// <summary>
+        /// Creates the printable item of one print area of a sheet: a <see cref="MultiPagePrintableSheet"/>
+        /// rendered by the extractor's renderer and bookmarked under its form, which the print context
+        /// may swap for a cycling item.
+        /// </summary>
+        private IPrintableItemBase CreatePrintableItem<TFormsetView, TFormView, TSheetView>(
+                ISheetViewModel<TFormsetView, TFormView, TSheetView> sheetView,
+                ISheetPrintArea sheetArea,
+                string printName,
+                string nickName,
+                string formName,
+                PrintGroupCategory groupCategory,
+                FormAgencyLevel agencyLevel,
+                string alertStatus,
+                DuplexPrintOption duplexPrintOption,
+                string watermark,
+                bool isWatermarkClientDisable,
+                bool printCellsWithoutZeros,
+                bool shouldPrint,
+                IPrintContext context)
+                where TFormsetView : IFormsetViewModel<TFormsetView, TFormView, TSheetView>
+                where TFormView : class, IFormViewModel<TFormsetView, TFormView, TSheetView>, IInternalViewModel
+                where TSheetView : class, ISheetViewModel<TFormsetView, TFormView, TSheetView>
+        {
+            var form = sheetView.FormView.Form;
+            var item = new MultiPagePrintableSheet(((ISimpleSheetViewModel)sheetView).DataSourceContext,
+                                                   sheetArea,
+                                                   printName,
+                                                   _renderer,
+                                                   form,
+                                                   agencyLevel,
+                                                   PageCategoryResolver.GetPageCategory(sheetArea),
+                                                   groupCategory,
+                                                   shouldPrint,
+                                                   sheetView,
+                                                   duplexPrintOption,
+                                                   new Lazy<IEnumerable<WatermarkElement>>(() => ((ISheetViewModel)sheetView).GetWaterMarks().ToList()),
+                                                   nickName,
+                                                   !isWatermarkClientDisable,
+                                                   printCellsWithoutZeros,
+                                                   alertStatus != ",1,")
+            {
+                BookmarkData = new BookmarkData
+                {
+                    Title = GetBookmarkTitle(printName, nickName, formName, groupCategory),
+                    ParentTitle = GetBookmarkParent(nickName, formName, groupCategory)
+                }
+            };
+
+            // The master's own watermark prints only while the watermark preference is on.
+            if (_printPreferences.ShouldPrintWatermark && !string.IsNullOrWhiteSpace(watermark))
+            {
+                var printRect = PrintLayout.DefaultPrintLayout.GetDeviceViewport();
+                item.CustomWatermark = new LayedOutTextWatermark
+                {
+                    AutoGrow = true,
+                    Text = watermark,
+                    ShowOnDisplay = false,
+                    ShowOnPrint = true,
+                    Format = TextFormat.WatermarkPrintDefaultFormat,
+                    Orientation = 45.0,
+                    Opacity = 0,
+                    ScreenRect = new RectInt((int)printRect.X, (int)printRect.Y, (int)printRect.Width, (int)printRect.Height)
+                };
+            }
+
+            return context.ResolvePrintItemType(form, GetMasterDescriptor(form.MasterId), item, printName, sheetArea);
         }
     }
 }
