@@ -7,22 +7,19 @@ namespace Sollavo.IntelliForms.Printing.Cycling
     using System.Text.RegularExpressions;
     using System.Threading;
 
-    using Annotations;
 
     using Core;
     using Core.Diagnostics;
 
     using Gibraltar.Agent;
 
-    using Models;
 
     using Properties;
 
     using Runtime.Calculation.Values;
+    using Runtime.Calculation.Values.Tables;
     using Runtime.Presentation;
     using Runtime.Printing;
-    using Runtime.Printing.Extensibility;
-    using Runtime.Printing.Filters;
     using Runtime.Printing.Models;
     using Runtime.Printing.Services;
     using Runtime.Printing.UI.Converters;

@@ -11,6 +11,7 @@ using Sollavo.IntelliForms.Printing.Services;
 using System.ComponentModel.Composition;
 using System.Reactive.Disposables;
 using Sollavo.Core.Diagnostics.Metrics;
+using EventMetrics = Sollavo.Core.Diagnostics.Metrics.EventMetrics;
 using Sollavo.Runtime.Printing.ViewModels;
 
 namespace Sollavo.IntelliForms.Printing.Plugins

@@ -25,26 +25,26 @@ namespace Sollavo.IntelliForms.Printing.Preferences
 
     public bool PrintCellsWithoutZeros
     {
-      get { return _preferenceRepository[PrintMetadataKeys.PrintWithoutZeros]; }
+      get { return _preferenceRepository.GetValue(PrintMetadataKeys.PrintWithoutZeros); }
     }
 
     public bool ShouldPrintWatermark
     {
       get
       {
-        return _preferenceRepository[PrintMetadataKeys.ShouldPrintWatermarksKey];
+        return _preferenceRepository.GetValue(PrintMetadataKeys.ShouldPrintWatermarksKey);
       }
     }
 
     public string LastSelectedPrinterDisplayName
     {
-      get { return _preferenceRepository[PrintMetadataKeys.LastSelectedPrinterDisplayNameKey]; }
+      get { return _preferenceRepository.GetValue(PrintMetadataKeys.LastSelectedPrinterDisplayNameKey); }
       set { _preferenceRepository[PrintMetadataKeys.LastSelectedPrinterDisplayNameKey] = value; }
     }
 
     public string LastSelectedPrinter
     {
-      get { return _preferenceRepository[PrintMetadataKeys.LastSelectedPrinterKey]; }
+      get { return _preferenceRepository.GetValue(PrintMetadataKeys.LastSelectedPrinterKey); }
       set { _preferenceRepository[PrintMetadataKeys.LastSelectedPrinterKey] = value; }
     }
 
@@ -54,7 +54,7 @@ namespace Sollavo.IntelliForms.Printing.Preferences
     /// </summary>
     public IDictionary<string, ChangePrinterSettings> ChangePrinterSettings
     {
-      get { return _preferenceRepository[PrintMetadataKeys.ChangePrinterSettingsKey]; }
+      get { return _preferenceRepository.GetValue(PrintMetadataKeys.ChangePrinterSettingsKey); }
       set { _preferenceRepository[PrintMetadataKeys.ChangePrinterSettingsKey] = value; }
     }
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Sollavo.Runtime;
-using Sollavo.Runtime.Extensions;
-using Sollavo.Runtime.Layout;
 using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Presentation.Layout;
 using Sollavo.Runtime.Printing.Models;

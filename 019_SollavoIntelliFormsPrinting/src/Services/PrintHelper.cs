@@ -20,8 +20,6 @@ using Sollavo.IntelliForms.Printing.Cycling;
 using Sollavo.IntelliForms.Printing.Cycling.CycleManagement;
 using Sollavo.IntelliForms.Printing.UI;
 using Sollavo.IntelliForms.Printing.ViewModels;
-using Sollavo.Logging.Instrumentation;
-using Sollavo.Runtime.Display.Layout;
 using Sollavo.Runtime.Forms;
 using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Presentation.Layout;
@@ -32,8 +30,10 @@ using Sollavo.Runtime.Printing.ViewModels;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.UI.ViewModel;
+using Sollavo.Runtime.UI.ViewModel.Sheet;
+using Sollavo.Runtime.UI.ViewModel.Sheet.Elements;
+using Sollavo.Taxes.Structure.Forms.Masters;
 using Sollavo.Runtime.Windows;
-using Sollavo.UI.Wpf.WPF.ExtendedControls;
 
 namespace Sollavo.IntelliForms.Printing.Services;
 
@@ -123,7 +123,7 @@ public class PrintHelper : IFormPrinter
 
         // Groups are flattened into their items, and only Form and SchedulesForm items are kept.
         // Items of any other category are not printed from here.
-        var printableItems = extractor.GetPrintableItems(formsToPrint, printPageResolver.ShouldPrint, printContext)
+        var printableItems = extractor.GetPrintableItems(formsToPrint, printPageResolver.ShouldPrint, printContext, null)
             .SelectMany(i => i is PrintableItemGroup pg ? pg.Items : new[] { i })
             .Where(i => i.GroupCategory == PrintGroupCategory.Form || i.GroupCategory == PrintGroupCategory.SchedulesForm);
 
@@ -252,12 +252,13 @@ public class PrintHelper : IFormPrinter
         IFormMasterRepository formMasterRepository = _formMasterRepository.Value.GetRepository(formsetYear);
         IFormMasterDescriptor formMasterDescriptor = formMasterRepository.GetDescriptorById(formViewModel.Form.MasterId);
 
-        // One printable sheet is built per print area of the page. The last argument is the
-        // inverse of the PrintCellsWithoutZeros preference.
+        // One printable sheet is built per print area of the page.
         IEnumerable<MultiPagePrintableSheet> multiPagePrintableSheets = page.DataSourceContext.SheetPresentation.PrintAreas.Items.Select(a => new { PrintArea = a, PageCategory = PageCategoryResolver.GetPageCategory(a) }).Select(
            x => new MultiPagePrintableSheet(
-               page, null, page.DataSourceContext.SheetPresentation.Grid, x.PrintArea, x.PageCategory, formMasterDescriptor, isWatermarkClientDisable,
-               false, !printCellsWithoutZeros));
+               page.DataSourceContext, x.PrintArea, x.PrintArea.GetPrintName(page.ViewInfo.DisplayName), StaticSheetRenderer.Default, form,
+               formMasterDescriptor.GetAgencyLevel(), x.PageCategory, PrintGroupCategory.Unknown, true, page, DuplexPrintOption.DuplexAllowed,
+               new Lazy<IEnumerable<WatermarkElement>>(() => page.GetWaterMarks().ToList()), string.Empty, !isWatermarkClientDisable,
+               printCellsWithoutZeros));
 
         string formsetName = (page.FormsetViewModel != null ? page.FormsetViewModel.Name : string.Empty).RemoveNonAlphaNumericCharactersAndWhiteSpaces();
         var documentPaginator = new PrintableItemPaginator(multiPagePrintableSheets, formsetName, true);
@@ -382,7 +383,7 @@ public class PrintHelper : IFormPrinter
             {
                 Owner = Application.Current.GetCurrentActiveWindow()
             };
-            changePrinterDialog.SetHelpKeyword("Setting Global Print Options;F1-Print Setup Dialog");
+            Sollavo.Taxes.Help.SetHelpKeyword(changePrinterDialog, "Setting Global Print Options;F1-Print Setup Dialog");
             var result = changePrinterDialog.ShowDialog();
             if (result == true)
             {
@@ -409,7 +410,7 @@ public class PrintHelper : IFormPrinter
                 try
                 {
                     //If page is in edit mode when printing, commit any changes
-                    if (sheet.EditingState == EditingState.Edit)
+                    if (sheet.EditingState == EditingState.Editing)
                     {
                         sheet.CommitEdit();
                     }

@@ -5,6 +5,7 @@ using Sollavo.Core;
 using Sollavo.IntelliForms.BaseModels.Interfaces.Forms;
 using Sollavo.IntelliForms.Printing.Cycling;
 using Sollavo.Runtime.Presentation;
+using Sollavo.Runtime.Printing.Models;
 
 namespace Sollavo.IntelliForms.Printing.Services
 {

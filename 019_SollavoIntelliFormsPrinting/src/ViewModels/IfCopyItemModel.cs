@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using Sollavo.Runtime.Printing.Models;
@@ -142,6 +144,15 @@ namespace Sollavo.IntelliForms.Printing.ViewModels
         {
             printableItemModel.Children.ForEach(RefreshParentCollectionView);
             printableItemModel.RefreshParentCheckState();
+        }
+
+        /// <summary>
+        /// The print dialog's single copy: it offers no duplex, staple or watermark choice.
+        /// </summary>
+        public IfCopyItemViewModel(IPrintCopyItem copyItemModel, string copyHeader, IEnumerable<IPrintDevice> printers,
+                                   string printDeviceName, PrintableItemViewModel rootPrintableItem)
+            : base(copyItemModel, copyHeader, false, false, false, printers, printDeviceName, rootPrintableItem)
+        {
         }
     }
 

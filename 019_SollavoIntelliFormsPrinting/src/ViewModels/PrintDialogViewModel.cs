@@ -129,8 +129,8 @@ namespace Sollavo.IntelliForms.Printing.ViewModels
                 e.PropertyName.Equals(nameof(CopyItemViewModel.IsChecked)) ||
                 e.PropertyName.Equals(nameof(CopyItemViewModel.PrintToDevice)) ||
                 e.PropertyName.Equals(nameof(CopyItemViewModel.PrintToPdf)) ||
-                e.PropertyName.Equals(nameof(CopyItemViewModel.UploadToPortalSafe)) ||
-                e.PropertyName.Equals(nameof(CopyItemViewModel.PrintToPaperlessPlus)))
+                e.PropertyName.Equals("UploadToPortalSafe") ||
+                e.PropertyName.Equals("PrintToPaperlessPlus"))
             {
                 OnPropertyChanged(nameof(SomeCopiesToPrint));
             }

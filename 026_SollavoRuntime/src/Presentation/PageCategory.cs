@@ -43,5 +43,8 @@ namespace Sollavo.Runtime.Presentation {
 		BusinessReport,
 		Adjustment,
 		Attachment,
+		Preview,
+		PrintToServer = Page,
+		PrintToClient = ClientDoc,
 	}
 }

@@ -11,6 +11,8 @@ namespace Sollavo.Runtime.Printing.Models
         Small,
         Large,
         Outward,
-        Inward
+        Inward,
+        Off = CollateCycleInstances,
+        Collate = CollatePages
     }
 }

@@ -29,5 +29,10 @@ namespace Sollavo.Runtime.Printing.Models
 
             return sheetDisplayName;
         }
+
+        public static PageCategory GetPageCategory(this ISheetPrintArea printArea)
+        {
+            return PageCategoryResolver.GetPageCategory(printArea);
+        }
     }
 }

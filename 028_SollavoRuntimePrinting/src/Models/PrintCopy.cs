@@ -16,5 +16,9 @@ namespace Sollavo.Runtime.Printing.Models
         Customer = 2,
         [Description("Custom Copy")]
         Custom = 3,
+        [Description("Record Copy")]
+        Record = 4,
+        [Description("Continuation")]
+        Continuation = 5,
     }
 }

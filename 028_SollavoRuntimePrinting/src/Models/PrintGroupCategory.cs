@@ -13,5 +13,13 @@ namespace Sollavo.Runtime.Printing.Models
         Reports,
         FederalAttachmentsForState,
         Main,
+        SchedulesForm,
+        ReadOnly,
+        Mandatory,
+        ElectronicFiling,
+        Formset,
+        Form = Forms,
+        Statement = Statements,
+        Worksheet = Worksheets,
     }
 }

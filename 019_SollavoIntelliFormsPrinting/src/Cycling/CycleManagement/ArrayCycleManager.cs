@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Common;
-using Sollavo.Runtime.Structure.Forms.Print;
 using Sollavo.Runtime.Calculation.Values.Tables;
 using Sollavo.Core.Diagnostics;
 using Sollavo.Runtime.Printing.Models;
@@ -47,7 +46,7 @@ namespace Sollavo.IntelliForms.Printing.Cycling.CycleManagement
 					cycle.IndexNumCell.WriteCycleFormula(cycle.StartIndex, cycle.FinalIndex),
 					cycle.WriteCycleNum(),
 					// Restore the indexed cell to "normal" recalculation mode:
-					System.Reactive.Disposables.Disposable.Create(() => cycle.IndexNumCell.Formset.Update(fullUpdate: false))
+					System.Reactive.Disposables.Disposable.Create(() => cycle.IndexNumCell.Formset.Update(forceFullRecalc: false))
 				};
 			}
 		}
@@ -57,7 +56,7 @@ namespace Sollavo.IntelliForms.Printing.Cycling.CycleManagement
 			// Yields one string per row of the first column, one per index in the range; a shorter
 			// table yields fewer results than count and a longer one yields more.
 			return cell.Value.AsTable
-				.SelectColumn(col: 1)
+				.SelectColumn(column: 1)
 				.Select(c => c.AsString);  // NOTE: no trim
 		}
 
@@ -90,7 +89,7 @@ namespace Sollavo.IntelliForms.Printing.Cycling.CycleManagement
 			{
 				if (Logger.IsTraceEnabled)
 				{
-					Logger.Trace("PrintThesePages for form {0}: '{1}'", form.TableName, string.Join(", ", cell.Value.AsTable.SelectColumn(col: 1).WithIndex(1).Select(p => $"cycle {p.Key}: '{p.Value.AsString}'")));
+					Logger.Trace("PrintThesePages for form {0}: '{1}'", form.TableName, string.Join(", ", cell.Value.AsTable.SelectColumn(column: 1).WithIndex(1).Select(p => $"cycle {p.Key}: '{p.Value.AsString}'")));
 				}
 				values = Splice(cell);
 			}
@@ -137,7 +136,7 @@ namespace Sollavo.IntelliForms.Printing.Cycling.CycleManagement
 				{
 					Logger.Trace("{1} for form {0}: {2}", form.TableName, cellName,
 						string.Join(", ",
-							cell.Value.AsTable.SelectColumn(col: 1).WithIndex(1).Select(p => $"cycle {p.Key}: '{p.Value.AsString}'")
+							cell.Value.AsTable.SelectColumn(column: 1).WithIndex(1).Select(p => $"cycle {p.Key}: '{p.Value.AsString}'")
 						)
 					);
 				}

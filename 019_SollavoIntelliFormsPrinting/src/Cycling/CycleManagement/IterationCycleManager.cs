@@ -64,7 +64,7 @@ namespace Sollavo.IntelliForms.Printing.Cycling.CycleManagement
 				// Each index is written into the index cell and recalculated before reading the
 				// cells, so each value reflects that index.
 				_range.IndexNumCell.Value = (RuntimeValue)ctr;
-				_range.IndexNumCell.Formset.Update(fullUpdate: false);
+				_range.IndexNumCell.Formset.Update(forceFullRecalc: false);
 				foreach (var cell in cells)
 				{
 					var info = new IterationInfo
@@ -135,7 +135,7 @@ namespace Sollavo.IntelliForms.Printing.Cycling.CycleManagement
 			for (var i = _range.StartIndex; i <= _range.FinalIndex; ++i)
 			{
 				_range.IndexNumCell.Value = (RuntimeValue)i;
-				_range.IndexNumCell.Formset.Update(fullUpdate: false);
+				_range.IndexNumCell.Formset.Update(forceFullRecalc: false);
 
 				var info = new IterationInfo
 				{
