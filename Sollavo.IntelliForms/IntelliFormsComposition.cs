@@ -197,8 +197,8 @@ namespace Sollavo.IntelliForms
         }
 
         /// <summary>
-        /// Every exported IntelliFormsContainerExtension. 019's PrintingExtension, which derives
-        /// from UnityContainerExtension itself, is added here by name once 019 builds it.
+        /// Every exported IntelliFormsContainerExtension, and 019's PrintingExtension, which derives
+        /// from UnityContainerExtension itself and so is added by name.
         /// </summary>
         private void AddContainerExtensions()
         {
@@ -206,6 +206,7 @@ namespace Sollavo.IntelliForms
             {
                 Unity.AddExtension(extension);
             }
+            Unity.AddExtension(new Sollavo.IntelliForms.Printing.PrintingExtension());
         }
 
         /// <summary>
