@@ -45,7 +45,7 @@ namespace Sollavo.Intelliforms.Alerts
                 Title = caption,
                 Owner = Application.Current.GetCurrentActiveWindow()
             };
-            foreach (var button in ButtonBuilder.Build(buttons, buttons[0]))
+            foreach (var button in ButtonBuilder.Build(buttons, buttons[0], null))
             {
                 // Buttons are matched by caption text, including the access-key underscore, so
                 // captions must match exactly.
