@@ -74,6 +74,7 @@ namespace Sollavo.IntelliForms
         public IntelliFormsComposition()
             : this(new AggregateCatalog(PartAssemblies.Select(name => new AssemblyCatalog(Assembly.Load(name)))))
         {
+            Unity.AddExtension(new Sollavo.IntelliForms.Printing.PrintingExtension());
         }
 
         /// <summary>
@@ -197,8 +198,8 @@ namespace Sollavo.IntelliForms
         }
 
         /// <summary>
-        /// Every exported IntelliFormsContainerExtension, and 019's PrintingExtension, which derives
-        /// from UnityContainerExtension itself and so is added by name.
+        /// Every exported IntelliFormsContainerExtension of the given parts. 019's PrintingExtension,
+        /// which derives from UnityContainerExtension itself, is added by name with the program's parts.
         /// </summary>
         private void AddContainerExtensions()
         {
@@ -206,7 +207,6 @@ namespace Sollavo.IntelliForms
             {
                 Unity.AddExtension(extension);
             }
-            Unity.AddExtension(new Sollavo.IntelliForms.Printing.PrintingExtension());
         }
 
         /// <summary>
