@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Sollavo.Core;
-using Sollavo.Core.Layout;
 using Sollavo.Core.Metadata;
 using Sollavo.Runtime.Forms;
 using Sollavo.Runtime.Presentation;
@@ -427,7 +426,8 @@ namespace Sollavo.Runtime.Printing.Services
         /// <summary>
         /// Creates the printable item of one print area of a sheet: a <see cref="MultiPagePrintableSheet"/>
         /// rendered by the extractor's renderer and bookmarked under its form, which the print context
-        /// may swap for a cycling item.
+        /// may swap for a cycling item. The master's watermark travels as the page's unapproved text;
+        /// each copy sets its own watermark on the items it prints.
         /// </summary>
         private IPrintableItemBase CreatePrintableItem<TFormsetView, TFormView, TSheetView>(
                 ISheetViewModel<TFormsetView, TFormView, TSheetView> sheetView,
@@ -472,23 +472,6 @@ namespace Sollavo.Runtime.Printing.Services
                     ParentTitle = GetBookmarkParent(nickName, formName, groupCategory)
                 }
             };
-
-            // The master's own watermark prints only while the watermark preference is on.
-            if (_printPreferences.ShouldPrintWatermark && !string.IsNullOrWhiteSpace(watermark))
-            {
-                var printRect = PrintLayout.DefaultPrintLayout.GetDeviceViewport();
-                item.CustomWatermark = new LayedOutTextWatermark
-                {
-                    AutoGrow = true,
-                    Text = watermark,
-                    ShowOnDisplay = false,
-                    ShowOnPrint = true,
-                    Format = TextFormat.WatermarkPrintDefaultFormat,
-                    Orientation = 45.0,
-                    Opacity = 0,
-                    ScreenRect = new RectInt((int)printRect.X, (int)printRect.Y, (int)printRect.Width, (int)printRect.Height)
-                };
-            }
 
             return context.ResolvePrintItemType(form, GetMasterDescriptor(form.MasterId), item, printName, sheetArea);
         }
