@@ -49,5 +49,17 @@ namespace Sollavo.IntelliForms.Tests.Printing
 
             Assert.Equal(new[] { "Wkst1#1", "Wkst1#3", "Wkst2#1", "Wkst2#2", "Wkst2#3", "Statement", "Wkst3#2" }, printed);
         }
+
+        [Fact]
+        public void PrintThesePagesNamesPagesAndRangesAnd999MeansAll()
+        {
+            var selection = new PageSelection { PagesSpecification = "1,x,3:5" };
+            Assert.False(selection.AllPages);
+            Assert.Equal(new[] { 1, 3, 4, 5 }, selection.Pages);
+
+            selection.PagesSpecification = "999";
+            Assert.True(selection.AllPages);
+            Assert.Null(selection.Pages);
+        }
     }
 }
