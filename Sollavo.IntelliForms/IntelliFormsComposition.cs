@@ -74,6 +74,7 @@ namespace Sollavo.IntelliForms
         public IntelliFormsComposition()
             : this(new AggregateCatalog(PartAssemblies.Select(name => new AssemblyCatalog(Assembly.Load(name)))))
         {
+            Unity.AddExtension(new Sollavo.IntelliForms.Printing.PrintingExtension());
         }
 
         /// <summary>
@@ -197,8 +198,8 @@ namespace Sollavo.IntelliForms
         }
 
         /// <summary>
-        /// Every exported IntelliFormsContainerExtension. 019's PrintingExtension, which derives
-        /// from UnityContainerExtension itself, is added here by name once 019 builds it.
+        /// Every exported IntelliFormsContainerExtension of the given parts. 019's PrintingExtension,
+        /// which derives from UnityContainerExtension itself, is added by name with the program's parts.
         /// </summary>
         private void AddContainerExtensions()
         {
