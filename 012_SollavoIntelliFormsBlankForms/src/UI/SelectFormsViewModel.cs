@@ -74,6 +74,14 @@ namespace Sollavo.IntelliForms.BlankForms.UI
 
         public ObservableCollection<FormItemModel<TaxFormDescriptor>> Items { get; private set; }
 
+        /// <summary>
+        /// The states of the listed forms, for the state filter to choose from.
+        /// </summary>
+        public IEnumerable<string> States
+        {
+            get { return Items.Select(i => i.Item.Agency == null ? null : i.Item.Agency.State).Where(s => !string.IsNullOrEmpty(s)).Distinct().OrderBy(s => s).ToList(); }
+        }
+
         public DelegateCommand<string> ClearAllCommand { get; private set; }
         public DelegateCommand<string> ChooseStateCommand { get; private set; }
         public DelegateCommand<string> OpenInstructionsCommand { get; private set; }
@@ -174,6 +182,7 @@ namespace Sollavo.IntelliForms.BlankForms.UI
                 Items.Add(item);
             }
             OnPropertyChanged(nameof(Items));
+            OnPropertyChanged(nameof(States));
             OnSelectedItemsChanged();
         }
 

@@ -1,10 +1,11 @@
+using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 
 namespace Sollavo.UI.Wpf.UI.FilterStack
 {
     /// <summary>
-    /// The state filter of a filter stack: a list of agencies to choose from; the chosen agency
+    /// The state filter of a filter stack: a list of agencies (Agencies) to choose from; the chosen agency
     /// filters the items on PropertyName. While DisableFilter is set, a change of the agency made
     /// in code does not filter.
     /// </summary>
@@ -13,6 +14,10 @@ namespace Sollavo.UI.Wpf.UI.FilterStack
         public static readonly DependencyProperty SelectedAgencyProperty =
             DependencyProperty.Register("SelectedAgency", typeof(string), typeof(AgencyFilterSection),
                                         new PropertyMetadata(null, (d, e) => ((AgencyFilterSection)d).OnSelectedAgencyChanged((string)e.NewValue)));
+
+        public static readonly DependencyProperty AgenciesProperty =
+            DependencyProperty.Register("Agencies", typeof(IEnumerable), typeof(AgencyFilterSection),
+                                        new PropertyMetadata(null, (d, e) => ((AgencyFilterSection)d)._stateSelector.ItemsSource = (IEnumerable)e.NewValue));
 
         private readonly ComboBox _stateSelector = new ComboBox();
         private readonly Contains _rule = new Contains();
@@ -28,6 +33,15 @@ namespace Sollavo.UI.Wpf.UI.FilterStack
         {
             get { return (string)GetValue(SelectedAgencyProperty); }
             set { SetValue(SelectedAgencyProperty, value); }
+        }
+
+        /// <summary>
+        /// The agencies the drop-down offers.
+        /// </summary>
+        public IEnumerable Agencies
+        {
+            get { return (IEnumerable)GetValue(AgenciesProperty); }
+            set { SetValue(AgenciesProperty, value); }
         }
 
         public bool DisableFilter { get; set; }
