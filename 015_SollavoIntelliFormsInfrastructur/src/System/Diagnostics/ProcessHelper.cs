@@ -15,7 +15,7 @@ namespace System.Diagnostics
       Process? process = null;
       try
       {
-        process = Process.Start(fileName);
+        process = Process.Start(new ProcessStartInfo(fileName) { UseShellExecute = true });
       }
       catch (Win32Exception ex)
       {

@@ -70,10 +70,9 @@ namespace Sollavo.Runtime.Calculation.Functions
 			{
 				Variant msgName = RuntimeValueProxy.Create(formKey.Name);
 				Variant msgInstanceId = RuntimeValueProxy.Create(formKey.InstanceId);
-				Variant msgOpen = RuntimeValueProxy.Create(open);
-				// The open flag travels with the event so the host decides whether to show the
-				// workbook. The hidden flag is not sent.
-				context.FireGenevent("LOADWB", context.FunctionContext.UniformId, msgName, msgInstanceId, msgOpen);
+				Variant msgHidden = RuntimeValueProxy.Create(hidden);
+				// The hidden flag travels with the event; the host adds the form hidden when it is set.
+				context.FireGenevent("LOADWB", context.FunctionContext.UniformId, msgName, msgInstanceId, msgHidden);
 			}
 			// Returns the instance id as given, whether or not a load was requested.
 			return RuntimeValueProxy.Create(instanceId);
