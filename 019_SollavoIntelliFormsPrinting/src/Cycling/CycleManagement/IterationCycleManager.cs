@@ -39,7 +39,7 @@ namespace Sollavo.IntelliForms.Printing.Cycling.CycleManagement
 			if (string.IsNullOrEmpty(prefix))
 			{
 				return form.GetCellByName("PrintThesePages")
-					.Enumerate()
+					.Return()
 					.WhereNotNull();
 			}
 			else
