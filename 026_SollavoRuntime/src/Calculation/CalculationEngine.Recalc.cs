@@ -131,24 +131,20 @@ namespace Sollavo.Runtime.Calculation
         }
 
         /// <summary>
-        /// Time spent updating each cell in the last recalculation, in stopwatch ticks, keyed by
-        /// form name, form instance, sheet name and cell position. Shared by all engines.
+        /// Time spent updating each element in the last recalculation, in stopwatch ticks. Shared by
+        /// all engines; the elements' cells are only named when the times are read.
         /// </summary>
-        private static readonly Dictionary<Tuple<string, int, string, MatrixPos>, long> Timings =
-            new Dictionary<Tuple<string, int, string, MatrixPos>, long>();
+        private static readonly Dictionary<INavigableByUniformId, long> Timings = new Dictionary<INavigableByUniformId, long>();
 
         private static void AddTiming(INavigableByUniformId element, long ticks)
         {
-            var id = element?.UniformId;
-            if (id == null)
+            if (element == null)
                 return;
 
-            var formKey = id.GetFormKey();
-            var key = Tuple.Create(formKey.Name, formKey.InstanceId, id.GetSheetName(), id.GetCellPosition());
             lock (Timings)
             {
-                Timings.TryGetValue(key, out var total);
-                Timings[key] = total + ticks;
+                Timings.TryGetValue(element, out var total);
+                Timings[element] = total + ticks;
             }
         }
 
@@ -159,7 +155,15 @@ namespace Sollavo.Runtime.Calculation
         {
             lock (Timings)
             {
-                return Timings.ToDictionary(pair => pair.Key, pair => pair.Value * 1000 / Stopwatch.Frequency);
+                // Keyed by form name, form instance, sheet name and cell position.
+                return Timings.Where(pair => pair.Key.UniformId != null)
+                    .GroupBy(pair =>
+                    {
+                        var id = pair.Key.UniformId;
+                        var formKey = id.GetFormKey();
+                        return Tuple.Create(formKey.Name, formKey.InstanceId, id.GetSheetName(), id.GetCellPosition());
+                    })
+                    .ToDictionary(group => group.Key, group => group.Sum(pair => pair.Value) * 1000 / Stopwatch.Frequency);
             }
         }
 
