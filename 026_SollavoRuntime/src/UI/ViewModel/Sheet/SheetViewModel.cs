@@ -69,6 +69,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 			_controlTemplateFactory = controlTemplateFactory;
 
 			Elements = new ObservableCollection<SheetViewModelElement>();
+			Elements.CollectionChanged += (s, e) => _navigationServices = null;
 			Selection = new SelectionViewModel(this);
 			Selection.SelectionChanged += (s, e) => OnSelectionChanged();
 			MouseHoverSelection = new SelectionViewModel(this) { IsHoverSelection = true };
@@ -324,7 +325,9 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 
 		public override void Refresh(bool forceRefresh = false)
 		{
-			if (_controller == null)
+			// The controller hands a forced refresh of an inactive sheet back here: an inactive
+			// sheet is not rebuilt.
+			if (_controller == null || !IsActive)
 				return;
 			_controller.Refresh(forceRefresh);
 		}
@@ -1263,7 +1266,6 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 		#region Navigation and commands
 
 		private INavigationServices _navigationServices;
-		private bool _navigationWatchesElements;
 		private double _scaleX = 1.0;
 		private double _scaleY = 1.0;
 
@@ -1278,11 +1280,6 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 			{
 				if (_navigationServices == null)
 				{
-					if (!_navigationWatchesElements)
-					{
-						Elements.CollectionChanged += (s, e) => _navigationServices = null;
-						_navigationWatchesElements = true;
-					}
 					var services = _services.GetNavigationServices();
 					services.Initialize(Elements.OfType<CellElement>().ToList());
 					_navigationServices = services;
@@ -1420,14 +1417,6 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 		}
 
 		/// <summary>
-		/// Tells the editors that the lock of the given cell element is about to change.
-		/// </summary>
-		public void NotifyCellElementLockChanging(CellElement element)
-		{
-			_cellElementLockChanging.OnNext(element);
-		}
-
-		/// <summary>
 		/// While set, the form's defaults are being edited: locked cells take entries too.
 		/// </summary>
 		public bool IsInEditDefaultsMode { get; set; }
@@ -1540,14 +1529,14 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 		private readonly List<HeaderViewModel> _columnHeaders = new List<HeaderViewModel>();
 
 		/// <summary>
-		/// Sizes the sheet's viewport to the control that shows it and lays the sheet out again.
+		/// Sizes the sheet's viewport to the control that shows it; the layout's change lays the
+		/// sheet out again (through the controller).
 		/// </summary>
 		public void Resize(int width, int height)
 		{
 			if (SheetLayout == null)
 				return;
 			SheetLayout.Resize(width, height);
-			Refresh();
 		}
 
 		/// <summary>
