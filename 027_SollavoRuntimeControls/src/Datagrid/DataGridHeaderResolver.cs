@@ -63,8 +63,6 @@ namespace Sollavo.Runtime.Controls.Datagrid
 
 				if (formatCell != null)
 				{
-					column.ValueFormat = formatCell.ValueFormat;
-					column.CellFormat = formatCell.CellFormat;
 					column.CellLockState = formatCell.LockState;
 					column.PresentationTypeHint = formatCell.PresentationTypeHint;
 					column.IsTotalable = !column.Empty && _totalableResolver != null && _totalableResolver.IsTotalableValueFormat(formatCell.ValueFormat);

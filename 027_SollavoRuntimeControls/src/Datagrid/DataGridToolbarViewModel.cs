@@ -204,15 +204,13 @@ namespace Sollavo.Runtime.Controls.Datagrid
 
         #region active cell
 
+        /// <summary>
+        /// The grid keeps no active cell of its own (the sheet's cell model holds it), so there is
+        /// nothing to reset.
+        /// </summary>
         public void ResetActiveCellPosition()
         {
-            ActiveRow = -1;
-            ActiveColumn = -1;
         }
-
-        private int ActiveRow { get; set; } = -1;
-
-        private int ActiveColumn { get; set; } = -1;
 
         #endregion
 
@@ -252,8 +250,6 @@ namespace Sollavo.Runtime.Controls.Datagrid
         /// </summary>
         public bool SetActiveCellView(ViewPosId sheetElement, int row = -1, int col = -1)
         {
-            ActiveRow = row;
-            ActiveColumn = col;
             if (row > 0)
                 CellModel.SetRecordNumber(row);
             return CellModel.SetActiveCellView(sheetElement, row, col);

@@ -481,7 +481,7 @@ namespace Sollavo.Runtime.Controls.Datagrid
         /// <summary>
         /// Walks depth-first, yielding each parent before its children.
         /// </summary>
-        static IEnumerable<IColumnDescriptor> FlattenColumns(IEnumerable<IColumnDescriptor> columnDescriptors)
+        internal static IEnumerable<IColumnDescriptor> FlattenColumns(IEnumerable<IColumnDescriptor> columnDescriptors)
         {
             foreach(var col in columnDescriptors)
             {

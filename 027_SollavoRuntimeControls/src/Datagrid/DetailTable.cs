@@ -167,20 +167,7 @@ namespace Sollavo.Runtime.Controls.Datagrid
 		/// </summary>
 		public IEnumerable<IColumnDescriptor> FlattenColumns()
 		{
-			return FlattenColumns(Columns);
-		}
-
-		private static IEnumerable<IColumnDescriptor> FlattenColumns(IEnumerable<IColumnDescriptor> columnDescriptors)
-		{
-			if (columnDescriptors == null)
-				yield break;
-
-			foreach (var col in columnDescriptors)
-			{
-				yield return col;
-				foreach (var c in FlattenColumns(col.ColumnDescriptors))
-					yield return c;
-			}
+			return DetailDataGridViewModel.FlattenColumns(Columns);
 		}
 
 		private void RefreshData()

@@ -7,6 +7,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Controls.Datagrid;
+using Sollavo.Runtime.Controls.Datagrid.Printing;
 using Sollavo.Runtime.Controls.Imports;
 using Sollavo.Runtime.Controls.Imports.DataGridImport.UI;
 using Sollavo.Runtime.Controls.Imports.DataGridImport.ViewModels;
@@ -81,7 +82,7 @@ namespace Sollavo.Runtime.Controls.GridControl
             dataGrid.Columns.Clear();
 
             var hiddenColumns = _model.GetHiddenColumns();
-            var columns = GetAllDataGridColumnDescriptors()
+            var columns = DataGridReportTable.GetColumns(_model)
                 .Where((c, i) => !hiddenColumns.Contains(c.Name ?? string.Empty)
                                  && !hiddenColumns.Contains((i + 1).ToString(System.Globalization.CultureInfo.InvariantCulture)))
                 .ToList();
@@ -116,22 +117,6 @@ namespace Sollavo.Runtime.Controls.GridControl
             totalsBar.AddIndexColumn();
             dataGrid.FrozenColumnCount = _originalFrozenColumnCount + 1;
             totalsBar.RefreshTotals();
-        }
-
-        /// <summary>
-        /// A column with child descriptors (a multi-row column) is replaced by its children.
-        /// </summary>
-        private IEnumerable<IColumnDescriptor> GetAllDataGridColumnDescriptors()
-        {
-            var columns = new List<IColumnDescriptor>();
-            foreach (var c in _model.Columns)
-            {
-                if (c.ColumnDescriptors != null && c.ColumnDescriptors.Any())
-                    columns.AddRange(c.ColumnDescriptors);
-                else
-                    columns.Add(c);
-            }
-            return columns;
         }
 
         /// <summary>
@@ -377,7 +362,6 @@ namespace Sollavo.Runtime.Controls.GridControl
             dataGrid.PreviewKeyDown -= DgPreviewKeyDown;
             dataGrid.CurrentCellChanged -= DgCurrentCellChanged;
             DataContext = null;
-            DetachFromModel();
         }
     }
 }

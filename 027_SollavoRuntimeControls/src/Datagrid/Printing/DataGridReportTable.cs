@@ -156,7 +156,7 @@ namespace Sollavo.Runtime.Controls.Datagrid.Printing
             return string.Empty;
         }
 
-        private static List<IColumnDescriptor> GetColumns(DataGridToolbarViewModel viewModel)
+        internal static List<IColumnDescriptor> GetColumns(DataGridToolbarViewModel viewModel)
         {
             var columns = new List<IColumnDescriptor>();
             foreach (IColumnDescriptor column in viewModel.Table.Columns)
