@@ -1,11 +1,11 @@
 using System;
+using System.Collections;
 using System.Linq;
-using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
-using Sollavo.Core.Preferences;
 using Sollavo.IntelliForms.Infrastructure.Enums;
 using Sollavo.IntelliForms.Infrastructure.Interfaces;
+using Sollavo.Runtime.Windows;
 
 namespace Sollavo.IntelliForms.TaxManager.UI
 {
@@ -22,12 +22,12 @@ namespace Sollavo.IntelliForms.TaxManager.UI
         public InputBoxColorPreferencesEditor()
         {
             _options = new StackPanel();
-            foreach (InputBoxColorTypes color in Enum.GetValues(typeof(InputBoxColorTypes)))
+            foreach (EnumInfo color in (IEnumerable)new EnumInfoConverter().Convert(typeof(InputBoxColorTypes), null, null, null))
             {
                 var option = new RadioButton
                 {
-                    Content = new AccessText { Text = GetAccessText(color) },
-                    Tag = color,
+                    Content = new AccessText { Text = color.AccessText },
+                    Tag = color.Value,
                     GroupName = "InputBoxColor",
                     Margin = new Thickness(0, 2, 0, 2)
                 };
@@ -40,13 +40,6 @@ namespace Sollavo.IntelliForms.TaxManager.UI
             }
 
             Content = _options;
-        }
-
-        private static string GetAccessText(InputBoxColorTypes color)
-        {
-            var field = typeof(InputBoxColorTypes).GetField(color.ToString());
-            var attribute = field?.GetCustomAttribute<AccessTextAttribute>();
-            return attribute?.AccessText ?? color.ToString();
         }
 
         public void ValueChanged(object value, Action<object> updatevalue)
