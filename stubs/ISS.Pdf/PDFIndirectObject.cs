@@ -10,7 +10,6 @@ namespace ISS.Pdf
         internal PDFIndirectObject(Typeface typeface, PdfFontEmbedding embedding)
         {
             Typeface = typeface;
-            Embedding = embedding;
         }
 
         internal PDFIndirectObject(XImage image)
@@ -19,8 +18,6 @@ namespace ISS.Pdf
         }
 
         internal Typeface Typeface { get; private set; }
-
-        internal PdfFontEmbedding Embedding { get; private set; }
 
         internal XImage Image { get; private set; }
     }

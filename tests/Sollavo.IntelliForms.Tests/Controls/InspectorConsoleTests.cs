@@ -11,6 +11,7 @@ using Sollavo.Runtime.Controls.Diagnostics;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.UniformIds;
+using Sollavo.IntelliForms.Tests.Research;
 using Xunit;
 
 namespace Sollavo.IntelliForms.Tests.Controls
@@ -35,30 +36,11 @@ namespace Sollavo.IntelliForms.Tests.Controls
             public void Clear() { Written.Clear(); }
         }
 
-        private class CalculatorInspector : IFormsetInspector
-        {
-            public Variant Evaluate(string formula, INavigableByUniformId evaluationContext)
-            {
-                return new Calculator().EvaluateFormula(formula).Variant;
-            }
-
-            public void AddFreeFormulaWatch(string watchName, string formula, INavigableByUniformId evaluationContext) { throw new NotSupportedException(); }
-            public void AddCellWatch(FormKey formKey, string sheetName, MatrixPos pos) { throw new NotSupportedException(); }
-            public void AddCellWatch(IUniformId id) { throw new NotSupportedException(); }
-            public void AddCellWatch(IUniformId sheetContext, MatrixPos pos) { throw new NotSupportedException(); }
-            public ObservableCollection<IFormsetInspectorWatch> Watches { get { throw new NotSupportedException(); } }
-            public void ClearAllWatches() { throw new NotSupportedException(); }
-            public INavigableByUniformId ResolveContext(FormKey key, string sheetName = "") { throw new NotSupportedException(); }
-            public IObservable<string> Error { get { throw new NotSupportedException(); } }
-            public IObservable<RuntimeEvent> RuntimeEvents { get { throw new NotSupportedException(); } }
-            public void Dispose() { }
-        }
-
         [Fact]
         public void EvalPrintsTheFormulaResultAndAMalformedLineIsRefused()
         {
             var output = new Lines();
-            var context = new InspectorCommandContext { Inspector = new CalculatorInspector(), Output = output };
+            var context = new InspectorCommandContext { Inspector = Fake<IFormsetInspector>.With(("Evaluate", a => new Calculator().EvaluateFormula((string)a[0]).Variant)), Output = output };
 
             // Words left after the formula are joined onto it, so "=1+2" "*3" is one formula.
             OptParser.ExecuteCommand(new[] { "eval", "=1+2", "*3" }, c => c.Context = context);

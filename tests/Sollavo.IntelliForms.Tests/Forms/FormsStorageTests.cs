@@ -32,19 +32,22 @@ namespace Sollavo.IntelliForms.Tests.Forms
             Directory.Delete(Path.GetDirectoryName(_clients), true);
         }
 
-        private IClientRepository ClientRepository()
+        /// <summary>
+        /// The client repository over the given Clients folder, as RepositoryResolver.GetClientRepository builds it.
+        /// </summary>
+        internal static IClientRepository ClientRepository(string clients)
         {
-            return new FolderBasedClientRepository(_clients,
-                new FileSystemObservableWatcher(_clients, "*", NotifyFilters.DirectoryName, null),
-                new FileSystemObservableWatcher(_clients, "*.ifform", NotifyFilters.FileName | NotifyFilters.LastWrite, "ifform"),
-                new FileSystemObservableWatcher(_clients, "*.iflock", NotifyFilters.FileName | NotifyFilters.LastWrite, null),
+            return new FolderBasedClientRepository(clients,
+                new FileSystemObservableWatcher(clients, "*", NotifyFilters.DirectoryName, null),
+                new FileSystemObservableWatcher(clients, "*.ifform", NotifyFilters.FileName | NotifyFilters.LastWrite, "ifform"),
+                new FileSystemObservableWatcher(clients, "*.iflock", NotifyFilters.FileName | NotifyFilters.LastWrite, null),
                 "ifform", new JsonMetadataSerializer(), formId => new FormDescriptor(formId));
         }
 
         [Fact]
         public void ClientsYearIsSavedListedOpenedAndDeleted()
         {
-            using (var clients = ClientRepository())
+            using (var clients = ClientRepository(_clients))
             {
                 var forms = clients.Items.GetOrCreateItemAsync("Smith").Result.Item2;
                 var descriptor = new FormDescriptor("2024");
@@ -53,7 +56,7 @@ namespace Sollavo.IntelliForms.Tests.Forms
                 forms.Items.GetOrCreateItemAsync("2024").Result.Item2.UpdateAsync(descriptor).Wait();
             }
 
-            using (var clients = ClientRepository())
+            using (var clients = ClientRepository(_clients))
             {
                 Assert.Equal(new[] { "Smith" }, clients.Descriptors.Select(c => c.Id));
                 var forms = clients.Items.GetItemAsync("Smith").Result;
@@ -72,7 +75,7 @@ namespace Sollavo.IntelliForms.Tests.Forms
         [Fact]
         public void YearLockIsRefusedWhileHeldAndFreedWhenReleased()
         {
-            using (var clients = ClientRepository())
+            using (var clients = ClientRepository(_clients))
             {
                 var forms = clients.Items.GetOrCreateItemAsync("Smith").Result.Item2;
 

@@ -14,6 +14,7 @@ using Sollavo.IntelliForms.Infrastructure;
 using Sollavo.IntelliForms.Infrastructure.Interfaces;
 using Sollavo.IntelliForms.Forms.Storage;
 using Sollavo.IntelliForms.Infrastructure.Storage;
+using Sollavo.IntelliForms.Tests.Forms;
 using Sollavo.Intelliforms.ClientForms.UI;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Xunit;
@@ -62,21 +63,12 @@ namespace Sollavo.IntelliForms.Tests.Managers
             Directory.Delete(_clients, true);
         }
 
-        private IClientRepository ClientRepository()
-        {
-            return new FolderBasedClientRepository(_clients,
-                new FileSystemObservableWatcher(_clients, "*", NotifyFilters.DirectoryName, null),
-                new FileSystemObservableWatcher(_clients, "*.ifform", NotifyFilters.FileName | NotifyFilters.LastWrite, "ifform"),
-                new FileSystemObservableWatcher(_clients, "*.iflock", NotifyFilters.FileName | NotifyFilters.LastWrite, null),
-                "ifform", new JsonMetadataSerializer(), formId => new FormDescriptor(formId));
-        }
-
         [Fact]
         public void ClientIsRenamedAndAnUnchangedNameLeavesIt()
         {
             Directory.CreateDirectory(Path.Combine(_clients, "Smith"));
             File.WriteAllText(Path.Combine(_clients, "Smith", "2024.ifform"), "{}");
-            using (var clients = ClientRepository())
+            using (var clients = FormsStorageTests.ClientRepository(_clients))
             {
                 var client = new EditableClient(clients.Descriptors.Single().Id, clients, null, new DirectExecuter());
 
@@ -97,7 +89,7 @@ namespace Sollavo.IntelliForms.Tests.Managers
         [Fact]
         public async Task MarkedFormsAreDeletedButAFormOfAnOpenYearCannotBeSelected()
         {
-            using (var clients = ClientRepository())
+            using (var clients = FormsStorageTests.ClientRepository(_clients))
             {
                 var forms = clients.Items.GetOrCreateItemAsync("Smith").Result.Item2;
                 foreach (var year in new[] { 2023, 2024 })
@@ -129,7 +121,7 @@ namespace Sollavo.IntelliForms.Tests.Managers
         [Fact]
         public async Task AnotherUsersLockFileIsRemovedAndOwnLockIsKnownAsMine()
         {
-            using (var clients = ClientRepository())
+            using (var clients = FormsStorageTests.ClientRepository(_clients))
             {
                 var forms = clients.Items.GetOrCreateItemAsync("Smith").Result.Item2;
                 File.WriteAllText(Path.Combine(_clients, "Smith", "2024." + RepositoryResolver.LockExtension),

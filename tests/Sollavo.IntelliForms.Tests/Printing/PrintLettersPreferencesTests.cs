@@ -14,17 +14,11 @@ namespace Sollavo.IntelliForms.Tests.Printing
     /// </summary>
     public class PrintLettersPreferencesTests
     {
-        private class NoStorage : IPreferencesStorage
-        {
-            public void Save(IEnumerable<IMetadataValue> metadata) { }
-            public bool Load(IMetadata metadata) { return false; }
-        }
-
         [Fact]
         public void AnEmptyPreferenceTakesTheFilingLettersAndEachCheckboxWritesItsOwnLetter()
         {
             var metadata = new DictionaryMetadataWithDefault(key => Variant.Empty);
-            var model = new PrintLettersPreferencesViewModel(new PreferenceRepository(new NoStorage(), metadata));
+            var model = new PrintLettersPreferencesViewModel(new PreferenceRepository(null, metadata));
             var item = new PreferenceItem(metadata, UserPrintingPreferences.PrintLettersOptions, null);
 
             model.Preference = item;

@@ -3,12 +3,12 @@ extern alias Runtime;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
 using Sollavo.IntelliForms.Forms.Storage;
 using Sollavo.IntelliForms.ProfileImports;
 using Sollavo.IntelliForms.Profiles.Interfaces;
+using Sollavo.IntelliForms.Tests.Research;
 using Runtime::Sollavo.Runtime.Calculation.Values;
 using Runtime::Sollavo.Runtime.Structure.Forms;
 using Xunit;
@@ -17,50 +17,23 @@ namespace Sollavo.IntelliForms.Tests.ProfileImports
 {
     /// <summary>
     /// Job 4 of issue 15 (the export half): 020's ProfileExporter writes a profile type's CSV, one
-    /// row per profile, cells in the header's order. The profiles' forms stand in through proxies
+    /// row per profile, cells in the header's order. The profiles' forms stand in through fakes
     /// that answer GetCellByName and Value only.
     /// </summary>
     public class ProfileExportTests
     {
-        public class CellProxy : DispatchProxy
-        {
-            public string Text;
-
-            protected override object Invoke(MethodInfo method, object[] args)
-            {
-                if (method.Name == "get_Value")
-                    return (RuntimeValue)Text;
-                throw new NotSupportedException(method.Name);
-            }
-        }
-
-        public class FormProxy : DispatchProxy
-        {
-            public Dictionary<string, string> Cells;
-
-            protected override object Invoke(MethodInfo method, object[] args)
-            {
-                if (method.Name != "GetCellByName")
-                    throw new NotSupportedException(method.Name);
-                if (!Cells.TryGetValue((string)args[0], out var text))
-                    return null;
-                var cell = DispatchProxy.Create<ICell, CellProxy>();
-                ((CellProxy)(object)cell).Text = text;
-                return cell;
-            }
-        }
+        private static ICell Cell(string text) => Fake<ICell>.With(("get_Value", a => (RuntimeValue)text));
 
         private class Loader : IProfileFormLoader
         {
             public Task<IForm> GetProfileFormFromDescriptor(IFormDescriptor descriptor)
             {
-                var form = DispatchProxy.Create<IForm, FormProxy>();
-                ((FormProxy)(object)form).Cells = new Dictionary<string, string>
+                var cells = new Dictionary<string, string>
                 {
                     { "IndFFName", descriptor.Id },
                     { "IndFLName", "Lee, Jr." }
                 };
-                return Task.FromResult(form);
+                return Task.FromResult(Fake<IForm>.With(("GetCellByName", a => cells.TryGetValue((string)a[0], out var text) ? Cell(text) : null)));
             }
         }
 

@@ -10,6 +10,7 @@ using Sollavo.IntelliForms.Infrastructure.Interfaces.Processors;
 using Sollavo.IntelliForms.Infrastructure.Storage;
 using Sollavo.IntelliForms.TaxManager;
 using Sollavo.IntelliForms.Tests.Research;
+using Sollavo.IntelliForms.Tests.Forms;
 using Xunit;
 
 namespace Sollavo.IntelliForms.Tests.TaxManager
@@ -33,19 +34,10 @@ namespace Sollavo.IntelliForms.Tests.TaxManager
             Directory.Delete(Path.GetDirectoryName(_clients), true);
         }
 
-        private IClientRepository ClientRepository()
-        {
-            return new FolderBasedClientRepository(_clients,
-                new FileSystemObservableWatcher(_clients, "*", NotifyFilters.DirectoryName, null),
-                new FileSystemObservableWatcher(_clients, "*.ifform", NotifyFilters.FileName | NotifyFilters.LastWrite, "ifform"),
-                new FileSystemObservableWatcher(_clients, "*.iflock", NotifyFilters.FileName | NotifyFilters.LastWrite, null),
-                "ifform", new JsonMetadataSerializer(), formId => new FormDescriptor(formId));
-        }
-
         [Fact]
         public async Task OpeningTakesTheYearLockWhichRefusesASecondOpenUntilReleased()
         {
-            using (var clients = ClientRepository())
+            using (var clients = FormsStorageTests.ClientRepository(_clients))
             {
                 var forms = clients.Items.GetOrCreateItemAsync("Smith").Result.Item2;
                 IClientOpeningProcessor processor = new LockClientYearWhenOpening(

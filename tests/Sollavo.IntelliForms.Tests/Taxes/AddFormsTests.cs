@@ -40,7 +40,7 @@ namespace Sollavo.IntelliForms.Tests.Taxes
         /// forms manifest it names in Manifests; the master repository and manifest server know
         /// each other, as IntelliFormsComposition makes them.
         /// </summary>
-        private AddFormsManager Manager(out FileBasedFormMasterRepository masters, params string[] installed)
+        private AddFormsManager Manager(out IFormMasterRepository masters, params string[] installed)
         {
             var latest = Path.Combine(_root, "Assets", "2023", "Masters", "Latest");
             Directory.CreateDirectory(latest);
@@ -59,10 +59,8 @@ namespace Sollavo.IntelliForms.Tests.Taxes
 
             var accessor = new FileDataAccessor(_root);
             accessor.RegisterSerializer(new BinaryDataSerializer());
-            masters = new FileBasedFormMasterRepository(Path.Combine(_root, "Assets", "2023", "Masters"));
             var manifestServer = new ManifestServer("2023", "IF.mft", accessor, new LocalManifestChangeMonitor());
-            manifestServer.MasterRepository = masters;
-            masters.ManifestServer = manifestServer;
+            masters = AppFormMasterRepository.CreateFileBasedRepo(Path.Combine(_root, "Assets", "2023", "Masters"), manifestServer);
             var repository = masters;
             var years = new FileBasedMultiYearFormMasterRepository(_root, new[] { 2023 },
                 year => Tuple.Create<IFormMasterRepository, IManifestServer>(repository, manifestServer));

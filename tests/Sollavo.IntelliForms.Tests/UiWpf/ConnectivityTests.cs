@@ -9,7 +9,6 @@ namespace Sollavo.IntelliForms.Tests.UiWpf
     /// The connectivity check opens the address of its ConnectivityUrl setting, which points at
     /// this machine (127.0.0.1); the test serves or leaves that address.
     /// </summary>
-    [Collection("ConnectivityUrl")]
     public class ConnectivityTests
     {
         [Fact]

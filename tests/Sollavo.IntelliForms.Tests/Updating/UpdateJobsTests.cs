@@ -11,6 +11,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Sollavo.Brasaren.Updating;
 using Sollavo.Core.Data.Accessor;
+using Sollavo.IntelliForms.Tests.Modules;
 using Sollavo.Runtime.Download;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.Structure.Forms.Masters.Storage;
@@ -23,17 +24,8 @@ namespace Sollavo.IntelliForms.Tests.Updating
     /// The update server is an outside server: a listener on 127.0.0.1 serves its files from a
     /// folder, and the server list the facilitator reads points at it.
     /// </summary>
-    [Collection("ConnectivityUrl")]
     public class UpdateJobsTests : IDisposable
     {
-        class LocalServerInfo : IServerInfo
-        {
-            readonly string _server;
-            public LocalServerInfo(string server) { _server = server; }
-            public IEnumerable<string> Servers(string year) { return new[] { _server }; }
-            public string Server(string year, string type) { return _server; }
-        }
-
         readonly HttpListener _listener = new HttpListener();
         readonly string _server;
         readonly string _serverFolder = Path.Combine(Path.GetTempPath(), "upd-srv-" + Guid.NewGuid().ToString("N"));
@@ -41,11 +33,7 @@ namespace Sollavo.IntelliForms.Tests.Updating
 
         public UpdateJobsTests()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            _server = "http://127.0.0.1:" + port + "/";
+            _server = "http://127.0.0.1:" + ClosedPort() + "/";
             _listener.Prefixes.Add(_server);
             _listener.Start();
             Task.Run(Serve);
@@ -126,7 +114,7 @@ namespace Sollavo.IntelliForms.Tests.Updating
             Directory.CreateDirectory(_local);
             File.WriteAllText(serverList, "Year,Server,ServerType\r\n2023," + server + ",Forms\r\n");
             return new UpdateFacilitator("2023", "IF.mft", Assets, serverList, accessor, monitor,
-                                         new FileBasedProgramUpdater(new LocalServerInfo(server), "2023", Path.Combine(Assets, "2023", "Program")),
+                                         new FileBasedProgramUpdater(new ServerList(server), "2023", Path.Combine(Assets, "2023", "Program")),
                                          new FileBasedUpdateLogManager(UpdateLogs));
         }
 

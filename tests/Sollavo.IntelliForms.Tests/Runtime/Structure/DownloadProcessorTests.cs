@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using Sollavo.IntelliForms.Tests.Modules;
 using Sollavo.Runtime.Download;
 using Xunit;
 
@@ -17,14 +18,6 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Structure
     /// </summary>
     public class DownloadProcessorTests : IDisposable
     {
-        class LocalServerInfo : IServerInfo
-        {
-            readonly string _server;
-            public LocalServerInfo(string server) { _server = server; }
-            public IEnumerable<string> Servers(string year) { return new[] { _server }; }
-            public string Server(string year, string type) { return _server; }
-        }
-
         static readonly byte[] Content = Encoding.UTF8.GetBytes("forms manifest 2023");
         readonly HttpListener _listener = new HttpListener();
         readonly string _server;
@@ -73,7 +66,7 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Structure
             var found = new DownloadItem("2023/manifest.txt", Path.Combine(_folder, "manifest.txt"), DownloadCheckType.None);
             var missing = new DownloadItem("2023/absent.txt", Path.Combine(_folder, "absent.txt"), 0);
 
-            new DownloadProcessor(new LocalServerInfo(_server), "2023").DownloadAll(new[] { found, missing }, CancellationToken.None);
+            new DownloadProcessor(new ServerList(_server), "2023").DownloadAll(new[] { found, missing }, CancellationToken.None);
 
             Assert.Equal(DownloadResult.Success, found.Result);
             Assert.Equal(Content, File.ReadAllBytes(found.LocalItem));
@@ -86,7 +79,7 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Structure
         {
             var item = new DownloadItem(_server + "2023/manifest.txt", Path.Combine(_folder, "manifest.txt"), 12345u);
 
-            new DownloadProcessor(new LocalServerInfo(_server), "2023").DownloadItemDirect(item);
+            new DownloadProcessor(new ServerList(_server), "2023").DownloadItemDirect(item);
 
             Assert.Equal(DownloadResult.BadChecksum, item.Result);
         }
