@@ -10,6 +10,7 @@ using Sollavo.Brasaren.Updating.Server;
 using Sollavo.Brasaren.Updating.Server.Storage.Csv;
 using Sollavo.Core.Data.Accessor;
 using Sollavo.Core.Storage;
+using Sollavo.Runtime;
 using Sollavo.Runtime.Download;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.Structure.Forms.Masters.Storage;
@@ -30,8 +31,6 @@ namespace Sollavo.Brasaren.Updating
     /// </summary>
     public class UpdateFacilitator : IDisposable
     {
-        private const string FormsRecordType = "FRMFT";
-
         private readonly string _appId;
         private readonly string _appManifestFileName;
         private readonly string _root;
@@ -195,7 +194,7 @@ namespace Sollavo.Brasaren.Updating
             }
 
             var version = 0;
-            foreach (var file in Directory.GetFiles(latest, $"{masterName}.*.*.*{RuntimeExtension}"))
+            foreach (var file in Directory.GetFiles(latest, $"{masterName}.*.*.*{RuntimeConstants.MasterFileExtension}"))
             {
                 if (StorageFormMasterIdParser.Default.TryParse(Path.GetFileNameWithoutExtension(file), out var id)
                     && id.Name == masterName && id.Version.GetValueOrDefault() > version)
@@ -205,8 +204,6 @@ namespace Sollavo.Brasaren.Updating
             }
             return version;
         }
-
-        private const string RuntimeExtension = ".sfsfmz";
 
         #endregion
 
@@ -284,7 +281,7 @@ namespace Sollavo.Brasaren.Updating
             IStoredItemDescriptor formsRecord;
             using (var repository = CsvAppManifestRepository.FromBytes(appManifestBytes))
             {
-                formsRecord = repository.GetRecord(FormsRecordType, _appId);
+                formsRecord = repository.GetRecord(AppManifestRecords.Forms, _appId);
             }
             if (formsRecord == null)
             {
@@ -405,12 +402,12 @@ namespace Sollavo.Brasaren.Updating
                 if (info.UpdateFileType == UpdateFileType.Form)
                 {
                     var id = FormMasterId.Create(year, info.MasterName, null, info.Version);
-                    target = Path.Combine(MastersPath, "Latest", StorageFormMasterIdFormatter.Default.Format(id) + RuntimeExtension);
+                    target = Path.Combine(MastersPath, "Latest", StorageFormMasterIdFormatter.Default.Format(id) + RuntimeConstants.MasterFileExtension);
                 }
                 else
                 {
                     target = Path.Combine(MastersPath, "Patches", info.MasterName.Substring(0, 1), info.MasterName,
-                                          $"{info.MasterName}.{year}.0.{info.PatchFromVersion}.{info.PatchToVersion}.sfspmz");
+                                          $"{info.MasterName}.{year}.0.{info.PatchFromVersion}.{info.PatchToVersion}{RuntimeConstants.PatchFileExtension}");
                 }
 
                 Directory.CreateDirectory(Path.GetDirectoryName(target));
