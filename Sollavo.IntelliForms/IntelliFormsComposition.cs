@@ -11,7 +11,6 @@ using Gibraltar.Agent;
 using Microsoft.Mef.CommonServiceLocator;
 using Prism.Events;
 using Sollavo.Brasaren.Updating.Server;
-using Sollavo.Brasaren.Updating.Server.Storage.Csv;
 using Sollavo.Core.Authorization;
 using Sollavo.Core.Data.Accessor;
 using Sollavo.Core.Framework;
@@ -114,8 +113,9 @@ namespace Sollavo.IntelliForms
             Unity.RegisterType<IUserProfilesConfiguration, UserProfilesConfiguration>(new ContainerControlledLifetimeManager());
             Unity.RegisterType<IPreferenceRepository, PreferencesRepository>(new ContainerControlledLifetimeManager());
             // The preferences are kept beside devMode.prefs, in the machine's configuration folder.
+            var configurationRoot = PathProvider.GetRoot(PathClassifications.CommonConfigurationData).FullName;
             Unity.RegisterInstance<IPreferencesStorage>(new FileBasedPreferencesStorage(
-                Path.Combine(PathProvider.GetRoot(PathClassifications.CommonConfigurationData).FullName, "IntelliForms.prefs")));
+                Path.Combine(configurationRoot, "IntelliForms.prefs")));
             Unity.RegisterType<IProfileFormResolver, ProfileFormResolver>(new ContainerControlledLifetimeManager());
             Unity.RegisterType<ITopLevelRegionManager, TopLevelRegionManager>(new ContainerControlledLifetimeManager());
             Unity.RegisterType<IAccessVerifier, AccessVerifier>(new ContainerControlledLifetimeManager());
@@ -124,7 +124,7 @@ namespace Sollavo.IntelliForms
             // the product table, which ships empty) covers its agency. The installed programs are
             // in the application's preferences, which activation writes.
             Unity.RegisterInstance(new Sollavo.Core.Preferences.PreferenceRepository(new FilePreferencesStorage(
-                Path.Combine(PathProvider.GetRoot(PathClassifications.CommonConfigurationData).FullName, "Sollavo.prefs"))));
+                Path.Combine(configurationRoot, "Sollavo.prefs"))));
             Unity.RegisterInstance(new ProductCodeLookup());
             Unity.RegisterType<IFormAuthorizer, FormAuthorizer>(new ContainerControlledLifetimeManager());
 
@@ -159,13 +159,9 @@ namespace Sollavo.IntelliForms
             // The update servers' list (CSV: Year, Server, ServerType) in the program's data folder,
             // where an installation puts it: the Update plugin reads it by its path, and IServerInfo
             // (006's ServerInfoAdapter) answers from it, read when first asked for.
-            var serverInfoPath = Path.Combine(PathProvider.GetRoot(PathClassifications.Application).FullName, "ServerInfo.csv");
+            var serverInfoPath = Path.Combine(dataRoot, "ServerInfo.csv");
             Unity.RegisterInstance<IServerInfoPathProvider>(new ServerInfoPathProvider(serverInfoPath));
-            Unity.RegisterFactory<IServerInfo>(c =>
-            {
-                using (var reader = new StreamReader(new FileStream(serverInfoPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-                    return new ServerInfoAdapter(new CsvServerInfoRepository(new StringReader(reader.ReadToEnd())));
-            }, new ContainerControlledLifetimeManager());
+            Unity.RegisterFactory<IServerInfo>(c => ServerInfoAdapter.FromFile(serverInfoPath), new ContainerControlledLifetimeManager());
         }
 
         /// <summary>

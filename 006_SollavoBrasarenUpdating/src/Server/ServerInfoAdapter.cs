@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Sollavo.Brasaren.Updating.Server.Storage.Csv;
 using Sollavo.Core.Storage;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Download;
@@ -42,6 +44,18 @@ namespace Sollavo.Brasaren.Updating.Server
                             string.Equals(d.Metadata.GetValue(ServerInfoMetadata.ServerType).AsString, type, StringComparison.OrdinalIgnoreCase))
                 .Select(d => d.Metadata.GetValue(ServerInfoMetadata.Server).AsString)
                 .FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The adapter over the server list in the CSV file at the path, read whole while others
+        /// may have it open.
+        /// </summary>
+        public static ServerInfoAdapter FromFile(string path)
+        {
+            using (var reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+            {
+                return new ServerInfoAdapter(new CsvServerInfoRepository(new StringReader(reader.ReadToEnd())));
+            }
         }
     }
 }
