@@ -7,7 +7,6 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using Sollavo.Brasaren.Updating.Server;
-using Sollavo.Brasaren.Updating.Server.Storage.Csv;
 using Sollavo.Core.Data.Accessor;
 using Sollavo.Core.Storage;
 using Sollavo.Runtime;
@@ -53,7 +52,7 @@ namespace Sollavo.Brasaren.Updating
             _manifestMonitor = manifestMonitor;
             _programUpdater = programUpdater;
             _updateLogManager = updateLogManager;
-            _serverInfo = new Lazy<IServerInfo>(ReadServerInfo);
+            _serverInfo = new Lazy<IServerInfo>(() => ServerInfoAdapter.FromFile(_serverInfoPath));
             FormsManifestValidator = new FormsManifestValidator();
         }
 
@@ -89,15 +88,6 @@ namespace Sollavo.Brasaren.Updating
         /// Where the app manifest updater and the manifest server keep the year's manifests.
         /// </summary>
         private string ManifestsPath => $"Assets/{_appId}/Manifests";
-
-        private IServerInfo ReadServerInfo()
-        {
-            using (var reader = new StreamReader(new FileStream(_serverInfoPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-            {
-                var repository = new CsvServerInfoRepository(new StringReader(reader.ReadToEnd()));
-                return new ServerInfoAdapter(repository);
-            }
-        }
 
         #region Forms needing update
 
@@ -162,8 +152,7 @@ namespace Sollavo.Brasaren.Updating
                 return null;
             }
 
-            var version = manifestInfo.Metadata[AppManifestMetadata.Version].AsInt32;
-            var fileName = manifestInfo.Metadata[AppManifestMetadata.ServerFileName].AsString + ".full." + version.ToString("00000");
+            var fileName = FormsManifestFileName(manifestInfo);
             var data = _accessor.Load<UnversionedBinaryData>(Path.Combine(ManifestsPath, fileName));
             if (data == null || data.Bytes == null)
             {
@@ -180,6 +169,15 @@ namespace Sollavo.Brasaren.Updating
             {
                 return repository.Descriptors.ToList();
             }
+        }
+
+        /// <summary>
+        /// The name under which the forms manifest of the app record is stored in the manifests folder.
+        /// </summary>
+        private static string FormsManifestFileName(IStoredItemDescriptor manifestInfo)
+        {
+            return manifestInfo.Metadata[AppManifestMetadata.ServerFileName].AsString + ".full."
+                   + manifestInfo.Metadata[AppManifestMetadata.Version].AsInt32.ToString("00000");
         }
 
         /// <summary>
@@ -289,8 +287,7 @@ namespace Sollavo.Brasaren.Updating
                 return;
             }
 
-            var formsManifestStored = _accessor.Load<UnversionedBinaryData>(Path.Combine(ManifestsPath, formsRecord.Metadata[AppManifestMetadata.ServerFileName].AsString
-                                                                             + ".full." + formsRecord.Metadata[AppManifestMetadata.Version].AsInt32.ToString("00000"))) != null;
+            var formsManifestStored = _accessor.Load<UnversionedBinaryData>(Path.Combine(ManifestsPath, FormsManifestFileName(formsRecord))) != null;
             if (appUpdater.IsNewerManifestAvailable(formsRecord) || !formsManifestStored)
             {
                 var manifestResult = new FormsManifestUpdater(_serverInfo.Value, _appId, ManifestsPath, _accessor).GetLatest(formsRecord, cancellationToken);
