@@ -211,5 +211,17 @@ namespace Sollavo.IntelliForms.BaseModels
         {
             _disposables.Dispose();
         }
+
+        /// <summary>
+        /// The views' input bindings: one key binding for each plugin command in
+        /// <see cref="KeyBindings"/> that has a command and a shortcut key.
+        /// </summary>
+        public IEnumerable<InputBinding> CreateInputBindings()
+        {
+            return KeyBindings
+                .Where(c => c.Command != null && c.ShortcutKey != null)
+                .Select(c => new KeyBinding(c.Command, c.ShortcutKey) { CommandParameter = c.CommandParameter })
+                .ToList();
+        }
     }
 }

@@ -42,11 +42,7 @@ namespace Sollavo.Intelliforms.ClientForms.UI
 
         ITopLevelManagerViewModel ITopLevelManager.ViewModel => ViewModel;
 
-        IEnumerable<InputBinding> ITopLevelManager.InputBindings =>
-            ViewModel.KeyBindings
-                .Where(c => c.Command != null && c.ShortcutKey != null)
-                .Select(c => new KeyBinding(c.Command, c.ShortcutKey) { CommandParameter = c.CommandParameter })
-                .ToList();
+        IEnumerable<InputBinding> ITopLevelManager.InputBindings => ViewModel.CreateInputBindings();
 
         #endregion
 

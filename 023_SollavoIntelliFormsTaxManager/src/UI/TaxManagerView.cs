@@ -70,11 +70,7 @@ namespace Sollavo.IntelliForms.TaxManager.UI
 
         ITopLevelManagerViewModel ITopLevelManager.ViewModel => ViewModel;
 
-        IEnumerable<InputBinding> ITopLevelManager.InputBindings =>
-            ViewModel.KeyBindings
-                .Where(c => c.Command != null && c.ShortcutKey != null)
-                .Select(c => new KeyBinding(c.Command, c.ShortcutKey) { CommandParameter = c.CommandParameter })
-                .ToList();
+        IEnumerable<InputBinding> ITopLevelManager.InputBindings => ViewModel.CreateInputBindings();
 
         #endregion
 
