@@ -36,14 +36,12 @@ namespace Sollavo.IntelliForms.Forms
 
         /// <summary>
         /// The latest installed masters of the formset's years (every year when the formset holds
-        /// no form) that can be added, less those the formset holds and that may not be duplicated.
+        /// no form) that can be added, less those the formset holds and that may not be duplicated
+        /// (nonDuplicatableForms, their master names). The caller has loaded the properties map.
         /// </summary>
-        private IEnumerable<IFormMasterDescriptor> GetAddableFormMasterDescriptors(IFormset formset)
+        private IEnumerable<IFormMasterDescriptor> GetAddableFormMasterDescriptors(IFormset formset, List<string> nonDuplicatableForms)
         {
-            EnsureFormPropertiesMapIsLoaded();
-
             var years = formset.Forms.Select(f => f.MasterId.Year).Distinct().ToList();
-            var nonDuplicatableForms = formset.Forms.Where(f => !f.CanDuplicate(false)).Select(f => Path.GetFileNameWithoutExtension(f.MasterName)).ToList();
 
             var candidates = _repository.Descriptors.AsEnumerable()
                 .Where(d => years.Count == 0 || years.Contains(d.Id.Year))

@@ -384,7 +384,7 @@ namespace Sollavo.IntelliForms.Forms
             // Installed descriptors are grouped per name and year, and only the highest version in
             // each group is kept. Single() throws if that group still holds more than one distinct
             // descriptor at the top version.
-            var sortedNames = installedDescriptors.GroupBy(d => d.Id.Name + ";" + d.Id.Year).Select(g => g.Where(d => d.Id.Version == g.Max(m => m.Id.Version)).Distinct().Single()).OrderBy(x => x.Id.Name);
+            var sortedNames = installedDescriptors.GroupBy(d => d.Id.Name + ";" + d.Id.Year).Select(g => { var topVersion = g.Max(m => m.Id.Version); return g.Where(d => d.Id.Version == topVersion).Distinct().Single(); }).OrderBy(x => x.Id.Name);
 
             // The key has the form "name;year", for example "1040;2023", and maps to the installed
             // version, with a null version stored as 0. An available descriptor with the same name
@@ -415,7 +415,7 @@ namespace Sollavo.IntelliForms.Forms
             // matched against descriptor master names.
             var nonDuplicatableForms = formset.Forms.Where(f => !f.CanDuplicate(false)).Select(f => Path.GetFileNameWithoutExtension(f.MasterName)).ToList();
 
-            return GetAddableFormMasterDescriptors(formset).Select(x => MasterToTaxFormDescriptor(x, nonDuplicatableForms));
+            return GetAddableFormMasterDescriptors(formset, nonDuplicatableForms).Select(x => MasterToTaxFormDescriptor(x, nonDuplicatableForms));
         }
 
         private IFormMasterDescriptor GetDescriptor(FormMasterId id)
