@@ -8,8 +8,7 @@ namespace Sollavo.UI.Wpf.Extensions
         public static void ClearAndAddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
         {
             collection.Clear();
-            foreach (var item in items)
-                collection.Add(item);
+            collection.AddRange(items);
         }
     }
 }

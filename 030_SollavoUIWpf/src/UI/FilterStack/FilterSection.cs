@@ -47,14 +47,25 @@ namespace Sollavo.UI.Wpf.UI.FilterStack
 
         public bool Filter(object item)
         {
-            var active = _filters.Where(f => f.IsEnabled && f.IsActive).ToList();
-            return active.Count == 0 || active.Any(f => f.Filter(item));
+            var anyActive = false;
+            foreach (var filter in _filters.Where(f => f.IsEnabled && f.IsActive))
+            {
+                if (filter.Filter(item))
+                    return true;
+                anyActive = true;
+            }
+            return !anyActive;
         }
 
         protected virtual void RefreshVisibleFilters()
         {
-            VisibleFilters.ClearAndAddRange(_filters.Where(f => f.IsEnabled));
+            TakeVisibleFilters();
             OnFilterChanged(FilterChangeSource.AffectsVisibleFilters);
+        }
+
+        private void TakeVisibleFilters()
+        {
+            VisibleFilters.ClearAndAddRange(_filters.Where(f => f.IsEnabled));
         }
 
         protected void OnFilterChanged(FilterChangeSource source)
@@ -70,7 +81,7 @@ namespace Sollavo.UI.Wpf.UI.FilterStack
             if (e.NewItems != null)
                 foreach (IFilter filter in e.NewItems)
                     filter.FilterChanged += OnChildFilterChanged;
-            VisibleFilters.ClearAndAddRange(_filters.Where(f => f.IsEnabled));
+            TakeVisibleFilters();
             OnFilterChanged(FilterChangeSource.Filter);
         }
 
