@@ -7,9 +7,9 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using Sollavo.Brasaren.Updating.Server;
-using Sollavo.Brasaren.Updating.Server.Storage.Csv;
 using Sollavo.Core.Data.Accessor;
 using Sollavo.Core.Storage;
+using Sollavo.Runtime;
 using Sollavo.Runtime.Download;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.Structure.Forms.Masters.Storage;
@@ -30,8 +30,6 @@ namespace Sollavo.Brasaren.Updating
     /// </summary>
     public class UpdateFacilitator : IDisposable
     {
-        private const string FormsRecordType = "FRMFT";
-
         private readonly string _appId;
         private readonly string _appManifestFileName;
         private readonly string _root;
@@ -54,7 +52,7 @@ namespace Sollavo.Brasaren.Updating
             _manifestMonitor = manifestMonitor;
             _programUpdater = programUpdater;
             _updateLogManager = updateLogManager;
-            _serverInfo = new Lazy<IServerInfo>(ReadServerInfo);
+            _serverInfo = new Lazy<IServerInfo>(() => ServerInfoAdapter.FromFile(_serverInfoPath));
             FormsManifestValidator = new FormsManifestValidator();
         }
 
@@ -90,15 +88,6 @@ namespace Sollavo.Brasaren.Updating
         /// Where the app manifest updater and the manifest server keep the year's manifests.
         /// </summary>
         private string ManifestsPath => $"Assets/{_appId}/Manifests";
-
-        private IServerInfo ReadServerInfo()
-        {
-            using (var reader = new StreamReader(new FileStream(_serverInfoPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-            {
-                var repository = new CsvServerInfoRepository(new StringReader(reader.ReadToEnd()));
-                return new ServerInfoAdapter(repository);
-            }
-        }
 
         #region Forms needing update
 
@@ -163,8 +152,7 @@ namespace Sollavo.Brasaren.Updating
                 return null;
             }
 
-            var version = manifestInfo.Metadata[AppManifestMetadata.Version].AsInt32;
-            var fileName = manifestInfo.Metadata[AppManifestMetadata.ServerFileName].AsString + ".full." + version.ToString("00000");
+            var fileName = FormsManifestFileName(manifestInfo);
             var data = _accessor.Load<UnversionedBinaryData>(Path.Combine(ManifestsPath, fileName));
             if (data == null || data.Bytes == null)
             {
@@ -184,6 +172,15 @@ namespace Sollavo.Brasaren.Updating
         }
 
         /// <summary>
+        /// The name under which the forms manifest of the app record is stored in the manifests folder.
+        /// </summary>
+        private static string FormsManifestFileName(IStoredItemDescriptor manifestInfo)
+        {
+            return manifestInfo.Metadata[AppManifestMetadata.ServerFileName].AsString + ".full."
+                   + manifestInfo.Metadata[AppManifestMetadata.Version].AsInt32.ToString("00000");
+        }
+
+        /// <summary>
         /// The highest version of the master in the Latest folder, 0 when there is none.
         /// </summary>
         private int LocalVersion(string masterName)
@@ -195,7 +192,7 @@ namespace Sollavo.Brasaren.Updating
             }
 
             var version = 0;
-            foreach (var file in Directory.GetFiles(latest, $"{masterName}.*.*.*{RuntimeExtension}"))
+            foreach (var file in Directory.GetFiles(latest, $"{masterName}.*.*.*{RuntimeConstants.MasterFileExtension}"))
             {
                 if (StorageFormMasterIdParser.Default.TryParse(Path.GetFileNameWithoutExtension(file), out var id)
                     && id.Name == masterName && id.Version.GetValueOrDefault() > version)
@@ -205,8 +202,6 @@ namespace Sollavo.Brasaren.Updating
             }
             return version;
         }
-
-        private const string RuntimeExtension = ".sfsfmz";
 
         #endregion
 
@@ -284,7 +279,7 @@ namespace Sollavo.Brasaren.Updating
             IStoredItemDescriptor formsRecord;
             using (var repository = CsvAppManifestRepository.FromBytes(appManifestBytes))
             {
-                formsRecord = repository.GetRecord(FormsRecordType, _appId);
+                formsRecord = repository.GetRecord(AppManifestRecords.Forms, _appId);
             }
             if (formsRecord == null)
             {
@@ -292,8 +287,7 @@ namespace Sollavo.Brasaren.Updating
                 return;
             }
 
-            var formsManifestStored = _accessor.Load<UnversionedBinaryData>(Path.Combine(ManifestsPath, formsRecord.Metadata[AppManifestMetadata.ServerFileName].AsString
-                                                                             + ".full." + formsRecord.Metadata[AppManifestMetadata.Version].AsInt32.ToString("00000"))) != null;
+            var formsManifestStored = _accessor.Load<UnversionedBinaryData>(Path.Combine(ManifestsPath, FormsManifestFileName(formsRecord))) != null;
             if (appUpdater.IsNewerManifestAvailable(formsRecord) || !formsManifestStored)
             {
                 var manifestResult = new FormsManifestUpdater(_serverInfo.Value, _appId, ManifestsPath, _accessor).GetLatest(formsRecord, cancellationToken);
@@ -405,12 +399,12 @@ namespace Sollavo.Brasaren.Updating
                 if (info.UpdateFileType == UpdateFileType.Form)
                 {
                     var id = FormMasterId.Create(year, info.MasterName, null, info.Version);
-                    target = Path.Combine(MastersPath, "Latest", StorageFormMasterIdFormatter.Default.Format(id) + RuntimeExtension);
+                    target = Path.Combine(MastersPath, "Latest", StorageFormMasterIdFormatter.Default.Format(id) + RuntimeConstants.MasterFileExtension);
                 }
                 else
                 {
                     target = Path.Combine(MastersPath, "Patches", info.MasterName.Substring(0, 1), info.MasterName,
-                                          $"{info.MasterName}.{year}.0.{info.PatchFromVersion}.{info.PatchToVersion}.sfspmz");
+                                          $"{info.MasterName}.{year}.0.{info.PatchFromVersion}.{info.PatchToVersion}{RuntimeConstants.PatchFileExtension}");
                 }
 
                 Directory.CreateDirectory(Path.GetDirectoryName(target));
