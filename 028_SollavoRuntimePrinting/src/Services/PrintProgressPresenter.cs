@@ -27,10 +27,11 @@ namespace Sollavo.Runtime.Printing.Services
 
                     switch (printingProcessEventArgs.Event)
                     {
-                        case PrintingEvent.OperationStarted:
+                        case PrintingEvent.Started:
                         {
-                            // Reset at the start of every operation so a previous failure is not
-                            // reported for this one.
+                            // One dialog per print run: PrintServices reports Started once and
+                            // waits until the dialog has loaded. Reset here so a previous run's
+                            // failure is not reported for this one.
                             _error = false;
                             // Kept so the loaded handler can signal the waiting caller; a null
                             // event is skipped there.
