@@ -129,7 +129,7 @@ namespace Sollavo.IntelliForms.Printing.ViewModels
                 e.PropertyName.Equals(nameof(CopyItemViewModel.IsChecked)) ||
                 e.PropertyName.Equals(nameof(CopyItemViewModel.PrintToDevice)) ||
                 e.PropertyName.Equals(nameof(CopyItemViewModel.PrintToPdf)) ||
-                e.PropertyName.Equals("UploadToPortalSafe") ||
+                e.PropertyName.Equals(nameof(CopyItemViewModel.UploadToClientPortal)) ||
                 e.PropertyName.Equals("PrintToPaperlessPlus"))
             {
                 OnPropertyChanged(nameof(SomeCopiesToPrint));
