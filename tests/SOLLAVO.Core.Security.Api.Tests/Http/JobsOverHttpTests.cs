@@ -43,6 +43,18 @@ namespace SOLLAVO.Core.Security.Api.Tests.Http
         }
 
         [Fact]
+        public void Job01_Users_DeleteThatTheDatabaseRefuses_AnswersErrorAndKeepsTheRow()
+        {
+            string name = "u" + Unique();
+            var user = new JObject() { ["UserName"] = name, ["Email"] = name + "@example.org", ["FirstName"] = "Una", ["LastName"] = "Linked" };
+            user["GuidUser"] = service.Create(service.SignedIn, "secUsers", user);
+            service.Create(service.SignedIn, "secUserCompanies", new { GuidUser = user["GuidUser"], GuidCompany = service.CompanyKey });
+
+            Assert.Equal("error", (string)service.Send(service.SignedIn, "secUsers/Delete", new { Item = user }).Body["status"]);
+            Assert.Single(service.List("secUsers", "UserName = \"" + name + "\""));
+        }
+
+        [Fact]
         public void Job02_Roles_NamesAvailable_AndModulePermissions()
         {
             string name = "r" + Unique();

@@ -510,7 +510,7 @@ namespace SOLLAVO.Core.Security.BR
             this.Delete(entities, null);
         }
 
-        /// <summary>Deletes each entity on its own; a failure is logged and the others go on.</summary>
+        /// <summary>Deletes each entity on its own; a failure is logged and thrown to the caller.</summary>
         public void Delete(List<T> entities, ContextRequest contextRequest)
         {
             foreach (var item in entities)
@@ -526,6 +526,7 @@ namespace SOLLAVO.Core.Security.BR
                 catch (Exception ex)
                 {
                     Core.My.EventLog.Error(ex);
+                    throw;
                 }
             }
         }
