@@ -5,7 +5,8 @@ namespace DotNetOpenAuth.Messaging
 {
     /// <summary>
     /// An OAuth exchange failed: the server refused the request, answered with no usable message,
-    /// or could not be reached (then the transport's exception is the inner one).
+    /// or could not be reached. An error status or a transport failure is the inner WebException
+    /// (with an error status, its Response holds the server's answer).
     /// </summary>
     public class ProtocolException : Exception
     {

@@ -2,24 +2,23 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Net.Http;
-using System.Net.Http.Headers;
 using System.Text;
 using System.Text.Json;
-using System.Threading.Tasks;
 using DotNetOpenAuth.Messaging;
 
 namespace DotNetOpenAuth.OAuth2
 {
     /// <summary>
     /// Gets tokens from the authorization server's token endpoint: a form POST answered by a JSON
-    /// message. With a secret the client signs in by HTTP Basic, without one it names itself by
-    /// client_id. Any refusal, unreadable answer or transport failure is a ProtocolException.
+    /// message, sent as the library sends it, by HttpWebRequest through the default web proxy.
+    /// With a secret the client signs in by HTTP Basic, without one it names itself by client_id.
+    /// Any refusal, unreadable answer or transport failure is a ProtocolException; an error status
+    /// or a transport failure carries the WebException, whose response holds the server's answer.
     /// </summary>
     public class ClientBase
     {
-        private static readonly HttpClient Http = new HttpClient();
-
         private readonly string clientSecret;
 
         protected ClientBase(AuthorizationServerDescription authorizationServer, string clientIdentifier = null, string clientSecret = null)
@@ -85,31 +84,42 @@ namespace DotNetOpenAuth.OAuth2
 
         private void RequestToken(Dictionary<string, string> parameters, AuthorizationState authorization)
         {
-            var request = new HttpRequestMessage(HttpMethod.Post, this.AuthorizationServer.TokenEndpoint);
+            var request = (HttpWebRequest)WebRequest.Create(this.AuthorizationServer.TokenEndpoint);
+            request.Method = "POST";
+            // The answer is read whole, so a refusal's response stream is a MemoryStream.
+            request.AllowReadStreamBuffering = true;
             if (this.clientSecret != null)
             {
                 var credential = Encoding.UTF8.GetBytes(this.ClientIdentifier + ":" + this.clientSecret);
-                request.Headers.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(credential));
+                request.Headers[HttpRequestHeader.Authorization] = "Basic " + Convert.ToBase64String(credential);
             }
             else if (this.ClientIdentifier != null)
             {
                 parameters["client_id"] = this.ClientIdentifier;
             }
 
-            request.Content = new FormUrlEncodedContent(parameters);
+            request.ContentType = "application/x-www-form-urlencoded";
+            var form = new FormUrlEncodedContent(parameters).ReadAsByteArrayAsync().Result;
 
             string body;
-            bool success;
             try
             {
-                using (var response = Http.Send(request))
-                using (var reader = new StreamReader(response.Content.ReadAsStream()))
+                using (var stream = request.GetRequestStream())
+                {
+                    stream.Write(form, 0, form.Length);
+                }
+
+                using (var response = request.GetResponse())
+                using (var reader = new StreamReader(response.GetResponseStream()))
                 {
                     body = reader.ReadToEnd();
-                    success = response.IsSuccessStatusCode;
                 }
             }
-            catch (Exception ex) when (ex is HttpRequestException || ex is TaskCanceledException || ex is IOException)
+            catch (WebException ex) when (ex.Response is HttpWebResponse refusal)
+            {
+                throw new ProtocolException("The token endpoint refused the request: " + (int)refusal.StatusCode + " " + refusal.StatusDescription, ex);
+            }
+            catch (WebException ex)
             {
                 throw new ProtocolException("Error occurred while sending a direct message or getting the response.", ex);
             }
@@ -127,7 +137,7 @@ namespace DotNetOpenAuth.OAuth2
             using (document)
             {
                 var message = document.RootElement;
-                if (!success || message.ValueKind != JsonValueKind.Object || !message.TryGetProperty("access_token", out var accessToken))
+                if (message.ValueKind != JsonValueKind.Object || !message.TryGetProperty("access_token", out var accessToken))
                 {
                     throw new ProtocolException(("The token endpoint refused the request: " + GetString(message, "error") + " " + GetString(message, "error_description")).Trim());
                 }

@@ -124,17 +124,17 @@ namespace Sollavo.IntelliForms.Tests.ResearchAndLearning
         }
 
         [Fact]
-        public async Task OneIdRefusesThePasswordGrantAndNoTokenIsKept()
+        public async Task OneIdRefusesThePasswordGrantAsACredentialsErrorAndNoTokenIsKept()
         {
             using (var oneId = new HttpStandIn((request, body) =>
-                (400, "application/json", "{\"error\":\"invalid_grant\",\"error_description\":\"fail to process username & password combination\"}")))
+                (400, "application/json;charset=UTF-8", "{\"error\":\"invalid_grant\",\"error_description\":\"fail to process username & password combination\"}")))
             {
                 ResearchSettings.Set("OneIdBaseUrl", oneId.Url);
                 var settings = new InMemoryResearchLinkSettingsProvider { UserName = "ann", Password = "secret" };
 
                 var ex = await Assert.ThrowsAsync<ResearchLinkException>(() => OneIdResearchLinkAuthorizer.FromSettings(settings).DecorateUrlAsync(new Uri("https://127.0.0.1/research/")));
 
-                Assert.Equal(ResearchStatus.Unknown, ex.ResearchStatus);
+                Assert.Equal(ResearchStatus.CredentialsError, ex.ResearchStatus);
                 Assert.Empty(settings.ExtraData);
                 var (method, path, _, form) = oneId.Requests.Single();
                 Assert.Equal(("POST", "/as/token.oauth2"), (method, path));
