@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using Sollavo.IntelliForms.Infrastructure.Interfaces;
@@ -27,6 +28,9 @@ namespace Sollavo.IntelliForms.InternetProxy
         public ProxySettingsApplier(IPreferenceRepository preferences)
         {
             SystemWebProxy = WebRequest.DefaultWebProxy;
+            // Only after the line above: WebRequest.DefaultWebProxy, read once, is then no longer
+            // taken from HttpClient.DefaultProxy.
+            HttpClient.DefaultProxy = new CurrentWebProxy();
             _preferences = preferences;
 
             // Re-applies the proxy whenever this key changes. Changes to other keys are ignored.
@@ -59,6 +63,30 @@ namespace Sollavo.IntelliForms.InternetProxy
             {
                 // A host and port that form no valid URI discard the stored settings.
                 _preferences.DeleteValue(MetadataKeys.AuthenticationPrefs);
+            }
+        }
+
+        /// <summary>
+        /// HttpClient.DefaultProxy: HttpClient and WCF's HTTP transport read it in place of
+        /// WebRequest.DefaultWebProxy, once per handler. Each request asks the default web proxy of
+        /// the moment, so a changed preference reaches clients that have already sent requests.
+        /// </summary>
+        private sealed class CurrentWebProxy : IWebProxy
+        {
+            public ICredentials Credentials
+            {
+                get { return WebRequest.DefaultWebProxy?.Credentials; }
+                set { }
+            }
+
+            public Uri GetProxy(Uri destination)
+            {
+                return WebRequest.DefaultWebProxy?.GetProxy(destination);
+            }
+
+            public bool IsBypassed(Uri host)
+            {
+                return WebRequest.DefaultWebProxy?.IsBypassed(host) ?? true;
             }
         }
 

@@ -5,11 +5,16 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
+using System.ServiceModel;
 using System.Threading.Tasks;
+using ELDETEC.Integrations.ResearchAndLearning;
+using ELDETEC.Integrations.ResearchAndLearning.OneId;
+using ELDETEC.Integrations.ResearchAndLearning.Scion;
 using Sollavo.IntelliForms.Infrastructure.Interfaces;
 using Sollavo.IntelliForms.Infrastructure.Interfaces.Processors;
 using Sollavo.IntelliForms.InternetProxy;
 using Sollavo.IntelliForms.Preferences;
+using Sollavo.IntelliForms.Tests.ResearchAndLearning;
 using Xunit;
 
 namespace Sollavo.IntelliForms.Tests.Modules
@@ -55,6 +60,34 @@ namespace Sollavo.IntelliForms.Tests.Modules
             using (var reader = new StreamReader(response.GetResponseStream()))
                 Assert.Equal("through the proxy", reader.ReadToEnd());
             Assert.StartsWith("GET http://proxied.example/page HTTP/1.1", proxy.Requests.Single());
+        }
+
+        /// <summary>
+        /// The sign-in's requests go through the proxy of the preferences: Scion's (a WCF client,
+        /// here one that has already sent a request through the proxy before the change) and
+        /// OneId's token request (the DotNetOpenAuth stand-in).
+        /// </summary>
+        [Fact]
+        public async Task TheSignInGoesThroughTheProxyOfThePreferencesAlsoAfterAChange()
+        {
+            using var before = new HttpServerStandIn(head => ("502 Bad Gateway", "", new byte[0]));
+            using var after = new HttpServerStandIn(head => ("502 Bad Gateway", "", new byte[0]));
+            _preferences.SetValue(MetadataKeys.AuthenticationPrefs, new AuthenticationSettings("127.0.0.1", before.Port.ToString(), "", ""));
+            await Applier().OnApplicationStartup();
+            var login = new InMemoryResearchLinkSettingsProvider { UserName = "ann", Password = "secret" };
+            var research = new Uri("https://127.0.0.1/research/");
+            var scion = ScionResearchLinkAuthorizer.FromUri(new Uri("https://signin.example/scion.asmx"), "Sollavo", login);
+            var baseUrl = new Uri("http://signin.example/");
+            var oneId = OneIdResearchLinkAuthorizer.FromUri(DotNetOpenAuthResourceOwnerPasswordCredentialsClient.CreateClient(baseUrl, "Sollavo", null), login, baseUrl, "adapter");
+            await Assert.ThrowsAnyAsync<CommunicationException>(() => scion.DecorateUrlAsync(research));
+
+            _preferences.SetValue(MetadataKeys.AuthenticationPrefs, new AuthenticationSettings("127.0.0.1", after.Port.ToString(), "", ""));
+            await Assert.ThrowsAnyAsync<CommunicationException>(() => scion.DecorateUrlAsync(research));
+            await Assert.ThrowsAsync<ResearchLinkException>(() => oneId.DecorateUrlAsync(research));
+
+            Assert.StartsWith("CONNECT signin.example:443 HTTP/1.1", before.Requests.Single());
+            Assert.Equal(new[] { "CONNECT signin.example:443 HTTP/1.1", "POST http://signin.example/as/token.oauth2 HTTP/1.1" },
+                after.Requests.Select(r => r.Split('\r')[0]));
         }
 
         [Fact]
