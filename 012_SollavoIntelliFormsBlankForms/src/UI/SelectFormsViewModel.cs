@@ -99,6 +99,12 @@ namespace Sollavo.IntelliForms.BlankForms.UI
         public IObservable<Unit> SelectedItemsChanged => _selectedItemsChanged;
 
         /// <summary>
+        /// The path from a listed item to its form's year, which the view's year filter matches
+        /// with SelectedYear.
+        /// </summary>
+        public const string YearPropertyName = "Item.MasterId.Year";
+
+        /// <summary>
         /// The years whose forms are offered, newest first.
         /// </summary>
         public IEnumerable<string> Years => AvailableYears().OrderByDescending(y => y).Select(y => y.ToString());

@@ -14,6 +14,7 @@ using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Taxes;
 using Sollavo.Taxes.Structure.Forms.Masters;
+using Sollavo.UI.Wpf.UI.FilterStack;
 using Xunit;
 
 namespace Sollavo.IntelliForms.Tests.Managers
@@ -67,6 +68,25 @@ namespace Sollavo.IntelliForms.Tests.Managers
             {
                 File.Delete(table);
             }
+        }
+
+        [Fact]
+        public void TheYearFilterKeepsOnlyTheChosenYearsForms()
+        {
+            // The year drop-down (014's DropDownPropertyFilter, a WPF control) filters as its base
+            // ContentFilter does: its Contains rule holds the chosen year (SelectFormsViewModel's
+            // SelectedYear, a year of Years as text) and matches the values found along its
+            // PropertyName, SelectFormsViewModel.YearPropertyName, on each listed item.
+            var items = new[] { Form(2023, "CA 540", "CA"), Form(2024, "CA 540", "CA"), Form(2024, "NY IT-201", "NY") }
+                .Select(d => new FormItemModel<TaxFormDescriptor>(d))
+                .ToList();
+            var rule = new Contains { Value = 2024.ToString() };
+            bool Passes(object item) => PropertyPathHelper.GetPropertyInfos(item, SelectFormsViewModel.YearPropertyName)
+                .Where(p => p.Item2 != null)
+                .Select(p => p.Item2.GetValue(p.Item1, null))
+                .Any(rule.Matches);
+
+            Assert.Equal(new[] { items[1], items[2] }, items.Where(Passes));
         }
 
         [Fact]

@@ -1,5 +1,5 @@
 using System.Collections;
-using System.Linq;
+using System.Windows;
 using System.Windows.Controls;
 using Sollavo.UI.Wpf.UI.FilterStack;
 
@@ -7,10 +7,20 @@ namespace Sollavo.IntelliForms.Forms.Components.UI.FilterStack
 {
     /// <summary>
     /// A filter on one property of the forms (the year of a form, say) whose value is chosen
-    /// from a drop-down; no choice leaves the filter off.
+    /// from a drop-down of Values; the chosen value (SelectedValue) turns the filter on, no choice
+    /// leaves it off. Picking from the drop-down turns it on again after the stack turned it off.
     /// </summary>
     public class DropDownPropertyFilter : ContentFilter
     {
+        public static readonly DependencyProperty ValuesProperty =
+            DependencyProperty.Register("Values", typeof(IEnumerable), typeof(DropDownPropertyFilter),
+                                        new PropertyMetadata(null, (d, e) => ((DropDownPropertyFilter)d).OnValuesChanged((IEnumerable)e.NewValue)));
+
+        public static readonly DependencyProperty SelectedValueProperty =
+            DependencyProperty.Register("SelectedValue", typeof(object), typeof(DropDownPropertyFilter),
+                                        new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+                                                                      (d, e) => ((DropDownPropertyFilter)d).OnSelectedValueChanged(e.NewValue)));
+
         private readonly ComboBox _values = new ComboBox();
         private readonly Contains _rule = new Contains();
 
@@ -18,11 +28,35 @@ namespace Sollavo.IntelliForms.Forms.Components.UI.FilterStack
         {
             Rule = _rule;
             Content = _values;
-            _values.SelectionChanged += (s, e) =>
-            {
-                _rule.Value = _values.SelectedItem == null ? null : _values.SelectedItem.ToString();
-                IsActive = _values.SelectedItem != null;
-            };
+            _values.SelectionChanged += (s, e) => SelectedValue = _values.SelectedItem;
+            _values.DropDownClosed += (s, e) => IsActive = _values.SelectedItem != null;
+        }
+
+        public IEnumerable Values
+        {
+            get { return (IEnumerable)GetValue(ValuesProperty); }
+            set { SetValue(ValuesProperty, value); }
+        }
+
+        public object SelectedValue
+        {
+            get { return GetValue(SelectedValueProperty); }
+            set { SetValue(SelectedValueProperty, value); }
+        }
+
+        private void OnValuesChanged(IEnumerable values)
+        {
+            // A value chosen before the values came is selected once they are there.
+            var selected = SelectedValue;
+            _values.ItemsSource = values;
+            _values.SelectedItem = selected;
+        }
+
+        private void OnSelectedValueChanged(object value)
+        {
+            _values.SelectedItem = value;
+            _rule.Value = value == null ? null : value.ToString();
+            IsActive = value != null;
         }
     }
 }
