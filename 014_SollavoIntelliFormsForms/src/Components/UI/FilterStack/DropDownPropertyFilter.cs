@@ -1,6 +1,8 @@
 using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using Sollavo.UI.Wpf.UI.FilterStack;
 
 namespace Sollavo.IntelliForms.Forms.Components.UI.FilterStack
@@ -8,7 +10,7 @@ namespace Sollavo.IntelliForms.Forms.Components.UI.FilterStack
     /// <summary>
     /// A filter on one property of the forms (the year of a form, say) whose value is chosen
     /// from a drop-down of Values; the chosen value (SelectedValue) turns the filter on, no choice
-    /// leaves it off. Picking from the drop-down turns it on again after the stack turned it off.
+    /// leaves it off.
     /// </summary>
     public class DropDownPropertyFilter : ContentFilter
     {
@@ -27,9 +29,13 @@ namespace Sollavo.IntelliForms.Forms.Components.UI.FilterStack
         public DropDownPropertyFilter()
         {
             Rule = _rule;
-            Content = _values;
+            // The check box, captioned with Caption, shows and turns the filter on and off; the
+            // stack turns it off on a reset and keeps the chosen value.
+            var isActive = new CheckBox { VerticalAlignment = VerticalAlignment.Center };
+            isActive.SetBinding(ToggleButton.IsCheckedProperty, new Binding("IsActive") { Source = this, Mode = BindingMode.TwoWay });
+            isActive.SetBinding(ContentProperty, new Binding("Caption") { Source = this });
+            Content = new StackPanel { Orientation = Orientation.Horizontal, Children = { isActive, _values } };
             _values.SelectionChanged += (s, e) => SelectedValue = _values.SelectedItem;
-            _values.DropDownClosed += (s, e) => IsActive = _values.SelectedItem != null;
         }
 
         public IEnumerable Values
