@@ -91,6 +91,8 @@ namespace Sollavo.IntelliForms.InternetProxy.UI
         public void ValueChanged(object value, Action<object> updatevalue)
         {
             _value = (AuthenticationSettings) value;
+            // The fields bind the settings' ProxyNameOrIp, Port and Username.
+            DataContext = _value;
             Password.Password = _value.Password;
         }
 

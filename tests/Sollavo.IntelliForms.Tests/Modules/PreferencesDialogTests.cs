@@ -1,6 +1,9 @@
 using System;
+using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.Linq;
+using Sollavo.Infrastructure.MefUnityIntegration;
+using Sollavo.IntelliForms.BlankForms;
 using Sollavo.IntelliForms.Infrastructure;
 using Sollavo.IntelliForms.Infrastructure.Attributes;
 using Sollavo.IntelliForms.Infrastructure.Interfaces;
@@ -8,6 +11,7 @@ using Sollavo.IntelliForms.Infrastructure.Settings;
 using Sollavo.IntelliForms.Preferences;
 using Sollavo.IntelliForms.Preferences.UI;
 using Sollavo.Metadata;
+using Unity;
 using Xunit;
 
 namespace Sollavo.IntelliForms.Tests.Modules
@@ -19,7 +23,8 @@ namespace Sollavo.IntelliForms.Tests.Modules
     /// editor of their own or none. OK, Apply and Reset Defaults log each preference with 007's
     /// PreferencesUsageMetric, whose EventMetricService reads WPF's Application.Current and cannot
     /// load here: where they would log, the tests call what the command calls next (Commit or
-    /// Reset of each entry, then Save).
+    /// Reset of each entry, then Save). The editors are made by 018's factory over the Unity
+    /// container, joined to MEF as the start joins them.
     /// </summary>
     public class PreferencesDialogTests : IDisposable
     {
@@ -41,8 +46,15 @@ namespace Sollavo.IntelliForms.Tests.Modules
         private static PreferencesDialogViewModel Dialog(IPreferenceRepository preferences, Type editorType = null)
         {
             var info = new PreferenceAttribute { Group = "Forms", SubGroup = "General Settings", SubGroupRank = 2, Rank = 1, CustomEditorType = editorType };
-            var items = new Lazy<PreferenceItemsResolver>(() => new PreferenceItemsResolver(new[] { new Lazy<MetadataKey, IPreferenceInfo>(() => InfrastructureMetadataKeys.AutoSaveFormsKey, info) }));
-            return new PreferencesDialogViewModel(new EditorFactory(), preferences, items);
+            return Dialog(preferences, InfrastructureMetadataKeys.AutoSaveFormsKey, info);
+        }
+
+        private static PreferencesDialogViewModel Dialog(IPreferenceRepository preferences, MetadataKey key, IPreferenceInfo info)
+        {
+            var items = new Lazy<PreferenceItemsResolver>(() => new PreferenceItemsResolver(new[] { new Lazy<MetadataKey, IPreferenceInfo>(() => key, info) }));
+            var editors = MefCreationExtension.RegisterCatalog(new UnityContainer(), new TypeCatalog(typeof(CustomPreferenceEditorFactory)))
+                .GetExportedValue<ICustomPreferenceEditorFactory>();
+            return new PreferencesDialogViewModel(editors, preferences, items);
         }
 
         private static PreferenceItemViewModel AutoSaveItem(PreferencesDialogViewModel dialog)
@@ -120,16 +132,61 @@ namespace Sollavo.IntelliForms.Tests.Modules
             Assert.NotSame(InfrastructureMetadataKeys.AutoSaveFormsKey.DefaultValue, preferences.GetValue(InfrastructureMetadataKeys.AutoSaveFormsKey));
         }
 
-        private sealed class EditorFactory : ICustomPreferenceEditorFactory
+        /// <summary>
+        /// 012's Default State (its [Preference] names its WPF editor, so the test gives the key the
+        /// same place with an editor that takes the value path of DefaultStatePreferencesEditor).
+        /// OK saves it to the file, and the preferences give it back to Blank Forms' agency filter.
+        /// </summary>
+        [Fact]
+        public void ADefaultStateChosenInItsEditorIsSavedAndReadBack()
         {
-            public object Create(Type editorType) => Activator.CreateInstance(editorType);
+            var info = new PreferenceAttribute { Group = "Managers", SubGroup = "Blank Forms Manager", SubGroupRank = 2, Rank = 3, CustomEditorType = typeof(StateEditor) };
+            using var preferences = Start();
+            using var dialog = Dialog(preferences, BlankFormsMetadataKeys.DefaultState, info);
+            var closed = 0;
+            dialog.CloseRequested.Subscribe(_ => closed++);
+            var item = dialog.Groups.Single().OfType<PreferenceSubGroupViewModel>().Single().Items.Single();
+            var editor = (StateEditor)item.CustomEditor;
+            Assert.Equal("", editor.Shown);
+
+            editor.Choose("Texas");
+            Assert.True(dialog.ApplyButtonCommand.CanExecute(null));
+            dialog.OkButtonCommand.Execute(null);
+
+            Assert.Equal(1, closed);
+            Assert.Contains("\"TX\"", File.ReadAllText(PreferencesFile));
+            Assert.Equal("TX", preferences.GetValue(BlankFormsMetadataKeys.DefaultState));
+        }
+
+        /// <summary>
+        /// DefaultStatePreferencesEditor's value path: it shows the state of the value it is given
+        /// among ApplicationConstants.StateList and hands back the chosen state's postal code.
+        /// </summary>
+        public sealed class StateEditor : ICustomPreferenceEditor
+        {
+            private Action<object> _updateValue;
+            public string Shown;
+
+            public void ValueChanged(object value, Action<object> updatevalue)
+            {
+                Shown = value as string;
+                _updateValue = updatevalue;
+            }
+
+            public void Choose(string state) => _updateValue(ApplicationConstants.StateList.Single(s => s.Value == state).Key);
+
+            public bool IsValid() => true;
+
+            public void GiveFocus()
+            {
+            }
         }
 
         /// <summary>
         /// An editor that, like the proxy and login editors, keeps the value it is given and edits it
         /// in place.
         /// </summary>
-        private sealed class Editor : ICustomPreferenceEditor
+        public sealed class Editor : ICustomPreferenceEditor
         {
             public FormsAutoSaveSettings Value;
             public bool Valid = true;
