@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using Sollavo.Brasaren.Updating;
 using Sollavo.Core.Storage;
 using Sollavo.UI.Wpf.UI.Progress;
@@ -111,6 +112,8 @@ namespace Sollavo.IntelliForms.Update
         /// </summary>
         protected void UpdateProperties()
         {
+            // The sections do not notify; a new collection makes the dialog read them again.
+            Sections = new ObservableCollection<SectionProgress>(Sections);
             OnPropertyChanged(nameof(Sections));
             OnPropertyChanged(nameof(CurrentCompletedItems));
             OnPropertyChanged(nameof(CurrentAttemptedItems));
