@@ -484,6 +484,7 @@ namespace Sollavo.IntelliForms.TaxManager
                 if (!_storedForms.TryGetValue(form.FormKey, out var storedForm))
                 {
                     storedForm = (await formRepository.Items.GetOrCreateItemAsync(Guid.NewGuid().ToString("N"))).Item2;
+                    await FormsSavingProcessor.WriteNewFormAsync(storedForm, form.MasterId, form.Data);
                     _storedForms[form.FormKey] = storedForm;
                     uncompleted.Add(new KeyValuePair<FormKey, IAsyncStoredForm>(form.FormKey, storedForm));
                     continue;

@@ -12,6 +12,8 @@ using Sollavo.IntelliForms.TaxManager.UI;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.Structure.Forms.Client;
 using Sollavo.Runtime.Structure.Forms.Common;
+using Sollavo.Runtime.Structure.Forms.Data;
+using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.UI.ViewModel;
 using Sollavo.Runtime.Windows;
 using Sollavo.Taxes.Structure.Forms.Masters;
@@ -104,6 +106,18 @@ namespace Sollavo.IntelliForms.TaxManager.Processors
                 return true;
             }
             return true;
+        }
+
+        /// <summary>
+        /// Writes a new form's first file (its descriptor, with the form's master, and its data), as
+        /// 021's ProfilesRepositoryHelper writes a new profile: the save below loads the descriptor.
+        /// </summary>
+        public static Task WriteNewFormAsync(IAsyncStoredForm storedForm, FormMasterId masterId, IFormData formData)
+        {
+            var descriptor = new FormDescriptor(storedForm.Id);
+            descriptor.SetValue(FormDescriptor.CreatedKey, DateTime.Now);
+            descriptor.SetValue(FormDescriptor.FormMasterKey, masterId);
+            return storedForm.UpdateAsync(descriptor, formData);
         }
 
         /// <summary>
