@@ -34,7 +34,7 @@ namespace Sollavo.Runtime.Controls.Spreadsheet
         /// </summary>
         public override INavigationServices GetNavigationServices() { return new SheetBasedElementNavigationServices(); }
 
-        public override IViewModelElementFactory GetViewModelElementFactory() { return new DefaultViewModelElementFactory(); }
+        public override IViewModelElementFactory GetViewModelElementFactory() { return new SheetViewModelElementFactory(); }
 
         public override IInputValidationServices GetInputValidationServices() { return _inputValidationServices; }
 
