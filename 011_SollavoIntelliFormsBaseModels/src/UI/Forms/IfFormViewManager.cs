@@ -94,6 +94,8 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
 			var sheetViewModel =
 				new IfSheetViewModel(parentViewModel, viewInfo, viewContext, presentation, adaptor, services, ControlTemplateFactory);
 			sheetViewModel.CellColorRule = new IntelliformsCellColorRule(sheetViewModel) { UnlockAllOverridableCells = _unlockAllOverridables };
+			// The edit control (RichEditViewModel) publishes its messages through the sheet's.
+			sheetViewModel.EventAggregator = EventAggregator;
 
 			return sheetViewModel;
 		}
