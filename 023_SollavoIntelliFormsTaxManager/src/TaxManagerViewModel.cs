@@ -270,6 +270,11 @@ namespace Sollavo.IntelliForms.TaxManager
         }
 
         /// <summary>
+        /// The preferences; a detail sheet keeps its override dialog choice there.
+        /// </summary>
+        internal IPreferenceRepository Preferences => _preferences;
+
+        /// <summary>
         /// The zoom the sheets start at: the Default Forms Zoom Level preference, in percent.
         /// </summary>
         internal double DefaultZoom => (_preferences != null ? _preferences.GetValue(TaxManagerMetadataKeys.DefaultFormsZoomLevelKey) : 100) / 100d;

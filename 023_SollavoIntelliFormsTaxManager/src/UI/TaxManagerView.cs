@@ -10,8 +10,12 @@ using System.Windows.Data;
 using System.Windows.Input;
 using Sollavo.IntelliForms.BaseModels.Interfaces;
 using Sollavo.IntelliForms.BaseModels.Interfaces.Forms;
+using Sollavo.IntelliForms.BaseModels.UI.Converters;
 using Sollavo.IntelliForms.BaseModels.UI.Forms;
+using Sollavo.IntelliForms.BaseModels.UI.StyleSelectors;
 using Sollavo.Runtime.Controls.Datagrid;
+using Sollavo.Runtime.Controls.GridControl;
+using Sollavo.Runtime.UI.ViewModel.Sheet;
 
 namespace Sollavo.IntelliForms.TaxManager.UI
 {
@@ -23,6 +27,8 @@ namespace Sollavo.IntelliForms.TaxManager.UI
     public class TaxManagerView : UserControl, ITopLevelManager, INotifyPropertyChanged, IDisposable
     {
         private readonly CompositeDisposable _subscriptions = new CompositeDisposable();
+        private readonly IfSheetControl _ifSheetControl = new IfSheetControl();
+        private readonly SerialDisposable _recordNumberChanged = new SerialDisposable();
         private SheetControlBase _sheetControl;
         private double _zoom;
         private bool _disposed;
@@ -34,7 +40,8 @@ namespace Sollavo.IntelliForms.TaxManager.UI
             DataContext = viewModel;
             _zoom = viewModel.DefaultZoom;
 
-            var formTabs = new TabControl { DisplayMemberPath = "DisplayName" };
+            // The tabs are headers only: the sheet is shown below them, not as a tab's content.
+            var formTabs = new TabControl { DisplayMemberPath = "DisplayName", ContentTemplate = new DataTemplate() };
             formTabs.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("Forms"));
             formTabs.SetBinding(Selector.SelectedItemProperty, new Binding("SelectedItem") { Mode = BindingMode.TwoWay });
             DockPanel.SetDock(formTabs, Dock.Top);
@@ -50,9 +57,42 @@ namespace Sollavo.IntelliForms.TaxManager.UI
 
             _subscriptions.Add(viewModel.FormsetViewModel.ActiveSheetViewChanged.Subscribe(OnActiveSheetViewChanged));
             _subscriptions.Add(viewModel.DetailItemsRefreshRequested.Subscribe(_ => RefreshDetailItems()));
+            _subscriptions.Add(_recordNumberChanged);
+            // The sheet control exists before the plugins start (InsertTextFieldPlugin hooks it)
+            // and is kept while detail sheets are shown.
+            SheetControl = _ifSheetControl;
             OnActiveSheetViewChanged(viewModel.FormsetViewModel.ActiveSheetView);
 
             viewModel.AttachView(this);
+
+            // The plugins have filled the context menus' trees now.
+            sheetHost.ContextMenu = CreateContextMenu("TaxManagerContextMenu");
+            formTabs.ContextMenu = CreateContextMenu("FormTabContextMenu");
+        }
+
+        /// <summary>
+        /// The plugins' menu tree of that name shown as the shell shows its menu: the nodes through
+        /// MenuPluginNodeFlattener, each node a menu item styled as the shell's ContextMenuItemStyle.
+        /// </summary>
+        private ContextMenu CreateContextMenu(string treeName)
+        {
+            var flattener = new MenuPluginNodeFlattener();
+            var selector = new ContextMenuStyleSelector();
+            var itemStyle = new Style(typeof(MenuItem));
+            itemStyle.Setters.Add(new Setter(HeaderedItemsControl.HeaderProperty, new Binding("Data.Caption")));
+            itemStyle.Setters.Add(new Setter(MenuItem.CommandProperty, new Binding("Data.Command")));
+            itemStyle.Setters.Add(new Setter(MenuItem.CommandParameterProperty, new Binding("Data.CommandParameter")));
+            itemStyle.Setters.Add(new Setter(MenuItem.InputGestureTextProperty, new Binding("Data.InputGesture")));
+            itemStyle.Setters.Add(new Setter(ToolTipProperty, new Binding("Data.ToolTip")));
+            itemStyle.Setters.Add(new Setter(MenuItem.IconProperty, new Binding("Data.Image")));
+            itemStyle.Setters.Add(new Setter(ItemsControl.ItemsSourceProperty, new Binding("OrderedChildren") { Converter = flattener }));
+            itemStyle.Setters.Add(new Setter(ItemsControl.ItemContainerStyleSelectorProperty, selector));
+
+            var menu = new ContextMenu { ItemContainerStyleSelector = selector };
+            menu.Resources["ContextMenuItemStyle"] = itemStyle;
+            menu.SetBinding(ItemsControl.ItemsSourceProperty,
+                new Binding($"MenuItemTree[{treeName}].OrderedChildren") { Source = ViewModel, Converter = flattener });
+            return menu;
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -75,7 +115,8 @@ namespace Sollavo.IntelliForms.TaxManager.UI
         #endregion
 
         /// <summary>
-        /// The control that shows the active sheet; replaced whenever the active sheet changes.
+        /// The control that shows the active sheet: the kept IfSheetControl, or an IfDetailSheetControl
+        /// for a sheet that a detail sheet resolver shows in full.
         /// </summary>
         public SheetControlBase SheetControl
         {
@@ -83,7 +124,7 @@ namespace Sollavo.IntelliForms.TaxManager.UI
             private set
             {
                 if (ReferenceEquals(_sheetControl, value)) return;
-                _sheetControl?.Dispose();
+                if (!ReferenceEquals(_sheetControl, _ifSheetControl)) _sheetControl?.Dispose();
                 _sheetControl = value;
                 ApplyZoom();
                 OnPropertyChanged("SheetControl");
@@ -114,19 +155,24 @@ namespace Sollavo.IntelliForms.TaxManager.UI
 
         private void OnActiveSheetViewChanged(IIfSheetViewModel sheetViewModel)
         {
-            if (sheetViewModel == null)
+            // The sheet shown before is deactivated by the control that showed it.
+            if (_sheetControl is IfDetailSheetControl detailSheetControl) detailSheetControl.DataContext = null;
+            _recordNumberChanged.Disposable = null;
+
+            var resolver = sheetViewModel == null ? null : DetailSheetResolvers.FirstOrDefault(r => r.CanReplaceFullDetail(sheetViewModel));
+            if (resolver == null)
             {
-                SheetControl = null;
+                _ifSheetControl.DataContext = sheetViewModel;
+                SheetControl = _ifSheetControl;
                 return;
             }
 
-            if (_sheetControl is IfSheetControl sheetControl)
-            {
-                sheetControl.DataContext = sheetViewModel;
-                return;
-            }
-
-            SheetControl = new IfSheetControl { DataContext = sheetViewModel };
+            _ifSheetControl.DataContext = null;
+            detailSheetControl = new IfDetailSheetControl(new MaxDetailSheetControlViewModel(resolver, (SheetViewModel)sheetViewModel), ViewModel.Preferences);
+            detailSheetControl.Update();
+            _recordNumberChanged.Disposable = detailSheetControl.RecordNumberChanged.Subscribe(ViewModel.OnRecordNumberChanged);
+            detailSheetControl.DataContext = sheetViewModel;
+            SheetControl = detailSheetControl;
         }
 
         private void RefreshDetailItems()
@@ -151,6 +197,7 @@ namespace Sollavo.IntelliForms.TaxManager.UI
             _disposed = true;
             _subscriptions.Dispose();
             SheetControl = null;
+            _ifSheetControl.Dispose();
         }
     }
 }
