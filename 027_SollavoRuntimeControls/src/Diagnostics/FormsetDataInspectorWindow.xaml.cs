@@ -22,6 +22,7 @@ namespace Sollavo.Runtime.Controls.Diagnostics
     {
         private readonly InspectorCommandContext _context = new InspectorCommandContext();
         private readonly InspectorCommandProcessorPresenter _presenter;
+        private readonly IOutputRedirector _outputRedirector;
         private readonly CalcStatsTab _calcStatsTab;
         private readonly ScratchPadViewModel _scratchPadViewModel = new ScratchPadViewModel();
         private readonly FormulaParserTab _formulaParserTab;
@@ -34,7 +35,12 @@ namespace Sollavo.Runtime.Controls.Diagnostics
         {
             InitializeComponent();
 
-            _context.Output = (ICommandOutputDisplay)OutputTab.GetOutputWindow();
+            var output = OutputTab.GetOutputWindow();
+            _context.Output = (ICommandOutputDisplay)output;
+            // What the commands print to the console (help does) goes to the output tab while the
+            // window is open.
+            _outputRedirector = (IOutputRedirector)output;
+            _outputRedirector.Attach();
             _presenter = new InspectorCommandProcessorPresenter(CommandInput) { Context = _context };
             _context.CommandProcessor = _presenter;
             _presenter.IntellisenseGathered += ShowIntellisense;
@@ -174,6 +180,7 @@ namespace Sollavo.Runtime.Controls.Diagnostics
         protected override void OnClosed(EventArgs e)
         {
             _presenter.Detach();
+            _outputRedirector.Detach();
             _formsetSubscriptions.Dispose();
             _scratchPadViewModel.OnClosing();
             base.OnClosed(e);

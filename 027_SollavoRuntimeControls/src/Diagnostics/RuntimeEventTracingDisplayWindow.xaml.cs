@@ -32,10 +32,16 @@ namespace Sollavo.Runtime.Controls.Diagnostics
         protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
         {
             base.OnClosing(e);
+            if (!e.Cancel) DisposeEventSubscription();
         }
 
+        /// <summary>
+        /// Shows the window, which lists the inspected formset's runtime events from then on.
+        /// </summary>
         public void Display()
         {
+            if (_eventSubscription == null && InspectorContext?.Inspector != null)
+                _eventSubscription = InspectorContext.Inspector.RuntimeEvents.Subscribe(HandleEvent);
             Show();
         }
 
