@@ -58,12 +58,11 @@ namespace Sollavo.IntelliForms.TaxManager.UI
             _subscriptions.Add(viewModel.FormsetViewModel.ActiveSheetViewChanged.Subscribe(OnActiveSheetViewChanged));
             _subscriptions.Add(viewModel.DetailItemsRefreshRequested.Subscribe(_ => RefreshDetailItems()));
             _subscriptions.Add(_recordNumberChanged);
-            // The sheet control exists before the plugins start (InsertTextFieldPlugin hooks it)
-            // and is kept while detail sheets are shown.
+            // The sheet control exists before the plugins start (InsertTextFieldPlugin and
+            // ZoomPlugin hook it) and is kept while detail sheets are shown.
             SheetControl = _ifSheetControl;
-            OnActiveSheetViewChanged(viewModel.FormsetViewModel.ActiveSheetView);
-
             viewModel.AttachView(this);
+            OnActiveSheetViewChanged(viewModel.FormsetViewModel.ActiveSheetView);
 
             // The plugins have filled the context menus' trees now.
             sheetHost.ContextMenu = CreateContextMenu("TaxManagerContextMenu");
