@@ -42,6 +42,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
 			new ObservableCollection<IFormsetInspectorWatch>();
     private bool _disposed;
     private int _watchId;
+    private int _eventsReported;
 
 		public ActiveFormsetInspector(IFormset formset, IFunctionLibrary functionLibrary)
     {
@@ -215,6 +216,10 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
     private void RecalcComplete(RecalculatedEventArgs unused)
     {
       _watches.ForEach(w => w.Update());
+      // The runtime events the formset's tracker kept since the last recalculation are reported.
+      var events = _formset.CalculationContext.EventTracker.Events.Skip(_eventsReported).ToList();
+      _eventsReported += events.Count;
+      events.ForEach(_rtEventSubject.OnNext);
     }
 
     /// <summary>
