@@ -270,6 +270,11 @@ namespace Sollavo.IntelliForms.TaxManager
         }
 
         /// <summary>
+        /// The preferences; a detail sheet keeps its override dialog choice there.
+        /// </summary>
+        internal IPreferenceRepository Preferences => _preferences;
+
+        /// <summary>
         /// The zoom the sheets start at: the Default Forms Zoom Level preference, in percent.
         /// </summary>
         internal double DefaultZoom => (_preferences != null ? _preferences.GetValue(TaxManagerMetadataKeys.DefaultFormsZoomLevelKey) : 100) / 100d;
@@ -484,6 +489,7 @@ namespace Sollavo.IntelliForms.TaxManager
                 if (!_storedForms.TryGetValue(form.FormKey, out var storedForm))
                 {
                     storedForm = (await formRepository.Items.GetOrCreateItemAsync(Guid.NewGuid().ToString("N"))).Item2;
+                    await FormsSavingProcessor.WriteNewFormAsync(storedForm, form.MasterId, form.Data);
                     _storedForms[form.FormKey] = storedForm;
                     uncompleted.Add(new KeyValuePair<FormKey, IAsyncStoredForm>(form.FormKey, storedForm));
                     continue;
