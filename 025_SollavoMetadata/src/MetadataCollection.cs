@@ -87,8 +87,10 @@ namespace Sollavo.Metadata
                 // PropertyChanged is queued, inside OnPropertyChanged.
                 if (!NotificationsSuspended)
                     _onChanged.OnNext(key);
-                // Raised on every set, even when the value is unchanged.
+                // Raised on every set, even when the value is unchanged; "Item[]" for the bindings
+                // through the string indexer ([Form_IsMarked]).
                 OnPropertyChanged(key.Name);
+                OnPropertyChanged("Item[]");
             }
         }
 

@@ -49,7 +49,7 @@ namespace Sollavo.IntelliForms.Tests.Metadata
             }
 
             Assert.Empty(changed);
-            Assert.Equal(new[] { "Count" }, properties);
+            Assert.Equal(new[] { "Count", "Item[]" }, properties);
 
             metadata.DeleteValue(Count);
             Assert.False(metadata.HasValue(Count));
