@@ -73,7 +73,8 @@ namespace Sollavo.IntelliForms
 
         /// <summary>
         /// The first close waits for the closing listeners (they may save and close the open
-        /// clients), then closes the window again.
+        /// clients), then closes the window again. When one cancels, the window stays open and a
+        /// later close asks again.
         /// </summary>
         private async void OnShellClosing(object sender, CancelEventArgs e)
         {
@@ -85,7 +86,15 @@ namespace Sollavo.IntelliForms
                 return;
 
             _closingListenersRunning = true;
-            await _composition.RunClosingListenersAsync();
+            try
+            {
+                await _composition.RunClosingListenersAsync();
+            }
+            catch (OperationCanceledException)
+            {
+                _closingListenersRunning = false;
+                return;
+            }
             _closingListenersRan = true;
             var shell = (Window)sender;
             shell.Dispatcher.BeginInvoke(new Action(shell.Close));

@@ -26,6 +26,7 @@ using Sollavo.IntelliForms.Infrastructure;
 using Sollavo.IntelliForms.Infrastructure.Authorization;
 using Sollavo.IntelliForms.Infrastructure.Interfaces;
 using Sollavo.IntelliForms.Infrastructure.Interfaces.Processors;
+using Sollavo.IntelliForms.IntelliConnect;
 using Sollavo.IntelliForms.Preferences;
 using Sollavo.IntelliForms.Profiles;
 using Sollavo.IntelliForms.Profiles.Interfaces;
@@ -126,6 +127,9 @@ namespace Sollavo.IntelliForms
             Unity.RegisterInstance(new Sollavo.Core.Preferences.PreferenceRepository(new FilePreferencesStorage(
                 Path.Combine(configurationRoot, "Sollavo.prefs"))));
             Unity.RegisterInstance(new ProductCodeLookup());
+            // The products by program code (016's sign-in views and 009's About), read from the
+            // product table, which ships empty here too.
+            Unity.RegisterInstance(new PubLookup(Stream.Null));
             Unity.RegisterType<IFormAuthorizer, FormAuthorizer>(new ContainerControlledLifetimeManager());
 
             // Records (cached manifests, form masters and the like, binary records all) are kept
@@ -223,9 +227,14 @@ namespace Sollavo.IntelliForms
             return RunAsync(Ordered<IApplicationStartupListener>(), listener => listener.OnApplicationStartup());
         }
 
+        /// <summary>
+        /// A closing listener that throws OperationCanceledException (the user canceled saving the
+        /// open clients) stops the close: the listeners after it do not run and the exception
+        /// reaches the caller.
+        /// </summary>
         public Task RunClosingListenersAsync()
         {
-            return RunAsync(Ordered<IApplicationClosingListener>(), listener => listener.OnApplicationClosing());
+            return RunAsync(Ordered<IApplicationClosingListener>(), listener => listener.OnApplicationClosing(), true);
         }
 
         public Task RunClosedListenersAsync()
@@ -234,9 +243,10 @@ namespace Sollavo.IntelliForms
         }
 
         /// <summary>
-        /// One after another; a listener that fails is logged and the next one runs.
+        /// One after another; a listener that fails is logged and the next one runs, unless it is
+        /// cancelable and canceled.
         /// </summary>
-        private static async Task RunAsync<T>(IEnumerable<Lazy<T, IDictionary<string, object>>> listeners, Func<T, Task> run)
+        private static async Task RunAsync<T>(IEnumerable<Lazy<T, IDictionary<string, object>>> listeners, Func<T, Task> run, bool cancelable = false)
         {
             foreach (var listener in listeners)
             {
@@ -244,7 +254,7 @@ namespace Sollavo.IntelliForms
                 {
                     await run(listener.Value);
                 }
-                catch (Exception ex)
+                catch (Exception ex) when (!(cancelable && ex is OperationCanceledException))
                 {
                     Log.Error(ex, nameof(IntelliFormsComposition), typeof(T).Name + " failed", ex.Message);
                 }
