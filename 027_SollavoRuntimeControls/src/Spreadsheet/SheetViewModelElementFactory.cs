@@ -1,3 +1,4 @@
+using Sollavo.Runtime.Controls.LorviLin;
 using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.UI.ViewModel.Sheet;
@@ -6,24 +7,16 @@ using Sollavo.Runtime.UI.Views.Controls;
 namespace Sollavo.Runtime.Controls.Spreadsheet
 {
     /// <summary>
-    /// The sheet's elements as 026's default factory makes them, and its edit control: a
-    /// RichEditViewModel over the active cell, made as LorviLinViewModelElementFactory makes one.
+    /// The sheet's elements as 026's default factory makes them, and its edit control as
+    /// LorviLinViewModelElementFactory makes one: a RichEditViewModel over the active cell.
     /// </summary>
     public class SheetViewModelElementFactory : DefaultViewModelElementFactory, IViewModelElementFactory
     {
+        private static readonly LorviLinViewModelElementFactory EditControlFactory = new LorviLinViewModelElementFactory();
+
         public new IEditControlView CreateCellEditControl(SheetViewModel viewModel, ICell element, ICellPresentation cellPresentation, ISheetViewModelServices services, bool isSubCellElement)
         {
-            var editControlBounds = viewModel.GetActiveCellLocation();
-            return new RichEditViewModel(viewModel, services)
-            {
-                Cell = element,
-                IsSubCellElement = isSubCellElement,
-                CellPresentation = cellPresentation,
-                Top = editControlBounds.Top,
-                Left = editControlBounds.Left,
-                Width = editControlBounds.Width,
-                Height = editControlBounds.Height
-            };
+            return EditControlFactory.CreateCellEditControl(viewModel, element, cellPresentation, services, isSubCellElement);
         }
     }
 }
