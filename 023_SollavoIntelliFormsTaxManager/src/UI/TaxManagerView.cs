@@ -10,9 +10,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using Sollavo.IntelliForms.BaseModels.Interfaces;
 using Sollavo.IntelliForms.BaseModels.Interfaces.Forms;
-using Sollavo.IntelliForms.BaseModels.UI.Converters;
 using Sollavo.IntelliForms.BaseModels.UI.Forms;
-using Sollavo.IntelliForms.BaseModels.UI.StyleSelectors;
 using Sollavo.Runtime.Controls.Datagrid;
 using Sollavo.Runtime.Controls.GridControl;
 using Sollavo.Runtime.UI.ViewModel.Sheet;
@@ -70,27 +68,16 @@ namespace Sollavo.IntelliForms.TaxManager.UI
         }
 
         /// <summary>
-        /// The plugins' menu tree of that name shown as the shell shows its menu: the nodes through
-        /// MenuPluginNodeFlattener, each node a menu item styled as the shell's ContextMenuItemStyle.
+        /// The plugins' menu tree of that name shown as the shell shows its menu, through 011's
+        /// plugin menu resources (the flattener, the style selector and the menu item style it finds).
         /// </summary>
         private ContextMenu CreateContextMenu(string treeName)
         {
-            var flattener = new MenuPluginNodeFlattener();
-            var selector = new ContextMenuStyleSelector();
-            var itemStyle = new Style(typeof(MenuItem));
-            itemStyle.Setters.Add(new Setter(HeaderedItemsControl.HeaderProperty, new Binding("Data.Caption")));
-            itemStyle.Setters.Add(new Setter(MenuItem.CommandProperty, new Binding("Data.Command")));
-            itemStyle.Setters.Add(new Setter(MenuItem.CommandParameterProperty, new Binding("Data.CommandParameter")));
-            itemStyle.Setters.Add(new Setter(MenuItem.InputGestureTextProperty, new Binding("Data.InputGesture")));
-            itemStyle.Setters.Add(new Setter(ToolTipProperty, new Binding("Data.ToolTip")));
-            itemStyle.Setters.Add(new Setter(MenuItem.IconProperty, new Binding("Data.Image")));
-            itemStyle.Setters.Add(new Setter(ItemsControl.ItemsSourceProperty, new Binding("OrderedChildren") { Converter = flattener }));
-            itemStyle.Setters.Add(new Setter(ItemsControl.ItemContainerStyleSelectorProperty, selector));
-
-            var menu = new ContextMenu { ItemContainerStyleSelector = selector };
-            menu.Resources["ContextMenuItemStyle"] = itemStyle;
+            var resources = new ResourceDictionary { Source = new Uri("/Sollavo.IntelliForms.BaseModels;component/src/ui/pluginmenuresources.xaml", UriKind.Relative) };
+            var menu = new ContextMenu { ItemContainerStyleSelector = (StyleSelector)resources["MenuItemStyleSelector"] };
+            menu.Resources.MergedDictionaries.Add(resources);
             menu.SetBinding(ItemsControl.ItemsSourceProperty,
-                new Binding($"MenuItemTree[{treeName}].OrderedChildren") { Source = ViewModel, Converter = flattener });
+                new Binding($"MenuItemTree[{treeName}].OrderedChildren") { Source = ViewModel, Converter = (IValueConverter)resources["MenuFlattener"] });
             return menu;
         }
 
