@@ -35,13 +35,8 @@ namespace Sollavo.IntelliForms.TaxManager.UI
             PrimaryButtons.Add(okButton);
             PrimaryButtons.Add(cancelButton);
 
-            var buttons = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right, Margin = new Thickness(0, 8, 0, 0) };
-            buttons.Children.Add(okButton);
-            buttons.Children.Add(cancelButton);
-
             var panel = new StackPanel { Margin = new Thickness(12) };
             panel.Children.Add(_textBox);
-            panel.Children.Add(buttons);
             Content = panel;
 
             Loaded += (s, e) => _textBox.Focus();

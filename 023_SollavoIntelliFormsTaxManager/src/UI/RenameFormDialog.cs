@@ -28,14 +28,9 @@ namespace Sollavo.IntelliForms.TaxManager.UI
             PrimaryButtons.Add(renameButton);
             PrimaryButtons.Add(cancelButton);
 
-            var buttons = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right };
-            buttons.Children.Add(renameButton);
-            buttons.Children.Add(cancelButton);
-
             var panel = new StackPanel { Margin = new Thickness(12) };
             panel.Children.Add(new Label { Content = "_Tab name:", Target = nameBox, Padding = new Thickness(0) });
             panel.Children.Add(nameBox);
-            panel.Children.Add(buttons);
             Content = panel;
 
             Loaded += (s, e) =>

@@ -25,14 +25,8 @@ namespace Sollavo.IntelliForms.TaxManager.UI
             PrimaryButtons.Add(dontSaveButton);
             PrimaryButtons.Add(cancelButton);
 
-            var buttons = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right, Margin = new Thickness(0, 12, 0, 0) };
-            buttons.Children.Add(saveButton);
-            buttons.Children.Add(dontSaveButton);
-            buttons.Children.Add(cancelButton);
-
             var panel = new StackPanel { Margin = new Thickness(12), MaxWidth = 420 };
             panel.Children.Add(new TextBlock { Text = viewModel.Message, TextWrapping = TextWrapping.Wrap });
-            panel.Children.Add(buttons);
             Content = panel;
         }
     }

@@ -37,11 +37,6 @@ namespace Sollavo.IntelliForms.TaxManager.UI
             PrimaryButtons.Add(dontSaveButton);
             PrimaryButtons.Add(cancelButton);
 
-            var buttons = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right, Margin = new Thickness(0, 12, 0, 0) };
-            buttons.Children.Add(saveButton);
-            buttons.Children.Add(dontSaveButton);
-            buttons.Children.Add(cancelButton);
-
             var panel = new StackPanel { Margin = new Thickness(12), MaxWidth = 480 };
             panel.Children.Add(new TextBlock
             {
@@ -49,7 +44,6 @@ namespace Sollavo.IntelliForms.TaxManager.UI
                 TextWrapping = TextWrapping.Wrap
             });
             panel.Children.Add(new ScrollViewer { Content = list, MaxHeight = 300, VerticalScrollBarVisibility = ScrollBarVisibility.Auto });
-            panel.Children.Add(buttons);
             Content = panel;
         }
 

@@ -182,7 +182,9 @@ namespace Sollavo.IntelliForms.TaxManager.UI
             if (_disposed) return;
             _disposed = true;
             _subscriptions.Dispose();
-            SheetControl = null;
+            // SheetControl stays set: the plugins, disposed with the view model after the view,
+            // unhook from it.
+            if (!ReferenceEquals(_sheetControl, _ifSheetControl)) _sheetControl?.Dispose();
             _ifSheetControl.Dispose();
         }
     }
