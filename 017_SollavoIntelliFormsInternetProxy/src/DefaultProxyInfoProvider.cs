@@ -35,9 +35,9 @@ namespace Sollavo.IntelliForms.InternetProxy
             {
                 var testUri = new Uri(@"http://www.proxytest.example", UriKind.Absolute);
                 var proxyUri = SystemProxy.GetProxy(testUri);
-                // GetProxy returns the destination itself when traffic bypasses the proxy, so
-                // equality means there is no proxy.
-                return proxyUri == testUri ? null : new BasicProxyServer(proxyUri.Host, proxyUri.Port);
+                // GetProxy returns null (on .NET Framework the destination itself) when traffic
+                // bypasses the proxy; either means there is no proxy.
+                return proxyUri == null || proxyUri == testUri ? null : new BasicProxyServer(proxyUri.Host, proxyUri.Port);
             }
         }
     }

@@ -227,7 +227,7 @@ namespace Sollavo.IntelliForms.BlankForms.UI
                 var infos = Items.Where(i => i.IsSelected)
                     .Select(i => new InstructionOpenInfo { FormName = i.Item.Name, MasterId = i.Item.MasterId, PromptOnDownload = true })
                     .ToArray();
-                await _itemHandler.OpenAsync(infos);
+                await _itemHandler.OpenAsync<InstructionOpenInfo>(infos);
             }
         }
 

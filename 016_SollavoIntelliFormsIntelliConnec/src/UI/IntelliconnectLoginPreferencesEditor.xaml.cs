@@ -37,6 +37,8 @@ namespace Sollavo.IntelliForms.IntelliConnect.UI
         public void ValueChanged(object value, Action<object> updatevalue)
         {
             _value = (IntelliconnectLoginSettings)value;
+            // The user name field binds the settings' UserName.
+            DataContext = _value;
             // This raises PasswordChanged, which writes the same value back.
             Password.Password = _value.Password;
         }
