@@ -11,7 +11,8 @@ namespace Sollavo.Infrastructure.UI
 {
     /// <summary>
     /// Builds the canvas control for a custom user element: a read-only rich text box for
-    /// Standard and a stretched image for Graphic. Returns null for a null element or any other
+    /// Standard and String (a text field that Insert Text Field places) and a stretched image for
+    /// Graphic. Returns null for a null element or any other
     /// type.
     /// </summary>
     static class DragCanvasUIElementFactory
@@ -26,6 +27,7 @@ namespace Sollavo.Infrastructure.UI
             switch (element.Type)
             {
                 case CellPresentationType.Standard:
+                case CellPresentationType.String:
                     return (CreateStandardUiElement(element, styleSelector));
                 case CellPresentationType.Graphic:
                     return (CreateGraphicUiElement(element, styleSelector));

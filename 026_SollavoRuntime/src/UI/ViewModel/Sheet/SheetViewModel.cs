@@ -42,7 +42,9 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 		private readonly Dictionary<ViewPosId, CellElement> _cellsByViewPos = new Dictionary<ViewPosId, CellElement>();
 		private readonly List<WatermarkElement> _watermarks = new List<WatermarkElement>();
 		private readonly ActiveCellViewModel _activeCellView;
+		private readonly ISheetViewDataSourceContext _dataSourceContext;
 		private SheetViewModelController _controller;
+		private IDisposable _recalculatedSubscription;
 		private IViewportMapping _viewportMapping;
 		private IEditControlView _activeEditControl;
 		private EditingState _editingState = EditingState.None;
@@ -67,6 +69,8 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 			_services = sheetViewModelServices;
 			_watermarkProvider = watermarkProvider;
 			_controlTemplateFactory = controlTemplateFactory;
+			// Printing lays the sheet out again from what the view reads it through.
+			_dataSourceContext = new SheetViewDataSourceContext(presentation, calcModelAdaptor, sheetViewModelServices.GetValueFormattingServices());
 
 			Elements = new ObservableCollection<SheetViewModelElement>();
 			Elements.CollectionChanged += (s, e) => _navigationServices = null;
@@ -149,7 +153,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 
 		public override ISheetViewDataSourceContext DataSourceContext
 		{
-			get { return null; }
+			get { return _dataSourceContext; }
 		}
 
 		public ICalcModelAdaptor CalcModelAdaptor
@@ -319,6 +323,8 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 				_services.GetValueFormattingServices(), this, this);
 
 			_controller.MarkCellsWatched();
+			// Subscribed after the controller, so the canvas is told once the cells are updated.
+			_recalculatedSubscription = _calcModelAdaptor.Recalculated.Subscribe(_ => OnPropertyChanged("HasBeenRecalculated"));
 			LayoutWatermarks();
 			Refresh(true);
 		}
@@ -1111,6 +1117,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 		public virtual void ViewChanged()
 		{
 			RefreshScrollbars();
+			OnPropertyChanged("ViewChanged");
 		}
 
 		public virtual void UpdateVisibleRange(IList<PositionedRow> visiblePositionedRows, IList<PositionedColumn> visiblePositionedCols)
@@ -1120,7 +1127,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 
 		public virtual void InvalidateRegion(RectInt region)
 		{
-			OnPropertyChanged("Elements");
+			OnPropertyChanged("InvalidateCell");
 		}
 
 		private void LayoutWatermarks()
@@ -1208,6 +1215,8 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 			_isDisposed = true;
 			if (disposing)
 			{
+				if (_recalculatedSubscription != null)
+					_recalculatedSubscription.Dispose();
 				if (_controller != null)
 				{
 					_controller.MarkCellsUnwatched();
