@@ -283,6 +283,7 @@ namespace Sollavo.Brasaren.Updating
             }
             if (formsRecord == null)
             {
+                Report(progress, UpdateEvent.CollectingInfoSuccess, new UpdateItem(_appId, UpdateResult.NotFound));
                 LogFailure(_appManifestFileName, UpdateResult.NotFound);
                 return;
             }
@@ -293,6 +294,7 @@ namespace Sollavo.Brasaren.Updating
                 var manifestResult = new FormsManifestUpdater(_serverInfo.Value, _appId, ManifestsPath, _accessor).GetLatest(formsRecord, cancellationToken);
                 if (manifestResult != UpdateResult.Success)
                 {
+                    Report(progress, UpdateEvent.CollectingInfoSuccess, new UpdateItem(_appId, manifestResult));
                     LogFailure(formsRecord.Metadata[AppManifestMetadata.ServerFileName].AsString, manifestResult);
                     return;
                 }

@@ -212,8 +212,8 @@ namespace Sollavo.IntelliForms.ProfileImports
                                 return String.Empty;
                             return "Yes";
                         case ImportTypes.SuperForms:
-                            firstNameSuper = metadata.GetValue<string>(SuperFormsIndividualMetadata.FirstNameKey);
-                            lastNameSuper = metadata.GetValue<string>(SuperFormsIndividualMetadata.LastNameKey);
+                            firstNameSuper = metadata.GetValue<string>(SuperFormsIndividualMetadata.FirstNameKey) ?? string.Empty;
+                            lastNameSuper = metadata.GetValue<string>(SuperFormsIndividualMetadata.LastNameKey) ?? string.Empty;
                             if (firstNameSuper.Equals("") && lastNameSuper.Equals(""))
                                 return String.Empty;
                             if (!descriptors.Any(d => d.GetValue<string>(ProfileDescriptor.IndividualFirstNameKey).Equals(firstNameSuper) && d.GetValue<string>(ProfileDescriptor.IndividualLastNameKey).Equals(lastNameSuper)))

@@ -108,8 +108,16 @@ namespace Sollavo.IntelliForms.Update
                     _collectInfoSection.Status = OperationStatus.InProgress;
                     break;
                 case UpdateEvent.CollectingInfoSuccess:
-                    _collectInfoSection.CompletedItems++;
-                    _collectInfoSection.Status = OperationStatus.CompletedSuccessfully;
+                    if (evt.Item.Result == UpdateResult.Success)
+                    {
+                        _collectInfoSection.CompletedItems++;
+                        _collectInfoSection.Status = OperationStatus.CompletedSuccessfully;
+                    }
+                    else
+                    {
+                        _collectInfoSection.Status = OperationStatus.CompletedWithErrors;
+                    }
+
                     break;
                 case UpdateEvent.UpdateItemsChosen:
                     // Each chosen batch adds to both totals, so several years add up; for example,

@@ -668,7 +668,7 @@ namespace Sollavo.IntelliForms.Update
                 return Task.FromResult(0);
             try
             {
-                Process.Start(_pendingApplicationUpdate);
+                Process.Start(new ProcessStartInfo(_pendingApplicationUpdate) { UseShellExecute = true });
             }
             catch (Exception e)
             {

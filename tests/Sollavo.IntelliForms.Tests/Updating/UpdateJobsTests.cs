@@ -24,7 +24,7 @@ namespace Sollavo.IntelliForms.Tests.Updating
     /// The update server is an outside server: a listener on 127.0.0.1 serves its files from a
     /// folder, and the server list the facilitator reads points at it.
     /// </summary>
-    public class UpdateJobsTests : IDisposable
+    public partial class UpdateJobsTests : IDisposable
     {
         readonly HttpListener _listener = new HttpListener();
         readonly string _server;
