@@ -160,10 +160,10 @@ namespace Sollavo.IntelliForms
             // deciphers, so the filter must be applied on writing too, or nothing written reads back.
             Unity.RegisterInstance<IContainerContext>(new ContainerContext(PathProvider.GetRoot(PathClassifications.Application).FullName, true));
 
-            // The update servers' list (CSV: Year, Server, ServerType) in the program's data folder,
-            // where an installation puts it: the Update plugin reads it by its path, and IServerInfo
-            // (006's ServerInfoAdapter) answers from it, read when first asked for.
-            var serverInfoPath = Path.Combine(dataRoot, "ServerInfo.csv");
+            // The update servers' list (CSV: Year, Server, ServerType) that ships with the program,
+            // in the program folder where the build puts it: the Update plugin reads it by its path,
+            // and IServerInfo (006's ServerInfoAdapter) answers from it, read when first asked for.
+            var serverInfoPath = Path.Combine(PathProvider.GetRoot(PathClassifications.Root).FullName, "ServerInfo.csv");
             Unity.RegisterInstance<IServerInfoPathProvider>(new ServerInfoPathProvider(serverInfoPath));
             Unity.RegisterFactory<IServerInfo>(c => ServerInfoAdapter.FromFile(serverInfoPath), new ContainerControlledLifetimeManager());
         }

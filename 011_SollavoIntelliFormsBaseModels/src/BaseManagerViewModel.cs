@@ -202,8 +202,18 @@ namespace Sollavo.IntelliForms.BaseModels
             return Disposable.Create(() => region.Remove(element));
         }
 
+        /// <summary>
+        /// The manager itself when asked for under its type or an interface of it (plugins ask while
+        /// MEF is still filling its plugin lists, before the container could hand it out); another
+        /// manager is not this host's, so none (016's ClientFormsAndProfilesManagerPlugin takes null
+        /// for the profiles manager); anything else from the container.
+        /// </summary>
         public T Resolve<T>()
         {
+            if (this is T self)
+                return self;
+            if (typeof(BaseManagerViewModel).IsAssignableFrom(typeof(T)))
+                return default(T);
             return _container.Resolve<T>();
         }
 

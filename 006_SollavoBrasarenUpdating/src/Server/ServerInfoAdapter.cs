@@ -15,11 +15,15 @@ namespace Sollavo.Brasaren.Updating.Server
     /// </summary>
     public class ServerInfoAdapter : IServerInfo
     {
-        private readonly IStoredItemRepository<BasicStoredItem> _repository;
+        private readonly List<IStoredItemDescriptor> _descriptors;
 
+        /// <summary>
+        /// The records are read whole here: callers (024's Updater) close the repository's reader
+        /// as soon as the adapter is built.
+        /// </summary>
         public ServerInfoAdapter(IStoredItemRepository<BasicStoredItem> repository)
         {
-            _repository = repository;
+            _descriptors = repository.Descriptors.ToList();
         }
 
         /// <summary>
@@ -27,7 +31,7 @@ namespace Sollavo.Brasaren.Updating.Server
         /// </summary>
         public IEnumerable<string> Servers(string year)
         {
-            return _repository.Descriptors.ToList()
+            return _descriptors
                 .Where(d => d.Metadata.GetValue(ServerInfoMetadata.Year).AsString == year)
                 .Select(d => d.Metadata.GetValue(ServerInfoMetadata.Server).AsString)
                 .ToList();
@@ -39,7 +43,7 @@ namespace Sollavo.Brasaren.Updating.Server
         /// </summary>
         public string Server(string year, string type)
         {
-            return _repository.Descriptors.ToList()
+            return _descriptors
                 .Where(d => d.Metadata.GetValue(ServerInfoMetadata.Year).AsString == year &&
                             string.Equals(d.Metadata.GetValue(ServerInfoMetadata.ServerType).AsString, type, StringComparison.OrdinalIgnoreCase))
                 .Select(d => d.Metadata.GetValue(ServerInfoMetadata.Server).AsString)

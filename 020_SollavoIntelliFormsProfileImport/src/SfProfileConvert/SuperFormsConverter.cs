@@ -35,7 +35,7 @@ namespace Sollavo.IntelliForms.ProfileImports.SfProfileConvert
                 var converter = new STFConversion();
 
                 DirectoryInfo mapDirectory = ServiceLocator.Current.GetInstance<PathProvider>().GetPath(new PathDescriptor
-                (PathClassifications.Application, "Maps"));
+                (PathClassifications.Root, "Maps"));
                 converter.Initialize(mapDirectory.FullName);
                 // The fallback converter is always run with year 2008, whatever the file holds.
                 converter.Year = 2008;

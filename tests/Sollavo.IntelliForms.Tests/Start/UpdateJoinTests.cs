@@ -1,10 +1,8 @@
 extern alias Runtime;
 
 using System.ComponentModel.Composition.Hosting;
-using System.IO;
 using System.Linq;
-using Sollavo.Brasaren.Updating.Server;
-using Sollavo.Brasaren.Updating.Server.Storage.Csv;
+using System.Threading.Tasks;
 using Sollavo.IntelliForms.BaseModels;
 using Sollavo.IntelliForms.BaseModels.Interfaces;
 using Sollavo.IntelliForms.Forms;
@@ -23,21 +21,28 @@ namespace Sollavo.IntelliForms.Tests.Start
     /// </summary>
     public class UpdateJoinTests
     {
+        /// <summary>
+        /// Issue 30, points 2 and 3: over the server list that the build puts in the program folder,
+        /// where the start reads it. Its program check (the periodic checker's first) builds its own
+        /// adapter over a reader that it closes at once; the stand-in's address has no update here.
+        /// </summary>
         [Fact]
-        public void UpdatePluginComposesAsAGlobalPluginOverTheStartsServices()
+        public async Task UpdatePluginComposesAsAGlobalPluginOverTheStartsServices()
         {
             var update = typeof(Updater).Assembly;
             using var composition = new IntelliFormsComposition(new TypeCatalog(typeof(Updater), typeof(UsedFormsProvider),
                 typeof(ManifestChangeMonitorFactory), update.GetType("Sollavo.IntelliForms.Update.PeriodicUpdateChecker"),
                 update.GetType("Sollavo.IntelliForms.Update.Plugins.UpdatePlugin")));
-            // The start reads the installation's server list; here one is given in its place.
-            composition.Unity.RegisterInstance<IServerInfo>(new ServerInfoAdapter(new CsvServerInfoRepository(
-                new StringReader("Year,Server,ServerType\r\n2024,http://127.0.0.1:1/,Forms\r\n"))));
 
             var plugin = Assert.Single(composition.Mef.GetExportedValues<IPlugin>(BaseManagerViewModel.GlobalPluginsContract));
             Assert.Equal("UpdatePlugin", plugin.GetType().Name);
-            Assert.IsType<Updater>(Assert.Single(composition.Ordered<IApplicationClosedListener>()).Value);
+            var updater = Assert.IsType<Updater>(Assert.Single(composition.Ordered<IApplicationClosedListener>()).Value);
             Assert.Equal("PeriodicUpdateChecker", Assert.Single(composition.Ordered<IApplicationStartupListener>()).Value.GetType().Name);
+
+            var servers = composition.Unity.Resolve<IServerInfo>();
+            Assert.Equal("http://127.0.0.1:5088/", servers.Server("2023", "https"));
+            Assert.NotEmpty(servers.Servers("2023"));
+            Assert.False(await updater.CheckForApplicationUpdatesAsync());
         }
     }
 }
