@@ -55,16 +55,7 @@ namespace Sollavo.IntelliForms.Update
                     _connectSection.Status = OperationStatus.InProgress;
                     break;
                 case UpdateEvent.ConnectManifestSuccess:
-                    if (evt.Item.Result == UpdateResult.Success)
-                    {
-                        _connectSection.CompletedItems++;
-                        _connectSection.Status = OperationStatus.CompletedSuccessfully;
-                    }
-                    else
-                    {
-                        _connectSection.Status = OperationStatus.CompletedWithErrors;
-                    }
-
+                    CompleteSection(_connectSection, evt.Item.Result);
                     break;
                 case UpdateEvent.CollectingProgramInfo:
                     _collectProgramInfoSection.TotalItems = 1;
@@ -108,16 +99,7 @@ namespace Sollavo.IntelliForms.Update
                     _collectInfoSection.Status = OperationStatus.InProgress;
                     break;
                 case UpdateEvent.CollectingInfoSuccess:
-                    if (evt.Item.Result == UpdateResult.Success)
-                    {
-                        _collectInfoSection.CompletedItems++;
-                        _collectInfoSection.Status = OperationStatus.CompletedSuccessfully;
-                    }
-                    else
-                    {
-                        _collectInfoSection.Status = OperationStatus.CompletedWithErrors;
-                    }
-
+                    CompleteSection(_collectInfoSection, evt.Item.Result);
                     break;
                 case UpdateEvent.UpdateItemsChosen:
                     // Each chosen batch adds to both totals, so several years add up; for example,
@@ -224,6 +206,23 @@ namespace Sollavo.IntelliForms.Update
             }
             UpdateProperties();
             ProgressChangedRaiseEvent(e);
+        }
+
+        /// <summary>
+        /// A step's result: a success counts as a completed item, anything else marks the section
+        /// completed with errors.
+        /// </summary>
+        private static void CompleteSection(SectionProgress section, UpdateResult result)
+        {
+            if (result == UpdateResult.Success)
+            {
+                section.CompletedItems++;
+                section.Status = OperationStatus.CompletedSuccessfully;
+            }
+            else
+            {
+                section.Status = OperationStatus.CompletedWithErrors;
+            }
         }
 
         /// <summary>
