@@ -66,9 +66,9 @@ namespace Sollavo.IntelliForms.BlankForms
                 var items = getSelectFormsView.Items;
 
                 var clientRepository = await _repositoryResolver.ClientRepository.FirstAsync();
-                var formRepository = await clientRepository.Items.GetItemAsync(formClientInfoProvider.ClientName);
-                // A client with no stored repository yields an empty descriptor list, so only
-                // forms already in the open formset are checked.
+                var formRepository = formClientInfoProvider.ClientName == null ? null : await clientRepository.Items.GetItemAsync(formClientInfoProvider.ClientName);
+                // A client with no stored repository (or no name, a return never saved) yields an
+                // empty descriptor list, so only forms already in the open formset are checked.
                 var clientForms = formRepository?.DescriptorsAsync.ToEnumerable() ?? Enumerable.Empty<IFormDescriptor>();
 
                 var formsetViewModel = ((IIfFormsetViewModelWrapper)formClientInfoProvider).FormsetViewModel;

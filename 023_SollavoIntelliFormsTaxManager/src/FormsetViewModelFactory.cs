@@ -8,6 +8,7 @@ using Sollavo.Runtime.Structure.Forms.Data;
 using Sollavo.Runtime.Structure.Forms.Data.Standard;
 using Sollavo.Runtime.UI.ViewModel;
 using System.ComponentModel.Composition;
+using Prism.Events;
 using Sollavo.IntelliForms.BaseModels.Interfaces.Forms;
 using Sollavo.IntelliForms.BaseModels.UI.Forms;
 using Sollavo.IntelliForms.Forms;
@@ -22,15 +23,17 @@ namespace Sollavo.IntelliForms.TaxManager
 		private readonly IEqualityComparer<FormKey> _formKeyComparer;
 		private readonly IFormPropertyResolver<TaxFormDescriptor> _formPropertyResolver;
 		private readonly IMultiYearFormsetFactory _formsetFactory;
+		private readonly IEventAggregator _eventAggregator;
 
 		[ImportingConstructor]
 		public FormsetViewModelFactory(IMultiYearFormMasterRepository formMasterRepository,
-			IFormPropertyResolver<TaxFormDescriptor> formPropertyResolver, IMultiYearFormsetFactory formsetFactory)
+			IFormPropertyResolver<TaxFormDescriptor> formPropertyResolver, IMultiYearFormsetFactory formsetFactory, IEventAggregator eventAggregator)
 		{
 			_formMasterRepository = formMasterRepository;
 			_formKeyComparer = DefaultFormKeyComparer.Instance;
 			_formPropertyResolver = formPropertyResolver;
 			_formsetFactory = formsetFactory;
+			_eventAggregator = eventAggregator;
 		}
 
 		/// <summary>
@@ -52,6 +55,7 @@ namespace Sollavo.IntelliForms.TaxManager
 			// Set after construction, this makes the new view ignore jump requests from outside
 			// it.
 			formsetViewModel.IgnoreExternalJumpTo = true;
+			formsetViewModel.EventAggregator = _eventAggregator;
 			return formsetViewModel;
 		}
 	}

@@ -29,6 +29,7 @@ namespace Sollavo.Runtime.Structure.Forms
 {
     public class Form : OwnedReferencedObject<FormRef, Form, FormKey, Formset>,
         IForm,
+        IHasMetadata,
         IObjectOwner<Sheet>,
         IObjectOwner<FormNamedReference>,
         IObjectOwner<FormNamedVariable>,

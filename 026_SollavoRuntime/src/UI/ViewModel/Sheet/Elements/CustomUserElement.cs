@@ -17,9 +17,11 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
     public class CustomUserElement : ICustomUserElement, INotifyPropertyChanged
     {
         /// <summary>
-        /// Starting with an empty handler lets the setters raise the event without a null check.
+        /// Not serialized with the element (the binary formatter cannot store delegates); an element
+        /// read back listens again for its own changes.
         /// </summary>
-        public event PropertyChangedEventHandler PropertyChanged = (sender, args) => {};
+        [field: NonSerialized]
+        public event PropertyChangedEventHandler PropertyChanged;
 
         public CustomUserElement()
         {
@@ -67,6 +69,12 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
             PropertyChanged += OnPropertyChanged;
         }
 
+        [OnDeserialized]
+        private void OnDeserialized( StreamingContext context )
+        {
+            ListenForChanges();
+        }
+
         /// <summary>
         /// Any property whose name contains "Scale" (ScaleX, ScaleY) is ignored. Every other
         /// notified change sets IsModified, which is never cleared again after construction.
@@ -111,7 +119,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
             set
             {
                 _x = value;
-                PropertyChanged( this, new PropertyChangedEventArgs( "X" ) );
+                PropertyChanged?.Invoke( this, new PropertyChangedEventArgs( "X" ) );
             }
         }
 
@@ -129,7 +137,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
             set
             {
                 _scaleX = value;
-                PropertyChanged( this, new PropertyChangedEventArgs( "ScaleX" ) );
+                PropertyChanged?.Invoke( this, new PropertyChangedEventArgs( "ScaleX" ) );
             }
         }
 
@@ -144,7 +152,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
             set
             {
                 _y = value;
-                PropertyChanged( this, new PropertyChangedEventArgs( "Y" ) );
+                PropertyChanged?.Invoke( this, new PropertyChangedEventArgs( "Y" ) );
             }
         }
         [XmlIgnore]
@@ -157,7 +165,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
             set
             {
                 _scaleY = value;
-                PropertyChanged( this, new PropertyChangedEventArgs( "ScaleY" ) );
+                PropertyChanged?.Invoke( this, new PropertyChangedEventArgs( "ScaleY" ) );
             }
         }
 
@@ -170,7 +178,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
             set
             {
                 _width = value;
-                PropertyChanged( this, new PropertyChangedEventArgs( "Width" ) );
+                PropertyChanged?.Invoke( this, new PropertyChangedEventArgs( "Width" ) );
             }
         }
 
@@ -184,7 +192,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
             set
             {
                 _height = value;
-                PropertyChanged( this, new PropertyChangedEventArgs( "Height" ) );
+                PropertyChanged?.Invoke( this, new PropertyChangedEventArgs( "Height" ) );
             }
         }
 
@@ -226,7 +234,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
             set
             {
                 _data = value;
-                PropertyChanged( this, new PropertyChangedEventArgs( "Data" ) );
+                PropertyChanged?.Invoke( this, new PropertyChangedEventArgs( "Data" ) );
             }
         }
 
