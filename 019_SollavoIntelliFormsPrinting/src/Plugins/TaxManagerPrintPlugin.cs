@@ -43,7 +43,7 @@ namespace Sollavo.IntelliForms.Printing.Plugins
           _printHelper.Value.PrintFormset(clientInfo.FormsetViewModel);
         }
       });
-      // Has no CanExecute guard, and the cast assumes the active form view also implements
+      // Has no CanExecute guard. The active form view (011's IfFormViewModel) is an
       // IIfTaxViewViewModel.
       var printActiveSheetCommand = new DelegateCommand<string>(s => _printHelper.Value.PrintForms(((IIfTaxViewViewModel)clientInfo.FormsetViewModel.ActiveFormView).DisplayName, new List<IIfFormViewModel> { clientInfo.FormsetViewModel.ActiveFormView }));
       // Availability depends on CanPrintPage, so the command needs a refresh whenever the active

@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
+using Sollavo.Infrastructure.Taxes;
 using Sollavo.IntelliForms.BaseModels.Interfaces;
 using Sollavo.IntelliForms.BaseModels.Interfaces.Forms;
 using Sollavo.IntelliForms.BaseModels.UI.Forms;
@@ -38,8 +39,14 @@ namespace Sollavo.IntelliForms.TaxManager.UI
             DataContext = viewModel;
             _zoom = viewModel.DefaultZoom;
 
-            // The tabs are headers only: the sheet is shown below them, not as a tab's content.
-            var formTabs = new TabControl { DisplayMemberPath = "DisplayName", ContentTemplate = new DataTemplate() };
+            // The tabs are headers only: the sheet is shown below them, not as a tab's content. A
+            // tab's caption is "name:nickname" (008's FormTabNameConverter) and follows a rename.
+            var caption = new MultiBinding { Converter = new FormTabNameConverter() };
+            caption.Bindings.Add(new Binding("DisplayName"));
+            caption.Bindings.Add(new Binding("NickName"));
+            var captionText = new FrameworkElementFactory(typeof(TextBlock));
+            captionText.SetBinding(TextBlock.TextProperty, caption);
+            var formTabs = new TabControl { ItemTemplate = new DataTemplate { VisualTree = captionText }, ContentTemplate = new DataTemplate() };
             formTabs.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("Forms"));
             formTabs.SetBinding(Selector.SelectedItemProperty, new Binding("SelectedItem") { Mode = BindingMode.TwoWay });
             DockPanel.SetDock(formTabs, Dock.Top);

@@ -24,7 +24,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
 	/// resolver.
 	/// </summary>
 	[DebuggerDisplay("{GetType().Name}: {DisplayName}")]
-	public class IfFormViewModel : AppFormViewModelBase<IIfFormsetViewModel, IIfFormViewModel, IIfSheetViewModel>, IIfFormViewModel
+	public class IfFormViewModel : AppFormViewModelBase<IIfFormsetViewModel, IIfFormViewModel, IIfSheetViewModel>, IIfFormViewModel, IIfTaxViewViewModel
 	{
 		readonly IFormPropertyResolver<TaxFormDescriptor> _formPropertyResolver;
 		readonly bool _isInternal;

@@ -394,9 +394,16 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 			return _cellsByViewPos.Where(kv => range.Contains(_controller.ToViewMatrixPos(kv.Key))).Select(kv => kv.Value).ToList();
 		}
 
+		/// <summary>
+		/// Moves the sheet's own viewport to the range only with HandleScrolling set; else the
+		/// drawing stays at the sheet's origin and the control that scrolls hears
+		/// ActiveViewPosition and brings the active cell (the range just selected) into view.
+		/// </summary>
 		public bool ScrollIntoView(MatrixRange range)
 		{
-			return _controller != null && _controller.ScrollIntoView(range);
+			if (!HandleScrolling)
+				OnPropertyChanged(nameof(ActiveViewPosition));
+			return _controller != null && (!HandleScrolling || _controller.ScrollIntoView(range));
 		}
 
 		/// <summary>
