@@ -56,7 +56,7 @@ namespace Sollavo.IntelliForms.Tests.Core
         }
 
         [Fact]
-        public void CsvRowsBecomeMetadataUnderThePrefixAndEmptyCellsStayUnset()
+        public void CsvRowsBecomeMetadataUnderThePrefixAndEmptyCellsAreEmpty()
         {
             var csv = "Year,Server\n2023,main\n2024,\n";
             var rows = CsvMetadataReader.ReadMetadata(new StringReader(csv), "ServerInfo.").ToList();
@@ -66,7 +66,7 @@ namespace Sollavo.IntelliForms.Tests.Core
             Assert.Equal(2, rows.Count);
             Assert.Equal("main", rows[0].GetValue(server).AsString);
             Assert.Equal("2024", rows[1].GetValue(year).AsString);
-            Assert.False(rows[1].HasValue(server));
+            Assert.True(rows[1].GetValue(server).IsEmpty);
         }
     }
 }

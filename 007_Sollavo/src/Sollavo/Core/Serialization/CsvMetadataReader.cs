@@ -10,7 +10,7 @@ namespace Sollavo.Core.Serialization
     /// Reads a CSV table into one metadata container per row. The first row names the columns; a
     /// column's key is the prefix followed by the column name (a column already named with the
     /// prefix keeps its name), e.g. with "ServerInfo." the column Year fills "ServerInfo.Year".
-    /// Empty cells set nothing, so a row without a value leaves that key unset.
+    /// An empty cell holds the Empty value (an empty string, or 0 as a number).
     /// </summary>
     public static class CsvMetadataReader
     {
@@ -40,8 +40,8 @@ namespace Sollavo.Core.Serialization
                 var metadata = new DictionaryMetadata();
                 for (var i = 0; i < cells.Count && i < keys.Count; i++)
                 {
-                    if (keys[i] != null && cells[i].Length > 0)
-                        metadata.SetValue(keys[i], Variant.Create(cells[i]));
+                    if (keys[i] != null)
+                        metadata.SetValue(keys[i], cells[i].Length > 0 ? Variant.Create(cells[i]) : Variant.Empty);
                 }
                 result.Add(metadata);
             }
