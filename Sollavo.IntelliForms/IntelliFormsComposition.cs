@@ -4,6 +4,7 @@ using System.ComponentModel.Composition.Hosting;
 using System.ComponentModel.Composition.Primitives;
 using System.IO;
 using System.Linq;
+using System.Reactive.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using CommonServiceLocator;
@@ -143,10 +144,13 @@ namespace Sollavo.IntelliForms
             // file-based repository, the year's manifests (app manifest IF.mft) in
             // Assets/{year}/Manifests served through the data accessor, told of changes by the
             // monitor that the updater signals; customized masters in Assets/{year}/Masters/Customized.
+            // The years are read again on any year's change (the factory is asked for on subscribing),
+            // so a year that an update adds is heard.
             var dataRoot = PathProvider.GetRoot(PathClassifications.Application).FullName;
             var assetsRoot = Path.Combine(dataRoot, BaseManifestServer.AssetsFolder);
             var formMasters = new FileBasedMultiYearFormMasterRepository(dataRoot, AvailableYears(assetsRoot),
-                year => CreateYearRepository(assetsRoot, year, dataAccessor));
+                year => CreateYearRepository(assetsRoot, year, dataAccessor),
+                Observable.Defer(() => Mef.GetExportedValue<IManifestChangeMonitorFactory>().ManifestChanged));
             Unity.RegisterInstance<IFileBasedMultiYearFormMasterRepository>(formMasters);
             Unity.RegisterInstance<IMultiYearFormMasterRepository>(formMasters);
             Unity.RegisterInstance<IMultiYearCustomizedMasterRepository>(new FileBasedMultiYearCustomizedMasterRepository(assetsRoot));

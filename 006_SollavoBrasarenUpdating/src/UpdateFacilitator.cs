@@ -39,6 +39,8 @@ namespace Sollavo.Brasaren.Updating
         private readonly IProgramUpdater _programUpdater;
         private readonly IUpdateLogManager _updateLogManager;
         private readonly Lazy<IServerInfo> _serverInfo;
+        // The event that ends the step under way; an exception out of the step reports it failed.
+        private UpdateEvent _stepEnd;
 
         public UpdateFacilitator(string appId, string appManifestFileName, string root, string serverInfoPath,
                                  IDataAccessor accessor, IManifestChangeMonitor manifestMonitor,
@@ -237,12 +239,14 @@ namespace Sollavo.Brasaren.Updating
                 entry.Name = _appId;
                 entry.Info = ex.Message;
                 _updateLogManager.MergeOrAdd();
+                Report(progress, _stepEnd, new UpdateItem(_appId, UpdateResult.Failed));
             }
             Report(progress, cancellationToken.IsCancellationRequested ? UpdateEvent.UpdateCancelled : UpdateEvent.UpdateCompleted, new UpdateItem(_appId));
         }
 
         private void UpdateProgram(IProgress<UpdateEventArgs> progress, CancellationToken cancellationToken)
         {
+            _stepEnd = UpdateEvent.CollectingProgramInfoSuccess;
             Report(progress, UpdateEvent.CollectingProgramInfo, new UpdateItem("Program"));
             var available = _programUpdater.IsProgramUpdateAvailable(out var updateParams, cancellationToken);
             Report(progress, UpdateEvent.CollectingProgramInfoSuccess,
@@ -252,6 +256,7 @@ namespace Sollavo.Brasaren.Updating
                 return;
             }
 
+            _stepEnd = UpdateEvent.CompletedDownloadingProgramUpdate;
             Report(progress, UpdateEvent.StartDownloadingProgramUpdate, new UpdateItem(updateParams.UpdateFileName));
             var downloaded = _programUpdater.GetProgram(updateParams, cancellationToken, out var updateName);
             var updatePath = Path.IsPathRooted(updateName) ? updateName : Path.Combine(ProgramPath, updateName);
@@ -261,6 +266,7 @@ namespace Sollavo.Brasaren.Updating
 
         private void UpdateForms(IProgress<UpdateEventArgs> progress, CancellationToken cancellationToken)
         {
+            _stepEnd = UpdateEvent.ConnectManifestSuccess;
             _updateLogManager.ReadyToLog = true;
             _updateLogManager.Clear();
 
@@ -275,6 +281,7 @@ namespace Sollavo.Brasaren.Updating
                 return;
             }
 
+            _stepEnd = UpdateEvent.CollectingInfoSuccess;
             Report(progress, UpdateEvent.CollectingInfo, new UpdateItem(_appId));
             IStoredItemDescriptor formsRecord;
             using (var repository = CsvAppManifestRepository.FromBytes(appManifestBytes))
@@ -300,9 +307,10 @@ namespace Sollavo.Brasaren.Updating
                 }
                 appUpdater.CommitRecord(appManifestBytes);
             }
-            Report(progress, UpdateEvent.CollectingInfoSuccess, new UpdateItem(_appId, UpdateResult.Success));
 
+            // choosing the forms, which reads the manifest's cells, still collects the information
             var forms = FormsNeedingUpdate(formsRecord).ToList();
+            Report(progress, UpdateEvent.CollectingInfoSuccess, new UpdateItem(_appId, UpdateResult.Success));
             Report(progress, UpdateEvent.UpdateItemsChosen, new UpdateItem(_appId) { Count = forms.Count });
             if (forms.Count == 0)
             {
@@ -310,6 +318,7 @@ namespace Sollavo.Brasaren.Updating
             }
 
             // download
+            _stepEnd = UpdateEvent.DownloadSourceCompleted;
             Report(progress, UpdateEvent.DownloadItemStarted, new UpdateItem(_appId));
             var downloaded = new ConcurrentQueue<DownloadItem>();
             var downloadProgress = new DirectProgress<DownloadEventArgs>(e =>
@@ -333,6 +342,7 @@ namespace Sollavo.Brasaren.Updating
             Report(progress, UpdateEvent.DownloadSourceCompleted, new UpdateItem(_appId));
 
             // processing
+            _stepEnd = UpdateEvent.ProcessingSourceCompleted;
             Report(progress, UpdateEvent.ProcessItemStarted, new UpdateItem(_appId));
             foreach (var item in downloaded)
             {

@@ -12,8 +12,9 @@ namespace Sollavo.Brasaren.Updating {
         }
 
         /// <summary>
-        /// Maps each DownloadResult value to the UpdateResult of the same name; any other value,
-        /// including one added to DownloadResult later, throws instead of picking a default result.
+        /// Maps each DownloadResult value to the UpdateResult of the same name, and UnzipFailure, which
+        /// has none, to Failed; any other value, including one added to DownloadResult later, throws
+        /// instead of picking a default result.
         /// </summary>
         public static UpdateResult FromDownloadResult(DownloadResult result) {
             switch (result) {
@@ -33,6 +34,8 @@ namespace Sollavo.Brasaren.Updating {
                     return UpdateResult.IoErr;
                 case DownloadResult.NotFound:
                     return UpdateResult.NotFound;
+                case DownloadResult.UnzipFailure:
+                    return UpdateResult.Failed;
                 default:
                     throw new System.Exception("Unhandled conversion value between DownloadResult and UpdateResult.");
             }

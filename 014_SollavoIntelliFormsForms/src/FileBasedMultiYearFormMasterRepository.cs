@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reactive;
 using System.Reactive.Linq;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.Structure.Manifests;
@@ -16,9 +17,11 @@ namespace Sollavo.IntelliForms.Forms
     {
         private readonly Func<int, Tuple<IFormMasterRepository, IManifestServer>> _repositoryGenerator;
         private readonly ConcurrentDictionary<int, Tuple<IFormMasterRepository, IManifestServer>> _repositories;
+        private readonly IObservable<Unit> _manifestChanged;
 
-        public FileBasedMultiYearFormMasterRepository(string repoDir, IEnumerable<int> availableYears, Func<int, Tuple<IFormMasterRepository, IManifestServer>> repositoryGenerator)
+        public FileBasedMultiYearFormMasterRepository(string repoDir, IEnumerable<int> availableYears, Func<int, Tuple<IFormMasterRepository, IManifestServer>> repositoryGenerator, IObservable<Unit> manifestChanged)
         {
+            _manifestChanged = manifestChanged;
             _repositories = new ConcurrentDictionary<int, Tuple<IFormMasterRepository, IManifestServer>>();
             _repositoryGenerator = repositoryGenerator;
             // The order is not materialized, so availableYears is re-read and re-sorted on every
@@ -60,9 +63,9 @@ namespace Sollavo.IntelliForms.Forms
 
         public IObservable<FormMasterId> RepositoryUpdated
         {
-            // Merges only the available years; a year reached only through GetRepository adds no
-            // updates here.
-            get { return AvailableYears.Select(year => new { year, repo = GetRepository(year) }).Select(d => d.repo.RepositoryUpdated).Merge(); }
+            // Merges the available years, read again on each manifest change, so a year that an
+            // update adds joins; a year reached only through GetRepository adds no updates here.
+            get { return _manifestChanged.StartWith(Unit.Default).SelectMany(_ => AvailableYears).Distinct().Select(year => GetRepository(year).RepositoryUpdated).Merge(); }
         }
 
         public IQueryable<IFormMasterDescriptor> Descriptors

@@ -1,3 +1,5 @@
+using System;
+using System.Reactive;
 using Sollavo.Runtime.Structure.Manifests;
 
 namespace Sollavo.IntelliForms.Forms
@@ -8,5 +10,10 @@ namespace Sollavo.IntelliForms.Forms
     public interface IManifestChangeMonitorFactory
     {
         IManifestChangeMonitor GetChangeMonitor(int year);
+
+        /// <summary>
+        /// The changes of every year's monitor, also of one made after subscribing.
+        /// </summary>
+        IObservable<Unit> ManifestChanged { get; }
     }
 }

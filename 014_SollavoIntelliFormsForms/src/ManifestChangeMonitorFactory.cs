@@ -1,5 +1,9 @@
+using System;
 using System.Collections.Concurrent;
 using System.ComponentModel.Composition;
+using System.Reactive;
+using System.Reactive.Linq;
+using System.Reactive.Subjects;
 using Sollavo.Runtime.Structure.Manifests;
 
 namespace Sollavo.IntelliForms.Forms
@@ -12,10 +16,19 @@ namespace Sollavo.IntelliForms.Forms
     public class ManifestChangeMonitorFactory : IManifestChangeMonitorFactory
     {
         private readonly ConcurrentDictionary<int, IManifestChangeMonitor> _monitors = new ConcurrentDictionary<int, IManifestChangeMonitor>();
+        private readonly Subject<Unit> _manifestChanged = new Subject<Unit>();
 
         public IManifestChangeMonitor GetChangeMonitor(int year)
         {
-            return _monitors.GetOrAdd(year, y => new LocalManifestChangeMonitor());
+            return _monitors.GetOrAdd(year, y =>
+            {
+                var monitor = new LocalManifestChangeMonitor();
+                monitor.ManifestChanged.Subscribe(_manifestChanged.OnNext);
+                return monitor;
+            });
         }
+
+        // The years' updates run side by side, so their changes are handed on one at a time.
+        public IObservable<Unit> ManifestChanged => _manifestChanged.Synchronize();
     }
 }

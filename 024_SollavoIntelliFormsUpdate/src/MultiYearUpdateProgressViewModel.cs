@@ -63,7 +63,9 @@ namespace Sollavo.IntelliForms.Update
                     break;
                 case UpdateEvent.CollectingProgramInfoSuccess:
                     _collectProgramInfoSection.CompletedItems++;
-                    _collectProgramInfoSection.Status = OperationStatus.CompletedSuccessfully;
+                    _collectProgramInfoSection.Status = evt.Item.Result == UpdateResult.Failed
+                        ? OperationStatus.CompletedWithErrors
+                        : OperationStatus.CompletedSuccessfully;
                     // When an update is available, the program-download section is marked
                     // succeeded even before any download starts.
                     if (evt.Item.Result == UpdateResult.SuccessWithProgramUpdateAvailable )
@@ -124,6 +126,9 @@ namespace Sollavo.IntelliForms.Update
                     _downloadSection.CompletedItems++;
                     break;
                 case UpdateEvent.DownloadSourceCompleted:
+                    // A source that ends failed (its update threw) marks the section failed.
+                    if (evt.Item.Result != UpdateResult.Success)
+                        _sectionHasErrors = true;
                     _downloadSourcesCompleted++;
                     // Uses >= rather than == so a completion count that runs past the starts still
                     // closes the section.
@@ -160,6 +165,8 @@ namespace Sollavo.IntelliForms.Update
                         _processSection.TotalItems = _processSection.CompletedItems;
                     break;
                 case UpdateEvent.ProcessingSourceCompleted:
+                    if (evt.Item.Result != UpdateResult.Success)
+                        _sectionHasErrors = true;
                     _processingSourcesCompleted++;
                     if (_processingSourcesCompleted >= _processingSources)
                     {

@@ -63,7 +63,7 @@ namespace Sollavo.IntelliForms.Tests.Taxes
             masters = AppFormMasterRepository.CreateFileBasedRepo(Path.Combine(_root, "Assets", "2023", "Masters"), manifestServer);
             var repository = masters;
             var years = new FileBasedMultiYearFormMasterRepository(_root, new[] { 2023 },
-                year => Tuple.Create<IFormMasterRepository, IManifestServer>(repository, manifestServer));
+                year => Tuple.Create<IFormMasterRepository, IManifestServer>(repository, manifestServer), System.Reactive.Linq.Observable.Never<System.Reactive.Unit>());
             return new AddFormsManager(manifestServer, masters, new FormPropertyResolver(new MultiYearFormPropertiesLoader(years)));
         }
 
