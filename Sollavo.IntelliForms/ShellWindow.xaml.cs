@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Windows;
 using System.Windows.Input;
 using Sollavo.IntelliForms.BaseModels.Interfaces;
@@ -20,6 +21,10 @@ namespace Sollavo.IntelliForms
             ApplyInputBindings(regionManager.SelectedManager);
             _selection = regionManager.SelectedManagerChanged.Subscribe(ApplyInputBindings);
             Closed += (sender, args) => _selection.Dispose();
+            // Help with a web address (024's form instructions) opens it in the default browser; Help
+            // with a keyword stays unhandled here, as 029's Help offers no call that shows one.
+            CommandBindings.Add(new CommandBinding(ApplicationCommands.Help, (sender, args) => ProcessHelper.Start((string)args.Parameter),
+                (sender, args) => args.CanExecute = Uri.TryCreate(args.Parameter as string, UriKind.Absolute, out var uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps)));
         }
 
         /// <summary>

@@ -269,7 +269,8 @@ namespace Sollavo.IntelliForms.Profiles
             if (!repository.IsConnected) context.JumpToError();
 
             // The lock is held across the fetch and the update, and released when the block ends.
-            // A null lock is allowed by using.
+            // A null lock is allowed by using. The editor's own lock lets this through with
+            // nothing to release, so the editor keeps the lock until it closes.
             using (await GetLockOrShowWarning(profileId))
             {
                 var profileItem = await repository.Items.GetItemAsync(profileId);

@@ -11,6 +11,7 @@ using Sollavo.Core.Diagnostics;
 using Sollavo.Core.Document;
 using Sollavo.Core.IO.Records;
 using Sollavo.IntelliForms.BaseModels.Interfaces;
+using Sollavo.IntelliForms.Infrastructure;
 using Sollavo.IntelliForms.Infrastructure.Storage;
 
 namespace Sollavo.IntelliForms.Forms.Storage
@@ -114,8 +115,10 @@ namespace Sollavo.IntelliForms.Forms.Storage
 
 		/// <summary>
 		/// Creates the lock file of the name, unless one exists: then the result fails with the
-		/// holder's lock. Where the folder takes no lock file (no write access), the result succeeds
-		/// without a lock (its value is null), so the work goes on unlocked.
+		/// holder's lock. This user's own lock (IsMyLock) succeeds with nothing to release, so its
+		/// file stays until the first acquire is released. Where the folder takes no lock file (no
+		/// write access), the result succeeds without a lock (its value is null), so the work goes
+		/// on unlocked.
 		/// </summary>
 		public Result<IDisposable> TryAcquireLock(string name, string reason)
 		{
@@ -137,6 +140,8 @@ namespace Sollavo.IntelliForms.Forms.Storage
 			catch (IOException exception)
 			{
 				var heldLock = File.Exists(lockPath) ? ReadLock(lockPath) : null;
+				if (heldLock != null && heldLock.IsMyLock())
+					return new Result<IDisposable>.Success(Disposable.Empty);
 				return new Result<IDisposable>.Failure(exception, heldLock?.ToString() ?? exception.Message);
 			}
 

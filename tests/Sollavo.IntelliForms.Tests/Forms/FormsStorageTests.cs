@@ -73,15 +73,15 @@ namespace Sollavo.IntelliForms.Tests.Forms
         }
 
         [Fact]
-        public void YearLockIsRefusedWhileHeldAndFreedWhenReleased()
+        public void YearLockIsListedWhileHeldAndFreedWhenReleased()
         {
             using (var clients = ClientRepository(_clients))
             {
                 var forms = clients.Items.GetOrCreateItemAsync("Smith").Result.Item2;
 
+                // Another user's lock refuses the year (ClientLockTests); this user's own is let through.
                 var held = forms.TryAcquireLock("2024", "Open");
                 Assert.True(held.IsSuccess);
-                Assert.False(forms.TryAcquireLock("2024", "Open").IsSuccess);
                 Assert.Equal("2024", Assert.Single(forms.Locks.ToEnumerable()).LockName);
 
                 held.Value.Dispose();

@@ -25,7 +25,7 @@ namespace Sollavo.IntelliForms.Tests.Managers
     /// and ProfilesFormHelper as the New, Duplicate and Delete plugins call them. Applying a profile
     /// goes through IForm/IFormset, which load WPF, so it is followed through the code only.
     /// </summary>
-    public class ProfilesTests : IDisposable
+    public partial class ProfilesTests : IDisposable
     {
         private readonly string _profiles = Directory.CreateTempSubdirectory("profiles").FullName;
 

@@ -4,6 +4,9 @@ using System.Linq;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Sollavo.Core.Document;
+using Sollavo.Core.IO.Records;
 using Sollavo.IntelliForms.Forms.Storage;
 using Sollavo.IntelliForms.Infrastructure.Interfaces;
 using Sollavo.IntelliForms.Infrastructure.Interfaces.Processors;
@@ -17,8 +20,8 @@ namespace Sollavo.IntelliForms.Tests.TaxManager
 {
     /// <summary>
     /// Job 1 of issue 18: a client opens through 023's opening processor, which takes the lock file
-    /// of the client's year in its folder; the lock refuses a second open of that year and is
-    /// released when the client closes (TaxManagerViewModel disposes what SetLock was given).
+    /// of the client's year in its folder; it is released when the client closes (TaxManagerViewModel
+    /// disposes what SetLock was given). Another user's lock of the year refuses the open.
     /// </summary>
     public class ClientLockTests : IDisposable
     {
@@ -35,7 +38,7 @@ namespace Sollavo.IntelliForms.Tests.TaxManager
         }
 
         [Fact]
-        public async Task OpeningTakesTheYearLockWhichRefusesASecondOpenUntilReleased()
+        public async Task OpeningTakesTheYearLockWhichAnotherUsersLockRefuses()
         {
             using (var clients = FormsStorageTests.ClientRepository(_clients))
             {
@@ -46,9 +49,6 @@ namespace Sollavo.IntelliForms.Tests.TaxManager
                 var held = await processor.ProcessAsync("Smith", 2024);
                 Assert.Equal("2024", Assert.Single(forms.Locks.ToEnumerable()).LockName);
 
-                var refused = await Assert.ThrowsAsync<OpenException>(() => processor.ProcessAsync("Smith", 2024));
-                Assert.Contains("Smith's 2024 forms", refused.Message);
-
                 // Another year of the same client is a lock of its own.
                 using (await processor.ProcessAsync("Smith", 2023))
                 {
@@ -58,6 +58,11 @@ namespace Sollavo.IntelliForms.Tests.TaxManager
                 held.Dispose();
                 Assert.Empty(forms.Locks.ToEnumerable());
                 using (await processor.ProcessAsync("Smith", 2024)) { }
+
+                File.WriteAllText(Path.Combine(_clients, "Smith", "2024." + RepositoryResolver.LockExtension),
+                    JsonConvert.SerializeObject(new Lock("2024", "ann", "FRONT-DESK", DocumentType.Unknown, "IntelliForms", "Open")));
+                var refused = await Assert.ThrowsAsync<OpenException>(() => processor.ProcessAsync("Smith", 2024));
+                Assert.Contains("ann is currently working in Smith's 2024 forms", refused.Message);
 
                 // A client not saved yet has no folder to lock.
                 Assert.Same(Disposable.Empty, await processor.ProcessAsync(null, 2024));
