@@ -17,6 +17,7 @@ namespace Sollavo.IntelliForms.Tests.Start
     /// Issue 14: the start's form masters, per year over the data folder's Assets/{year}, as
     /// 006's updater lays them out.
     /// </summary>
+    [Collection(ProgramDataCollection.Name)]
     public class FormMastersStartTests
     {
         [Fact]
@@ -55,5 +56,14 @@ namespace Sollavo.IntelliForms.Tests.Start
                     Directory.Delete(yearFolder, true);
             }
         }
+    }
+
+    /// <summary>
+    /// The tests that lay out years in the program's data folder, which the start's repository
+    /// reads as a whole, run one at a time.
+    /// </summary>
+    public class ProgramDataCollection
+    {
+        public const string Name = "The program's data folder";
     }
 }

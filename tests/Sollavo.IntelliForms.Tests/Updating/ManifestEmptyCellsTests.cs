@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Sollavo.Core.IO;
 using Sollavo.IntelliForms.Forms;
 using Sollavo.IntelliForms.Infrastructure.Interfaces;
+using Sollavo.IntelliForms.Tests.Start;
 using Sollavo.IntelliForms.Update;
 using Sollavo.Taxes.Structure.Forms.Masters;
 using Runtime::Sollavo.Runtime.Structure.Forms.Client;
@@ -21,6 +22,7 @@ namespace Sollavo.IntelliForms.Tests.Updating
     /// an empty Set), laid out in the start's data folder as an update leaves it: the periodic
     /// check's forms check (Updater's filter) and Blank Forms' catalog read it.
     /// </summary>
+    [Collection(ProgramDataCollection.Name)]
     public class ManifestEmptyCellsTests
     {
         [Fact]

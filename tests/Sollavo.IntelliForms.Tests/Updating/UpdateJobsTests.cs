@@ -12,6 +12,7 @@ using System.Threading.Tasks;
 using Sollavo.Brasaren.Updating;
 using Sollavo.Core.Data.Accessor;
 using Sollavo.IntelliForms.Tests.Modules;
+using Sollavo.IntelliForms.Tests.Start;
 using Sollavo.Runtime.Download;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.Structure.Forms.Masters.Storage;
@@ -24,6 +25,7 @@ namespace Sollavo.IntelliForms.Tests.Updating
     /// The update server is an outside server: a listener on 127.0.0.1 serves its files from a
     /// folder, and the server list the facilitator reads points at it.
     /// </summary>
+    [Collection(ProgramDataCollection.Name)]
     public partial class UpdateJobsTests : IDisposable
     {
         readonly HttpListener _listener = new HttpListener();
