@@ -92,7 +92,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI
 			Footnotes.ItemsSource = footnotes;
 
 			if (helpKeyword != string.Empty)
-				WebHelp.SetHelpKeyword(Owner, helpKeyword);
+				WebHelp.SetHelpKeyword(Application.Current.GetCurrentActiveWindow(), helpKeyword); // the window that Show makes the owner
 			if (helpKeyword != string.Empty && buttons.HasFlag(SimpleMessageBoxButtons.HelpEnabled))
 				WebHelp.SetHelpKeyword(this, helpKeyword);
 
