@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Controls;
+using Prism.Events;
 using Sollavo.IntelliForms.BaseModels.Interfaces;
 using Sollavo.IntelliForms.BlankForms;
 using Sollavo.IntelliForms.BlankForms.UI;
@@ -9,6 +11,9 @@ using Sollavo.IntelliForms.ClientForms;
 using Sollavo.IntelliForms.Profiles;
 using Sollavo.IntelliForms.Profiles.UI;
 using Sollavo.Intelliforms.ClientForms.UI;
+using Sollavo.Runtime.UI.ViewModel;
+using Sollavo.Runtime.Windows;
+using Sollavo.UI.Wpf.UI;
 using Unity;
 
 namespace Sollavo.IntelliForms
@@ -35,6 +40,13 @@ namespace Sollavo.IntelliForms
             base.OnStartup(e);
 
             _composition = new IntelliFormsComposition();
+            // The messages that the sheets' edit control (026's RichEditViewModel, "Data Entry
+            // Prevented") publishes on the program's aggregator, shown on the UI thread.
+            _composition.Unity.Resolve<IEventAggregator>().GetEvent<DisplaySimpleMessageEvent>().Subscribe(m =>
+                SimpleMessage.ShowDialog(Current.GetCurrentActiveWindow(), m.Caption, m.Message,
+                    ((MessageBoxImage)Enum.Parse(typeof(MessageBoxImage), m.MessageType)).ToSollavoIcon(),
+                    new Button { Content = m.Content, IsCancel = m.IsCancel, IsDefault = m.IsDefault }),
+                ThreadOption.UIThread, true);
             var regionManager = _composition.Unity.Resolve<ITopLevelRegionManager>();
 
             var shell = new ShellWindow(regionManager);
