@@ -101,10 +101,11 @@ namespace Sollavo.IntelliForms.TaxManager.ManagerExtensions
             {
                 // Only the first client repository the stream yields is used.
                 var clientRepository = await _repositoryResolver.ClientRepository.FirstAsync();
-                var formRepository = await clientRepository.Items.GetItemAsync(_taxManagerViewModel.ClientName);
+                var formRepository = _taxManagerViewModel.ClientName == null ? null : await clientRepository.Items.GetItemAsync(_taxManagerViewModel.ClientName);
                 // When the active form is saved it is itself one of the descriptors, so it is
                 // subtracted; a new form is not stored, so any descriptor means another stored
-                // form remains. A missing client in storage counts as no other forms.
+                // form remains. A missing client in storage (or no name, a return never saved)
+                // counts as no other forms.
                 var moreThanOneFormOpen = formRepository != null && (_taxManagerViewModel.SavedForms.Contains(formKey) ? formRepository.Descriptors.Count() - 1 > 0 : formRepository.Descriptors.Any());
 
                 // only one form to the client is not being hidden, ask the user if they want to delete the form/client
