@@ -97,7 +97,7 @@ namespace Sollavo.IntelliForms.TaxManager
                 // client has a separate view for each tax year.
                 TaxManagerView view =
                         _openedViews.Keys.FirstOrDefault(
-                            v => v.ViewModel.ClientName.Equals(clientName, StringComparison.OrdinalIgnoreCase) && v.ViewModel.Year == year);
+                            v => String.Equals(v.ViewModel.ClientName, clientName, StringComparison.OrdinalIgnoreCase) && v.ViewModel.Year == year);
                 if (view != null) return view;
             }
 
