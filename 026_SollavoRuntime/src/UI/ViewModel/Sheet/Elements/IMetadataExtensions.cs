@@ -40,14 +40,15 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
         {
             if (string.IsNullOrEmpty(name) || data == null) return;
             int count = data.Count();
-            if (count == 0)
+            IDictionary<string, IEnumerable<byte[]>> dictionary = GetCustomerUserDataDictionary(metadata) ??
+                new Dictionary<string, IEnumerable<byte[]>>();
+            if (count == 0) dictionary.Remove(name);
+            else dictionary[name] = CustomUserElementFactory.CreateTo(data);
+            if (dictionary.Count == 0)
             {
                 metadata.DeleteValue(StandardRuntimeMetadata.CustomUserData);
                 return;
             }
-            IDictionary<string, IEnumerable<byte[]>> dictionary = GetCustomerUserDataDictionary(metadata) ??
-                new Dictionary<string, IEnumerable<byte[]>>();
-            dictionary[name] = CustomUserElementFactory.CreateTo(data);
             metadata.SetValue(StandardRuntimeMetadata.CustomUserData, (Variant)BinaryFormatterExtensions.Serialize(dictionary));
         }
 
