@@ -1,5 +1,6 @@
 extern alias Runtime;
 
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Sollavo.Core.Metadata;
@@ -17,7 +18,8 @@ namespace Sollavo.IntelliForms.Tests.TaxManager
     /// form's metadata, which 011's IfSheetViewModel.CustomUserItems reaches by casting the form to
     /// IHasMetadata. No Form can be built here (its formset's CalculationContext loads
     /// PresentationFramework, see FormulaInterceptorTests), so the items go through the metadata
-    /// that a Form wraps: its form data's values in a MetadataAdapter.
+    /// that a Form wraps: its form data's values in a MetadataAdapter. Issue 40, point 3: emptying
+    /// one sheet's items keeps the other sheets' items.
     /// </summary>
     public class TaxManagerSheetTests
     {
@@ -46,6 +48,22 @@ namespace Sollavo.IntelliForms.Tests.TaxManager
             read.X = 40;
             Assert.Equal(new[] { "X" }, changed);
             Assert.True(read.IsModified);
+        }
+
+        [Fact]
+        public void EmptyingOneSheetsTextFieldsKeepsTheOtherSheetsAndTheLastRemovesTheValue()
+        {
+            var formData = new FormsetDataFactory().Create("sheet").Forms.GetOrCreateItem(FormKey.Create("F1040", 1), out _);
+            IMetadata metadata = new MetadataAdapter(formData.MetadataValues);
+            metadata.SetCustomUserData("Page1", new[] { CustomUserElementFactory.Create(CellPresentationType.String) });
+            metadata.SetCustomUserData("Page2", new[] { CustomUserElementFactory.Create(CellPresentationType.String) });
+
+            metadata.SetCustomUserData("Page2", Array.Empty<ICustomUserElement>());
+            Assert.Single(metadata.GetCustomUserData("Page1"));
+            Assert.Null(metadata.GetCustomUserData("Page2"));
+
+            metadata.SetCustomUserData("Page1", Array.Empty<ICustomUserElement>());
+            Assert.False(metadata.HasCustomUserData());
         }
     }
 }
