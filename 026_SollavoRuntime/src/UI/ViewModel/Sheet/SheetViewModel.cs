@@ -401,9 +401,10 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 		/// </summary>
 		public bool ScrollIntoView(MatrixRange range)
 		{
-			if (!HandleScrolling)
-				OnPropertyChanged(nameof(ActiveViewPosition));
-			return _controller != null && (!HandleScrolling || _controller.ScrollIntoView(range));
+			if (HandleScrolling)
+				return _controller != null && _controller.ScrollIntoView(range);
+			OnPropertyChanged(nameof(ActiveViewPosition));
+			return _controller != null;
 		}
 
 		/// <summary>
