@@ -262,7 +262,7 @@ namespace IxleVik
 
         /// <summary>
         /// InstallRoot, matched in any case, must be non-empty and is expanded from short 8.3 form
-        /// into a buffer of 255 characters. A later value replaces an earlier one under the same
+        /// into a buffer of at least 255 characters. A later value replaces an earlier one under the same
         /// lowercased key.
         /// </summary>
         public void SetAttribute(string sAttribute, string val)
@@ -273,7 +273,12 @@ namespace IxleVik
                     throw new Exception("The 'InstallRoot' attribute value must be given a value.");
 
                 StringBuilder sb = new StringBuilder(255);
-                GetLongPathName(val, sb, sb.Capacity);
+                int iLen = GetLongPathName(val, sb, sb.Capacity);
+                if (iLen > sb.Capacity)
+                {
+                    sb = new StringBuilder(iLen);
+                    GetLongPathName(val, sb, sb.Capacity);
+                }
                 val = sb.ToString();
             }
 
