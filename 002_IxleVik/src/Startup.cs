@@ -23,6 +23,7 @@ namespace IxleVik
             // This write bypasses the manager's duplicate check and requires an InstallRoot
             // attribute.
             oProd = oManager.CreateProduct("SampleTest" , false);
+            oProd.SetAttribute("InstallRoot", System.AppDomain.CurrentDomain.BaseDirectory);
             oProd.SetAttribute("ShoeSize", "15");
 
             oProd.WriteProduct();
