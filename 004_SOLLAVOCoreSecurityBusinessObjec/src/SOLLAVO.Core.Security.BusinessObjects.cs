@@ -62,7 +62,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 		/// </summary>
 		/// <param name="guidsecProcessQueue">Initial value of GuidsecProcessQueue.</param>
 		/// <param name="description">Initial value of Description.</param>
-        public secProcessQueue(Nullable<Guid> guidsecProcessQueue, string description)
+        public secProcessQueue(Nullable<Guid> guidsecProcessQueue, string description) : this()
         {
             // Without an id the constructor sets nothing, and Description is dropped along with
             // it.
@@ -440,7 +440,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 		/// </summary>
 		/// <param name="guidBizPartner">Initial value of GuidBizPartner.</param>
 		/// <param name="bytes">Initial value of Bytes.</param>
-        public secBizPartner(Nullable<Guid> guidBizPartner, int bytes)
+        public secBizPartner(Nullable<Guid> guidBizPartner, int bytes) : this()
         {
             // Bytes is assigned only when an id is given.
             if (guidBizPartner.HasValue)
