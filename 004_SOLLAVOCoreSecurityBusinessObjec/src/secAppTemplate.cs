@@ -309,7 +309,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// </summary>
         public secAppTemplate(Nullable<System.Guid> guidAppTemplate
                               , string title
-                              )
+                              ) : this()
         {
             if (guidAppTemplate.HasValue)
             {
