@@ -65,7 +65,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// <summary>
         /// actionkey is taken only when an id is given, so a null id leaves the record blank.
         /// </summary>
-        public secAudit(Nullable<Guid> auditId, string actionkey)
+        public secAudit(Nullable<Guid> auditId, string actionkey) : this()
         {
              if (auditId.HasValue) { 
                 this.AuditId = auditId.Value;
