@@ -29,10 +29,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 		
 		/// <summary>
 		/// When guidCompUISetting is null the title is ignored as well, and the object keeps the
-		/// empty Guid and a null Title. The collections stay null on this path too, because this
-		/// constructor does not chain to the parameterless one.
+		/// empty Guid and a null Title. The collections are still created on this path, because this
+		/// constructor chains to the parameterless one.
 		/// </summary>
-		public secCompUISetting(Guid? guidCompUISetting, string title)
+		public secCompUISetting(Guid? guidCompUISetting, string title) : this()
 		{
 			if (guidCompUISetting != null)
 			{
