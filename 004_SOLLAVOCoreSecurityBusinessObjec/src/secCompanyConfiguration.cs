@@ -41,9 +41,8 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 			}
 
 		/// <summary>
-		/// The getter gives "companyGuid|catalogGuid", but the setter parses the text as a single
-		/// Guid into GuidReusableCatalog only. A string read from the getter therefore fails to
-		/// parse, and GuidCompany is never set.
+		/// The getter gives "companyGuid|catalogGuid", and the setter accepts that form and sets
+		/// both ids. A single Guid sets GuidReusableCatalog only.
 		/// </summary>
 		[System.ComponentModel.DataAnnotations.Schema.NotMapped]
 		public string Key
@@ -59,7 +58,16 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
 			set
 			{
-				GuidReusableCatalog = Guid.Parse(value);
+				var _parts = value.Split('|');
+				if (_parts.Length == 2)
+				{
+					GuidCompany = Guid.Parse(_parts[0]);
+					GuidReusableCatalog = Guid.Parse(_parts[1]);
+				}
+				else
+				{
+					GuidReusableCatalog = Guid.Parse(value);
+				}
 			}
 		}
 
