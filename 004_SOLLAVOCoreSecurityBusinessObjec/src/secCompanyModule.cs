@@ -81,7 +81,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 		/// The key and customDomain are set only when a key is given. With a null key, customDomain
 		/// is ignored and every member keeps its default.
 		/// </summary>
-		public secCompanyModule(Guid? guidCompanyModule, string customDomain)
+		public secCompanyModule(Guid? guidCompanyModule, string customDomain) : this()
 		{
 			if (guidCompanyModule.HasValue)
 			{
