@@ -49,7 +49,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 		/// Both values are assigned only when the key has a value; passing null leaves the key at
 		/// Guid.Empty and also drops the conditions text.
 		/// </summary>
-		public secEventNotify( Nullable<Guid> guidEventNotify,string conditions ) {
+		public secEventNotify( Nullable<Guid> guidEventNotify,string conditions ) : this() {
 			if( guidEventNotify.HasValue ) {
 				GuidEventNotify = guidEventNotify.Value; 
  				Conditions = conditions; 
