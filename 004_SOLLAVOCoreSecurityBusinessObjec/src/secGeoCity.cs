@@ -87,10 +87,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
         /// <summary>
         /// Sets the key and name only when guidCity has a value. With null, both keep their
-        /// defaults. This overload does not chain to the parameterless constructor, so it does not
-        /// run the collection setup there.
+        /// defaults. This overload chains to the parameterless constructor, so it runs the
+        /// collection setup there.
         /// </summary>
-        public secGeoCity(Guid? guidCity, string name)
+        public secGeoCity(Guid? guidCity, string name) : this()
         {
            if(guidCity.HasValue)
            {
