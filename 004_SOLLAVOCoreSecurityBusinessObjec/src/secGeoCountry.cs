@@ -86,10 +86,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// <summary>
         /// Constructor for secGeoCountry.
         /// </summary>
-        public secGeoCountry(Guid? guidCountry, string iSO_CODE)
+        public secGeoCountry(Guid? guidCountry, string iSO_CODE) : this()
         {
-            // A null id leaves ISO_CODE unset as well. Collections and ModifiedProperties remain
-            // null through this constructor.
+            // A null id leaves ISO_CODE unset as well. Collections and ModifiedProperties are
+            // created by the default constructor.
             if (guidCountry != null)
             {
                 this.GuidCountry = (Guid)guidCountry;
