@@ -44,10 +44,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         private decimal? __TotalDiscount;
 
         /// <summary>
-        /// Sets the key and currency only when a key is given. This constructor leaves
-        /// ModifiedProperties and both child collections null.
+        /// Sets the key and currency only when a key is given. This constructor also creates
+        /// ModifiedProperties and both child collections through the parameterless one.
         /// </summary>
-        public secInvoice(Guid? guidInvoice, string currencyCode)
+        public secInvoice(Guid? guidInvoice, string currencyCode) : this()
         {
             if (guidInvoice.HasValue)
             {
