@@ -351,7 +351,7 @@ public class secMessageNotification : global::SOLLAVO.Core.Common.Entities.ITrac
 		/// <summary>
 		/// Only a non-null id sets the fields. When it is null, actionKey is ignored as well.
 		/// </summary>
-		public secMessageNotification(Guid? guidMessageNotification, string actionKey) 
+		public secMessageNotification(Guid? guidMessageNotification, string actionKey) : this()
 		{
  			if(guidMessageNotification != null)
 			{
