@@ -22,7 +22,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     /// </summary>
     [Serializable]
     [JsonObject(IsReference = true)]
-    [EntityInfoAttribute(PropertyKeyName = "GuidPermission", RequiredProperties = "GuidModulePermission,secModule,secPermission")]
+    [EntityInfoAttribute(PropertyKeyName = "GuidModulePermission", RequiredProperties = "GuidModulePermission,secModule,secPermission")]
     [DynamicLinqType]
     [DataContract(IsReference = true, Namespace="http://schemas.datacontract.org/2004/07/TrackableEntities.Models")]
     [Table("secModulePermissions", Schema = "dbo")]
@@ -50,7 +50,14 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             }
             set
             {
-                this.GuidPermission = System.Guid.Parse(value);
+                if (value != null && value.IndexOf('|') >= 0)
+                {
+                    string[] parts = value.Split('|');
+                    this.GuidModule = System.Guid.Parse(parts[0]);
+                    this.GuidPermission = System.Guid.Parse(parts[1]);
+                }
+                else
+                    this.GuidPermission = System.Guid.Parse(value);
             }
         }
 
