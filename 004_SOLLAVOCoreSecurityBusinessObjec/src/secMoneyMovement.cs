@@ -151,7 +151,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// Both values are set only when guidMovement has a value. With null, GuidMovement stays
         /// Guid.Empty and Comments stays null even if text was passed.
         /// </summary>
-        public secMoneyMovement(Guid? guidMovement, string comments)
+        public secMoneyMovement(Guid? guidMovement, string comments) : this()
         {
             if (guidMovement.HasValue)
             {
@@ -818,7 +818,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// TotalItems is set only when guidUserCompany has a value. With null, both the id and the
         /// count stay unset.
         /// </summary>
-        public secUserCompany(Guid? guidUserCompany, int totalItems)
+        public secUserCompany(Guid? guidUserCompany, int totalItems) : this()
         {
             if (guidUserCompany.HasValue)
             {
