@@ -407,11 +407,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// <summary>
         /// Constructs a secRole object using the required properties.
         /// </summary>
-        public secRole(System.Guid? guidRole, System.String roleName)
+        public secRole(System.Guid? guidRole, System.String roleName) : this()
         {
 		    // With a null guidRole both assignments are skipped, so roleName is dropped as well
-		    // and GuidRole stays Guid.Empty. This constructor does not chain to the parameterless
-		    // one, so ModifiedProperties and every collection stay null.
+		    // and GuidRole stays Guid.Empty. This constructor chains to the parameterless
+		    // one, so ModifiedProperties and every collection start empty.
 		    if(guidRole.HasValue)
             {
 		        this.GuidRole = guidRole.Value;
