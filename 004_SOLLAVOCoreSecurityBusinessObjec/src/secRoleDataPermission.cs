@@ -40,15 +40,13 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public secRoleDataPermission(Nullable<Guid> guidPermission,
 			Int32 bytes)
         {
-            // When guidPermission is null, neither the key nor Bytes is set, so Bytes stays null
-            // and ModifiedProperties is also left null because this constructor does not run the
-            // parameterless one.
+            // When guidPermission is null, the key is not set, and ModifiedProperties is left null
+            // because this constructor does not run the parameterless one.
             if (guidPermission.HasValue)
             {
                 this.GuidPermission = guidPermission.Value;
-// Bytes is assigned only inside the HasValue branch, so the bytes argument is dropped whenever no
-// key is supplied.
-this.Bytes = bytes; }
+            }
+            this.Bytes = bytes;
         }
 
 
