@@ -52,18 +52,18 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public secRoleModuleObjectPermission(Nullable<Guid> guidPermission,
 			Int32 bytes)
         {
-            // With a null key the constructor sets nothing, leaving Bytes null and
-            // ModifiedProperties null since the parameterless constructor is not chained.
+            // With a null key only Bytes is set, leaving ModifiedProperties null since the
+            // parameterless constructor is not chained.
             if (guidPermission.HasValue)
             {
                 this.GuidPermission = guidPermission.Value;
-// The bytes argument is applied only when a key was given.
-this.Bytes = bytes; }
+            }
+            this.Bytes = bytes;
         }
 
 
         /// <summary>
-        /// Gets a composite key built from the module, business object, role and permission keys; setting it assigns the permission key.
+        /// Gets a composite key built from the module, business object, role and permission keys; setting it accepts that composite string or a single permission key.
         /// </summary>
         [NotMapped]
         public string Key
@@ -84,9 +84,20 @@ this.Bytes = bytes; }
             }
             set
             {
-                // The setter accepts a single Guid and sets only GuidPermission, so the composite
-                // string from the getter cannot be assigned back without Guid.Parse throwing.
-                this.GuidPermission = Guid.Parse(value);
+                // The setter accepts the four-part string from the getter, or a single Guid that
+                // sets only GuidPermission.
+                string[] parts = value.Split('|');
+                if (parts.Length == 4)
+                {
+                    this.GuidModule = Guid.Parse(parts[0]);
+                    this.GuidBusinessObject = Guid.Parse(parts[1]);
+                    this.GuidRole = Guid.Parse(parts[2]);
+                    this.GuidPermission = Guid.Parse(parts[3]);
+                }
+                else
+                {
+                    this.GuidPermission = Guid.Parse(value);
+                }
             }
         }
 
