@@ -61,7 +61,7 @@ this.Bytes = bytes; }
 
 
         /// <summary>
-        /// Gets a composite key built from the module, role and permission keys; setting it assigns the permission key.
+        /// Gets a composite key built from the module, role and permission keys; setting it assigns the keys it contains.
         /// </summary>
         [NotMapped]
         public string Key
@@ -80,9 +80,16 @@ this.Bytes = bytes; }
             }
             set
             {
-                // Only one Guid is parsed into GuidPermission, so the getter's composite string
-                // cannot be assigned back; Guid.Parse throws on it.
-                this.GuidPermission = Guid.Parse(value);
+                // A composite string sets the module, role and permission keys; a single Guid
+                // sets GuidPermission only.
+                string[] parts = value.Split('|');
+                if (parts.Length == 3)
+                {
+                    this.GuidModule = Guid.Parse(parts[0]);
+                    this.GuidRole = Guid.Parse(parts[1]);
+                    this.GuidPermission = Guid.Parse(parts[2]);
+                }
+                else this.GuidPermission = Guid.Parse(value);
             }
         }
 
