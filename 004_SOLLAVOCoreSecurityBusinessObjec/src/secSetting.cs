@@ -406,7 +406,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// </summary>
         public secSetting(Nullable<System.Guid> guidSetting
                               , string name
-                              )
+                              ) : this()
         {
             if (guidSetting.HasValue)
             {
