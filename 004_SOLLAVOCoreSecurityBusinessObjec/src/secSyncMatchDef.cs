@@ -22,10 +22,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
         #region Construct/Validate/Dispose
 
         /// <summary>
-        /// This constructor does not chain to the default one. ModifiedProperties and the three
-        /// collections stay null here, and with a null guid name is ignored too.
+        /// This constructor chains to the default one, so ModifiedProperties and the three
+        /// collections are set up here; with a null guid name is ignored.
         /// </summary>
-        public secSyncMatchDef(Guid? guidSyncMatchDef, string name)
+        public secSyncMatchDef(Guid? guidSyncMatchDef, string name) : this()
         {
             if (guidSyncMatchDef != null)
             {
