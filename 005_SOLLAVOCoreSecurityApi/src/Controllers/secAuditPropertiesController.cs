@@ -119,7 +119,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    return Json(new { res = "error", textError = "exception", data = ex.ToString() });
+                    return Json(new { res = "error", textError = "exception", data = "An error occurred while processing the request." });
                 }
             }
         }
@@ -164,11 +164,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", MyExceptions.EnumExceptionTypes.exception.ToString(), ex.ToString(), null);
+                    return ResolveApiResponse("error", MyExceptions.EnumExceptionTypes.exception.ToString(), "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }
@@ -211,11 +211,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", MyExceptions.EnumExceptionTypes.exception.ToString(), ex.ToString(), null);
+                    return ResolveApiResponse("error", MyExceptions.EnumExceptionTypes.exception.ToString(), "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }
