@@ -111,8 +111,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             // missing its company or user.
             if (contextRequest == null || contextRequest.Company == null || contextRequest.User == null)
              contextRequest = GetContextRequest();
-            // For REST callers, exceptions become a JSON error object that carries the full
-            // exception text. For other callers, exceptions propagate.
+            // For REST callers, exceptions become a JSON error object that carries a generic
+            // message. For other callers, exceptions propagate.
             if (!IsRESTRequest)
             {
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -123,9 +123,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    return Json(new { status = "error", type = "exception", msg = ex.ToString() });
+                    return Json(new { status = "error", type = "exception", msg = "The request could not be processed." });
                 }
             }
         }
