@@ -170,7 +170,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
 
             // Non-REST callers get exceptions raised to the framework; REST callers receive a JSON
-            // error object carrying the full exception text instead.
+            // error object carrying a generic error message instead.
             if (!IsRESTRequest)
             {
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -181,9 +181,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    return Json(new { status = "error", errors = "exception", message = ex.ToString() });
+                    return Json(new { status = "error", errors = "exception", message = "An error occurred while processing the request." });
                 }
             }
         }
@@ -236,12 +236,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse(eResponseStatus.error, eResponseErrors.exception, ex.ToString(), null);
+                    return ResolveApiResponse(eResponseStatus.error, eResponseErrors.exception, "An error occurred while processing the request.", null);
 
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
 
@@ -288,12 +288,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse(eResponseStatus.error, eResponseErrors.exception, ex.ToString(), null);
+                    return ResolveApiResponse(eResponseStatus.error, eResponseErrors.exception, "An error occurred while processing the request.", null);
 
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
 
