@@ -149,10 +149,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				{
 					return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams); 
 				}
-				catch (Exception ex)
+				catch (Exception)
 				{
-					// The error body carries the full ex.ToString(), including the stack trace.
-					return Json(new { status = "error", type = "exception", message = ex.ToString() });
+					// The error body carries only a generic message, without exception details.
+					return Json(new { status = "error", type = "exception", message = "The request could not be processed." });
 				}
 			}
 		}
