@@ -122,8 +122,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
 
-                // The error body holds the full exception text, stack trace included.
-                return Json(new { status = @"error", code=@"exception", description = ex.ToString() });
+                // The error body holds a generic message; exception details are not sent back.
+                return Json(new { status = @"error", code=@"exception", description = @"An error occurred while processing the request." });
             }
         }
 
@@ -623,10 +623,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 else
                 {
-                    guidCompany = new Guid(Utils.GetPropertyKey(key));
+                    guidCompany = new Guid(Utils.GetPropertyKey(key, "GuidCompany"));
                 }
-                // Both key parts are built from the same id value in the same way, so they follow
-                // the same dec rule as the company part above.
+                // Both key parts are built from the same id value, each read by its own name, and
+                // they follow the same dec rule as the company part above.
                 Guid guidReusableCatalog = Guid.Empty;
                 if (dec)
                 {
@@ -635,7 +635,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 else
                 {
-                    guidReusableCatalog = new Guid(Utils.GetPropertyKey(key));
+                    guidReusableCatalog = new Guid(Utils.GetPropertyKey(key, "GuidReusableCatalog"));
                 }
 
                 model = new secCompanyConfigurationModel();
