@@ -122,9 +122,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    // The full exception text, including the stack trace, goes back in the
-                    // response body.
-                    return Json(new Tuple<string, string, string>("error", "exception", ex.ToString()));
+                    // Only a generic message goes back in the response body.
+                    return Json(new Tuple<string, string, string>("error", "exception", "An unexpected error occurred."));
                 }
 
             }
@@ -166,15 +165,15 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An unexpected error occurred.");
                 }
             }
         }
@@ -217,16 +216,16 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An unexpected error occurred.");
                 }
             }
         }
