@@ -116,7 +116,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             #endregion
 
             if (!IsRESTRequest) return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
-            else { try { return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams); } catch (Exception ex) { return Json(new { status = "error", message = "exception", object_result = ex.ToString() }); } }
+            else { try { return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams); } catch (Exception) { return Json(new { status = "error", message = "exception", object_result = "An error occurred while processing the request." }); } }
         }
         #endregion        
         
@@ -152,10 +152,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 if (IsRESTRequest) return ResolveApiResponse("success", null, null);
                 else return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                if (IsRESTRequest) return ResolveApiResponse("error", "exception", ex.ToString());
-                else return Json(ex.ToString());
+                if (IsRESTRequest) return ResolveApiResponse("error", "exception", "An error occurred while deleting the records.");
+                else return Json("An error occurred while deleting the records.");
             }
         }
         #endregion
