@@ -105,14 +105,14 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			if (!(contextRequest != null && contextRequest.Company != null) || contextRequest.User == null)
                 contextRequest = GetContextRequest();
 
-			// For REST callers, exceptions become a JSON error that carries the full exception
-			// text. Other callers let exceptions propagate.
+			// For REST callers, exceptions become a JSON error that carries a generic message.
+			// Other callers let exceptions propagate.
 			if (IsRESTRequest)
 			{
                 try{
 			        return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }catch(Exception ex){
-                    return Json(new { type = "error", code = "exception", message = ex.ToString() });
+                    return Json(new { type = "error", code = "exception", message = "An unexpected error occurred." });
                 }
 				
 			}
@@ -145,7 +145,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             foreach (var model in models)
                 entities.Add(model.GetBusinessObject());
 			// Failures are caught and returned as text, so the HTTP call itself does not fail.
-			// REST callers get an error envelope, and others get the exception string as JSON.
+			// REST callers get an error envelope, and others get a generic error message as JSON.
 			try
 			{
 				SOLLAVO.Core.Security.BR.secContentsBR.Instance.Delete(entities, contextRequest);
@@ -157,9 +157,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			catch (Exception e)
 			{
 			    if (IsRESTRequest)
-			        return ResolveApiResponse("error", "exception", e.ToString(), null); 
+			        return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null); 
                 else
-                    return Json(e.ToString()); 
+                    return Json("An unexpected error occurred."); 
 			}
 		}
 
@@ -195,9 +195,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			catch (Exception ex)
 			{
                 if (IsRESTRequest)
-			        return ResolveApiResponse("error", "exception", ex.ToString(), null); 
+			        return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null); 
                 else
-                    return Json(ex.ToString());
+                    return Json("An unexpected error occurred.");
 			}
 		}
 
