@@ -146,7 +146,7 @@ using SOLLAVO.Core.Security.BusinessObjects;
 
                 
                 // Non-REST callers get exceptions raised to them. REST callers get them wrapped as
-                // an error JSON with the full exception text.
+                // an error JSON with a generic message.
                 if (!IsRESTRequest)
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -157,11 +157,11 @@ using SOLLAVO.Core.Security.BusinessObjects;
                     {
                         return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
                         // This builds the envelope inline instead of through ResolveApiResponse.
-                        // The message carries ex.ToString(), stack trace included.
-                        return Json(new { status = "error", errorCode = "exception", message = ex.ToString() });
+                        // The message is generic and carries no exception details.
+                        return Json(new { status = "error", errorCode = "exception", message = "An error occurred while processing the request." });
                     }                     
                 }                
             }
