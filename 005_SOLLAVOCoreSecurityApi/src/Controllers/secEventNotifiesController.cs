@@ -109,8 +109,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				contextRequest = GetContextRequest();
 			}
-			// Only REST callers get exceptions turned into a JSON error carrying the full
-			// exception text; other callers see the exception propagate.
+			// Only REST callers get exceptions turned into a JSON error carrying a generic
+			// message; other callers see the exception propagate.
 			if (!IsRESTRequest)
 			{
 				return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -123,7 +123,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				catch (Exception ex)
 				{
-					return Json(new { status = "error", type = "exception", message = ex.ToString() });
+					return Json(new { status = "error", type = "exception", message = "An error occurred while processing the request." });
 				}
 			}
 		}
@@ -167,15 +167,15 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			}
 			catch (Exception ex)
 			{
-				// Non-REST callers get "ok" as plain content on success and the exception text as
-				// JSON on failure.
+				// Non-REST callers get "ok" as plain content on success and a generic error message
+				// as JSON on failure.
 				if (IsRESTRequest)
 				{
-					return ResolveApiResponse("error", "exception", ex.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				}
 				else
 				{
-					return Json(ex.ToString());
+					return Json("An error occurred while processing the request.");
 				}
 			}
 		}
@@ -224,11 +224,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				if (IsRESTRequest)
 				{
-					return ResolveApiResponse("error", "exception", ex.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				}
 				else
 				{
-					return Json(ex.ToString());
+					return Json("An error occurred while processing the request.");
 				}
 			}
 		}
