@@ -124,7 +124,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
 
             // For non-REST calls, exceptions propagate to the caller. Only REST calls turn them
-            // into a JSON error with the full exception text.
+            // into a JSON error with a generic message.
             if(!IsRESTRequest)
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
             
@@ -132,9 +132,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
             }
-            catch (Exception ex)
+            catch (Exception)
             {                
-                return Json(new { status = "error", type = "exception", msg = ex.ToString()});
+                return Json(new { status = "error", type = "exception", msg = "An error occurred while retrieving the records."});
             }
         }
 
