@@ -104,7 +104,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             if (contextRequest == null || contextRequest.Company == null || contextRequest.User == null)
                 contextRequest = GetContextRequest();
             // Non-REST callers let exceptions propagate to the base handling. REST callers instead
-            // get a JSON error holding the full exception text.
+            // get a JSON error with a generic message.
             if (!IsRESTRequest)
             {
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -121,7 +121,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     {
                         result = "error",
                         error_key = "exception",
-                        error = e.ToString()
+                        error = "An unexpected error occurred."
                     });
                 }
             }
@@ -159,7 +159,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             try
             {
                 // The whole list goes to the business layer in one call. REST callers get an error
-                // envelope with the full exception text, and other callers get that text as JSON.
+                // envelope with a generic message, and other callers get that message as JSON.
                 secGeoCountriesBR.Instance.Delete(list, contextRequest);
                 if (IsRESTRequest)
                 {
@@ -174,11 +174,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", e.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null);
                 }
                 else
                 {
-                    return Json(e.ToString());
+                    return Json("An unexpected error occurred.");
                 }
             }
         }
@@ -229,11 +229,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", e.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null);
                 }
                 else
                 {
-                    return Json(e.ToString());
+                    return Json("An unexpected error occurred.");
                 }
             }
         }
