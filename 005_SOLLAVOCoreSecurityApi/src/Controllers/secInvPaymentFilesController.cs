@@ -140,9 +140,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             catch (Exception ex)
             {
-                // The full exception text, stack trace included, goes into the response body with
-                // status "error".
-                return Json(new { status = "error", code = "exception", message = ex.ToString() });
+                // A generic message goes into the response body with status "error"; the exception
+                // details are not sent to the client.
+                return Json(new { status = "error", code = "exception", message = "An error occurred while processing the request." });
             }
 		}
         
