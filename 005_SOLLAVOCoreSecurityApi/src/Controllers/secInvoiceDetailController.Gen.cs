@@ -134,11 +134,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (System.Exception ex)
+                catch (System.Exception)
                 {
-                    // The message holds ex.ToString(), including the stack trace, and is sent to
-                    // the client as is.
-                    return Json(new {respType = "error", errorType = "exception", message = ex.ToString()});
+                    // Only a general message is sent to the client; exception details stay on
+                    // the server.
+                    return Json(new {respType = "error", errorType = "exception", message = "An error occurred while processing the request."});
                 }
             }
         }
@@ -177,7 +177,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
             
             // The delete runs as one call over the whole list; on failure REST callers get an
-            // error response and others get the exception text as JSON.
+            // error response and others get a general error message as JSON.
             try
             {
                 SOLLAVO.Core.Security.BR.secInvoiceDetailsBR.Instance.Delete(boList, contextRequest);
@@ -186,12 +186,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                     return Content("ok");
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
                 else
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
             }
         }
 
@@ -227,12 +227,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                     return Content("ok");
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
                 else
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
             }
         }
         private void Validations(SOLLAVO.Core.Security.Api.Models.secInvoiceDetails.secInvoiceDetailModel model)
