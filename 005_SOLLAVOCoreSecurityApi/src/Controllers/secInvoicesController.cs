@@ -125,8 +125,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    // The error content is the full exception text, including the stack trace.
-                    return Json(new { status = "error", type = "exception", content = ex.ToString() });
+                    // The error content is a generic message without exception details.
+                    return Json(new { status = "error", type = "exception", content = "An error occurred while processing the request." });
                 }
             }
         }
@@ -152,7 +152,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
         /// <summary>
         /// Delete runs once on the whole list. On failure, REST callers get an error status and
-        /// other callers get the exception text as JSON.
+        /// other callers get a generic error message as JSON.
         /// </summary>
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override Microsoft.AspNetCore.Mvc.ActionResult ApiDeleteGen(List<secInvoiceModel> models, ContextRequest contextRequest)
@@ -180,11 +180,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", exc.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
                 }
                 else
                 {
-                    return Json(exc.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }
@@ -234,11 +234,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", exc.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
                 }
                 else
                 {
-                    return Json(exc.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }
