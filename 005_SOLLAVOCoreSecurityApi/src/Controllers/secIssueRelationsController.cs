@@ -113,7 +113,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    return Json(new { SF_Result = @"error", SF_ExceptionType = @"exception", SF_Message = ex.ToString() });
+                    return Json(new { SF_Result = @"error", SF_ExceptionType = @"exception", SF_Message = ex.Message });
                 }
             }
         }
