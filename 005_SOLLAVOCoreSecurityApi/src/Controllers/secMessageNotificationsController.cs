@@ -136,7 +136,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				catch (Exception ex)
 				{
-					return Json(new { type = "error", message = "exception", messageDetail = ex.ToString() });
+					return Json(new { type = "error", message = "exception", messageDetail = "An unexpected error occurred." });
 				}
 			}
 		}
@@ -175,8 +175,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             catch (Exception ex)
             {
-                if (IsRESTRequest) return ResolveApiResponse("error", "exception", ex.ToString());
-                else return Json(ex.ToString());
+                if (IsRESTRequest) return ResolveApiResponse("error", "exception", "An unexpected error occurred.");
+                else return Json("An unexpected error occurred.");
             }
 		}
 
@@ -212,8 +212,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			}
 			catch (Exception ex)
 			{
-				if (IsRESTRequest) return ResolveApiResponse("error", "exception", ex.ToString());
-				else return Json(ex.ToString());
+				if (IsRESTRequest) return ResolveApiResponse("error", "exception", "An unexpected error occurred.");
+				else return Json("An unexpected error occurred.");
 			}
 		}
 
