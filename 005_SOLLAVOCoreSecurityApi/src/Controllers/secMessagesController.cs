@@ -145,9 +145,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch(Exception ex)
+                catch(Exception)
                 {
-                    return Json(new { result = "error", message = "exception", detail = ex.ToString() });
+                    return Json(new { result = "error", message = "exception", detail = (string)null });
                 }
             }
         }
@@ -192,12 +192,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                     return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", null, null);
                 else
-                    return Json(ex.ToString());
+                    return Json("error");
             }
         }
 
@@ -227,12 +227,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                     return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", null, null);
                 else
-                    return Json(ex.ToString());
+                    return Json("error");
             }
 
         }
