@@ -424,9 +424,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secModComOptionModel> GetByForShow(String filter, int? pageSize, int? page, String orderBy, String orderDir, ContextRequest contextRequest, params Object[] extraParams)
         {
-                // The "q" query value is URL-decoded and appended directly to the filter with no
-                // separator.
-                if(this.Request != null) if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString())) filter += HttpUtility.UrlDecode(this.Request.Query["q"].ToString()); 
+                // The caller's filter is URL-decoded, then the "q" query value is appended directly
+                // to it with no separator.
+                filter = HttpUtility.UrlDecode(filter);
+                if(this.Request != null) if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString())) filter += this.Request.Query["q"].ToString(); 
             
 
             // A new ContextRequest is created only when none is given; it takes the current global
@@ -437,8 +438,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
 
 
-            // The combined filter is URL-decoded again before it goes to the business layer.
-            List<secModComOption> businessObjects = SOLLAVO.Core.Security.BR.secModComOptionsBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            // The combined filter goes to the business layer.
+            List<secModComOption> businessObjects = SOLLAVO.Core.Security.BR.secModComOptionsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             secModComOptionModel secModComOptionModel = null;
             List<secModComOptionModel> secModComOptions = new List<secModComOptionModel>();
             foreach (var item in businessObjects)
