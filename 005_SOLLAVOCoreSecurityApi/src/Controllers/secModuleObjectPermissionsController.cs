@@ -414,13 +414,13 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 // With dec set, the id must already be plain Guid text; new Guid throws
                 // FormatException on anything else, and nothing here catches it.
                 if (dec) p1 = new Guid(id);
-                else p1 = new Guid(Utils.GetPropertyKey(routeId, null));
+                else p1 = new Guid(Utils.GetPropertyKey(routeId, "GuidModule"));
                 Guid p2 = Guid.Empty;
                 if (dec) p2 = new Guid(id);
-                else p2 = new Guid(Utils.GetPropertyKey(routeId, null));
+                else p2 = new Guid(Utils.GetPropertyKey(routeId, "GuidBusinessObject"));
                 Guid p3 = Guid.Empty;
                 if (dec) p3 = new Guid(id);
-                else p3 = new Guid(Utils.GetPropertyKey(routeId, null));
+                else p3 = new Guid(Utils.GetPropertyKey(routeId, "GuidPermission"));
                 m = new secModuleObjectPermissionModel();
                 if (contextRequest == null)
                 {
