@@ -117,9 +117,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    // The error message carries the full exception text, including the stack
-                    // trace.
-                    return Json(new { result = "error", error = "exception", message = ex.ToString() });
+                    // The error message is a generic text; exception details are not returned.
+                    return Json(new { result = "error", error = "exception", message = "An unexpected error occurred." });
                 }
             }
         }
@@ -150,7 +149,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             try
             {
                 // Deletion is done as one call for the whole list. Failures are reported as a
-                // success-shaped error response for REST requests and as the raw exception text
+                // success-shaped error response for REST requests and as a generic error text
                 // for other requests.
                 SOLLAVO.Core.Security.BR.secModulePermissionsBR.Instance.Delete(list, contextRequest);
 
@@ -163,15 +162,15 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An unexpected error occurred.");
                 }
             }
         }
@@ -214,15 +213,15 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An unexpected error occurred.");
                 }
             }
         }
