@@ -153,7 +153,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     {
                         status = "error",
                         type = "exception",
-                        data = ex.ToString()
+                        data = ex.Message
                     });
                 }
             }
@@ -205,11 +205,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", ex.Message, null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json(ex.Message);
                 }
             }
         }
@@ -258,11 +258,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", ex.Message, null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json(ex.Message);
                 }
             }
         }
@@ -569,11 +569,13 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secModuleUserDeviceModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
-            // A non-empty "q" query value is URL-decoded and appended straight onto filter. A null
-            // filter becomes just the q text, because string concatenation treats null as empty.
+            // The filter is URL-decoded once, then a non-empty "q" query value (already decoded by
+            // the framework) is appended straight onto it. A null filter becomes just the q text,
+            // because string concatenation treats null as empty.
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if (Request != null)
                 if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                    filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                    filter += Request.Query["q"].ToString();
 
 
             if (contextRequest == null)
@@ -582,9 +584,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = Context.CurrentContext;
             }
 
-            // The whole filter, including the q text decoded above, goes through UrlDecode once
-            // more here. A "%" or "+" in q is therefore decoded twice.
-            var items = secModuleUserDevicesBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            // The filter was decoded above, so it is passed on as it is.
+            var items = secModuleUserDevicesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 
 
             secModuleUserDeviceModel model = null;
