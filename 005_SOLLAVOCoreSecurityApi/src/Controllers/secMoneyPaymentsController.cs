@@ -673,10 +673,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 case UIModelContextTypes.Add:
                     // The first step un-hides every non-Id, non-foreign-key property. SetHide is
-                    // then called for everything except the row key, so the row key is the only
-                    // property left out of that step.
+                    // then called for the row key only, so the row key is the only property
+                    // left hidden.
                     uiModel.Properties.Where(p => p.PropertyName != "Id" && !p.IsForeignKey).ToList().ForEach(p => p.IsHidden = false);
-                    uiModel.Properties.Where(p => !(p.SystemProperty == SystemProperties.KeyUniqueIdentifierRow)).ToList().ForEach(p => uiModel.SetHide(p.PropertyName));
+                    uiModel.Properties.Where(p => p.SystemProperty == SystemProperties.KeyUniqueIdentifierRow).ToList().ForEach(p => uiModel.SetHide(p.PropertyName));
                     break;
 
                 case UIModelContextTypes.Edit:
