@@ -119,7 +119,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				catch (Exception ex)
 				{
-					return Json(new { type = "error", code = "exception", message = ex.ToString() });
+					return Json(new { type = "error", code = "exception", message = "An error occurred while processing the request." });
 				}
 			}
 		}
