@@ -121,10 +121,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 			try {
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
-			} catch(Exception ex) {
-				// REST callers get the full exception text in the message field instead of an
+			} catch(Exception) {
+				// REST callers get a general error message in the message field instead of an
 				// error status code.
-				return Json(new {status = "error", errortype = "exception", message = ex.ToString()});
+				return Json(new {status = "error", errortype = "exception", message = "An error occurred while processing the request."});
 			}
 		}
         #endregion
@@ -169,18 +169,18 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 			try {
                 // REST callers get a success wrapper. Other callers get the plain text "ok" on
-                // success and the exception text as JSON on failure.
+                // success and a general error message as JSON on failure.
                 SOLLAVO.Core.Security.BR.secPaymentMethodsBR.Instance.Delete(entities, contextRequest);
 
 				if (IsRESTRequest)
 					return ResolveApiResponse("success", null, null, null);
 
                 return Content("ok");
-            } catch (Exception ex) {
+            } catch (Exception) {
                 if (IsRESTRequest)
-					return ResolveApiResponse("error", "exception", ex.ToString());
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
 				
-				return Json( ex.ToString());
+				return Json("An error occurred while processing the request.");
 			}
 		}
         #endregion
@@ -217,11 +217,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					return ResolveApiResponse("success", null, null, null);
 
                 return Content("ok");
-            } catch (Exception ex) {
+            } catch (Exception) {
                 if (IsRESTRequest)
-					return ResolveApiResponse("error", "exception", ex.ToString());
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
 
-				return Json( ex.ToString());
+				return Json("An error occurred while processing the request.");
 			}
 		}
         #endregion
