@@ -494,9 +494,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				else
 				{
-                	// GetPropertyKey is called here with only the key string, while GetProperties
-                	// passes a property name as well.
-                	GuidModule = new Guid(SOLLAVO.Core.Entities.Utils.GetPropertyKey(keys));
+                	// GetPropertyKey is called here with the key string and the property name, as in
+                	// GetProperties.
+                	GuidModule = new Guid(SOLLAVO.Core.Entities.Utils.GetPropertyKey(keys, "GuidModule"));
 				}
                 Guid GuidBusinessObject = Guid.Empty;
 				if (dec)
@@ -505,7 +505,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				else
 				{
-                	GuidBusinessObject = new Guid(SOLLAVO.Core.Entities.Utils.GetPropertyKey(keys));
+                	GuidBusinessObject = new Guid(SOLLAVO.Core.Entities.Utils.GetPropertyKey(keys, "GuidBusinessObject"));
 				}
                 Guid GuidRole = Guid.Empty;
 				if (dec)
@@ -514,7 +514,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				else
 				{
-                	GuidRole = new Guid(SOLLAVO.Core.Entities.Utils.GetPropertyKey(keys));
+                	GuidRole = new Guid(SOLLAVO.Core.Entities.Utils.GetPropertyKey(keys, "GuidRole"));
 				}
                 Guid GuidPermission = Guid.Empty;
 				if (dec)
@@ -523,7 +523,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				else
 				{
-                	GuidPermission = new Guid(SOLLAVO.Core.Entities.Utils.GetPropertyKey(keys));
+                	GuidPermission = new Guid(SOLLAVO.Core.Entities.Utils.GetPropertyKey(keys, "GuidPermission"));
 				}
 
                 r = new Models.secRoleModuleObjectPermissions.secRoleModuleObjectPermissionModel();
