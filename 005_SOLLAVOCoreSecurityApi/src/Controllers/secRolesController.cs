@@ -118,12 +118,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
 
 				}
 				catch(Exception ex) {
-					// REST callers get the exception text back in a JSON body instead of an error
+					// REST callers get a general error message in a JSON body instead of an error
 					// status. Non-REST calls let the exception spread to the caller.
 					return Json(new {
 						result = "error",
 						type = "exception",
-						message = ex.ToString(),
+						message = "An unexpected error occurred while processing the request.",
 					});
 				}
 					
@@ -180,7 +180,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
 					
 					// Update and delete failures are turned into responses here, so the caller
 					// must read the result to find out about an error; nothing is thrown to it.
-					return ResolveApiResponse("error", "exception", exc.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An unexpected error occurred while processing the request.", null);
 				} else {
 					return Json(exc.ToString());
 				}
@@ -238,7 +238,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
 			catch (Exception exc) {
 				if (this.IsRESTRequest) {
 
-					return ResolveApiResponse("error", "exception", exc.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An unexpected error occurred while processing the request.", null);
 				} else {
 					return Json(exc.ToString());
 				}
