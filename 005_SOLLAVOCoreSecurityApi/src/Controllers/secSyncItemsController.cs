@@ -650,9 +650,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<SOLLAVO.Core.Security.Api.Models.secSyncItems.secSyncItemModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
+            filter = HttpUtility.UrlDecode(filter);
             if (Request != null)
                 if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                    filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                    filter += Request.Query["q"].ToString();
 
             if (contextRequest == null)
             {
@@ -660,7 +661,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = Context.CurrentContext;
             }
 
-            List<SOLLAVO.Core.Security.BusinessObjects.secSyncItem> list = SOLLAVO.Core.Security.BR.secSyncItemsBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            List<SOLLAVO.Core.Security.BusinessObjects.secSyncItem> list = SOLLAVO.Core.Security.BR.secSyncItemsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             secSyncItemModel model = null;
             List<secSyncItemModel> models = new List<secSyncItemModel>();
 
