@@ -385,7 +385,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				if (allProperties || specificProperties.Contains("NameComputed"))
 				{
 					customProperties = new List<CustomProperty>();
-					customProperties.Add(new CustomProperty { Name = "ComputedLinq", Value = "(p.secSyncMatchDef != null [AND] p.secSyncMatchDef != null ? p.secSyncMatchDef.Name  + [Quote] ([Quote]+ p.secBusinessObject.Name + [Quote]) [Quote] : String.Empty ) " });
+					customProperties.Add(new CustomProperty { Name = "ComputedLinq", Value = "(p.secSyncMatchDef != null [AND] p.secBusinessObject != null ? p.secSyncMatchDef.Name  + [Quote] ([Quote]+ p.secBusinessObject.Name + [Quote]) [Quote] : String.Empty ) " });
 //Agile->START_USER_CODE_samples
 //Agile->END_USER_CODE_samples
 					properties.Add(new PropertyDefinition { Order = 111, CustomProperties = customProperties, PropertyName = "NameComputed", MaxLength = 0, Nullable = true,IsDefaultProperty =true, SortBy = "NameComputed", TypeName="String", IsNavigationProperty = false,IsNavigationPropertyMany=false, PathName = "SOLLAVOCoreSecurity/"});
