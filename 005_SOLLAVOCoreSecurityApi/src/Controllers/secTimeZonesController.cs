@@ -110,10 +110,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				{
 					return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 				}
-				catch (Exception ex)
+				catch (Exception)
 				{
-					// The full exception text, including stack trace, is returned to the client.
-					return Json(new { type = "error", code = "exception", message = ex.ToString() });
+					// Only a generic message is returned to the client.
+					return Json(new { type = "error", code = "exception", message = "An error occurred while processing the request." });
 				}
 			}
 		}
