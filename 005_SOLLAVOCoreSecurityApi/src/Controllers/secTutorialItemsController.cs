@@ -127,8 +127,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    // The error body carries the full exception text, including the stack trace.
-                    return Json(new { status = "error", type = "exception", message = ex.ToString() });
+                    // The error body carries a generic message; exception details are not returned.
+                    return Json(new { status = "error", type = "exception", message = "An unexpected error occurred." });
                 }
             }
         }
@@ -155,7 +155,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override ActionResult ApiGetByKeyJson(string id, ContextRequest contextRequest)
         {
-            // The key is read through Utils.GetPropertyKey, never parsed as a raw Guid, and a
+            // The key is the plain Guid that Create returns, as in the other controllers, and a
             // missing key yields a success response with a null payload.
             var model = GetByKey(id, contextRequest, true);
             return ResolveApiResponse<string, object, object, object>("success", null, null, model);
