@@ -135,7 +135,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception e)
                 {
-                    return Json(new { status = "error", errorCode = "exception", detail = e.ToString() });
+                    return Json(new { status = "error", errorCode = "exception", detail = "The records could not be listed." });
                 }
 
             }
