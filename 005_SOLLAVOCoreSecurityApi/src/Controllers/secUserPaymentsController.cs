@@ -125,7 +125,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    return Json(new { status = "error", type = "exception", message = ex.ToString() });
+                    return Json(new { status = "error", type = "exception", message = "An unexpected error occurred." });
                 }
             }
         }
@@ -168,10 +168,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null);
                 }else
                 {
-                    return Json(new { status = "error", type = "exception", message = ex.ToString() });
+                    return Json(new { status = "error", type = "exception", message = "An unexpected error occurred." });
                 }
             }
         }
@@ -214,9 +214,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null);
                 }else {
-                    return Json(new { status = "error", type = "exception", message = ex.ToString() });
+                    return Json(new { status = "error", type = "exception", message = "An unexpected error occurred." });
                 }
             }
         }
