@@ -481,7 +481,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			// once, just before the query runs.
 			if (Request is not null)
 				if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-					filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+					filter += Request.Query["q"].ToString();
 			// Without a context, a new one is created from the current ambient context, so direct
 			// callers may pass null.
 			if (contextRequest is null)
