@@ -1641,7 +1641,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                                 // Two sums over secMoneyMovements, one keyed on secUser1 and one
                                 // on secUser, are combined by this expression, with 0.00m used
                                 // when a sum is null.
-                                customProperties.Add(new CustomProperty() {  Name ="ComputedLinq", Value = "p.secMoneyMovements.Where(x=&gt;x.secUser1.GuidUser == p.GuidUser).Sum(s=&gt;s.Amount) != null ? p.secMoneyMovements.Where(x=&gt;x.secUser1.GuidUser  == p.GuidUser ).Sum(s=&gt;s.Amount) : 0.00m - p.secMoneyMovements.Where(x=&gt;x.secUser.GuidUser == p.GuidUser).Sum(s=&gt;s.Amount) != null ?p.secMoneyMovements.Where(x=&gt;x.secUser.GuidUser == p.GuidUser ).Sum(s=&gt;s.Amount) : 0.00m"});
+                                customProperties.Add(new CustomProperty() {  Name ="ComputedLinq", Value = "(p.secMoneyMovements.Where(x=&gt;x.secUser1.GuidUser == p.GuidUser).Sum(s=&gt;s.Amount) != null ? p.secMoneyMovements.Where(x=&gt;x.secUser1.GuidUser  == p.GuidUser ).Sum(s=&gt;s.Amount) : 0.00m) - (p.secMoneyMovements.Where(x=&gt;x.secUser.GuidUser == p.GuidUser).Sum(s=&gt;s.Amount) != null ?p.secMoneyMovements.Where(x=&gt;x.secUser.GuidUser == p.GuidUser ).Sum(s=&gt;s.Amount) : 0.00m)"});
 					_properties.Add(new PropertyDefinition()
 					{
                         Order = 154,
