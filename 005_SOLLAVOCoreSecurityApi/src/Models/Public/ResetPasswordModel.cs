@@ -25,12 +25,12 @@ namespace SOLLAVO.Core.Security.Api.Models.Public
         public override string Id { get { return IdReset.ToString(); } set { IdReset =  int.Parse(value);  } }
 
         /// <summary>
-        /// Returns the password itself as the display text, so any logging or UI that calls
+        /// Returns the reset id as the display text, so any logging or UI that calls
         /// ToString shows it.
         /// </summary>
         public override string ToString()
         {
-            if (this.Password != null) return this.Password.ToString();
+            if (this.IdReset != null) return this.IdReset.ToString();
             else return "";
         }
 
