@@ -565,6 +565,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanies
 
             if (FksecUser.HasValue || GuidUserOwner.HasValue)
             {
+                if (GuidUserOwner.HasValue && !FksecUser.HasValue) FksecUser = GuidUserOwner;
                 if (!string.IsNullOrEmpty(FksecUserText))
                 {
                     if (FksecUserText.Contains("|"))
