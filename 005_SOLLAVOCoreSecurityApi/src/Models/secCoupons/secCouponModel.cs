@@ -46,9 +46,11 @@ namespace SOLLAVO.Core.Security.Api.Models.secCoupons
             }
             set
             {
-                // Guid.Parse throws on null, empty or malformed text instead of clearing
-                // GuidCoupon.
-                this.GuidCoupon = Guid.Parse(value);
+                // Null or empty text clears GuidCoupon; Guid.Parse throws on malformed text.
+                if (string.IsNullOrEmpty(value))
+                    this.GuidCoupon = null;
+                else
+                    this.GuidCoupon = Guid.Parse(value);
             }
         }
 
@@ -87,9 +89,9 @@ namespace SOLLAVO.Core.Security.Api.Models.secCoupons
             }
             set
             {
-                // Empty or null text keeps the existing date; other text that Convert.ToDateTime
-                // cannot read throws FormatException.
-                if (!string.IsNullOrEmpty(value))
+                // Empty or null text, or text equal to the current text form, keeps the existing
+                // date; other text that Convert.ToDateTime cannot read throws FormatException.
+                if (!string.IsNullOrEmpty(value) && value != this.CreatedDateText)
                 {
                     this.CreatedDate = Convert.ToDateTime(value);
                 }
