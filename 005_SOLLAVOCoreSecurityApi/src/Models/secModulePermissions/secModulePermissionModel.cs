@@ -20,10 +20,10 @@ namespace SOLLAVO.Core.Security.Api.Models.secModulePermissions
         }
 
         /// <summary>
-        /// Id maps to GuidModule, not GuidModulePermission, so the GUID of the module identifies
+        /// Id maps to GuidModulePermission, so the row's own GUID identifies
         /// this row.
         /// </summary>
-        public override string Id { get { return GuidModule.ToString(); } set { GuidModule =  Guid.Parse(value);  } }
+        public override string Id { get { return GuidModulePermission.ToString(); } set { GuidModulePermission =  Guid.Parse(value);  } }
 
         public override string ToString()
         {
