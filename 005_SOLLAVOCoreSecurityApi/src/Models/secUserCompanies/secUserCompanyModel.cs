@@ -448,6 +448,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secUserCompanies
                 {
                     if (FksecUserText.Contains("|"))
                         FksecUserText = FksecUserText.Split('|')[1]; //strip off ID before |
+                    if (this.GuidUser != null && this.FksecUser == null) this.FksecUser = this.GuidUser;
                     businessObject.secUser = new SOLLAVO.Core.Security.BusinessObjects.secUser() { GuidUser = this.FksecUser.Value, Email = FksecUserText };
                 }
                 else
