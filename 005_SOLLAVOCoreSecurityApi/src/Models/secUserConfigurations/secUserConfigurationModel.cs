@@ -148,10 +148,11 @@ public class secUserConfigurationModel :ModelBase
             if (this.UpdatedDate != null) if (this.UpdatedDate != null) businessObject.UpdatedDate = this.UpdatedDate;
 			
 			
-            // Both references are always built, so a model lacking both the catalog key and
-            // FksecReusableCatalog throws on the Guid cast, and likewise for the user.
+            // Each reference is built only when its key is known, so a model lacking both the
+            // catalog key and FksecReusableCatalog leaves it unset, and likewise for the user.
             if (this.GuidReusableCatalog != null & this.FksecReusableCatalog == null) this.FksecReusableCatalog = this.GuidReusableCatalog;
             
+            if (this.FksecReusableCatalog != null)
             businessObject.secReusableCatalog = new SOLLAVO.Core.Security.BusinessObjects.secReusableCatalog()
             {
             	GuidReusableCatalog = (Guid)this.FksecReusableCatalog
@@ -160,6 +161,7 @@ public class secUserConfigurationModel :ModelBase
 			
             if (this.GuidUser != null & this.FksecUser == null) this.FksecUser = this.GuidUser;
             
+            if (this.FksecUser != null)
             businessObject.secUser = new SOLLAVO.Core.Security.BusinessObjects.secUser()
             {
             	GuidUser = (Guid)this.FksecUser
