@@ -99,7 +99,7 @@ namespace Sollavo.Brasaren.Updating
                     {
                         updateVersion = availVersions.Elements(XName.Get("colVersion")).Last().Value;
                         updateFileName = availVersions.Elements(XName.Get("colLocation")).Last().Value;
-                        var redirects = availVersions.Elements(XName.Get("colRedirect")).Memoize();
+                        var redirects = availVersions.Last().Elements(XName.Get("colRedirect")).Memoize();
                         if (redirects.Any())
                         {
                             updateRedirect = redirects.Last().Value;
