@@ -98,7 +98,7 @@ namespace Sollavo.Brasaren.Updating
                                 entry.FormVersion = fields[count++];
                                 entry.Downloaded = fields[count++];
                                 entry.Processed = fields[count++];
-                                entry.TimeCompleted = DateTime.Parse(fields[count++]);
+                                entry.TimeCompleted = DateTime.Parse(fields[count++], CultureInfo.InvariantCulture);
                                 entry.Info = fields[count];
                             }
                             catch (Exception)
