@@ -112,7 +112,7 @@ namespace SOLLAVO.Core.Apps
                 // entity the record was found in. Both sides must be defined for a master to be
                 // chosen.
                 var lstDefObject = secSyncMatchDefObjectsBR.Instance.GetBy(p=>p.secBusinessObject.BusinessObjectKey == currentEntity && p.secBusinessObject.secModule.ModuleKey == currentModule || p.secBusinessObject.BusinessObjectKey== integrationItemFinded.EntityKey && p.secBusinessObject.secModule.ModuleKey == integrationItemFinded.ModuleKey);
-                Guid? guidCurrentDefObj = null;
+                Guid? guidCurrentDefObj = integrationItemFinded.GuidSyncMatchDefObject;
                 if (lstDefObject.Count >= 2) {
                     // The master is the definition object of the other side that belongs to a
                     // match definition. Its key is used as the integration object when fields are
@@ -978,10 +978,10 @@ namespace SOLLAVO.Core.Apps
                             {
                                 syncIntegrator = new secSyncIntegrator();
                                 syncIntegrator.secSyncMatchDef = matchEntityExistent.secSyncMatchDef;
-                                // The new integrator gets a fresh Guid, while integrationID keeps
-                                // the value already on the record. The value written back below
-                                // and to the created entity is that existing integrationID.
-                                syncIntegrator.GuidSyncIntegrator = Guid.NewGuid();
+                                // The new integrator takes the integration id already on the
+                                // record. The value written back below and to the created entity
+                                // is that same integrationID.
+                                syncIntegrator.GuidSyncIntegrator = integrationID.Value;
                                 syncIntegrator = secSyncIntegratorsBR.Instance.Create(syncIntegrator, contextRequest);
                                 createSyncIntegrator = true;
                                 
@@ -1171,7 +1171,7 @@ namespace SOLLAVO.Core.Apps
            null, brInstance,
            new object[] { idItem, "", contextRequest, "" });
 
-                if (entityById != null)
+                if (entityById != null && matchEntityCurrent != null)
                 {
 
                 foreach (var itemProperty in matchEntityCurrent.secSyncMatchProperties)
