@@ -101,15 +101,15 @@ namespace SOLLAVO.Core.Cache
                         data[key] = value;
                     }
 
-                    // Re-setting without options replaces the entry with one that has no
-                    // expiration, so after the first update the 30-minute limit no longer applies.
-                    Cache.Set("session-" + sessionId, data);
+                    // Re-setting replaces the entry, so the 30-minute limit is applied again,
+                    // counted from this update.
+                    Cache.Set("session-" + sessionId, data, TimeSpan.FromMinutes(30));
                 }
                 else
                 {
                     data = new ConcurrentDictionary<string, object>();
                     data.TryAdd(key, value);
-                    // Only a brand-new session dictionary gets the 30-minute absolute expiry,
+                    // A brand-new session dictionary gets the 30-minute absolute expiry,
                     // counted from this first write.
                     Cache.Set("session-" + sessionId, data, TimeSpan.FromMinutes(30));
                 }
@@ -153,9 +153,9 @@ namespace SOLLAVO.Core.Cache
                 {
                     //data not found
                     data = new ConcurrentDictionary<string, object>();
-                    // A read on an unknown session stores an empty dictionary with no expiration,
-                    // so later Set calls take the update path and never gain the 30-minute limit.
-                    Cache.Set("session-" + sessionId, data);
+                    // A read on an unknown session stores an empty dictionary with the same
+                    // 30-minute limit; later Set calls take the update path.
+                    Cache.Set("session-" + sessionId, data, TimeSpan.FromMinutes(30));
                     return null;
                 }
             }
