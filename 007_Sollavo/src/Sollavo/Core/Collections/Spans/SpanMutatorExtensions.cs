@@ -51,7 +51,7 @@ namespace Sollavo.Core.Collections.Spans {
                     hasInserted = true;
                 } else if (hasInserted) {
                     // Spans after the insertion point are shifted right by length.
-                    spans.SetSpan(span.Start + length, span.Length + length, span.Value);
+                    spans.SetSpan(span.Start + length, span.Length, span.Value);
                 }
             }
         }
