@@ -147,9 +147,9 @@ namespace SOLLAVO.Core.Configuration
 
 
 
-                        // This lookup matches only the exact module key, unlike the two-key search
-                        // above.
-                        comModule = new secCompanyModulesBR(true).GetBy(p => p.GuidCompany == guidCompany && p.secModule.ModuleKey == moduleKey, context).FirstOrDefault();
+                        // This lookup also accepts the alternate security module key, like the
+                        // two-key search above.
+                        comModule = new secCompanyModulesBR(true).GetBy(p => p.GuidCompany == guidCompany && (p.secModule.ModuleKey == moduleKey || (moduleKey == "SOLLAVOCoreSecurity" && p.secModule.ModuleKey == "VelvoBexFrameworkSecurity")), context).FirstOrDefault();
                         if (comModule == null)
                         {
                             //Create compModule
@@ -186,8 +186,7 @@ namespace SOLLAVO.Core.Configuration
                         // boxed long or a string for "int" throws InvalidCastException.
                         switch (dataTypeName.ToLower())
                         {
-                            // Only these spellings store a default; "int64", "dec" and "text" are
-                            // read below but never written here.
+                            // Each spelling read below also stores its default here.
                             case "int":
                             case "integer":
                             case "int32":
@@ -196,12 +195,20 @@ namespace SOLLAVO.Core.Configuration
                                     comModSetting.ValueInt = (int)defaultValue;
                                 }
                                 break;
+                            case "int64":
+                                if (defaultValue != null)
+                                {
+                                    comModSetting.ValueInt = Convert.ToInt32(defaultValue);
+                                }
+                                break;
                             case "string":
+                            case "text":
                                 if (defaultValue != null)
                                 {
                                     comModSetting.ValueString = (string)defaultValue;
                                 }
                                 break;
+                            case "dec":
                             case "decimal":
                                 if (defaultValue != null)
                                 {
@@ -285,9 +292,9 @@ namespace SOLLAVO.Core.Configuration
             }
             else
             {
-                // This first lookup matches the exact module key only, so a security setting
-                // stored under the alternate key is not found here.
-                comModSetting = secComModSettingsBR.Instance.GetBy(p => p.secSetting.NameKey == nameKey && p.secSetting.secModule.ModuleKey == moduleKey && p.secCompanyModule.secModule.ModuleKey == moduleKey && p.secCompanyModule.secCompany.GuidCompany == guidCompany, i => i.secSettingValue).FirstOrDefault();
+                // This first lookup also accepts the alternate key for the security module, so a
+                // security setting stored under either key is found here.
+                comModSetting = secComModSettingsBR.Instance.GetBy(p => p.secSetting.NameKey == nameKey && (p.secSetting.secModule.ModuleKey == moduleKey || (moduleKey == "SOLLAVOCoreSecurity" && p.secSetting.secModule.ModuleKey == "VelvoBexFrameworkSecurity")) && (p.secCompanyModule.secModule.ModuleKey == moduleKey || (moduleKey == "SOLLAVOCoreSecurity" && p.secCompanyModule.secModule.ModuleKey == "VelvoBexFrameworkSecurity")) && p.secCompanyModule.secCompany.GuidCompany == guidCompany, i => i.secSettingValue).FirstOrDefault();
                 if (comModSetting != null)
                 {
                     Caching.SetToCompany(comModSetting, nameKey, moduleKey, guidCompany);
