@@ -139,9 +139,8 @@ namespace SOLLAVO.Core.Configuration
                 {
                     if (Directory.Exists(System.AppDomain.CurrentDomain.BaseDirectory))
                     {
-                        // Request.Path is a URL path, not a folder, so Directory.GetFiles resolves
-                        // it against the process working directory.
-                        path = contextRequest.HttpContext.Request.Path + "";
+                        // The application base directory holds the module config files.
+                        path = System.AppDomain.CurrentDomain.BaseDirectory;
                     }
                 }
                 else if (contextRequest != null && contextRequest.HttpContext != null)
