@@ -40,6 +40,7 @@ namespace SOLLAVO.Core.Configuration
             if (moduleOption == null)
             {
                 secModuleOption moduleDefaultOption = secModuleOptionsBR.Instance.GetBy(p => p.secModule.GuidModule == guidModule && p.NameKey == optionKey, ContextRequest).FirstOrDefault();
+                if (moduleDefaultOption != null)
                 switch (type)
                 {
                     case OptionDataTypes.String:
@@ -192,7 +193,7 @@ namespace SOLLAVO.Core.Configuration
                     case "Int32":
                     case "Int":
                     case "Int64":
-                        moduleOption.ValueInt = (int)value;
+                        moduleOption.ValueInt = Convert.ToInt32(value);
                         break;
                     case "Decimal":
                         moduleOption.ValueDecimal = (decimal)value;
@@ -221,7 +222,7 @@ namespace SOLLAVO.Core.Configuration
                     case "Int32":
                     case "Int":
                     case "Int64":
-                        moduleOption.ValueInt= (int)value;
+                        moduleOption.ValueInt= Convert.ToInt32(value);
                         break;
                     case "Decimal":
                         moduleOption.ValueDecimal = (decimal)value;
