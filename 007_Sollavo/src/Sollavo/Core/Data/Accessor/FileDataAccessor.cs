@@ -124,11 +124,14 @@ namespace Sollavo.Core.Data.Accessor
 
 			var bytes = LoadFile(path);
 			// A null read also comes from the validating subclass on a checksum mismatch, so the
-			// record is deleted here as well.
+			// file that was read is deleted here as well.
 			if (bytes == null)
 			{
 				// might be deleted but just not fully committed atomic file deletion
-				this.Delete(attribute);
+				if (attribute.UseVersioning)
+					this.DeleteFile(path);
+				else
+					this.Delete(attribute);
 				return default;
 			}
 
