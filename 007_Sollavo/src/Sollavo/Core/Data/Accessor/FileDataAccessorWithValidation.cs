@@ -8,7 +8,7 @@ namespace Sollavo.Core.Data.Accessor
 {
 	/// <summary>
 	/// Keeps an MD5 checksum per saved file and flushes them to a "Hashes" file under the root on a
-	/// timer; Dispose stops the timer without a final flush.
+	/// timer; Dispose stops the timer and writes any pending checksums.
 	/// </summary>
 	public class FileDataAccessorWithValidation : FileDataAccessor, IDisposable
 	{
@@ -140,6 +140,14 @@ namespace Sollavo.Core.Data.Accessor
 		public void Dispose()
 		{
 			_saveTimer.Dispose();
+			lock (_hashes)
+			{
+				if (_hasChanges)
+				{
+					File.WriteAllLines(_hashFile, _hashes.Select(pair => pair.Key + ";" + pair.Value));
+					_hasChanges = false;
+				}
+			}
 		}
 	}
 }
