@@ -359,8 +359,12 @@ namespace Sollavo.Core.Data
                 var idProperty = entity.GetType().GetProperty("Id");
                 if (idProperty != null)
                 {
-                    // A null Id property value throws here.
-                    return idProperty.GetValue(entity, null).ToString();
+                    // A null Id property value falls through to the next rule.
+                    var idValue = idProperty.GetValue(entity, null);
+                    if (idValue != null)
+                    {
+                        return idValue.ToString();
+                    }
                 }
 
                 Func<object,string>namingConvention ;
