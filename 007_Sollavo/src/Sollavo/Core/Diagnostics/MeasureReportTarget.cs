@@ -58,16 +58,16 @@ namespace Sollavo.Core.Diagnostics
         {
             if (obj == null) return false;
             if (ReferenceEquals(this, obj)) return true;
-            // This is an exact type check, so a subclass instance never equals a plain
-            // MeasureReportTarget through this overload.
-            if (obj.GetType() != typeof(MeasureReportTarget)) return false;
+            // Any MeasureReportTarget, including a subclass instance, is compared by Name
+            // through this overload.
+            if (!(obj is MeasureReportTarget)) return false;
             return Equals((MeasureReportTarget) obj);
         }
 
         public override int GetHashCode()
         {
             // A null Name hashes to 0.
-            return Name == null ? 0 : Name.GetHashCode();
+            return Name == null ? 0 : StringComparer.OrdinalIgnoreCase.GetHashCode(Name);
         }
 
         /// <summary>
