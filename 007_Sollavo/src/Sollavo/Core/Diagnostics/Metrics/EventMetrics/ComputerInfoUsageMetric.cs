@@ -205,8 +205,8 @@ namespace Sollavo.Core.Diagnostics.Metrics.EventMetrics
                         operatingSystem = version.Minor == 0 ? "2000" : "XP";
                         break;
                     case 6:
-                        // Any NT 6.x with a nonzero minor number is reported as 7.
-                        operatingSystem = version.Minor == 0 ? "Vista" : "7";
+                        // NT 6.0 is Vista, 6.1 is 7, 6.2 is 8 and 6.3 or later is 8.1.
+                        operatingSystem = version.Minor == 0 ? "Vista" : version.Minor == 1 ? "7" : version.Minor == 2 ? "8" : "8.1";
                         break;
                 }
 
