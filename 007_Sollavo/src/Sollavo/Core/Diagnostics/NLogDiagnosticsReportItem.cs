@@ -10,9 +10,13 @@ namespace Sollavo.Core.Diagnostics
     /// <summary>
     /// Captures every NLog event from Trace upward, from all loggers, in memory for the report.
     /// </summary>
-    public class NLogDiagnosticsReportItem : DiagnosticsReportItemBase
+    public class NLogDiagnosticsReportItem : DiagnosticsReportItemBase, IDisposable
     {
         private const string DefaultLayout = "${longdate} | ${level} | ${logger} | ${message}";
+
+        private readonly LoggingConfiguration _config;
+        private readonly string _targetName;
+        private readonly LoggingRule _rule;
 
         private readonly StringBuilder _builder = new StringBuilder(); 
 
@@ -32,8 +36,21 @@ namespace Sollavo.Core.Diagnostics
             string guid = string.Format("NLogDiagnosticsReportItem.{0}", Guid.NewGuid().ToString("N"));
             config.AddTarget(guid, target);
             // "*" matches every logger name.
-            config.LoggingRules.Add(new LoggingRule("*", LogLevel.Trace, target));
+            _rule = new LoggingRule("*", LogLevel.Trace, target);
+            config.LoggingRules.Add(_rule);
+            _config = config;
+            _targetName = guid;
 
+            LogManager.ReconfigExistingLoggers();
+        }
+
+        /// <summary>
+        /// Detaches this item's rule and target from the logging configuration.
+        /// </summary>
+        public void Dispose()
+        {
+            _config.LoggingRules.Remove(_rule);
+            _config.RemoveTarget(_targetName);
             LogManager.ReconfigExistingLoggers();
         }
 
