@@ -18,7 +18,7 @@ namespace SOLLAVO.Core.Entities
                                                      object detailValue,
                                                      ContextRequest contextRequest)
         {
-            string detailValueQuery = "\"" + detailValue.ToString() + "\"";
+            string detailValueQuery = "\"" + EscapeQueryText(detailValue.ToString()) + "\"";
 
             if (detailValue is int)
             {
@@ -27,14 +27,14 @@ namespace SOLLAVO.Core.Entities
 
             //Get detail FK value
             object detailEntity = Integration.GetItemsFromApp(detailEntityName, detailEntitySetName,
-                                  appNameSpace, "it." + masterEntityName + ".NameKey = \"" + masterNameKey + "\" AND "
+                                  appNameSpace, "it." + masterEntityName + ".NameKey = \"" + EscapeQueryText(masterNameKey) + "\" AND "
                                   + propertyValue + " = " + detailValueQuery, contextRequest).FirstOrDefault();
 
             if (detailEntity == null)//3) Insert new cat detail value
             {
                 //Get Master FK value
                 object masterEntity = Integration.GetItemsFromApp(masterEntityName, masterEntitySetName,
-                                            appNameSpace, "NameKey = \"" + masterNameKey + "\"",
+                                            appNameSpace, "NameKey = \"" + EscapeQueryText(masterNameKey) + "\"",
                                             contextRequest).FirstOrDefault();
 
                 if (masterEntity == null)//2) Insert new cat master value
@@ -54,6 +54,11 @@ namespace SOLLAVO.Core.Entities
             }
 
             return detailEntity;
+        }
+
+        private static string EscapeQueryText(string text)
+        {
+            return (text ?? "").Replace("\\", "\\\\").Replace("\"", "\\\"");
         }
     }
 }
