@@ -59,6 +59,11 @@ namespace SOLLAVO.Core.Entities
             {
                 if (propertyNames.Count((p) => p.Equals(property.Name)) > 0)
                 {
+                    if (value.Length > 0)
+                    {
+                        value.Append(";");
+                    }
+
                     value.Append(property.Name + ":");
                     value.Append(property.GetValue(entity, null));
                 }
