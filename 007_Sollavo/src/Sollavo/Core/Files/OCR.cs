@@ -39,11 +39,11 @@ namespace SOLLAVO.Core.Files
         }
         public void Prepare()
         {
-            // The paths are built from literal strings that include quote characters.
-            TempPathRoot = ContextRequest.CurrentContext.ApplicationPath + "\"App_Data\"";
+            // Files go under App_Data in the application base directory, one folder per item.
+            TempPathRoot = AppDomain.CurrentDomain.BaseDirectory + "App_Data\\";
             // Without an item, files go straight under the root folder.
             if (GuidItem != null)
-                TempFileDirectory = GuidItem.Value.ToString() + "\"";
+                TempFileDirectory = GuidItem.Value.ToString() + "\\";
             else
                 TempFileDirectory = "";
             TempPathFull = TempPathRoot + TempFileDirectory;
@@ -67,7 +67,8 @@ namespace SOLLAVO.Core.Files
                 {
                     try
                     {
-                        images[i].Save(AppDomain.CurrentDomain.BaseDirectory + "ImageStore\\Image" + i + ".jpeg", System.Drawing.Imaging.ImageFormat.Jpeg);
+                        System.IO.Directory.CreateDirectory(TempPathFull);
+                        images[i].Save(TempPathFull + "Image" + i + ".jpeg", System.Drawing.Imaging.ImageFormat.Jpeg);
                         Console.WriteLine("Image" + i + ".jpeg write sucessfully");
                     }
                     catch (Exception ex)
