@@ -172,9 +172,9 @@ namespace SOLLAVO.Core.Globalization
                     List<UITexts> categoriesTmp = new List<UITexts>();
                     foreach (secBizPropertyDescription p in glbInfoCategories)
                     {
-                        // Rows with no property link are stored under the property name of this
-                        // call, so they match whichever property first filled the cache.
-                        string theProperty = propertyName;
+                        // Rows with no property link are stored with no property name, so they
+                        // match only a lookup made with no property name.
+                        string theProperty = null;
                         if (p.secBizObjProperty != null)
                         {
                             theProperty = p.secBizObjProperty.Name;
