@@ -15,7 +15,7 @@ namespace Sollavo.Core.IO.Delphi
         /// Shared between calls; every Convert passes flush true, so no state carries from one
         /// string to the next.
         /// </summary>
-        private readonly Decoder _decoder = Encoding.ASCII.GetDecoder();
+        private readonly Decoder _decoder = CodePagesEncodingProvider.Instance.GetEncoding(1252).GetDecoder();
 
         public DelphiBinaryReader(Stream input) : base(input) { }
 
@@ -27,11 +27,11 @@ namespace Sollavo.Core.IO.Delphi
             bool isCompleted;
 
             var chars = new char[count];
-            // ASCII maps each byte to one char, so count chars always suffice; bytes above 0x7F
-            // become '?'.
+            // The ANSI code page maps each byte to at most one char, so count chars always
+            // suffice.
             _decoder.Convert(data, 0, count, chars, 0, count, true, out bytesUsed, out charsUsed, out isCompleted);
 
-            return new string(chars);            
+            return new string(chars, 0, charsUsed);            
         }
 
         private string ReadStringBuffer(int length, bool scrambled, byte offset)
