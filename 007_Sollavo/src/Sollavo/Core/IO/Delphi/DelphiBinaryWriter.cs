@@ -28,7 +28,7 @@ namespace Sollavo.Core.IO.Delphi
             }
 
             // Write out length - data is an ANSI string (assumption is it matches the Delphi default byte ordering)
-            byte length = (byte)value.Length;
+            byte length = (byte)Math.Min(value.Length, byte.MaxValue);
             Write(length);
             
             var chars = value.ToCharArray();
