@@ -17,9 +17,9 @@ namespace Sollavo.Core.IO
 
         public void Write(FileInfo medium, TContent content)
         {
-            // OpenWrite creates the file or writes from its start without truncating, so shorter
-            // content leaves old bytes after its end.
-            using (FileStream stream = medium.OpenWrite())
+            // FileMode.Create creates the file or truncates an existing one, so no old bytes
+            // remain after the new content.
+            using (FileStream stream = medium.Open(FileMode.Create, FileAccess.Write))
             {
                 _writer.Write(stream, content);
             }
