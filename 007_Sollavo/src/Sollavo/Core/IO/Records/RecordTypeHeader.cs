@@ -56,8 +56,8 @@ namespace Sollavo.Core.IO.Records
 
         public bool Matches(RecordTypeHeader other)
         {
-           // All three fields must agree, so headers that differ only in Flags do not match.
-           return other.TypeId == TypeId && other.TypeVersion == TypeVersion && other.Flags == Flags;
+           // Id and version must agree; Flags are not stored in the stream, so they are not compared.
+           return other.TypeId == TypeId && other.TypeVersion == TypeVersion;
         }
 
         public IEnumerable<RecordFieldInfoAttribute> GetFieldVersionInformation()
