@@ -137,12 +137,10 @@ namespace Sollavo.Core.IO
 
         public void WriteDbgStart(string recordName)
         {
-            this.WriteDbgStart(recordName);
         }
 
         public void WriteDbgEnd()
         {
-            this.WriteDbgEnd();
         }
 
         public override void Write(float value)
