@@ -128,6 +128,9 @@ namespace SOLLAVO.Core.Images
             // The output format comes from the extension of the source path, not from the file
             // contents.
             resizedBmp.Save(memStream, GetImageFormat(path));
+            canvas.Dispose();
+            resizedBmp.Dispose();
+            original.Dispose();
 
             return memStream.ToArray();
         }
