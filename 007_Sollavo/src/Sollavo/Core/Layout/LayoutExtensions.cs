@@ -590,7 +590,7 @@ namespace Sollavo.Core.Layout
                    {
                        Left = a.Left,
                        Top = a.Top,
-                       Width = Dimension.Min(a.Width, rightEdge - a.Left, Dimension.Zero),
+                       Width = Dimension.Max(Dimension.Min(a.Width, rightEdge - a.Left), Dimension.Zero),
                        Height = a.Height
                    };
         }
@@ -602,7 +602,7 @@ namespace Sollavo.Core.Layout
                        Left = a.Left,
                        Top = a.Top,
                        Width = a.Width,
-                       Height = Dimension.Min(a.Height, bottomEdge - a.Top, Dimension.Zero)
+                       Height = Dimension.Max(Dimension.Min(a.Height, bottomEdge - a.Top), Dimension.Zero)
                    };
         }
 
