@@ -116,10 +116,10 @@ namespace Sollavo.Core.Layout
 		                              , Left = (int) ((marginBounds.Left * hScale) - (deviceBounds.Left * hScale))
 		                              , Width = marginBounds.Width != 0
 	                                                ? (int) (marginBounds.Width * hScale)
-	                                                : (int) (deviceBounds.Width)
+	                                                : (int) (deviceBounds.Width * hScale)
 		                              , Height = marginBounds.Height != 0
 	                                                 ? (int) (marginBounds.Height * vScale)
-	                                                 : (int) (deviceBounds.Height)
+	                                                 : (int) (deviceBounds.Height * vScale)
 		                        };
 	}
 }
