@@ -198,12 +198,13 @@ namespace SOLLAVO.Core.Linq
 
                         DateTime? lDateBase = null;
 
-                        // Only crdtoday can reach this switch through the pattern; crdndays,
-                        // crdldays and crdnow match but leave lDateBase null, so .Value below
-                        // throws.
+                        // crdtoday, crdndays and crdldays start from midnight of the current
+                        // day; crdnow starts from the current time.
                         switch (lVector[1])
                         {
                             case "crdtoday":
+                            case "crdndays":
+                            case "crdldays":
                                 // Midnight UTC of the current day.
                                 lDateBase = new DateTime(DateTime.UtcNow.Year, DateTime.UtcNow.Month, DateTime.UtcNow.Day, 0, 0, 0);
                                 break;
@@ -234,6 +235,7 @@ namespace SOLLAVO.Core.Linq
                                 break;
 
                             case "cdrjustnow":
+                            case "crdnow":
                                 lDateBase = DateTime.UtcNow;
                                 break;
                         }
@@ -318,12 +320,12 @@ namespace SOLLAVO.Core.Linq
                 query = query.Substring(3, (query.Length - 3));
             }
 
-            if (query.ToLower().StartsWith("and"))
+            if (query.ToLower().StartsWith("and") && (query.Length == 3 || !(char.IsLetterOrDigit(query[3]) || query[3] == '_')))
             {
                 query = query.Substring(3, (query.Length - 3));
             }
 
-            if (query.ToLower().StartsWith("or"))
+            if (query.ToLower().StartsWith("or") && (query.Length == 2 || !(char.IsLetterOrDigit(query[2]) || query[2] == '_')))
             {
                 query = query.Substring(2, (query.Length - 2));
             }
