@@ -192,7 +192,33 @@ namespace Sollavo.Core.Matrix
         protected void UpdateItemInCache(MatrixPos position, TItem item)
         {
             if (item is ICacheIgnored)
+            {
+                if (_cache != null)
+                {
+                    _cache.SetItem(position, null);
+                    this.RemoveFromSpecializedCache(_zeroDoubles, position);
+                    this.RemoveFromSpecializedCache(_falseValues, position);
+                    this.RemoveFromSpecializedCache(_trueValues, position);
+                    this.RemoveFromSpecializedCache(_isVerifyKnownWithZeros, position);
+                    this.RemoveFromSpecializedCache(_isVerifyKnownWithoutZeros, position);
+                }
+                else if (_pos1 == position)
+                {
+                    _pos1 = MatrixPos.InvalidCell;
+                    _item1 = null;
+                }
+                else if (_pos2 == position)
+                {
+                    _pos2 = MatrixPos.InvalidCell;
+                    _item2 = null;
+                }
+                else if (_pos3 == position)
+                {
+                    _pos3 = MatrixPos.InvalidCell;
+                    _item3 = null;
+                }
                 return;
+            }
 
             if (_cache != null)
             {
