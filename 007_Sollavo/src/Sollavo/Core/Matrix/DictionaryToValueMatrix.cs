@@ -62,9 +62,8 @@ namespace Sollavo.Core.Matrix
 
         void ICanAdaptToValueMatrix<T>.SetItem(MatrixPos position, T item)
         {
-            // Dictionary.Add throws if the position already holds an entry, so this only places
-            // items in empty cells.
-            _dictionary.Add(position, item);
+            // The indexer replaces any entry already at the position, so cells can be updated.
+            _dictionary[position] = item;
         }
 
         void ICanAdaptToValueMatrix<T>.ClearItem(MatrixPos position)
