@@ -52,11 +52,11 @@ namespace Sollavo.Core.Matrix
                 // Flipping the comparer's sign here reverses the order for a descending column.
                 result = descending * comparer(t1, t2);
 
-                // Any result below -1 becomes 0 and counts as a tie, so this column no longer
-                // decides the order; only -1 survives as "less than".
+                // Any result below -1 becomes -1, so it still counts as "less than" and this
+                // column decides the order.
                 if (result < -1)
                 {
-                    result = 0;
+                    result = -1;
                 }
 
                 if (result != 0)
