@@ -359,15 +359,15 @@ namespace Sollavo.Core.Matrix
             }
             reference = source.Substring(refB + 1);
             source = source.Substring(0, refB);
-            // Any quote in the prefix makes the first and last characters be stripped as the quote
-            // pair, then doubled quotes are collapsed, e.g. "'that''s it!'" becomes "that's it!".
+            // The first and last quotes in the prefix are stripped as the quote pair, then doubled
+            // quotes are collapsed, e.g. "'that''s it!'" becomes "that's it!".
             int quotation = source.IndexOf('\'');
             int endQuotation = source.LastIndexOf('\'');
             // can't be a true sheet or form reference, since they wouldn't be quoted like this
-            if (quotation >= 0)
+            if (quotation >= 0 && endQuotation > quotation)
             {
-                // remove the "'" characters from ends and the "''" relates to itself:
-                source = source.Substring(1, source.Length - 2); 
+                // remove the outer "'" characters and the "''" relates to itself:
+                source = source.Substring(0, quotation) + source.Substring(quotation + 1, endQuotation - quotation - 1) + source.Substring(endQuotation + 1);
                 source = source.Replace("''", "'"); // remove '' -> ' definition
             }
             // When '[' is present the text from index 1 up to the first ']' is the form and the
