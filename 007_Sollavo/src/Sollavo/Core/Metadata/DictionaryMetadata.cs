@@ -42,9 +42,12 @@ namespace Sollavo.Core.Metadata
             if (!_valueList.TryGetValue(key, out IMetadataValue result) && createIfNotFound)
             {
                 result = CreateMetadataValue(key);
-                // A plain Add on a key added by another thread in between throws rather than
-                // overwriting.
-                _valueList.Add(result.Id, result);
+                // On a concurrent dictionary a value added by another thread in between is kept
+                // and returned.
+                if (_valueList is ConcurrentDictionary<MetadataKey, IMetadataValue> concurrent)
+                    result = concurrent.GetOrAdd(result.Id, result);
+                else
+                    _valueList.Add(result.Id, result);
             }
             return result;
         }
