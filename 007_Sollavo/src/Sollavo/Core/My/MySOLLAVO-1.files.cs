@@ -37,8 +37,8 @@ namespace SOLLAVO.Core.My
                 {
                     // Context.CurrentContext never returns null, because the getter creates the
                     // instance, so the GetCurrentContext fallback only runs if CopySafe returns
-                    // null. CentralRepositoryPath becomes the request path plus "/Temp". For
-                    // "/app/orders", that is "/app/orders/Temp".
+                    // null. CentralRepositoryPath becomes the application base path plus "/Temp". For
+                    // a base of "/app", that is "/app/Temp".
                     ContextRequest contextRequest = new ContextRequest();
 
                     contextRequest.CurrentContext = Context.CurrentContext.CopySafe();
@@ -47,8 +47,8 @@ namespace SOLLAVO.Core.My
                         contextRequest.CurrentContext = GetCurrentContext(context);
                     }
                     contextRequest.HttpContext = context;
-                    contextRequest.CurrentContext.CentralRepositoryPath = context.Request.Path + "/Temp";
-                    contextRequest.CurrentContext.ApplicationPath = context.Request.Path;
+                    contextRequest.CurrentContext.CentralRepositoryPath = context.Request.PathBase + "/Temp";
+                    contextRequest.CurrentContext.ApplicationPath = context.Request.PathBase;
                     contextRequest.CurrentContext.ApplicationHome = SOLLAVO.Core.Web.Urls.GetSiteRoot() + "/"; //La raiz desde el nivel apliccacion(dev) hasta ~/virtual/
                     contextRequest.User = contextRequest.CurrentContext.User;
                     contextRequest.Company = contextRequest.CurrentContext.Company;
@@ -77,8 +77,8 @@ namespace SOLLAVO.Core.My
                         contextRequest.CurrentContext = new CurrentContextInfo();
                     }
                     contextRequest.HttpContext = context.HttpContext;
-                    contextRequest.CurrentContext.CentralRepositoryPath = context.HttpContext.Request.Path + "/Temp";
-                    contextRequest.CurrentContext.ApplicationPath = context.HttpContext.Request.Path;
+                    contextRequest.CurrentContext.CentralRepositoryPath = context.HttpContext.Request.PathBase + "/Temp";
+                    contextRequest.CurrentContext.ApplicationPath = context.HttpContext.Request.PathBase;
                     contextRequest.CurrentContext.ApplicationHome = SOLLAVO.Core.Web.Urls.GetSiteRoot() + "/"; //La raiz desde el nivel apliccacion(dev) hasta ~/virtual/
                     contextRequest.User = contextRequest.CurrentContext.User;
                     contextRequest.Company = contextRequest.CurrentContext.Company;
