@@ -498,9 +498,6 @@ namespace SOLLAVO.Core.My
             _with3.ApiWrapper = this.ApiWrapper;
             _with3.HttpContext = HttpContext;
             _with3.OverrideApp = null;
-            // This overwrites the preventInterceptors value set a few lines above, so the copy
-            // always ends with PreventInterceptors = false.
-            _with3.PreventInterceptors = false;
             _with3.ThreadID = Thread.CurrentThread.ManagedThreadId;
             _with3.UseMode = this.UseMode;
             _with3.User = User;
