@@ -135,7 +135,7 @@ namespace SOLLAVO.Core.Navigation
             }
             else
             {
-                returnMenu = menuFormsBR.GetBy(p => p.FormKey == id && p.secBusinessObject.BusinessObjectKey == entityName && p.ActionName == action, ContextRequest).FirstOrDefault();
+                returnMenu = menuFormsBR.GetBy(p => p.FormKey == id && p.secBusinessObject.BusinessObjectKey == id && p.ActionName == action, ContextRequest).FirstOrDefault();
                 if (returnMenu == null)
                 {
                     returnMenu = new secMenuForm();
