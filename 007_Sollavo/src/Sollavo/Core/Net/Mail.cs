@@ -17,12 +17,16 @@ namespace SOLLAVO.Core.Net
             try
             {
                 // Only the parse result matters; the constructor throws FormatException on a
-                // malformed address, which is turned into false. A null or empty input throws a
-                // different exception type and is not caught here.
+                // malformed address, which is turned into false. A null or empty input throws an
+                // ArgumentException, which is also turned into false.
                 var addr = new System.Net.Mail.MailAddress(email);
                 return true;
             }
             catch (FormatException)
+            {
+                return false;
+            }
+            catch (ArgumentException)
             {
                 return false;
             }
@@ -551,7 +555,7 @@ namespace SOLLAVO.Core.Net
                                 sCalendar.AppendLine("RRULE:FREQ=DAILY;INTERVAL=1" + until);
                                 break;
                             case FrequencyTypes.Biweekly:
-                                sCalendar.AppendLine("RRULE:FREQ=WEEKLY;INTERVAL=1;BYDAY=" + dateTimeFormatInfo.GetShortestDayName(calendarEvent.Start.Value.DayOfWeek) + until);
+                                sCalendar.AppendLine("RRULE:FREQ=WEEKLY;INTERVAL=2;BYDAY=" + dateTimeFormatInfo.GetShortestDayName(calendarEvent.Start.Value.DayOfWeek) + until);
                                 break;
                             default:
                                 break;
@@ -603,9 +607,8 @@ namespace SOLLAVO.Core.Net
                     AlternateView avCal = AlternateView.CreateAlternateViewFromString(message, new System.Net.Mime.ContentType("text/html"));
                     mail.AlternateViews.Add(avCal);
 
-                    // The content type always says method=REQUEST, even when the calendar body
-                    // says METHOD:CANCEL.
-                    System.Net.Mime.ContentType ct2 = new System.Net.Mime.ContentType("text/calendar; method=REQUEST");
+                    // The content type method matches the METHOD line of the calendar body.
+                    System.Net.Mime.ContentType ct2 = new System.Net.Mime.ContentType(calendarEvent.Canceled ? "text/calendar; method=CANCEL" : "text/calendar; method=REQUEST");
                     ct2.Name = "invite.ics";
                     AlternateView avCal2 = AlternateView.CreateAlternateViewFromString(sCalendar.ToString(), ct2);
                     mail.AlternateViews.Add(avCal2);
