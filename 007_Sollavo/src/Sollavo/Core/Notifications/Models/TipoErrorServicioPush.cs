@@ -34,6 +34,6 @@ namespace SOLLAVO.Core.Notifications.Models
         /// Al enviar un mensaje, no se envían token destino ni un topic.
         /// </summary>
         ValidacionDatos = 2048,
-        Desconocido = 0
+        Desconocido = 4096
     }
 }
