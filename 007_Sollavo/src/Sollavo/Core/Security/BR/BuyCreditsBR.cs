@@ -811,7 +811,7 @@ return base.GetBy(context, predicate, contextRequest, includes, caseString, notC
                     }
                 }
 
-                using (new EFContext())
+                using (EFContext context = new EFContext())
                 {
                     // "c" inserts only, "u" updates only, and any other key, including "cu",
                     // inserts new rows and updates existing ones in one bulk call.
