@@ -11,7 +11,7 @@ namespace SOLLAVO.Core.Security.BR
         
                                       URLRESETPASSWORD = "{URLRESETPASSWORD}",
         
-                                      EMAILUSER = "{EMAILUSER}", EMAILGLOBALSENDER = "{EMAILUSER}",
+                                      EMAILUSER = "{EMAILUSER}", EMAILGLOBALSENDER = "{EMAILGLOBALSENDER}",
         
                                       URLEMAILVALIDATION = "{URLEMAILVALIDATION}", PLATFORMNAME = "{PLATFORMNAME}", PLATFORMNAMESLOGAN = "{PLATFORMNAMESLOGAN}",
                                       APPNAMESLOGAN = "{APPNAMESLOGAN}", URLEMAILNOTVERIFIED = "{URLEMAILNOTVERIFIED}",
