@@ -478,8 +478,6 @@ namespace SOLLAVO.Core.Security.BR
                 enumExpression.Append(string.Format(@"UserName.Contains(""{0}"")", tokenizedNoStrings));
                 enumExpression.Append(" OR ");
                 enumExpression.Append(string.Format(@"Email.Contains(""{0}"")", tokenizedNoStrings));
-                enumExpression.Append(" OR ");
-                enumExpression.Append(string.Format(@"Password.Contains(""{0}"")", tokenizedNoStrings));
                 filterSpecific = enumExpression.ToString();
                 #endregion
                 #endregion
