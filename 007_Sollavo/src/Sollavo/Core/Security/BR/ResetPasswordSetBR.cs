@@ -544,7 +544,7 @@ namespace SOLLAVO.Core.Security.BR
             {                
                 //Searchs in free text fields
                 System.Text.StringBuilder sbSearchIn = new System.Text.StringBuilder();
-                string quote = freeTextString;
+                string quote = freeTextString.Replace("\\", "\\\\").Replace("\"", "\\\"");
                 StringBuilder sbExpression = new StringBuilder();
                 int counter = 1;                
                 // Free text "ab" gives Password.Contains("ab") OR Password2.Contains("ab").
@@ -783,11 +783,11 @@ namespace SOLLAVO.Core.Security.BR
                 }
 
                 #endregion
-                using (new EFContext())
+                using (EFContext context = new EFContext())
                 {
                     // actionKey "c" inserts, "u" updates, and any other key, including "cu",
                     // inserts or updates through EFCore.BulkExtensions. These calls use the
-                    // instance field context, not the using block.
+                    // context opened by the using block.
                     if (actionKey == "c")
                     {
                         context.BulkInsert(entities);
