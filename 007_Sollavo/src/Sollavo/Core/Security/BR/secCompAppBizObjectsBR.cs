@@ -185,9 +185,9 @@ namespace SOLLAVO.Core.Security.BR
 
 		public IQueryable<secCompAppBizObject> Get()
 		{
-			// The context is disposed when this method returns, but the IQueryable is returned
-			// unexecuted. Enumerating it later runs against a disposed context.
-			using (var context = new EFContext())
+			// The context is left open when this method returns, because the IQueryable is
+			// returned unexecuted and runs against it when it is enumerated.
+			var context = new EFContext();
 			{
 				return context.secCompAppBizObjects.AsQueryable();
 			}
@@ -919,12 +919,17 @@ namespace SOLLAVO.Core.Security.BR
 				}
 				if (contextRequest.CustomQuery.SpecificProperties.Contains("ModuleComputed"))
 				{
-					// If PluralName is missing but ModuleComputed is present, the result starts
-					// with " OR ".
-					specific.Append(" OR ");
+					// The " OR " is added only when an earlier condition exists.
+					if (specific.Length > 0)
+					{
+						specific.Append(" OR ");
+					}
 					specific.Append(string.Format("ModuleComputed.Contains(\"{0}\")", harrow));
 				}
-				specific.Append(" OR ");
+				if (specific.Length > 0)
+				{
+					specific.Append(" OR ");
+				}
 
 				// The two relation fields are always searched. Rows with a null relation rely on
 				// the provider's null handling in Contains.
@@ -1519,8 +1524,11 @@ namespace SOLLAVO.Core.Security.BR
 		/// <remarks></remarks>
 		public secCompAppBizObject Save(secCompAppBizObject entity)
 		{
-			// Save always goes through Create, so an existing key is inserted again instead of
-			// updated.
+			// An already stored key goes through Update; any other entity goes through Create.
+			if (entity.GuidCompAppBizObject != Guid.Empty && GetCount(p => p.GuidCompAppBizObject == entity.GuidCompAppBizObject) > 0)
+			{
+				return Update(entity);
+			}
 			return Create(entity);
 		}
 
