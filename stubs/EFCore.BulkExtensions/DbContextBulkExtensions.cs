@@ -6,6 +6,12 @@ using Microsoft.EntityFrameworkCore;
 
 namespace EFCore.BulkExtensions
 {
+    /// <summary>Which properties a bulk update writes.</summary>
+    public class BulkConfig
+    {
+        public List<string> PropertiesToInclude { get; set; }
+    }
+
     public static class DbContextBulkExtensions
     {
         public static void BulkInsert<T>(this DbContext context, IList<T> entities) where T : class
@@ -17,6 +23,20 @@ namespace EFCore.BulkExtensions
         public static void BulkUpdate<T>(this DbContext context, IList<T> entities) where T : class
         {
             context.Set<T>().UpdateRange(entities);
+            context.SaveChanges();
+        }
+
+        /// <summary>Writes only the named properties of each entity (its key is never written, and a
+        /// name that is no mapped column is skipped, as the library does).</summary>
+        public static void BulkUpdate<T>(this DbContext context, IList<T> entities, BulkConfig bulkConfig) where T : class
+        {
+            var type = context.Model.FindEntityType(typeof(T));
+            foreach (var entity in entities)
+            {
+                var entry = context.Attach(entity);
+                foreach (var name in bulkConfig.PropertiesToInclude.Where(n => type.FindProperty(n) != null && !type.FindProperty(n).IsPrimaryKey()))
+                    entry.Property(name).IsModified = true;
+            }
             context.SaveChanges();
         }
 

@@ -149,15 +149,13 @@ namespace SOLLAVO.Core.Security.BR
         #region GetBy
 
         /// <summary>
-        /// The context is disposed when this returns, so the query can only be enumerated if the
-        /// provider tolerates a disposed context.
+        /// The query runs on a fresh context that stays open so callers can enumerate it after
+        /// this returns.
         /// </summary>
         public IQueryable<secCompanyModule> Get()
         {
-            using (EFContext context = new EFContext())
-            {
-                return context.secCompanyModules.AsQueryable();
-            }
+            EFContext context = new EFContext();
+            return context.secCompanyModules.AsQueryable();
         }
 
         public List<secCompanyModule> GetAll()
@@ -782,10 +780,9 @@ namespace SOLLAVO.Core.Security.BR
 					if(entityCN.secCompany != null) { entityCN.GuidCompany = entityCN.secCompany.GuidCompany;}
 					if(entityCN.secModule != null) { entityCN.GuidModule = entityCN.secModule.GuidModule;}
                 }
-                using (new EFContext())
+                using (EFContext context = new EFContext())
                 {
-                    // The bulk work runs on the instance's long-lived context field, not on the
-                    // EFContext created by this using block.
+                    // The bulk work runs on the EFContext created by this using block.
                     if (actionKey == "c") { context.BulkInsert(entities); }
                     else if (actionKey == "u") { context.BulkUpdate(entities); }
                     else { context.BulkInsertOrUpdate(entities); }
@@ -865,7 +862,14 @@ namespace SOLLAVO.Core.Security.BR
                 }
                 using (EFContext context = new EFContext()) 
 				{ 
-					context.BulkUpdate(items);
+					List<string> fields = contextRequest?.CustomQuery?.SpecificProperties;
+					if (fields != null && fields.Count > 0)
+					{
+						List<string> props = new List<string>(fields);
+						if (!props.Contains("GuidCompanyModule")) { props.Add("GuidCompanyModule"); }
+						context.BulkUpdate(items, new BulkConfig { PropertiesToInclude = props });
+					}
+					else { context.BulkUpdate(items); }
                 }
 			} 
 		}
@@ -1027,8 +1031,8 @@ namespace SOLLAVO.Core.Security.BR
                 item.IsDeleted = false;
                 item.UpdatedDate = DateTime.UtcNow;
             }
-            // Only IsDeleted and UpdatedDate are named here, but the bulk update sends the whole
-            // rows as loaded.
+            // Only IsDeleted and UpdatedDate are named here, and only those columns are written by
+            // the bulk update.
             this.UpdateBulk(allItems, "IsDeleted", "UpdatedDate");
         }
 
