@@ -152,7 +152,7 @@ namespace SOLLAVO.Core.Security.BR
 
         public IQueryable<SOLLAVO.Core.Security.BusinessObjects.secEventLog> Get()
         {
-            using (EFContext efContext = new EFContext())
+            EFContext efContext = new EFContext();
             {                
                 return efContext.secEventLogs.AsQueryable<SOLLAVO.Core.Security.BusinessObjects.secEventLog>();
             }
@@ -1005,11 +1005,11 @@ namespace SOLLAVO.Core.Security.BR
                     // "c" inserts, "u" updates, and any other key, such as "cu", inserts or
                     // updates.
                     if (actionKey == "c")
-			            context.BulkInsert(entities);
+			            efContext.BulkInsert(entities);
                     else if (actionKey == "u")
-			            context.BulkUpdate(entities);
+			            efContext.BulkUpdate(entities);
                     else
-			            context.BulkInsertOrUpdate(entities);
+			            efContext.BulkInsertOrUpdate(entities);
 			    }           
 
             }
@@ -1518,7 +1518,10 @@ namespace SOLLAVO.Core.Security.BR
         {
             try
             {
-                context.secEventLogs.Where(query).BatchDelete();
+                using (EFContext efContext = new EFContext())
+                {
+                    efContext.secEventLogs.Where(query).BatchDelete();
+                }
                 // An action entry is written to the event log after the delete succeeds.
                 SOLLAVO.Core.My.EventLog.Action("Se limpió el registro de eventos", contextRequest);
             }
@@ -1532,7 +1535,8 @@ namespace SOLLAVO.Core.Security.BR
         {
             try
             {
-		context.secEventLogs.BatchDelete();
+                var items = GetBy(query, null, null, null, null, null, contextRequest);
+                Delete(items, contextRequest);
                 SOLLAVO.Core.My.EventLog.Action("Se limpió el registro de eventos", contextRequest);
             }
             catch(Exception ex)
