@@ -117,7 +117,8 @@ namespace SOLLAVO.Core.Security.BR {
 
 
         public IQueryable<secGeoCountry> Get() {
-            using (var c = new EFContext()) {
+            var c = new EFContext();
+            {
                 return c.secGeoCountries.AsQueryable();
             }
 
@@ -879,8 +880,8 @@ if (contextRequest != null) {
         }
 
         /// <summary>
-        /// fields become the request's specific properties; the bulk update below does not read
-        /// them.
+        /// fields become the request's specific properties; the bulk update below writes only
+        /// them and the key.
         /// </summary>
         public void UpdateBulk(List<secGeoCountry> items, params string[] fields) {
             ContextRequest contextRequest = new ContextRequest();
@@ -937,7 +938,14 @@ if (contextRequest != null) {
                 // The bulk update writes straight to the table and does not go through change
                 // tracking.
                 using (var context = new EFContext()) {
-                    context.BulkUpdate(items);
+                    var specificProperties = contextRequest?.CustomQuery?.SpecificProperties;
+                    if (specificProperties != null && specificProperties.Count > 0) {
+                        var propertiesToInclude = new List<string>(specificProperties);
+                        if (!propertiesToInclude.Contains("GuidCountry"))
+                            propertiesToInclude.Add("GuidCountry");
+                        context.BulkUpdate(items, new BulkConfig { PropertiesToInclude = propertiesToInclude });
+                    } else
+                        context.BulkUpdate(items);
                 }
             }
 			
@@ -1310,8 +1318,7 @@ context.SaveChanges();
             if (countries == null)
             {
                 countries = this.GetBy(p => true);
-                // Fetched countries are inserted only in the branch where exactly one row already
-                // exists; with an empty table they are built but not stored.
+                // Fetched countries are inserted when the table is empty or holds a single row.
                 if (countries.Count <= 1)
                 {
                     // call web service...
@@ -1344,13 +1351,13 @@ context.SaveChanges();
                             c.Name = c3.countryName;
                             countriesToAdd.Add(c);
                         }
-                        if (countries.Count == 1)
+                        if (countries.Count <= 1)
                         {
                             // Insert the rest of the countries
-                            var itemForRemove = countries[0];
+                            var itemForRemove = countries.FirstOrDefault();
                             // The row already present is removed from the batch by ISO_CODE so the
                             // bulk insert does not add it twice.
-                            countriesToAdd = countriesToAdd.Where(p => p.ISO_CODE != itemForRemove.ISO_CODE).ToList();
+                            countriesToAdd = countriesToAdd.Where(p => itemForRemove == null || p.ISO_CODE != itemForRemove.ISO_CODE).ToList();
                             this.CreateBulk(countriesToAdd, new ContextRequest());
                             ContextRequest contextRequest2 = new ContextRequest();
                             contextRequest2.PreventInterceptors = true;
