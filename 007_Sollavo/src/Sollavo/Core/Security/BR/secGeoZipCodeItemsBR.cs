@@ -84,7 +84,7 @@ namespace SOLLAVO.Core.Security.BR
 
 		public IQueryable<secGeoZipCodeItem> Get()
 		{
-			using(EFContext context = new EFContext())
+			EFContext context = new EFContext();
 			{
 				var query = context.secGeoZipCodeItems.AsQueryable();
 
@@ -787,7 +787,7 @@ namespace SOLLAVO.Core.Security.BR
 				}
  
 
-				using(new EFContext())
+				using(EFContext context = new EFContext())
 				{
 					// The action key is "c" for insert only and "u" for update only. Any other
 					// value, such as "cu", inserts new rows and updates existing ones.
@@ -918,7 +918,20 @@ namespace SOLLAVO.Core.Security.BR
  
 				using(EFContext context = new EFContext())
 				{
-                    context.BulkUpdate(items);
+                    var selectedFields = contextRequest?.CustomQuery?.SpecificProperties;
+                    if(selectedFields != null && selectedFields.Count > 0)
+                    {
+                        var propertiesToInclude = new List<string>(selectedFields);
+                        if(!propertiesToInclude.Contains("GuidGeoZipCodeItem"))
+                        {
+                            propertiesToInclude.Add("GuidGeoZipCodeItem");
+                        }
+                        context.BulkUpdate(items, new BulkConfig { PropertiesToInclude = propertiesToInclude });
+                    }
+                    else
+                    {
+                        context.BulkUpdate(items);
+                    }
 					
 					 
 				}
@@ -1265,6 +1278,7 @@ namespace SOLLAVO.Core.Security.BR
 							// stores the link without loading the related row.
 							mainPropType.PropertyType.GetProperty(attribute.PropertyKeyName).SetValue(instanceChild, relationValueGuid);
 							item.GetType().GetProperty(relation).SetValue(item, instanceChild);
+							item.GetType().GetProperty(attribute.PropertyKeyName)?.SetValue(item, relationValueGuid);
 						}
 						else
 						{
