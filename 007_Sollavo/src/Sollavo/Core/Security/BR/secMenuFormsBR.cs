@@ -96,12 +96,12 @@ namespace SOLLAVO.Core.Security.BR
         }
 
         /// <summary>
-        /// The context is disposed when this method returns, so the returned query can no longer be
-        /// enumerated against the database.
+        /// The context stays open so the returned query can be enumerated after this method
+        /// returns.
         /// </summary>
         public IQueryable<secMenuForm> Get()
         {
-            using (EFContext context = new EFContext())
+            EFContext context = new EFContext();
             {
                 return context.secMenuForms.AsQueryable();
             }
@@ -876,22 +876,21 @@ namespace SOLLAVO.Core.Security.BR
                     if (entity.secModule != null) { entity.GuidModule = entity.secModule.GuidModule; }
                     if (entity.secPermission != null) { entity.GuidPermission = entity.secPermission.GuidPermission; }
                 }
-                using (new EFContext())
+                using (EFContext context = new EFContext())
                 {
                     if (actionKey == "c")
                     {
-                        // The bulk call runs on the instance context created in the constructor,
-                        // not on the context opened in the using statement.
-                        this.context.BulkInsert<secMenuForm>(entities);
+                        // The bulk call runs on the context opened in the using statement.
+                        context.BulkInsert<secMenuForm>(entities);
                     }
                     else
                     if (actionKey == "u")
                     {
-                        this.context.BulkUpdate<secMenuForm>(entities);
+                        context.BulkUpdate<secMenuForm>(entities);
                     }
                     else
                     {
-                        this.context.BulkInsertOrUpdate<secMenuForm>(entities);
+                        context.BulkInsertOrUpdate<secMenuForm>(entities);
                     }
 
                 }
@@ -1032,7 +1031,18 @@ namespace SOLLAVO.Core.Security.BR
 
                 using (EFContext context = new EFContext())
                 {
-                    context.BulkUpdate<secMenuForm>(items);
+                    var fieldsToUpdate = contextRequest?.CustomQuery?.SpecificProperties;
+                    if (fieldsToUpdate != null && fieldsToUpdate.Count > 0)
+                    {
+                        var propertiesToInclude = fieldsToUpdate.ToList();
+                        if (!propertiesToInclude.Contains("GuidForm"))
+                            propertiesToInclude.Add("GuidForm");
+                        context.BulkUpdate<secMenuForm>(items, new BulkConfig { PropertiesToInclude = propertiesToInclude });
+                    }
+                    else
+                    {
+                        context.BulkUpdate<secMenuForm>(items);
+                    }
                 }
             }
 
