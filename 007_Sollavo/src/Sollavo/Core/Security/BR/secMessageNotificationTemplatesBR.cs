@@ -111,7 +111,7 @@ namespace SOLLAVO.Core.Security.BR
         /// <returns></returns>
         public IQueryable<secMessageNotificationTemplate> Get()
         {
-            using (EFContext context = new EFContext())
+            EFContext context = new EFContext();
             {
 
                 return context.secMessageNotificationTemplates.AsQueryable();
@@ -1206,7 +1206,16 @@ namespace SOLLAVO.Core.Security.BR
                 }
                 using (EFContext context = new EFContext())
                 {
-                    context.BulkUpdate(items);
+                    List<string> specificProperties = contextRequest?.CustomQuery?.SpecificProperties;
+                    if (specificProperties != null && specificProperties.Count > 0) {
+                        List<string> propertiesToInclude = new List<string>(specificProperties);
+                        if (!propertiesToInclude.Contains("GuidMessageTemplate")) {
+                            propertiesToInclude.Add("GuidMessageTemplate");
+                        }
+                        context.BulkUpdate(items, new BulkConfig { PropertiesToInclude = propertiesToInclude });
+                    } else {
+                        context.BulkUpdate(items);
+                    }
                 }
 
             }
