@@ -688,22 +688,22 @@ namespace SOLLAVO.Core.Security.BR
             {
                 var search = EscapeFilterText(strFilter);
                 var strWhere2 = new StringBuilder();
-                // Title is only added when it is among the specific properties. The Content and
-                // From clauses always begin with " OR ". The two clauses on the message title and
+                // Title is only added when it is among the specific properties. Each clause after
+                // the first is joined with " OR ". The two clauses on the message title and
                 // user name are always appended, so the result is never empty once search text
                 // exists.
                 if (contextRequest.CustomQuery.SpecificProperties.Contains("Title")) strWhere2.Append(string.Format(@"Title.Contains(""{0}"")", search));
                 if (contextRequest.CustomQuery.SpecificProperties.Contains("Content"))
                 {
-                    strWhere2.Append(" OR ");
+                    if (strWhere2.Length > 0) strWhere2.Append(" OR ");
                     strWhere2.Append(string.Format(@"Content.Contains(""{0}"")", search));
                 }
                 if (contextRequest.CustomQuery.SpecificProperties.Contains("From"))
                 {
-                    strWhere2.Append(" OR ");
+                    if (strWhere2.Length > 0) strWhere2.Append(" OR ");
                     strWhere2.Append(string.Format(@"From.Contains(""{0}"")", search));
                 }
-                strWhere2.Append(" OR ");
+                if (strWhere2.Length > 0) strWhere2.Append(" OR ");
                 strWhere2.Append(string.Format(@"it.secMessage.TitleMessage.Contains(""{0}"")", search));
                 strWhere2.Append(" OR ");
                 strWhere2.Append(string.Format(@"it.secUser.UserName.Contains(""{0}"")", search));
@@ -1001,7 +1001,7 @@ namespace SOLLAVO.Core.Security.BR
 					if(item.secUser != null) item.GuidUser = item.secUser.GuidUser;
 
                 }
-                using (new EFContext())
+                using (EFContext context = new EFContext())
                 {
                     // "c" means insert only, "u" means update only, and any other key inserts or
                     // updates by primary key.
