@@ -104,7 +104,7 @@ namespace SOLLAVO.Core.Security.BR
 
 
             //Defining the calculated field Readed
-            e.SetQueryComputedField(secMessage.PropertyNames.Readed, "it.secMessageToUsers.Any(Readed != null AND GuidUser == Guid(\"" + e.ContextRequest.User.GuidUser.ToString() + "\")");
+            e.SetQueryComputedField(secMessage.PropertyNames.Readed, "it.secMessageToUsers.Any(Readed != null AND GuidUser == Guid(\"" + e.ContextRequest.User.GuidUser.ToString() + "\"))");
 
             //Defining the calculated field SendedToOther
             e.SetQueryComputedField(secMessage.PropertyNames.SendedToOther, "(it.secMessageToUsers.Any(GuidUser == Guid(\"" + e.ContextRequest.User.GuidUser.ToString() + "\")) == false)");
@@ -916,7 +916,16 @@ namespace SOLLAVO.Core.Security.BR
                 }
                 using (EFContext context = new EFContext())
                 {
-                    context.BulkUpdate(items);
+                    var fields = contextRequest?.CustomQuery?.SpecificProperties;
+                    if (fields != null && fields.Count > 0)
+                    {
+                        var include = new List<string>(fields);
+                        if (!include.Contains("GuidMessage"))
+                            include.Add("GuidMessage");
+                        context.BulkUpdate(items, new BulkConfig { PropertiesToInclude = include });
+                    }
+                    else
+                        context.BulkUpdate(items);
                 }
             }
         }
@@ -985,6 +994,10 @@ namespace SOLLAVO.Core.Security.BR
 
                     }
                 }
+                if (entity.secUser != null)
+                    item.GuidUser = entity.secUser.GuidUser;
+                if (entity.secUser1 != null)
+                    item.ToUser = entity.secUser1.GuidUser;
                 context.Entry(item).Property(x => x.CreatedDate).IsModified = false;
                 //Remove Maps so that these fields won't be updated
 
@@ -1349,7 +1362,7 @@ namespace SOLLAVO.Core.Security.BR
         #region Actions
         public void MarkAsReadedForCurrentUser(string query, Guid[] selectedKeys)
         {
-            query = "@0.Contains(GuidMessage)";
+            query = "@0.Contains(GuidMessage) AND GuidUser == Guid(\"" + SOLLAVO.Core.My.Context.CurrentContext.User.GuidUser.ToString() + "\")";
             var cr = new ContextRequest();
             cr.CustomQuery.ExtraParams = new Object[1] { selectedKeys };
             cr.CustomQuery.SpecificProperties.Add("Readed");
