@@ -239,7 +239,7 @@ namespace SOLLAVO.Core.Security.BR
         /// </summary> 
         public IQueryable<secModule> Get()
         {
-            using (EFContext context =  new EFContext())
+            EFContext context = new EFContext();
             {
                 return context.secModules.AsQueryable();
             } 
@@ -1980,14 +1980,13 @@ namespace SOLLAVO.Core.Security.BR
                 modules = GetBy("");
             else
             {
-                // Roles come from every company membership of the current user, not only the
-                // current company.
-                List<secRole> userRolesOfApp = secRolesBR.Instance.GetBy(p => p.secUserCompanies.Any(x => x.secUser.GuidUser == Context.CurrentContext.User.GuidUser));
+                // Roles come only from the current user's memberships in the current company.
+                List<secRole> userRolesOfApp = secRolesBR.Instance.GetBy(p => p.secUserCompanies.Any(x => x.secUser.GuidUser == Context.CurrentContext.User.GuidUser && x.secCompany.GuidCompany == Context.CurrentContext.Company.GuidCompany));
 
                 List<secRoleModulePermission> userobpsReadOfApp = new List<secRoleModulePermission>();
                 foreach (var role in userRolesOfApp) {
-                    // Only permissions with key "r" are gathered; IsAllowed is not checked here.
-                    List<secRoleModulePermission> userobpReadOfApp = secRoleModulePermissionsBR.Instance.GetBy(p => p.secPermission.PermissionKey == "r" && p.secRole.GuidRole == role.GuidRole);
+                    // Only permissions with key "r" that are explicitly allowed are gathered.
+                    List<secRoleModulePermission> userobpReadOfApp = secRoleModulePermissionsBR.Instance.GetBy(p => p.secPermission.PermissionKey == "r" && p.IsAllowed == true && p.secRole.GuidRole == role.GuidRole);
                     if(userobpReadOfApp.Count>0)
                         userobpsReadOfApp.AddRange(userobpReadOfApp);
                 }
