@@ -83,7 +83,7 @@ namespace SOLLAVO.Core.Security.BR
 
         public IQueryable<SOLLAVO.Core.Security.BusinessObjects.secMoneyMovement> Get()
         {
-            using(EFContext context = new EFContext())
+            EFContext context = new EFContext();
             {
                 return context.secMoneyMovements.AsQueryable();
             }
