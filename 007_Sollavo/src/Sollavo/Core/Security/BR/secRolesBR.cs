@@ -60,6 +60,10 @@ namespace SOLLAVO.Core.Security.BR
             if (!e.ContextRequest.CurrentContext.IsSuperAdmin())
                 e.Item.OwnerCompany = e.ContextRequest.Company.GuidCompany;
 
+            if (e.Item.RoleId == null || e.Item.RoleId == Guid.Empty)
+                e.Item.RoleId = Guid.NewGuid();
+            e.Item.LoweredRoleName = e.Item.RoleName.ToLower();
+
             // The name check uses an unrestricted instance and is exact and case-sensitive within
             // one owner company, unlike IsRoleNameAvailable, which lowercases both sides.
             var existRoleName = new secRolesBR(true).GetBy(p => p.RoleName == e.Item.RoleName && p.OwnerCompany == e.Item.OwnerCompany, contextRequestCopy).FirstOrDefault();
@@ -73,11 +77,6 @@ namespace SOLLAVO.Core.Security.BR
 
         private void OnCreated(object sender, BusinessRulesEventArgs<secRole> e)
         {
-            // RoleId and LoweredRoleName are set here after the row has been saved, so the stored
-            // row keeps the values it had at insert and only the returned object shows these.
-            e.Item.RoleId = Guid.NewGuid();
-            e.Item.LoweredRoleName = e.Item.RoleName.ToLower();
-
             if (e.ContextRequest.ApiWrapper.ServerVersion >= 3)
             {
                 var contextRequestCopy = My.Context.BuildContextRequestCopySafe(e.ContextRequest);
@@ -91,7 +90,7 @@ namespace SOLLAVO.Core.Security.BR
         {
             // A delete may run without a request, so it is checked for null before its version is
             // read.
-            if (e.ContextRequest != null && e.ContextRequest.ApiWrapper.ServerVersion >= 3)
+            if (e.ContextRequest != null && e.Item != null && e.ContextRequest.ApiWrapper.ServerVersion >= 3)
             {
                 var contextRequestCopy = My.Context.BuildContextRequestCopySafe(e.ContextRequest);
                 var args = new IntegrationDataEventArgs();
@@ -176,11 +175,11 @@ namespace SOLLAVO.Core.Security.BR
         }
 
         /// <summary>
-        /// The context is disposed before the query is returned, so enumerating the result throws.
+        /// The context stays open so the returned query can be enumerated.
         /// </summary>
         public IQueryable<secRole> Get()
         {
-            using (var context = new EFContext())
+            var context = new EFContext();
             {
                 return context.secRoles.AsQueryable();
             }
@@ -711,6 +710,7 @@ namespace SOLLAVO.Core.Security.BR
             My.ContextRequest contextRequest = new My.ContextRequest();
             contextRequest.User = Context.CurrentContext.User;
             contextRequest.Company = Context.CurrentContext.Company;
+            contextRequest.CurrentContext = Context.CurrentContext;
             return Create(entity, contextRequest);
         }
 
@@ -1234,7 +1234,8 @@ namespace SOLLAVO.Core.Security.BR
             }
 
             // OnDeleted fires once per item inside the loop and once more here for the whole list,
-            // with CountResult set to the requested count, not the number that succeeded.
+            // with CountResult set to the requested count, not the number that succeeded; the list
+            // call has no single Item, so it sends no integration event.
             if (childIntecerptorArgs == null)
                 childIntecerptorArgs = new BusinessRulesEventArgs<secRole>() { ContextRequest = contextRequest, CountResult = entities.Count, Item = null, Items = entities };
 
@@ -1578,8 +1579,7 @@ secRole.PropertyNames.secCompanyRoles, e.ContextRequest.Company.GuidCompany);
         }
 
         /// <summary>
-        /// The super admin role is found by its fixed RoleId, but OnCreated sets a new RoleId after
-        /// the row is saved, so the stored row may not carry this value.
+        /// The super admin role is created with a fixed RoleId, by which it is found later.
         /// </summary>
         public static void CreateRoleSuperAdmin()
         {
