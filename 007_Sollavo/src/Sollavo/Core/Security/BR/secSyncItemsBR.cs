@@ -44,8 +44,7 @@ namespace SOLLAVO.Core.Security.BR
 
         /// <summary>
         /// Runs before the row is removed and only for single-item deletes that come from the UI.
-        /// It stores the match definition and the integrator keys in fields so OnDeleted can still
-        /// reach them after the row is gone. Because these are instance fields and Instance is
+        /// It stores the match definition and the integrator keys in fields. Because these are instance fields and Instance is
         /// shared, two overlapping deletes can overwrite each other's values.
         /// </summary>
         private void OnDeleting(object sender, BusinessRulesEventArgs<secSyncItem> e)
@@ -65,10 +64,8 @@ namespace SOLLAVO.Core.Security.BR
         {
             if (e.Item != null && e.ContextRequest.IsFromUI("secSyncItems", UIActions.Deleting, e.ContextRequest))
             {                
-                // This reads the key saved by OnDeleting and not e.Item, so the order matters:
-                // OnDeleting must run first for the same item. Otherwise the key is null or
-                // belongs to an earlier delete.
-                var secMatch = secSyncMatchDefObjectsBR.Instance.GetBy(p => p.GuidSyncMatchDefObject == GuidMatchObject, i => i.secBusinessObject.secModule).FirstOrDefault();
+                // This reads the keys from e.Item, which is still in memory after the row is gone.
+                var secMatch = secSyncMatchDefObjectsBR.Instance.GetBy(p => p.GuidSyncMatchDefObject == e.Item.GuidSyncMatchDefObject, i => i.secBusinessObject.secModule).FirstOrDefault();
 
                 if (secMatch != null)
                 {
@@ -82,7 +79,7 @@ namespace SOLLAVO.Core.Security.BR
                         np.GetType().GetProperty("IntegrationID").SetValue(np, null);
                         Apps.Integration.UpdateItemFromApp(secMatch.secBusinessObject.BusinessObjectKey, secMatch.secBusinessObject.EntitySetName, secMatch.secBusinessObject.secModule.ModuleNamespace, np, new string[] { "IntegrationID" });
 
-                        var secInt = secSyncIntegratorsBR.Instance.GetBy(p => p.GuidSyncIntegrator == GuidIntegrator, i => i.secSyncItems).FirstOrDefault();
+                        var secInt = secSyncIntegratorsBR.Instance.GetBy(p => p.GuidSyncIntegrator == e.Item.GuidSyncIntegrator, i => i.secSyncItems).FirstOrDefault();
                         // The integrator is deleted only when it is found with its secSyncItems
                         // included and that collection is empty, which means this was its last
                         // link.
@@ -218,12 +215,9 @@ namespace SOLLAVO.Core.Security.BR
         /// </summary>
         public IQueryable<secSyncItem> Get()
         {
-            // The context is disposed when this returns, so enumerating the returned query
-            // afterwards uses a disposed context.
-            using (var context = new EFContext())
-            {
-                return context.secSyncItems.AsQueryable();
-            }
+            // The context stays open so the caller can enumerate the returned query.
+            var context = new EFContext();
+            return context.secSyncItems.AsQueryable();
         }
 
 
@@ -1187,20 +1181,18 @@ namespace SOLLAVO.Core.Security.BR
 
                 using (EFContext efContext = new EFContext())
                 {
-                    // The bulk calls use the instance field context that was created in the
-                    // constructor, not efContext. After a cancelled Get, Delete or Create has set
-                    // that field to null, this throws.
+                    // The bulk calls use efContext, which is created for this call only.
                     if (actionKey == "c")
                     {
-                        context.BulkInsert(entities);
+                        efContext.BulkInsert(entities);
                     }
                     else if (actionKey == "u")
                     {
-                        context.BulkUpdate(entities);
+                        efContext.BulkUpdate(entities);
                     }
                     else
                     {
-                        context.BulkInsertOrUpdate(entities);
+                        efContext.BulkInsertOrUpdate(entities);
                     }
 
                 }
