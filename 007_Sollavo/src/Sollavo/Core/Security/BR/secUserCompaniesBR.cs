@@ -502,7 +502,7 @@ namespace SOLLAVO.Core.Security.BR
         /// </summary>
         public IQueryable<secUserCompany> Get()
         {
-            using (EFContext context = new EFContext())
+            EFContext context = new EFContext();
             {
                 return context.secUserCompanies.AsQueryable();
             }
@@ -1461,15 +1461,15 @@ namespace SOLLAVO.Core.Security.BR
 
                     if (actionKey == "c")
                     {
-                        context.BulkInsert(entities);
+                        efContext.BulkInsert(entities);
                     }
                     else if (actionKey == "u")
                     {
-                        context.BulkUpdate(entities);
+                        efContext.BulkUpdate(entities);
                     }
                     else
                     {
-                        context.BulkInsertOrUpdate(entities);
+                        efContext.BulkInsertOrUpdate(entities);
 
                     }
                 }
@@ -1736,6 +1736,16 @@ namespace SOLLAVO.Core.Security.BR
         /// <returns>Entity secUserCompany</returns>
         public secUserCompany Save(secUserCompany entity)
         {
+            if (entity.GuidUserCompany != Guid.Empty)
+            {
+                using (EFContext context = new EFContext())
+                {
+                    if (context.secUserCompanies.Any(p => p.GuidUserCompany == entity.GuidUserCompany))
+                    {
+                        return this.Update(entity);
+                    }
+                }
+            }
             return this.Create(entity);
         }
         /// <summary>
@@ -1824,7 +1834,10 @@ namespace SOLLAVO.Core.Security.BR
                 {
                     entity.IsDeleted = true;
                     entity.UpdatedDate = DateTime.UtcNow;
-                    contextRequest.PreventInterceptors = true;
+                    if (contextRequest != null)
+                    {
+                        contextRequest.PreventInterceptors = true;
+                    }
                     UpdateAgile(entity, contextRequest, "IsDeleted", "UpdatedDate");
                 }
                 else
@@ -2361,7 +2374,10 @@ namespace SOLLAVO.Core.Security.BR
 
                     args.UserCompany.secCompany = secCompaniesBR.Instance.GetBy(p => p.GuidCompany == e.Item.GuidCompany, e.ContextRequest.CopySafe()).FirstOrDefault();
 
-                    Apps.Integration.CallMethod(args.UserCompany.secModule.ModuleKey, ".BR", ".IntegrationAppsBR", "OnUserCompanyCreatedEvent", args);
+                    if (args.UserCompany.secModule != null)
+                    {
+                        Apps.Integration.CallMethod(args.UserCompany.secModule.ModuleKey, ".BR", ".IntegrationAppsBR", "OnUserCompanyCreatedEvent", args);
+                    }
                     e.ContextRequest = args.ContextRequest;
                 }
 
