@@ -88,15 +88,12 @@ namespace SOLLAVO.Core.Security.BR
         #region "Gets"
       
          /// <summary>
-         /// The context is disposed on return, so the query this returns cannot be enumerated
-         /// afterwards.
+         /// The query this returns runs on a fresh context, which stays open after return.
          /// </summary>
          public IQueryable<secUser_LoginProviders> Get()
          {
-            using (var c = new EFContext())
-            {
-                return c.secUser_LoginProviders.AsQueryable();
-            }
+            var c = new EFContext();
+            return c.secUser_LoginProviders.AsQueryable();
          }
 
 			public List<secUser_LoginProviders> GetAll()
@@ -764,7 +761,7 @@ namespace SOLLAVO.Core.Security.BR
             var contextRequest = new ContextRequest();
             contextRequest.CustomQuery = new CustomQuery();
             // The field names become SpecificProperties, which the request-based UpdateBulk below
-            // never reads, so every row is bulk-updated in full.
+            // uses as the only columns to write.
             foreach (var sp in fields)
             {
                 {
@@ -808,7 +805,15 @@ namespace SOLLAVO.Core.Security.BR
 
                 using (var efContext = new EFContext())
                 {
-                    efContext.BulkUpdate(items);
+                    if (contextRequest?.CustomQuery?.SpecificProperties?.Count > 0)
+                    {
+                        var props = new List<string>(contextRequest.CustomQuery.SpecificProperties);
+                        if (!props.Contains("GuidUserLoginProvider"))
+                            props.Add("GuidUserLoginProvider");
+                        efContext.BulkUpdate(items, new BulkConfig { PropertiesToInclude = props });
+                    }
+                    else
+                        efContext.BulkUpdate(items);
                 }
             }
 		}
@@ -974,7 +979,7 @@ ContextRequest cr = contextRequest.CopySafe();
 					entity.IsDeleted = false;
                     entity.UpdatedDate = DateTime.UtcNow;
 				}
-				// The overload that takes field names goes on to update whole rows.
+				// The overload that takes field names writes only those columns.
 				UpdateBulk(entities, "IsDeleted", "UpdatedDate");
         }
 
