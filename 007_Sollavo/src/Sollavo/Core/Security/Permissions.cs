@@ -348,7 +348,7 @@ namespace SOLLAVO.Core.Security
                                             // check.
                                             List<Guid> guidsRole = new List<Guid>();
 
-                                            if (user.secUserCompanies.Where(p => p.GuidCompany == company.GuidCompany && (p.IsDeleted == false || p.IsDeleted == null)).Count() == 0 && company != null)
+                                            if (company != null && user.secUserCompanies.Where(p => p.GuidCompany == company.GuidCompany && (p.IsDeleted == false || p.IsDeleted == null)).Count() == 0)
                                             {
                                                 // If the user object carries no membership for this
                                                 // company, the memberships are loaded from the store
@@ -358,9 +358,16 @@ namespace SOLLAVO.Core.Security
                                                 {
                                                     user.secUserCompanies.Add(secUserCompany);
                                                 }
-                                                Context.CurrentContext.User.secUserCompanies = user.secUserCompanies;
+                                                if (Context.CurrentContext.User != null)
+                                                {
+                                                    Context.CurrentContext.User.secUserCompanies = user.secUserCompanies;
+                                                }
+                                                else if (contextRequest != null)
+                                                {
+                                                    contextRequest.CurrentContext.User.secUserCompanies = user.secUserCompanies;
+                                                }
                                             }
-                                            foreach (secUserCompany item in user.secUserCompanies.Where(p => p.GuidCompany == company.GuidCompany && (p.IsDeleted == false || p.IsDeleted == null)))
+                                            foreach (secUserCompany item in user.secUserCompanies.Where(p => company != null && p.GuidCompany == company.GuidCompany && (p.IsDeleted == false || p.IsDeleted == null)))
                                             {
                                                 if (item.GuidRole != null)
                                                 {
@@ -391,24 +398,23 @@ namespace SOLLAVO.Core.Security
 
                                                 if (CacheValueRMOPS != null)
                                                 {
-                                                    // The "rmops" entry holds grants for the role list
-                                                    // of whichever caller filled it first. Here it is
-                                                    // only filtered by permission, object and module,
-                                                    // not by role.
-                                                    permissions = ((List<secRoleModuleObjectPermission>)CacheValueRMOPS).Where(p => p.GuidPermission == permission.IdPermission && p.GuidBusinessObject == idBusinessObject && p.GuidModule == idModule).ToList(); ;
+                                                    // The "rmops" entry holds the grants of all roles.
+                                                    // Here it is filtered by the user's roles,
+                                                    // permission, object and module.
+                                                    permissions = ((List<secRoleModuleObjectPermission>)CacheValueRMOPS).Where(p => guidsRole.Contains(p.GuidRole) && p.GuidPermission == permission.IdPermission && p.GuidBusinessObject == idBusinessObject && p.GuidModule == idModule).ToList(); ;
                                                 }
                                                 else
                                                 {
-                                                    permissions = secRoleModuleObjectPermissionsBR.Instance.GetByRoleForPermissions(filter, guidsRole);
+                                                    permissions = secRoleModuleObjectPermissionsBR.Instance.GetAll();
 
                                                     Caching.Insert("rmops", permissions);
 
-                                                    permissions = permissions.Where(p => p.GuidPermission == permission.IdPermission && p.GuidBusinessObject == idBusinessObject && p.GuidModule == idModule).ToList();
+                                                    permissions = permissions.Where(p => guidsRole.Contains(p.GuidRole) && p.GuidPermission == permission.IdPermission && p.GuidBusinessObject == idBusinessObject && p.GuidModule == idModule).ToList();
                                                 }
                                             }
                                             else
                                             {
-                                                permissions = secRoleModuleObjectPermissionsBR.Instance.GetByRoleForPermissions(filter, guidsRole);
+                                                permissions = secRoleModuleObjectPermissionsBR.Instance.GetByRoleForPermissions(filter, guidsRole).Where(p => p.GuidPermission == permission.IdPermission && p.GuidBusinessObject == idBusinessObject && p.GuidModule == idModule).ToList();
 
                                             }
 
@@ -504,7 +510,7 @@ namespace SOLLAVO.Core.Security
 
                                             List<secRoleModulePermission> permissions;
 
-                                            if (user.secUserCompanies.Where(p => p.GuidCompany == company.GuidCompany && (p.IsDeleted == false || p.IsDeleted == null)).Count() == 0 && company != null)
+                                            if (company != null && user.secUserCompanies.Where(p => p.GuidCompany == company.GuidCompany && (p.IsDeleted == false || p.IsDeleted == null)).Count() == 0)
                                             {
                                                 foreach (var secUserCompany in secUserCompaniesBR.Instance.GetBy(p => p.secUser.GuidUser == user.GuidUser && p.secCompany.GuidCompany == company.GuidCompany))
                                                 {
@@ -676,8 +682,13 @@ namespace SOLLAVO.Core.Security
                         Name = name
                     };
 
-                    permission.secModulePermissions.Union(secModulePermission);
                     permission = secPermissionsBR.Instance.Create(permission, contextRequest);
+                    foreach (var item in secModulePermission)
+                    {
+                        item.secPermission = permission;
+                        permission.secModulePermissions.Add(item);
+                        secModulePermissionsBR.Instance.Create(item, contextRequest);
+                    }
 
                 }
             }
@@ -928,8 +939,8 @@ namespace SOLLAVO.Core.Security
 
                     // The filters are OR chains of role equalities. With no memberships they are
                     // empty strings, which are passed on to the query unchanged.
-                    filterPermissionsRoles.Append("secRole.GuidRole = " + item.GuidRole.ToString());
-                    filterPermissionsRoles2.Append("GuidRole = " + item.GuidRole.ToString());
+                    filterPermissionsRoles.Append("secRole.GuidRole = Guid(\"" + item.GuidRole.ToString() + "\")");
+                    filterPermissionsRoles2.Append("GuidRole = Guid(\"" + item.GuidRole.ToString() + "\")");
                 }
 
 
@@ -1015,7 +1026,7 @@ namespace SOLLAVO.Core.Security
             {
                 reLoadUseWithCompany = true;
             }
-            if (reLoadUseWithCompany == false && user.secUserCompanies.Where(p => p.secCompany.GuidCompany == currentCompany.GuidCompany && (p.IsDeleted == false || p.IsDeleted == null)).Count() == 0)
+            if (reLoadUseWithCompany == false && currentCompany != null && user.secUserCompanies.Where(p => p.secCompany.GuidCompany == currentCompany.GuidCompany && (p.IsDeleted == false || p.IsDeleted == null)).Count() == 0)
             {
                 reLoadUseWithCompany = true;
             }
@@ -1092,10 +1103,9 @@ namespace SOLLAVO.Core.Security
             {
                 if (sbrole.Length > 0)
                 {
-                    // Example with roles R1, R2 and module M: "(R1 Or R2) And M" is written
-                    // without brackets, so under the usual precedence it reads as R1 Or (R2 And
-                    // M).
-                    sbrole.Append(" And ");
+                    // The role list is bracketed, so roles R1, R2 and module M read as
+                    // (R1 Or R2) And M.
+                    sbrole.Insert(0, "(").Append(") And ");
                 }
                 sbrole.Append("it.secModule.GuidModule = Guid(\"" + idModule.ToString() + "\")");
 
