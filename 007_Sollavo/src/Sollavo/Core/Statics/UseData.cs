@@ -1341,7 +1341,7 @@ namespace SOLLAVO.Core.Statics
             // The hour part of the UTC-to-local offset sets the hour of the fallback start, so
             // that day boundary follows the company's local midnight.
             TimeSpan tUTCtoCompany = nowUTC - nowCompany;
-            int hoursUTCToCompany = tUTCtoCompany.Hours;
+            int hoursUTCToCompany = (tUTCtoCompany.Hours + 24) % 24;
 
             DateTime dateNowUTC = new DateTime(nowUTC.Year, nowUTC.Month, nowUTC.Day, hoursUTCToCompany, 0, 0);
             DateTime start = dateNowUTC.AddDays(-30);
@@ -1411,7 +1411,7 @@ namespace SOLLAVO.Core.Statics
             if(appInitialDate == null || appInitialDate.Value.Year == 1)
             {
                 DateTime nowStatDay = new DateTime(now.Year, now.Month, now.Day);
-                secCompAppHistory hToday = secCompAppHistoriesBR.Instance.GetBy(p=> p.StatDate == nowStatDay  , contextRequest).FirstOrDefault();
+                secCompAppHistory hToday = secCompAppHistoriesBR.Instance.GetBy(p=> p.StatDate == nowStatDay && p.secCompanyModule.GuidCompanyModule == companyAppModule.GuidCompanyModule, contextRequest).FirstOrDefault();
 
                 if(hToday != null && !currentHistory.Exists(p=> p.StatDate == nowStatDay))
                 {
@@ -1434,7 +1434,7 @@ namespace SOLLAVO.Core.Statics
                     // instead of duplicated.
                     if(day == new DateTime(now.Year, now.Month, now.Day))
                     {
-                        h = secCompAppHistoriesBR.Instance.GetBy(p=> p.StatDate == day, contextRequest).FirstOrDefault();    
+                        h = secCompAppHistoriesBR.Instance.GetBy(p=> p.StatDate == day && p.secCompanyModule.GuidCompanyModule == companyAppModule.GuidCompanyModule, contextRequest).FirstOrDefault();    
                     }
 
                     if(h == null)
@@ -1461,6 +1461,15 @@ namespace SOLLAVO.Core.Statics
                 date = date.ToUniversalTime();
                     filter = string.Format( "CreatedDate > DateTime({0},{1},{2},{3},{4},{5}) OR (UpdatedDate > DateTime({0},{1},{2},{3},{4},{5})) ",
                     date.Year,date.Month,date.Day,start.Hour,date.Minute,date.Second);
+
+                // Counters are rebuilt from the items read below, so they start from zero.
+                foreach(var day in currentHistory)
+                {
+                    day.TotalCreated = 0;
+                    day.TotalUpdated = 0;
+                    day.TotalBytes = 0;
+                    day.TotalDeleted = 0;
+                }
 
                 foreach(var businessObject in businessObjects.Where(p=> !p.BusinessObjectKey.Contains("ReusableCatalog") 
                 && !p.BusinessObjectKey.Contains("Proxy") &&
@@ -1521,7 +1530,7 @@ namespace SOLLAVO.Core.Statics
                                 businessObject.UseModeQuery = "";
                             }
 
-                            businessObject.UseModeQuery = businessObject.UseModeQuery + " AND " + filter;
+                            businessObject.UseModeQuery = string.IsNullOrEmpty(businessObject.UseModeQuery) ? filter : businessObject.UseModeQuery + " AND " + filter;
                             foreach(var item in Apps.Integration.GetItemsFromApp(businessObject.BusinessObjectKey,
                             businessObject.EntitySetName, businessObject.secModule.ModuleNamespace, businessObject.UseModeQuery, contextRequest))
                             {
@@ -1620,7 +1629,7 @@ namespace SOLLAVO.Core.Statics
                              && p.SendDate < dayNext 
                              && p.MessageGroup.IsCollab == false);
 
-                        day.TotalMessages += totalMessages;
+                        day.TotalMessages = totalMessages;
                     }
                 }
 
@@ -1646,7 +1655,7 @@ namespace SOLLAVO.Core.Statics
                 // day's running sum.
                 prevHistory = prevHistory.OrderBy(p=> p.StatDate).ToList();
                 
-                secCompAppHistory latestHistory = new secCompAppHistory();
+                secCompAppHistory latestHistory = new secCompAppHistory() { TotalSumBytes = 0 };
                 foreach (var h in prevHistory)
                 {
                     if (h.TotalBytes == null)
@@ -1868,7 +1877,7 @@ namespace SOLLAVO.Core.Statics
                             contextRequest.CustomQuery = new CustomQuery();
                             contextRequest.CustomQuery.IncludeAllCompanies = isGlobal;
                             contextRequest.CustomQuery.IncludeDeleted = true;
-                            contextRequest.CustomQuery.Page = currentPage;
+                            contextRequest.CustomQuery.Page = forceRecalculate ? currentPage : 1;
                             contextRequest.CustomQuery.OrderBy = propKeyName;
                             contextRequest.CustomQuery.PageSize = 1000;
 
