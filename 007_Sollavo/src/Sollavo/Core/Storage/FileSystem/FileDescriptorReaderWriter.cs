@@ -52,6 +52,10 @@ namespace Sollavo.Core.Storage.FileSystem
             {
                 // Do nothing if no file exists
             }
+            catch (DirectoryNotFoundException)
+            {
+                // Do nothing if the folder does not exist yet
+            }
             return metaData.InnerItemProvider;
         }
 
