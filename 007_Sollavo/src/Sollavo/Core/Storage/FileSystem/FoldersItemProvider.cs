@@ -195,7 +195,7 @@ namespace Sollavo.Core.Storage.FileSystem
             }
 
             // IF someone is writing to the folder, then we will block
-            SpinWait.SpinUntil(() =>
+            if (SpinWait.SpinUntil(() =>
             {
                 try
                 {
@@ -206,10 +206,13 @@ namespace Sollavo.Core.Storage.FileSystem
                 {
                     return false;
                 }
-            }, 60000);
+            }, 60000))
+            {
+                return true;
+            }
 
-            // After a successful retry the old folder is gone, so this returns false even though
-            // the rename happened.
+            // Reached only when the retry loop never succeeded, so a missing old folder or a taken
+            // new path is reported as false.
             if (!oldPath.SafeExists())
             {
                 return false;
