@@ -55,7 +55,13 @@ namespace Sollavo.Core.Storage.FileSystem
 
             // The key is a search pattern within the item's folder. EnumerateFiles throws if that
             // folder is missing.
-            var file = (from dataFile in this.GetItemFolder(key).EnumerateFiles(key)
+            var itemFolder = this.GetItemFolder(key);
+            if (!itemFolder.Exists)
+            {
+                return null;
+            }
+
+            var file = (from dataFile in itemFolder.EnumerateFiles(key)
                         select dataFile).FirstOrDefault();
 
             if (file != null && file.Exists)
@@ -85,6 +91,7 @@ namespace Sollavo.Core.Storage.FileSystem
             if (!folder.Exists)
             {
                 folder.Create();
+                this.RootFolder.Refresh();
             }
 
             var file = (from dataFile in folder.EnumerateFiles(key)
