@@ -1,4 +1,5 @@
 using System;
+using System.Reactive.Disposables;
 using System.Reactive.Subjects;
 using Sollavo.Core.Collections;
 using Sollavo.Core.Values;
@@ -19,6 +20,7 @@ namespace Sollavo.Core.Storage.Memory
         private readonly Subject<ContainerKey> _itemAdded = new Subject<ContainerKey>();
         private readonly Subject<ContainerKey> _itemDeleted = new Subject<ContainerKey>();
         private readonly Subject<Tuple<ContainerKey, ContainerKey>> _keyChanges = new Subject<Tuple<ContainerKey, ContainerKey>>();
+        private readonly CompositeDisposable _subscriptions = new CompositeDisposable();
 
         #endregion Fields
 
@@ -47,9 +49,9 @@ namespace Sollavo.Core.Storage.Memory
 
             // Additions arrive as nodes, deletions as keys and renames as old/new key pairs. Each
             // one is wrapped with this item type before being forwarded.
-            provider.ItemsAdded.Subscribe(i => _itemAdded.OnNext(WrapKey(i.Id)));
-            provider.ItemsDeleted.Subscribe(i => _itemDeleted.OnNext(WrapKey(i)));
-            provider.KeyChanges.Subscribe(i => _keyChanges.OnNext(new Tuple<ContainerKey, ContainerKey>(WrapKey(i.Item1), WrapKey(i.Item2))));
+            _subscriptions.Add(provider.ItemsAdded.Subscribe(i => _itemAdded.OnNext(WrapKey(i.Id))));
+            _subscriptions.Add(provider.ItemsDeleted.Subscribe(i => _itemDeleted.OnNext(WrapKey(i))));
+            _subscriptions.Add(provider.KeyChanges.Subscribe(i => _keyChanges.OnNext(new Tuple<ContainerKey, ContainerKey>(WrapKey(i.Item1), WrapKey(i.Item2)))));
         }
 
         #endregion Constructors
@@ -90,6 +92,7 @@ namespace Sollavo.Core.Storage.Memory
         /// </summary>
         public void Dispose()
         {
+            _subscriptions.Dispose();
             _itemAdded.OnCompleted();
             _itemDeleted.OnCompleted();
             _keyChanges.OnCompleted();
