@@ -24,7 +24,7 @@ namespace Sollavo.Core.Storage.Memory
 
         #region Properties
 
-        public Variant Id { get; private set; }
+        public Variant Id { get; internal set; }
 
         #endregion Properties
 

@@ -77,6 +77,7 @@ namespace Sollavo.Core.Storage.Memory
             {
                 var container = GetItem(oldKey);
                 Delete(oldKey);
+                container.Id = newKey;
                 _innerContainer[newKey] = container;
                 return true;
             }
