@@ -61,9 +61,9 @@ namespace Sollavo.Core.Storage.Zip
         public IContainerObservableChanges<ContainerKey> GetContainerObservableSubjectHost(IContainer container)
         {
             var extension = string.Empty;
-            // This tests the container itself, not its context, so the extension is found only if
-            // the container is also a ZipContainerContext.
-            if (container is ZipContainerContext zipContext)
+            // This tests the container's context, so the extension is found only if the context
+            // is a ZipContainerContext.
+            if (container.ContainerContext is ZipContainerContext zipContext)
             {
                 extension = zipContext.OutputExtension;
             }
