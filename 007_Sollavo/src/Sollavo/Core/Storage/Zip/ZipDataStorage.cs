@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
 using Sollavo.Core.IO;
@@ -8,7 +9,7 @@ namespace Sollavo.Core.Storage.Zip
     /// Key-addressed stream storage over one zip file. Single writes commit on their own, while
     /// writes between BeginUpdate and CommitUpdate are committed together.
     /// </summary>
-    public class ZipDataStorage : IStreamProvider, IStreamConsumer, ISupportsBatchUpdates
+    public class ZipDataStorage : IStreamProvider, IStreamConsumer, ISupportsBatchUpdates, IDisposable
     {
         private readonly ZipFile _zipFile;
         private bool _updateStarted;
@@ -88,6 +89,11 @@ namespace Sollavo.Core.Storage.Zip
         {
             _zipFile.CommitUpdate();
             _updateStarted = false;
+        }
+
+        public void Dispose()
+        {
+            _zipFile.Close();
         }
     }
 }
