@@ -6,8 +6,8 @@ using Sollavo.Core.Values;
 namespace Sollavo.Core.Storage.Zip
 {
     /// <summary>
-    /// Exposes the folders inside the parent's zip as child containers. Each child records the
-    /// folder path it was listed from.
+    /// Exposes the folders inside the parent's zip as child containers. Each child records its
+    /// own folder path inside the folder it was listed from.
     /// </summary>
     public class ZipSubFolderContainers : ItemProviderAdapter<string, ContainerKey, ZipFolderData, IContainer>
     {
@@ -52,9 +52,9 @@ namespace Sollavo.Core.Storage.Zip
 
         protected override IContainer WrapItem(ZipFolderData innerItem)
         {
-            // Children share the parent's zip context and carry Folder as their SubFolder, which
-            // content lookups use to detect nesting.
-            return new Container(_parent, WrapKey(innerItem.Id), _parent.ContainerContext, _definition){SubFolder = Folder};
+            // Children share the parent's zip context and carry their own folder path (their id) as
+            // their SubFolder, which content lookups use to detect nesting.
+            return new Container(_parent, WrapKey(innerItem.Id), _parent.ContainerContext, _definition){SubFolder = innerItem.Id};
         }
 
         protected override ContainerKey WrapKey(string innerKey)
