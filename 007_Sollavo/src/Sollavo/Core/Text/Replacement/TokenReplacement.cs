@@ -76,10 +76,12 @@ namespace Sollavo.Core.Text.Replacement {
         /// <param name="options">Options to use during replacement.</param>
         /// <returns>String with all tokens replaced with their appropriate values.</returns>
         public string Process(string template, TokenReplacementOptions options) {
-            // The resolved-token set lives on the instance and is only reset here, so concurrent
-            // calls on one instance, Default included, share it.
-            _processedTokens.Clear();
-            return ProcessInternal(template, options);
+            // The resolved-token set lives on the instance and is only reset here, so calls on
+            // one instance, Default included, take turns using it.
+            lock (_processedTokens) {
+                _processedTokens.Clear();
+                return ProcessInternal(template, options);
+            }
         }
 
         /// <summary>
