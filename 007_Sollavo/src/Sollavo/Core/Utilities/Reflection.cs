@@ -80,6 +80,7 @@ namespace SOLLAVO.Core.Utilities
                 case "DateTime":
                 case "Guid":
                 case "Float":
+                case "Single":
                 case "Decimal":
                 case "Int32":
                 case "Integer":
@@ -128,6 +129,7 @@ namespace SOLLAVO.Core.Utilities
                         case "DateTime":
                         case "Guid":
                         case "Float":
+                        case "Single":
                         case "Decimal":
                         case "Int32":
                         case "Integer":
