@@ -52,9 +52,8 @@ namespace Sollavo.Core.Values.Services {
 
         public override string Visit(UnusedType context, char state, AppDefinedValue value) {
             var lhs = value.Value.Accept(context, value.Value.ValueType.TypePrefix, this);
-            // The char and number are added as integers before ToString, so the output starts with
-            // a number and not the prefix character; for example 'A' (65) plus 3 gives "68".
-            return (state + value.AppTypeNum).ToString() + "|" + EscapeIfRequired(lhs);
+            // The prefix character is written first, followed by the type number as text.
+            return state + value.AppTypeNum.ToString() + "|" + EscapeIfRequired(lhs);
         }
 
         public override string Visit(UnusedType context, char state, System.Collections.Generic.IEnumerable<Variant> valueList) {
