@@ -117,6 +117,27 @@ namespace IxleVik.Tests
             Assert.Empty(store.RegistrationFiles());
         }
 
+        [Fact]
+        public void MonoRunsStartupMainToItsEndWithARegistrationInTheStore()
+        {
+            Register(new ProductManager(), "AppA", store.MakeInstallDir("AppA"), "2010", null);
+            MonoRunsStartupMainToItsEnd();
+        }
+
+        [Fact]
+        public void InstallRootLongerThan255CharactersIsKeptAndFoundAgain()
+        {
+            string root = store.MakeInstallDir(Path.Combine(new string('a', 100), new string('b', 100), new string('c', 100)));
+            ProductManager manager = new ProductManager();
+            Register(manager, "AppL", root, "2010", null);
+            Register(manager, "AppL", root, "2011", null);
+
+            Assert.Equal(new[] { "AppL_01.appinfo" }, store.RegistrationFiles());
+            Product found = new ProductManager().FindInstallation("AppL", root);
+            Assert.Equal(root, found.GetAttribute("InstallRoot"));
+            Assert.Equal("2011", found.GetAttribute("year"));
+        }
+
         internal static void Register(ProductManager manager, string app, string root, string year, string menuName)
         {
             Product product = manager.CreateProduct(app, false);
