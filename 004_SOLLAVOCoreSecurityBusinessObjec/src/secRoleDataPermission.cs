@@ -51,7 +51,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
 
         /// <summary>
-        /// Gets a composite key built from the role, data column and permission keys; setting it assigns the permission key.
+        /// Gets a composite key built from the role, data column and permission keys; setting it assigns the keys it contains.
         /// </summary>
         [NotMapped]
         public string Key
@@ -70,10 +70,16 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             }
             set
             {
-                // The setter parses only one Guid into GuidPermission, so assigning a value
-                // produced by the getter throws FormatException; the getter and setter do not
-                // round-trip.
-                this.GuidPermission = Guid.Parse(value);
+                // A composite string sets the role, data column and permission keys; a single Guid
+                // sets GuidPermission only.
+                string[] parts = value.Split('|');
+                if (parts.Length == 3)
+                {
+                    this.GuidRole = Guid.Parse(parts[0]);
+                    this.GuidDataColumn = Guid.Parse(parts[1]);
+                    this.GuidPermission = Guid.Parse(parts[2]);
+                }
+                else this.GuidPermission = Guid.Parse(value);
             }
         }
 
