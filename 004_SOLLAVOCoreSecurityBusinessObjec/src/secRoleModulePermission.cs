@@ -50,13 +50,13 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public secRoleModulePermission(Nullable<Guid> guidPermission,
 			Int32 bytes)
         {
-            // If no key is passed, Bytes and ModifiedProperties both stay null, because this
+            // If no key is passed, ModifiedProperties stays null, because this
             // constructor does not call the parameterless one.
             if (guidPermission.HasValue)
             {
                 this.GuidPermission = guidPermission.Value;
-// The bytes argument is stored only together with a key.
-this.Bytes = bytes; }
+            }
+            this.Bytes = bytes;
         }
 
 
