@@ -64,6 +64,16 @@ namespace SOLLAVO.Core.Security.Api.Tests
             Assert.Equal("((Bytes > 1) AND ((Name = \"x AND y\" OR Name = null))) AND (Name.Contains(\"q\"))", filter.GetFilterParentAndCoumputed());
         }
 
+        [Fact]
+        public void ModulePermission_OnePermissionLinksToTwoModules()
+        {
+            Guid permission = Guid.NewGuid();
+            foreach (var module in new[] { Guid.NewGuid(), Guid.NewGuid() })
+                secModulePermissionsBR.Instance.Create(new secModulePermission() { GuidModule = module, GuidPermission = permission }, new ContextRequest());
+
+            Assert.Equal(2, secModulePermissionsBR.Instance.GetCount(p => p.GuidPermission == permission));
+        }
+
         private static ContextRequest NewRequest()
         {
             return new ContextRequest() { CurrentContext = Context.CurrentContext, User = Context.CurrentContext.User, Company = Context.CurrentContext.Company };
