@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -213,6 +214,27 @@ namespace Sollavo.IntelliForms.Tests.Updating
             var entry = Assert.Single(new FileBasedUpdateLogManager(UpdateLogs).GetLog(DateTime.Today).Items);
             Assert.Equal("IF.mft", entry.Name);
             Assert.Equal("ResponseErr", entry.Downloaded);
+        }
+
+        [Fact]
+        public void UpdateLog_IsReadBackUnderADayFirstCulture()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+                var completed = new DateTime(2023, 12, 14, 8, 30, 0);
+                var log = new FileBasedUpdateLogManager(UpdateLogs);
+                log["f1040"] = new UpdateLogEntry { UpdateId = Guid.NewGuid(), Name = "f1040", TimeCompleted = completed };
+                log.MergeOrAdd();
+
+                var entry = Assert.Single(new FileBasedUpdateLogManager(UpdateLogs).GetLog(DateTime.Today).Items);
+                Assert.Equal(completed, entry.TimeCompleted);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         class DirectProgress<T> : IProgress<T>
