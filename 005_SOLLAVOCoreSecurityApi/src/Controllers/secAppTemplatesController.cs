@@ -118,7 +118,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest = GetContextRequest();
             }
             // For non-REST callers, exceptions propagate to the caller. REST callers get a JSON
-            // body instead, with responseKey "error" and the full exception text.
+            // body instead, with responseKey "error" and a generic error message.
             if (!IsRESTRequest)
             {
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -131,7 +131,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    return Json(new { responseKey = "error", responseType = "exception", responseMessage = ex.ToString() });
+                    return Json(new { responseKey = "error", responseType = "exception", responseMessage = "An error occurred while processing the request." });
                 }
             }
         }
@@ -166,7 +166,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 secAppTemplatesBR.Instance.Delete(data, contextRequest);
                 // REST callers receive the standard wrapped response. Other callers get plain "ok"
-                // text, or the exception text serialized as JSON.
+                // text, or a generic error message serialized as JSON.
                 if (IsRESTRequest)
                 {
                     return ResolveApiResponse("success", null, null, null);
@@ -177,9 +177,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
 
@@ -223,9 +223,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
         

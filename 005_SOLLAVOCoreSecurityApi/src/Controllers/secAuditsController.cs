@@ -130,14 +130,14 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             else // REST Request
             {
 				        // For REST calls, a failure is returned as a JSON error object carrying
-				        // the exception text instead of being allowed to propagate.
+				        // a generic error message instead of being allowed to propagate.
 				        try
 				        {
 					        return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 				        }
 				        catch(Exception ex)
 				        {
-					        return Json(new { result = "error", type = "exception", exception = ex.ToString() });
+					        return Json(new { result = "error", type = "exception", exception = "An error occurred while processing the request." });
 				        }
             }
     	    }    
@@ -183,9 +183,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
 
@@ -229,9 +229,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
 

@@ -123,7 +123,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				contextRequest = GetContextRequest();
 			}
 			// Non-REST calls let exceptions propagate. REST calls turn them into an error JSON
-			// whose text is the full exception string.
+			// whose text is a generic error message.
 			if (!IsRESTRequest)
 			{
 				return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -136,7 +136,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				catch (Exception ex)
 				{
-					return Json(new { type = "error", subType = "exception", text = ex.ToString() });
+					return Json(new { type = "error", subType = "exception", text = "An error occurred while processing the request." });
 				}
 			}
 		}
@@ -183,11 +183,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				if (IsRESTRequest)
 				{
-                    return ResolveApiResponse("error", "exception", ex.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
 				}
 				else
 				{
-					return Json(ex.ToString());
+					return Json("An error occurred while processing the request.");
 				}
 			}
 		}
@@ -237,11 +237,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
 			}
 		}

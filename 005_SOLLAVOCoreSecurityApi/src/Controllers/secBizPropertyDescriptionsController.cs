@@ -134,9 +134,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				catch (Exception ex)
 				{
-					// The error body carries the full exception text, stack trace included, with
+					// The error body carries a generic error message, with
 					// status "error" and code "exception".
-					return Json(new { status = "error", code = "exception", data = ex.ToString() });
+					return Json(new { status = "error", code = "exception", data = "An error occurred while processing the request." });
 				}
 			}
 			// <<<
@@ -174,7 +174,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				{
 					return ResolveApiResponse("success");
 				}
-				// Non-REST callers get the plain text "ok" on success and the exception text as
+				// Non-REST callers get the plain text "ok" on success and a generic error message as
 				// JSON on failure, instead of the wrapped response.
 				return Content("ok");
             }
@@ -182,9 +182,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
             	if (IsRESTRequest)
             	{
-            		return ResolveApiResponse("error", "exception", ex.ToString());
+            		return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
             	}
-            	return Json(ex.ToString());
+            	return Json("An error occurred while processing the request.");
             }
         }
 
@@ -226,9 +226,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
             	if (IsRESTRequest)
             	{
-            		return ResolveApiResponse("error", "exception", ex.ToString());
+            		return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
             	}
-            	return Json(ex.ToString());
+            	return Json("An error occurred while processing the request.");
             }
         }
     #endregion

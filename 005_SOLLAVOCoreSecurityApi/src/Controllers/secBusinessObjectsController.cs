@@ -161,7 +161,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest = this.GetContextRequest();
             }
             // Non-REST callers get exceptions thrown straight to them. REST callers instead get a
-            // JSON body with typeResult "error" and the full exception text in debugInfo.
+            // JSON body with typeResult "error" and a generic error message in debugInfo.
             if (!this.IsRESTRequest)
             {
                 return this.GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -180,7 +180,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     {
                         typeResult = "error",
                         errorInfo = "exception",
-                        debugInfo = ex.ToString()
+                        debugInfo = "An error occurred while processing the request."
                     });
                 }
             }
@@ -235,15 +235,15 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
 
                 // Errors are caught here rather than thrown. REST callers get an
-                // "error"/"exception" response holding the exception text, and other callers get
+                // "error"/"exception" response holding a generic error message, and other callers get
                 // that text as a JSON string.
                 if (this.IsRESTRequest)
                 {
-                    return this.ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return this.ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return this.Json(ex.ToString());
+                    return this.Json("An error occurred while processing the request.");
                 }
             }
         }
@@ -290,14 +290,14 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
                 // Same error shape as delete: REST callers get an "error" response and others get
-                // the exception text as JSON.
+                // a generic error message as JSON.
                 if (this.IsRESTRequest)
                 {
-                    return this.ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return this.ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return this.Json(ex.ToString());
+                    return this.Json("An error occurred while processing the request.");
                 }
             }
         }

@@ -120,9 +120,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch(Exception ex)
                 {
-                    // The error message carries the full exception text, including the stack
-                    // trace.
-                    return Json(new { result = "error", type = "exception", message = ex.ToString() });
+                    // The error message is generic and carries no exception details.
+                    return Json(new { result = "error", type = "exception", message = "An error occurred while processing the request." });
                 }
             }
         }
@@ -154,7 +153,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 SOLLAVO.Core.Security.BR.secChatGroupsBR.Instance.Delete(bos, contextRequest);
                 // REST callers get the standard response envelope. Other callers get plain "ok"
-                // text on success or the exception text as JSON.
+                // text on success or a generic error message as JSON.
                 if(IsRESTRequest)
                 {
                     return ResolveApiResponse("success", null, null, null);
@@ -166,9 +165,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if(IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
 
@@ -214,9 +213,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if(IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
 

@@ -151,7 +151,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     // The error body uses the same state/responseType/response shape as
                     // ResolveApiResponse, built by hand here.
-                    return Json(new { state = "error", responseType = "exception", response = ex.ToString() });
+                    return Json(new { state = "error", responseType = "exception", response = "An error occurred while processing the request." });
                 }
             }
         }
@@ -207,11 +207,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (this.IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }
@@ -260,11 +260,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (this.IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }

@@ -117,8 +117,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    // The error message carries the full exception text including the stack trace.
-                    return Json(new { status = "error", response = "exception", message = ex.ToString() });
+                    // The error message is generic and carries no exception details.
+                    return Json(new { status = "error", response = "exception", message = "An error occurred while processing the request." });
                 }
             }
         }
@@ -163,9 +163,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
                 }
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
 
@@ -206,9 +206,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
                 }
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
         private void Validations(secCompAppBizObjectModel model)

@@ -115,7 +115,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			}
 			catch(Exception exc)
 			{
-				return Json(new { status = "error", type = "exception", desc = exc.ToString() });
+				return Json(new { status = "error", type = "exception", desc = "An error occurred while processing the request." });
 			}
 		}
 
@@ -158,10 +158,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 				if(this.IsRESTRequest)
 				{
-					return ResolveApiResponse("error", "exception", exc.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				}
-				// Non-REST callers get the exception text serialised as a bare JSON string.
-				return Json(exc.ToString());
+				// Non-REST callers get a generic error message serialised as a bare JSON string.
+				return Json("An error occurred while processing the request.");
 			}
 		}
 
@@ -202,9 +202,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{ 
 				if(this.IsRESTRequest)
 				{
-					return ResolveApiResponse("error", "exception", exc.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				}
-				return Json(exc.ToString());
+				return Json("An error occurred while processing the request.");
 			}
 		}
 		#region Validations

@@ -165,7 +165,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception exception)
                 {
-                    return Json(new { status = "error", description = "exception", longDescription = exception.ToString() });
+                    return Json(new { status = "error", description = "exception", longDescription = "An error occurred while processing the request." });
                 }
             }
         }
@@ -220,9 +220,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 else
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
             }
         }
 
@@ -266,9 +266,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 else
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
             }
         }
         #endregion

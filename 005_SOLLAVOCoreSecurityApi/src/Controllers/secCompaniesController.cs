@@ -111,9 +111,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception error)
                 {
-                    // The whole exception text, stack trace included, goes back in the message
+                    // A generic error message goes back in the message
                     // field.
-                    return Json(new { status = "error", code = "exception", message = error.ToString() });
+                    return Json(new { status = "error", code = "exception", message = "An error occurred while processing the request." });
                 }
             }
         }
@@ -160,15 +160,15 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    // REST callers get status "error" and code "exception", with the full
-                    // exception text as the message.
-                    return ResolveApiResponse("error", "exception", e.ToString(), null);
+                    // REST callers get status "error" and code "exception", with a generic
+                    // error message as the message.
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    // Non-REST callers get the exception text as a JSON string, not the plain "ok"
+                    // Non-REST callers get a generic error message as a JSON string, not the plain "ok"
                     // text of the success path.
-                    return Json(e.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
 		}
@@ -210,11 +210,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", e.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return Json(e.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
 		}

@@ -229,9 +229,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			// | omit this catch line for get unhandler exceptions
             catch (Exception ex)
             {
-                // The full exception text, including stack trace, is returned in the response
+                // A generic error message is returned in the response
                 // body.
-                return Json(new { result = "error", type = "exception", exception = ex.ToString()});
+                return Json(new { result = "error", type = "exception", exception = "An error occurred while processing the request."});
             }
 #endregion //Code Customized
         }
@@ -288,7 +288,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             try
             {
                 // All objects are deleted in one call; an exception is returned to the client as
-                // error text instead of being rethrown.
+                // a generic error text instead of being rethrown.
                 SOLLAVO.Core.Security.BR.secCompanyModulesBR.Instance.Delete(businessObjects, contextRequest);
 #region Resolve Response
 				if (IsRESTRequest)
@@ -302,11 +302,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
 #region Resolve Error
 				// REST callers get a structured error response, other callers a bare JSON string
-				// holding the exception text.
+				// holding a generic error message.
 				if (IsRESTRequest)
-						return ResolveApiResponse("error", "exception", ex.ToString());
+						return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
                 else
-                		return Json(ex.ToString());
+                		return Json("An error occurred while processing the request.");
 #endregion
             }
 		}
@@ -361,9 +361,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
 #region Resolve Error
 				if (IsRESTRequest)
-						return ResolveApiResponse("error", "exception", ex.ToString());
+						return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
                 else
-                		return Json(ex.ToString());
+                		return Json("An error occurred while processing the request.");
 #endregion
             }
 		}

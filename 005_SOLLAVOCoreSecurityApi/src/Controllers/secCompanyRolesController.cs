@@ -134,8 +134,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception exc)
                 {
-                    // The error body carries the full exception text, including the stack trace.
-                    return Json(new { status = "error", errorType = "exception", errors = exc.ToString() });
+                    // The error body carries a generic error message, without exception details.
+                    return Json(new { status = "error", errorType = "exception", errors = "An error occurred while processing the request." });
                 }
             }
         }
@@ -167,7 +167,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         #region Delete...
 
         /// <summary>
-        /// Non-REST callers get plain "ok" on success and the exception text as a JSON string on
+        /// Non-REST callers get plain "ok" on success and a generic error message as a JSON string on
         /// failure. REST callers get the standard wrapped response either way.
         /// </summary>
         [ApiExplorerSettings(IgnoreApi = true)]
@@ -198,9 +198,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", exc.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
-                return Json(exc.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
 
@@ -257,9 +257,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", exc.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
-                return Json(exc.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
 

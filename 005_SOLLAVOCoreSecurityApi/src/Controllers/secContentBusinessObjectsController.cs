@@ -140,8 +140,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			if(contextRequest == null || contextRequest.Company == null || contextRequest.User == null) {
 				contextRequest = GetContextRequest();
 			}
-			// Only REST calls turn exceptions into a JSON error body carrying the full exception
-			// text. Other callers get the exception thrown.
+			// Only REST calls turn exceptions into a JSON error body carrying a generic error
+			// message. Other callers get the exception thrown.
 			if(!IsRESTRequest)
 			{
 				return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -154,7 +154,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				catch(Exception ex)
 				{
-					return Json(new { status = "error", @type = "exception", code = ex.ToString() });
+					return Json(new { status = "error", @type = "exception", code = "An error occurred while processing the request." });
 				}
 			}
 		}
@@ -202,9 +202,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				if(IsRESTRequest)
 				{
-					return ResolveApiResponse("error", "exception", ex.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				}
-				return Json(ex.ToString());
+				return Json("An error occurred while processing the request.");
 			}
 		}
 
@@ -249,9 +249,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				if(IsRESTRequest)
 				{	
-					return ResolveApiResponse("error", "exception", ex.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				}				
-				return Json(ex.ToString());
+				return Json("An error occurred while processing the request.");
 			}
 		}
 		

@@ -153,7 +153,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest = GetContextRequest();
             }
             // Non-REST callers get exceptions thrown straight through. REST callers get a JSON
-            // error object that contains the full exception text.
+            // error object that contains a generic error message.
             if (!IsRESTRequest){
                return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
             }
@@ -162,7 +162,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
                 catch (Exception ex){
-                    return Json(new {result = "error", errorType = "exception", errorMessage = ex.ToString()});
+                    return Json(new {result = "error", errorType = "exception", errorMessage = "An error occurred while processing the request."});
                 }                
             }     
         }
@@ -212,11 +212,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex){
                 if (IsRESTRequest){
                     // REST callers get the error through the standard response wrapper. Other
-                    // callers get the exception text serialized as JSON.
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    // callers get a generic error message serialized as JSON.
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else{
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
 
@@ -265,10 +265,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             catch (Exception ex){
                 if (IsRESTRequest){
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else{
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
 

@@ -128,7 +128,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    return Json(new { result = "error", message = "exception", data = ex.ToString() });
+                    return Json(new { result = "error", message = "exception", data = "An error occurred while processing the request." });
                 }
             }
         }
@@ -174,10 +174,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
 
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
         [ApiExplorerSettings(IgnoreApi = true)]
@@ -220,10 +220,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
 
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
 

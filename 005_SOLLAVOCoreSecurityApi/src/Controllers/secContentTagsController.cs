@@ -118,8 +118,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             if (contextRequest == null || contextRequest.Company == null || contextRequest.User == null)
                 contextRequest = GetContextRequest();
 
-            // Only REST callers get errors wrapped as a JSON "error" result with the exception
-            // text; other callers see the exception propagate.
+            // Only REST callers get errors wrapped as a JSON "error" result with a generic
+            // error message; other callers see the exception propagate.
             if (!IsRESTRequest)
             {
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -132,7 +132,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    return Json(new { result = "error", description = "exception", value = ex.ToString() });
+                    return Json(new { result = "error", description = "exception", value = "An error occurred while processing the request." });
                 }
             }
         }
@@ -170,7 +170,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return ResolveApiResponse("success", null, null, null);
                 }
-                // Non-REST callers get plain "ok" on success and the exception text as JSON on
+                // Non-REST callers get plain "ok" on success and a generic error message as JSON on
                 // failure, instead of the API response shape.
                 return  Content("ok");
             }
@@ -178,9 +178,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if(IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
-                return  Json(ex.ToString());
+                return  Json("An error occurred while processing the request.");
             }
         }
 
@@ -222,9 +222,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
 

@@ -165,8 +165,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             catch (Exception Ex)
             {
-                // The full exception text, stack included, is returned in the response body.
-                return Json(new { Type = "error", Key = "exception", Response = Ex.ToString() });
+                // A generic error message is returned in the response body.
+                return Json(new { Type = "error", Key = "exception", Response = "An error occurred while processing the request." });
             }
         }
 
@@ -194,7 +194,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             try
             {
                 // The whole list is deleted in one business-layer call; non-REST callers get the
-                // plain text "ok" or the exception serialised as JSON.
+                // plain text "ok" or a generic error message serialised as JSON.
                 secContentTypesBR.Instance.Delete(_entities, contextRequest);
                 if (IsRESTRequest)
                     return ResolveApiResponse("success", null, null, null);
@@ -204,9 +204,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception Ex)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", Ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 else
-                    return Json(Ex.ToString());
+                    return Json("An error occurred while processing the request.");
             }
         }
 
@@ -242,9 +242,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception Ex)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", Ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 else
-                    return Json(Ex.ToString());
+                    return Json("An error occurred while processing the request.");
             }
         }
 

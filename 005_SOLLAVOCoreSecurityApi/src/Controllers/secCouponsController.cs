@@ -116,7 +116,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			    contextRequest = GetContextRequest ();
 			}
 			// Non-REST callers get exceptions thrown back to them. REST callers get a JSON body
-			// with result "error" and the full exception text.
+			// with result "error" and a generic error message.
 			if ( !IsRESTRequest )
 			{
 			   return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -128,7 +128,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			}
 		    catch (Exception exception)
 		    {
-			    return Json( new{result = "error", resultExceptionType = "exception", resultData = exception.ToString()});
+			    return Json( new{result = "error", resultExceptionType = "exception", resultData = "An error occurred while processing the request."});
 		    }
 		}
 
@@ -175,11 +175,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		    {
 				if (IsRESTRequest)
 				{
-			        return ResolveApiResponse ( "error" , @"exception" , exception.ToString() , null);
+			        return ResolveApiResponse ( "error" , @"exception" , "An error occurred while processing the request." , null);
 				}
 				else
 				{
-			        return Json(exception.ToString());
+			        return Json("An error occurred while processing the request.");
 				}
 		    }
 		}
@@ -231,11 +231,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		    {
 				if (IsRESTRequest)
 				{
-			        return ResolveApiResponse ( "error" , @"exception" , exception.ToString() , null);
+			        return ResolveApiResponse ( "error" , @"exception" , "An error occurred while processing the request." , null);
 				}
 				else
 				{
-			        return Json(exception.ToString());
+			        return Json("An error occurred while processing the request.");
 				}
 			}
 		}

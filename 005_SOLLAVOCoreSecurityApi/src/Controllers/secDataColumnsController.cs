@@ -110,8 +110,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			// A context missing its company or its user is replaced as a whole by the current
 			// request context, not merged with it.
 			if (contextRequest == null || contextRequest.Company == null || contextRequest.User == null) contextRequest = GetContextRequest();
-			// Only REST requests turn an exception into a JSON error result carrying the full
-			// exception text; other requests let it propagate to the caller.
+			// Only REST requests turn an exception into a JSON error result carrying a generic
+			// error message; other requests let it propagate to the caller.
 			if (!this.IsRESTRequest)
 			{
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -124,7 +124,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 				catch (Exception ex)
 				{
-					return Json(new { result = "error", type = "exception", message = ex.ToString() });
+					return Json(new { result = "error", type = "exception", message = "An error occurred while processing the request." });
 				}
 
 			}
@@ -177,11 +177,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				if (this.IsRESTRequest)
 				{
-					return ResolveApiResponse("error", "exception", ex.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				}
 				else
 				{
-					return Json(ex.ToString());
+					return Json("An error occurred while processing the request.");
 				}
 			}
 		}
@@ -225,11 +225,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				if (this.IsRESTRequest)
 				{
-					return ResolveApiResponse("error", "exception", ex.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				}
 				else
 				{
-					return Json(ex.ToString());
+					return Json("An error occurred while processing the request.");
 				}
 			}
 		}

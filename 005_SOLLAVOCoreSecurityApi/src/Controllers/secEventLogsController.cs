@@ -106,7 +106,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             catch (Exception e)
             {
-                return Json(new { Status = "error", ErrorCode = "exception", ErrorDescription = e.ToString() });
+                return Json(new { Status = "error", ErrorCode = "exception", ErrorDescription = "An error occurred while processing the request." });
             }
         }
 
@@ -146,9 +146,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 else
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
             }
 
         }
@@ -186,9 +186,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 else
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
             }
         }
 

@@ -107,7 +107,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception exception)
                 {
-                    return Json(new { result = "error", error = "exception", message = exception.ToString() }); 
+                    return Json(new { result = "error", error = "exception", message = "An error occurred while processing the request." }); 
                 }
             }
         }
@@ -142,8 +142,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             catch (Exception ex)
             {
-                if (IsRESTRequest) { return ResolveApiResponse("error", "exception", ex.ToString(), null); }
-                return Json(ex.ToString());
+                if (IsRESTRequest) { return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null); }
+                return Json("An error occurred while processing the request.");
             }
         }
 
@@ -177,8 +177,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             catch (Exception ex)
             {
-                if (IsRESTRequest) { return ResolveApiResponse("error", "exception", ex.ToString(), null); }
-                return Json(ex.ToString());
+                if (IsRESTRequest) { return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null); }
+                return Json("An error occurred while processing the request.");
             }
         }
 

@@ -135,7 +135,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     {
                         result = "error",
                         type = "exception",
-                        response = ex.ToString()
+                        response = "An error occurred while processing the request."
                     });
                 }
             }
@@ -188,13 +188,13 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (this.IsRESTRequest)
                 {
-                    // REST callers get the standard error envelope. Other callers get the
-                    // exception text serialized as JSON.
-                    return this.ResolveApiResponse("error", "exception", e.ToString(), null);
+                    // REST callers get the standard error envelope. Other callers get a generic
+                    // error message serialized as JSON.
+                    return this.ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return Json(e.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
 
             }
@@ -244,11 +244,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (this.IsRESTRequest)
                 {
-                    return this.ResolveApiResponse("error", "exception", e.ToString(), null);
+                    return this.ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return Json(e.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }

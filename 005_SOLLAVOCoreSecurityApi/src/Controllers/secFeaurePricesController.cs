@@ -138,8 +138,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             // the base query always runs with both.
             if (contextRequest == null || contextRequest.Company == null || contextRequest.User == null) contextRequest = this.GetContextRequest();
 
-            // For REST callers an exception becomes a JSON object with status "error" and the
-            // exception text. For other callers the exception propagates.
+            // For REST callers an exception becomes a JSON object with status "error" and a
+            // generic error message. For other callers the exception propagates.
             if (this.IsRESTRequest)
             {
                 try
@@ -148,7 +148,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    return this.Json(new { status = "error", type = "exception", value = ex.ToString() });
+                    return this.Json(new { status = "error", type = "exception", value = "An error occurred while processing the request." });
                 }
             }
             else
@@ -187,7 +187,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             try
             {
                 // The whole list goes to the BR in one call. Errors are reported as a response
-                // instead of being thrown: the REST shape for REST requests, or the exception text
+                // instead of being thrown: the REST shape for REST requests, or a generic error message
                 // as JSON otherwise.
                 SOLLAVO.Core.Security.BR.secFeaurePricesBR.Instance.Delete(items, contextRequest);
 
@@ -201,9 +201,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (this.IsRESTRequest)
                 {
-                    return this.ResolveApiResponse(ApiStatus.error, ApiErrorCodes.exception, ex.ToString(), null);
+                    return this.ResolveApiResponse(ApiStatus.error, ApiErrorCodes.exception, "An error occurred while processing the request.", null);
                 }
-                return this.Json(ex.ToString());
+                return this.Json("An error occurred while processing the request.");
             }
         }
 
@@ -252,9 +252,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (this.IsRESTRequest)
                 {
-                    return this.ResolveApiResponse(ApiStatus.error, ApiErrorCodes.exception, ex.ToString(), null);
+                    return this.ResolveApiResponse(ApiStatus.error, ApiErrorCodes.exception, "An error occurred while processing the request.", null);
                 }
-                return this.Json(ex.ToString());
+                return this.Json("An error occurred while processing the request.");
             }
         }
 

@@ -132,8 +132,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     contextRequest = GetContextRequest();
                 }
-                // Only REST requests turn exceptions into a JSON error body carrying the full
-                // exception text; other requests let the exception propagate.
+                // Only REST requests turn exceptions into a JSON error body carrying a generic
+                // error message; other requests let the exception propagate.
                 if (IsRESTRequest)
                 {
                     try
@@ -146,7 +146,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         {
                             status = "error",
                             errorType = "exception",
-                            errorDescription = ex.ToString()
+                            errorDescription = "An error occurred while processing the request."
                         });
                     }
                 }
@@ -206,11 +206,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     if (IsRESTRequest)
                     {
-                        return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                        return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                     }
                     else
                     {
-                        return Json(ex.ToString());
+                        return Json("An error occurred while processing the request.");
                     }
                 }
             }
@@ -260,11 +260,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     if (IsRESTRequest)
                     {
-                        return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                        return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                     }
                     else
                     {
-                        return Json(ex.ToString());
+                        return Json("An error occurred while processing the request.");
                     }
                 }      
             }

@@ -119,7 +119,7 @@ if (contextRequest == null || contextRequest.Company == null || contextRequest.U
 contextRequest = GetContextRequest();
 
 // Non-REST callers get exceptions thrown to them. REST callers instead get a JSON body with result
-// "error" and the full exception text.
+// "error" and a generic error message.
 if (!IsRESTRequest)
 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 
@@ -129,7 +129,7 @@ return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, 
 }
 catch (Exception exc)
 {
-return Json(new { result = "error", origin = "exception", message = exc.ToString() });
+return Json(new { result = "error", origin = "exception", message = "An error occurred while processing the request." });
 }
 }
 
@@ -169,12 +169,12 @@ return Content("ok");
 }
 catch (Exception exc)
 {
-// REST callers get the standard error envelope. Other callers get the exception text as a bare
+// REST callers get the standard error envelope. Other callers get a generic error message as a bare
 // JSON string.
 if (IsRESTRequest)
-return ResolveApiResponse("error", "exception", exc.ToString(), null);
+return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 else
-return Json(exc.ToString());
+return Json("An error occurred while processing the request.");
 }
 }
 
@@ -219,9 +219,9 @@ return Content("ok");
 catch (Exception exc)
 {
 if (IsRESTRequest)
-return ResolveApiResponse("error", "exception", exc.ToString(), null);
+return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 else
-return Json(exc.ToString());
+return Json("An error occurred while processing the request.");
 }
 }
 

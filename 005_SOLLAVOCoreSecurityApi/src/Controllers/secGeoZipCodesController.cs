@@ -120,7 +120,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    return Json(new { type = "error", errorKey = "exception", message = ex.ToString() });
+                    return Json(new { type = "error", errorKey = "exception", message = "An error occurred while processing the request." });
                 }
             }
         }
@@ -160,7 +160,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                 {
                     // Non-REST callers get the plain text "ok" on success and a JSON-serialized
-                    // exception string on failure, rather than the wrapped API response.
+                    // generic error message on failure, rather than the wrapped API response.
                     return Content("ok");
                 }
             }
@@ -168,11 +168,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
 
@@ -223,11 +223,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
 

@@ -196,7 +196,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             catch (Exception ex)
             {
-                return Json(new { result = "error", errorCode = "exception", developerMessage = ex.ToString() });
+                return Json(new { result = "error", errorCode = "exception", developerMessage = "An error occurred while processing the request." });
             }
         }
         #endregion
@@ -262,9 +262,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse(Result.error.ToString(), ErrorCode.exception.ToString(), ex.ToString(), null);
+                    return ResolveApiResponse(Result.error.ToString(), ErrorCode.exception.ToString(), "An error occurred while processing the request.", null);
                 }
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
             
         }
@@ -314,9 +314,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {            
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse(Result.error.ToString(), ErrorCode.exception.ToString(), ex.ToString(), null);
+                    return ResolveApiResponse(Result.error.ToString(), ErrorCode.exception.ToString(), "An error occurred while processing the request.", null);
                 }
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
             
         }

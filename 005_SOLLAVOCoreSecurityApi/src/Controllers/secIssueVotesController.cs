@@ -119,7 +119,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    return Json(new { Status = "error", ErrorType = "exception", Message = ex.ToString() });
+                    return Json(new { Status = "error", ErrorType = "exception", Message = "An error occurred while processing the request." });
                 }
             }
         }
@@ -165,11 +165,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				if (this.IsRESTRequest)
 				{
-					return ResolveApiResponse("error", "exception", ex.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				}
 				else
 				{
-					return Json(ex.ToString());
+					return Json("An error occurred while processing the request.");
 				}
 			}
 		}
@@ -214,11 +214,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				if (this.IsRESTRequest)
 				{
-					return ResolveApiResponse("error", "exception", ex.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				}
 				else
 				{
-					return Json(ex.ToString());
+					return Json("An error occurred while processing the request.");
 				}
 			}
 		}

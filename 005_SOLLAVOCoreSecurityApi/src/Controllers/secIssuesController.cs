@@ -129,7 +129,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			}
 
 			// Non-REST calls let exceptions reach the framework. REST calls turn them into a JSON
-			// body with result "error" and the exception text.
+			// body with result "error" and a generic error message.
 			if (!base.IsRESTRequest)
 			{
 				return base.GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -142,13 +142,13 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				catch (Exception ex)
 				{
-					// The error body holds ex.ToString(), which includes the stack trace. It is
+					// The error body holds a generic error message, not the exception details. It is
 					// sent as a normal JSON result, not with an error status code.
 					return this.Json(new
 					{
 						result = "error",
 						errorType = "exception",
-						errorValue = ex.ToString()
+						errorValue = "An error occurred while processing the request."
 					});
 				}
 
@@ -190,7 +190,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				Security.BR.secIssuesBR.Instance.Delete(bos, contextRequest);
 
 				// REST clients get the standard wrapped response, while MVC callers get the plain
-				// text "ok" or the exception text as JSON.
+				// text "ok" or a generic error message as JSON.
 				if (base.IsRESTRequest)
 				{
                    return ResolveApiResponse("success", null, null, null);
@@ -204,11 +204,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				if (base.IsRESTRequest)
 				{
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);                  
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);                  
 				}
 				else
 				{
-					return Json(ex.ToString());
+					return Json("An error occurred while processing the request.");
 				}
 			}
 		}
@@ -257,11 +257,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				if (base.IsRESTRequest)
 				{
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);                   
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);                   
 				}
 				else
 				{
-					return Json(ex.ToString());
+					return Json("An error occurred while processing the request.");
 				}
 			}
 		}

@@ -198,7 +198,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception exc)
                 {
-                    return Json(new { result = "error", message = "exception", data = exc.ToString() });
+                    return Json(new { result = "error", message = "exception", data = "An error occurred while processing the request." });
                 }
             }
         }
@@ -262,9 +262,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception exc)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", exc.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 else
-                    return Json(exc.ToString());
+                    return Json("An error occurred while processing the request.");
             }
         }
 
@@ -311,9 +311,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception exc)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", exc.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 else
-                    return Json(exc.ToString());
+                    return Json("An error occurred while processing the request.");
 
             }
         }

@@ -115,8 +115,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest = GetContextRequest();
             }
 
-            // Only REST requests turn exceptions into an error JSON holding the full exception
-            // text. For other requests the exception propagates to the caller.
+            // Only REST requests turn exceptions into an error JSON holding a generic error
+            // message. For other requests the exception propagates to the caller.
             if (!IsRESTRequest)
             {
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -134,7 +134,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     {
                         result = "error",
                         type = "exception",
-                        data = ex.ToString()
+                        data = "An error occurred while processing the request."
                     });
 
                 }
@@ -167,7 +167,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             foreach (var model in models)
                 entities.Add(model.GetBusinessObject());
             // The whole list is passed to the business layer in a single Delete call. A failure
-            // returns the exception text in the shape the caller expects.
+            // returns a generic error message in the shape the caller expects.
             try
             {
                 secMemLevelFeaturesBR.Instance.Delete(entities, contextRequest);
@@ -179,9 +179,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 else
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
             }
         }
 
@@ -217,9 +217,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 else
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
             }
         }
 

@@ -160,9 +160,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {                    
-                    // The error text is the whole exception string, including the stack trace,
+                    // The error text is a generic message without exception details,
                     // sent inside a normal JSON result instead of an error status code.
-                    return Json(new { status = "error", msgtype = "exception", message = ex.ToString() }); 
+                    return Json(new { status = "error", msgtype = "exception", message = "An error occurred while processing the request." }); 
                 }
             }
         }
@@ -217,7 +217,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                 {
                     // Non-REST callers get the plain text "ok" on success and, in the catch block,
-                    // the exception text as JSON. The REST shape is used only when IsRESTRequest
+                    // a generic error message as JSON. The REST shape is used only when IsRESTRequest
                     // is set.
                     return Content("ok");
                 }
@@ -227,11 +227,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if(IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {       
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
                 
             }
@@ -284,11 +284,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if(IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {       
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }

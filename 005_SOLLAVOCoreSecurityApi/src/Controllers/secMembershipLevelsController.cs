@@ -145,8 +145,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest = GetContextRequest();
             }
 
-            // Only REST requests have exceptions turned into a JSON error object with the full
-            // exception text; other callers get the exception raised to them.
+            // Only REST requests have exceptions turned into a JSON error object with a generic
+            // error message; other callers get the exception raised to them.
             if (IsRESTRequest)
             {
                 try
@@ -155,7 +155,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    return Json(new { result = "error", type = "exception", exception = ex.ToString() });
+                    return Json(new { result = "error", type = "exception", exception = "An error occurred while processing the request." });
                 }
             }
             else
@@ -195,7 +195,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             try
             {
                 // All records go to one Delete call. Errors come back as text: a result object for
-                // REST callers, or the exception text as JSON for other callers.
+                // REST callers, or a generic error message as JSON for other callers.
                 secMembershipLevelsBR.Instance.Delete(toDelete, contextRequest);
                 if (IsRESTRequest)
                 {
@@ -210,11 +210,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }
@@ -266,11 +266,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }

@@ -134,7 +134,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                        return Json(new { status = "error", type = "exception", message = ex.ToString() });
+                        return Json(new { status = "error", type = "exception", message = "An error occurred while processing the request." });
                 }
             }
             else
@@ -183,9 +183,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (this.IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
 
@@ -221,10 +221,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (this.IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
 
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
 

@@ -103,8 +103,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             if (contextRequest == null || contextRequest.Company == null || contextRequest.User == null)
                 contextRequest = GetContextRequest();
 
-            // Only REST requests turn exceptions into a JSON error holding the full exception
-            // text. Other requests let the exception propagate.
+            // Only REST requests turn exceptions into a JSON error holding a generic error
+            // message. Other requests let the exception propagate.
             if (!IsRESTRequest)
             {
                 return base.GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -117,7 +117,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    return Json(new { result = "error", type = "exception", detail = ex.ToString() });
+                    return Json(new { result = "error", type = "exception", detail = "An error occurred while processing the request." });
                 }
             }
         }
@@ -151,8 +151,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             try
             {
                 secMessageNotificationTemplatesBR.Instance.Delete(list, contextRequest);
-                // REST callers get the wrapped response. Other callers get plain "ok", or the
-                // exception text as JSON.
+                // REST callers get the wrapped response. Other callers get plain "ok", or a generic
+                // error message as JSON.
                 if (IsRESTRequest)
                 {
                     return ResolveApiResponse("success");
@@ -166,11 +166,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }
@@ -208,11 +208,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }

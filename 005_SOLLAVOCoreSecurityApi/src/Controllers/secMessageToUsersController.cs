@@ -121,7 +121,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    return Json(new { status = "error", message = "exception", exception = ex.ToString() });
+                    return Json(new { status = "error", message = "exception", exception = "An error occurred while processing the request." });
                 }
             }
         }
@@ -166,11 +166,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }
@@ -215,11 +215,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }

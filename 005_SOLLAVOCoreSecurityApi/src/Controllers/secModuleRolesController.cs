@@ -109,8 +109,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
 				contextRequest = GetContextRequest();
 			}
 
-			// For REST callers any exception becomes a JSON error body carrying the full exception
-			// text; for other callers it propagates to the caller.
+			// For REST callers any exception becomes a JSON error body carrying a generic error
+			// message; for other callers it propagates to the caller.
 			if ( ! IsRESTRequest ) {
 				return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 			} else {
@@ -120,7 +120,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
 					return Json(new { 
 						status = "error",
 						type = "exception",
-						data = ex.ToString()
+						data = "An error occurred while processing the request."
 					});
 				}
 			}
@@ -162,10 +162,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
 				}
 			} catch ( Exception ex ) {
 				if ( IsRESTRequest ) {
-					return ResolveApiResponse("error", "exception", ex.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				} else {
 					return Json(new { 
-						error = ex.ToString()
+						error = "An error occurred while processing the request."
 					});
 				}
 			}
@@ -202,10 +202,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
 				}
 			} catch ( Exception ex ) {
 				if ( IsRESTRequest ) {
-					return ResolveApiResponse("error", "exception", ex.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				} else {
 					return Json(new { 
-						error = ex.ToString()
+						error = "An error occurred while processing the request."
 					});
 				}
 			}

@@ -113,7 +113,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    return Json(new { result= "error", message= "exception", data= ex.ToString() });
+                    return Json(new { result= "error", message= "exception", data= "An error occurred while processing the request." });
                 }
             }
         }
@@ -154,11 +154,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
                 // REST callers get the error wrapped by ResolveApiResponse, and other callers get
-                // the exception text as a bare JSON string.
+                // a generic error message as a bare JSON string.
                 if (IsRESTRequest)                
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);                
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);                
                 else
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
             }
 
         }
@@ -201,9 +201,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 else
-                    return Json(ex.ToString());               
+                    return Json("An error occurred while processing the request.");               
             }
         }
         private void Validations(Models.secModuleSettings.secModuleSettingModel model)

@@ -93,9 +93,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
                 }
                 catch(Exception e)
                 {
-                    // The full exception text, including the stack trace, goes into
+                    // A generic error message goes into
                     // response_error.
-                    return Json(new { response_status = "error", response_error_type = "exception", response_error = e.ToString()});
+                    return Json(new { response_status = "error", response_error_type = "exception", response_error = "An error occurred while processing the request."});
                 }
             }
         }
@@ -135,9 +135,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", e.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
-                return Json(e.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
         [Microsoft.AspNetCore.Mvc.ApiExplorerSettings(IgnoreApi = true)]
@@ -180,9 +180,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", e.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
-                return Json(e.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
         SOLLAVO.Core.Api.ControllerEventArgs<SOLLAVO.Core.Security.Api.Models.secModuleUsers.secModuleUserModel> e = null;

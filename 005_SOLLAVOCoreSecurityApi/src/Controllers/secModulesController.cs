@@ -120,7 +120,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             // null. A partial context passed in is replaced entirely.
             if (contextRequest == null || contextRequest.Company == null || contextRequest.User == null) contextRequest = GetContextRequest();
             // Only REST requests are wrapped. Exceptions on REST calls are turned into a JSON
-            // error object carrying the full exception text. Exceptions on other calls propagate
+            // error object carrying a generic error message. Exceptions on other calls propagate
             // to the caller.
             if (!IsRESTRequest) return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
             else
@@ -134,7 +134,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     // This error shape, with model, property and value, differs from what
                     // ResolveApiResponse produces. Clients of this endpoint must handle both
                     // shapes.
-                    return Json(new { model = "error", property = "exception", value = ex.ToString() });
+                    return Json(new { model = "error", property = "exception", value = "An error occurred while processing the request." });
                 }
             }
         }
@@ -186,7 +186,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 else
                 {
-                    // Non-REST callers get the plain text "ok" on success and the exception text
+                    // Non-REST callers get the plain text "ok" on success and a generic error message
                     // as JSON on failure. REST callers get ResolveApiResponse results in both
                     // cases.
                     return Content("ok");
@@ -196,9 +196,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
 
@@ -246,9 +246,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
 
         }

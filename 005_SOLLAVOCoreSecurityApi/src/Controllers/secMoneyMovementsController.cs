@@ -122,7 +122,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
 
             // Non-REST callers get exceptions propagated. REST callers get them folded into a JSON
-            // error body that holds the full exception text.
+            // error body that holds a generic error message.
             if (!IsRESTRequest)
             {
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -134,7 +134,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             catch (Exception ex)
             {
-                return Json(new { status = "error", error = "exception", message = ex.ToString() });
+                return Json(new { status = "error", error = "exception", message = "An error occurred while processing the request." });
             }
 
         }
@@ -180,11 +180,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
 
             }
@@ -231,11 +231,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
 
             }

@@ -136,7 +136,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				catch (Exception ex)
 				{		            
-					return Json(new { result = "error", typemessage = "exception", message = ex.ToString() });
+					return Json(new { result = "error", typemessage = "exception", message = "An error occurred while processing the request." });
 				}
 			}
 
@@ -169,15 +169,15 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			try
 			{										
 				// The whole list goes to one Delete call; REST callers get a wrapped response,
-				// others plain "ok" or the exception text as JSON.
+				// others plain "ok" or a generic error message as JSON.
 				secNoSQLLogsBR.Instance.Delete(businessObjects, contextRequest);
 				if (IsRESTRequest) return ResolveApiResponse("success", null, null, null);
 				return Content("ok");
 			}
 			catch (Exception exc)
 			{
-				if (IsRESTRequest) return ResolveApiResponse("error", "exception", exc.ToString(), null);
-				return Json(exc.ToString());
+				if (IsRESTRequest) return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
+				return Json("An error occurred while processing the request.");
 			}
 		
 		}
@@ -218,8 +218,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			}
 			catch (Exception ex)
 			{
-				if (IsRESTRequest) return ResolveApiResponse("error", "exception", ex.ToString(), null);
-				return Json(ex.ToString());
+				if (IsRESTRequest) return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
+				return Json("An error occurred while processing the request.");
 			}
 		}
 		#endregion

@@ -139,12 +139,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				catch (Exception ex)
 				{
-					// errDescription carries the full exception text, including the stack trace.
+					// errDescription carries a generic error message.
 					return Json(new
 					{
 						status = "error",
 						errCode = "exception",
-						errDescription = ex.ToString()
+						errDescription = "An error occurred while processing the request."
 					});
 				}
 			}
@@ -190,7 +190,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					SOLLAVO.Core.Security.BR.secNoSQLMovementsBR.Instance.Delete(list, contextRequest);
 
 				// REST callers get the standard envelope; other callers get plain "ok" on success
-				// and the exception text as JSON on failure.
+				// and a generic error message as JSON on failure.
 				if (IsRESTRequest)
 					return ResolveApiResponse("success", null, null, null);
 
@@ -199,9 +199,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			catch (Exception ex)
 			{
 				if (IsRESTRequest)
-					return ResolveApiResponse("error", "exception", ex.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				else
-					return Json(ex.ToString());
+					return Json("An error occurred while processing the request.");
 			}
 		}
 		#endregion
@@ -242,9 +242,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			catch (Exception ex)
 			{
 				if (IsRESTRequest)
-					return ResolveApiResponse("error", "exception", ex.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				else
-					return Json(ex.ToString());
+					return Json("An error occurred while processing the request.");
 			}
 		}
 

@@ -138,15 +138,15 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             else
             {
-                // Only REST callers get exceptions wrapped as a JSON error with the full exception
-                // text. Other callers see the exception thrown.
+                // Only REST callers get exceptions wrapped as a JSON error with a generic error
+                // message. Other callers see the exception thrown.
                 try
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
                 catch (Exception ex)
                 {
-                    return Json(new { status = "error", meta = "exception", data = ex.ToString() });
+                    return Json(new { status = "error", meta = "exception", data = "An error occurred while processing the request." });
                 }
             }
         }
@@ -198,15 +198,15 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             catch (Exception ex)
             {
-                // REST callers get the standard error envelope. Other callers get the exception
-                // text serialized as JSON.
+                // REST callers get the standard error envelope. Other callers get a generic
+                // error message serialized as JSON.
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }
@@ -254,11 +254,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }

@@ -123,8 +123,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             if(contextRequest == null ||( contextRequest.Company == null || contextRequest.User == null))           
                 contextRequest = GetContextRequest();                          
             
-            // Only REST requests turn exceptions into a JSON error body with the full exception
-            // text. Other requests let the exception propagate.
+            // Only REST requests turn exceptions into a JSON error body with a generic error
+            // message. Other requests let the exception propagate.
             if (!this.IsRESTRequest)
             {                
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -137,7 +137,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    return Json(new { status = "error", type = "exception", message = ex.ToString() });
+                    return Json(new { status = "error", type = "exception", message = "An error occurred while processing the request." });
                 }
 
             }            
@@ -190,9 +190,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
                 if (this.IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
             
         }
@@ -238,9 +238,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
                 if (this.IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
             
         }               

@@ -101,8 +101,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             // the caller set on it are dropped.
             if (contextRequest == null || contextRequest.Company == null || contextRequest.User == null)
                 contextRequest = GetContextRequest();
-            // Only REST requests turn exceptions into a JSON error body with the full exception
-            // text. Other callers get the exception thrown to them.
+            // Only REST requests turn exceptions into a JSON error body with a generic error
+            // message. Other callers get the exception thrown to them.
             if (!IsRESTRequest)
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
             else
@@ -113,7 +113,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    return Json(new { status = "error", type = "exception", content = ex.ToString() });
+                    return Json(new { status = "error", type = "exception", content = "An error occurred while processing the request." });
                 }
             }
         }
@@ -166,11 +166,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }
@@ -215,11 +215,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }

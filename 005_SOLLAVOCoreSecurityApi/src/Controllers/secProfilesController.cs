@@ -138,8 +138,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             // null.
             if (contextRequest == null || contextRequest.Company == null || contextRequest.User == null)
                 contextRequest = GetContextRequest();
-            // Only REST callers get errors turned into a JSON body with Status "error" and the
-            // full exception text. For other callers the exception propagates.
+            // Only REST callers get errors turned into a JSON body with Status "error" and a
+            // generic error message. For other callers the exception propagates.
             if (IsRESTRequest)
             {
                 try
@@ -149,7 +149,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    return Json(new { Status = "error", ErrorCode = "exception", Message = ex.ToString() });
+                    return Json(new { Status = "error", ErrorCode = "exception", Message = "An error occurred while processing the request." });
                 }
 
 
@@ -203,12 +203,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             catch (Exception ex)
             {
-                // Delete reports errors the same way as update: the full exception text, wrapped
+                // Delete reports errors the same way as update: a generic error message, wrapped
                 // for REST callers and plain JSON otherwise.
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 else
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
             }
 
 
@@ -249,12 +249,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             catch (Exception ex)
             {
-                // Errors are reported with the full exception text. REST callers get the standard
+                // Errors are reported with a generic error message. REST callers get the standard
                 // error wrapper; other callers get that text serialized as JSON.
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 else
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
             }
 
         }

@@ -166,7 +166,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest = GetContextRequest();
 
             // For non-REST calls, exceptions propagate to the caller. REST calls get a JSON object
-            // with status "error" and the exception text instead.
+            // with status "error" and a generic error message instead.
             if (!IsRESTRequest)
             {
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -183,7 +183,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     {
                         status = "error",
                         reason = "exception",
-                        error = e.ToString()
+                        error = "An error occurred while processing the request."
                     });
                 }
             }
@@ -236,8 +236,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception e)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", e.ToString(), null);
-                return Json(e.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
+                return Json("An error occurred while processing the request.");
             }
         }
         /// <summary>
@@ -276,8 +276,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception e)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", e.ToString(), null);
-                return Json(e.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
+                return Json("An error occurred while processing the request.");
             }
         }
         #region generic CRUD

@@ -130,8 +130,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    // The error body carries the full ex.ToString(), including the stack trace.
-                    return Json(new { result = "error", @type = "exception", data = ex.ToString() });
+                    // The error body carries a generic error message.
+                    return Json(new { result = "error", @type = "exception", data = "An error occurred while processing the request." });
                 }
             }
         }
@@ -180,10 +180,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
 
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
 
@@ -230,10 +230,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
 
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
         #endregion

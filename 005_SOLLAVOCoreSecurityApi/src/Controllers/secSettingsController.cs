@@ -101,7 +101,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch(Exception ex)
                 {
-                    return Json(new { result = "error", errorType = "exception", exception = ex.ToString() }); 
+                    return Json(new { result = "error", errorType = "exception", exception = "An error occurred while processing the request." }); 
                 }
             }
         }
@@ -122,7 +122,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override ActionResult ApiDeleteGen(List<secSettingModel> models, ContextRequest contextRequest)
         {
             // All models are deleted in one call. REST callers get a wrapped reply; other callers
-            // get plain "ok" or the exception text as JSON.
+            // get plain "ok" or a generic error message as JSON.
             List<BusinessObjects.secSetting> ds = new List<BusinessObjects.secSetting>();
             foreach(secSettingModel m in models)
             {
@@ -142,9 +142,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if(IsRESTRequest == true)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
-                else return Json(ex.ToString());
+                else return Json("An error occurred while processing the request.");
             }
         }
         [ApiExplorerSettings(IgnoreApi = true)]
@@ -187,9 +187,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if(IsRESTRequest == true)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
-                else return Json(ex.ToString());
+                else return Json("An error occurred while processing the request.");
             }
         }
         void Validations(secSettingModel model)

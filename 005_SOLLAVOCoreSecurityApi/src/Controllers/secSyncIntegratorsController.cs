@@ -129,9 +129,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				return GetByJsonBase(filter,pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 			}
 			catch (Exception e) {
-				// The error body carries the full exception text from ToString, including the
-				// stack trace.
-				return Json(new {status="error",title="exception",errorMessage=e.ToString()});
+				// The error body carries a generic error message.
+				return Json(new {status="error",title="exception",errorMessage="An error occurred while processing the request."});
 			}
 		}
 
@@ -174,11 +173,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			catch(Exception e)
 			{
                 if(IsRESTRequest) {
-                    return ResolveApiResponse("error", "exception", e.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
-				// Non-REST callers receive the exception text serialised as a JSON string rather
+				// Non-REST callers receive a generic error message serialised as a JSON string rather
 				// than the status envelope.
-				return Json(e.ToString());
+				return Json("An error occurred while processing the request.");
 			}
 		}
         			
@@ -212,9 +211,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			catch(Exception e)
 			{
                 if(IsRESTRequest) {
-                    return ResolveApiResponse("error", "exception", e.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
-				return Json(e.ToString());
+				return Json("An error occurred while processing the request.");
 			}
 		}
  

@@ -114,7 +114,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    return Json(new { status = "error", type = "exception", message = ex.ToString() });
+                    return Json(new { status = "error", type = "exception", message = "An error occurred while processing the request." });
                 }
             }
         }
@@ -150,7 +150,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             try
             {
                 // All items are deleted in a single call; on error REST callers get an error
-                // response carrying the exception text and other callers get that text as JSON.
+                // response carrying a generic error message and other callers get that text as JSON.
                 SOLLAVO.Core.Security.BR.secSyncMatchDefPropsBR.Instance.Delete(items, contextRequest);
 
                 if (IsRESTRequest)
@@ -166,11 +166,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }
@@ -220,11 +220,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }

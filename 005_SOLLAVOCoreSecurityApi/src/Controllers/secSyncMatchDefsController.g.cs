@@ -107,7 +107,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    return Json(new { Type = "error", MsgResourceName = "exception", Message = ex.ToString() });
+                    return Json(new { Type = "error", MsgResourceName = "exception", Message = "An error occurred while processing the request." });
                 }
             }
             else
@@ -152,9 +152,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 else
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
             }
         }
 
@@ -189,9 +189,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 else
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
             }
         }
 

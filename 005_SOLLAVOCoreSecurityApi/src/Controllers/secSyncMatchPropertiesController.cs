@@ -154,7 +154,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			catch (Exception ex)
 			{
 				// http://www.restapitutorial.com/httpstatuscodes.html
-				return Json(new { status = "error", message = "exception", data = ex.ToString() });
+				return Json(new { status = "error", message = "exception", data = "An error occurred while processing the request." });
 			}
 
 		}
@@ -225,11 +225,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				if (IsRESTRequest)
 				{
 
-					return ResolveApiResponse("error", "exception", ex.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				}
 				else
 				{
-					return Json(ex.ToString());
+					return Json("An error occurred while processing the request.");
 				}
 
 			}
@@ -282,11 +282,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				if (IsRESTRequest) {
 
-					return ResolveApiResponse("error", "exception", ex.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				}
 				else
 				{
-					return Json(ex.ToString());
+					return Json("An error occurred while processing the request.");
 				}
 			}
 		}

@@ -141,14 +141,14 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                 contextRequest = GetContextRequest();
             }
             // Only REST calls wrap the query in try/catch and turn an exception into a JSON error
-            // holding the full exception text. Other calls let the exception propagate.
+            // holding a generic error message. Other calls let the exception propagate.
             if (!IsRESTRequest) {
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
             } else {
                 try {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 } catch (Exception ex) {
-                    return Json(new { status = "error", internalCode = "exception", internalError = ex.ToString() });
+                    return Json(new { status = "error", internalCode = "exception", internalError = "An error occurred while processing the request." });
                 }
             }
         }
@@ -176,7 +176,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
             try {
                 secTagsBR.Instance.Delete(secTags, contextRequest);
                 // REST callers get the standard envelope. Other callers get the plain text "ok",
-                // or the exception text serialized as JSON.
+                // or a generic error message serialized as JSON.
                 if (IsRESTRequest) {
                     return this.ResolveApiResponse("success", null, null, null);
                 } else {
@@ -184,9 +184,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                 }
             } catch (Exception ex) {
                 if (IsRESTRequest) {
-                    return this.ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return this.ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 } else {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }
@@ -219,9 +219,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                 }
             } catch (Exception ex) {
                 if (IsRESTRequest) {
-                    return this.ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return this.ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 } else {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }

@@ -122,8 +122,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				catch (Exception ex)
 				{
-					// The message is the full exception text, including the stack trace.
-					return Json(new { status = "error", errorType = "exception", message = ex.ToString() });
+					// The message is generic and carries no exception details.
+					return Json(new { status = "error", errorType = "exception", message = "An error occurred while processing the request." });
 				}
 			}
 			else
@@ -167,12 +167,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			}
 			catch (Exception ex)
 			{
-				// On error, non-REST callers get the exception text as a JSON string, not the "ok"
+				// On error, non-REST callers get a generic error message as a JSON string, not the "ok"
 				// content they get on success.
 				if (IsRESTRequest)
-					return ResolveApiResponse("error", "exception", ex.ToString());
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
 				else
-					return Json(ex.ToString());
+					return Json("An error occurred while processing the request.");
 			}
 		}
 		[ApiExplorerSettings(IgnoreApi = true)]
@@ -214,9 +214,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			catch (Exception ex)
 			{
 				if (IsRESTRequest)
-					return ResolveApiResponse("error", "exception", ex.ToString());
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
 				else
-					return Json(ex.ToString());
+					return Json("An error occurred while processing the request.");
 			}
 		}
 		/// <summary>

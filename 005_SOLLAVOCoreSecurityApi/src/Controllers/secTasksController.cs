@@ -125,9 +125,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    // The full ex.ToString(), stack trace included, goes back to the REST caller
+                    // A generic error message goes back to the REST caller
                     // in errorMessage.
-                    return Json(new { answer = "error", error = "exception", errorMessage = ex.ToString() });
+                    return Json(new { answer = "error", error = "exception", errorMessage = "An error occurred while processing the request." });
                 }
             }
         }
@@ -175,13 +175,13 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    // Non-REST callers get the exception text as a bare JSON string, not the
+                    // Non-REST callers get a generic error message as a bare JSON string, not the
                     // answer/error envelope.
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }
@@ -232,11 +232,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }

@@ -122,8 +122,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				catch (Exception ex_)
 				{
-					// The message carries the full ex_.ToString() text, stack trace included.
-					return Json(new { status = "error", type = "exception", message = ex_.ToString() });
+					// The message is generic and carries no exception details.
+					return Json(new { status = "error", type = "exception", message = "An error occurred while processing the request." });
 				}
 			}
 		}
@@ -159,7 +159,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 SOLLAVO.Core.Security.BR.secTutorialsBR.Instance.Delete(items, contextRequest);
 
                 // REST callers get the standard response shape; others get the plain text "ok" or
-                // the exception text as JSON.
+                // a generic error message as JSON.
                 if (IsRESTRequest)
                 {
                     return ResolveApiResponse("success", null, null);
@@ -171,10 +171,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex_.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
                 }
 
-                return Json(ex_.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
 
@@ -219,10 +219,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex_.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
                 }
 
-                return Json(ex_.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
 

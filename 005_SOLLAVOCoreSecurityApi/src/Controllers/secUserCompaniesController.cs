@@ -144,7 +144,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    return this.Json(new { Response = "error", ErrorKey = "exception", Error = ex.ToString() });
+                    return this.Json(new { Response = "error", ErrorKey = "exception", Error = "An error occurred while processing the request." });
                 }
             }
         }
@@ -193,11 +193,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (this.IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return this.Json(ex.ToString());
+                    return this.Json("An error occurred while processing the request.");
                 }
             }
         }
@@ -243,11 +243,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (this.IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
                 else
                 {
-                    return this.Json(ex.ToString());
+                    return this.Json("An error occurred while processing the request.");
                 }
             }
         }

@@ -145,7 +145,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                 contextRequest = GetContextRequest();
 
             // Outside REST requests, exceptions propagate to the caller. REST requests get an
-            // error JSON containing the full exception text instead.
+            // error JSON containing a generic error message instead.
             if (!IsRESTRequest)
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 
@@ -155,7 +155,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
             }
             catch (Exception ex)
             {
-                return Json(new { Status = "error", Type = "exception", Message = ex.ToString() });
+                return Json(new { Status = "error", Type = "exception", Message = "An error occurred while processing the request." });
             }
         }
 
@@ -209,10 +209,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
             }
             catch (Exception ex)
             {
-                // The error payload holds the full exception text, including the stack trace.
+                // The error payload holds a generic error message.
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString());
-                return Json(ex.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
+                return Json("An error occurred while processing the request.");
             }
         }
 
@@ -248,8 +248,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
             catch (Exception ex)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString());
-                return Json(ex.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
+                return Json("An error occurred while processing the request.");
             }
         }
         #endregion

@@ -117,7 +117,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			// context, so any other fields set on the passed one are dropped.
 			if (contextRequest == null || contextRequest.Company == null || contextRequest.User == null) contextRequest = GetContextRequest();
 			// Non-REST calls let exceptions propagate to the caller; REST calls turn them into a
-			// JSON error object carrying the full exception text.
+			// JSON error object carrying a generic error message.
 			if (!IsRESTRequest)
 			{
 				return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -127,7 +127,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 try {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 } catch (System.Exception ex) {
-                    return Json(new { result = "error", error_type = "exception", error_text = ex.ToString() });
+                    return Json(new { result = "error", error_type = "exception", error_text = "An error occurred while processing the request." });
                 }
 			}
 		}
@@ -175,15 +175,15 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			} 
             catch (Exception ex) 
             { 
-				// REST callers get a structured error; other callers get the exception text
+				// REST callers get a structured error; other callers get a generic error message
 				// serialized as a JSON string.
 				if (IsRESTRequest)
 				{
-					return ResolveApiResponse("error", "exception", ex.ToString(), null); 
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null); 
 				}
 				else
 				{
-					return Json(ex.ToString()); 
+					return Json("An error occurred while processing the request."); 
 				}
 			} 		
 		}
@@ -235,11 +235,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             { 
 				if (IsRESTRequest)
 				{
-					return ResolveApiResponse("error", "exception", ex.ToString(), null); 
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null); 
 				}
 				else
 				{
-					return Json(ex.ToString()); 
+					return Json("An error occurred while processing the request."); 
 				}
 			} 
 		}

@@ -195,7 +195,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					{
 						type = "error",
 						subtype = "exception",
-						message = ex.ToString()
+						message = "An error occurred while processing the request."
 					});
 				}
 			}
@@ -253,11 +253,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				if (IsRESTRequest)
 				{
-					return ResolveApiResponse("error", "exception", ex.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				}
 				else
 				{
-					return Json(ex.ToString());
+					return Json("An error occurred while processing the request.");
 				}
 			}
 		}
@@ -308,11 +308,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				if (IsRESTRequest)
 				{
-					return ResolveApiResponse("error", "exception", ex.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				}
 				else
 				{
-					return Json(ex.ToString());
+					return Json("An error occurred while processing the request.");
 				}
 			}
 

@@ -117,7 +117,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest = base.GetContextRequest();
 
             // Non-REST calls let exceptions propagate. REST calls instead turn any exception into
-            // a JSON error body that includes the full exception text.
+            // a JSON error body that includes a generic error message.
             if (!base.IsRESTRequest)
                 return base.GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
             else
@@ -128,7 +128,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    return Json(new { messageType = "error", message = "exception", exceptionMessage = ex.ToString() });
+                    return Json(new { messageType = "error", message = "exception", exceptionMessage = "An error occurred while processing the request." });
                 }
             }
 
@@ -163,7 +163,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             try
             {
                 // All records are passed to Delete in one call. REST callers get the standard
-                // response, while other callers get plain "ok" or the exception text as JSON.
+                // response, while other callers get plain "ok" or a generic error message as JSON.
                 SOLLAVO.Core.Security.BR.secWFStatesBR.Instance.Delete(businessObjects, contextRequest);
                 if (IsRESTRequest)
                     return ResolveApiResponse("success", null, null, null);
@@ -172,8 +172,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
-                return Json(ex.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
+                return Json("An error occurred while processing the request.");
             }
         }
 
@@ -212,8 +212,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
-                return Json(ex.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
+                return Json("An error occurred while processing the request.");
             }
         }
     #endregion
