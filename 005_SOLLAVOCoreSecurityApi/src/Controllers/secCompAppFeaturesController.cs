@@ -195,9 +195,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			}
 			catch (Exception ex)
 			{
-				if (IsRESTRequest) return ResolveApiResponse("error", "exception", ex.ToString(), null);
+				if (IsRESTRequest) return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 
-				return Json(new { status = "error", type = "exception", message = ex.ToString() });
+				return Json(new { status = "error", type = "exception", message = "An error occurred while processing the request." });
 			}
 		}
 
@@ -237,9 +237,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			}
 			catch (Exception ex)
 			{
-				if (IsRESTRequest) return ResolveApiResponse("error", "exception", ex.ToString(), null);
+				if (IsRESTRequest) return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 
-				return Json(new { status = "error", type = "exception", message = ex.ToString() });
+				return Json(new { status = "error", type = "exception", message = "An error occurred while processing the request." });
 			}           
 		}
 

@@ -165,9 +165,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse(@"error", @"exception", ex.ToString(), null);
+                    return ResolveApiResponse(@"error", @"exception", "An error occurred while processing the request.", null);
                 else
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
             }
         }
 
@@ -206,12 +206,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             catch (Exception ex)
             {
-                // REST callers get a structured error response. Other callers get the exception
-                // text as JSON instead of "ok".
+                // REST callers get a structured error response. Other callers get a generic error
+                // message as JSON instead of "ok".
                 if (IsRESTRequest)
-                    return ResolveApiResponse(@"error", @"exception", ex.ToString(), null);
+                    return ResolveApiResponse(@"error", @"exception", "An error occurred while processing the request.", null);
                 else
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
             }
         }
 

@@ -185,8 +185,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             catch (Exception ex)
             {
-                if (IsRESTRequest) return ResolveApiResponse("error", "exception", ex.ToString());
-                else return Json(ex.ToString());
+                if (IsRESTRequest) return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
+                else return Json("An error occurred while processing the request.");
             }
         }
         #endregion        

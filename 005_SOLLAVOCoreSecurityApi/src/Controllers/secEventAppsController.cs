@@ -207,14 +207,14 @@ using SOLLAVO.Core.Security.BusinessObjects;
                 catch (Exception ex)
                 {
                     // Delete errors are returned, not thrown. REST callers get the error envelope,
-                    // other callers get the raw exception text serialized as JSON.
+                    // other callers get a generic error message serialized as JSON.
                     if (IsRESTRequest)
                     {
-                        return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                        return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                     }
                     else
                     {
-                        return Json(ex.ToString());
+                        return Json("An error occurred while processing the request.");
                     }                                                           
                 }
             }
@@ -265,11 +265,11 @@ using SOLLAVO.Core.Security.BusinessObjects;
                 {
                     if (IsRESTRequest)
                     {
-                        return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                        return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                     }
                     else
                     {
-                        return Json(ex.ToString());
+                        return Json("An error occurred while processing the request.");
                     }                                        
                 }
             }

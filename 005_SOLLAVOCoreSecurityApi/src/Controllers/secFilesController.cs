@@ -174,7 +174,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return ResolveApiResponse("success", null, null, null);
                 }
 
-                // Non-REST callers get plain "ok" text on success and the exception text as JSON
+                // Non-REST callers get plain "ok" text on success and a generic error message as JSON
                 // on failure.
                 return Content("ok");
             }
@@ -182,10 +182,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if(IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
 
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
 
@@ -230,10 +230,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if(IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }
 
-                return Json(ex.ToString());
+                return Json("An error occurred while processing the request.");
             }
         }
 

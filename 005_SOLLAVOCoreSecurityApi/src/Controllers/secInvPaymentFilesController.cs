@@ -185,9 +185,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
                 else
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
             }
         }
 
@@ -228,12 +228,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             catch (Exception ex)
             {
-                // REST callers receive a structured error; other callers get the exception text
+                // REST callers receive a structured error; other callers get a generic error message
                 // serialised as a JSON string.
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
                 else
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
             }
         }
 

@@ -161,24 +161,24 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse(@"error", @"exception", ex.ToString(), null);
+                    return ResolveApiResponse(@"error", @"exception", "An error occurred while processing the request.", null);
 
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
             catch (Exception ex)
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse(@"error", @"exception", ex.ToString(), null);
+                    return ResolveApiResponse(@"error", @"exception", "An error occurred while processing the request.", null);
 
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }
@@ -221,24 +221,24 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse(@"error", @"exception", ex.ToString(), null);
+                    return ResolveApiResponse(@"error", @"exception", "An error occurred while processing the request.", null);
 
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
             catch (Exception ex)
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse(@"error", @"exception", ex.ToString(), null);
+                    return ResolveApiResponse(@"error", @"exception", "An error occurred while processing the request.", null);
 
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }

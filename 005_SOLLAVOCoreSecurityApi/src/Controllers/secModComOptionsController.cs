@@ -109,7 +109,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest = GetContextRequest();
             }
             // Outside REST calls exceptions propagate to the caller; REST callers get a JSON error
-            // object with the full exception text instead.
+            // object with a generic error message instead.
             if (!IsRESTRequest)
             {
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -122,7 +122,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    return Json(new { result = "error", errorType = "exception", message = ex.ToString() });
+                    return Json(new { result = "error", errorType = "exception", message = "An error occurred while processing the request." });
                 }
             }
         }
@@ -157,7 +157,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 SOLLAVO.Core.Security.BR.secModComOptionsBR.Instance.Delete(secModComOptions, contextRequest);
                 // REST callers get the standard wrapped response; other callers get plain "ok"
-                // text or the exception as JSON.
+                // text or a generic error message as JSON.
                 if (IsRESTRequest)
                 {
                     return ResolveApiResponse("success");
@@ -171,11 +171,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }
@@ -220,11 +220,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 if (IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", ex.ToString());
+                    return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
                 }
                 else
                 {
-                    return Json(ex.ToString());
+                    return Json("An error occurred while processing the request.");
                 }
             }
         }
