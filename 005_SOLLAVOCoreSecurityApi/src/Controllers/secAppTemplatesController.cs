@@ -571,11 +571,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secAppTemplateModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
-            // A non-empty "q" query parameter is URL-decoded and appended to any filter the caller
-            // passed.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
             if (this.Request != null)
                 if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString()))
-                    filter += HttpUtility.UrlDecode(this.Request.Query["q"].ToString());
+                    filter += this.Request.Query["q"].ToString();
 
             // Without a supplied context, only CurrentContext is set on a fresh ContextRequest
             // before querying.
@@ -588,7 +589,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 // GetUseMode is passed so the query runs in the same use mode the UI model
                 // reports.
-                objects = secAppTemplatesBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+                objects = secAppTemplatesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
                 secAppTemplateModel model = null;
                 List<secAppTemplateModel> models = new List<secAppTemplateModel>();
                 

@@ -462,15 +462,16 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		[ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<SOLLAVO.Core.Security.Api.Models.secAuditProperties.secAuditPropertyModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
+            filter = HttpUtility.UrlDecode(filter);
             if (Request != null)
                 if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                    filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                    filter += Request.Query["q"].ToString();
             if (contextRequest == null)
             {
                 contextRequest = new ContextRequest();
                 contextRequest.CurrentContext = Context.CurrentContext;
             }
-            var bos = SOLLAVO.Core.Security.BR.secAuditPropertiesBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            var bos = SOLLAVO.Core.Security.BR.secAuditPropertiesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             SOLLAVO.Core.Security.Api.Models.secAuditProperties.secAuditPropertyModel model = null;
             var results = new List<SOLLAVO.Core.Security.Api.Models.secAuditProperties.secAuditPropertyModel>();
 

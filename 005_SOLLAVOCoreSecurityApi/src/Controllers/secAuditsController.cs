@@ -999,10 +999,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         {
             List<secAuditModel> models = new List<secAuditModel>();
 
-            // An extra "q" query value is URL-decoded and appended to the filter text. It is
-            // joined directly to the filter, with no separator added.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
             if (Request != null && !string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                filter += Request.Query["q"].ToString();
 
             // Without a context, one is built from the current ambient context so the query still
             // has a user and company to run under.
@@ -1012,10 +1013,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
             }
 
-            // The combined filter is URL-decoded a second time before it is passed on. Any text
-            // that was already decoded above is decoded again here.
+            // The combined filter goes to the business layer.
             var res = SOLLAVO.Core.Security.BR.secAuditsBR.Instance.GetBy(
-                HttpUtility.UrlDecode(filter),
+                filter,
                 pageSize,
                 page,
                 orderBy,

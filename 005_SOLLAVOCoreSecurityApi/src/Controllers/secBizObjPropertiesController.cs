@@ -707,10 +707,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		[ApiExplorerSettings(IgnoreApi = true)]
 		protected override UIModel<secBizObjPropertyModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
-            // A non-empty "q" query value is URL-decoded and appended to the filter with no
-            // separator. The combined filter is then URL-decoded again before it reaches the
-            // business layer, so a literal "%" in the original "q" text can be decoded twice.
-            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = System.Web.HttpUtility.UrlDecode(filter);
+            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
             if (contextRequest == null)
             {
                 contextRequest = new ContextRequest();
@@ -719,7 +719,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             // Items come back already paged and ordered by the business layer. The UI model below
             // only wraps them and does not re-sort them, even though its SortBy defaults to
             // UpdatedDate descending.
-            var items = secBizObjPropertiesBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            var items = secBizObjPropertiesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             secBizObjPropertyModel model = null;
             var models = new List<secBizObjPropertyModel>();
             foreach (var item in items)

@@ -452,11 +452,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		[ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secBizPartnerModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
 		{
-			// A non-empty "q" query value is URL-decoded and appended to whatever filter was
-			// passed in.
+			// The caller's filter is URL-decoded, then the "q" query value is appended directly
+			// to it with no separator.
+			filter = HttpUtility.UrlDecode(filter);
 			if (Request != null)
 				if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-					filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+					filter += Request.Query["q"].ToString();
 			
 			// Only CurrentContext is filled when no context is given. Company and User are not set
 			// here.
@@ -470,8 +471,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 			#region Pivot from entity to model
 
-			// The combined filter is URL-decoded again before the query.
-			List<secBizPartner> list = secBizPartnersBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+			// The combined filter goes to the business layer.
+			List<secBizPartner> list = secBizPartnersBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 
 			secBizPartnerModel model = null;
 			List<secBizPartnerModel> modelList = new List<secBizPartnerModel>();

@@ -794,17 +794,18 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		[ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secBizPropertyDescriptionModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
-			// The "q" query value is URL-decoded and appended to the filter, and the whole filter
-			// is decoded again at the query, so a "q" value is decoded twice.
+			// The caller's filter is URL-decoded, then the "q" query value is appended directly
+			// to it with no separator.
+			filter = HttpUtility.UrlDecode(filter);
 			if (Request != null)
-				if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+				if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
 			// A missing context is replaced by one holding only the current ambient context, not
 			// the one from GetContextRequest.
 			if (contextRequest == null) {
                 contextRequest = new ContextRequest();
                 contextRequest.CurrentContext = My.Context.CurrentContext;
             }
-            var data = BR.secBizPropertyDescriptionsBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            var data = BR.secBizPropertyDescriptionsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 
             secBizPropertyDescriptionModel model = null;
             List<secBizPropertyDescriptionModel> models = new List<secBizPropertyDescriptionModel>();

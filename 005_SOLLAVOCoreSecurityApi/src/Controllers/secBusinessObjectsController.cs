@@ -1788,9 +1788,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secBusinessObjectModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, SOLLAVO.Core.My.ContextRequest contextRequest = null, params object[] extraParams)
         {
-            // The "q" query value is URL-decoded and appended directly to filter with no
-            // separator. For example, filter "A" and q "B" give "AB".
-            if (this.Request != null) if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString())) filter += HttpUtility.UrlDecode(this.Request.Query["q"].ToString());
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
+            if (this.Request != null) if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString())) filter += this.Request.Query["q"].ToString();
 
             // Without a context, a new one is created around the ambient current context instead
             // of taking one from the request.
@@ -1801,7 +1802,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             // The use mode from GetUseMode is passed through, so results follow the same mode
             // applied to the UI model.
-            var response = secBusinessObjectsBR.Instance.GetBy(HttpUtility.UrlDecode(filter),
+            var response = secBusinessObjectsBR.Instance.GetBy(filter,
             pageSize,
             page,
             orderBy,

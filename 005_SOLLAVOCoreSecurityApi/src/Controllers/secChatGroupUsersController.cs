@@ -543,9 +543,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                                                           , params object[] extraParams)
         {
             //Check parameters
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if (Request != null)
                 if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                    filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                    filter += Request.Query["q"].ToString();
 
 
             if (contextRequest == null)
@@ -556,7 +557,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
             }
 
-            List<secChatGroupUser> boItems = secChatGroupUsersBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            List<secChatGroupUser> boItems = secChatGroupUsersBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 
             secChatGroupUserModel model = null;
             List<secChatGroupUserModel> models = new List<secChatGroupUserModel>();

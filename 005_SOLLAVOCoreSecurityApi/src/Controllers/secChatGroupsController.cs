@@ -606,11 +606,11 @@ customProperties.Add(new Api.Models.CustomProperty { Name = "BusinessObjectSetNa
         protected override Api.Models.UIModel<Models.secChatGroups.secChatGroupModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, SOLLAVO.Core.My.ContextRequest contextRequest, params object[] extraParams)
         {
             
-            // A "q" query parameter is URL-decoded and appended to the caller's filter. The
-            // combined filter is URL-decoded again below, so an already-decoded '%' or '+' in q
-            // gets decoded a second time.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if(this.Request != null)
-            if(!string.IsNullOrEmpty(this.Request.Query["q"].ToString())) filter += System.Web.HttpUtility.UrlDecode(this.Request.Query["q"].ToString());
+            if(!string.IsNullOrEmpty(this.Request.Query["q"].ToString())) filter += this.Request.Query["q"].ToString();
 
 			// A missing context gets a fresh ContextRequest bound to the current context. Unlike
 			// GetByKey, GetContextRequest is not used here.
@@ -619,7 +619,7 @@ customProperties.Add(new Api.Models.CustomProperty { Name = "BusinessObjectSetNa
 				contextRequest = new SOLLAVO.Core.My.ContextRequest();
 				contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
 			}
-            var data = SOLLAVO.Core.Security.BR.secChatGroupsBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest,extraParams);
+            var data = SOLLAVO.Core.Security.BR.secChatGroupsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest,extraParams);
 
             Models.secChatGroups.secChatGroupModel model = null;
             var models = new List<Models.secChatGroups.secChatGroupModel>();

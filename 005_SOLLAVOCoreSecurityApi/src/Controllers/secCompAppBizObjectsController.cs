@@ -795,10 +795,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secCompAppBizObjectModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
-            // Text from the "q" query value is appended directly to the filter, with no separator,
-            // before the combined filter is decoded.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
             if (Request != null)
-                if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
                 
             // A fresh context here carries only CurrentContext, unlike GetByJson, which calls
             // GetContextRequest.
@@ -808,7 +809,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
             }
 
-            var data = secCompAppBizObjectsBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            var data = secCompAppBizObjectsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 
             secCompAppBizObjectModel model = null;
             var apiData = new List<secCompAppBizObjectModel>();

@@ -757,12 +757,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		[ApiExplorerSettings(IgnoreApi = true)]
 		protected override UIModel<Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, My.ContextRequest contextRequest, params object[] extraParams)
 		{
-			// A non-empty "q" query value is URL-decoded and appended directly after any filter
-			// that was passed in, with no separator between them. The combined string is then
-			// decoded a second time on the GetBy call below.
+			// The caller's filter is URL-decoded, then the "q" query value is appended directly
+			// to it with no separator.
+			filter = HttpUtility.UrlDecode(filter);
 			if (Request != null)
 				if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-					filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+					filter += Request.Query["q"].ToString();
 
             // A missing context is built from the current ambient context, unlike GetByKey, which
             // uses GetContextRequest.
@@ -772,7 +772,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = My.Context.CurrentContext;
             }
 
-			List<BusinessObjects.secCompAppFeature> listBusinessObject = Security.BR.secCompAppFeaturesBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+			List<BusinessObjects.secCompAppFeature> listBusinessObject = Security.BR.secCompAppFeaturesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             
 			Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel model = null;
 			List<Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel> listModel = new List<Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel>();

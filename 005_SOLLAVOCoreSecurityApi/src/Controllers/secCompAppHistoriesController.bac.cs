@@ -762,7 +762,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		protected override SOLLAVO.Core.Api.Models.UIModel<Models.secCompAppHistories.secCompAppHistoryModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, SOLLAVO.Core.My.ContextRequest contextRequest, params object[] extraParams)
 		{
 			// Add filter from url
-			if(base.Request != null) if(!String.IsNullOrEmpty(base.Request.Query["q"].ToString())) filter += System.Web.HttpUtility.UrlDecode(base.Request.Query["q"].ToString());
+			filter = System.Web.HttpUtility.UrlDecode(filter);
+			if(base.Request != null) if(!String.IsNullOrEmpty(base.Request.Query["q"].ToString())) filter += base.Request.Query["q"].ToString();
 
             // Without a context, a fresh one bound to the current ambient context is used.
             if(contextRequest == null)
@@ -770,8 +771,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				contextRequest = new SOLLAVO.Core.My.ContextRequest();
 				contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
             }
-			// The filter is URL-decoded before it reaches the business layer.
-			var results = secCompAppHistoriesBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+			// The combined filter goes to the business layer.
+			var results = secCompAppHistoriesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 
 			secCompAppHistoryModel model = null;
 			List<secCompAppHistoryModel> modelList = new List<secCompAppHistoryModel>();

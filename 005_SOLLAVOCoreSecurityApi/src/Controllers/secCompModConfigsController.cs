@@ -598,11 +598,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         {          
 			
 			        {
-						// A "q" query parameter is URL-decoded and appended directly to filter
-						// with no separator, so a caller that supplies both must build them to
-						// join correctly.
+						// The caller's filter is URL-decoded, then the "q" query value is appended directly
+						// to it with no separator.
+						filter = System.Web.HttpUtility.UrlDecode(filter);
 						if (Request != null)
-							if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+							if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
 					}
 			// Without a request context, a fresh one bound to the current context is used,
 			// carrying no paging or query options of its own.
@@ -611,9 +611,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest = new ContextRequest();
                 contextRequest.CurrentContext = Context.CurrentContext;
             }
-            // The filter is URL-decoded again here, so text that came from "q" is decoded twice; a
-            // literal "%" or "+" inside it can change meaning.
-            var secCompModConfigs = SOLLAVO.Core.Security.BR.secCompModConfigsBR.Instance.GetBy(filter: System.Web.HttpUtility.UrlDecode(filter),pageSize: pageSize, page: page, orderBy: orderBy, orderDir: orderDir, useMode: GetUseMode(), contextRequest: contextRequest, extraParams: extraParams);
+            // The combined filter goes to the business layer.
+            var secCompModConfigs = SOLLAVO.Core.Security.BR.secCompModConfigsBR.Instance.GetBy(filter: filter,pageSize: pageSize, page: page, orderBy: orderBy, orderDir: orderDir, useMode: GetUseMode(), contextRequest: contextRequest, extraParams: extraParams);
             secCompModConfigModel model = null;
             List<secCompModConfigModel> models = new List<secCompModConfigModel>();
             UIModel<secCompModConfigModel> uiModel;

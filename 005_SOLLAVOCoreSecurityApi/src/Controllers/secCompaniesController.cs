@@ -778,12 +778,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<Model.secCompanyModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if (Request != null) { 
-                // The q query value is decoded and appended to the filter. Nothing is inserted
-                // between them, so any joining operator has to be present in one of the two
-                // strings.
                 if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                    filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                    filter += Request.Query["q"].ToString();
             }
             if (contextRequest == null)
             {
@@ -792,7 +792,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest = new ContextRequest();
                 contextRequest.CurrentContext = Core.My.Context.CurrentContext;
             }
-            var secCompanies = BR.secCompaniesBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            var secCompanies = BR.secCompaniesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 			Model.secCompanyModel model = null;
 			List<Model.secCompanyModel> items = new List<Model.secCompanyModel>();
 			foreach (var on in secCompanies)

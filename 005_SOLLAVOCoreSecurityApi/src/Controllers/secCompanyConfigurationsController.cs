@@ -547,17 +547,17 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
                 protected override UIModel<secCompanyConfigurationModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
-            // A non-empty "q" query parameter is URL-decoded and appended straight onto the filter
-            // with no separator. The combined text is decoded once more when it is passed to the
-            // business layer.
-            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = System.Web.HttpUtility.UrlDecode(filter);
+            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
             // A missing context gets a fresh one bound to the current context. Company and user
             // are not filled here.
             if (contextRequest == null) {
                 contextRequest = new ContextRequest();
                 contextRequest.CurrentContext = Context.CurrentContext;
             }
-            List<secCompanyConfiguration> secCompanyConfigurations = secCompanyConfigurationsBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            List<secCompanyConfiguration> secCompanyConfigurations = secCompanyConfigurationsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 
             secCompanyConfigurationModel model = null;
             List<secCompanyConfigurationModel> secCompanyConfigurationModels = new List<secCompanyConfigurationModel>();

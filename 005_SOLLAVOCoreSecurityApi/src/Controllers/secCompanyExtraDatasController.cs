@@ -765,9 +765,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override UIModel<secCompanyExtraDataModel> GetByForShow(string filter, int? pageSize, int? page,
         string orderBy, string orderDir, SOLLAVO.Core.My.ContextRequest contextRequest, params object[] extraParams)
         {
-            // The "q" query value is URL-decoded and appended straight onto filter with no
-            // separator. The combined filter is then decoded a second time when passed to GetBy.
-            if (this.Request != null) if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString())) filter += HttpUtility.UrlDecode(this.Request.Query["q"].ToString());
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
+            if (this.Request != null) if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString())) filter += this.Request.Query["q"].ToString();
             // Only a null context gets a new one here, seeded from the current context. A context
             // that is present but incomplete is used as it is.
             if (contextRequest == null)
@@ -776,7 +777,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
             }
 
-            List<secCompanyExtraData> items = SOLLAVO.Core.Security.BR.secCompanyExtraDatasBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page,
+            List<secCompanyExtraData> items = SOLLAVO.Core.Security.BR.secCompanyExtraDatasBR.Instance.GetBy(filter, pageSize, page,
                 orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 
             secCompanyExtraDataModel model = null;

@@ -479,15 +479,16 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<SOLLAVO.Core.Security.Api.Models.secCompanyLogins.secCompanyLoginModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
+            filter = HttpUtility.UrlDecode(filter);
             if (Request != null)
                 if (!(string.IsNullOrEmpty(Request.Query["q"].ToString())))
-                    filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                    filter += Request.Query["q"].ToString();
             if (contextRequest == null)
             {
                 contextRequest = new ContextRequest();
                 contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
             }
-            List<Entities.secCompanyLogin> entities = BR.secCompanyLoginsBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            List<Entities.secCompanyLogin> entities = BR.secCompanyLoginsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 
             SOLLAVO.Core.Security.Api.Models.secCompanyLogins.secCompanyLoginModel model = null;
             List<SOLLAVO.Core.Security.Api.Models.secCompanyLogins.secCompanyLoginModel> viewModels = new List<SOLLAVO.Core.Security.Api.Models.secCompanyLogins.secCompanyLoginModel>();

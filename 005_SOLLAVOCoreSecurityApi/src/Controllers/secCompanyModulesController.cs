@@ -839,11 +839,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override SOLLAVO.Core.Api.Models.UIModel<MVCModels.secCompanyModuleModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, SOLLAVO.Core.My.ContextRequest contextRequest, params object[] extraParams)
         {
-            // A non-empty q query value is URL-decoded and appended directly to the filter with no
-            // separator, so it must already form a valid continuation of the filter text.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
             if (Request != null)
                 if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                    filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                    filter += Request.Query["q"].ToString();
 			if (contextRequest == null)
 			{
                 // Without a context, a fresh one is bound to the current request context so the
@@ -851,9 +852,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest = new ContextRequest();
                 contextRequest.CurrentContext = Context.CurrentContext;
 			}
-            // The combined filter is URL-decoded once more here, so text appended from q is
-            // decoded twice.
-            List<SOLLAVO.Core.Security.BusinessObjects.secCompanyModule> list = SOLLAVO.Core.Security.BR.secCompanyModulesBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            // The combined filter goes to the business layer.
+            List<SOLLAVO.Core.Security.BusinessObjects.secCompanyModule> list = SOLLAVO.Core.Security.BR.secCompanyModulesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             MVCModels.secCompanyModuleModel model = null;
             List<MVCModels.secCompanyModuleModel> mvclist = new List<MVCModels.secCompanyModuleModel>();
             foreach (SOLLAVO.Core.Security.BusinessObjects.secCompanyModule o in list)

@@ -512,11 +512,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<SOLLAVO.Core.Security.Api.Models.secCompanyRoles.secCompanyRoleModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
-            // A non-empty "q" query value is URL-decoded and appended directly after filter, with
-            // no separator. The combined string is decoded once more in the GetBy call below.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if (Request != null)
                 if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                    filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                    filter += Request.Query["q"].ToString();
 			
             // A fresh context carries only CurrentContext, without the company or user that
             // GetContextRequest would supply.
@@ -526,7 +527,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = Context.CurrentContext;
             }
 
-            var list = SOLLAVO.Core.Security.BR.secCompanyRolesBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            var list = SOLLAVO.Core.Security.BR.secCompanyRolesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             
             SOLLAVO.Core.Security.Api.Models.secCompanyRoles.secCompanyRoleModel getModel = null;
             var listModel = new List<SOLLAVO.Core.Security.Api.Models.secCompanyRoles.secCompanyRoleModel>();

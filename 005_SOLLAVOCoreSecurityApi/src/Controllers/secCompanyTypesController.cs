@@ -435,9 +435,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override SOLLAVO.Core.Api.Models.UIModel<G.secCompanyTypeModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, SOLLAVO.Core.My.ContextRequest contextRequest, params object[] extraParams)
         {
             #region "Include Params From FORM"
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if (this.Request != null)
                 if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString()))
-                    filter += System.Web.HttpUtility.UrlDecode(this.Request.Query["q"].ToString());
+                    filter += this.Request.Query["q"].ToString();
             #endregion
 
             #region "Authorization"
@@ -448,7 +449,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             #endregion
             
-            List<GBO.secCompanyType> secCompanyTypes = GBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            List<GBO.secCompanyType> secCompanyTypes = GBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             G.secCompanyTypeModel model = null;
             List<G.secCompanyTypeModel> list = new List<G.secCompanyTypeModel>();
             foreach (GBO.secCompanyType bo in secCompanyTypes)

@@ -570,9 +570,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		protected override UIModel<secContentBusinessObjectModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
 		{
 			#region invoke to BR
-			// The raw "q" query value is appended to the filter text, and the combined filter is
-			// URL-decoded when it is passed to GetBy.
-			if(Request != null)if(!string.IsNullOrEmpty(Request.Query["q"].ToString()))filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+			// The caller's filter is URL-decoded, then the "q" query value is appended directly
+			// to it with no separator.
+			filter = HttpUtility.UrlDecode(filter);
+			if(Request != null)if(!string.IsNullOrEmpty(Request.Query["q"].ToString()))filter += Request.Query["q"].ToString();
 			// Without a context, a new one is built from the current context instead of via
 			// GetContextRequest.
 			if(contextRequest == null)
@@ -580,7 +581,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				contextRequest = new ContextRequest();
 				contextRequest.CurrentContext = Context.CurrentContext;
 			}
-			var items = secContentBusinessObjectsBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+			var items = secContentBusinessObjectsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 			#endregion
 			
 			#region iterator

@@ -813,9 +813,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override UIModel<secContentMenuModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
             
-            // The "q" query value is URL-decoded and appended straight onto the filter, with no
-            // separator between them.
-            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
+            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
             
             // A null context is replaced by one that carries only the current context, not a
             // company or user.
@@ -824,9 +825,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = Context.CurrentContext;
             }
             
-            // The combined filter is URL-decoded once more before the query.
+            // The combined filter goes to the business layer.
             var businessObjects = secContentMenusBR.Instance.GetBy(
-                                HttpUtility.UrlDecode(filter), 
+                                filter, 
                                 pageSize,
                                 page,
                                 orderBy,

@@ -430,20 +430,20 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secContentRelationModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
-            // The "q" query value is appended to the filter string with no separator, so the
-            // filter and q together must form a valid expression.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
             if (this.Request != null)
                 if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString()))
-                    filter += HttpUtility.UrlDecode(this.Request.Query["q"].ToString());
+                    filter += this.Request.Query["q"].ToString();
 
             if (contextRequest == null)
             {
                 contextRequest = new ContextRequest();
                 contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
             }
-            // The combined filter is URL-decoded again here, so a "q" value that was already
-            // decoded is decoded a second time.
-            List<secContentRelation> bObjColl = secContentRelationsBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            // The combined filter goes to the business layer.
+            List<secContentRelation> bObjColl = secContentRelationsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             secContentRelationModel model = null;
             List<secContentRelationModel> modelColl = new List<secContentRelationModel>();
 

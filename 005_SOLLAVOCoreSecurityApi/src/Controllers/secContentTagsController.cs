@@ -392,11 +392,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override UIModel<secContentTagModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, My.ContextRequest contextRequest, params object[] extraParams)
         {
 
-            // A "q" query value is URL-decoded and appended straight onto the filter, with no
-            // separator, before the whole filter is decoded again below.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if (this.Request != null)
                 if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString()))
-                    filter += System.Web.HttpUtility.UrlDecode(this.Request.Query["q"].ToString());
+                    filter += this.Request.Query["q"].ToString();
 
             // When no context is passed, one is built from the current context, so paging and
             // filtering still run under the caller's scope.
@@ -406,9 +407,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = My.Context.CurrentContext;
             }
 
-            // The filter is URL-decoded a second time here, so a "q" value that was already
-            // decoded is decoded twice; a literal '%' or '+' in it can change meaning.
-            List<BusinessPackage.BusinessObjects.secContentTag> businessObjects = BusinessPackage.BR.secContentTagsBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            // The combined filter goes to the business layer.
+            List<BusinessPackage.BusinessObjects.secContentTag> businessObjects = BusinessPackage.BR.secContentTagsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             secContentTagModel m = null;
             List<secContentTagModel> models = new List<secContentTagModel>();
             foreach (BusinessPackage.BusinessObjects.secContentTag businessObject in businessObjects)

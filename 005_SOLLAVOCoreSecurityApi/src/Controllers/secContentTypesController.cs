@@ -660,12 +660,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secContentTypeModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
-            // A "q" query value is URL-decoded and appended to filter without any separator. The
-            // combined filter is then decoded a second time below, so a literal '%' or '+' in a
-            // decoded value gets decoded again.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if (Request != null)
                 if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                    filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                    filter += Request.Query["q"].ToString();
 
             if (contextRequest == null)
             {
@@ -674,7 +674,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest = new ContextRequest();
                 contextRequest.CurrentContext = My.Context.CurrentContext;
             }
-            var tmpList = secContentTypesBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            var tmpList = secContentTypesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             secContentTypeModel secContentTypeModel = null;
             var list = new List<secContentTypeModel>();
             UIModel<secContentTypeModel> uiModel;

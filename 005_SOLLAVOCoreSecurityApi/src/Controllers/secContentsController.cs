@@ -896,11 +896,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
 		protected override UIModel<secContentModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, SOLLAVO.Core.My.ContextRequest contextRequest, params object[] extraParams)
         {
-			// The q query parameter is URL-decoded and appended to any filter passed in. The
-			// combined filter is decoded again before the query runs.
+			// The caller's filter is URL-decoded, then the "q" query value is appended directly
+			// to it with no separator.
+			filter = System.Web.HttpUtility.UrlDecode(filter);
 			if (Request != null)
 			    if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-				    filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+				    filter += Request.Query["q"].ToString();
             
 			// Without a context, the current ambient context is used so that the business layer
 			// still receives one.
@@ -910,7 +911,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
             }
 
-			var entities = SOLLAVO.Core.Security.BR.secContentsBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams
+			var entities = SOLLAVO.Core.Security.BR.secContentsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams
 			);
 			secContentModel model = null;
 			var modelList = new List<secContentModel>();

@@ -487,9 +487,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
      	[ ApiExplorerSettings ( IgnoreApi = true ) ]
 		protected override UIModel< secCouponModel >  GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
 		{
-			   // The q query value is URL-decoded and appended directly to any filter passed in,
-			   // with no separator. The whole filter is decoded again before the query.
-			   if (this.Request != null) if (!string.IsNullOrEmpty(Request.Query["q"]))  filter += HttpUtility.UrlDecode(  this.Request.Query["q"]);
+			   // The caller's filter is URL-decoded, then the "q" query value is appended directly
+			   // to it with no separator.
+			   filter = HttpUtility.UrlDecode(filter);
+			   if (this.Request != null) if (!string.IsNullOrEmpty(Request.Query["q"]))  filter += this.Request.Query["q"];
 
 			   // A missing context is given only the current My context. Company and user are not
 			   // filled here, unlike in GetByJson.
@@ -499,7 +500,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			        contextRequest.CurrentContext = My.Context.CurrentContext;
 			   }
 
-			   List<secCoupon> bos = secCouponsBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir,GetUseMode(), contextRequest, extraParams);
+			   List<secCoupon> bos = secCouponsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir,GetUseMode(), contextRequest, extraParams);
 			   secCouponModel viewModel = null;
 			   List<secCouponModel> models = new List<secCouponModel>();
 

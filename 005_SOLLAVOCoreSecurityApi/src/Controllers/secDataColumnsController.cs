@@ -390,10 +390,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		protected override UIModel<secDataColumnModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
 		{
 
-			// The decoded "q" query value is appended straight onto the filter with no separator,
-			// and the combined string is URL-decoded again below.
+			// The caller's filter is URL-decoded, then the "q" query value is appended directly
+			// to it with no separator.
+			filter = HttpUtility.UrlDecode(filter);
 			if(Request != null) if (!String.IsNullOrEmpty(Request.Query["q"].ToString()))
-				filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+				filter += Request.Query["q"].ToString();
 
 			// Unlike GetByJson, a missing context here gets a fresh ContextRequest bound to the
 			// current context instead of the request's company and user.
@@ -403,7 +404,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				contextRequest.CurrentContext = Context.CurrentContext;
 			}
 
-			List<secDataColumn> businessObjects = secDataColumnsBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+			List<secDataColumn> businessObjects = secDataColumnsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 
 			secDataColumnModel model = null;
 			var lst = new List<secDataColumnModel>();

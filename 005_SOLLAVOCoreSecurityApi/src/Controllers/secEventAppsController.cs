@@ -479,12 +479,12 @@ using SOLLAVO.Core.Security.BusinessObjects;
             [ApiExplorerSettings(IgnoreApi = true)]
             protected override UIModel<secEventAppModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
             {
-                // The "q" query value is URL-decoded and appended to filter with no separator, and
-                // the combined filter is URL-decoded again below. So q is decoded twice and filter
-                // has to be able to take the text as it is joined.
+                // The caller's filter is URL-decoded, then the "q" query value is appended directly
+                // to it with no separator.
+                filter = HttpUtility.UrlDecode(filter);
                 if (Request != null)
                     if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) 
-                        filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                        filter += Request.Query["q"].ToString();
 
                 // Only a null context gets a new one here. A context that exists but is incomplete
                 // is passed through unchanged, unlike in GetByJson.
@@ -493,7 +493,7 @@ using SOLLAVO.Core.Security.BusinessObjects;
         			contextRequest = new ContextRequest();
         			contextRequest.CurrentContext = Context.CurrentContext;
         		}
-                List<secEventApp> secEventApps = secEventAppsBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+                List<secEventApp> secEventApps = secEventAppsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
                 
                 secEventAppModel m = null;
                 List<secEventAppModel> list = new List<secEventAppModel>();

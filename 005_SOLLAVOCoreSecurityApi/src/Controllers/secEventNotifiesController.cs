@@ -419,10 +419,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		[ApiExplorerSettings(IgnoreApi = true)]
 		protected override UIModel<SOLLAVO.Core.Security.Api.Models.secEventNotifies.secEventNotifyModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, SOLLAVO.Core.My.ContextRequest contextRequest, params object[] extraParams)
 		{
-			// The "q" query value is appended straight after the given filter with no separator,
-			// e.g. filter "a" and q "b" give "ab". The q value is decoded here and the whole
-			// filter is decoded again below, so "%2541" in q becomes "%41" and then "A".
-			if(Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+			// The caller's filter is URL-decoded, then the "q" query value is appended directly
+			// to it with no separator.
+			filter = System.Web.HttpUtility.UrlDecode(filter);
+			if(Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
 
 			// A fresh context only carries the current context; company and user are not filled in
 			// here.
@@ -431,7 +431,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				contextRequest = new SOLLAVO.Core.My.ContextRequest();
 				contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
 			}
-			var secEventNotifies = SOLLAVO.Core.Security.BR.secEventNotifiesBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+			var secEventNotifies = SOLLAVO.Core.Security.BR.secEventNotifiesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 			SOLLAVO.Core.Security.Api.Models.secEventNotifies.secEventNotifyModel objSec = null;
 			var listSecResult = new List<SOLLAVO.Core.Security.Api.Models.secEventNotifies.secEventNotifyModel>();
 			foreach(var obj in secEventNotifies)

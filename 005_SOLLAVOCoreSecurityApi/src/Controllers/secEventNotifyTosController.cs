@@ -346,7 +346,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         {
             #region QueryString
             
-            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+            filter = System.Web.HttpUtility.UrlDecode(filter);
+            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
             
             #endregion
 
@@ -356,7 +357,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = My.Context.CurrentContext;
             }
 
-            List<BusinessObjects.secEventNotifyTo> businessObjects = BR.secEventNotifyTosBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            List<BusinessObjects.secEventNotifyTo> businessObjects = BR.secEventNotifyTosBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             Models.secEventNotifyTos.secEventNotifyToModel model = null;
             List<Models.secEventNotifyTos.secEventNotifyToModel> models = new List<Models.secEventNotifyTos.secEventNotifyToModel>();
             foreach (BusinessObjects.secEventNotifyTo businessObject in businessObjects)

@@ -918,10 +918,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secFeatureConceptModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
-			// The "q" query value is URL-decoded and appended to filter with no separator. The
-			// whole filter is then decoded again on the GetBy call below, so a "%25" in q becomes
-			// "%" and then gets decoded once more.
-			if (Request != null) if (!String.IsNullOrEmpty(Request.Query["q"].ToString())) filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString()); 
+			// The caller's filter is URL-decoded, then the "q" query value is appended directly
+			// to it with no separator.
+			filter = System.Web.HttpUtility.UrlDecode(filter);
+			if (Request != null) if (!String.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString(); 
             
             		
             	
@@ -933,7 +933,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				 contextRequest.CurrentContext = Context.CurrentContext;
 			}
             				
-            var items = secFeatureConceptsBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            var items = secFeatureConceptsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             
             secFeatureConceptModel model = null;
             List<secFeatureConceptModel> models = new List<secFeatureConceptModel>();

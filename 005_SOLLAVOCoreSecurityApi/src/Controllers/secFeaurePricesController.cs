@@ -750,11 +750,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<SOLLAVO.Core.Security.Api.Models.secFeaurePrices.secFeaurePriceModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, SOLLAVO.Core.My.ContextRequest contextRequest, params object[] extraParams)
         {
-            // Text in the "q" query parameter is URL-decoded and appended to any filter the caller
-            // passed.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if (this.Request != null)
                 if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString()))
-                    filter += System.Web.HttpUtility.UrlDecode(this.Request.Query["q"].ToString());
+                    filter += this.Request.Query["q"].ToString();
 
             // Without a context, a new one is built on the current ambient context, so the BR
             // query still has a context.
@@ -764,8 +765,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = Context.CurrentContext;
             }
 
-            // The combined filter is URL-decoded before it reaches the BR.
-            var items = SOLLAVO.Core.Security.BR.secFeaurePricesBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, this.GetUseMode(), contextRequest, extraParams);
+            // The combined filter goes to the business layer.
+            var items = SOLLAVO.Core.Security.BR.secFeaurePricesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, this.GetUseMode(), contextRequest, extraParams);
 
             Ms.secFeaurePriceModel model = null;
             List<Ms.secFeaurePriceModel> list = new List<Ms.secFeaurePriceModel>();

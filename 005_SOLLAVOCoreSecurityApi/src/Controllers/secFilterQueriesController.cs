@@ -688,9 +688,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             [ApiExplorerSettings(IgnoreApi = true)]
             protected override UIModel<secFilterQueryModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
             {
-                // The "q" query value is URL-decoded and appended straight onto filter with no
-                // separator, and the whole filter is decoded once more before GetBy.
-                if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());                
+                // The caller's filter is URL-decoded, then the "q" query value is appended directly
+                // to it with no separator.
+                filter = HttpUtility.UrlDecode(filter);
+                if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();                
                 // Without a context, one is built from the current ambient context rather than
                 // from GetContextRequest.
                 if (contextRequest == null)
@@ -698,7 +699,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     contextRequest = new ContextRequest();
                     contextRequest.CurrentContext = Core.My.Context.CurrentContext;
                 }
-                var items = secFilterQueriesBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+                var items = secFilterQueriesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
                 secFilterQueryModel vm = null;
                 var models = new List<secFilterQueryModel>();
                 UIModel <secFilterQueryModel> uiModel;

@@ -590,13 +590,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secGeoCityModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params Object[] extraParams)
         {
-            // A non-empty "q" query value is URL-decoded and appended straight onto the incoming
-            // filter with no separator. The combined text is URL-decoded once more before it
-            // reaches the business layer, so a value with an encoded percent sign is decoded
-            // twice.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if (Request != null)
                 if (!String.IsNullOrEmpty(Request.Query[("q")].ToString()))
-                    filter = filter + System.Web.HttpUtility.UrlDecode(Request.Query[("q")].ToString());
+                    filter = filter + Request.Query[("q")].ToString();
             // With no context supplied, a bare context carrying only the current ambient context
             // is used; no company or user is filled in, unlike GetByJson, which calls
             // GetContextRequest.
@@ -605,7 +604,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest = new ContextRequest();
                 contextRequest.CurrentContext = My.Context.CurrentContext;
             }
-            var lstResult = SOLLAVO.Core.Security.BR.secGeoCitiesBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            var lstResult = SOLLAVO.Core.Security.BR.secGeoCitiesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             
             secGeoCityModel dataModel = null;
             List<secGeoCityModel> lstModels = new List<secGeoCityModel>();

@@ -537,9 +537,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secGeoCountryModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
-            // The raw q query value is appended straight onto filter with no separator. The
-            // combined text is then URL-decoded again when it is passed to GetBy below.
-            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
+            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
             // A missing context gets a fresh one bound only to the current context, with no
             // company or user copied in.
             if (contextRequest == null)
@@ -547,7 +548,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest = new ContextRequest();
                 contextRequest.CurrentContext = Context.CurrentContext;
             }
-            List<secGeoCountry> businessObjs = secGeoCountriesBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            List<secGeoCountry> businessObjs = secGeoCountriesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 
             secGeoCountryModel uiFurthermodel = null;
             List<secGeoCountryModel> uiModels = new List<secGeoCountryModel>();

@@ -604,11 +604,12 @@ uiModel = e.UIModel;
 [ApiExplorerSettings(IgnoreApi = true)]
 protected override UIModel<secGeoStateModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
 {
-// A "q" query parameter is URL-decoded and appended to the filter. This lets a plain GET add
-// conditions to the filter.
+// The caller's filter is URL-decoded, then the "q" query value is appended directly
+// to it with no separator.
+filter = HttpUtility.UrlDecode(filter);
 if (Request != null)
 if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+filter += Request.Query["q"].ToString();
 // Without a context, a bare one bound to the current context is created so the business call still
 // has one.
 if(contextRequest == null)
@@ -617,7 +618,7 @@ contextRequest = new ContextRequest();
 contextRequest.CurrentContext = Context.CurrentContext;
 }
 
-List<secGeoState> list = secGeoStatesBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+List<secGeoState> list = secGeoStatesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 secGeoStateModel model = null;
 List<secGeoStateModel> modelList = new List<secGeoStateModel>();
 

@@ -557,11 +557,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		[ApiExplorerSettings(IgnoreApi = true)]
         protected override SOLLAVO.Core.Api.Models.UIModel<SOLLAVO.Core.Security.Api.Models.secInvPaymentFiles.secInvPaymentFileModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, SOLLAVO.Core.My.ContextRequest contextRequest, params object[] extraParams)
         {
-            // The q query value is appended to the filter with no separator, and the combined text
-            // is URL-decoded again when passed to GetBy.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
             if (Request != null)
                 if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString()))
-                    filter += HttpUtility.UrlDecode(this.Request.Query["q"].ToString());
+                    filter += this.Request.Query["q"].ToString();
 
             if (contextRequest == null)
             {
@@ -569,7 +570,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
             }
             
-            List<SOLLAVO.Core.Security.BusinessObjects.secInvPaymentFile> entities = SOLLAVO.Core.Security.BR.secInvPaymentFilesBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            List<SOLLAVO.Core.Security.BusinessObjects.secInvPaymentFile> entities = SOLLAVO.Core.Security.BR.secInvPaymentFilesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             secInvPaymentFileModel model = null;
             List<secInvPaymentFileModel> models = new List<secInvPaymentFileModel>();
 

@@ -452,10 +452,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override SOLLAVO.Core.Api.Models.UIModel<SOLLAVO.Core.Security.Api.Models.secInvoiceDetails.secInvoiceDetailModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, SOLLAVO.Core.My.ContextRequest contextRequest, params object[] extraParams)
         {
-            // The raw "q" query value is URL-decoded and appended to the filter with no separator,
-            // and the combined filter is decoded again at the GetBy call.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if (this.Request != null)
-                if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString())) filter += System.Web.HttpUtility.UrlDecode(this.Request.Query["q"].ToString());
+                if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString())) filter += this.Request.Query["q"].ToString();
 
             // Without a context request a new one is created bound to the current context, so the
             // business layer never receives null.
@@ -465,7 +466,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
             }
 
-            var result = SOLLAVO.Core.Security.BR.secInvoiceDetailsBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, this.GetUseMode(), contextRequest, extraParams);
+            var result = SOLLAVO.Core.Security.BR.secInvoiceDetailsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, this.GetUseMode(), contextRequest, extraParams);
             SOLLAVO.Core.Security.Api.Models.secInvoiceDetails.secInvoiceDetailModel m = null;
             List<SOLLAVO.Core.Security.Api.Models.secInvoiceDetails.secInvoiceDetailModel> l = new List<SOLLAVO.Core.Security.Api.Models.secInvoiceDetails.secInvoiceDetailModel>();
             foreach (var item in result)

@@ -597,15 +597,16 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override SOLLAVO.Core.Api.Models.UIModel<secInvoicePaymentModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, My.ContextRequest contextRequest, params object[] extraParams)
         {
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if (Request != null)
                 if (Request.Query["q"].ToString() != "" && Request.Query["q"].ToString() != null)
-                    filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                    filter += Request.Query["q"].ToString();
             if (contextRequest == null)
             {
                 contextRequest = new SOLLAVO.Core.My.ContextRequest();
                 contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
             }
-            List<Security.BusinessObjects.secInvoicePayment> objects = secInvoicePaymentsBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            List<Security.BusinessObjects.secInvoicePayment> objects = secInvoicePaymentsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             secInvoicePaymentModel item = null;
 
             List<secInvoicePaymentModel> models = new List<secInvoicePaymentModel>();

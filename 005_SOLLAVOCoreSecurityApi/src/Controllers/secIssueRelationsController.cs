@@ -460,8 +460,9 @@ CustomProperties.Add(new CustomProperty{ Value = "secReusableCatalogValues", Nam
         protected override UIModel<secIssueRelationModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
             #region Filter for SQuery
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                    filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                    filter += Request.Query["q"].ToString();
             #endregion
 
             if (contextRequest == null)
@@ -469,7 +470,7 @@ CustomProperties.Add(new CustomProperty{ Value = "secReusableCatalogValues", Nam
                 contextRequest = new ContextRequest();
                 contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
             }
-            var BusinessObjects = secIssueRelationsBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            var BusinessObjects = secIssueRelationsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 
             secIssueRelationModel model = null;
             List<secIssueRelationModel> Models = new List<secIssueRelationModel>();

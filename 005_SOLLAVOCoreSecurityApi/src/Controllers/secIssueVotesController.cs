@@ -490,13 +490,14 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override UIModel<secIssueVoteModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
 		{
 			
-            if (Request != null) if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString())) filter += HttpUtility.UrlDecode(this.Request.Query["q"].ToString());
+            filter = HttpUtility.UrlDecode(filter);
+            if (Request != null) if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString())) filter += this.Request.Query["q"].ToString();
 			if (contextRequest == null)
 			{
 				contextRequest = new ContextRequest();
 				contextRequest.CurrentContext = Context.CurrentContext;
 			}
-			List<secIssueVote> businessObjects = secIssueVotesBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir,
+			List<secIssueVote> businessObjects = secIssueVotesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir,
 				GetUseMode(),
 				contextRequest, extraParams);
 			secIssueVoteModel model = null;

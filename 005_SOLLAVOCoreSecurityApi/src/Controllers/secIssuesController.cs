@@ -959,10 +959,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		[ApiExplorerSettings(IgnoreApi = true)]
 		protected override UIModel<secIssueModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
 		{
-			// The "q" query value, URL-decoded, is appended straight after the existing filter
-			// text with no separator. The combined text is then URL-decoded a second time at the
-			// GetBy call below.
-			if(Request != null) if(!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+			// The caller's filter is URL-decoded, then the "q" query value is appended directly
+			// to it with no separator.
+			filter = HttpUtility.UrlDecode(filter);
+			if(Request != null) if(!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
 			// Without a context, a new one is built from the ambient Context.CurrentContext. Its
 			// company and user are not checked here, unlike in GetByJson.
 			if (contextRequest == null) 
@@ -973,7 +973,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 			// The use mode from the base controller is passed through, so the same filter can
 			// return different fields or rows depending on the mode.
-			List<secIssue> bos = Security.BR.secIssuesBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, base.GetUseMode(), contextRequest, extraParams);
+			List<secIssue> bos = Security.BR.secIssuesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, base.GetUseMode(), contextRequest, extraParams);
 											
 			secIssueModel model = null;
 			List<secIssueModel> models = new List<secIssueModel>();

@@ -280,11 +280,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override UIModel<secLoginProviderModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
 
-            // The "q" query value is appended to the given filter with no separator, so both parts
-            // must already form a valid filter when joined.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
             if (Request != null)
                 if(!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                    filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                    filter += Request.Query["q"].ToString();
 
             // Unlike GetByJson, this builds a bare context from the current context instead of
             // calling GetContextRequest when none is passed.
@@ -295,7 +296,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
 
             // Convert to BRB filter dialect
-            List<SOLLAVO.Core.Security.BusinessObjects.secLoginProvider> secLoginProviderList = secLoginProvidersBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            List<SOLLAVO.Core.Security.BusinessObjects.secLoginProvider> secLoginProviderList = secLoginProvidersBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             secLoginProviderModel model = null;
             List<secLoginProviderModel> dtoModelList = new List<secLoginProviderModel>();
             foreach (SOLLAVO.Core.Security.BusinessObjects.secLoginProvider businessObject in secLoginProviderList)

@@ -688,10 +688,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             [ApiExplorerSettings(IgnoreApi = true)]
             protected override UIModel<secMemLevelFeatureModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
             {
-            // A non-empty "q" query value is URL-decoded and appended to the filter. The whole
-            // filter is then URL-decoded again when passed to GetBy.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
             if (Request != null)
-                if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
 
             // Without a context, a new one is created that carries only the current ambient
             // context.
@@ -701,7 +702,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
             }
 
-            var entities = secMemLevelFeaturesBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            var entities = secMemLevelFeaturesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             secMemLevelFeatureModel model = null;
             var models = new List<secMemLevelFeatureModel>();
             foreach (var entity in entities)

@@ -368,15 +368,16 @@ customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); customPro
 		protected override UIModel<Models.secMemberModuleCompCovers.secMemberModuleCompCoverModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
 		{
 			//Apply Quick Search
+			filter = System.Web.HttpUtility.UrlDecode(filter);
 			if (Request != null)
 				if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-					filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+					filter += Request.Query["q"].ToString();
 			if (contextRequest == null)
 			{
 				// Without a context, a new one is built on the current ambient context.
 				contextRequest = new ContextRequest(); contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
 			}
-			var list = secMemberModuleCompCoversBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+			var list = secMemberModuleCompCoversBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 			Models.secMemberModuleCompCovers.secMemberModuleCompCoverModel m = null;
 			var models = new List<Models.secMemberModuleCompCovers.secMemberModuleCompCoverModel>();
 			foreach (var item in list)

@@ -566,9 +566,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override SOLLAVO.Core.Api.Models.UIModel<secMemberModuleCompModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, SOLLAVO.Core.My.ContextRequest contextRequest, params object[] extraParams)
         {
-            // The "q" query value is appended to the filter text, so a caller-supplied filter and
-            // q combine into one string.
-            if(this.Request != null) if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString())) filter += System.Web.HttpUtility.UrlDecode(this.Request.Query["q"].ToString());
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = System.Web.HttpUtility.UrlDecode(filter);
+            if(this.Request != null) if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString())) filter += this.Request.Query["q"].ToString();
             // With no context given, a fresh one is built around the current context instead of
             // calling GetContextRequest as the other readers do.
             if (contextRequest == null)
@@ -576,7 +577,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest = new ContextRequest();
                 contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
             }
-            List<secMemberModuleComp> items = Cs.secMemberModuleCompsBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            List<secMemberModuleComp> items = Cs.secMemberModuleCompsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             secMemberModuleCompModel model = null;
             List<secMemberModuleCompModel> models = new List<secMemberModuleCompModel>();
             foreach (secMemberModuleComp item in items)

@@ -883,9 +883,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override UIModel<secMembershipLevelModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
             //Local parameters added in uri
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if (Request != null)
                 if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                    filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                    filter += Request.Query["q"].ToString();
 
             if (contextRequest == null)
             {
@@ -895,9 +896,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = My.Context.CurrentContext;
             }
 
-            // The combined filter is URL-decoded again here, so the q part is decoded twice; a
-            // literal percent sign in q can therefore change meaning.
-            var businessObjects = secMembershipLevelsBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            // The combined filter goes to the business layer.
+            var businessObjects = secMembershipLevelsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             secMembershipLevelModel model = null;
             var models = new List<secMembershipLevelModel>();
             foreach (var item in businessObjects)

@@ -474,15 +474,16 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secMembershipModuleModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if(Request!=null)
             if(!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString()); 
+                filter += Request.Query["q"].ToString(); 
             if (contextRequest == null)
             { 
                 contextRequest = new ContextRequest(); contextRequest.CurrentContext = Context.CurrentContext; 
             }
 
-            var secMembershipModules = secMembershipModulesBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            var secMembershipModules = secMembershipModulesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             secMembershipModuleModel secMembershipModuleModel = null;
             var secMembershipModuleModels = new List<secMembershipModuleModel>();
             foreach (var bo in secMembershipModules)

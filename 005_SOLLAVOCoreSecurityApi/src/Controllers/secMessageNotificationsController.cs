@@ -325,12 +325,13 @@ forList = allProperties;if (forList || specificProperties.Contains("GuidMessageN
 		[ApiExplorerSettings(IgnoreApi = true)]
 		protected override UIModel<secMessageNotificationModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
 		{
-            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+            filter = HttpUtility.UrlDecode(filter);
+            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
             if (contextRequest == null){
 				contextRequest = new ContextRequest();
 				contextRequest.CurrentContext = My.Context.CurrentContext;
 			}
-			List<secMessageNotification> businessObjects = secMessageNotificationsBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+			List<secMessageNotification> businessObjects = secMessageNotificationsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 			
 			secMessageNotificationModel model = null;
 			List<secMessageNotificationModel> models = new List<secMessageNotificationModel>();

@@ -658,9 +658,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             //-----------------------------------------------------------------------
             //this is for delivery full_text_search from client
             //-----------------------------------------------------------------------
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if (this.Request != null)
                 if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString()))
-                    filter +=  System.Web.HttpUtility.UrlDecode(this.Request.Query["q"].ToString());
+                    filter +=  this.Request.Query["q"].ToString();
 
             if (contextRequest == null) 
             {
@@ -668,7 +669,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = Context.CurrentContext;
             }
             
-            var bos = BR.secMessageToUsersBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            var bos = BR.secMessageToUsersBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             secMessageToUserModel model = null;
             var ret = new List<secMessageToUserModel>();
             foreach (secMessageToUser bo in bos)

@@ -874,15 +874,16 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         {
         
 
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if (Request != null)
                 if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                    filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                    filter += Request.Query["q"].ToString();
         
             if(contextRequest == null ) {
                 contextRequest = new ContextRequest();
                 contextRequest.CurrentContext = Context.CurrentContext;
             }
-            List<secMessage> rows = secMessagesBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            List<secMessage> rows = secMessagesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 
             secMessageModel model = null;
             List<secMessageModel> items = new List<secMessageModel>();

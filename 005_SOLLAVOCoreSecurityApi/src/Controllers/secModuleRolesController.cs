@@ -489,9 +489,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
 		[ApiExplorerSettings(IgnoreApi = true)]
 		protected override UIModel<InSuiteApiEntity.secModuleRoleModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, My.ContextRequest contextRequest, params object[] extraParams) {
 			// GET INSUITE API 通常のリストとして表示している時
+			filter = System.Web.HttpUtility.UrlDecode(filter);
 			if ( Request != null )
 				if ( !string.IsNullOrEmpty(Request.Query["q"].ToString()) )
-					filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+					filter += Request.Query["q"].ToString();
 
 			// With no context given, one is built from the current ambient context so the business
 			// layer always receives a request context.
@@ -501,9 +502,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
 			}
 
             
-			// The combined filter is URL-decoded again here, so a "q" value already decoded above
-			// is decoded a second time.
-			var list = InSuiteApiBR.secModuleRolesBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+			// The combined filter goes to the business layer.
+			var list = InSuiteApiBR.secModuleRolesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 			InSuiteApiEntity.secModuleRoleModel model = null;
 			List<InSuiteApiEntity.secModuleRoleModel> returnList = new List<InSuiteApiEntity.secModuleRoleModel>();
 			foreach ( var m in list ) {

@@ -443,11 +443,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override Core.Api.Models.UIModel<Models.secModuleSettings.secModuleSettingModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, Core.My.ContextRequest contextRequest, params object[] extraParams)
         {
-            // The q query value is URL-decoded and appended directly to filter with no separator.
-            // The combined filter is decoded once more before it reaches the business layer.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if (Request != null)
                 if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                    filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                    filter += Request.Query["q"].ToString();
 
 			// A null context gets a fresh one bound only to the current context. This is different
 			// from GetByJson, which calls GetContextRequest.
@@ -457,7 +458,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = Core.My.Context.CurrentContext;
             }
             
-            var list = BR.secModuleSettingsBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            var list = BR.secModuleSettingsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             
             Models.secModuleSettings.secModuleSettingModel m = null;
             var mlist = new List<Models.secModuleSettings.secModuleSettingModel>();

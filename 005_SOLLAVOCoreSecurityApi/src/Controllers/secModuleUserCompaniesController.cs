@@ -629,11 +629,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettingsAttribute(IgnoreApi = true)]
         protected override UIModel<secModuleUserCompanyModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
-            // A non-empty "q" query value is URL-decoded and appended directly to the filter with
-            // no separator, so the caller's filter must already end in a form that accepts it.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if (Request != null)
                 if (!String.IsNullOrEmpty(Request.Query["q"].ToString()))
-                    filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                    filter += Request.Query["q"].ToString();
 
             if (contextRequest == null)
             {
@@ -641,8 +642,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = Context.CurrentContext;
             }
 
-		 // The whole filter is URL-decoded again here, so a part decoded above is decoded twice.
-		 var listBusinessObject = BR.secModuleUserCompaniesBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+		 // The combined filter goes to the business layer.
+		 var listBusinessObject = BR.secModuleUserCompaniesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             
 		 secModuleUserCompanyModel model = null;
             List<secModuleUserCompanyModel> lstModel = new List<secModuleUserCompanyModel>();

@@ -501,11 +501,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
         
         protected override SOLLAVO.Core.Api.Models.UIModel<SOLLAVO.Core.Security.Api.Models.secModuleUsers.secModuleUserModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, SOLLAVO.Core.My.ContextRequest contextRequest, params object[] extraParams)
         {
-			// The "q" query value is URL-decoded and appended to the filter with no separator. The
-			// combined filter is then URL-decoded again below, so a '%' in "q" is decoded twice.
+			// The caller's filter is URL-decoded, then the "q" query value is appended directly
+			// to it with no separator.
+			filter = System.Web.HttpUtility.UrlDecode(filter);
 			if (Request != null)
 				if(!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                    filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                    filter += Request.Query["q"].ToString();
 			
 			// Only a null contextRequest is replaced here, using the current ambient context. A
 			// request with a missing Company or User is passed on as it is, unlike in GetByJson.
@@ -514,7 +515,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
 				contextRequest = new SOLLAVO.Core.My.ContextRequest();
 				contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
 			}
-			var businessObjects = SOLLAVO.Core.Security.BR.secModuleUsersBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+			var businessObjects = SOLLAVO.Core.Security.BR.secModuleUsersBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 			SOLLAVO.Core.Security.Api.Models.secModuleUsers.secModuleUserModel apiModel = null;
 			var apiModels = new List<SOLLAVO.Core.Security.Api.Models.secModuleUsers.secModuleUserModel>();
 			foreach (var item in businessObjects) 

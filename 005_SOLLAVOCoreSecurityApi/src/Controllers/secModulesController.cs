@@ -2124,17 +2124,15 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override UIModel<secModuleModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir,
             ContextRequest contextRequest, params object[] extraParams)
         {
-            // The "q" query value is URL-decoded and appended directly to the end of filter with
-            // no separator. For example, filter "A" and q "%20B" give "A B" before the whole
-            // string is decoded again below.
-            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter = filter + HttpUtility.UrlDecode(Request.Query["q"].ToString());
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
+            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter = filter + Request.Query["q"].ToString();
             // A missing context gets a fresh ContextRequest tied to the current ambient context.
             // It gets no company or user, unlike GetByJson, which calls GetContextRequest.
             if (contextRequest == null) { contextRequest = new ContextRequest(); contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext; }
-            // The filter is URL-decoded again here, even after the "q" part was already decoded
-            // once. A literal "%25" in q therefore ends up as "%" followed by whatever the next
-            // characters decode to.
-            List <secModule> bos = secModulesBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest,extraParams);
+            // The combined filter goes to the business layer.
+            List <secModule> bos = secModulesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest,extraParams);
 
             secModuleModel model = null;
             List<secModuleModel> models = new List<secModuleModel>();

@@ -1140,11 +1140,12 @@ IsNavigationPropertyMany = false,
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secMoneyMovementModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams )
         {
-            // A non-empty "q" query value is URL-decoded and appended straight onto the filter
-            // with no separator. The combined string is decoded again before the query runs.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if (Request != null)
                 if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                        filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                        filter += Request.Query["q"].ToString();
             if (contextRequest == null)
             {
                 // When no context is supplied, one is built from the ambient current context
@@ -1152,7 +1153,7 @@ IsNavigationPropertyMany = false,
                 contextRequest = new ContextRequest();
                 contextRequest.CurrentContext = My.Context.CurrentContext;
             }
-            List<secMoneyMovement> bo = secMoneyMovementsBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode( filter), pageSize, page, orderBy, orderDir,  GetUseMode(), contextRequest, extraParams);
+            List<secMoneyMovement> bo = secMoneyMovementsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir,  GetUseMode(), contextRequest, extraParams);
             secMoneyMovementModel model = null;
             List<secMoneyMovementModel> list = new List<secMoneyMovementModel>();
             foreach (var item in bo)

@@ -506,11 +506,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		[ApiExplorerSettings(IgnoreApi = true)]
 		protected override UIModel<secNoSQLLogModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir,  Core.My.ContextRequest contextRequest, params object[] extraParams)
 		{
-			// The "q" query parameter is URL-decoded and appended to any filter already given, and
-			// the combined filter is URL-decoded again before the query runs.
+			// The caller's filter is URL-decoded, then the "q" query value is appended directly
+			// to it with no separator.
+			filter = HttpUtility.UrlDecode(filter);
 			if (Request != null)
 				if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-					filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+					filter += Request.Query["q"].ToString();
 			
 			
 			// Without a context a new one is created around the current application context.
@@ -518,7 +519,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				contextRequest = new ContextRequest(); contextRequest.CurrentContext = My.Context.CurrentContext;
 			}
-			var businessObjects = secNoSQLLogsBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+			var businessObjects = secNoSQLLogsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 			
 			// Se crea la coleccion de Frontmodel 
 			secNoSQLLogModel m = null;

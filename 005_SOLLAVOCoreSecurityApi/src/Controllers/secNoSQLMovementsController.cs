@@ -648,11 +648,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		[Microsoft.AspNetCore.Mvc.ApiExplorerSettings(IgnoreApi = true)]
 		protected override UIModel<secNoSQLMovements.secNoSQLMovementModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, SOLLAVO.Core.My.ContextRequest contextRequest, params object[] extraParams)
 		{
-			// The "q" query value is appended to the filter with no separator, and the combined
-			// text is URL-decoded again before it reaches the business layer.
+			// The caller's filter is URL-decoded, then the "q" query value is appended directly
+			// to it with no separator.
+			filter = HttpUtility.UrlDecode(filter);
 			if (Request != null)
 				if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-					filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+					filter += Request.Query["q"].ToString();
 
 			// A missing context gets a new one bound only to the current context; no company or
 			// user is set here.
@@ -662,7 +663,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
 			}
 
-			var dataBr = SOLLAVO.Core.Security.BR.secNoSQLMovementsBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+			var dataBr = SOLLAVO.Core.Security.BR.secNoSQLMovementsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 
 			secNoSQLMovements.secNoSQLMovementModel model = null;
 			List<secNoSQLMovements.secNoSQLMovementModel> models = new List<secNoSQLMovements.secNoSQLMovementModel>();

@@ -439,16 +439,17 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override UIModel<secNoSQLOptionModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
 
-            // The q query value is appended to the filter. The combined string is URL-decoded
-            // again when passed to GetBy below.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
             if (Request != null)
                 if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                    filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());//set q parameter
+                    filter += Request.Query["q"].ToString();//set q parameter
             // With no context, a new one is built from the ambient current context.
             if (contextRequest == null) { contextRequest = new ContextRequest(); contextRequest.CurrentContext = My.Context.CurrentContext; }//Support to old code
 
             //Pass data to call UseMode, here is the only place where it is ok to call UIModelContextTypes.Search
-            List<SOLLAVO.Core.Security.BusinessObjects.secNoSQLOption> list = SOLLAVO.Core.Security.BR.secNoSQLOptionsBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            List<SOLLAVO.Core.Security.BusinessObjects.secNoSQLOption> list = SOLLAVO.Core.Security.BR.secNoSQLOptionsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             secNoSQLOptionModel model = null;
             List<secNoSQLOptionModel> retListModels = new List<secNoSQLOptionModel>();
 

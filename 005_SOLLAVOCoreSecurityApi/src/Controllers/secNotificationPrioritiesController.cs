@@ -471,9 +471,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         {
 
             #region "Search"
-            // A non-empty q query value is URL-decoded and appended to the filter text with no
-            // separator, and the combined filter is URL-decoded again in the GetBy call below.
-            if (Request != null) if(!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
+            if (Request != null) if(!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
             if (contextRequest == null)
             {
                 contextRequest = new ContextRequest();
@@ -481,7 +482,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 // copied into it; Company and User are not set here.
                 contextRequest.CurrentContext = Context.CurrentContext;
             }
-            List<secNotificationPriority> businessObjects = secNotificationPrioritiesBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            List<secNotificationPriority> businessObjects = secNotificationPrioritiesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             #endregion
             #region "Mapping"
             secNotificationPriorityModel model = null;

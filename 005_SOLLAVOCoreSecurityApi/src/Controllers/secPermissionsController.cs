@@ -655,16 +655,16 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         }
 
         /// <summary>
-        /// A non-empty "q" query value is URL-decoded and appended to filter with no separator. The
-        /// combined filter is then URL-decoded again before the query runs. Text that is still
-        /// encoded after the first decode is therefore decoded twice.
+        /// The caller's filter is URL-decoded, then a non-empty "q" query value is appended to it
+        /// with no separator.
         /// </summary>
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secPermissionModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, My.ContextRequest contextRequest, params object[] extraParams)
         {            
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if (Request != null)            
                 if (!String.IsNullOrEmpty((Request.Query["q"].ToString())))
-                    filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());            
+                    filter += Request.Query["q"].ToString();            
 
             // With no context, a fresh one is bound only to the current ambient context. Company
             // and user are not filled in here, unlike GetContextRequest.
@@ -674,7 +674,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
             }
 
-            List<secPermission> businessObjects = secPermissionsBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, this.GetUseMode(), contextRequest, extraParams); 
+            List<secPermission> businessObjects = secPermissionsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, this.GetUseMode(), contextRequest, extraParams); 
             secPermissionModel model = null;
             List<secPermissionModel> models = new List<secPermissionModel>(); 
             foreach (secPermission businessObject in businessObjects)

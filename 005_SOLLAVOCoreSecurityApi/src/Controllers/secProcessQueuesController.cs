@@ -656,12 +656,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override UIModel<Models.secProcessQueues.secProcessQueueModel> GetByForShow(string filter, int? pageSize,
             int? page, string orderBy, string orderDir, My.ContextRequest contextRequest, params object[] extraParams)
         {
-            // Any "q" query value is URL-decoded and appended to the caller's filter text with no
-            // separator. The combined string is then URL-decoded once more below before it reaches
-            // the business layer.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
             if (Request != null)
                     if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                        filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                        filter += Request.Query["q"].ToString();
             // A fresh context request takes the ambient current context when none is supplied.
             // Unlike GetByJson, it does not call GetContextRequest.
             if (contextRequest == null)
@@ -670,7 +670,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = My.Context.CurrentContext;
             }
             List<BusinessObjects.secProcessQueue> secProcessQueues = BR.secProcessQueuesBR.Instance.
-                GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+                GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             Models.secProcessQueues.secProcessQueueModel itm = null;
             List<Models.secProcessQueues.secProcessQueueModel> models = new List<Models.secProcessQueues.secProcessQueueModel>();
 

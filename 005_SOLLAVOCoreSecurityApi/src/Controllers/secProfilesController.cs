@@ -1268,9 +1268,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     params Object[] extraParams)
         {
             //parche para poder pasar filtros con el caracter + en el q libre del grid
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if (this.Request != null)
                 if(!string.IsNullOrEmpty(this.Request.Query["q"].ToString()))
-                    filter += System.Web.HttpUtility.UrlDecode(this.Request.Query["q"].ToString());
+                    filter += this.Request.Query["q"].ToString();
 
 
             //-------------------------------------------------------------------------
@@ -1281,9 +1282,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                  contextRequest = new SOLLAVO.Core.My.ContextRequest();
                 contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
             }
-            // The whole filter goes through UrlDecode here, including the part just appended from
-            // q.
-            var items = SOLLAVO.Core.Security.BR.secProfilesBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            // The combined filter goes to the business layer.
+            var items = SOLLAVO.Core.Security.BR.secProfilesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 
             SOLLAVO.Core.Security.Api.Models.secProfiles.secProfileModel model = null;
             List<SOLLAVO.Core.Security.Api.Models.secProfiles.secProfileModel> list = new List<Models.secProfiles.secProfileModel>();

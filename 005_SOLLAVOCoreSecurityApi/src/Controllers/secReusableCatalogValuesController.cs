@@ -1056,16 +1056,17 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		[Microsoft.AspNetCore.Mvc.ApiExplorerSettings(IgnoreApi = true)]
 		protected override UIModel<secReusableCatalogValueModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
 		{
+			filter = HttpUtility.UrlDecode(filter);
 			if (Request != null)
 				if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-					filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+					filter += Request.Query["q"].ToString();
 
 			if (contextRequest == null)
 			{
 				contextRequest = new ContextRequest();
 				contextRequest.CurrentContext = Context.CurrentContext;
 			}
-			var bos = secReusableCatalogValuesBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+			var bos = secReusableCatalogValuesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 			secReusableCatalogValueModel aux = null;
 			var models = new List<secReusableCatalogValueModel>();
 			foreach (var bo in bos)

@@ -480,15 +480,17 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<Models.secReusableCatalogs.secReusableCatalogModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
-            // The decoded q query value, when present, is appended directly to the filter text.
-            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
+            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
             if (contextRequest == null)
             {
                 // With no context given, a new one is built from the current context.
                 contextRequest = new ContextRequest();
                 contextRequest.CurrentContext = Context.CurrentContext;
             }
-            var dbList = Core.Security.BR.secReusableCatalogsBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            var dbList = Core.Security.BR.secReusableCatalogsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             Models.secReusableCatalogs.secReusableCatalogModel item = null;
             List<Models.secReusableCatalogs.secReusableCatalogModel> list = new List<Models.secReusableCatalogs.secReusableCatalogModel>();
 

@@ -830,11 +830,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override UIModel<secRoleModulePermissionModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
 
-            // The value of the "q" query parameter is URL-decoded here and appended straight onto
-            // the filter with no separator. The whole filter is URL-decoded again in the business
-            // call below, so "q" is decoded twice, and a literal "%" or "+" left after the first
-            // pass is altered by the second.
-            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))  filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = System.Web.HttpUtility.UrlDecode(filter);
+            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))  filter += Request.Query["q"].ToString();
 
             // A missing context is built from the current global context, not from
             // GetContextRequest as the other paths do.
@@ -844,7 +843,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
             }
 
-            List<SOLLAVO.Core.Security.BusinessObjects.secRoleModulePermission> responseElement = SOLLAVO.Core.Security.BR.secRoleModulePermissionsBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            List<SOLLAVO.Core.Security.BusinessObjects.secRoleModulePermission> responseElement = SOLLAVO.Core.Security.BR.secRoleModulePermissionsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             SOLLAVO.Core.Security.Api.Models.secRoleModulePermissions.secRoleModulePermissionModel model = null;
             List<SOLLAVO.Core.Security.Api.Models.secRoleModulePermissions.secRoleModulePermissionModel> returnData = new List<SOLLAVO.Core.Security.Api.Models.secRoleModulePermissions.secRoleModulePermissionModel>();
             foreach (SOLLAVO.Core.Security.BusinessObjects.secRoleModulePermission item in responseElement)

@@ -494,14 +494,15 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override SOLLAVO.Core.Api.Models.UIModel<SOLLAVO.Core.Security.Api.Models.secSettingValues.secSettingValueModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
-            // A non-empty "q" query parameter is URL-decoded and appended to filter with no
-            // separator, and the combined filter is decoded again on the next line.
-            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
+            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
             // With no context, a new one is made from the current context instead of calling
             // GetContextRequest.
             if (contextRequest == null) { contextRequest = new ContextRequest(); contextRequest.CurrentContext = Context.CurrentContext; }
 
-            System.Collections.Generic.List<SOLLAVO.Core.Security.BusinessObjects.secSettingValue> businessObjects = SOLLAVO.Core.Security.BR.secSettingValuesBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            System.Collections.Generic.List<SOLLAVO.Core.Security.BusinessObjects.secSettingValue> businessObjects = SOLLAVO.Core.Security.BR.secSettingValuesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             SOLLAVO.Core.Security.Api.Models.secSettingValues.secSettingValueModel model = null;
             System.Collections.Generic.List<SOLLAVO.Core.Security.Api.Models.secSettingValues.secSettingValueModel> items = new System.Collections.Generic.List<SOLLAVO.Core.Security.Api.Models.secSettingValues.secSettingValueModel>();
             SOLLAVO.Core.Api.Models.UIModel<SOLLAVO.Core.Security.Api.Models.secSettingValues.secSettingValueModel> uiModelContext;

@@ -394,12 +394,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		[ApiExplorerSettings(IgnoreApi = true)]
 		protected override UIModel<Models.secSyncIntegrators.secSyncIntegratorModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
 		{
-			// The "q" query value is appended straight onto filter with no separator. For example,
-			// filter "A" and q "B" give "AB". The q part is decoded here, and the whole filter is
-			// decoded again at the GetBy call.
+			// The caller's filter is URL-decoded, then the "q" query value is appended directly
+			// to it with no separator.
+			filter = HttpUtility.UrlDecode(filter);
 			if(Request != null)
 				if(!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-					filter = filter + HttpUtility.UrlDecode(Request.Query["q"].ToString());
+					filter = filter + Request.Query["q"].ToString();
 					
 			// A missing context is built from the current ambient context, not from
 			// GetContextRequest as the other paths do.
@@ -408,7 +408,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				contextRequest.CurrentContext = Context.CurrentContext;
 			}
 
-			var source = SOLLAVO.Core.Security.BR.secSyncIntegratorsBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+			var source = SOLLAVO.Core.Security.BR.secSyncIntegratorsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 			Models.secSyncIntegrators.secSyncIntegratorModel model = null;
 			var models = new List<Models.secSyncIntegrators.secSyncIntegratorModel>();
 			foreach(var item in source) {

@@ -535,11 +535,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secSyncMatchDefPropModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, SOLLAVO.Core.My.ContextRequest contextRequest, params object[] extraParams)
         {
-            // A non-empty "q" query value is URL-decoded and appended directly to the filter with
-            // no separator; the combined filter is then decoded again below.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
             if (this.Request != null)
                 if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString()))
-                    filter += HttpUtility.UrlDecode(this.Request.Query["q"].ToString());
+                    filter += this.Request.Query["q"].ToString();
 
             // Only a null context is replaced here, and the replacement gets just CurrentContext,
             // with no company or user filled in.
@@ -549,7 +550,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = Core.My.Context.CurrentContext;
             }
 
-            List<SOLLAVO.Core.Security.BusinessObjects.secSyncMatchDefProp> items = SOLLAVO.Core.Security.BR.secSyncMatchDefPropsBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            List<SOLLAVO.Core.Security.BusinessObjects.secSyncMatchDefProp> items = SOLLAVO.Core.Security.BR.secSyncMatchDefPropsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             SOLLAVO.Core.Security.Api.Models.secSyncMatchDefProps.secSyncMatchDefPropModel itemModel = null;
             List<SOLLAVO.Core.Security.Api.Models.secSyncMatchDefProps.secSyncMatchDefPropModel> itemsModel = new List<SOLLAVO.Core.Security.Api.Models.secSyncMatchDefProps.secSyncMatchDefPropModel>();
             foreach (var item in items)

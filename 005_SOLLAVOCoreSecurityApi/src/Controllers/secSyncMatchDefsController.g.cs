@@ -410,9 +410,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override SOLLAVO.Core.Api.Models.UIModel<secSyncMatchDefModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, SOLLAVO.Core.My.ContextRequest contextRequest, params object[] extraParams)
         {
+            filter = System.Web.HttpUtility.UrlDecode(filter);
             if (Request != null)
                 if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                    filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                    filter += Request.Query["q"].ToString();
 
             if (contextRequest == null)
             {
@@ -420,7 +421,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
             }
 
-            List<SOLLAVO.Core.Security.BusinessObjects.secSyncMatchDef> rBusinessObjects = SOLLAVO.Core.Security.BR.secSyncMatchDefsBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            List<SOLLAVO.Core.Security.BusinessObjects.secSyncMatchDef> rBusinessObjects = SOLLAVO.Core.Security.BR.secSyncMatchDefsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             secSyncMatchDefModel rViewModel = null;
             List<secSyncMatchDefModel> rViewModelResults = new List<secSyncMatchDefModel>();
 

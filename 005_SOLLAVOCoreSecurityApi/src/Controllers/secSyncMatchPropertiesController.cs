@@ -677,16 +677,17 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		[ApiExplorerSettings(IgnoreApi = true)]
 		protected override UIModel<Models.secSyncMatchProperties.secSyncMatchPropertyModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
 		{
+			filter = System.Web.HttpUtility.UrlDecode(filter);
 			if (Request != null)
 				if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-					filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+					filter += Request.Query["q"].ToString();
 
 			if (contextRequest == null)
 			{
 				contextRequest = new ContextRequest();
 				contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
 			}
-			List<secSyncMatchProperty> lst = secSyncMatchPropertiesBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+			List<secSyncMatchProperty> lst = secSyncMatchPropertiesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 
 			Models.secSyncMatchProperties.secSyncMatchPropertyModel md = null;
 			List<Models.secSyncMatchProperties.secSyncMatchPropertyModel> mds = new List<Models.secSyncMatchProperties.secSyncMatchPropertyModel>();

@@ -415,18 +415,18 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
 
         [ApiExplorerSettings(IgnoreApi = true)]
 		protected override UIModel<secTagModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest = null, params object[] extraParams) {
-            // Text from the "q" query parameter is URL-decoded and appended directly to the
-            // filter, with no separator added.
-            if (Request != null && !string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
+            if (Request != null && !string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
 
             if (contextRequest == null) {
                 contextRequest = new ContextRequest();
                 contextRequest.CurrentContext = Context.CurrentContext;
             }
 
-            // The filter is URL-decoded a second time here, so text that was encoded twice ends up
-            // fully decoded.
-            List<secTag> secTags = secTagsBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            // The combined filter goes to the business layer.
+            List<secTag> secTags = secTagsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             secTagModel secTagModel = null;
             List<secTagModel> secTagModels = new List<secTagModel>();
 

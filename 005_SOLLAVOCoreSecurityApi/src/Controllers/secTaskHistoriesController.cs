@@ -607,10 +607,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		[ApiExplorerSettings(IgnoreApi = true)]
 		protected override SOLLAVO.Core.Api.Models.UIModel<SOLLAVO.Core.Security.Api.Models.secTaskHistories.secTaskHistoryModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
 		{
-            // The "q" query value is appended straight onto the filter with no separator.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
             if (Request != null)
 				if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-					filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+					filter += Request.Query["q"].ToString();
 
 			// A missing context is replaced by one that has only CurrentContext set. This differs
 			// from GetByJson, which calls GetContextRequest.
@@ -620,8 +622,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
 			}
 
-			// The filter is URL-decoded again here, so the "q" part added above is decoded twice.
-			List<SOLLAVO.Core.Security.BusinessObjects.secTaskHistory> entities = SOLLAVO.Core.Security.BR.secTaskHistoriesBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, this.GetUseMode(), contextRequest, extraParams);
+			// The combined filter goes to the business layer.
+			List<SOLLAVO.Core.Security.BusinessObjects.secTaskHistory> entities = SOLLAVO.Core.Security.BR.secTaskHistoriesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, this.GetUseMode(), contextRequest, extraParams);
 			SOLLAVO.Core.Security.Api.Models.secTaskHistories.secTaskHistoryModel model = null;
 			List<SOLLAVO.Core.Security.Api.Models.secTaskHistories.secTaskHistoryModel> models = new List<SOLLAVO.Core.Security.Api.Models.secTaskHistories.secTaskHistoryModel>();
 			foreach (var entity in entities)

@@ -547,11 +547,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secTaskModel> GetByForShow(string filter, Nullable<int> pageSize, Nullable<int> page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
-            // A non-empty "q" query value is URL-decoded and appended to filter with no separator.
-            // The combined filter is then URL-decoded again in the GetBy call below, so a "q"
-            // value is decoded twice.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
             if (this.Request != null)
-                if (!String.IsNullOrEmpty(this.Request.Query["q"].ToString())) filter += HttpUtility.UrlDecode(this.Request.Query["q"].ToString());
+                if (!String.IsNullOrEmpty(this.Request.Query["q"].ToString())) filter += this.Request.Query["q"].ToString();
 
             // When no context is given, a bare one is built from Context.CurrentContext instead of
             // GetContextRequest, so company and user may not be set.
@@ -561,7 +561,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = Context.CurrentContext;
             }
 
-            List<SOLLAVO.Core.Security.BusinessObjects.secTask> list = SOLLAVO.Core.Security.BR.secTasksBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            List<SOLLAVO.Core.Security.BusinessObjects.secTask> list = SOLLAVO.Core.Security.BR.secTasksBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 
             secTaskModel model = null;
             List<secTaskModel> models = new List<secTaskModel>();

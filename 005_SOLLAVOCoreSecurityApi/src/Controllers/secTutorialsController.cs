@@ -507,11 +507,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		[Microsoft.AspNetCore.Mvc.ApiExplorerSettings(IgnoreApi = true)]
 		protected override SOLLAVO.Core.Api.Models.UIModel<SOLLAVO.Core.Security.Api.Models.secTutorials.secTutorialModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, SOLLAVO.Core.My.ContextRequest contextRequest, params object[] extraParams)
         {
-			// A "q" query value is URL-decoded and appended to the filter with no separator; the
-			// combined filter is decoded again before the query.
+			// The caller's filter is URL-decoded, then the "q" query value is appended directly
+			// to it with no separator.
+			filter = HttpUtility.UrlDecode(filter);
 			if (this.Request != null)
 				if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString()))
-					filter += HttpUtility.UrlDecode(this.Request.Query["q"].ToString());
+					filter += this.Request.Query["q"].ToString();
 
 			// A missing context is built from the current ambient context, not from
 			// GetContextRequest as elsewhere.
@@ -521,7 +522,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
 			}
 			
-			List<SOLLAVO.Core.Security.BusinessObjects.secTutorial> boItems = SOLLAVO.Core.Security.BR.secTutorialsBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+			List<SOLLAVO.Core.Security.BusinessObjects.secTutorial> boItems = SOLLAVO.Core.Security.BR.secTutorialsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 			SOLLAVO.Core.Security.Api.Models.secTutorials.secTutorialModel model = null;
 			List<SOLLAVO.Core.Security.Api.Models.secTutorials.secTutorialModel> models = new List<SOLLAVO.Core.Security.Api.Models.secTutorials.secTutorialModel>();
 			foreach (SOLLAVO.Core.Security.BusinessObjects.secTutorial item in boItems)

@@ -1738,9 +1738,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secUserCompanyModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
+            filter = HttpUtility.UrlDecode(filter);
             if (this.Request != null)
                 if (!String.IsNullOrEmpty(this.Request.Query["q"].ToString()))
-                    filter = filter + HttpUtility.UrlDecode(this.Request.Query["q"].ToString());
+                    filter = filter + this.Request.Query["q"].ToString();
 
             if (contextRequest is null)
             {
@@ -1748,7 +1749,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = My.Context.CurrentContext;
             }
 
-            var response = secUserCompaniesBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, this.GetUseMode(), contextRequest, extraParams);
+            var response = secUserCompaniesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, this.GetUseMode(), contextRequest, extraParams);
 
             secUserCompanyModel model = null;
             List<secUserCompanyModel> myModels = new List<secUserCompanyModel>();

@@ -1005,12 +1005,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secWFActivityModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, SOLLAVO.Core.My.ContextRequest contextRequest, params object[] extraParams)
         {
-            // The raw "q" query value is appended straight to the end of the filter, with no
-            // separator. The whole filter is URL-decoded again in the GetBy call below, so the "q"
-            // part is decoded twice.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
             if (Request != null)
                 if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                    filter += HttpUtility.UrlDecode ( Request.Query["q"].ToString() );
+                    filter += Request.Query["q"].ToString();
             // A missing context is replaced by one that carries only the current context and
             // nothing else.
             if (contextRequest == null)
@@ -1018,7 +1018,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                 contextRequest = new SOLLAVO.Core.My.ContextRequest();
                 contextRequest.CurrentContext = Context.CurrentContext;
             }
-            var entities = SOLLAVO.Core.Security.BR.secWFActivitiesBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            var entities = SOLLAVO.Core.Security.BR.secWFActivitiesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             secWFActivityModel model = null;
             List<secWFActivityModel> models = new List<secWFActivityModel>();
             foreach (var entity in entities)

@@ -527,9 +527,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		[ApiExplorerSettings(IgnoreApi = true)] 
 		protected override UIModel<SOLLAVOCoreSecurityApi.Models.secWFActivityUserLogs.secWFActivityUserLogModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, SOLLAVO.Core.My.ContextRequest contextRequest, params object[] extraParams)
         {
-			// A non-empty "q" query value is URL-decoded and appended directly to filter without a
-			// separator, and the combined filter is decoded again before the query.
-			if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+			// The caller's filter is URL-decoded, then the "q" query value is appended directly
+			// to it with no separator.
+			filter = System.Web.HttpUtility.UrlDecode(filter);
+			if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
             // A missing context is replaced by a fresh one bound only to the current ambient
             // context, with no company or user copied in.
             if (contextRequest == null)
@@ -537,7 +538,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest = new ContextRequest();
                 contextRequest.CurrentContext = My.Context.CurrentContext;
             }
-			List<SOLLAVOCoreSecurityBO.secWFActivityUserLog> secWFActivityUserLogs = SOLLAVOCoreSecurityBR.secWFActivityUserLogsBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+			List<SOLLAVOCoreSecurityBO.secWFActivityUserLog> secWFActivityUserLogs = SOLLAVOCoreSecurityBR.secWFActivityUserLogsBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 			SOLLAVOCoreSecurityApi.Models.secWFActivityUserLogs.secWFActivityUserLogModel model = null;
 			List<SOLLAVOCoreSecurityApi.Models.secWFActivityUserLogs.secWFActivityUserLogModel> models = new List<SOLLAVOCoreSecurityApi.Models.secWFActivityUserLogs.secWFActivityUserLogModel>();
 			foreach (SOLLAVOCoreSecurityBO.secWFActivityUserLog item in secWFActivityUserLogs)

@@ -930,9 +930,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secWFActivityUserModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
-            // Text from the "q" query parameter is URL-decoded and appended directly to the
-            // filter, with no separator added.
-            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
+            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
 
             // Without a context, only the current context is set. Company and user are not filled
             // in here.
@@ -942,9 +943,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = Core.My.Context.CurrentContext;
             }
 
-            // The whole filter, including the appended "q" text, is URL-decoded again before
-            // querying.
-            List<secWFActivityUser> items = secWFActivityUsersBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            // The combined filter goes to the business layer.
+            List<secWFActivityUser> items = secWFActivityUsersBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             secWFActivityUserModel model = null;
             List<secWFActivityUserModel> colModel = new List<secWFActivityUserModel>();
 

@@ -607,9 +607,10 @@ hidden = allProperties;
 		ContextRequest contextRequest,
 		params object[] extraParams)
 		{
-			// A "q" query value is appended to the filter as given, with no separator, and the
-			// whole filter is URL-decoded again before the query.
-			if (Request != null) if (Request.Query["q"].ToString() != "") filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+			// The caller's filter is URL-decoded, then the "q" query value is appended directly
+			// to it with no separator.
+			filter = HttpUtility.UrlDecode(filter);
+			if (Request != null) if (Request.Query["q"].ToString() != "") filter += Request.Query["q"].ToString();
 			
 			// Without a context, one is built from the current ambient context rather than from
 			// GetContextRequest as the key lookups do.
@@ -620,7 +621,7 @@ hidden = allProperties;
             }
 
 			List<bo.secWFConnector> businessObjects = p.Instance.GetBy(
-						HttpUtility.UrlDecode(filter),
+						filter,
 						pageSize,
 						page,
 						orderBy,

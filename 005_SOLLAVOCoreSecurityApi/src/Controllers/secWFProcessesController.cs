@@ -528,11 +528,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		[ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secWFProcessModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
-            // A non-empty "q" query value is URL-decoded and appended directly to filter, with no
-            // separator. The combined filter is URL-decoded once more when it is passed to GetBy.
+            // The caller's filter is URL-decoded, then the "q" query value is appended directly
+            // to it with no separator.
+            filter = HttpUtility.UrlDecode(filter);
             if (Request != null)
                 if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                    filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                    filter += Request.Query["q"].ToString();
 
             // Without a caller context, a new one bound to the current context is created, with no
             // company or user copied in.
@@ -541,7 +542,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest = new ContextRequest();
                 contextRequest.CurrentContext = Context.CurrentContext;
             }
-            List<secWFProcess> lstBusinessObject = Core.Security.BR.secWFProcessesBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+            List<secWFProcess> lstBusinessObject = Core.Security.BR.secWFProcessesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             secWFProcessModel model = null;
 
             List<secWFProcessModel> lstModels = new List<secWFProcessModel>();
