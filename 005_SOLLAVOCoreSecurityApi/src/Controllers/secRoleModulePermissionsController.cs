@@ -901,8 +901,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             if (!cancel && item == null)
             {
-                // All three parts of the key passed to the business GetByKey come from the same
-                // id, so id0, id1 and id2 always hold the same Guid. When dec is true the id must
+                // The three parts of the key passed to the business GetByKey are read from the same
+                // id, each by its own name (module, role, permission). When dec is true the id must
                 // already be a plain Guid string. Otherwise its dashes become slashes and
                 // Utils.GetPropertyKey resolves it first. Either way, new Guid throws
                 // FormatException on text it cannot parse, and that exception is not caught here.
@@ -910,18 +910,18 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 if (dec)
                     id0 = new Guid(id);
                 else
-                    id0 = new Guid(Utils.GetPropertyKey(val, null));
+                    id0 = new Guid(Utils.GetPropertyKey(val, "GuidModule"));
                 Guid id1 = Guid.Empty;
                 if (dec)
                     id1 = new Guid(id);
                 else
-                    id1 = new Guid(Utils.GetPropertyKey(val, null));
+                    id1 = new Guid(Utils.GetPropertyKey(val, "GuidRole"));
 
                 Guid id2 = Guid.Empty;
                 if (dec)
                     id2 = new Guid(id);
                 else
-                    id2 = new Guid(Utils.GetPropertyKey(val, null));
+                    id2 = new Guid(Utils.GetPropertyKey(val, "GuidPermission"));
 
                 model = new SOLLAVO.Core.Security.Api.Models.secRoleModulePermissions.secRoleModulePermissionModel();
                 if (contextRequest == null)
