@@ -3,6 +3,7 @@ using Microsoft.AspNetCore.Mvc;
 using SOLLAVO.Core.Entities;
 using SOLLAVO.Core.Security.Api.Controllers;
 using SOLLAVO.Core.Security.Api.Models.secAppTemplates;
+using SOLLAVO.Core.Security.Api.Models.secModComOptions;
 using SOLLAVO.Core.Security.Api.Models.secRoles;
 using Xunit;
 
@@ -46,6 +47,24 @@ namespace SOLLAVO.Core.Security.Api.Tests
 
             Assert.Equal(new[] { "error", "rolename-already-exists" }, new[] { second.status, second.reason });
             Assert.Equal(1, SOLLAVO.Core.Security.BR.secRolesBR.Instance.GetCount(p => p.RoleName == name));
+        }
+
+        /// <summary>GET Get with a "q" search value holding a plus sign: the framework has
+        /// decoded q already, so the plus reaches the query as written and the row is found.</summary>
+        [Fact]
+        public void Get_WithQHoldingAPlus_FindsTheRow()
+        {
+            string value = "a+b " + System.Guid.NewGuid().ToString("N");
+            var created = (ApiWrapperResponse)((JsonResult)NewController<secModComOptionsController>()
+                .Create(new ApiWrapperCreate<secModComOptionModel>() { Item = new secModComOptionModel() { ValueString = value } })).Value;
+            Assert.Equal("success", created.status);
+
+            var controller = NewController<secModComOptionsController>();
+            controller.HttpContext.Request.QueryString = new Microsoft.AspNetCore.Http.QueryString("?q=" + System.Uri.EscapeDataString("ValueString = \"" + value + "\""));
+            var answer = (ApiWrapperResponse)((JsonResult)controller.Get(null, 10, 1, null, null)).Value;
+
+            var item = Assert.Single(Assert.IsType<List<secModComOptionModel>>(answer.data));
+            Assert.Equal(value, item.ValueString);
         }
     }
 }
