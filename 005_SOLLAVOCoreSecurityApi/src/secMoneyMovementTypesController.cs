@@ -197,7 +197,7 @@ namespace SOLLAVO.Core.Security.Api
                 }
                 
 		        // Only REST callers get exceptions turned into a JSON error object carrying the
-		        // full exception text. Other callers see the exception propagate.
+		        // generic error message. Other callers see the exception propagate.
 		        if (!IsRESTRequest)
 		        {
 		            return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -210,7 +210,7 @@ namespace SOLLAVO.Core.Security.Api
 		            }
 		            catch (Exception ex)
 		            {
-		                return Json(new { type = "error", code = "exception", msg = ex.ToString() });
+		                return Json(new { type = "error", code = "exception", msg = "An error occurred while processing the request." });
                     }
 
 
@@ -266,7 +266,7 @@ namespace SOLLAVO.Core.Security.Api
                 try
                 {
                     // All items are deleted in a single business-rule call. REST callers get a
-                    // wrapped response, while others get plain "ok" or the exception text as JSON.
+                    // wrapped response, while others get plain "ok" or a generic error message as JSON.
                     SOLLAVO.Core.Security.BR.secMoneyMovementTypesBR.Instance.Delete(bos, contextRequest);
                     if (IsRESTRequest)
                     {
@@ -281,11 +281,11 @@ namespace SOLLAVO.Core.Security.Api
                 {
                     if (IsRESTRequest)
                     {
-                        return ResolveApiResponse("error", "exception", ex.ToString());
+                        return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
                     }
                     else
                     {
-                        return Json(ex.ToString());
+                        return Json("An error occurred while processing the request.");
                     }                    
                 }
             }
@@ -341,11 +341,11 @@ namespace SOLLAVO.Core.Security.Api
                 {
                     if (IsRESTRequest)
                     {
-                        return ResolveApiResponse("error", "exception", ex.ToString());
+                        return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
                     }
                     else
                     {
-                        return Json(ex.ToString());
+                        return Json("An error occurred while processing the request.");
                     }                    
                 }
             }
@@ -631,11 +631,12 @@ namespace SOLLAVO.Core.Security.Api
             [ApiExplorerSettings(IgnoreApi = true)]
             protected override UIModel<secMoneyMovementTypeModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
             {
-                // The decoded "q" query value is appended directly to any filter passed in, with
-                // no separator. A null filter concatenates as empty.
+                // The caller's filter is URL-decoded, then the "q" query value is appended directly
+                // to it with no separator.
+                filter = HttpUtility.UrlDecode(filter);
                 if(Request != null)
                     if(!string.IsNullOrEmpty(Request.Query["q"]))
-                    filter += HttpUtility.UrlDecode(Request.Query["q"]);
+                    filter += Request.Query["q"];
                 
                 // A missing context is replaced by a new one bound only to the current ambient
                 // context. Unlike GetByJson, it does not call GetContextRequest.
@@ -646,9 +647,8 @@ namespace SOLLAVO.Core.Security.Api
                 
                 
                     
-                // The combined filter is URL-decoded again here. A "q" value that was encoded
-                // twice ends up fully decoded.
-                var bos = SOLLAVO.Core.Security.BR.secMoneyMovementTypesBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
+                // The combined filter goes to the business layer.
+                var bos = SOLLAVO.Core.Security.BR.secMoneyMovementTypesBR.Instance.GetBy(filter, pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 				secMoneyMovementTypeModel model = null;
                 List<secMoneyMovementTypeModel> models = new List<secMoneyMovementTypeModel>();
                 foreach (SOLLAVO.Core.Security.BusinessObjects.secMoneyMovementType bo in bos)
