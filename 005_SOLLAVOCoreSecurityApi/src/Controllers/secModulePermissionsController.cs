@@ -464,10 +464,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 else
                 {
-                    // The property name passed is null, so both key parts are read by the same
-                    // call with the same arguments. Whatever _Utils.GetPropertyKey returns, it
-                    // must parse as a Guid or the constructor throws.
-                    _guidModule = new Guid(_Utils.GetPropertyKey(strId, null));
+                    // Each key part is read by its own property name. Whatever
+                    // _Utils.GetPropertyKey returns, it must parse as a Guid or the constructor throws.
+                    _guidModule = new Guid(_Utils.GetPropertyKey(strId, "GuidModule"));
                 }
 
                 Guid _guidPermission = Guid.Empty;
@@ -477,7 +476,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 else
                 {
-                    _guidPermission = new Guid(_Utils.GetPropertyKey(strId, null));
+                    _guidPermission = new Guid(_Utils.GetPropertyKey(strId, "GuidPermission"));
                 }
 
                 model = new secModulePermissionModel();
