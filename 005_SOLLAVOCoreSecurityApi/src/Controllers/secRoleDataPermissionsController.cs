@@ -590,7 +590,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     // When dec is false, the Guid is built from whatever GetPropertyKey returns
                     // for the slash form of the id, so that value must parse as a Guid.
-                    primary = new Guid(SOLLAVO.Core.Entities.Utils.GetPropertyKey(routeId, null));
+                    primary = new Guid(SOLLAVO.Core.Entities.Utils.GetPropertyKey(routeId, "GuidRole"));
                 }
                 Guid secondary = Guid.Empty;
                 if (dec)
@@ -599,7 +599,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 else
                 {
-                    secondary = new Guid(SOLLAVO.Core.Entities.Utils.GetPropertyKey(routeId, null));
+                    secondary = new Guid(SOLLAVO.Core.Entities.Utils.GetPropertyKey(routeId, "GuidPermission"));
                 }
                 Guid guidDataColumn = Guid.Empty;
                 if (dec)
@@ -608,7 +608,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 else
                 {
-                    guidDataColumn = new Guid(SOLLAVO.Core.Entities.Utils.GetPropertyKey(routeId, null));
+                    guidDataColumn = new Guid(SOLLAVO.Core.Entities.Utils.GetPropertyKey(routeId, "GuidDataColumn"));
                 }
 
                 model = new SOLLAVO.Core.Security.Api.Models.secRoleDataPermissions.secRoleDataPermissionModel();
