@@ -111,8 +111,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			}
 			catch (Exception ex)
 			{
-				// The error body carries ex.ToString(), including the stack trace.
-				return Json(new { status = "error", type = "exception", message = ex.ToString() });
+				// The error body carries a generic message; exception details are not returned.
+				return Json(new { status = "error", type = "exception", message = "An unexpected error occurred." });
 			}
 		}
         [ApiExplorerSettings(IgnoreApi = true)]
@@ -148,7 +148,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			catch (Exception ex)
 			{
 				if (IsRESTRequest)
-					return ResolveApiResponse("error", "exception", ex.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null);
 				else
 					return Json(ex.ToString());
 			}
@@ -183,7 +183,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			catch (Exception ex)
 			{
 				if (IsRESTRequest)
-					return ResolveApiResponse("error", "exception", ex.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null);
 				else
 					return Json(ex.ToString());
 			}

@@ -146,13 +146,13 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
 
                 // Exceptions are turned into a JSON error only for REST requests. Other requests
-                // let them propagate to the caller. The full exception text, including the stack
-                // trace, is placed in msg.
+                // let them propagate to the caller. A generic message is placed in msg; exception
+                // details are not returned.
                 return Json(new
                 {
                     status = "error",
                     error = "exception",
-                    msg = exc.ToString()
+                    msg = "An unexpected error occurred."
                 });
             }
         }
@@ -205,7 +205,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception exc)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", exc.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null);
                 else
                     return Json(exc.ToString());
             }
@@ -255,7 +255,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception exc)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", exc.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null);
                 else
                     return Json(exc.ToString());
             }

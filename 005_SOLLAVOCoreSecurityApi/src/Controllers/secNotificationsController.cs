@@ -157,7 +157,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				if (IsRESTRequest)
 				{
-					return ResolveApiResponse("error", "exception", ex.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				}
 				return Json(ex.ToString());
 			}
@@ -197,7 +197,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				if (IsRESTRequest)
 				{
-					return ResolveApiResponse("error", "exception", ex.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				}
 				return Json(ex.ToString());
 			}

@@ -92,8 +92,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             // The context is replaced when any of the request, its Company or its User is missing.
             if (contextRequest == null || contextRequest.Company == null || contextRequest.User == null)
                 contextRequest = GetContextRequest();
-            // For REST requests, exceptions are turned into a JSON error body that carries the
-            // full exception text. Other requests let the exception propagate.
+            // For REST requests, exceptions are turned into a JSON error body that carries a
+            // generic message. Other requests let the exception propagate.
             if (!this.IsRESTRequest)
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
             else
@@ -104,7 +104,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception ex)
                 {
-                    return Json(new { Status = "error", ErrorCode = "exception", Message = ex.ToString() });
+                    return Json(new { Status = "error", ErrorCode = "exception", Message = "An unexpected error occurred." });
                 }
             }
         }
@@ -143,7 +143,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
                 if (this.IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null);
                 else
                     return Json(ex.ToString());
             }
@@ -186,7 +186,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 // Non-REST callers get the exception text serialized as JSON. Success is reported
                 // as plain "ok".
                 if (this.IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null);
                 else
                     return Json(ex.ToString());
             }

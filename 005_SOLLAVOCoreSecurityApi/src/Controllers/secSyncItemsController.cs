@@ -118,7 +118,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     status = "error",
                     reason = "exception",
-                    message = ex.ToString()
+                    message = "An unexpected error occurred."
                 });
             }
         }
@@ -157,7 +157,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null);
                 else
                     return Json(ex.ToString());
             }
@@ -195,7 +195,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null);
                 else
                     return Json(ex.ToString());
             }

@@ -127,7 +127,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				catch (Exception Ex)
 				{
-					return base.Json(new { responseType = "error", errorMessage = "exception", message = Ex.ToString() });
+					return base.Json(new { responseType = "error", errorMessage = "exception", message = "An unexpected error occurred." });
 				}
 			}
 			
@@ -171,7 +171,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
                 if (base.IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", Ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null);
                 }
                 else
                 {
@@ -217,7 +217,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
                 if (base.IsRESTRequest)
                 {
-                    return ResolveApiResponse("error", "exception", Ex.ToString(), null);
+                    return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null);
                 }
                 else
                 {

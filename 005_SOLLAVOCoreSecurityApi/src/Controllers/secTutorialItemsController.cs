@@ -187,7 +187,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 // REST callers get the standard error envelope. Other callers get the exception
                 // text serialized as JSON, while success returns plain "ok".
                 if (IsRESTRequest)
-                    return ResolveApiResponse<string, object, string, object>("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse<string, object, string, object>("error", "exception", "An unexpected error occurred.", null);
                 else
                     return Json(ex.ToString());
             }
@@ -225,7 +225,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             catch (Exception ex)
             {
                 if (IsRESTRequest)
-                    return ResolveApiResponse<string, object, string, object>("error", "exception", ex.ToString(), null);
+                    return ResolveApiResponse<string, object, string, object>("error", "exception", "An unexpected error occurred.", null);
                 else
                     return Json(ex.ToString());
             }

@@ -187,7 +187,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     // REST callers get an error envelope; other callers get the exception text as
                     // JSON, while success returns the plain text "ok".
-                    return ResolveApiResponse("error", "exception", ex.ToString());
+                    return ResolveApiResponse("error", "exception", "The records could not be deleted.");
                 }
                 return Json(ex.ToString());
             }
@@ -236,7 +236,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     if (IsRESTRequest)
                     {
-                        return ResolveApiResponse("error", "exception", ex.ToString());
+                        return ResolveApiResponse("error", "exception", "The records could not be updated.");
                     }
                     return Json(ex.ToString());
                 }

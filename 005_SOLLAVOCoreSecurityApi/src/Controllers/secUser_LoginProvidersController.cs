@@ -120,7 +120,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			}
 
 			// Outside REST calls, exceptions propagate to the caller. REST calls turn them into a
-			// JSON error object that contains the full exception text.
+			// JSON error object that contains a generic message.
 			if (!IsRESTRequest)
 			{
 				return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -131,7 +131,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			}
 			catch (Exception ex)
 			{
-				return Json(new { result = "error", type = "exception", value = ex.ToString() });
+				return Json(new { result = "error", type = "exception", value = "An unexpected error occurred." });
 			}
 
 
@@ -186,7 +186,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				if (IsRESTRequest)
 				{
-					return ResolveApiResponse("error", "exception", ex.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null);
 				}
 
 				return Json(ex.ToString());
@@ -236,7 +236,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				if (IsRESTRequest)
 				{
-					return ResolveApiResponse("error", "exception", ex.ToString(), null);
+					return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null);
 				}
 
 				return Json(ex.ToString());

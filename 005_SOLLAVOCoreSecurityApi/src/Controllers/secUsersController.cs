@@ -157,7 +157,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			}
 
 			// MVC calls let exceptions propagate; REST calls get them back as a JSON error body
-			// with the full exception text.
+			// with a generic message.
 			if (!IsRESTRequest)
 			{
 				return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
@@ -174,7 +174,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					{
 						Status = "error",
 						ErrorCode = "exception",
-						Data = ex.ToString()
+						Data = "An unexpected error occurred."
 					};
 					return Json(response);
 				}
@@ -229,7 +229,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				if (IsRESTRequest)
 				{
-					return ResolveApiResponse("error", "exception", ex.ToString());
+					return ResolveApiResponse("error", "exception", "An unexpected error occurred.");
 				}
 				return Json(ex.ToString());
 			}
@@ -276,7 +276,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				if (IsRESTRequest)
 				{
-					return ResolveApiResponse("error", "exception", ex.ToString());
+					return ResolveApiResponse("error", "exception", "An unexpected error occurred.");
 				}
 				return Json(ex.ToString());
 			}
