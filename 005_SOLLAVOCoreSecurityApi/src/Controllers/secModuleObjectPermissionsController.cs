@@ -359,11 +359,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		{
             #region DataSource query string Appending  
 
-            // A "q" query parameter is URL-decoded and appended to any filter passed in, with no
+            // A "q" query parameter is appended to any filter passed in, with no
             // separator. Either part may therefore need its own leading operator.
             if (Request != null)
                 if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString()))
-                    filter += HttpUtility.UrlDecode(this.Request.Query["q"].ToString());
+                    filter += this.Request.Query["q"].ToString();
 
             #endregion
             // Without a context, a fresh one is built on the ambient current context rather than
@@ -373,8 +373,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest = new ContextRequest();
                 contextRequest.CurrentContext = My.Context.CurrentContext;
             }
-            // The combined filter is URL-decoded a second time here, so the "q" part is decoded
-            // twice; a literal '%' or '+' in it can change meaning.
+            // The combined filter is URL-decoded once here.
             var _dataSource = secModuleObjectPermissionsBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 			secModuleObjectPermissionModel m = null;
 			List<secModuleObjectPermissionModel> ps = new List<secModuleObjectPermissionModel>();

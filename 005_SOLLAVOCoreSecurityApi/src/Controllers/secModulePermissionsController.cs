@@ -380,10 +380,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secModulePermissionModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, SOLLAVO.Core.My.ContextRequest contextRequest, params object[] extraParams)
         {
-            // The "q" query value is URL-decoded and appended directly to filter with no
-            // separator. Line 361 then URL-decodes the combined filter again, so the "q" part is
-            // decoded twice.
-            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+            // The "q" query value is appended directly to filter with no separator. The combined
+            // filter is URL-decoded once, when it is passed to the BR below.
+            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
             // A null context gets a fresh one that is bound only to the current context. It gets
             // no company or user here.
             if (contextRequest == null)

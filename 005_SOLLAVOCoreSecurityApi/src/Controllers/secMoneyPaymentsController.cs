@@ -518,9 +518,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override UIModel<secMoneyPaymentModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy,
             string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
-            // A non-empty "q" query parameter is URL-decoded and appended to the supplied filter.
-            // The combined filter is then URL-decoded once more before it is passed to the BR.
-            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+            // A non-empty "q" query parameter is appended to the supplied filter. The combined
+            // filter is then URL-decoded once before it is passed to the BR.
+            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
             // A null context gets a new ContextRequest bound to the current ambient context. This
             // is lighter than the GetContextRequest used by the other paths.
             if (contextRequest == null)

@@ -677,7 +677,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		{
 			if (Request != null)
 				if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-					filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+					filter += Request.Query["q"].ToString();
 			
 			if (contextRequest == null)
 			{

@@ -430,7 +430,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         {
             // A "q" query value is appended to the given filter, and the combined filter is
             // URL-decoded before the query.
-            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
 			if (contextRequest == null)
 			{
 				// With no context given, only CurrentContext is set on the new one.

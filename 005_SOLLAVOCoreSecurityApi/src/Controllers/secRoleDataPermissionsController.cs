@@ -501,11 +501,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override UIModel<secRoleDataPermissionModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
 
-            // The decoded "q" query value is appended straight onto filter with no separator, so
+            // The "q" query value is appended straight onto filter with no separator, so
             // the caller's filter and q must join into one valid expression.
             if (Request != null)
                 if (!String.IsNullOrEmpty(Request.Query["q"].ToString()))
-           filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+           filter += Request.Query["q"].ToString();
                                          
             // A missing context is replaced by one holding only the current context. Company and
             // user are not filled in on this path.
@@ -513,8 +513,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 contextRequest.CurrentContext = SOLLAVO.Core.My.Context.CurrentContext;
             }
 
-            // The combined filter is URL-decoded again here, so a value decoded once above, such
-            // as one holding "%25", is decoded a second time.
+            // The combined filter is URL-decoded once here.
             List<SOLLAVO.Core.Security.BusinessObjects.secRoleDataPermission> bos = SOLLAVO.Core.Security.BR.secRoleDataPermissionsBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             SOLLAVO.Core.Security.Api.Models.secRoleDataPermissions.secRoleDataPermissionModel model = null;
             List<SOLLAVO.Core.Security.Api.Models.secRoleDataPermissions.secRoleDataPermissionModel> models = new List<SOLLAVO.Core.Security.Api.Models.secRoleDataPermissions.secRoleDataPermissionModel>();

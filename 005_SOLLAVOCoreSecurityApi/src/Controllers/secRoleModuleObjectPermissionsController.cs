@@ -414,7 +414,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         {
             if (Request != null)
                 if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                    filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                    filter += Request.Query["q"].ToString();
 
             // When no context is passed, a bare context is built from the current context only.
             // The Company and User checks made in GetByJson are not repeated here.

@@ -1420,11 +1420,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
 		[ApiExplorerSettings(IgnoreApi = true)]
 		protected override UIModel<secRoleModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams) {
 
-			// Any "q" query value is URL-decoded and added straight onto the filter text with
+			// Any "q" query value is added straight onto the filter text with
 			// nothing in between, so filter plus q must still form one valid expression.
 			if(this.Request != null)
                 if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString()))
-                    filter += HttpUtility.UrlDecode(this.Request.Query["q"].ToString());
+                    filter += this.Request.Query["q"].ToString();
 
            
 
@@ -1434,8 +1434,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
 				contextRequest.CurrentContext = Context.CurrentContext;
 			}
 
-            // The combined filter is decoded again here, so a "q" value that was encoded twice is
-            // decoded twice in total.
+            // The combined filter is URL-decoded once here.
             List<secRole> objects = secRolesBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, this.GetUseMode(), contextRequest, extraParams);
 
 

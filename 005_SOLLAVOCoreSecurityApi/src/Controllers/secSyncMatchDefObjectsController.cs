@@ -421,7 +421,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		{
 			if(Request!=null)
 				if (!String.IsNullOrEmpty(Request.Query["q"].ToString()))
-					filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+					filter += Request.Query["q"].ToString();
 
             if (contextRequest == null)
             {

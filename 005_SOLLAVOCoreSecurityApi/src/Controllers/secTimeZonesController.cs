@@ -591,11 +591,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		[ApiExplorerSettings(IgnoreApi = true)]
 		protected override UIModel<secTimeZoneModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
 		{
-			// A non-empty "q" query value is URL-decoded and appended to the filter text as is,
+			// A non-empty "q" query value is appended to the filter text as is,
 			// with no separator.
 			if (this.Request != null)
 				if (!String.IsNullOrEmpty(this.Request.Query["q"].ToString()))
-					filter += HttpUtility.UrlDecode(this.Request.Query["q"].ToString());
+					filter += this.Request.Query["q"].ToString();
 
 			// A missing context is built from the current ambient context instead of this
 			// controller's GetContextRequest.
@@ -604,8 +604,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				contextRequest = new ContextRequest();
 				contextRequest.CurrentContext = My.Context.CurrentContext;
 			}
-			// The filter is URL-decoded again here, so text that was already decoded above is
-			// decoded a second time.
+			// The combined filter is URL-decoded once here.
 			var list = SOLLAVO.Core.Security.BR.secTimeZonesBR.Instance.GetBy(HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
 			secTimeZoneModel model = null; var returnList = new List<secTimeZoneModel>();
 			foreach (BusinessObjects.secTimeZone businessObject in list)

@@ -562,11 +562,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secTutorialItemModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
-            // The "q" query value is URL-decoded and appended straight onto the end of filter,
-            // with no separator. The combined string is decoded again when passed to GetBy.
+            // The "q" query value is appended straight onto the end of filter, with no
+            // separator. The combined string is URL-decoded once when passed to GetBy.
             if (Request != null)
                 if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-                    filter += HttpUtility.UrlDecode(Request.Query["q"].ToString());
+                    filter += Request.Query["q"].ToString();
             
             // Without a context, a new one is built from the current ambient context only. This
             // differs from GetByJson, which uses GetContextRequest.

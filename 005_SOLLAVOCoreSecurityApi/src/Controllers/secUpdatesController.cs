@@ -593,15 +593,14 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         {
             // Text from the "q" query parameter is appended straight onto the filter, so both must
             // form one valid filter expression when joined.
-            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+            if (Request != null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
             if (contextRequest == null)
             {
                 contextRequest = new ContextRequest();
                 contextRequest.CurrentContext = Context.CurrentContext;
             }
 
-            // The combined filter is URL-decoded here once more before it reaches the business
-            // layer.
+            // The combined filter is URL-decoded here once before it reaches the business layer.
             var BObjects = SOLLAVO.Core.Security.BR.secUpdatesBR.Instance.GetBy(System.Web.HttpUtility.UrlDecode(filter), pageSize, page, orderBy, orderDir, GetUseMode(), contextRequest, extraParams);
             SOLLAVO.Core.Security.Api.Models.secUpdates.secUpdateModel model1 = null;
             var items = new List<SOLLAVO.Core.Security.Api.Models.secUpdates.secUpdateModel>();

@@ -562,10 +562,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		[ApiExplorerSettings(IgnoreApi = true)]
 		protected override UIModel<SOLLAVO.Core.Security.Api.Models.secUserConfigurations.secUserConfigurationModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, Core.My.ContextRequest contextRequest, params object[] extraParams)
 		{
-			// A "q" query parameter is URL-decoded and appended directly to any filter passed in,
-			// with no separator. For example, a filter "A" with ?q=B gives "AB". The combined
-			// filter is then URL-decoded again before the query runs.
-			if (this.Request != null) if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString())) filter += HttpUtility.UrlDecode(this.Request.Query["q"].ToString());
+			// A "q" query parameter is appended directly to any filter passed in, with no
+			// separator. For example, a filter "A" with ?q=B gives "AB". The combined filter is
+			// then URL-decoded once before the query runs.
+			if (this.Request != null) if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString())) filter += this.Request.Query["q"].ToString();
 			// When the caller supplies no context, a bare one is built from the ambient current
 			// context, without the company or user lookup that GetByJson does.
 			if (contextRequest == null)

@@ -668,7 +668,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secUserPaymentModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
         {
-            if (Request!=null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+            if (Request!=null) if (!string.IsNullOrEmpty(Request.Query["q"].ToString())) filter += Request.Query["q"].ToString();
 
             if (contextRequest == null) {
                 contextRequest = new ContextRequest();

@@ -1724,11 +1724,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override UIModel<secUserModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams)
 		{
-			// A "q" query parameter is URL-decoded and appended to the filter text, and the
-			// combined filter is decoded again before it goes to the BR.
+			// A "q" query parameter is appended to the filter text, and the combined filter is
+			// URL-decoded once before it goes to the BR.
 			if (Request != null)
 				if (!string.IsNullOrEmpty(Request.Query["q"].ToString()))
-					filter += System.Web.HttpUtility.UrlDecode(Request.Query["q"].ToString());
+					filter += Request.Query["q"].ToString();
 
 			// A missing context is replaced by one that only carries the current context, without
 			// company or user.
