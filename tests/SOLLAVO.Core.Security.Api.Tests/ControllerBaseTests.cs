@@ -5,6 +5,11 @@ using SOLLAVO.Core.Security.Api.Controllers;
 using SOLLAVO.Core.Security.Api.Models.secAppTemplates;
 using SOLLAVO.Core.Security.Api.Models.secModComOptions;
 using SOLLAVO.Core.Security.Api.Models.secRoles;
+using SOLLAVO.Core.Api;
+using SOLLAVO.Core.Api.Models;
+using SOLLAVO.Core.Security.Api.Models.secCompanies;
+using SOLLAVO.Core.Security.Api.Models.secMoneyPayments;
+using SOLLAVO.Core.Security.Api.Models.secUserCompanies;
 using Xunit;
 
 namespace SOLLAVO.Core.Security.Api.Tests
@@ -65,6 +70,34 @@ namespace SOLLAVO.Core.Security.Api.Tests
 
             var item = Assert.Single(Assert.IsType<List<secModComOptionModel>>(answer.data));
             Assert.Equal(value, item.ValueString);
+        }
+
+        /// <summary>GET UIModel?contextType=Add of secMoneyPayments: the form shows the fields
+        /// that a new payment needs.</summary>
+        [Fact]
+        public void UIModel_AddForm_ShowsTheEditableFields()
+        {
+            var answer = (ApiWrapperResponse)((JsonResult)NewController<secMoneyPaymentsController>().GetUIModel(UIModelContextTypes.Add)).Value;
+            var form = Assert.IsType<UIModel<secMoneyPaymentModel>>(answer.data);
+
+            Assert.False(form.Properties.Find(p => p.PropertyName == "Name").IsHidden);
+            Assert.False(form.Properties.Find(p => p.PropertyName == "NameKey").IsHidden);
+        }
+
+        /// <summary>A create that names its user by key and by text (the lookup's text, with no
+        /// FksecUser) stores the link to that user.</summary>
+        [Fact]
+        public void Create_WithTheUserByKeyAndText_StoresTheLink()
+        {
+            System.Guid user = System.Guid.NewGuid(), company = SOLLAVO.Core.My.Context.CurrentContext.Company.GuidCompany;
+            var link = new ApiWrapperCreate<secUserCompanyModel>() { Item = new secUserCompanyModel() { GuidUser = user, GuidCompany = company, FksecUserText = "ann@example.org" } };
+            var owned = new ApiWrapperCreate<secCompanyModel>() { Item = new secCompanyModel() { Name = "Owned " + company, GuidUserOwner = user, FksecUserText = "ann@example.org" } };
+
+            Assert.Equal("success", ((ApiWrapperResponse)((JsonResult)NewController<secUserCompaniesController>().Create(link)).Value).status);
+            Assert.Equal("success", ((ApiWrapperResponse)((JsonResult)NewController<secCompaniesController>().Create(owned)).Value).status);
+
+            Assert.Equal(1, SOLLAVO.Core.Security.BR.secUserCompaniesBR.Instance.GetCount(p => p.GuidUser == user && p.GuidCompany == company));
+            Assert.Equal(1, SOLLAVO.Core.Security.BR.secCompaniesBR.Instance.GetCount(p => p.GuidUserOwner == user));
         }
     }
 }
