@@ -157,5 +157,15 @@ namespace SOLLAVO.Core.Security.Api.Tests.Http
             Assert.Equal(HttpStatusCode.Unauthorized, anonymous.Code);
             Assert.Equal("unauthorized", (string)anonymous.Body["reason"]);
         }
+
+        /// <summary>A new coupon posted as the model serializes it (an empty Id, as a new model
+        /// gives) is created.</summary>
+        [Fact]
+        public void Job05_Coupons_NewModelWithItsEmptyId_IsCreated()
+        {
+            string code = "c" + Unique();
+            string key = service.Create(service.SignedIn, "secCoupons", new { Id = "", CouponCode = code });
+            Assert.Equal(code, (string)service.Read("secCoupons", key)["CouponCode"]);
+        }
     }
 }
