@@ -285,17 +285,18 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanyConfigurations
             if (UpdatedDate.HasValue)
                 if (UpdatedDate.HasValue)
                     item.UpdatedDate = UpdatedDate.Value;
-			// Both references are always created, so at least one key of each pair must be
-			// present; when both FksecReusableCatalog and GuidReusableCatalog are null, .Value
-			// throws InvalidOperationException.
+			// Each reference is created only when one key of its pair is present; when both
+			// FksecReusableCatalog and GuidReusableCatalog are null it is left unset.
 			if (GuidReusableCatalog.HasValue && !FksecReusableCatalog.HasValue)
                 FksecReusableCatalog = GuidReusableCatalog;
-            item.secReusableCatalog = new secReusableCatalog() { GuidReusableCatalog = FksecReusableCatalog.Value };
+            if (FksecReusableCatalog.HasValue)
+                item.secReusableCatalog = new secReusableCatalog() { GuidReusableCatalog = FksecReusableCatalog.Value };
 			// An explicit FksecCompany wins over GuidCompany, and filling it here changes the
-			// model itself; without either key the next line throws.
+			// model itself; without either key the reference is left unset.
 			if (GuidCompany.HasValue && !FksecCompany.HasValue)
                 FksecCompany = GuidCompany;
-            item.secCompany = new secCompany() { GuidCompany = FksecCompany.Value };
+            if (FksecCompany.HasValue)
+                item.secCompany = new secCompany() { GuidCompany = FksecCompany.Value };
 
             return item;
         }

@@ -162,18 +162,17 @@ namespace SOLLAVO.Core.Security.Api.Models.secModuleObjectPermissions
 			// An Fk value that is already set wins over the Guid key, so the two can differ in the
 			// returned record. This also writes the value back onto the model.
 			if(GuidBusinessObject != null && FksecBusinessObject == null) FksecBusinessObject = GuidBusinessObject;
-			// If both GuidBusinessObject and FksecBusinessObject are null, this cast throws
-			// InvalidOperationException. A null GuidBusinessObject only skips the scalar copy, not
-			// the linked record.
-			businessObject.secBusinessObject = new secBusinessObject() { GuidBusinessObject = (Guid)FksecBusinessObject};
+			// If both GuidBusinessObject and FksecBusinessObject are null, the linked record is left
+			// unset.
+			if(FksecBusinessObject != null) businessObject.secBusinessObject = new secBusinessObject() { GuidBusinessObject = (Guid)FksecBusinessObject};
 			if(GuidModule != null && FksecModule == null) FksecModule = GuidModule;
-			// Same rule as for the business object: a null GuidModule with no FksecModule makes
-			// this cast throw.
-			businessObject.secModule = new secModule() { GuidModule = (Guid)FksecModule};
+			// Same rule as for the business object: a null GuidModule with no FksecModule leaves
+			// the module unset.
+			if(FksecModule != null) businessObject.secModule = new secModule() { GuidModule = (Guid)FksecModule};
 			if(GuidPermission != null && FksecPermission == null) FksecPermission = GuidPermission;
-			// Same rule again: a null GuidPermission with no FksecPermission makes this cast
-			// throw.
-			businessObject.secPermission = new secPermission() { GuidPermission = (Guid)FksecPermission};
+			// Same rule again: a null GuidPermission with no FksecPermission leaves the permission
+			// unset.
+			if(FksecPermission != null) businessObject.secPermission = new secPermission() { GuidPermission = (Guid)FksecPermission};
 			
 			return businessObject;
 		}

@@ -52,8 +52,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secModulePermissions
         }
 
         /// <summary>
-        /// Unlike secModuleRole, the module and permission references are always built. If neither
-        /// the Fk nor the Guid value is set, the .Value calls throw InvalidOperationException.
+        /// As in secModuleRole, the module and permission references are built only when the Fk
+        /// or the Guid value is set.
         /// </summary>
         public SOLLAVO.Core.Security.BusinessObjects.secModulePermission GetBusinessObject()
         {
@@ -63,9 +63,9 @@ namespace SOLLAVO.Core.Security.Api.Models.secModulePermissions
             // A non-nullable Guid is never null, so this assignment always runs.
             if (this.GuidModulePermission != null) businessObject.GuidModulePermission = this.GuidModulePermission;
             if (this.GuidModule != null && this.FksecModule == null) this.FksecModule = this.GuidModule; 
-            businessObject.secModule = new SOLLAVO.Core.Security.BusinessObjects.secModule{ GuidModule = this.FksecModule.Value };
+            if (this.FksecModule != null) businessObject.secModule = new SOLLAVO.Core.Security.BusinessObjects.secModule{ GuidModule = this.FksecModule.Value };
             if (this.GuidPermission != null && this.FksecPermission == null) this.FksecPermission = this.GuidPermission; 
-            businessObject.secPermission = new SOLLAVO.Core.Security.BusinessObjects.secPermission{ GuidPermission = this.FksecPermission.Value };
+            if (this.FksecPermission != null) businessObject.secPermission = new SOLLAVO.Core.Security.BusinessObjects.secPermission{ GuidPermission = this.FksecPermission.Value };
             return businessObject;
         }
 

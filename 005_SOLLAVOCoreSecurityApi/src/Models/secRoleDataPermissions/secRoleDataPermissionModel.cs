@@ -142,12 +142,12 @@ namespace SOLLAVO.Core.Security.Api.Models.secRoleDataPermissions
 
             if (UpdatedDate.HasValue) if (UpdatedDate.HasValue) result.UpdatedDate = UpdatedDate.Value;
             // Falls back to the Guid keys for the Fk ids. If both the key and the Fk id are null,
-            // .Value throws InvalidOperationException. Only data-column and role references are
-            // built, even though GuidPermission exists.
+            // the reference is left unset. Only data-column and role references are built, even
+            // though GuidPermission exists.
             if (GuidDataColumn.HasValue && !FksecDataColumn.HasValue) FksecDataColumn = GuidDataColumn;
-            result.secDataColumn = new secDataColumn() { GuidDataColumn = FksecDataColumn.Value };
+            if (FksecDataColumn.HasValue) result.secDataColumn = new secDataColumn() { GuidDataColumn = FksecDataColumn.Value };
             if (GuidRole.HasValue && !FksecRole.HasValue) FksecRole = GuidRole;
-            result.secRole = new secRole() { GuidRole = FksecRole.Value };
+            if (FksecRole.HasValue) result.secRole = new secRole() { GuidRole = FksecRole.Value };
             return result;
         }
 

@@ -189,16 +189,15 @@ namespace SOLLAVO.Core.Security.Api.Models.secRoleModuleObjectPermissions
 
             if (Bytes.HasValue) result.Bytes = Bytes.Value;
             // When no Fk id was given, the matching Guid key stands in for it. Each reference
-            // below calls .Value unguarded, so if both the Guid key and the Fk id are null this
-            // throws InvalidOperationException.
+            // below is built only when one of the two is set.
             if (GuidBusinessObject.HasValue && !FksecBusinessObject.HasValue) FksecBusinessObject = GuidBusinessObject;
-            result.secBusinessObject = new secBusinessObject() { GuidBusinessObject = FksecBusinessObject.Value };
+            if (FksecBusinessObject.HasValue) result.secBusinessObject = new secBusinessObject() { GuidBusinessObject = FksecBusinessObject.Value };
             if (GuidModule.HasValue && !FksecModule.HasValue) FksecModule = GuidModule;
-            result.secModule = new secModule() { GuidModule = FksecModule.Value };
+            if (FksecModule.HasValue) result.secModule = new secModule() { GuidModule = FksecModule.Value };
             if (GuidRole.HasValue && !FksecRole.HasValue) FksecRole = GuidRole;
-            result.secRole = new secRole() { GuidRole = FksecRole.Value };
+            if (FksecRole.HasValue) result.secRole = new secRole() { GuidRole = FksecRole.Value };
             if (GuidPermission.HasValue && !FksecPermission.HasValue) FksecPermission = GuidPermission;
-            result.secPermission = new secPermission() { GuidPermission = FksecPermission.Value };
+            if (FksecPermission.HasValue) result.secPermission = new secPermission() { GuidPermission = FksecPermission.Value };
             return result;
         }
 

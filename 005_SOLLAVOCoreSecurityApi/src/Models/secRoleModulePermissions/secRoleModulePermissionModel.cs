@@ -156,9 +156,10 @@ public class secRoleModulePermissionModel :ModelBase
             // only when no explicit reference was given.
             if (this.GuidModule != null & this.FksecModule == null) this.FksecModule = this.GuidModule;
             
-            // The references are always built, so if both GuidModule and FksecModule are null the
-            // cast to Guid throws InvalidOperationException; the same applies to role and
-            // permission below.
+            // Each reference is built only when its key is known, so a model lacking both
+            // GuidModule and FksecModule leaves it unset; the same applies to role and permission
+            // below.
+            if (this.FksecModule != null)
             businessObject.secModule = new SOLLAVO.Core.Security.BusinessObjects.secModule()
             {
             	GuidModule = (Guid)this.FksecModule
@@ -167,6 +168,7 @@ public class secRoleModulePermissionModel :ModelBase
 			
             if (this.GuidRole != null & this.FksecRole == null) this.FksecRole = this.GuidRole;
             
+            if (this.FksecRole != null)
             businessObject.secRole = new SOLLAVO.Core.Security.BusinessObjects.secRole()
             {
             	GuidRole = (Guid)this.FksecRole
@@ -175,6 +177,7 @@ public class secRoleModulePermissionModel :ModelBase
 			
             if (this.GuidPermission != null & this.FksecPermission == null) this.FksecPermission = this.GuidPermission;
             
+            if (this.FksecPermission != null)
             businessObject.secPermission = new SOLLAVO.Core.Security.BusinessObjects.secPermission()
             {
             	GuidPermission = (Guid)this.FksecPermission
