@@ -116,7 +116,7 @@ namespace SOLLAVO.Core.Security.BR
          }
         public IQueryable<secCompAppFeature> Get()
         {
-            using (EFContext c = new EFContext())
+            EFContext c = new EFContext();
             {
                 return c.secCompAppFeatures.AsQueryable();
             }
