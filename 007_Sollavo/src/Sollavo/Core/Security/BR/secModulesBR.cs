@@ -1623,8 +1623,9 @@ namespace SOLLAVO.Core.Security.BR
         /// <returns></returns>
         public secModule Save(secModule entity)
         {
-            // Save always goes through Create, so an existing key leads to an insert attempt, not
-            // an update.
+            // An already stored key goes through Update; any other entity goes through Create.
+            if (entity.GuidModule != Guid.Empty && GetCount(p => p.GuidModule == entity.GuidModule) > 0)
+                return Update(entity);
             return Create(entity);
         }
 
