@@ -1127,8 +1127,16 @@ namespace SOLLAVO.Core.Security.BR
                 using (var context = new EFContext())
                 {
                     // Bulk update matches rows by primary key. Items whose key has no row are not
-                    // inserted.
-                    context.BulkUpdate(items);
+                    // inserted. A field list limits the columns written.
+                    var fields = contextRequest?.CustomQuery?.SpecificProperties;
+                    if (fields != null && fields.Count > 0)
+                    {
+                        var props = new List<string>(fields);
+                        if (!props.Contains("GuidMessageToUser")) props.Add("GuidMessageToUser");
+                        context.BulkUpdate(items, new BulkConfig { PropertiesToInclude = props });
+                    }
+                    else
+                        context.BulkUpdate(items);
                 }
             }
         }
