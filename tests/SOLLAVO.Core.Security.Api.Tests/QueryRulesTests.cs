@@ -78,5 +78,37 @@ namespace SOLLAVO.Core.Security.Api.Tests
         {
             return new ContextRequest() { CurrentContext = Context.CurrentContext, User = Context.CurrentContext.User, Company = Context.CurrentContext.Company };
         }
+
+        [Fact]
+        public void Get_GivesAQueryThatCanStillBeEnumerated()
+        {
+            Assert.NotNull(secCompanyModulesBR.Instance.Get().ToList());
+            Assert.NotNull(secRolesBR.Instance.Get().ToList());
+            Assert.NotNull(secGeoCountriesBR.Instance.Get().ToList());
+        }
+
+        [Fact]
+        public void UpdateBulk_WithFieldNames_WritesOnlyThoseColumns()
+        {
+            var country = secGeoCountriesBR.Instance.Create(new secGeoCountry() { Name = "before", Capital = "kept", ISO_CODE = "ZZ" }, new ContextRequest());
+
+            secGeoCountriesBR.Instance.UpdateBulk(new System.Collections.Generic.List<secGeoCountry>() { new secGeoCountry() { GuidCountry = country.GuidCountry, Name = "after" } }, "Name");
+
+            var stored = secGeoCountriesBR.Instance.GetBy(p => p.GuidCountry == country.GuidCountry).Single();
+            Assert.Equal("after", stored.Name);
+            Assert.Equal("kept", stored.Capital);
+        }
+
+        [Fact]
+        public void EventLogDelete_ByFilter_RemovesOnlyTheMatchingRows()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            foreach (var name in new[] { "a", "b" })
+                secEventLogsBR.Instance.Create(new secEventLog() { Message = tag + name }, NewRequest());
+
+            secEventLogsBR.Instance.Delete("Message = \"" + tag + "a\"", NewRequest());
+
+            Assert.Equal(new[] { tag + "b" }, secEventLogsBR.Instance.GetBy("Message.StartsWith(\"" + tag + "\")", NewRequest()).Select(p => p.Message));
+        }
     }
 }
