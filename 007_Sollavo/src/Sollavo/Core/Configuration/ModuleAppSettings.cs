@@ -120,12 +120,20 @@ namespace SOLLAVO.Core.Configuration
                                     moduleSettingGlobal.ValueInt = (int)defaultValue;
                                 }
                                 break;
+                            case "int64":
+                                if (defaultValue != null)
+                                {
+                                    moduleSettingGlobal.ValueInt = System.Convert.ToInt32(defaultValue);
+                                }
+                                break;
                             case "string":
+                            case "text":
                                 if (defaultValue != null)
                                 {
                                     moduleSettingGlobal.ValueString = (string)defaultValue;
                                 }
                                 break;
+                            case "dec":
                             case "decimal":
                                 if (defaultValue != null)
                                 {
