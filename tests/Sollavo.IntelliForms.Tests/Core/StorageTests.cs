@@ -184,5 +184,20 @@ namespace Sollavo.IntelliForms.Tests.Core
             memory.Delete<Note>("MIXED");
             Assert.Null(memory.Load<Note>("Mixed"));
         }
+
+        [Fact]
+        public void AVersionThatReadsAsNullLeavesTheOtherVersionsStored()
+        {
+            using (var folder = new FileDataAccessorWithValidation(Path.Combine(_dir, "checked")))
+            {
+                folder.RegisterSerializer<BinaryDataBase>(new BinarySerializer());
+                folder.Save(new BinaryData("returns/r1", new byte[] { 1 }));
+                // A version saved asynchronously has no checksum, so the validating read gives null.
+                folder.SaveAsync(new BinaryData("returns/r1", new byte[] { 2 })).Wait();
+
+                Assert.Null(folder.Load<BinaryData>("returns/r1", 2));
+                Assert.Equal(new byte[] { 1 }, folder.Load<BinaryData>("returns/r1", 1).Bytes);
+            }
+        }
     }
 }
