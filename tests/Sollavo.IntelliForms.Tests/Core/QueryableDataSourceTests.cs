@@ -41,5 +41,21 @@ namespace Sollavo.IntelliForms.Tests.Core
             Assert.Equal(new[] { "Abbot" }, source.Items.Select(c => c.Name));
             Assert.True(source.Any(c => c.Name == "Dunn"));
         }
+
+        [Fact]
+        public void AClientWithoutIdIsStoredAndDeletedUnderItsNamingConvention()
+        {
+            var database = new MemoryDatabase();
+            database.DefineNamingConvention<Client>(c => "clients/" + c.Name);
+            using (var session = database.OpenSession())
+            {
+                var client = new Client { Name = "Cole", Year = 2020 };
+                session.Store(client);
+                Assert.Same(client, session.Load<Client>("clients/Cole"));
+
+                session.Delete(client);
+                Assert.Null(session.Load<Client>("clients/Cole"));
+            }
+        }
     }
 }
