@@ -61,8 +61,8 @@ namespace Sollavo.Core.Matrix
 
         void ICanAdaptToValueMatrix<T>.SetItem(MatrixPos position, T item)
         {
-            // Add throws if the position is already occupied.
-            _dictionary.Add(position, item);
+            // The indexer replaces any entry already at the position, so cells can be updated.
+            _dictionary[position] = item;
         }
 
         void ICanAdaptToValueMatrix<T>.ClearItem(MatrixPos position)
