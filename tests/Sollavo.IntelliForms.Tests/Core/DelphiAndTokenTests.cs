@@ -84,5 +84,29 @@ namespace Sollavo.IntelliForms.Tests.Core
 
             Assert.Throws<TokenReplacementException>(() => replacement.Process("${names.self}", TokenReplacementOptions.Replace));
         }
+
+        [Fact]
+        public void DelphiStringsKeepAnsiTextAndTheShortStringLayout()
+        {
+            // "Café" as Delphi writes it: é is the single ANSI byte 0xE9.
+            using (var stream = new MemoryStream(new byte[] { 4, (byte)'C', (byte)'a', (byte)'f', 0xE9 }))
+                Assert.Equal("Café", new DelphiBinaryReader(stream).ReadString());
+
+            // A short string longer than 255 characters keeps its 256 bytes, so the next field is
+            // read where it was written.
+            using (var stream = new MemoryStream())
+            {
+                var writer = new DelphiBinaryWriter(stream);
+                writer.WriteShortString(new string('x', 300));
+                writer.Write(7);
+                writer.Flush();
+                Assert.Equal(256 + 4, stream.Length);
+
+                stream.Position = 0;
+                var reader = new DelphiBinaryReader(stream);
+                Assert.Equal(new string('x', 255), reader.ReadShortString());
+                Assert.Equal(7, reader.ReadInt32());
+            }
+        }
     }
 }
