@@ -85,5 +85,16 @@ namespace Sollavo.IntelliForms.Tests.Core
                 Assert.Equal(stream.Length - before, size);
             }
         }
+
+        [Fact]
+        public void RegressionWriterWritesValuesAsTextAroundDebugMarkers()
+        {
+            var text = new StringWriter();
+            IVariantWriter writer = new RegressionBinaryWriter(text);
+            writer.WriteDbgStart("Metadata: ");
+            writer.Write(5);
+            writer.WriteDbgEnd();
+            Assert.Equal("5,", text.ToString());
+        }
     }
 }
