@@ -110,5 +110,17 @@ namespace SOLLAVO.Core.Security.Api.Tests
 
             Assert.Equal(new[] { tag + "b" }, secEventLogsBR.Instance.GetBy("Message.StartsWith(\"" + tag + "\")", NewRequest()).Select(p => p.Message));
         }
+
+        [Fact]
+        public void Filter_ReplacesRelativeDateTokens()
+        {
+            var yesterday = DateTime.UtcNow.Date.AddDays(-1);
+            var filter = new SOLLAVO.Core.Linq.Filter();
+            filter.ProcessText("CreatedDate >= 1-crdndays-l- AND UpdatedDate <= 0-crdnow-p-");
+
+            var text = filter.GetFilterComplete();
+            Assert.DoesNotContain("crd", text);
+            Assert.Contains(string.Format("CreatedDate >= DateTime({0},{1},{2},0,0,0)", yesterday.Year, yesterday.Month, yesterday.Day), text);
+        }
     }
 }
