@@ -27,9 +27,9 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 		
 		/// <summary>
 		/// A null guidProperty skips both assignments, so propertyName is discarded and
-		/// GuidProperty stays empty. ModifiedProperties is also left null on this path.
+		/// GuidProperty stays empty. ModifiedProperties is still created on this path.
 		/// </summary>
-		public secAuditProperty(Guid? guidProperty, string propertyName)
+		public secAuditProperty(Guid? guidProperty, string propertyName) : this()
 		{
 			if (guidProperty != null)
 			{

@@ -250,10 +250,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects{
 		/// <summary>
 		/// Sets the key and the default text when a key is given.
 		/// </summary>
-		public secBizObjProperty(System.Nullable<System.Guid> guidBizObjProperty, string name)
+		public secBizObjProperty(System.Nullable<System.Guid> guidBizObjProperty, string name) : this()
 		{
-		    // A null id leaves Name unset, and this constructor also leaves ModifiedProperties and
-		    // every child collection null.
+		    // A null id leaves Name unset; this constructor still gets ModifiedProperties and
+		    // every child collection from the parameterless one.
 		    if (guidBizObjProperty != null)
 		    {
 		    GuidBizObjProperty = guidBizObjProperty.Value;

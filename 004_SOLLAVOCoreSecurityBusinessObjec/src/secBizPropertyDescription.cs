@@ -67,7 +67,7 @@ Tabella:          secBizPropertyDescriptions
 
                     Guid? guidBizPropertyDescription,
                     string name
-         )
+         ) : this()
         {
             // Key and name are set together only when a key is given. With a null key both
             // arguments are ignored, leaving the default Guid and a null Name.

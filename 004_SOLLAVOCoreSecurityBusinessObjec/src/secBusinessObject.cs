@@ -25,10 +25,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 	{
 		/// <summary>
 		/// Only a supplied id takes effect; with a null id the name is ignored too and both stay at
-		/// their defaults. This overload skips the parameterless constructor, so ModifiedProperties
-		/// and every child collection stay null.
+		/// their defaults. This overload chains to the parameterless constructor, so ModifiedProperties
+		/// and every child collection start empty.
 		/// </summary>
-		public secBusinessObject(Guid? guidBusinessObject, string name)
+		public secBusinessObject(Guid? guidBusinessObject, string name) : this()
 			{
 				if (guidBusinessObject.HasValue)
 				{

@@ -64,9 +64,9 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
         /// <summary>
         /// Sets the key and NumPersons only for a non-null key. ModifiedProperties and
-        /// secChatGroupUsers stay null with this constructor.
+        /// secChatGroupUsers start empty with this constructor too.
         /// </summary>
-        public secChatGroup(Guid? guidChatGroup, int numPersons)
+        public secChatGroup(Guid? guidChatGroup, int numPersons) : this()
         {
 			if (guidChatGroup != null)
             {

@@ -462,7 +462,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// </summary>
         public secComModSetting(Nullable<System.Guid> guidCompModSetting
                               , string valueString
-                              )
+                              ) : this()
         {
             if (guidCompModSetting.HasValue)
             {

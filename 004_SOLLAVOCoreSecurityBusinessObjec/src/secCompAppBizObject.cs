@@ -54,7 +54,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 		/// The key and totalDeleted are set only when a key is given. A null key leaves every
 		/// member at its default.
 		/// </summary>
-		public secCompAppBizObject(Guid? guidCompAppBizObject, int totalDeleted)
+		public secCompAppBizObject(Guid? guidCompAppBizObject, int totalDeleted) : this()
 		{
 			if (guidCompAppBizObject.HasValue)
 			{

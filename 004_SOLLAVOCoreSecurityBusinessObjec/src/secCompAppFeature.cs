@@ -39,10 +39,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
         /// <summary>
         /// Sets the key and Bytes only when a key is given; with null, every field keeps its
-        /// default. This constructor does not create ModifiedProperties, so it stays null; only the
-        /// parameterless constructor creates that list.
+        /// default. This constructor chains to the parameterless one, so ModifiedProperties is
+        /// created there.
         /// </summary>
-        public secCompAppFeature(Guid? guidCompAppFeature, int bytes)
+        public secCompAppFeature(Guid? guidCompAppFeature, int bytes) : this()
         {
             if (guidCompAppFeature.HasValue)
             {

@@ -58,7 +58,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// totalCreated is applied only when the guid has a value. A call with a null guid keeps
         /// TotalCreated null even though an int was passed.
         /// </summary>
-        public secCompAppHistory(System.Nullable<System.Guid> guidCompAppHistory, int totalCreated)
+        public secCompAppHistory(System.Nullable<System.Guid> guidCompAppHistory, int totalCreated) : this()
         {
             if (guidCompAppHistory.HasValue)
             {
@@ -124,7 +124,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         // Empty constructor is required for EF.
         public secCompAppHistory()
         {
-            // Only this constructor sets ModifiedProperties; the parameterized one leaves it null.
+            // Only this constructor sets ModifiedProperties; the parameterized one chains to it.
             this.ModifiedProperties = new List<string>();
         }
 

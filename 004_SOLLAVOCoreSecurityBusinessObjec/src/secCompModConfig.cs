@@ -56,7 +56,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     /// As in the other entities, valueString is stored only when an id is supplied; with a null id
     /// both stay at their defaults.
     /// </summary>
-    public secCompModConfig(Nullable<System.Guid> guidCompModConfig, string valueString)
+    public secCompModConfig(Nullable<System.Guid> guidCompModConfig, string valueString) : this()
     {
       if(guidCompModConfig.HasValue) {
         GuidCompModConfig = guidCompModConfig.Value;

@@ -38,14 +38,14 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// </summary>
         /// <param name="guidCompany">Generate unit identifiable unique information</param>
         /// <param name="name">Name of companies</param>
-        public secCompany(Guid? guidCompany, string name)
+        public secCompany(Guid? guidCompany, string name) : this()
         {
             // With a null guidCompany, name is ignored as well and the key stays Guid.Empty.
             if (guidCompany != null)
             {
                 this.GuidCompany = guidCompany.Value;
-                // This constructor skips the collection setup done by the parameterless one, so
-                // every navigation collection and ModifiedProperties stay null.
+                // This constructor chains to the parameterless one for the collection setup, so
+                // every navigation collection and ModifiedProperties start empty.
                 this.Name = name;
             }
         }

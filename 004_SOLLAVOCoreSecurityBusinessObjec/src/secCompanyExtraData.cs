@@ -52,7 +52,7 @@ public class secCompanyExtraData : ITrackable, IMyEntity
         public static readonly string secCompany = "secCompany";
     }
 /// <summary>
-/// ModifiedProperties is created only here; the two-argument constructor leaves it null.
+/// ModifiedProperties is created only here; the two-argument constructor chains to this one.
 /// </summary>
 public secCompanyExtraData () {ModifiedProperties = new List<string>();}
 
@@ -60,7 +60,7 @@ public secCompanyExtraData () {ModifiedProperties = new List<string>();}
 /// When guidExtraData is null nothing is assigned, so paypalIdOrEmail is dropped as well and the
 /// key stays Guid.Empty.
 /// </summary>
-public secCompanyExtraData (Guid? guidExtraData,string paypalIdOrEmail)
+public secCompanyExtraData (Guid? guidExtraData,string paypalIdOrEmail) : this()
     {
         if (guidExtraData != null){
             this.GuidExtraData = guidExtraData.Value;

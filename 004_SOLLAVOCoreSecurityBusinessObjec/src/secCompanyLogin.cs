@@ -58,7 +58,7 @@ Tabella:          secCompanyLogin
 
                     Guid? guidCompanyLogin,
                     string microsoftClientId
-         )
+         ) : this()
         {
             // Key and MicrosoftClientId are set only when a key is given. With a null key the
             // client id argument is ignored.

@@ -35,7 +35,7 @@ public class secCompanyType : ITrackable, IMyEntity
     }
 /// <summary>
 /// The parameterless constructor sets up both ModifiedProperties and an empty secCompanies set. The
-/// two-argument constructor sets up neither, so both stay null there.
+/// two-argument constructor chains to it, so both are set up there too.
 /// </summary>
 public secCompanyType () {ModifiedProperties = new List<string>();
     secCompanies = new HashSet<secCompany>();}
@@ -43,7 +43,7 @@ public secCompanyType () {ModifiedProperties = new List<string>();
 /// <summary>
 /// When guidCompanyType is null, name is ignored too and the key stays Guid.Empty.
 /// </summary>
-public secCompanyType (Guid? guidCompanyType,string name)
+public secCompanyType (Guid? guidCompanyType,string name) : this()
     {
         if (guidCompanyType != null){
             this.GuidCompanyType = guidCompanyType.Value;

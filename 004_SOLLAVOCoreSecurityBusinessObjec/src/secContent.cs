@@ -27,10 +27,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         
         /// <summary>
         /// This constructor sets the key and title only when guidContent has a value. If it is
-        /// null, the title is dropped as well. Unlike the parameterless constructor, it leaves
-        /// ModifiedProperties and every navigation collection null.
+        /// null, the title is dropped as well. Chaining to the parameterless constructor creates
+        /// ModifiedProperties and every navigation collection.
         /// </summary>
-        public secContent(Guid? guidContent, string title)
+        public secContent(Guid? guidContent, string title) : this()
         {
     
             if (guidContent != null)

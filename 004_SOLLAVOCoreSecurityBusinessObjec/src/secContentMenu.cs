@@ -42,7 +42,7 @@ public secContentMenu () {ModifiedProperties = new List<string>();}
 /// <summary>
 /// When guidContentMenu is null, menuKey is discarded as well.
 /// </summary>
-public secContentMenu (Guid? guidContentMenu,string menuKey)
+public secContentMenu (Guid? guidContentMenu,string menuKey) : this()
     {
         if (guidContentMenu != null){
             this.GuidContentMenu = guidContentMenu.Value;

@@ -41,7 +41,7 @@ public secContentRelation () {ModifiedProperties = new List<string>();}
 /// <summary>
 /// When guidContentsRelation is null, orderParent is dropped and the key stays Guid.Empty.
 /// </summary>
-public secContentRelation (Guid? guidContentsRelation,int orderParent)
+public secContentRelation (Guid? guidContentsRelation,int orderParent) : this()
     {
         if (guidContentsRelation != null){
             this.GuidContentsRelation = guidContentsRelation.Value;

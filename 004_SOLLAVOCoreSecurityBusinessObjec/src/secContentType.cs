@@ -67,10 +67,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// <summary>
         /// Constructor for secContentType.
         /// </summary>
-        public secContentType(Guid? guidContentType, string name)
+        public secContentType(Guid? guidContentType, string name) : this()
         {
             // With a null id nothing is assigned, so the name is dropped as well. This constructor
-            // also leaves ModifiedProperties and secContents null, unlike the parameterless one.
+            // chains to the parameterless one for ModifiedProperties and secContents.
             if (guidContentType != null)
             {
                 this.GuidContentType = (Guid)guidContentType;

@@ -58,10 +58,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// <summary>
         /// Constructor for secDataColumn.
         /// </summary>
-        public secDataColumn(Guid? guidDataColumn, string tableName)
+        public secDataColumn(Guid? guidDataColumn, string tableName) : this()
         {
             // A null id leaves TableName unset too. ModifiedProperties and secRoleDataPermissions
-            // remain null through this constructor.
+            // are created by the default constructor.
             if (guidDataColumn != null)
             {
                 this.GuidDataColumn = (Guid)guidDataColumn;

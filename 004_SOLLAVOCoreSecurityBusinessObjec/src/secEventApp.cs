@@ -59,9 +59,9 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
         /// <summary>
         /// Sets the key and NameKey only when guidEventApp has a value. The collections and change
-        /// list are not initialized by this overload.
+        /// list are initialized by the parameterless constructor, which this overload chains to.
         /// </summary>
-        public secEventApp(Guid? guidEventApp, string nameKey)
+        public secEventApp(Guid? guidEventApp, string nameKey) : this()
         {
            if(guidEventApp.HasValue)
            {

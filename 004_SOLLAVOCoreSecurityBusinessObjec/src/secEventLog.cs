@@ -34,7 +34,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     {
         /// <summary>
         /// Starts ModifiedProperties empty so change tracking can add names without a null check;
-        /// the other constructor leaves it null.
+        /// the other constructor chains to this one.
         /// </summary>
         public secEventLog()
         {
@@ -45,7 +45,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// With a null id nothing is set, so Message is dropped as well and the record keeps an
         /// empty Guid key.
         /// </summary>
-        public secEventLog(Guid? guidMyEventLog, string message)
+        public secEventLog(Guid? guidMyEventLog, string message) : this()
         {
             if (guidMyEventLog != null)
             {

@@ -44,7 +44,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 		/// <summary>
 		/// Same rule as the other entities: the email is kept only when a key is supplied.
 		/// </summary>
-		public secEventNotifyTo( Nullable<Guid> guidEventNotifyTo,string email ) {
+		public secEventNotifyTo( Nullable<Guid> guidEventNotifyTo,string email ) : this() {
 			if( guidEventNotifyTo.HasValue ) {
 				GuidEventNotifyTo = guidEventNotifyTo.Value; 
  				Email = email; 

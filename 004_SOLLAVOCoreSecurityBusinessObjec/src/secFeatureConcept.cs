@@ -159,10 +159,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
         #region Navigation Properties
 
-        public secFeatureConcept(Nullable<System.Guid> guidFeatureConcept, string name)
+        public secFeatureConcept(Nullable<System.Guid> guidFeatureConcept, string name) : this()
         {
-            // With a null id, nothing is assigned, including the name. Unlike the parameterless
-            // constructor, this one leaves ModifiedProperties and the collections null.
+            // With a null id, nothing is assigned, including the name. This one chains to the
+            // parameterless constructor, so ModifiedProperties and the collections start empty.
             if(guidFeatureConcept != null){
                 GuidFeatureConcept = guidFeatureConcept.Value;
                 Name = name;

@@ -47,7 +47,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 		/// <summary>
 		/// The Spanish price label is assigned only when a key is given.
 		/// </summary>
-		public secFeaurePrice( Nullable<Guid> guidFeaturePrice ,string priceBy_ES) {
+		public secFeaurePrice( Nullable<Guid> guidFeaturePrice ,string priceBy_ES) : this() {
 			if( guidFeaturePrice.HasValue ) {
 				GuidFeaturePrice = guidFeaturePrice.Value; 
  				PriceBy_ES = priceBy_ES; 

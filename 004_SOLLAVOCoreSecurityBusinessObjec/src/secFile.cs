@@ -81,10 +81,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// <summary>
         /// Constructor for secFile.
         /// </summary>
-        public secFile(Guid? guidFile, string fileName)
+        public secFile(Guid? guidFile, string fileName) : this()
         {
-            // A null id leaves FileName unset. Collections and ModifiedProperties stay null when
-            // this constructor is used.
+            // A null id leaves FileName unset. Collections and ModifiedProperties are created by
+            // the default constructor.
             if (guidFile != null)
             {
                 this.GuidFile = (Guid)guidFile;

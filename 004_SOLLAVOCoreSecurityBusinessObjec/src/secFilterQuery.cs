@@ -119,7 +119,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 		/// When guidFilterQuery is null, neither the key nor the title is set. The key stays
 		/// Guid.Empty and the title stays null.
 		/// </summary>
-		public secFilterQuery(Guid? guidFilterQuery, string title)
+		public secFilterQuery(Guid? guidFilterQuery, string title) : this()
 		{
 		    if (guidFilterQuery.HasValue)
 		    {

@@ -75,10 +75,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
 
         /// <summary>
-        /// Assigns the key and name only when guidState has a value. This overload does not create
-        /// the collections or ModifiedProperties that the parameterless constructor sets up.
+        /// Assigns the key and name only when guidState has a value. This overload chains to the
+        /// parameterless constructor, which sets up the collections and ModifiedProperties.
         /// </summary>
-        public secGeoState(Guid? guidState, string name)
+        public secGeoState(Guid? guidState, string name) : this()
         {
            if(guidState.HasValue)
            {

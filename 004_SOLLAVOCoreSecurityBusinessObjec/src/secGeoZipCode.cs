@@ -226,10 +226,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// <summary>
         /// Constructs a secGeoZipCode object using the required properties.
         /// </summary>
-        public secGeoZipCode(System.Guid? guidZipCode, System.String adminCode1)
+        public secGeoZipCode(System.Guid? guidZipCode, System.String adminCode1) : this()
         {
 		    // With a null guidZipCode the adminCode1 value is also dropped, and GuidZipCode stays
-		    // Guid.Empty. ModifiedProperties stays null because this constructor does not chain to
+		    // Guid.Empty. ModifiedProperties is created because this constructor chains to
 		    // the parameterless one.
 		    if(guidZipCode.HasValue)
             {

@@ -59,7 +59,7 @@ Tabella:          secInvPaymentFile
 
                     Guid? guidInvPaymentFile,
                     string description
-         )
+         ) : this()
         {
             // Key and Description are set only when a key is given. With a null key the
             // description argument is ignored.

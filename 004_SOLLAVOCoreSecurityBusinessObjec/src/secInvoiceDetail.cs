@@ -37,10 +37,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         private decimal? __DiscountPercent;
 
         /// <summary>
-        /// Sets the key and Bytes only when a key is given. This constructor leaves
-        /// ModifiedProperties null.
+        /// Sets the key and Bytes only when a key is given. This constructor also creates
+        /// ModifiedProperties through the parameterless one.
         /// </summary>
-        public secInvoiceDetail(Guid? guidInvoiceDetail, int bytes)
+        public secInvoiceDetail(Guid? guidInvoiceDetail, int bytes) : this()
         {
             if (guidInvoiceDetail.HasValue)
             {

@@ -62,7 +62,7 @@ Tabella:          secInvoicePayment
 
                     Guid? guidInvoicePayment,
                     int bytes
-         )
+         ) : this()
         {
             // Key and Bytes are set only when a key is given. With a null key the bytes argument
             // is ignored.

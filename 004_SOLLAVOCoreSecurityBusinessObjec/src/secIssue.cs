@@ -31,10 +31,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     {
         /// <summary>
         /// The title is set only when an id is given. A null guidIssue leaves both GuidIssue and
-        /// Title unset. This constructor does not create the collections or ModifiedProperties, so
-        /// they stay null, unlike the parameterless constructor.
+        /// Title unset. This constructor chains to the parameterless one, so the collections and
+        /// ModifiedProperties are created as well.
         /// </summary>
-        public secIssue(Guid? guidIssue, string title)
+        public secIssue(Guid? guidIssue, string title) : this()
         { 
             if(guidIssue.HasValue)
             {

@@ -322,10 +322,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects{
 		/// <summary>
 		/// Sets the key and the default text when a key is given.
 		/// </summary>
-		public secIssueRelation(System.Nullable<System.Guid> guidIssueRelation, int bytes)
+		public secIssueRelation(System.Nullable<System.Guid> guidIssueRelation, int bytes) : this()
 		{
 		    // The bytes argument is stored only when a key is given; a null key leaves both unset
-		    // and ModifiedProperties null.
+		    // while ModifiedProperties is still created.
 		    if (guidIssueRelation != null)
 		    {
 		    GuidIssueRelation = guidIssueRelation.Value;
@@ -338,7 +338,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects{
 		/// </summary>
 		public secIssueRelation()
 		 {
-			// The parameterized constructor skips this, so ModifiedProperties is null there.
+			// The parameterized constructor chains here, so ModifiedProperties is set there too.
 			this.ModifiedProperties = new List<string>();			
 		}
 

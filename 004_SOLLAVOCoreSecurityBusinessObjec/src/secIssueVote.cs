@@ -244,10 +244,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects{
 		/// <summary>
 		/// Sets the key and the default text when a key is given.
 		/// </summary>
-		public secIssueVote(System.Nullable<System.Guid> guidIssueVote, string comments)
+		public secIssueVote(System.Nullable<System.Guid> guidIssueVote, string comments) : this()
 		{
-		    // With a null id neither the key nor Comments is set, and unlike the default
-		    // constructor ModifiedProperties stays null either way.
+		    // With a null id neither the key nor Comments is set, and as with the default
+		    // constructor ModifiedProperties is created either way.
 		    if (guidIssueVote != null)
 		    {
 		    GuidIssueVote = guidIssueVote.Value;
@@ -260,8 +260,8 @@ namespace SOLLAVO.Core.Security.BusinessObjects{
 		/// </summary>
 		public secIssueVote()
 		 {
-			// Only this constructor gives ModifiedProperties an empty list; the other leaves it
-			// null.
+			// Only this constructor gives ModifiedProperties an empty list; the other chains to
+			// it.
 			this.ModifiedProperties = new List<string>();			
 		}
 

@@ -33,10 +33,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 
 	    /// <summary>
 	    /// Sets the key and name only when a GUID is given. With null, the key stays Guid.Empty and
-	    /// Name stays null, and the collections set up by the parameterless constructor are not
-	    /// created here.
+	    /// Name stays null, and the collections set up by the parameterless constructor are
+	    /// created here too.
 	    /// </summary>
-	    public secLoginProvider(Guid? guidLoginProvider, string name)
+	    public secLoginProvider(Guid? guidLoginProvider, string name) : this()
         {
             if (guidLoginProvider != null)
             {

@@ -47,7 +47,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 		/// ValueInt is set only when a key is given; otherwise it stays null even though a number
 		/// was passed.
 		/// </summary>
-		public secMemLevelFeature( Nullable<Guid> guidMemLevelFeature ,int valueInt) {
+		public secMemLevelFeature( Nullable<Guid> guidMemLevelFeature ,int valueInt) : this() {
 			if( guidMemLevelFeature.HasValue ) {
 				GuidMemLevelFeature = guidMemLevelFeature.Value; 
  				ValueInt = valueInt; 

@@ -65,7 +65,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// Both values are set only when an id is given; with a null id this builds a record with
         /// an empty key and no Bytes.
         /// </summary>
-        public secMemberModuleComp(Nullable<Guid> guidMemberModuleComp, int bytes)
+        public secMemberModuleComp(Nullable<Guid> guidMemberModuleComp, int bytes) : this()
         {
              if (guidMemberModuleComp.HasValue) { 
                 this.GuidMemberModuleComp = guidMemberModuleComp.Value;

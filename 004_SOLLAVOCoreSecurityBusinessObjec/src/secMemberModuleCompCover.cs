@@ -64,7 +64,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// The parent key is set only when the cover id has a value; otherwise both are left at
         /// their defaults.
         /// </summary>
-        public secMemberModuleCompCover(Nullable<Guid> guidMemModuleCompCover, Guid guidMemberModuleComp)
+        public secMemberModuleCompCover(Nullable<Guid> guidMemModuleCompCover, Guid guidMemberModuleComp) : this()
         {
              if (guidMemModuleCompCover.HasValue) { 
                 this.GuidMemModuleCompCover = guidMemModuleCompCover.Value;

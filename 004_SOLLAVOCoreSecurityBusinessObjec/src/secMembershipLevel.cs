@@ -43,10 +43,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
         private  int? __Bytes;
 
 	    /// <summary>
-	    /// Sets the key and name only for a non-null GUID. Either way, this constructor does not
-	    /// create the module or feature collections, nor ModifiedProperties, so they stay null.
+	    /// Sets the key and name only for a non-null GUID. Either way, this constructor chains to the
+	    /// parameterless one, which creates the module and feature collections and ModifiedProperties.
 	    /// </summary>
-	    public secMembershipLevel(Guid? guidMembershipLevel, string name)
+	    public secMembershipLevel(Guid? guidMembershipLevel, string name) : this()
         {
             if (guidMembershipLevel != null)
             {

@@ -44,9 +44,9 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 
 	    /// <summary>
 	    /// Only a non-null GUID sets the key and name; the secMemberModuleComps collection and
-	    /// ModifiedProperties are left null by this path.
+	    /// ModifiedProperties are still created on this path.
 	    /// </summary>
-	    public secMembershipModule(Guid? guidMembershipModule, string name)
+	    public secMembershipModule(Guid? guidMembershipModule, string name) : this()
         {
             if (guidMembershipModule != null)
             {

@@ -457,7 +457,7 @@ public class secMenuForm : global::SOLLAVO.Core.Common.Entities.ITrackable
 		/// Fields are set only when guidForm has a value. A null id leaves both GuidForm and Url at
 		/// their defaults and ignores url.
 		/// </summary>
-		public secMenuForm(Guid? guidForm, string url) 
+		public secMenuForm(Guid? guidForm, string url) : this()
 		{
  			if(guidForm != null)
 			{

@@ -111,11 +111,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     public SOLLAVO.Core.Common.GlobalObjects.UserInfo CreatedByUser { get; set; }
     /// <summary>
     /// If guidMessage is null, titleMessage is dropped as well and the key stays Guid.Empty. This
-    /// constructor does not chain to the parameterless one, so ModifiedProperties and
-    /// secMessageToUsers stay null here.
+    /// constructor chains to the parameterless one, so ModifiedProperties and
+    /// secMessageToUsers start empty here.
     /// </summary>
     public secMessage(Guid? guidMessage,
-                      string titleMessage)
+                      string titleMessage) : this()
     {
       if (guidMessage != null)
       {

@@ -449,7 +449,7 @@ public class secMessageNotificationTemplate : global::SOLLAVO.Core.Common.Entiti
 		/// FromEmail is taken only when an id is given. A null id leaves both fields at their
 		/// defaults.
 		/// </summary>
-		public secMessageNotificationTemplate(Guid? guidMessageTemplate, string fromEmail) 
+		public secMessageNotificationTemplate(Guid? guidMessageTemplate, string fromEmail) : this()
 		{
  			if(guidMessageTemplate != null)
 			{

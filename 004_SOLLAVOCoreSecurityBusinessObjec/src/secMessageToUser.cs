@@ -99,11 +99,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     [NotMapped]
     public SOLLAVO.Core.Common.GlobalObjects.UserInfo CreatedByUser { get; set; }
     /// <summary>
-    /// When guidMessageToUser is null, bytes is ignored too. ModifiedProperties is left null
-    /// because the parameterless constructor is not called.
+    /// When guidMessageToUser is null, bytes is ignored too. ModifiedProperties is still created
+    /// because the parameterless constructor is called.
     /// </summary>
     public secMessageToUser(Guid? guidMessageToUser,
-                            int bytes)
+                            int bytes) : this()
     {
       if (guidMessageToUser != null)
       {

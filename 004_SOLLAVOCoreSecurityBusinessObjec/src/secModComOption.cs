@@ -110,7 +110,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 		/// When guidModCompOption is null, nothing is assigned. The key stays Guid.Empty and
 		/// ValueString stays null.
 		/// </summary>
-		public secModComOption(Guid? guidModCompOption, string valueString)
+		public secModComOption(Guid? guidModCompOption, string valueString) : this()
 		{
 		    if (guidModCompOption.HasValue)
 		    {

@@ -33,11 +33,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     public class secModule : ITrackable, IMyEntity
     {
         /// <summary>
-        /// This constructor does not chain to the parameterless one, so ModifiedProperties and
-        /// every navigation collection stay null when it is used. With a null guidModule nothing is
+        /// This constructor chains to the parameterless one, so ModifiedProperties and
+        /// every navigation collection start empty. With a null guidModule nothing is
         /// set, and the name argument is ignored even when it is given.
         /// </summary>
-        public secModule(Guid? guidModule, string name)
+        public secModule(Guid? guidModule, string name) : this()
         {
             if (guidModule.HasValue)
             {

@@ -34,10 +34,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     
         /// <summary>
         /// Only a non-null guidPermission sets GuidPermission and Bytes; a null key leaves both at
-        /// defaults. This constructor never initialises ModifiedProperties, so it stays null unless
-        /// set later.
+        /// defaults. This constructor chains to the parameterless one, so ModifiedProperties starts
+        /// empty.
         /// </summary>
-        public secModuleObjectPermission(Guid? guidPermission, int bytes)
+        public secModuleObjectPermission(Guid? guidPermission, int bytes) : this()
         {
             //if Primary Key has been provided, new item based on Primary Key constructor being called
             if (guidPermission != null)
@@ -49,8 +49,8 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     
         public secModuleObjectPermission()
         {
-            // Only the parameterless constructor creates the ModifiedProperties list; code that
-            // appends to it must not assume it exists after the keyed constructor.
+            // Only the parameterless constructor creates the ModifiedProperties list; the keyed
+            // constructor chains to it.
             ModifiedProperties = new List<string>();
         }
     

@@ -111,10 +111,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 		}
 
 		/// <summary>
-		/// This overload never sets ModifiedProperties or secModComOptions. When guidModuleOption
-		/// is null, the key and Name are also left at their defaults.
+		/// This overload gets ModifiedProperties and secModComOptions from the parameterless one.
+		/// When guidModuleOption is null, the key and Name are also left at their defaults.
 		/// </summary>
-		public secModuleOption(Guid? guidModuleOption, string name)
+		public secModuleOption(Guid? guidModuleOption, string name) : this()
 		{
 		    if (guidModuleOption.HasValue)
 		    {

@@ -422,7 +422,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// </summary>
         public secModuleSetting(Nullable<System.Guid> guidModuleSetting
                               , string valueString
-                              )
+                              ) : this()
         {
             if (guidModuleSetting.HasValue)
             {

@@ -36,10 +36,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 		/// </summary>
 		/// <param name="guidModuleUser">Inserte un valor para la propiedad 'GuidModuleUser'</param>
 		/// <param name="appNotificationToken">Inserte un valor para la propiedad 'AppNotificationToken'</param>
-		public secModuleUser(System.Nullable<System.Guid> guidModuleUser, string appNotificationToken)
+		public secModuleUser(System.Nullable<System.Guid> guidModuleUser, string appNotificationToken) : this()
         {
-			// Without a key, the token is not stored either, and ModifiedProperties and the device
-			// set stay null.
+			// Without a key, the token is not stored either; ModifiedProperties and the device
+			// set still start empty.
 			if (guidModuleUser.HasValue)
             {
 				this.GuidModuleUser = guidModuleUser.Value;

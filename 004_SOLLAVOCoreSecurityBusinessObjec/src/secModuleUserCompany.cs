@@ -76,9 +76,9 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
         /// <summary>
         /// Sets the key and NewNotifications only for a non-null key; the other counters stay null.
-        /// ModifiedProperties is not created here.
+        /// ModifiedProperties comes from the parameterless constructor.
         /// </summary>
-        public secModuleUserCompany(Guid? guidModuleUserCompany, int newNotifications)
+        public secModuleUserCompany(Guid? guidModuleUserCompany, int newNotifications) : this()
         {
 			if (guidModuleUserCompany != null)
             {

@@ -63,10 +63,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         #region Constructors
 
         /// <summary>
-        /// Sets the key and OS only for a non-null key. ModifiedProperties stays null with this
-        /// constructor.
+        /// Sets the key and OS only for a non-null key. ModifiedProperties starts empty with this
+        /// constructor too.
         /// </summary>
-        public secModuleUserDevice(Guid? guidModuleUserDevice, string oS)
+        public secModuleUserDevice(Guid? guidModuleUserDevice, string oS) : this()
         {
 			if (guidModuleUserDevice != null)
             {

@@ -34,9 +34,9 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     
         /// <summary>
         /// Only a non-null guid sets the key and NameKey. ModifiedProperties and secMoneyMovements
-        /// are left null by this constructor.
+        /// come from the parameterless constructor, which this one chains to.
         /// </summary>
-        public secMoneyMovementType(Guid? guidMoneyMovementType, string nameKey)
+        public secMoneyMovementType(Guid? guidMoneyMovementType, string nameKey) : this()
         {
             //if Primary Key has been provided, new item based on Primary Key constructor being called
             if (guidMoneyMovementType != null)

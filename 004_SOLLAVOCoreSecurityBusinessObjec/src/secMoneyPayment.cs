@@ -34,10 +34,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     
         /// <summary>
         /// The key here is GuidPaymentType, matching PropertyKeyName in the EntityInfo attribute.
-        /// Only a non-null guid sets the key and Name. ModifiedProperties remains null on this
+        /// Only a non-null guid sets the key and Name. ModifiedProperties is still created on this
         /// path.
         /// </summary>
-        public secMoneyPayment(Guid? guidPaymentType, string name)
+        public secMoneyPayment(Guid? guidPaymentType, string name) : this()
         {
             //if Primary Key has been provided, new item based on Primary Key constructor being called
             if (guidPaymentType != null)

@@ -35,9 +35,9 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 		/// </summary>
 		/// <param name="guidNoSQLLog">Inserte un valor para la propiedad 'GuidNoSQLLog'</param>
 		/// <param name="message">Inserte un valor para la propiedad 'Message'</param>
-		public secNoSQLLog(System.Nullable<System.Guid> guidNoSQLLog, string message)
+		public secNoSQLLog(System.Nullable<System.Guid> guidNoSQLLog, string message) : this()
         {
-			// When no key is given, the message is not set either. ModifiedProperties stays null
+			// When no key is given, the message is not set either. ModifiedProperties is still created
 			// on this path.
 			if (guidNoSQLLog.HasValue)
             {

@@ -39,10 +39,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 		/// </summary>
 		/// <param name="guidNoSQLMovement">Inserte un valor para la propiedad 'GuidNoSQLMovement'</param>
 		/// <param name="itemsForBulk">Inserte un valor para la propiedad 'ItemsForBulk'</param>
-		public secNoSQLMovement(System.Nullable<System.Guid> guidNoSQLMovement, int itemsForBulk)
+		public secNoSQLMovement(System.Nullable<System.Guid> guidNoSQLMovement, int itemsForBulk) : this()
         {
-			// When no key is given, itemsForBulk is ignored as well. Only the parameterless
-			// constructor creates ModifiedProperties and the log set.
+			// When no key is given, itemsForBulk is ignored as well. The parameterless
+			// constructor, chained here, creates ModifiedProperties and the log set.
 			if (guidNoSQLMovement.HasValue)
             {
 				this.GuidNoSQLMovement = guidNoSQLMovement.Value;

@@ -31,7 +31,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 		/// </summary>
 		/// <param name="guidNoSQLOption">Inserte un valor para la propiedad 'GuidNoSQLOption'</param>
 		/// <param name="name">Inserte un valor para la propiedad 'Name'</param>
-		public secNoSQLOption(System.Nullable<System.Guid> guidNoSQLOption, string name)
+		public secNoSQLOption(System.Nullable<System.Guid> guidNoSQLOption, string name) : this()
         {
 			// Nothing is set unless a key is supplied, so Name is ignored when the key is null.
 			if (guidNoSQLOption.HasValue)

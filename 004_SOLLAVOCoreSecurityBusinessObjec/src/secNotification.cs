@@ -86,10 +86,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
         /// <summary>
         /// Sets the key and title only when a key is given; with a null key both stay at their
-        /// defaults. This constructor does not create ModifiedProperties, so it stays null unless
-        /// the parameterless constructor is used.
+        /// defaults. This constructor chains to the parameterless one, so ModifiedProperties
+        /// starts empty.
         /// </summary>
-        public secNotification(Guid? guidNotification, string title)
+        public secNotification(Guid? guidNotification, string title) : this()
         {
 			if (guidNotification != null)
             {

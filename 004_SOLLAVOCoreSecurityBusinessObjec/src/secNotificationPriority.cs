@@ -52,9 +52,9 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
         /// <summary>
         /// Sets the key and name only for a non-null key. ModifiedProperties and secNotifications
-        /// are not created here and stay null.
+        /// are created by the parameterless constructor, which this one chains to.
         /// </summary>
-        public secNotificationPriority(Guid? guidNotificationPriority, string name)
+        public secNotificationPriority(Guid? guidNotificationPriority, string name) : this()
         {
 			if (guidNotificationPriority != null)
             {

@@ -34,9 +34,9 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     
         /// <summary>
         /// Only a non-null guid sets GuidPaymentMethod and Name. ModifiedProperties and
-        /// secUserPayments stay null on this path.
+        /// secUserPayments are still created on this path.
         /// </summary>
-        public secPaymentMethod(Guid? guidPaymentMethod, string name)
+        public secPaymentMethod(Guid? guidPaymentMethod, string name) : this()
         {
             //if Primary Key has been provided, new item based on Primary Key constructor being called
             if (guidPaymentMethod != null)

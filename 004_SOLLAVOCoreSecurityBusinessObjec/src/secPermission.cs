@@ -180,12 +180,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// <summary>
         /// Constructs a secPermission object using the required properties.
         /// </summary>
-        public secPermission(System.Guid? guidPermission, System.String name)
+        public secPermission(System.Guid? guidPermission, System.String name) : this()
         {
 		    // With a null guidPermission the name is not stored either, and GuidPermission stays
 		    // Guid.Empty. PermissionKey is listed as required but is never set here.
-		    // ModifiedProperties and the collections stay null because the parameterless
-		    // constructor is not chained.
+		    // ModifiedProperties and the collections are created because the parameterless
+		    // constructor is chained.
 		    if(guidPermission.HasValue)
             {
 		        this.GuidPermission = guidPermission.Value;

@@ -29,10 +29,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     
         /// <summary>
         /// The id and first name are set only when guidUser has a value. With null, both keep their
-        /// defaults, and ModifiedProperties stays null because this constructor does not call the
+        /// defaults, and ModifiedProperties is created because this constructor calls the
         /// parameterless one.
         /// </summary>
-        public secProfile(Guid? guidUser, string firstName)
+        public secProfile(Guid? guidUser, string firstName) : this()
         {
             if ((guidUser.HasValue))
             {

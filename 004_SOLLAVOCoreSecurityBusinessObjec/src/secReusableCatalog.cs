@@ -25,9 +25,9 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     
         /// <summary>
         /// The id and NameKey are set only when guidReusableCatalog has a value. This constructor
-        /// leaves ModifiedProperties and the collections null.
+        /// also creates ModifiedProperties and the collections through the parameterless one.
         /// </summary>
-        public secReusableCatalog(Guid? guidReusableCatalog, string nameKey)
+        public secReusableCatalog(Guid? guidReusableCatalog, string nameKey) : this()
         {
             if ((guidReusableCatalog.HasValue))
             {

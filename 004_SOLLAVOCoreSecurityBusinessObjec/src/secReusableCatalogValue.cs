@@ -24,9 +24,9 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     
         /// <summary>
         /// The id and Title are set only when guidReusableCatalogValue has a value. This
-        /// constructor leaves the collections null.
+        /// constructor also creates the collections through the parameterless one.
         /// </summary>
-        public secReusableCatalogValue(Guid? guidReusableCatalogValue, string title)
+        public secReusableCatalogValue(Guid? guidReusableCatalogValue, string title) : this()
         {
             if ((guidReusableCatalogValue.HasValue))
             {

@@ -59,7 +59,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     /// The title is kept only when an id is given; otherwise both the title and the id stay at
     /// their defaults.
     /// </summary>
-    public secSettingValue(Nullable<System.Guid> guidSettingVaue, string title)
+    public secSettingValue(Nullable<System.Guid> guidSettingVaue, string title) : this()
     {
       if(guidSettingVaue.HasValue) {
         GuidSettingVaue = guidSettingVaue.Value;
@@ -274,8 +274,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     public secSettingValue()
     {
       // Only this constructor creates the collections and the tracking list. The id constructor
-      // does not chain to it, so an object built that way has null collections and a null
-      // ModifiedProperties.
+      // chains to it, so an object built that way has them too.
       this.ModifiedProperties = new List<string>();
       this.secComModSettings = new HashSet<SOLLAVO.Core.Security.BusinessObjects.secComModSetting>();
       this.secModuleSettings = new HashSet<SOLLAVO.Core.Security.BusinessObjects.secModuleSetting>();

@@ -21,10 +21,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
         #region Construct/Validate/Dispose
 
         /// <summary>
-        /// This constructor does not chain to the default one. ModifiedProperties and secSyncItems
-        /// stay null here, and with a null guid bytes is ignored too.
+        /// This constructor chains to the default one. ModifiedProperties and secSyncItems
+        /// start empty here, and with a null guid bytes is ignored too.
         /// </summary>
-        public secSyncIntegrator(Guid? guidSyncIntegrator, int bytes)
+        public secSyncIntegrator(Guid? guidSyncIntegrator, int bytes) : this()
         {
             if (guidSyncIntegrator != null)
             {

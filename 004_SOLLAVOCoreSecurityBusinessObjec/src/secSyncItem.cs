@@ -32,7 +32,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 	public class secSyncItem : ITrackable, IMyEntity
     {
         /// <summary>
-        /// Starts ModifiedProperties empty; the two-argument constructor leaves it null.
+        /// Starts ModifiedProperties empty; the two-argument constructor chains to it.
         /// </summary>
         public secSyncItem()
         {
@@ -43,7 +43,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// Bytes is set only when an id is given; with a null id both stay at their defaults and
         /// Bytes stays null.
         /// </summary>
-        public secSyncItem(Guid? guidSyncItem, int bytes)
+        public secSyncItem(Guid? guidSyncItem, int bytes) : this()
         {
             if (guidSyncItem != null)
             {

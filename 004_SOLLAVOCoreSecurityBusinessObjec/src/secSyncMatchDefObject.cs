@@ -23,11 +23,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
         #region Construct/Validate/Dispose
 
         /// <summary>
-        /// This constructor does not chain to the default one. ModifiedProperties and the three
-        /// collections stay null here, and when the guid is null nothing is set at all, so
+        /// This constructor chains to the default one. ModifiedProperties and the three
+        /// collections start empty here, and when the guid is null nothing is set at all, so
         /// nameComputed is dropped as well.
         /// </summary>
-        public secSyncMatchDefObject(Guid? guidSyncMatchDefObject, string nameComputed)
+        public secSyncMatchDefObject(Guid? guidSyncMatchDefObject, string nameComputed) : this()
         {
             if (guidSyncMatchDefObject != null)
             {
@@ -110,8 +110,8 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
         /// </summary>
         public secSyncMatchDefObject()
         {
-            // Only the parameterless constructor sets up these members. Code that builds instances
-            // through the other constructor must not assume they are non-null.
+            // Only the parameterless constructor sets up these members; the other constructor
+            // chains to it.
             this.ModifiedProperties = new List<string>();
                         
             this.secSyncItems = new HashSet<secSyncItem>();

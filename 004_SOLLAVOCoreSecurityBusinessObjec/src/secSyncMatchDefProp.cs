@@ -21,11 +21,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
         #region Construct/Validate/Dispose
 
         /// <summary>
-        /// This constructor does not chain to the default one. ModifiedProperties and
-        /// secSyncMatchProperties stay null here, and with a null guid propertyMacthName is also
+        /// This constructor chains to the default one. ModifiedProperties and
+        /// secSyncMatchProperties start empty here, and with a null guid propertyMacthName is also
         /// ignored.
         /// </summary>
-        public secSyncMatchDefProp(Guid? guidSyncMacthDefProp, string propertyMacthName)
+        public secSyncMatchDefProp(Guid? guidSyncMacthDefProp, string propertyMacthName) : this()
         {
             if (guidSyncMacthDefProp != null)
             {

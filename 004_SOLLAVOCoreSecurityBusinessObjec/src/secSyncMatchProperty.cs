@@ -31,7 +31,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 	public class secSyncMatchProperty : ITrackable, IMyEntity
     {
         /// <summary>
-        /// Starts ModifiedProperties empty; the two-argument constructor leaves it null.
+        /// Starts ModifiedProperties empty; the two-argument constructor chains to it.
         /// </summary>
         public secSyncMatchProperty()
         {
@@ -41,7 +41,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// <summary>
         /// With a null id nothing is set, so the name is ignored and the key stays an empty Guid.
         /// </summary>
-        public secSyncMatchProperty(Guid? guidSyncMatchProp, string computedEntityName)
+        public secSyncMatchProperty(Guid? guidSyncMatchProp, string computedEntityName) : this()
         {
             if (guidSyncMatchProp != null)
             {

@@ -165,11 +165,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// <summary>
         /// Constructs a secTag object using the required properties.
         /// </summary>
-        public secTag(System.Guid? guidTag, System.String title)
+        public secTag(System.Guid? guidTag, System.String title) : this()
         {
 		    // With a null guidTag the title is dropped and GuidTag stays Guid.Empty. This
-		    // constructor does not call the parameterless one, so ModifiedProperties and
-		    // secContentTags stay null.
+		    // constructor calls the parameterless one, so ModifiedProperties and
+		    // secContentTags start empty.
 		    if(guidTag.HasValue)
             {
 		        this.GuidTag = guidTag.Value;
@@ -239,7 +239,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 		public secTag()
         {
 			// The tracking list and secContentTags start empty. Instances built with the other
-			// constructor do not get them.
+			// constructor get them too.
 			this.ModifiedProperties = new List<string>();
 			this.secContentTags = new HashSet<secContentTag>();
         }

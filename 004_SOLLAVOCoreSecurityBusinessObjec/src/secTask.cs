@@ -48,10 +48,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
         /// <summary>
         /// A task built from a null guid keeps its default key and no endpoint. The collections and
-        /// ModifiedProperties are also left null here, so code that adds histories must use the
-        /// empty constructor or assign them first.
+        /// ModifiedProperties are still created here, as this constructor chains to the
+        /// empty one.
         /// </summary>
-        public secTask(System.Nullable<System.Guid> guidTask, string urlEndPoint)
+        public secTask(System.Nullable<System.Guid> guidTask, string urlEndPoint) : this()
         {
             if (guidTask.HasValue)
             {

@@ -49,9 +49,9 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
         /// <summary>
         /// A history built from a null guid is left wholly unset, so the response text is dropped
-        /// too. Unlike the empty constructor, ModifiedProperties stays null.
+        /// too. As with the empty constructor, ModifiedProperties is created.
         /// </summary>
-        public secTaskHistory(System.Nullable<System.Guid> guidTaskHistory, string urlReponse)
+        public secTaskHistory(System.Nullable<System.Guid> guidTaskHistory, string urlReponse) : this()
         {
             if (guidTaskHistory.HasValue)
             {

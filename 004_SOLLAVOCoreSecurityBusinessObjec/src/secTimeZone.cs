@@ -27,9 +27,9 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 		
 		/// <summary>
 		/// A null guidTimeZone leaves both GuidTimeZone and CountryCode unset, and the country code
-		/// passed in is dropped. ModifiedProperties is not initialised by this constructor.
+		/// passed in is dropped. ModifiedProperties is initialised through the parameterless one.
 		/// </summary>
-		public secTimeZone(Guid? guidTimeZone, string countryCode)
+		public secTimeZone(Guid? guidTimeZone, string countryCode) : this()
 		{
 			if (guidTimeZone != null)
 			{

@@ -45,10 +45,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
         /// <summary>
         /// The id and name are assigned only when an id is given. A null id leaves both at their
-        /// defaults, so the name argument is ignored. This overload does not run the parameterless
+        /// defaults, so the name argument is ignored. This overload runs the parameterless
         /// constructor's initialisation.
         /// </summary>
-        public secTutorial(System.Guid? guidTutorial, string name)
+        public secTutorial(System.Guid? guidTutorial, string name) : this()
         {
             if (guidTutorial != null)
             {

@@ -45,9 +45,9 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
         /// <summary>
         /// The id and image URL are set only when an id is given. A null id ignores imageUrl.
-        /// Unlike the parameterless constructor, this one leaves ModifiedProperties unassigned.
+        /// This one chains to the parameterless constructor, so ModifiedProperties is created.
         /// </summary>
-        public secTutorialItem(System.Guid? guidTutorialItem, string imageUrl)
+        public secTutorialItem(System.Guid? guidTutorialItem, string imageUrl) : this()
         {
             if (guidTutorialItem != null)
             {

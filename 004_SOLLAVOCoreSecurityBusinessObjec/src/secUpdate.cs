@@ -39,11 +39,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 		/// </summary>
 		/// <param name="guidUpdate">Inserte un valor para la propiedad 'GuidUpdate'</param>
 		/// <param name="versionName">Inserte un valor para la propiedad 'VersionName'</param>
-		public secUpdate(System.Nullable<System.Guid> guidUpdate, string versionName)
+		public secUpdate(System.Nullable<System.Guid> guidUpdate, string versionName) : this()
         {
 			// When no key is given, the version name is dropped as well and the instance stays at
-			// its defaults. This constructor never fills ModifiedProperties; only the
-			// parameterless one does.
+			// its defaults. This constructor chains to the
+			// parameterless one, which fills ModifiedProperties.
 			if (guidUpdate.HasValue)
             {
 				this.GuidUpdate = guidUpdate.Value;

@@ -242,7 +242,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             this.secUserCompanies = new HashSet<secUserCompany>();
         }
 
-        public secUser(Nullable<System.Guid> guidUser, string userName)
+        public secUser(Nullable<System.Guid> guidUser, string userName) : this()
         {
             if (guidUser.HasValue)
             {

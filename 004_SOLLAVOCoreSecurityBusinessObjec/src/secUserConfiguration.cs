@@ -36,10 +36,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         private DateTime? __UpdatedDate;
 
         /// <summary>
-        /// When guidReusableCatalog is null nothing is assigned and ModifiedProperties stays null;
+        /// When guidReusableCatalog is null nothing is assigned; ModifiedProperties starts empty;
         /// GuidUser is never set by this constructor.
         /// </summary>
-        public secUserConfiguration(Guid? guidReusableCatalog, string valueString) 
+        public secUserConfiguration(Guid? guidReusableCatalog, string valueString) : this()
         {
             if (guidReusableCatalog.HasValue)
             {

@@ -40,11 +40,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         private int? __Bytes;
 
         /// <summary>
-        /// A null guidUserPayment leaves both GuidUserPayment and Comments unset, and leaves
-        /// ModifiedProperties and secMoneyMovements null because the parameterless constructor is
-        /// not called.
+        /// A null guidUserPayment leaves both GuidUserPayment and Comments unset, while
+        /// ModifiedProperties and secMoneyMovements are created because the parameterless
+        /// constructor is called.
         /// </summary>
-        public secUserPayment(Guid? guidUserPayment, string comments) 
+        public secUserPayment(Guid? guidUserPayment, string comments) : this()
         {
             if (guidUserPayment.HasValue)
             {
@@ -124,8 +124,8 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         }
 
         /// <summary>
-        /// The collection and the change list are created only on this path. Code that uses the
-        /// other constructor must not assume they are non-null.
+        /// The collection and the change list are created on this path; the
+        /// other constructor chains to this one.
         /// </summary>
         public secUserPayment()
         {

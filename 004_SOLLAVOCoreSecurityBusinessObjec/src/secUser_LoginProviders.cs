@@ -48,9 +48,9 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
         /// <summary>
         /// Convenience constructor. When the id is null nothing is set, not even UrlProfile, and
-        /// ModifiedProperties stays null because the parameterless constructor is not chained.
+        /// ModifiedProperties is created because the parameterless constructor is chained.
         /// </summary>
-        public secUser_LoginProviders(Guid? guidUserLoginProvider, string urlProfile) 
+        public secUser_LoginProviders(Guid? guidUserLoginProvider, string urlProfile) : this()
         {
             if (guidUserLoginProvider.HasValue)
             {
@@ -139,7 +139,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         }
 
         /// <summary>
-        /// ModifiedProperties starts empty here; the other constructor leaves it null.
+        /// ModifiedProperties starts empty here; the other constructor chains to this one.
         /// </summary>
         public secUser_LoginProviders()
         {

@@ -21,10 +21,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 
 		/// <summary>
 		/// Without a value for guidWFActivity the title is ignored too, GuidWFActivity stays
-		/// Guid.Empty, and none of the collections or ModifiedProperties are set up, because only
-		/// the parameterless constructor creates them.
+		/// Guid.Empty, and the collections and ModifiedProperties are set up by
+		/// the parameterless constructor, which this one chains to.
 		/// </summary>
-		public secWFActivity(Guid? guidWFActivity, string title)
+		public secWFActivity(Guid? guidWFActivity, string title) : this()
 		{
 			if(guidWFActivity.HasValue)
 			{

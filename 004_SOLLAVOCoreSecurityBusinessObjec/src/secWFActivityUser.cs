@@ -70,10 +70,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         }
 
         /// <summary>
-        /// The key and title are stored only when a key is given; this constructor creates neither
-        /// the log collection nor the tracking list, so both stay null until set.
+        /// The key and title are stored only when a key is given; this constructor chains to the
+        /// parameterless one, which creates the log collection and the tracking list.
         /// </summary>
-        public secWFActivityUser(Nullable <System.Guid> guidWFActivityUser, System.String title)
+        public secWFActivityUser(Nullable <System.Guid> guidWFActivityUser, System.String title) : this()
         {
             if (guidWFActivityUser.HasValue)
             {
@@ -147,8 +147,8 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         // class ctor
         public secWFActivityUser()
         {
-            // Only this constructor starts the tracking list and the log collection as empty
-            // instead of null.
+            // This constructor, which the other chains to, starts the tracking list and the log
+            // collection as empty instead of null.
             ModifiedProperties = new List<String>();
             this.secWFActivityUserLogs = new HashSet<secWFActivityUserLog>();
         }

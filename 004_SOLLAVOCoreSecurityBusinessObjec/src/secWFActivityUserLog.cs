@@ -83,7 +83,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     /// The id and comments are assigned only when an id is given. Passing null leaves both fields
     /// at their defaults and silently ignores the comments argument.
     /// </summary>
-    public secWFActivityUserLog(Nullable<System.Guid> guidWFActivityUserLog, string comments)
+    public secWFActivityUserLog(Nullable<System.Guid> guidWFActivityUserLog, string comments) : this()
     {
       if(guidWFActivityUserLog.HasValue) {
         GuidWFActivityUserLog = guidWFActivityUserLog.Value;

@@ -21,9 +21,9 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 
 		/// <summary>
 		/// Without a value for guidProcess the title is ignored too, and the collections and
-		/// ModifiedProperties stay null because only the parameterless constructor creates them.
+		/// ModifiedProperties come from the parameterless constructor, which this one chains to.
 		/// </summary>
-		public secWFProcess(Guid? guidProcess, string title)
+		public secWFProcess(Guid? guidProcess, string title) : this()
 		{
 			if(guidProcess.HasValue)
 			{

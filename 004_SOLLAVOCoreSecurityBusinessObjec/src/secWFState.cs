@@ -84,10 +84,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
         /// <summary>
         /// The key and title are set only when a key is given; with null the object keeps an empty
-        /// Guid and a null title, and none of the navigation collections is created, unlike with
+        /// Guid and a null title, and the navigation collections are created, as with
         /// the parameterless constructor.
         /// </summary>
-        public secWFState(Nullable <System.Guid> guidWFState, System.String title)
+        public secWFState(Nullable <System.Guid> guidWFState, System.String title) : this()
         {
             if (guidWFState.HasValue)
             {
