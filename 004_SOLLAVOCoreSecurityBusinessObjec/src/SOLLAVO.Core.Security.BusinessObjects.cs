@@ -742,7 +742,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 		/// </summary>
 		/// <param name="guidCoupon">Initial value of GuidCoupon.</param>
 		/// <param name="couponCode">Initial value of CouponCode.</param>
-        public secCoupon(Nullable<Guid> guidCoupon, string couponCode)
+        public secCoupon(Nullable<Guid> guidCoupon, string couponCode) : this()
         {
             // CouponCode is kept only when an id is supplied.
             if (guidCoupon.HasValue)

@@ -28,10 +28,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 	public class secCompanyConfiguration: ITrackable, IMyEntity
 	{
 		/// <summary>
-		/// With a null catalog id the value string is ignored as well. This overload leaves
-		/// ModifiedProperties null.
+		/// With a null catalog id the value string is ignored as well. This overload chains to
+		/// the parameterless one, which creates ModifiedProperties.
 		/// </summary>
-		public secCompanyConfiguration(Guid? guidReusableCatalog, string valueString)
+		public secCompanyConfiguration(Guid? guidReusableCatalog, string valueString) : this()
 			{
 				if (guidReusableCatalog.HasValue)
 				{

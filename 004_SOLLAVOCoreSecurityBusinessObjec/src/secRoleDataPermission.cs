@@ -38,10 +38,9 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// Creates a new instance of this entity, initializing the primary key and the Bytes value.
         /// </summary>
         public secRoleDataPermission(Nullable<Guid> guidPermission,
-			Int32 bytes)
+			Int32 bytes) : this()
         {
-            // When guidPermission is null, the key is not set, and ModifiedProperties is left null
-            // because this constructor does not run the parameterless one.
+            // When guidPermission is null, the key is not set.
             if (guidPermission.HasValue)
             {
                 this.GuidPermission = guidPermission.Value;
@@ -139,8 +138,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 		/// </summary>
 		public secRoleDataPermission()
         {
-            // Only this constructor creates the ModifiedProperties list; the keyed constructor
-            // leaves it null.
+            // The keyed constructor chains here for the ModifiedProperties list.
             ModifiedProperties = new List<string>();
         }
 

@@ -50,10 +50,9 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// Creates a new instance of this entity, initializing the primary key and the Bytes value.
         /// </summary>
         public secRoleModuleObjectPermission(Nullable<Guid> guidPermission,
-			Int32 bytes)
+			Int32 bytes) : this()
         {
-            // With a null key only Bytes is set, leaving ModifiedProperties null since the
-            // parameterless constructor is not chained.
+            // With a null key only Bytes is set.
             if (guidPermission.HasValue)
             {
                 this.GuidPermission = guidPermission.Value;

@@ -48,10 +48,9 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         /// Creates a new instance of this entity, initializing the primary key and the Bytes value.
         /// </summary>
         public secRoleModulePermission(Nullable<Guid> guidPermission,
-			Int32 bytes)
+			Int32 bytes) : this()
         {
-            // If no key is passed, ModifiedProperties stays null, because this
-            // constructor does not call the parameterless one.
+            // If no key is passed, only Bytes is set.
             if (guidPermission.HasValue)
             {
                 this.GuidPermission = guidPermission.Value;
