@@ -1196,7 +1196,7 @@ namespace SOLLAVO.Core.Security
             else
             {
                 rolePermissionObject = secRoleModuleObjectPermissionsBR.NewInstance()
-                   .GetBy(sbroleWithNoInclude.ToString() + string.Format(" And GuidModule = Guid(\"{0}\")", idModule.Value.ToString()),
+                   .GetBy("(" + sbroleWithNoInclude.ToString() + string.Format(") And GuidModule = Guid(\"{0}\")", idModule.Value.ToString()),
                    secRoleModuleObjectPermission.PropertyNames.secBusinessObject + "," + 
                    secRoleModuleObjectPermission.PropertyNames.secModule + "," + 
                    secRoleModuleObjectPermission.PropertyNames.secPermission + "," + 
