@@ -199,5 +199,34 @@ namespace Sollavo.IntelliForms.Tests.Core
                 Assert.Equal(new byte[] { 1 }, folder.Load<BinaryData>("returns/r1", 1).Bytes);
             }
         }
+
+        [Fact]
+        public void FileStoresTakeAMissingFolderAsEmptyAndSeeItemsCreatedLater()
+        {
+            var container = new Container(null, ContainerKey.Create("Root", "Root"), new ContainerContext(Path.Combine(_dir, "new")), null);
+            Assert.Equal(0, new FileDescriptorReaderWriter("container.meta").LoadMetadata(container).Count);
+
+            var suffixed = new FoldersWithSuffixedFilesItemProvider(Path.Combine(_dir, "suffixed"), ".x");
+            Assert.Empty(suffixed.Items);
+            bool created;
+            suffixed.GetOrCreateItem("a.x", out created).Write(new byte[] { 1 });
+            Assert.Equal(1, suffixed.Count);
+            Assert.Null(suffixed.GetItem("b.x"));
+        }
+
+        [Fact]
+        public void RenamedItemsReportSuccessAndCarryTheNewKey()
+        {
+            bool created;
+            var folders = new FoldersItemProvider(Path.Combine(_dir, "folders"));
+            folders.GetOrCreateItem("abc", out created);
+            Assert.True(folders.ChangeKey("abc", "xyz"));
+            Assert.NotNull(folders.GetItem("xyz"));
+
+            var items = new DataItemsProvider();
+            items.GetOrCreateItem("a", out created);
+            Assert.True(items.ChangeKey("a", "b"));
+            Assert.Equal("b", items.GetItem("b").Id.AsString);
+        }
     }
 }
