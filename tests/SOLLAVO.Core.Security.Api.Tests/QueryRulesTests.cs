@@ -74,6 +74,21 @@ namespace SOLLAVO.Core.Security.Api.Tests
             Assert.Equal(2, secModulePermissionsBR.Instance.GetCount(p => p.GuidPermission == permission));
         }
 
+        [Fact]
+        public void GetSecurityInfo_ForSeveralRolesKeepsToTheGivenModule()
+        {
+            string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var modules = new[] { "m1", "m2" }.Select(m => secModulesBR.Instance.Create(new secModule() { ModuleKey = tag + m, Name = m }, new ContextRequest())).ToList();
+            var read = secPermissionsBR.Instance.Create(new secPermission() { PermissionKey = tag + "r", Name = "r" }, new ContextRequest());
+            var roles = new[] { "r1", "r2" }.Select(r => secRolesBR.Instance.Create(new secRole() { RoleName = tag + r }, new ContextRequest() { PreventInterceptors = true })).ToList();
+            foreach (var module in modules)
+                secRoleModulePermissionsBR.Instance.Create(new secRoleModulePermission() { GuidModule = module.GuidModule, GuidRole = roles[0].GuidRole, GuidPermission = read.GuidPermission, IsAllowed = true }, new ContextRequest());
+
+            var info = Permissions.GetSecurityInfo(roles.Select(r => r.GuidRole).ToList(), modules[0].GuidModule, false);
+
+            Assert.Equal(new[] { modules[0].GuidModule }, info.Modules.Select(m => m.IdModule));
+        }
+
         private static ContextRequest NewRequest()
         {
             return new ContextRequest() { CurrentContext = Context.CurrentContext, User = Context.CurrentContext.User, Company = Context.CurrentContext.Company };
