@@ -20,10 +20,10 @@ namespace SOLLAVO.Core.Security.Api.Models.MyAccount
         }
 
         /// <summary>
-        /// Id is UserId as text. An empty string stands for a missing id, and a value that is not a
-        /// GUID fails in Guid.Parse.
+        /// Id is UserId as text. An empty string stands for a missing id. Null or empty text clears
+        /// UserId; Guid.Parse throws on malformed text.
         /// </summary>
-        public override string Id { get { return UserId.ToString(); } set { UserId =  Guid.Parse(value);  } }
+        public override string Id { get { return UserId.ToString(); } set { UserId =  string.IsNullOrEmpty(value) ? null : Guid.Parse(value);  } }
 
         public override string ToString()
         {

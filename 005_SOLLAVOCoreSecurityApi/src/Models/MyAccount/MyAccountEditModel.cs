@@ -21,10 +21,10 @@ namespace SOLLAVO.Core.Security.Api.Models.MyAccount
         }
 
         /// <summary>
-        /// Id is UserId as text. A null UserId gives an empty string, and setting a value that is
-        /// not a GUID throws FormatException.
+        /// Id is UserId as text. A null UserId gives an empty string. Null or empty text clears
+        /// UserId; Guid.Parse throws on malformed text.
         /// </summary>
-        public override string Id { get { return UserId.ToString(); } set { UserId =  Guid.Parse(value);  } }
+        public override string Id { get { return UserId.ToString(); } set { UserId =  string.IsNullOrEmpty(value) ? null : Guid.Parse(value);  } }
 
         public override string ToString()
         {

@@ -21,10 +21,10 @@ namespace SOLLAVO.Core.Security.Api.Models.secAppTemplates
 
 		}
 		/// <summary>
-		/// Setting Id throws on text that is not a GUID; a null GuidAppTemplate reads back as an
-		/// empty string.
+		/// Null or empty text clears GuidAppTemplate; Guid.Parse throws on malformed text. A null
+		/// GuidAppTemplate reads back as an empty string.
 		/// </summary>
-		public override string Id { get => GuidAppTemplate.ToString(); set => GuidAppTemplate = Guid.Parse(value); }
+		public override string Id { get => GuidAppTemplate.ToString(); set => GuidAppTemplate = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
 		public override string ToString()
         {
 			if (Title == null) return "";

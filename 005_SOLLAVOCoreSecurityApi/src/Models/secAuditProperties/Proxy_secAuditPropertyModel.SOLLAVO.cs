@@ -38,8 +38,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secAuditProperties
 			// An unset GuidProperty gives an empty string.
 			get { return GuidProperty.ToString(); }
 			set {
-				// Guid.Parse throws on null or malformed text.
-				GuidProperty = Guid.Parse(value);
+				// Null or empty text clears GuidProperty; Guid.Parse throws on malformed text.
+				GuidProperty = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
 			}
 		}
 		

@@ -25,13 +25,13 @@ namespace SOLLAVO.Core.Security.Api.Models.secBizObjProperties
 		}
 	
 		/// <summary>
-		/// Guid.Parse throws on text that is not a GUID. Reading Id with no key set gives an empty
-		/// string.
+		/// Null or empty text clears GuidBizObjProperty; Guid.Parse throws on malformed text.
+		/// Reading Id with no key set gives an empty string.
 		/// </summary>
 		public override string Id
 		{
 			get { return GuidBizObjProperty.ToString(); }
-			set { GuidBizObjProperty = Guid.Parse(value); }
+			set { GuidBizObjProperty = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
 		}
 
 		public override string ToString()

@@ -21,14 +21,15 @@ public string _BytesText = null ;
 	
 		/// <summary>
 		/// Id is the text form of GuidBizPropertyDescription. When the key is null it reads as an
-		/// empty string. The setter throws on text that is not a Guid.
+		/// empty string. Null or empty text clears GuidBizPropertyDescription; Guid.Parse throws on
+		/// malformed text.
 		/// </summary>
 		public override String Id {
 			get {					
 				return GuidBizPropertyDescription.ToString();
 			}			
 			set {
-				GuidBizPropertyDescription = Guid.Parse(value);
+				GuidBizPropertyDescription = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
 			}
 		}
 		

@@ -54,8 +54,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secBusinessObjects
 
         /// <summary>
         /// Getting the Id throws if GuidBusinessObject is null, since ToString on an empty nullable
-        /// returns an empty string only for the string form; setting it throws on text that is not
-        /// a GUID.
+        /// returns an empty string only for the string form. Null or empty text clears
+        /// GuidBusinessObject; Guid.Parse throws on malformed text.
         /// </summary>
         public override string Id
         {
@@ -65,7 +65,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secBusinessObjects
             }
             set
             {
-                GuidBusinessObject = Guid.Parse(value);
+                GuidBusinessObject = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
             }
         }
 

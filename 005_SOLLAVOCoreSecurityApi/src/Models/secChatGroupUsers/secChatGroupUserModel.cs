@@ -34,7 +34,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secChatGroupUsers
             // Returns an empty string when GuidChatGroupUser is null, since a null Guid? gives ""
             // from ToString.
             get { return GuidChatGroupUser.ToString(); }
-            set { GuidChatGroupUser=Guid.Parse(value); }
+            set { GuidChatGroupUser=string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
         }
 
         public override string ToString()

@@ -29,8 +29,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secChatGroups
         public override string Id
         {
             get { return GuidChatGroup!= null? GuidChatGroup.ToString() : ""; }
-            // Guid.Parse throws on a null or malformed value.
-            set { GuidChatGroup=Guid.Parse(value); }
+            // Null or empty text clears GuidChatGroup; Guid.Parse throws on malformed text.
+            set { GuidChatGroup=string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
         }
 
         public override string ToString()

@@ -18,12 +18,12 @@ namespace SOLLAVO.Core.Security.Api.Models.secComModSettings
 		public secComModSettingModel(secComModSetting resultObj) { Bind(resultObj); }
 		public secComModSettingModel() { }
 		/// <summary>
-		/// Gives an empty string when GuidCompModSetting is null; the setter throws on null or
-		/// non-GUID text.
+		/// Gives an empty string when GuidCompModSetting is null. Null or empty text clears
+		/// GuidCompModSetting; Guid.Parse throws on malformed text.
 		/// </summary>
 		public override string Id { 
 			get { return GuidCompModSetting.ToString();  } 
-			set { GuidCompModSetting = Guid.Parse(value); } 
+			set { GuidCompModSetting = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); } 
 		}
 		/// <summary>
 		/// Shows ValueString only, so typed values without a string display as empty.

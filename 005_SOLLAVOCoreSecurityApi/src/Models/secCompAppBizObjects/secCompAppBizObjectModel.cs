@@ -26,13 +26,13 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompAppBizObjects
         {
             get
             {
-                // If GuidCompAppBizObject is null, this returns an empty string. Guid.Parse in the
-                // setter throws on empty or malformed input and never sets a null key.
+                // If GuidCompAppBizObject is null, this returns an empty string. Null or empty text
+                // clears GuidCompAppBizObject; Guid.Parse throws on malformed text.
                 return GuidCompAppBizObject.ToString();
             }
             set
             {
-                GuidCompAppBizObject = Guid.Parse(value);
+                GuidCompAppBizObject = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
             }
         }
 

@@ -31,13 +31,13 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompAppFeatures
         }
 		
         /// <summary>
-        /// A null GuidCompAppFeature reads as an empty string. The setter uses Guid.Parse, which
-        /// throws on null or text that is not a Guid, so the value must be a full Guid string.
+        /// A null GuidCompAppFeature reads as an empty string. Null or empty text clears
+        /// GuidCompAppFeature; Guid.Parse throws on malformed text.
         /// </summary>
         public override string Id
         {
             get { return GuidCompAppFeature.ToString(); }
-            set { GuidCompAppFeature = Guid.Parse(value); }
+            set { GuidCompAppFeature = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
         }
 
         /// <summary>

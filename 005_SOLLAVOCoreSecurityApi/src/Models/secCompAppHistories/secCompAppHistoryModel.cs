@@ -25,12 +25,13 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompAppHistories
         }
 		
         /// <summary>
-        /// A null key reads as "". Guid.Parse throws on text that is not a Guid.
+        /// A null key reads as "". Null or empty text clears GuidCompAppHistory; Guid.Parse throws
+        /// on malformed text.
         /// </summary>
         public override string Id
         {
             get { return GuidCompAppHistory.ToString(); }
-            set { GuidCompAppHistory = Guid.Parse(value); }
+            set { GuidCompAppHistory = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
         }
 
         /// <summary>

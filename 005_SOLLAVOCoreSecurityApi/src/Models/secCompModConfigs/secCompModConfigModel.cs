@@ -16,11 +16,12 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompModConfigs
 		public secCompModConfigModel(secCompModConfig resultObj) { Bind(resultObj); }
 		public secCompModConfigModel() { }
 		/// <summary>
-		/// Empty string when GuidCompModConfig is null; the setter throws on null or non-GUID text.
+		/// Empty string when GuidCompModConfig is null. Null or empty text clears GuidCompModConfig;
+		/// Guid.Parse throws on malformed text.
 		/// </summary>
 		public override string Id { 
 			get { return GuidCompModConfig.ToString();  } 
-			set { GuidCompModConfig = Guid.Parse(value); } 
+			set { GuidCompModConfig = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); } 
 		}
 		public override string ToString() {
 			if(ValueString != null)

@@ -60,8 +60,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanyConfigurations
             }
             set
             {
-                // Throws FormatException unless the text parses as a Guid.
-                GuidCompany = Guid.Parse(value);
+                // Null or empty text clears GuidCompany; Guid.Parse throws on malformed text.
+                GuidCompany = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
             }
         }
         

@@ -50,7 +50,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanyExtraDatas
 
         /// <summary>
         /// The identifier is the extra-data key as text; reading it with no key gives an empty
-        /// string, and setting it throws FormatException unless the text parses as a Guid.
+        /// string. Null or empty text clears GuidExtraData; Guid.Parse throws on malformed text.
         /// </summary>
         public override string Id
         {
@@ -60,7 +60,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanyExtraDatas
             }
             set
             {
-                GuidExtraData = Guid.Parse(value);
+                GuidExtraData = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
             }
         }
         

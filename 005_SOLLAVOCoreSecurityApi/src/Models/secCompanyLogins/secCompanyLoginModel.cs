@@ -46,7 +46,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanyLogins
             } 
             set 
             { 
-                GuidCompanyLogin = Guid.Parse( value ); 
+                GuidCompanyLogin = string.IsNullOrEmpty( value ) ? null : Guid.Parse( value ); 
             } 
         }
 

@@ -32,9 +32,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanyModules
                 return GuidCompanyModule.ToString();
             }
             set {
-                // Guid.Parse throws on null or on text that is not a Guid, so a bad Id fails here
-                // instead of being stored. A successful set replaces GuidCompanyModule.
-                GuidCompanyModule = Guid.Parse(value);
+                // Null or empty text clears GuidCompanyModule; Guid.Parse throws on malformed text.
+                GuidCompanyModule = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
             }
         }
 

@@ -22,7 +22,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanyRoles
         /// <summary>
         /// Id is GuidCompanyRole as text. ToString shows GuidCompany instead.
         /// </summary>
-        public override string Id { get { return GuidCompanyRole.ToString(); } set { GuidCompanyRole =  Guid.Parse(value);  } }
+        public override string Id { get { return GuidCompanyRole.ToString(); } set { GuidCompanyRole =  string.IsNullOrEmpty(value) ? null : Guid.Parse(value);  } }
 
         public override string ToString()
         {

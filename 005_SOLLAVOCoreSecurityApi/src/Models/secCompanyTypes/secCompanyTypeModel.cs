@@ -25,8 +25,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanyTypes
         public secCompanyTypeModel() { }
         
         /// <summary>
-        /// An empty GuidCompanyType reads as an empty string. Setting a value that is not a GUID
-        /// throws.
+        /// An empty GuidCompanyType reads as an empty string. Null or empty text clears
+        /// GuidCompanyType; Guid.Parse throws on malformed text.
         /// </summary>
         public override String Id
         {
@@ -36,7 +36,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanyTypes
             }
             set
             {
-                this.GuidCompanyType = Guid.Parse(value);
+                this.GuidCompanyType = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
             }
         }
 

@@ -31,9 +31,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secContentBusinessObjects
         	// Returns an empty string while GuidContentBusinessObject is null, because a null
         	// Nullable<Guid> formats as empty.
         	get{ return GuidContentBusinessObject.ToString(); } 
-        	// Guid.Parse throws on null or malformed text, so a bad Id fails at the setter rather
-        	// than later.
-        	set{ GuidContentBusinessObject = Guid.Parse(value); }
+        	// Null or empty text clears GuidContentBusinessObject; Guid.Parse throws on malformed text.
+        	set{ GuidContentBusinessObject = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
         } 
 
         

@@ -25,8 +25,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secContentMenus
         public secContentMenuModel() { }
         
         /// <summary>
-        /// An empty GuidContentMenu reads as an empty string. Setting text that is not a GUID
-        /// throws.
+        /// An empty GuidContentMenu reads as an empty string. Null or empty text clears
+        /// GuidContentMenu; Guid.Parse throws on malformed text.
         /// </summary>
         public override String Id
         {
@@ -36,7 +36,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secContentMenus
             }
             set
             {
-                this.GuidContentMenu = Guid.Parse(value);
+                this.GuidContentMenu = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
             }
         }
 

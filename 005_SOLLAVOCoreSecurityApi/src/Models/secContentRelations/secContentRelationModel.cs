@@ -27,8 +27,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secContentRelations
         public secContentRelationModel() { }
 
         /// <summary>
-        /// An empty GuidContentsRelation reads as an empty string. Setting a value that is not a
-        /// GUID throws.
+        /// An empty GuidContentsRelation reads as an empty string. Null or empty text clears
+        /// GuidContentsRelation; Guid.Parse throws on malformed text.
         /// </summary>
         public override String Id
         {
@@ -38,7 +38,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secContentRelations
             }
             set
             {
-                this.GuidContentsRelation = Guid.Parse(value);
+                this.GuidContentsRelation = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
             }
         }
 

@@ -22,7 +22,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secContentTags
         /// <summary>
         /// Id uses GuidContentTag, while ToString shows GuidContent instead.
         /// </summary>
-        public override string Id { get { return GuidContentTag.ToString(); } set { GuidContentTag =  Guid.Parse(value);  } }
+        public override string Id { get { return GuidContentTag.ToString(); } set { GuidContentTag =  string.IsNullOrEmpty(value) ? null : Guid.Parse(value);  } }
 
         public override string ToString()
         {

@@ -26,8 +26,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secContentTypes
         public secContentTypeModel() { }
         
         /// <summary>
-        /// An empty GuidContentType reads as an empty string. Setting text that is not a GUID
-        /// throws, so the key cannot be cleared through Id.
+        /// An empty GuidContentType reads as an empty string. Null or empty text clears
+        /// GuidContentType; Guid.Parse throws on malformed text.
         /// </summary>
         public override String Id
         {
@@ -37,7 +37,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secContentTypes
             }
             set
             {
-                this.GuidContentType = Guid.Parse(value);
+                this.GuidContentType = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
             }
         }
 

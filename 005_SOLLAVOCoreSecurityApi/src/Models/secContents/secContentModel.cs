@@ -32,11 +32,10 @@ namespace SOLLAVO.Core.Security.Api.Models.secContents
             {
                 return this.GuidContent.ToString();
             }
-            // Guid.Parse throws on null and on any text that is not a GUID. An empty Id cannot be
-            // used to clear GuidContent.
+            // Null or empty text clears GuidContent; Guid.Parse throws on malformed text.
             set
             {
-                this.GuidContent = Guid.Parse(value);
+                this.GuidContent = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
             }
         }
         

@@ -26,8 +26,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secDataColumns
         public secDataColumnModel() { }
         
         /// <summary>
-        /// An empty GuidDataColumn reads as an empty string. Setting a value that is not a GUID
-        /// throws in Guid.Parse, so an empty or null Id cannot clear the key.
+        /// An empty GuidDataColumn reads as an empty string. Null or empty text clears
+        /// GuidDataColumn; Guid.Parse throws on malformed text.
         /// </summary>
         public override String Id
         {
@@ -37,7 +37,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secDataColumns
             }
             set
             {
-                this.GuidDataColumn = Guid.Parse(value);
+                this.GuidDataColumn = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
             }
         }
 

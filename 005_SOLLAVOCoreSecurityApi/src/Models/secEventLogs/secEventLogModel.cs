@@ -33,13 +33,13 @@ namespace SOLLAVO.Core.Security.Api.Models.secEventLogs
 		}
 	
 		/// <summary>
-		/// Reading Id with no GuidMyEventLog set gives an empty string, and setting it with text
-		/// that is not a GUID makes Guid.Parse throw.
+		/// Reading Id with no GuidMyEventLog set gives an empty string. Null or empty text clears
+		/// GuidMyEventLog; Guid.Parse throws on malformed text.
 		/// </summary>
 		public override string Id
 		{
 			get { return GuidMyEventLog.ToString(); }
-			set { GuidMyEventLog = Guid.Parse(value); }
+			set { GuidMyEventLog = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
 		}
 
 		public override string ToString()

@@ -41,7 +41,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secFeatureConcepts
         }
         /// <summary>
         /// Reads as the text form of GuidFeatureConcept, which is empty when the guid is null.
-        /// Setting it requires a valid guid string, or Guid.Parse throws.
+        /// Null or empty text clears GuidFeatureConcept; Guid.Parse throws on malformed text.
         /// </summary>
         public override String Id
         {
@@ -49,7 +49,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secFeatureConcepts
             {
                 return GuidFeatureConcept.ToString();
             }
-            set { GuidFeatureConcept = Guid.Parse(value); }
+            set { GuidFeatureConcept = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
         }
 
         /// <summary>

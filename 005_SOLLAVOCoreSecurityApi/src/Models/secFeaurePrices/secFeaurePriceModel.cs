@@ -40,7 +40,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secFeaurePrices
         {
         }
         /// <summary>
-        /// Text form of GuidFeaturePrice. The setter throws unless the value parses as a guid.
+        /// Text form of GuidFeaturePrice. Null or empty text clears GuidFeaturePrice; Guid.Parse
+        /// throws on malformed text.
         /// </summary>
         public override String Id
         {
@@ -48,7 +49,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secFeaurePrices
             {
                 return GuidFeaturePrice.ToString();
             }
-            set { GuidFeaturePrice = Guid.Parse(value); }
+            set { GuidFeaturePrice = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
         }
 
         /// <summary>

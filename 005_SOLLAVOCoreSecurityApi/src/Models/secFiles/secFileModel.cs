@@ -24,11 +24,12 @@ namespace SOLLAVO.Core.Security.Api.Models.secFiles
         public string _BytesText = null;
 
         /// <summary>
-        /// A null GuidFile reads as "". The setter throws on text that is not a GUID.
+        /// A null GuidFile reads as "". Null or empty text clears GuidFile; Guid.Parse throws on
+        /// malformed text.
         /// </summary>
         public override string Id{
             get => GuidFile.ToString();
-            set => this.GuidFile = Guid.Parse(value);
+            set => this.GuidFile = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
         }
 
         public override string ToString(){

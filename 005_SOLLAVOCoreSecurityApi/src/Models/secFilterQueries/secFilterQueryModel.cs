@@ -105,8 +105,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secFilterQueries
             public Guid? FksecBusinessObject { get; set; }
             public string FksecBusinessObjectText { get; set; }
             /// <summary>
-            /// The key is the text of GuidFilterQuery; the setter throws on text that is not a
-            /// Guid.
+            /// The key is the text of GuidFilterQuery. Null or empty text clears GuidFilterQuery;
+            /// Guid.Parse throws on malformed text.
             /// </summary>
             public override string Id 
 			{ 
@@ -116,7 +116,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secFilterQueries
 				} 
 				set 
 				{ 					
-					GuidFilterQuery = Guid.Parse(value);
+					GuidFilterQuery = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
 				} 
 			}
 

@@ -52,9 +52,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secGeoCities
         {
             // A null GuidCity gives an empty string instead of throwing.
             get { return GuidCity.ToString(); }
-            // Guid.Parse throws on null or text that is not a GUID, so an invalid Id fails rather
-            // than clearing GuidCity.
-            set { GuidCity = Guid.Parse(value); }
+            // Null or empty text clears GuidCity; Guid.Parse throws on malformed text.
+            set { GuidCity = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
         }
 
         /// <summary>

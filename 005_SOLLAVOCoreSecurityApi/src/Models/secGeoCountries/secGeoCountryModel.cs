@@ -25,11 +25,12 @@ namespace SOLLAVO.Core.Security.Api.Models.secGeoCountries
         public string _BytesText = null;
 
         /// <summary>
-        /// A null GuidCountry reads as "". Setting a string that is not a GUID throws.
+        /// A null GuidCountry reads as "". Null or empty text clears GuidCountry; Guid.Parse throws
+        /// on malformed text.
         /// </summary>
         public override string Id{
             get => GuidCountry.ToString();
-            set => this.GuidCountry = Guid.Parse(value);
+            set => this.GuidCountry = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
         }
 
         public override string ToString(){

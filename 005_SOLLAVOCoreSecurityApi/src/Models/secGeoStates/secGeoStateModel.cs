@@ -49,9 +49,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secGeoStates
             // A null GuidState gives an empty string here, since ToString on an empty nullable
             // returns "".
             get { return GuidState.ToString(); }
-            // Guid.Parse throws on null or on text that is not a GUID, so a bad Id fails the
-            // request instead of clearing GuidState.
-            set { GuidState = Guid.Parse(value); }
+            // Null or empty text clears GuidState; Guid.Parse throws on malformed text.
+            set { GuidState = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
         }
 
         /// <summary>

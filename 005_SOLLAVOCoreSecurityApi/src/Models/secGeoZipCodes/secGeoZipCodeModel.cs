@@ -29,7 +29,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secGeoZipCodes
 		{ 
         	// A null GuidZipCode gives an empty Id string instead of throwing.
         	get{ return GuidZipCode.ToString(); } 
-        	set{ GuidZipCode = Guid.Parse(value); }
+        	set{ GuidZipCode = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
         } 
 
         

@@ -22,14 +22,14 @@ public string _BytesText = null ;
 	
 		/// <summary>
 		/// Id is the text form of GuidInvPaymentFile. When the key is null it reads as an empty
-		/// string. The setter throws on text that is not a Guid.
+		/// string. Null or empty text clears GuidInvPaymentFile; Guid.Parse throws on malformed text.
 		/// </summary>
 		public override String Id {
 			get {					
 				return GuidInvPaymentFile.ToString();
 			}			
 			set {
-				GuidInvPaymentFile = Guid.Parse(value);
+				GuidInvPaymentFile = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
 			}
 		}
 		

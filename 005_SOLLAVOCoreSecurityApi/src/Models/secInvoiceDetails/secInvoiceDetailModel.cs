@@ -50,13 +50,13 @@ namespace SOLLAVO.Core.Security.Api.Models.secInvoiceDetails
 
 		#region Properties
 		/// <summary>
-		/// With no GuidInvoiceDetail the getter returns an empty string. The setter uses
-		/// Guid.Parse, which throws on null or malformed text.
+		/// With no GuidInvoiceDetail the getter returns an empty string. Null or empty text clears
+		/// GuidInvoiceDetail; Guid.Parse throws on malformed text.
 		/// </summary>
 		public override string Id
 		{ 
 			get { return GuidInvoiceDetail.ToString(); }
-			set { GuidInvoiceDetail = Guid.Parse(value);}
+			set { GuidInvoiceDetail = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);}
 		}
 		public override string ToString()
 		{

@@ -23,14 +23,14 @@ public string _IsDeletedText = null ;
 	
 		/// <summary>
 		/// Id is the text form of GuidInvoicePayment. When the key is null it reads as an empty
-		/// string. The setter throws on text that is not a Guid.
+		/// string. Null or empty text clears GuidInvoicePayment; Guid.Parse throws on malformed text.
 		/// </summary>
 		public override String Id {
 			get {					
 				return GuidInvoicePayment.ToString();
 			}			
 			set {
-				GuidInvoicePayment = Guid.Parse(value);
+				GuidInvoicePayment = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
 			}
 		}
 		

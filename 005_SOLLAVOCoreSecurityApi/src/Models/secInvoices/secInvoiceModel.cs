@@ -52,10 +52,10 @@ namespace SOLLAVO.Core.Security.Api.Models.secInvoices
 		#region Properties
 		public override string Id
 		{ 
-			// With no GuidInvoice the getter returns an empty string. The setter uses Guid.Parse,
-			// which throws on null or malformed text.
+			// With no GuidInvoice the getter returns an empty string. Null or empty text clears
+			// GuidInvoice; Guid.Parse throws on malformed text.
 			get { return GuidInvoice.ToString(); }
-			set { GuidInvoice = Guid.Parse(value);}
+			set { GuidInvoice = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);}
 		}
 		public override string ToString()
 		{

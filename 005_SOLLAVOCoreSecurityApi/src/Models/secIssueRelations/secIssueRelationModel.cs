@@ -29,7 +29,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secIssueRelations
 		public override string Id
 		{
 			get { return GuidIssueRelation.ToString(); }
-			set { GuidIssueRelation = Guid.Parse(value); }
+			set { GuidIssueRelation = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
 		}
 
 		/// <summary>

@@ -18,10 +18,10 @@ namespace SOLLAVO.Core.Security.Api.Models.secIssueVotes
         }
 
         /// <summary>
-        /// Setting Id parses the string, so a value that is not a Guid throws; reading it when
-        /// GuidIssueVote is null gives an empty string.
+        /// Null or empty text clears GuidIssueVote; Guid.Parse throws on malformed text. Reading it
+        /// when GuidIssueVote is null gives an empty string.
         /// </summary>
-        public override string Id { get { return GuidIssueVote.ToString(); } set { GuidIssueVote = Guid.Parse(value); } }
+        public override string Id { get { return GuidIssueVote.ToString(); } set { GuidIssueVote = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); } }
         public override string ToString() { if (this.Comments != null) return Comments.ToString(); return ""; }
         [SystemProperty]
         public Guid? GuidIssueVote { get; set; }

@@ -40,9 +40,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secIssues
             }
             set
             {
-                // Guid.Parse throws on null or on text that is not a GUID, so an invalid Id fails
-                // here instead of leaving GuidIssue null.
-                GuidIssue = Guid.Parse(value);
+                // Null or empty text clears GuidIssue; Guid.Parse throws on malformed text.
+                GuidIssue = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
             }
         }
 

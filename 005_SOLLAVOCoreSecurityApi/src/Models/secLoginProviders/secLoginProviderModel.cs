@@ -22,11 +22,12 @@ namespace SOLLAVO.Core.Security.Api.Models.secLoginProviders
         public string _BytesText = null;
 
         /// <summary>
-        /// A null GuidLoginProvider reads as "". The setter throws on text that is not a GUID.
+        /// A null GuidLoginProvider reads as "". Null or empty text clears GuidLoginProvider;
+        /// Guid.Parse throws on malformed text.
         /// </summary>
         public override string Id{
             get => GuidLoginProvider.ToString();
-            set => this.GuidLoginProvider = Guid.Parse(value);
+            set => this.GuidLoginProvider = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
         }
 
         public override string ToString(){

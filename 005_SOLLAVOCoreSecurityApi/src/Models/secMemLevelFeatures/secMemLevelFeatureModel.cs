@@ -40,8 +40,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secMemLevelFeatures
         {
         }
         /// <summary>
-        /// Text form of GuidMemLevelFeature. The setter throws unless it is given a valid guid
-        /// string.
+        /// Text form of GuidMemLevelFeature. Null or empty text clears GuidMemLevelFeature;
+        /// Guid.Parse throws on malformed text.
         /// </summary>
         public override String Id
         {
@@ -49,7 +49,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secMemLevelFeatures
             {
                 return GuidMemLevelFeature.ToString();
             }
-            set { GuidMemLevelFeature = Guid.Parse(value); }
+            set { GuidMemLevelFeature = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
         }
 
         /// <summary>

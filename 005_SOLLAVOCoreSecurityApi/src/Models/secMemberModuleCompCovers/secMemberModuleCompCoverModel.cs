@@ -38,9 +38,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secMemberModuleCompCovers
 			}
 			set
 			{
-				// Guid.Parse throws on empty or malformed text, so a bad Id fails the request
-				// instead of clearing the key.
-				GuidMemModuleCompCover = Guid.Parse(value);
+				// Null or empty text clears GuidMemModuleCompCover; Guid.Parse throws on malformed text.
+				GuidMemModuleCompCover = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
 			}
 		}
 

@@ -38,7 +38,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secMemberModuleComps
 			}
 			set
 			{
-				GuidMemberModuleComp = Guid.Parse(value);
+				GuidMemberModuleComp = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
 			}
 		}
 

@@ -35,12 +35,11 @@ namespace SOLLAVO.Core.Security.Api.Models.secMembershipLevels
 
         /// <summary>
         /// An unset GuidMembershipLevel reads as an empty string, because a null Guid? formats to
-        /// "". Setting Guid.Parse input that is null or not a GUID throws instead of clearing the
-        /// key.
+        /// "". Null or empty text clears GuidMembershipLevel; Guid.Parse throws on malformed text.
         /// </summary>
         public override string Id{
             get => GuidMembershipLevel.ToString();
-            set => this.GuidMembershipLevel = Guid.Parse(value);
+            set => this.GuidMembershipLevel = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
         }
 
         public override string ToString(){

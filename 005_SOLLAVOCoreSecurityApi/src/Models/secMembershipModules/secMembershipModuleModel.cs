@@ -39,7 +39,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secMembershipModules
             }
             set
             {
-                GuidMembershipModule = Guid.Parse(value);
+                GuidMembershipModule = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
             }
         }
         public override string ToString()

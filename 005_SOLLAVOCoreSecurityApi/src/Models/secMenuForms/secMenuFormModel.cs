@@ -23,8 +23,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secMenuForms
         }
 								
 		/// <summary>
-		/// Key exposed as a string. A null GuidForm reads as "", and the setter throws on text that
-		/// is not a GUID.
+		/// Key exposed as a string. A null GuidForm reads as "". Null or empty text clears GuidForm;
+		/// Guid.Parse throws on malformed text.
 		/// </summary>
 		public override string Id
         {
@@ -34,7 +34,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secMenuForms
             }
             set
             {
-                GuidForm = Guid.Parse(value);
+                GuidForm = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
             }
         }
         /// <summary>

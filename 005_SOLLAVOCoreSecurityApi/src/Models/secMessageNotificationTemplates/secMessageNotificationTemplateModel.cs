@@ -45,9 +45,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secMessageNotificationTemplates
         	}
         	set
         	{
-        	    // Guid.Parse throws on null or malformed input, so a bad Id fails before anything
-        	    // is changed.
-        	    GuidMessageTemplate = System.Guid.Parse(value);
+        	    // Null or empty text clears GuidMessageTemplate; Guid.Parse throws on malformed text.
+        	    GuidMessageTemplate = string.IsNullOrEmpty(value) ? null : System.Guid.Parse(value);
         	}
         }
 

@@ -26,7 +26,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secMessageNotifications
 								
 		/// <summary>
 		/// Exposes the key as a string. When GuidMessageNotification is null the getter returns an
-		/// empty string, and Guid.Parse in the setter throws on text that is not a GUID.
+		/// empty string. Null or empty text clears GuidMessageNotification; Guid.Parse throws on
+		/// malformed text.
 		/// </summary>
 		public override string Id
         {
@@ -36,7 +37,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secMessageNotifications
             }
             set
             {
-                GuidMessageNotification = Guid.Parse(value);
+                GuidMessageNotification = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
             }
         }
         public override string ToString()

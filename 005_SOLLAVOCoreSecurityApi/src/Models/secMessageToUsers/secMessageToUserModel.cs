@@ -45,9 +45,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secMessageToUsers
         	}
         	set
         	{
-        	    // Guid.Parse throws on null or malformed text, so an invalid Id is rejected before
-        	    // any other field is touched.
-        	    GuidMessageToUser = System.Guid.Parse(value);
+        	    // Null or empty text clears GuidMessageToUser; Guid.Parse throws on malformed text.
+        	    GuidMessageToUser = string.IsNullOrEmpty(value) ? null : System.Guid.Parse(value);
         	}
         }
 

@@ -51,8 +51,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secMessages
         	}
         	set
         	{
-        	    // Guid.Parse throws on null or malformed text, so an invalid Id is rejected here.
-        	    GuidMessage = System.Guid.Parse(value);
+        	    // Null or empty text clears GuidMessage; Guid.Parse throws on malformed text.
+        	    GuidMessage = string.IsNullOrEmpty(value) ? null : System.Guid.Parse(value);
         	}
         }
 

@@ -158,8 +158,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secModComOptions
             public Guid? FksecCompany { get; set; }
             public string FksecCompanyText { get; set; }
             /// <summary>
-            /// The key is the text of GuidModCompOption; the setter throws on text that is not a
-            /// Guid.
+            /// The key is the text of GuidModCompOption. Null or empty text clears GuidModCompOption;
+            /// Guid.Parse throws on malformed text.
             /// </summary>
             public override string Id 
 			{ 
@@ -169,7 +169,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secModComOptions
 				} 
 				set 
 				{ 					
-					GuidModCompOption = Guid.Parse(value);
+					GuidModCompOption = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
 				} 
 			}
 

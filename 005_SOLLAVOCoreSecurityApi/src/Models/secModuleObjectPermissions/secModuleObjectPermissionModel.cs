@@ -37,8 +37,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secModuleObjectPermissions
 		public override string Id {
 			// With a null GuidModule this returns an empty string rather than throwing.
 			get { return GuidModule.ToString(); } 
-			// Guid.Parse throws on null or malformed input, so the Id must be a valid Guid string.
-			set { GuidModule = Guid.Parse(value); } 
+			// Null or empty text clears GuidModule; Guid.Parse throws on malformed text.
+			set { GuidModule = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); } 
 		} 
 		/// <summary>
 		/// Overriden ToString -> used in UI for Autocompleteboxes for every model of this type 

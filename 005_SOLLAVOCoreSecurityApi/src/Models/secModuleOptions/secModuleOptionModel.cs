@@ -182,7 +182,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secModuleOptions
             public string FksecModuleText { get; set; }
             /// <summary>
             /// The key is the text of GuidModuleOption; when that is null the getter returns an
-            /// empty string, and the setter throws on text that is not a Guid.
+            /// empty string. Null or empty text clears GuidModuleOption; Guid.Parse throws on
+            /// malformed text.
             /// </summary>
             public override string Id 
 			{ 
@@ -192,7 +193,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secModuleOptions
 				} 
 				set 
 				{ 					
-					GuidModuleOption = Guid.Parse(value);
+					GuidModuleOption = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
 				} 
 			}
 

@@ -20,9 +20,10 @@ namespace SOLLAVO.Core.Security.Api.Models.secModuleRoles
         }
 
         /// <summary>
-        /// Id is GuidModuleRole as text. Setting a value that is not a GUID throws FormatException.
+        /// Id is GuidModuleRole as text. Null or empty text clears GuidModuleRole; Guid.Parse throws
+        /// on malformed text.
         /// </summary>
-        public override string Id { get { return GuidModuleRole.ToString(); } set { GuidModuleRole =  Guid.Parse(value);  } }
+        public override string Id { get { return GuidModuleRole.ToString(); } set { GuidModuleRole =  string.IsNullOrEmpty(value) ? null : Guid.Parse(value);  } }
 
         public override string ToString()
         {

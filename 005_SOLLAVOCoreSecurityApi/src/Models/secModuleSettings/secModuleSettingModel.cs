@@ -24,9 +24,9 @@ namespace SOLLAVO.Core.Security.Api.Models.secModuleSettings
 
 		}
 		/// <summary>
-		/// Setting Id throws on text that is not a GUID.
+		/// Null or empty text clears GuidModuleSetting; Guid.Parse throws on malformed text.
 		/// </summary>
-		public override string Id { get => GuidModuleSetting.ToString(); set => GuidModuleSetting = Guid.Parse(value); }
+		public override string Id { get => GuidModuleSetting.ToString(); set => GuidModuleSetting = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
 		public override string ToString()
         {
 			// Only the string value is shown; a setting held as int, bool or decimal prints as

@@ -37,8 +37,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secModuleUserCompanies
         public override string Id
         {
             get { return GuidModuleUserCompany!= null? GuidModuleUserCompany.ToString() : ""; }
-            // Guid.Parse throws on a null or malformed value.
-            set { GuidModuleUserCompany=Guid.Parse(value); }
+            // Null or empty text clears GuidModuleUserCompany; Guid.Parse throws on malformed text.
+            set { GuidModuleUserCompany=string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
         }
 
         public override string ToString()

@@ -15,10 +15,10 @@ namespace SOLLAVO.Core.Security.Api.Models.secModuleUserDevices
 		{
 		}
 		/// <summary>
-		/// Reading Id when GuidModuleUserDevice is null gives an empty string, while setting it
-		/// runs Guid.Parse, which throws a FormatException on null, empty or malformed text.
+		/// Reading Id when GuidModuleUserDevice is null gives an empty string. Null or empty text
+		/// clears GuidModuleUserDevice; Guid.Parse throws on malformed text.
 		/// </summary>
-		public override string Id { get { return GuidModuleUserDevice.ToString(); } set { GuidModuleUserDevice = Guid.Parse(value); } }
+		public override string Id { get { return GuidModuleUserDevice.ToString(); } set { GuidModuleUserDevice = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); } }
 
 		public override string ToString()
 		{

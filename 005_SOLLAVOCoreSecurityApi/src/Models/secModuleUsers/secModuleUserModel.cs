@@ -15,10 +15,10 @@ namespace SOLLAVO.Core.Security.Api.Models.secModuleUsers
 		{
 		}
 		/// <summary>
-		/// Reading Id gives an empty string when GuidModuleUser is null; setting it parses, and
-		/// throws on invalid text.
+		/// Reading Id gives an empty string when GuidModuleUser is null. Null or empty text clears
+		/// GuidModuleUser; Guid.Parse throws on malformed text.
 		/// </summary>
-		public override string Id { get { return GuidModuleUser.ToString(); } set { GuidModuleUser = Guid.Parse(value); } }
+		public override string Id { get { return GuidModuleUser.ToString(); } set { GuidModuleUser = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); } }
 
 		public override string ToString()
 		{

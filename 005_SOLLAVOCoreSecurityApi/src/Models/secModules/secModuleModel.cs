@@ -78,9 +78,8 @@ public secModuleModel()
             } 
             set
             { 
-				// Guid.Parse throws on null, on an empty string, or on any text that is not a
-				// GUID. Callers must pass a valid GUID string.
-				GuidModule = Guid.Parse(value);				
+				// Null or empty text clears GuidModule; Guid.Parse throws on malformed text.
+				GuidModule = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);				
             } 
         }
 

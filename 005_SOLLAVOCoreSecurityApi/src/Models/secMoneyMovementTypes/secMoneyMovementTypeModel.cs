@@ -21,8 +21,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secMoneyMovementTypes
         }
 
         /// <summary>
-        /// Id is GuidMoneyMovementType as a string, or "" when it is null. Setting text that is not
-        /// a Guid throws.
+        /// Id is GuidMoneyMovementType as a string, or "" when it is null. Null or empty text clears
+        /// GuidMoneyMovementType; Guid.Parse throws on malformed text.
         /// </summary>
         public override string Id 
         { 
@@ -32,7 +32,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secMoneyMovementTypes
             }
             set 
             {
-                this.GuidMoneyMovementType = Guid.Parse(value); 
+                this.GuidMoneyMovementType = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); 
             }
         }
 

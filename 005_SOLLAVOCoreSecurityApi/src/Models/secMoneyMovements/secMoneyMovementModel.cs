@@ -41,9 +41,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secMoneyMovements
             }
             set
             {
-                // Guid.Parse throws on null, empty or malformed text, so a bad Id fails here
-                // rather than leaving GuidMovement null.
-                this.GuidMovement = Guid.Parse(value);
+                // Null or empty text clears GuidMovement; Guid.Parse throws on malformed text.
+                this.GuidMovement = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
             }
         }
 

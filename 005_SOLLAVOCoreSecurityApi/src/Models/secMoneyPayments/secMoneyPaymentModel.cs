@@ -21,8 +21,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secMoneyPayments
         }
 
         /// <summary>
-        /// Id is GuidPaymentType as a string, or "" when it is null. Setting text that is not a
-        /// Guid throws.
+        /// Id is GuidPaymentType as a string, or "" when it is null. Null or empty text clears
+        /// GuidPaymentType; Guid.Parse throws on malformed text.
         /// </summary>
         public override string Id 
         { 
@@ -32,7 +32,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secMoneyPayments
             }
             set 
             {
-                this.GuidPaymentType = Guid.Parse(value); 
+                this.GuidPaymentType = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); 
             }
         }
 

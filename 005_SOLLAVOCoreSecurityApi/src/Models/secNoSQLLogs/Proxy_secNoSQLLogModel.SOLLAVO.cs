@@ -38,9 +38,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secNoSQLLogs
 			// An unset GuidNoSQLLog gives an empty string, since a null Guid? formats as "".
 			get { return GuidNoSQLLog.ToString(); }
 			set {
-				// Guid.Parse throws on null or malformed text, so the key must be sent as a full
-				// Guid string.
-				GuidNoSQLLog = Guid.Parse(value);
+				// Null or empty text clears GuidNoSQLLog; Guid.Parse throws on malformed text.
+				GuidNoSQLLog = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
 			}
 		}
 		

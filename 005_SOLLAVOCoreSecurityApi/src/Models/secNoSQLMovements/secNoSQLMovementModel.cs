@@ -15,10 +15,10 @@ namespace SOLLAVO.Core.Security.Api.Models.secNoSQLMovements
 		{
 		}
 		/// <summary>
-		/// Reading Id gives "" when GuidNoSQLMovement is null; setting it throws on text that is
-		/// not a Guid.
+		/// Reading Id gives "" when GuidNoSQLMovement is null. Null or empty text clears
+		/// GuidNoSQLMovement; Guid.Parse throws on malformed text.
 		/// </summary>
-		public override string Id { get { return GuidNoSQLMovement.ToString(); } set { GuidNoSQLMovement = Guid.Parse(value); } }
+		public override string Id { get { return GuidNoSQLMovement.ToString(); } set { GuidNoSQLMovement = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); } }
 
 		public override string ToString()
 		{

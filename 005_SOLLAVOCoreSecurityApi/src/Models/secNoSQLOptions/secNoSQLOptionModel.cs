@@ -16,9 +16,10 @@ namespace SOLLAVO.Core.Security.Api.Models.secNoSQLOptions
 		{
 		}
 		/// <summary>
-		/// Guid.Parse throws on text that is not a Guid; a null GuidNoSQLOption reads back as "".
+		/// Null or empty text clears GuidNoSQLOption; Guid.Parse throws on malformed text. A null
+		/// GuidNoSQLOption reads back as "".
 		/// </summary>
-		public override string Id { get { return GuidNoSQLOption.ToString(); } set { GuidNoSQLOption = Guid.Parse(value); } }
+		public override string Id { get { return GuidNoSQLOption.ToString(); } set { GuidNoSQLOption = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); } }
 
 		public override string ToString()
 		{

@@ -16,10 +16,10 @@ namespace SOLLAVO.Core.Security.Api.Models.secNotificationPriorities
 		{
 		}
 		/// <summary>
-		/// Setting Id goes through Guid.Parse, so text that is not a valid Guid throws before
-		/// anything is stored.
+		/// Null or empty text clears GuidNotificationPriority; Guid.Parse throws on malformed text
+		/// before anything is stored.
 		/// </summary>
-		public override string Id { get { return GuidNotificationPriority.ToString(); } set { GuidNotificationPriority = Guid.Parse(value); } }
+		public override string Id { get { return GuidNotificationPriority.ToString(); } set { GuidNotificationPriority = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); } }
 
 		public override string ToString()
 		{

@@ -16,9 +16,10 @@ namespace SOLLAVO.Core.Security.Api.Models.secNotifications
 		{
 		}
 		/// <summary>
-		/// A null GuidNotification yields an empty Id; assigning a non-Guid string throws.
+		/// A null GuidNotification yields an empty Id. Null or empty text clears GuidNotification;
+		/// Guid.Parse throws on malformed text.
 		/// </summary>
-		public override string Id { get { return GuidNotification.ToString(); } set { GuidNotification = Guid.Parse(value); } }
+		public override string Id { get { return GuidNotification.ToString(); } set { GuidNotification = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); } }
 
 		public override string ToString()
 		{

@@ -21,8 +21,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secPaymentMethods
         }
 
         /// <summary>
-        /// Id is GuidPaymentMethod as a string, or "" when it is null. Setting text that is not a
-        /// Guid throws.
+        /// Id is GuidPaymentMethod as a string, or "" when it is null. Null or empty text clears
+        /// GuidPaymentMethod; Guid.Parse throws on malformed text.
         /// </summary>
         public override string Id 
         { 
@@ -32,7 +32,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secPaymentMethods
             }
             set 
             {
-                this.GuidPaymentMethod = Guid.Parse(value); 
+                this.GuidPaymentMethod = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); 
             }
         }
 

@@ -28,7 +28,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secPermissions
 		public override String Id 
 		{ 
         	get{ return GuidPermission.ToString(); } 
-        	set{ GuidPermission = Guid.Parse(value); }
+        	set{ GuidPermission = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
         } 
 
         

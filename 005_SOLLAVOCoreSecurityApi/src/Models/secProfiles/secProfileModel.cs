@@ -26,8 +26,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secProfiles
 
         /// <summary>
         /// Id is the string form of GuidUser. When GuidUser is null the getter returns an empty
-        /// string, since a null nullable prints as "". The setter throws FormatException for text
-        /// that is not a Guid and ArgumentNullException for null.
+        /// string, since a null nullable prints as "". Null or empty text clears GuidUser;
+        /// Guid.Parse throws on malformed text.
         /// </summary>
         public override string Id 
         { 
@@ -37,7 +37,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secProfiles
             }
             set 
             {
-                this.GuidUser = Guid.Parse(value); 
+                this.GuidUser = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); 
             }
         }
 

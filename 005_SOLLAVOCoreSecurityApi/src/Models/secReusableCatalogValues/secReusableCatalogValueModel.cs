@@ -40,7 +40,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secReusableCatalogValues
 
             set
             {
-                GuidReusableCatalogValue = Guid.Parse(value);
+                GuidReusableCatalogValue = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
 
             }
         }

@@ -39,8 +39,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secReusableCatalogs
 
             set
             {
-                // Guid.Parse throws for text that is not a Guid.
-                GuidReusableCatalog = Guid.Parse(value);
+                // Null or empty text clears GuidReusableCatalog; Guid.Parse throws on malformed text.
+                GuidReusableCatalog = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
 
             }
         }

@@ -40,8 +40,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secRoleDataPermissions
 
             set
             {
-                // Guid.Parse throws for text that is not a Guid.
-                GuidRole = Guid.Parse(value);
+                // Null or empty text clears GuidRole; Guid.Parse throws on malformed text.
+                GuidRole = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
 
             }
         }

@@ -32,8 +32,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secRoleModuleObjectPermissions
 
         #region Override Properties
         /// <summary>
-        /// Id round-trips only GuidModule. Setting it with a string that is not a Guid throws
-        /// FormatException, and reading it while GuidModule is null returns an empty string.
+        /// Id round-trips only GuidModule. Null or empty text clears GuidModule; Guid.Parse throws
+        /// on malformed text. Reading it while GuidModule is null returns an empty string.
         /// </summary>
         public override string Id
         {
@@ -44,7 +44,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secRoleModuleObjectPermissions
 
             set
             {
-                GuidModule = Guid.Parse(value);
+                GuidModule = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
 
             }
         }

@@ -29,9 +29,8 @@ public class secRoleModulePermissionModel :ModelBase
         {
             // A null GuidModule yields an empty string here, not null.
             get { return GuidModule.ToString(); }
-            // Guid.Parse throws on null or malformed text, so a bad id fails during binding
-            // instead of leaving the key unset.
-            set { GuidModule = Guid.Parse(value); }
+            // Null or empty text clears GuidModule; Guid.Parse throws on malformed text.
+            set { GuidModule = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
         }
 
         public override string ToString()

@@ -27,9 +27,10 @@ namespace SOLLAVO.Core.Security.Api.Models.secRoles
 		/// </summary>
 		public override String Id 
 		{ 
-        	// A null GuidRole gives an empty Id; the setter throws on text that is not a Guid.
+        	// A null GuidRole gives an empty Id. Null or empty text clears GuidRole; Guid.Parse throws
+        	// on malformed text.
         	get{ return GuidRole.ToString(); } 
-        	set{ GuidRole = Guid.Parse(value); }
+        	set{ GuidRole = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
         } 
 
         

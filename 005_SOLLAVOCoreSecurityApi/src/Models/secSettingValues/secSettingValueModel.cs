@@ -14,11 +14,12 @@ namespace SOLLAVO.Core.Security.Api.Models.secSettingValues
 		public secSettingValueModel(secSettingValue resultObj) { Bind(resultObj); }
 		public secSettingValueModel() { }
 		/// <summary>
-		/// Empty string when GuidSettingVaue is null; the setter throws on null or non-GUID text.
+		/// Empty string when GuidSettingVaue is null. Null or empty text clears GuidSettingVaue;
+		/// Guid.Parse throws on malformed text.
 		/// </summary>
 		public override string Id { 
 			get { return GuidSettingVaue.ToString();  } 
-			set { GuidSettingVaue = Guid.Parse(value); } 
+			set { GuidSettingVaue = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); } 
 		}
 		public override string ToString() {
 			if(Title != null)

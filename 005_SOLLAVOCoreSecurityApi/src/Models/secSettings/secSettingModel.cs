@@ -19,12 +19,12 @@ namespace SOLLAVO.Core.Security.Api.Models.secSettings
 		public secSettingModel(secSetting resultObj) { Bind(resultObj); }
 		public secSettingModel() { }
 		/// <summary>
-		/// The getter gives an empty string when GuidSetting is null; the setter throws on null or
-		/// non-GUID text, since Guid.Parse accepts neither.
+		/// The getter gives an empty string when GuidSetting is null. Null or empty text clears
+		/// GuidSetting; Guid.Parse throws on malformed text.
 		/// </summary>
 		public override string Id { 
 			get { return GuidSetting.ToString();  } 
-			set { GuidSetting = Guid.Parse(value); } 
+			set { GuidSetting = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); } 
 		}
 		public override string ToString() {
 			if(Name != null)

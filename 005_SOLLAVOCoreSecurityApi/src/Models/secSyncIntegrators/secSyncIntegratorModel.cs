@@ -20,9 +20,10 @@ namespace SOLLAVO.Core.Security.Api.Models.secSyncIntegrators
         public secSyncIntegratorModel() { }
 
         /// <summary>
-        /// Returns "" while GuidSyncIntegrator is null. Guid.Parse throws on null or invalid input.
+        /// Returns "" while GuidSyncIntegrator is null. Null or empty text clears GuidSyncIntegrator;
+        /// Guid.Parse throws on malformed text.
         /// </summary>
-        public override string Id { get { return this.GuidSyncIntegrator.ToString(); } set { GuidSyncIntegrator = Guid.Parse(value); } }
+        public override string Id { get { return this.GuidSyncIntegrator.ToString(); } set { GuidSyncIntegrator = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); } }
 
         /// <summary>
         /// With no name-like field, the display text falls back to Bytes and gives "" when Bytes is

@@ -41,13 +41,13 @@ namespace SOLLAVO.Core.Security.Api.Models.secSyncItems
         #region Overrides
 
         /// <summary>
-        /// Id is the text form of GuidSyncItem; the setter throws a FormatException on text that is
-        /// not a Guid.
+        /// Id is the text form of GuidSyncItem. Null or empty text clears GuidSyncItem; Guid.Parse
+        /// throws on malformed text.
         /// </summary>
         public override string Id
         {
             get { return GuidSyncItem.ToString(); }
-            set { GuidSyncItem = System.Guid.Parse(value); }
+            set { GuidSyncItem = string.IsNullOrEmpty(value) ? null : System.Guid.Parse(value); }
         }
 
         /// <summary>

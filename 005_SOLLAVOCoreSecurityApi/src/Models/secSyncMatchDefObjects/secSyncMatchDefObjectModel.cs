@@ -39,13 +39,13 @@ namespace SOLLAVO.Core.Security.Api.Models.secSyncMatchDefObjects
         #region Overrides
 
         /// <summary>
-        /// Id is the text form of GuidSyncMatchDefObject; the setter throws a FormatException on
-        /// text that is not a Guid.
+        /// Id is the text form of GuidSyncMatchDefObject. Null or empty text clears
+        /// GuidSyncMatchDefObject; Guid.Parse throws on malformed text.
         /// </summary>
         public override string Id
         {
             get { return GuidSyncMatchDefObject.ToString(); }
-            set { GuidSyncMatchDefObject = System.Guid.Parse(value); }
+            set { GuidSyncMatchDefObject = string.IsNullOrEmpty(value) ? null : System.Guid.Parse(value); }
         }
 
         public override string ToString()

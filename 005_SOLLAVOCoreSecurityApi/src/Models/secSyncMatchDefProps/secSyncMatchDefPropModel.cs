@@ -43,13 +43,14 @@ namespace SOLLAVO.Core.Security.Api.Models.secSyncMatchDefProps
         #region Overrides
 
         /// <summary>
-        /// Id is the text form of GuidSyncMacthDefProp; the setter throws a FormatException on text
-        /// that is not a Guid, and the getter returns an empty string when no Guid is set.
+        /// Id is the text form of GuidSyncMacthDefProp. Null or empty text clears
+        /// GuidSyncMacthDefProp; Guid.Parse throws on malformed text. The getter returns an empty
+        /// string when no Guid is set.
         /// </summary>
         public override string Id
         {
             get { return GuidSyncMacthDefProp.ToString(); }
-            set { GuidSyncMacthDefProp = System.Guid.Parse(value); }
+            set { GuidSyncMacthDefProp = string.IsNullOrEmpty(value) ? null : System.Guid.Parse(value); }
         }
 
         public override string ToString()

@@ -22,9 +22,10 @@ namespace SOLLAVO.Core.Security.Api.Models.secSyncMatchDefs
         public secSyncMatchDefModel() { }
 
         /// <summary>
-        /// A null GuidSyncMatchDef yields "". The setter throws on null or malformed text.
+        /// A null GuidSyncMatchDef yields "". Null or empty text clears GuidSyncMatchDef; Guid.Parse
+        /// throws on malformed text.
         /// </summary>
-        public override string Id { get { return this.GuidSyncMatchDef.ToString(); } set { GuidSyncMatchDef = Guid.Parse(value); } }
+        public override string Id { get { return this.GuidSyncMatchDef.ToString(); } set { GuidSyncMatchDef = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); } }
 
         public override string ToString()
         {

@@ -39,13 +39,13 @@ namespace SOLLAVO.Core.Security.Api.Models.secSyncMatchProperties
         #region Overrides
 
         /// <summary>
-        /// Id is the text form of GuidSyncMatchProp; the setter throws a FormatException on text
-        /// that is not a Guid.
+        /// Id is the text form of GuidSyncMatchProp. Null or empty text clears GuidSyncMatchProp;
+        /// Guid.Parse throws on malformed text.
         /// </summary>
         public override string Id
         {
             get { return GuidSyncMatchProp.ToString(); }
-            set { GuidSyncMatchProp = System.Guid.Parse(value); }
+            set { GuidSyncMatchProp = string.IsNullOrEmpty(value) ? null : System.Guid.Parse(value); }
         }
 
         public override string ToString()

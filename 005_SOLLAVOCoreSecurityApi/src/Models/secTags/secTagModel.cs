@@ -29,7 +29,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secTags
 		{ 
         	// A null GuidTag gives an empty Id; a malformed value passed to the setter throws.
         	get{ return GuidTag.ToString(); } 
-        	set{ GuidTag = Guid.Parse(value); }
+        	set{ GuidTag = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
         } 
 
         

@@ -23,7 +23,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secTaskHistories
 		{
 
 		}
-		public override string Id { get => GuidTaskHistory.ToString(); set => GuidTaskHistory = Guid.Parse(value); }
+		public override string Id { get => GuidTaskHistory.ToString(); set => GuidTaskHistory = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
 		public override string ToString()
         {
 			if (UrlReponse == null) return "";

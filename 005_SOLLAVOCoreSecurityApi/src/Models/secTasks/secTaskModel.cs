@@ -23,10 +23,10 @@ namespace SOLLAVO.Core.Security.Api.Models.secTasks
 
 		}
 		/// <summary>
-		/// Setting Id throws on text that is not a GUID; reading it yields an empty string when
-		/// GuidTask is null.
+		/// Null or empty text clears GuidTask; Guid.Parse throws on malformed text. Reading Id yields
+		/// an empty string when GuidTask is null.
 		/// </summary>
-		public override string Id { get => GuidTask.ToString(); set => GuidTask = Guid.Parse(value); }
+		public override string Id { get => GuidTask.ToString(); set => GuidTask = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
 		public override string ToString()
         {
 			if (UrlEndPoint == null) return "";

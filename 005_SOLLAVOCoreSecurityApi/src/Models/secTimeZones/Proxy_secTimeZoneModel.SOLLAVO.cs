@@ -38,8 +38,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secTimeZones
 			// An unset GuidTimeZone gives an empty string.
 			get { return GuidTimeZone.ToString(); }
 			set {
-				// Guid.Parse throws on null or malformed text.
-				GuidTimeZone = Guid.Parse(value);
+				// Null or empty text clears GuidTimeZone; Guid.Parse throws on malformed text.
+				GuidTimeZone = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
 			}
 		}
 		

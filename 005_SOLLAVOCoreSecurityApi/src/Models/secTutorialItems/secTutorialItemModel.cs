@@ -50,9 +50,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secTutorialItems
         public override string Id
         {
             get { return GuidTutorialItem!= null? GuidTutorialItem.ToString() : ""; }
-            // Guid.Parse throws on a null or malformed value, so the id must be a valid Guid
-            // string.
-            set { GuidTutorialItem=Guid.Parse(value); }
+            // Null or empty text clears GuidTutorialItem; Guid.Parse throws on malformed text.
+            set { GuidTutorialItem=string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
         }
 
         public override string ToString()

@@ -39,9 +39,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secTutorials
         public override string Id
         {
             get { return GuidTutorial!= null? GuidTutorial.ToString() : ""; }
-            // Guid.Parse throws on a null or malformed value, so only valid Guid strings may be
-            // assigned.
-            set { GuidTutorial=Guid.Parse(value); }
+            // Null or empty text clears GuidTutorial; Guid.Parse throws on malformed text.
+            set { GuidTutorial=string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
         }
 
         public override string ToString()

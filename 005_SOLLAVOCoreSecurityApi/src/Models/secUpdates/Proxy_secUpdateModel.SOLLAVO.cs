@@ -37,8 +37,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secUpdates
 		{
 			get { return GuidUpdate.ToString(); }
 			set {
-				// Guid.Parse throws on null or malformed text.
-				GuidUpdate = Guid.Parse(value);
+				// Null or empty text clears GuidUpdate; Guid.Parse throws on malformed text.
+				GuidUpdate = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
 			}
 		}
 		

@@ -31,8 +31,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secUserPayments
 			}
 			set
 			{
-				// A malformed or empty Id throws FormatException here instead of being ignored.
-				GuidUserPayment = Guid.Parse(value);
+				// Null or empty text clears GuidUserPayment; Guid.Parse throws on malformed text.
+				GuidUserPayment = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
 			}
 		}
 

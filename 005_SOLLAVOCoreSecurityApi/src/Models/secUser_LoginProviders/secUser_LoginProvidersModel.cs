@@ -55,7 +55,7 @@ public class secUser_LoginProvidersModel :ModelBase
         {
             // A null key gives an empty string.
             get { return GuidUserLoginProvider.ToString(); }
-            set { GuidUserLoginProvider = Guid.Parse(value); }
+            set { GuidUserLoginProvider = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
         }
 
         public override string ToString()

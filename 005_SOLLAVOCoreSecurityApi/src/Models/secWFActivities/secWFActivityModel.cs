@@ -29,10 +29,10 @@ namespace SOLLAVO.Core.Security.Api.Models.secWFActivities
         public secWFActivityModel() { }
 
         /// <summary>
-        /// A null GuidWFActivity gives an empty string. The setter uses Guid.Parse, so null or
-        /// malformed text throws instead of clearing the id.
+        /// A null GuidWFActivity gives an empty string. Null or empty text clears GuidWFActivity;
+        /// Guid.Parse throws on malformed text.
         /// </summary>
-        public override string Id { get { return this.GuidWFActivity.ToString(); } set { GuidWFActivity = Guid.Parse(value); } }
+        public override string Id { get { return this.GuidWFActivity.ToString(); } set { GuidWFActivity = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); } }
 
         public override string ToString()
         {

@@ -22,14 +22,13 @@ namespace SOLLAVO.Core.Security.Api.Models.secWFActivityUserLogs
         {
         }
         /// <summary>
-        /// Id is the key as text. Reading it when the key is null gives an empty string. Setting it
-        /// with text that is not a Guid throws a FormatException, and setting it with null throws
-        /// an ArgumentNullException.
+        /// Id is the key as text. Reading it when the key is null gives an empty string. Null or
+        /// empty text clears GuidWFActivityUserLog; Guid.Parse throws on malformed text.
         /// </summary>
         public override string Id
         {
             get { return this.GuidWFActivityUserLog.ToString(); }
-            set { this.GuidWFActivityUserLog = new Guid?(System.Guid.Parse(value)); }
+            set { this.GuidWFActivityUserLog = string.IsNullOrEmpty(value) ? null : new Guid?(System.Guid.Parse(value)); }
         }
         
         public override string ToString()

@@ -22,13 +22,13 @@ namespace SOLLAVO.Core.Security.Api.Models.secWFActivityUsers
         {
         }
         /// <summary>
-        /// Reading the key when it is null gives an empty string. Setting it with text that is not
-        /// a Guid throws, so an empty id can't be posted this way.
+        /// Reading the key when it is null gives an empty string. Null or empty text clears
+        /// GuidWFActivityUser; Guid.Parse throws on malformed text.
         /// </summary>
         public override string Id
         {
             get { return this.GuidWFActivityUser.ToString(); }
-            set { this.GuidWFActivityUser = new Guid?(System.Guid.Parse(value)); }
+            set { this.GuidWFActivityUser = string.IsNullOrEmpty(value) ? null : new Guid?(System.Guid.Parse(value)); }
         }
         
         public override string ToString()

@@ -22,8 +22,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secWFConnectors
         }
         #endregion
         /// <summary>
-        /// Returns an empty string while GuidWFConnector is null. Guid.Parse throws on bad or null
-        /// input.
+        /// Returns an empty string while GuidWFConnector is null. Null or empty text clears
+        /// GuidWFConnector; Guid.Parse throws on malformed text.
         /// </summary>
         public override string Id 
         { 
@@ -33,7 +33,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secWFConnectors
             } 
             set 
             { 
-                GuidWFConnector = Guid.Parse( value ); 
+                GuidWFConnector = string.IsNullOrEmpty( value ) ? null : Guid.Parse( value ); 
             } 
         }
 

@@ -22,12 +22,13 @@ namespace SOLLAVO.Core.Security.Api.Models.secWFProcesses
 		public secWFProcessModel()
 		{}
 		/// <summary>
-		/// Id is the process Guid as text; Guid.Parse throws on null or malformed input.
+		/// Id is the process Guid as text. Null or empty text clears GuidProcess; Guid.Parse throws
+		/// on malformed text.
 		/// </summary>
 		public override string Id
 		{
 			get { return GuidProcess.ToString(); }
-			set { GuidProcess = Guid.Parse(value); }
+			set { GuidProcess = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
 		}
 		public override string ToString()
 		{

@@ -26,13 +26,13 @@ namespace SOLLAVO.Core.Security.Api.Models.secWFStates
 		public secWFStateModel()
 		{}
 		/// <summary>
-		/// Id is the state's Guid as text; the setter uses Guid.Parse, so null throws and any
-		/// non-Guid text throws FormatException.
+		/// Id is the state's Guid as text. Null or empty text clears GuidWFState; Guid.Parse throws
+		/// on malformed text.
 		/// </summary>
 		public override string Id
 		{
 			get { return GuidWFState.ToString(); }
-			set { GuidWFState = Guid.Parse(value); }
+			set { GuidWFState = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
 		}
 		public override string ToString()
 		{
