@@ -48,7 +48,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompUISettings
             } 
             set 
             { 
-                GuidCompUISetting = Guid.Parse( value ); 
+                GuidCompUISetting = string.IsNullOrEmpty(value) ? null : Guid.Parse( value ); 
             } 
         }
 

@@ -53,9 +53,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanies
             }
             set
             {
-                // Guid.Parse throws on null or malformed input, so an Id set from outside must be
-                // a valid Guid string.
-                this.GuidCompany = Guid.Parse(value);
+                // Null or empty text clears GuidCompany; Guid.Parse throws on malformed text.
+                this.GuidCompany = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
             }
         }
 

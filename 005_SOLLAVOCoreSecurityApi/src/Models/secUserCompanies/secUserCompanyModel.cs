@@ -51,7 +51,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secUserCompanies
             }
             set
             {
-                this.GuidUserCompany = Guid.Parse(value);
+                this.GuidUserCompany = string.IsNullOrEmpty(value) ? null : Guid.Parse(value);
             }
         }
 

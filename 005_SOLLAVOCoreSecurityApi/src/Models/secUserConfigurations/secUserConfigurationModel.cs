@@ -31,7 +31,7 @@ public class secUserConfigurationModel :ModelBase
             // The id exposes only the user guid, although GuidReusableCatalog is also a system
             // property of the record.
             get { return GuidUser.ToString(); }
-            set { GuidUser = Guid.Parse(value); }
+            set { GuidUser = string.IsNullOrEmpty(value) ? null : Guid.Parse(value); }
         }
 
         public override string ToString()
