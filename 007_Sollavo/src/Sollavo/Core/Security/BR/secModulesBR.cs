@@ -2414,6 +2414,7 @@ namespace SOLLAVO.Core.Security.BR
                         case "Guid":
                         case "Boolean":
                         case "Float":
+                        case "Single":
                         case "Decimal":
                         case "Byte":
                         case "Binary":
