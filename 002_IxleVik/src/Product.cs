@@ -38,6 +38,21 @@ namespace IxleVik
         public static extern int GetLongPathName([MarshalAs(UnmanagedType.LPTStr)]string path, 
             [MarshalAs(UnmanagedType.LPTStr)]StringBuilder longPath, int longPathLength);
 
+        /// <summary>
+        /// The long form of a path, into a buffer of 255 characters or as many as the long form needs.
+        /// </summary>
+        internal static string LongPathName(string path)
+        {
+            StringBuilder sb = new StringBuilder(255);
+            int iLen = GetLongPathName(path, sb, sb.Capacity);
+            if (iLen > sb.Capacity)
+            {
+                sb = new StringBuilder(iLen);
+                GetLongPathName(path, sb, sb.Capacity);
+            }
+            return sb.ToString();
+        }
+
         public Product(bool bAllUsers)
         {
             this.mbAllUsers = bAllUsers;
@@ -272,14 +287,7 @@ namespace IxleVik
                 if (val == "")
                     throw new Exception("The 'InstallRoot' attribute value must be given a value.");
 
-                StringBuilder sb = new StringBuilder(255);
-                int iLen = GetLongPathName(val, sb, sb.Capacity);
-                if (iLen > sb.Capacity)
-                {
-                    sb = new StringBuilder(iLen);
-                    GetLongPathName(val, sb, sb.Capacity);
-                }
-                val = sb.ToString();
+                val = LongPathName(val);
             }
 
             sAttribute = sAttribute.ToLower();

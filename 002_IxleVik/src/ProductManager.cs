@@ -90,13 +90,7 @@ namespace IxleVik
 
                 bMatchingAppName    = String.Compare(sAppName, oProduct.AppName) == 0;
 
-                sbInstallRootPath = new StringBuilder(255);
-                int iLen = GetLongPathName(sRootPath, sbInstallRootPath, sbInstallRootPath.Capacity);
-                if (iLen > sbInstallRootPath.Capacity)
-                {
-                    sbInstallRootPath = new StringBuilder(iLen);
-                    GetLongPathName(sRootPath, sbInstallRootPath, sbInstallRootPath.Capacity);
-                }
+                sbInstallRootPath = new StringBuilder(Product.LongPathName(sRootPath));
 
                 sInstallRootPath = oProduct.GetAttribute(Product.InstallRoot).ToUpper();
                 bMatchingRootPath  = String.Compare(sbInstallRootPath.ToString().ToUpper(), sInstallRootPath.ToUpper()) == 0;
