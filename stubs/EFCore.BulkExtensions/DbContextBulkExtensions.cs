@@ -34,7 +34,7 @@ namespace EFCore.BulkExtensions
             foreach (var entity in entities)
             {
                 var entry = context.Attach(entity);
-                foreach (var name in bulkConfig.PropertiesToInclude.Where(n => type.FindProperty(n) != null && !type.FindProperty(n).IsPrimaryKey()))
+                foreach (var name in bulkConfig.PropertiesToInclude.Where(n => type.FindProperty(n) is { } property && !property.IsPrimaryKey()))
                     entry.Property(name).IsModified = true;
             }
             context.SaveChanges();
