@@ -638,7 +638,7 @@ namespace Sollavo.Core.Values
             TResult value;
             if (!TryConvert(converter, out value))
             {
-                throw new InvalidCastException("Variant: {0}".FormatWith(this));
+                throw new InvalidCastException("Variant: {0}".FormatWith(this.ToDebugString()));
             }
             return value;
         }
