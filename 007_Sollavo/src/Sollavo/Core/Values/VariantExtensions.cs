@@ -153,9 +153,10 @@ namespace Sollavo.Core.Values
 			}
 			else if(value is long)
 			{
-				// Long is narrowed to int; values outside the Int32 range wrap, for example
-				// 4294967297 becomes 1.
-				value = (int)(long)value;
+				// Long is narrowed to int when it fits; values outside the Int32 range are kept
+				// as decimal.
+				long longValue = (long)value;
+				value = longValue >= int.MinValue && longValue <= int.MaxValue ? (object)(int)longValue : (decimal)longValue;
 			}
 			return Variant.CreateFromObject(value);
 		}
