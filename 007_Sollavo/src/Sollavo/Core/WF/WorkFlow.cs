@@ -142,7 +142,7 @@ namespace SOLLAVO.Core.WF
                             {
                                 sb.AppendLine("NextActivityStart: 7 activity " + activityNext.Title);
 
-                                var nextActivities = secWFActivitiesBR.Instance.GetBy(p => p.secFromState_WFState.GuidWFState == currentState.GuidWFState, contextRequest);
+                                var nextActivities = secWFActivitiesBR.Instance.GetBy(p => p.GuidWFActivity == activityNext.GuidWFActivity, contextRequest);
                                 sb.AppendLine("NextActivityStart: 8 activity " + nextActivities.Count);
                                 foreach (var nextActivity in nextActivities)
                                 {
