@@ -85,7 +85,7 @@ namespace SOLLAVO.Core.Web.Mvc
                 // with the propertyKeyNames order even when a property adds nothing.
                 i++;
             }
-            return builder.ToString();
+            return builder.Length > 0 ? builder.ToString() : query;
         }
         
     }
