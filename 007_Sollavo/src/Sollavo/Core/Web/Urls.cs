@@ -43,15 +43,14 @@ namespace SOLLAVO.Core.Web
                 string port = context.Connection.LocalPort.ToString();
 
                 // LocalPort is the server's listening port, not the client-visible port, and an
-                // int's string is never null. Only 80 and 443 are dropped, so https on 80 or http
-                // on 443 also lose the port.
-                if (port == null || port == "80" || port == "443")
+                // int's string is never null. It is dropped for 80 and 443, so https on 80 or http
+                // on 443 also lose the port, and whenever Host already carries a port.
+                if (port == null || port == "80" || port == "443" || context.Request.Host.Port.HasValue)
                     port = "";
                 else
                     port = ":" + port;
 
-                // Host.Value can already carry a port, so a non-default port may appear twice, as
-                // in "example.com:8080:8080".
+                // Host.Value can already carry a port, in which case no second port is appended.
                 string sUrl = context.Request.Scheme + "://" + context.Request.Host.Value + port + context.Request.PathBase;
                 // Strips one trailing slash so callers can append paths that begin with "/".
                 if (sUrl.EndsWith("/"))
