@@ -218,9 +218,9 @@ namespace SOLLAVO.Core.Web
                             refBuilder.AppendLine("guidCpmpanyUniqueCandidate " + guidCpmpanyUniqueCandidate);
                             refBuilder.AppendLine("companyDomain != null  " + (companyDomain != null).ToString());
                         }
-                        else if (candidates.Count > 1 && floatCompany != null && floatCompany.GuidCompany == Guid.Empty)
+                        else if (candidates.Count > 1 && floatCompany != null && floatCompany.GuidCompany != Guid.Empty)
                         {
-                            refBuilder.AppendLine("candidates.Count > 1 &&  floatCompany != null && floatCompany.GuidCompany == Guid.Empty");
+                            refBuilder.AppendLine("candidates.Count > 1 &&  floatCompany != null && floatCompany.GuidCompany != Guid.Empty");
                             Guid guidCompanyCurrent = floatCompany.GuidCompany;
                             refBuilder.AppendLine("guidCompanyCurrent: " + guidCompanyCurrent);
                             var  companyMatch = candidates.FirstOrDefault(p => p.GuidCompany == guidCompanyCurrent);
@@ -231,14 +231,14 @@ namespace SOLLAVO.Core.Web
                                 , contextRequest
                                 , i => i.secCompany.secCompUISetting
                                 , i => i.secModule).FirstOrDefault();
-                                refBuilder.AppendLine("companyModuleValidButNotDefault.GuidCompany : " + companyModuleValidButNotDefault.GuidCompany);
+                                refBuilder.AppendLine("companyModuleValidButNotDefault.GuidCompany : " + companyModuleValidButNotDefault?.GuidCompany);
                             }
                             else if (companyMatch != null)
                             {
                                 refBuilder.AppendLine("companyMatch != null");
                                 companyDomain = new secCompanyModulesBR(true).GetBy(p => p.CustomDomain == domain && p.DefaultInPublic == true
                                 , i => i.secCompany, i => i.secModule).FirstOrDefault();
-                                companyModuleValidButNotDefault = new secCompanyModulesBR(true).GetBy(p => p.GuidCompany == guidCompanyCurrent && p.secModule.GuidModule == companyDomain.GuidModule
+                                companyModuleValidButNotDefault = companyDomain == null ? null : new secCompanyModulesBR(true).GetBy(p => p.GuidCompany == guidCompanyCurrent && p.secModule.GuidModule == companyDomain.GuidModule
                                 , contextRequest
                                 , i => i.secCompany.secCompUISetting
                                 , i=> i.secModule).FirstOrDefault();
@@ -277,7 +277,7 @@ namespace SOLLAVO.Core.Web
                                 refBuilder.AppendLine("companyMatch != null");
                                 companyDomain = new secCompanyModulesBR(true).GetBy(p => p.CustomDomain == domain && p.DefaultInPublic == true
                                 , i => i.secCompany, i => i.secModule).FirstOrDefault();
-                                companyModuleValidButNotDefault = new secCompanyModulesBR(true).GetBy(p => p.GuidCompany == guidCompanyCurrent && p.secModule.GuidModule == companyDomain.GuidModule
+                                companyModuleValidButNotDefault = companyDomain == null ? null : new secCompanyModulesBR(true).GetBy(p => p.GuidCompany == guidCompanyCurrent && p.secModule.GuidModule == companyDomain.GuidModule
                                 , contextRequest , i => i.secCompany.secCompUISetting 
                                 , i => i.secModule).FirstOrDefault();
                                 refBuilder.AppendLine("companyDomain != null:" + (companyDomain != null).ToString());
@@ -487,7 +487,7 @@ namespace SOLLAVO.Core.Web
                 {
                     overrideApp = context.ActionContext.HttpContext.Request.Query["overrideModule"];
                 }
-                else if (!string.IsNullOrEmpty(context.ActionContext.HttpContext.Request.Form["overrideModule"]))
+                else if (context.ActionContext.HttpContext.Request.HasFormContentType && !string.IsNullOrEmpty(context.ActionContext.HttpContext.Request.Form["overrideModule"]))
                 {
                     overrideApp = context.ActionContext.HttpContext.Request.Form["overrideModule"];
                 }
