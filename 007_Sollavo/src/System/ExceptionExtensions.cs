@@ -100,6 +100,13 @@ namespace System
                 // exception is kept. The values are always computed from the top-level exception.
                 var exceptionDictionary = ex.Data;
 
+                // An inner exception that was decorated earlier already carries hashes for itself
+                // and its own chain.
+                if (exceptionDictionary.Contains("hash.stack"))
+                {
+                    break;
+                }
+
                 // StackTrace is null for an exception that was never thrown; ComputeHash treats
                 // null as the empty string.
                 exceptionDictionary.Add("hash.stack", ComputeHash(exception.StackTrace));
