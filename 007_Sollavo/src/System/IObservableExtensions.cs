@@ -16,10 +16,17 @@ namespace System
         public static void SubscribeOneShot<T>(this IObservable<T> subject, Action<T> onNext)
         {
             // token is set only after Subscribe returns. A value delivered synchronously during
-            // Subscribe sees null, so nothing is disposed and onNext runs for each such value.
+            // Subscribe sees null, so the subscription is disposed once Subscribe returns.
             IDisposable? token = null;
+            var fired = false;
             token = subject.Subscribe(t =>
             {
+                if (fired)
+                {
+                    return;
+                }
+
+                fired = true;
                 if (token != null)
                 {
                     token.Dispose();
@@ -27,6 +34,11 @@ namespace System
 
                 onNext(t);
             });
+
+            if (fired)
+            {
+                token.Dispose();
+            }
         }
     }
 }
