@@ -41,9 +41,11 @@ namespace System.Reactive.Linq
 				{
 					_subject = new Subject<T>();
 					_connectable = _source.Multicast(_subject);
-					// The connection is made before the first observer subscribes, so values the
-					// source emits at once on connect are lost.
+					// The first observer subscribes before the connection is made, so it receives
+					// values the source emits at once on connect.
+					var subscription = _connectable.Subscribe(observer);
 					_connection = _connectable.Connect();
+					return subscription;
 				}
 			}
 
