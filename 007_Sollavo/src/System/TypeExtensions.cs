@@ -16,12 +16,12 @@ namespace System
         public static string GetAssemblyQualifiedPartialName(this Type type)
         {
             // AssemblyQualifiedName looks like "Name, Assembly, Version=..., Culture=...,
-            // PublicKeyToken=..."; keeping the first two parts drops version, culture and key
-            // token. Splitting on ", " assumes the type name itself holds no comma and space, as
-            // generic names with bracketed arguments can.
-            string[] array = type.AssemblyQualifiedName.Split(new string[] { ", " }, StringSplitOptions.None);
+            // PublicKeyToken=..."; keeping the name and the assembly's simple name drops version,
+            // culture and key token. Only the assembly part is split, since generic type names
+            // with bracketed arguments can hold ", " themselves.
+            string[] array = type.Assembly.FullName.Split(new string[] { ", " }, StringSplitOptions.None);
 
-            return array[0] + ", " + array[1];
+            return type.FullName + ", " + array[0];
         }
 
         /// <summary>
@@ -49,9 +49,9 @@ namespace System
         public static bool ImplementsInterface(this Type type, Type typeToCheck)
         {
             // IsAssignableFrom covers exact matches and closed generics. The GetInterface fallback
-            // matches by open generic name, so a type implementing IFoo<A> also passes a check for
-            // IFoo<B>.
-            return typeToCheck.IsAssignableFrom(type) || type.GetInterface(typeToCheck.GenericFullName()) != null;
+            // matches by open generic name and is used only for non-generic or open generic types,
+            // so a type implementing IFoo<A> does not pass a check for IFoo<B>.
+            return typeToCheck.IsAssignableFrom(type) || ((!typeToCheck.IsGenericType || typeToCheck.IsGenericTypeDefinition) && type.GetInterface(typeToCheck.GenericFullName()) != null);
         }
 
         /// <summary>
