@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Sollavo.Core;
 
@@ -86,10 +87,10 @@ namespace System.Xml.Linq
         public static XElement Extract(this XElement element, string name, Action<double> action)
         {
             var attribute = element.Attribute(name);
-            // double.Parse uses the current culture, while XAttribute writes invariant text, so
-            // "1.5" can fail or misread where the decimal separator is a comma.
+            // double.Parse uses the invariant culture, matching the invariant text that XAttribute
+            // writes.
             if (attribute != null)
-                action(double.Parse(attribute.Value));
+                action(double.Parse(attribute.Value, CultureInfo.InvariantCulture));
             return element;
         }
 
@@ -211,9 +212,9 @@ namespace System.Xml.Linq
         public static T GetAttributeValue<T>(this XElement element, string name, bool required = false, T defaultValue = default(T))
         {
             var result = element.TryGetAttributeValue(name, required);
-            // ChangeType uses the current culture and throws on unconvertible text. An attribute
+            // ChangeType uses the invariant culture and throws on unconvertible text. An attribute
             // that is present is never replaced by defaultValue.
-            return result.IsSuccess ? (T)Convert.ChangeType(result.Value, typeof(T)) : defaultValue;
+            return result.IsSuccess ? (T)Convert.ChangeType(result.Value, typeof(T), CultureInfo.InvariantCulture) : defaultValue;
         }
     }
 }
