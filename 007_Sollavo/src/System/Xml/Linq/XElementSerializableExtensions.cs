@@ -127,9 +127,9 @@ namespace System.Xml.Linq
         public static XElement Extract<T>(this XElement element, string containerName, string childName, Action<IEnumerable<T>> action)
             where T : IXElementSerializable, new()
         {
-            // ToArray throws when the container is missing, because ExtractMultiple returns null
+            // A missing container is read as an empty sequence, because ExtractMultiple returns null
             // then.
-            var values = element.ExtractMultiple<T>(containerName, childName).ToArray();
+            var values = (element.ExtractMultiple<T>(containerName, childName) ?? Enumerable.Empty<T>()).ToArray();
             action.Invoke(values);
 
             return element;
