@@ -158,7 +158,7 @@ namespace Sollavo.Infrastructure.UI
                            ? rect.Height - Math.Abs(bottom - maxRect.Height)
                            : rect.Height;
 
-            return new Rect(x, y, width, height);
+            return new Rect(x, y, Math.Max(0.0, width), Math.Max(0.0, height));
         }
     }
 }
