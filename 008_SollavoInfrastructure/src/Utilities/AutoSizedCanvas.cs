@@ -18,10 +18,10 @@ namespace Sollavo.Infrastructure.Utilities
             // The base measure has to run first so that each child's DesiredSize is filled in
             // before Max reads it.
             base.MeasureOverride(constraint);
-            // Max needs at least one child; on an empty canvas it throws.
-            double w = InternalChildren.OfType<UIElement>().Max(i => i.DesiredSize.Width + (double)i.GetValue(LeftProperty));
+            // An empty canvas reports a size of zero.
+            double w = InternalChildren.OfType<UIElement>().Select(i => i.DesiredSize.Width + (double)i.GetValue(LeftProperty)).DefaultIfEmpty(0).Max();
             // Use Max() to find the bottommost/rightmost element of the Canvas
-            double h = InternalChildren.OfType<UIElement>().Max(i => i.DesiredSize.Height + (double)i.GetValue(TopProperty));
+            double h = InternalChildren.OfType<UIElement>().Select(i => i.DesiredSize.Height + (double)i.GetValue(TopProperty)).DefaultIfEmpty(0).Max();
 
             return new Size(w, h);
         }
