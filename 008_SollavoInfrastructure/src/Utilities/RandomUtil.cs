@@ -30,13 +30,13 @@ namespace Sollavo.Infrastructure.Utilities
         /// max: Max range of the random number
         /// value: The actual number
         /// </summary>
-        /// <returns>The number obtained by adding the absolute value of the reminder of the value divide by the sum
+        /// <returns>The number obtained by adding the reminder of the value, taken as unsigned, divide by the sum
         /// of the difference of the max and the min parameters +1 to the minimum value</returns>
         internal static int MoveToRange(int min, int max, int value)
         {
             // Maps value into min..max inclusive and requires min <= max. Example: min 1, max 6,
-            // value -13: -13 % 6 is -1, Abs gives 1, and adding min gives 2.
-            return Math.Abs(value % (max - min + 1)) + min;
+            // value -13: taken as unsigned it is 4294967283, % 6 is 3, and adding min gives 4.
+            return (int)((uint)value % (uint)(max - min + 1)) + min;
         }
 
         /// <summary>
