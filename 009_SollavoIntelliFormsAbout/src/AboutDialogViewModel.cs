@@ -153,10 +153,14 @@ namespace Sollavo.IntelliForms.About
 			var sortedList = new SortedList<string, string>();
 			var builder = new StringBuilder();
 
-			// SortedList.Add throws on a duplicate key, so two loaded assemblies with the same
-			// simple name but different versions would throw here and stop the constructor.
+			// Two loaded assemblies with the same simple name but different versions share one
+			// entry, with their versions joined.
 			foreach (var assemblyName in assemblyNameList)
-				sortedList.Add(assemblyName.Name, assemblyName.Version.ToString());
+			{
+				string existing;
+				var version = assemblyName.Version.ToString();
+				sortedList[assemblyName.Name] = sortedList.TryGetValue(assemblyName.Name, out existing) ? existing + ", " + version : version;
+			}
 
 			foreach (var kvp in sortedList)
 				builder.AppendFormatLine("{0,-60}{1}", kvp.Key, kvp.Value);
