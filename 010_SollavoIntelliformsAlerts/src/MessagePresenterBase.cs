@@ -54,7 +54,7 @@ namespace Sollavo.Intelliforms.Alerts
                     button.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler((s, e) =>
                     {
                         var pageSize = PageMediaSizeName.NorthAmericaLetter.GetPageSize();
-                        var textBlock = new TextBlock { Text = text, Margin = new Thickness(Dimension.FromInches(0.5).WpfUnits) }; // 0.5" margins
+                        var textBlock = new TextBlock { Text = text, TextWrapping = TextWrapping.Wrap, Margin = new Thickness(Dimension.FromInches(0.5).WpfUnits) }; // 0.5" margins
                         var printableItems = new List<IPrintableItemBase>();
                         // The text block never enters a window, so it is laid out here at Letter
                         // size to give it a size to print.
