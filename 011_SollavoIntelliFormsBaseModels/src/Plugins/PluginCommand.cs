@@ -109,7 +109,7 @@ namespace Sollavo.IntelliForms.BaseModels.Plugins
             var propertyName = memberExpression.Member.Name;
             source.PropertyChanged += (sender, args) =>
             {
-                if (args.PropertyName.Equals(propertyName))
+                if (string.IsNullOrEmpty(args.PropertyName) || args.PropertyName.Equals(propertyName))
                     refreshCommand();
             };
             // The initial read sets Command before source raises its first change notification.
