@@ -34,6 +34,8 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Behaviors
 
       var enabled = ( bool ) dependencyPropertyChangedEventArgs.NewValue;
       // Handlers are removed before being re-added so repeated settings never subscribe twice.
+      element.Loaded -= ElementOnLoaded;
+      element.Unloaded -= ElementOnUnloaded;
       if ( Registered.Remove( element ) )
       {
         element.LostFocus -= ElementOnLostFocus;
@@ -48,6 +50,31 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Behaviors
           element.LostFocus += ElementOnLostFocus;
           element.KeyDown += ElementKeyDown;
         }
+      if ( enabled )
+      {
+        element.Loaded += ElementOnLoaded;
+        element.Unloaded += ElementOnUnloaded;
+      }
+    }
+
+    private static void ElementOnUnloaded( object sender , RoutedEventArgs e )
+    {
+      var element = sender as FrameworkElement;
+      if ( ( ( object ) element == null ) || !Registered.Remove( element ) )
+        return;
+      element.LostFocus -= ElementOnLostFocus;
+      element.MouseLeftButtonDown -= ElementMouseLeftButtonDown;
+      element.KeyDown -= ElementKeyDown;
+    }
+
+    private static void ElementOnLoaded( object sender , RoutedEventArgs e )
+    {
+      var element = sender as FrameworkElement;
+      if ( ( ( object ) element == null ) || !GetEnable( element ) || !Registered.Add( element ) )
+        return;
+      element.MouseLeftButtonDown += ElementMouseLeftButtonDown;
+      element.LostFocus += ElementOnLostFocus;
+      element.KeyDown += ElementKeyDown;
     }
 
 
