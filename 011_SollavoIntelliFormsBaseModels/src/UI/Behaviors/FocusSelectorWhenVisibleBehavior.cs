@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -40,8 +41,9 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Behaviors
       }
 
       if ( enabled )
-        if ( Registered.Add( element ) )
+        if ( !Registered.TryGetValue( element , out _ ) )
         {
+          Registered.Add( element , null );
           element.IsVisibleChanged += ElementOnIsVisibleChanged;
           // An element already visible raises no visibility change, so focus is requested now.
           if ( element.IsVisible )
@@ -64,7 +66,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Behaviors
 
 
 
-    private static readonly HashSet< Selector > Registered = new HashSet< Selector >();
+    private static readonly ConditionalWeakTable< Selector, object > Registered = new ConditionalWeakTable< Selector, object >();
 
     private static readonly Dictionary< ItemContainerGenerator, Selector > Map =
       new Dictionary< ItemContainerGenerator, Selector >();
