@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -21,22 +20,18 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Behaviors
 
       // A visible element is focused at once; otherwise a one-shot handler waits for it to become
       // visible.
-      if ( element.IsVisible )
+      if ( element.IsVisible && ( bool ) dependencyPropertyChangedEventArgs.NewValue )
       {
         RequestFocus( element );
       }
       else
       {
         var enabled = ( bool ) dependencyPropertyChangedEventArgs.NewValue;
-        if ( Registered.Remove( element ) )
-        {
-          element.IsVisibleChanged -= ElementOnIsVisibleChanged;
-        }
+        element.IsVisibleChanged -= ElementOnIsVisibleChanged;
 
         if ( enabled )
         {
-          if ( Registered.Add( element ) )
-            element.IsVisibleChanged += ElementOnIsVisibleChanged;
+          element.IsVisibleChanged += ElementOnIsVisibleChanged;
         }
       }
     }
@@ -53,15 +48,12 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Behaviors
 
       // The handler removes itself, so focus is requested only the first time the element becomes
       // visible.
-      if ( Registered.Remove( element ) )
-        element.IsVisibleChanged -= ElementOnIsVisibleChanged;
+      element.IsVisibleChanged -= ElementOnIsVisibleChanged;
 
       RequestFocus( element );
     }
 
 
-
-    private static readonly HashSet< FrameworkElement > Registered = new HashSet< FrameworkElement >();
 
     private static void RequestFocus( FrameworkElement element )
     {
