@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Reactive.Subjects;
 using System.Timers;
+using System.Windows.Threading;
 using Gibraltar.Agent;
 using Sollavo.Runtime.UI;
 using Sollavo.Runtime.UI.ViewModel.Sheet;
@@ -24,6 +25,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
         private readonly Subject<MouseEventArgs> _mouseEnter;
 
         private Timer _noteTimer;
+        private Dispatcher _noteDispatcher;
         private Point _mousePoint;
         private SheetViewModel _noteContext;
         private MatrixRange _currentRange;
@@ -127,7 +129,8 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
         private void InitializeNoteTimer()
         {
             // One-shot 100 ms timer. Without a synchronizing object, Elapsed runs on a thread-pool
-            // thread, not the UI thread.
+            // thread, not the UI thread, so the handler posts the work to this dispatcher.
+            this._noteDispatcher = Dispatcher.CurrentDispatcher;
             this._noteTimer = new Timer(100)
             {
                 AutoReset = false,
@@ -179,7 +182,9 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
 
         private void OnNoteTimerElapsed(object sender, ElapsedEventArgs e)
         {
-            InvokeNoteMethodSafe(NoteTimerElapsed);
+            var dispatcher = this._noteDispatcher;
+            if (dispatcher != null)
+                dispatcher.BeginInvoke(new Action(() => InvokeNoteMethodSafe(NoteTimerElapsed)));
         }
 
         private void NoteTimerElapsed()
