@@ -89,7 +89,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
 				// only once.
 				if (_replacementFormDisplayName == null)
 				{
-					var descriptor = _formPropertyResolver.ResolveReplacementForm(Form.MasterId);
+					var descriptor = _formPropertyResolver == null ? null : _formPropertyResolver.ResolveReplacementForm(Form.MasterId);
 					_replacementFormDisplayName = descriptor == null ? "" : descriptor.Name;
 				}
 				return _replacementFormDisplayName;
@@ -104,7 +104,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
 				return "";
 
 			var olNameCell = Form.GetCellByName("OLFormname");
-			return olNameCell == null ? "" : olNameCell.Value.AsString;
+			return olNameCell == null || olNameCell.Value == null ? "" : olNameCell.Value.AsString;
 		}
 
 		public string DisplayName
