@@ -177,8 +177,11 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
 			// second time. Presentations are dropped before the formset is closed.
 			if (_disposed) return;
 
-			DropPresentations();
-			Formset.Close();
+			if (disposing)
+			{
+				DropPresentations();
+				Formset.Close();
+			}
 
 			_disposed = true; // mark disposition complete
 			base.Dispose(disposing);
