@@ -41,7 +41,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI
 		/// <returns>The input result.</returns>
 		public static string ShowDialog(Window owner, InputDialogViewModel viewModel)
 		{
-			return ShowDialog(owner, viewModel, String.Empty);
+			return ShowDialog(owner, viewModel, "_OK");
 		}
 
 		/// <summary>
