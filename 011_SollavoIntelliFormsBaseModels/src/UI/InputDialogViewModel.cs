@@ -65,7 +65,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI
 
 		public string InputTitle { get; set; }
 
-		public Visibility InputVisibility { get { return InputTitle.IsNullOrEmpty() ? Visibility.Collapsed : Visibility.Hidden; } }
+		public Visibility InputVisibility { get { return InputTitle.IsNullOrEmpty() ? Visibility.Collapsed : Visibility.Visible; } }
 
 		public string PartialRule { get; set; }
 
