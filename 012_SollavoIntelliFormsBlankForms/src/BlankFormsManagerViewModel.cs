@@ -358,7 +358,7 @@ namespace Sollavo.IntelliForms.BlankForms
             OpenInstructionsCommand = SelectFormsViewModel.OpenInstructionsCommand;
             // The child can request an open directly; it then goes through the same path with a
             // null source, which the metric records as "Unspecified".
-            SelectFormsViewModel.OpenSelectedForms.Subscribe(OpenFormsExecute);
+            SelectFormsViewModel.OpenSelectedForms.Subscribe(s => { if (!_openInProgress) OpenFormsExecute(s); });
             // The open command's enabled state depends on the selection, so it is re-evaluated
             // whenever the selection changes.
             SelectFormsViewModel.SelectedItemsChanged.Subscribe(model => OpenFormsCommand.RaiseCanExecuteChanged());
