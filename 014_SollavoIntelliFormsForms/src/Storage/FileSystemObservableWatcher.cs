@@ -31,7 +31,7 @@ namespace Sollavo.IntelliForms.Forms.Storage
                 _directoryPath = Path.Combine(new[] {rootWatcher._directoryPath}.Concat(subDirectories).ToArray());
 
                 // Disposing this adapter also disposes every nested adapter created from it.
-                _toDispose = new CompositeDisposable(_disconnected);
+                _toDispose = new CompositeDisposable(rootWatcher._disconnected.Subscribe(_disconnected), _disconnected);
             }
 
             public bool EnableRaisingEvents
@@ -66,10 +66,11 @@ namespace Sollavo.IntelliForms.Forms.Storage
         }
 
         /// <summary>
-        /// Shared by all instances; _schedulerUsages counts how many still need it.
+        /// Shared by all instances; _schedulerUsages counts the instances using it besides the first.
         /// </summary>
         private static EventLoopScheduler _scheduler;
         private static int _schedulerUsages;
+        private static readonly object SchedulerLock = new object();
 
         private readonly string _directoryPath;
 
@@ -92,14 +93,17 @@ namespace Sollavo.IntelliForms.Forms.Storage
         {
             _directoryPath = directoryPath;
 
-            if (_scheduler == null)
+            lock (SchedulerLock)
             {
-                _scheduler = new EventLoopScheduler();
-                _schedulerUsages = 0;
-            }
-            else
-            {
-                _schedulerUsages++;
+                if (_scheduler == null)
+                {
+                    _scheduler = new EventLoopScheduler();
+                    _schedulerUsages = 0;
+                }
+                else
+                {
+                    _schedulerUsages++;
+                }
             }
 
             _watcher = new FileSystemWatcher(directoryPath, filter)
@@ -162,12 +166,15 @@ namespace Sollavo.IntelliForms.Forms.Storage
 
         public void Dispose()
         {
-            // Post-decrement compares the count before decrementing, so disposal happens when it
-            // was already zero.
-            if (_schedulerUsages-- == 0)
+            lock (SchedulerLock)
             {
-                _scheduler.Dispose();
-                _scheduler = null;
+                // Post-decrement compares the count before decrementing, so disposal happens when it
+                // was already zero.
+                if (_schedulerUsages-- == 0)
+                {
+                    _scheduler.Dispose();
+                    _scheduler = null;
+                }
             }
 
             _toDispose.Dispose();
