@@ -119,15 +119,18 @@ namespace Sollavo.IntelliForms.Forms.Storage
 
         /// <summary>
         /// Does nothing until ClientRepository has been read once. The current repository is
-        /// disposed even if access to the path fails, in which case no replacement is published.
+        /// disposed only after a replacement is published; if access to the path fails it is kept.
         /// </summary>
         public async Task UpdateClientRepository()
         {
             if (_clientRepository != null)
             {
-                using var repository = await _clientRepository.FirstAsync();
+                var repository = await _clientRepository.FirstAsync();
                 if (_accessVerifier.VerifyAccessToSelectedFormsPath())
+                {
                     _clientRepository.OnNext(GetClientRepository());
+                    repository.Dispose();
+                }
             }
         }
 
