@@ -137,10 +137,9 @@ namespace Sollavo.IntelliForms.Infrastructure
 
         var index = _itemsIndexFunc(descriptor);
         var items = _items[index];
-        // Only the collection chosen for the new descriptor is searched. If the index changed, a
-        // stale copy can remain in the old collection.
-        var existing = items.FirstOrDefault(i => Equals(i.Id, id));
-        if (items.Remove(existing)) Raise(_itemDeleted, existing);
+        // Every collection is searched, so a model whose index changed is removed from its old
+        // collection.
+        RemoveItem(id);
         var model = _modelGenerator(descriptor);
         if (model == null) return;
 
