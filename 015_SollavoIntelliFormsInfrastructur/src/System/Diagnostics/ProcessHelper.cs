@@ -20,10 +20,9 @@ namespace System.Diagnostics
       catch (Win32Exception ex)
       {
         bool isPdfFile = fileName.EndsWithIgnoreCase(".pdf");
-        // Two cases are treated as "no associated application" and are not logged. One is native
-        // error 1155. The other is ErrorCode -2147467259, which is what a Win32Exception from this
-        // call carries. Every other error is logged.
-        if ((ex.NativeErrorCode != 1155) && (ex.ErrorCode != -2147467259))
+        // Native error 1155 is treated as "no associated application" and is not logged.
+        // Every other error is logged.
+        if (ex.NativeErrorCode != 1155)
         {
           if (isPdfFile)
             SimpleMessage.ShowDialog(null, "PDF Reader Error", "There was an error launching the PDF reader.", SollavoDialogIcons.Exclamation);
