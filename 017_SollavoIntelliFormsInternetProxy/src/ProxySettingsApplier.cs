@@ -47,7 +47,7 @@ namespace Sollavo.IntelliForms.InternetProxy
             var prefs = _preferences.GetValue(MetadataKeys.AuthenticationPrefs);
             if (string.IsNullOrWhiteSpace(prefs.ProxyNameOrIp) || string.IsNullOrWhiteSpace(prefs.Port))
             {
-                if(_needsClearing) WebRequest.DefaultWebProxy = null;
+                if(_needsClearing) WebRequest.DefaultWebProxy = SystemWebProxy;
                 return;
             }
             ICredentials creds = null;
