@@ -14,7 +14,10 @@ namespace Sollavo.IntelliForms.Printing.Cycling
       // Compares by Id first, so two areas that the area comparer ranks equal but that have
       // different Ids are still kept apart.
       if (x.PrintArea.Id != y.PrintArea.Id)
-        return _printAreaComparer.Compare(x.PrintArea, y.PrintArea);
+      {
+        int result = _printAreaComparer.Compare(x.PrintArea, y.PrintArea);
+        return result != 0 ? result : x.PrintArea.Id.CompareTo(y.PrintArea.Id);
+      }
       return x.Instance.CompareTo(y.Instance);
     };
 
