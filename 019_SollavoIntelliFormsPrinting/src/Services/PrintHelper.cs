@@ -119,7 +119,7 @@ public class PrintHelper : IFormPrinter
 
         var printPageResolver = new PrintPageResolver();
         var printContext = new PrintContext(formset, new CycleManagerResolver(),
-            f => firstForm.SheetViews.Select(s => s.Presentation), null);
+            f => firstForm.FormsetView.GetFormView(f.FormKey).SheetViews.Select(s => s.Presentation), null);
 
         // Groups are flattened into their items, and only Form and SchedulesForm items are kept.
         // Items of any other category are not printed from here.
