@@ -89,10 +89,11 @@ namespace Sollavo.IntelliForms.Profiles.ManagerExtensions
                             }
                             else
                             {
-                                // The save below still runs after this message, so a profile is
-                                // created from an uninitialised view model.
+                                // Without the form definition the view model cannot be initialised,
+                                // so no profile is created.
                                 _messagePresenter.ShowMessageBox("Profile forms are currently not available.", "Duplicate Profile",
                                     SimpleMessageBoxButtons.Ok, SimpleMessageBoxIcon.Error);
+                                return;
                             }
 
                             // An empty Id lets SaveNewProfile assign a fresh identity, keeping the
