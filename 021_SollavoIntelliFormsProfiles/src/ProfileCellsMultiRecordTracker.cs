@@ -52,8 +52,9 @@ namespace Sollavo.IntelliForms.Profiles
             {
                 _names.Add(Enumerable.Empty<string>().ToList());
             }
-            if (_names.Count >= max)
+            if (_names.Count >= max && _names.Count > 0)
             {
+                index = Math.Min(index, _names.Count - 1);
                 RemoveAt(index);
             }
             _names.Insert(index, names.ToList());
