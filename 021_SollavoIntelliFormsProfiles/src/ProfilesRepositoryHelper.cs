@@ -162,6 +162,8 @@ namespace Sollavo.IntelliForms.Profiles
                 profileLock = await GetLockOrShowWarning(profileId);
             }
 
+            try
+            {
             var item = await repo.Items.GetItemAsync(profileId);
             // Repeats load, then repair, until a load succeeds. The loop ends only by the return
             // or by the rethrow of a failed repair. Exceptions other than CorruptFormException and
@@ -195,6 +197,12 @@ namespace Sollavo.IntelliForms.Profiles
                 }
 
             } while (true);
+            }
+            catch
+            {
+                profileLock?.Dispose();
+                throw;
+            }
         }
 
         public async Task<bool> SaveNewProfile(IFormset formset, IFormData formData, 
