@@ -197,12 +197,12 @@ namespace Sollavo.IntelliForms.Profiles
 
             string name;
 
-            // lName.Equals throws if the individual last name is null.
-            if ((lName.Equals(sLName) || sLName.IsNullOrWhiteSpace()) && !sFName.IsNullOrWhiteSpace())
+            // string.Equals compares the last names, either of which may be null.
+            if ((string.Equals(lName, sLName) || sLName.IsNullOrWhiteSpace()) && !sFName.IsNullOrWhiteSpace())
             {
                 name = $"{fName} and {sFName} {lName}";
             }
-            else if (lName.Equals(sLName) || sLName.IsNullOrWhiteSpace())
+            else if (string.Equals(lName, sLName) || sLName.IsNullOrWhiteSpace())
             {
                 name = $"{fName} {lName}";
             }
