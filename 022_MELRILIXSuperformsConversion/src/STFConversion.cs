@@ -204,7 +204,7 @@ namespace MELRILIX.SuperformsConversion
               // Skips a legacy page with no text fields; the offset also carries over to the pages
               // that follow.
               pageOffset += 1; 
-              pNumber += pageOffset;
+              pNumber += 1;
               superPageCount = stf.GetFieldCountForPage(pNumber);
             }
  
