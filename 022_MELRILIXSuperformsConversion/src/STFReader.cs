@@ -75,10 +75,9 @@ namespace MELRILIX.SuperformsConversion
            {
              if (superFormElement.Elements.ContainsKey("/SuperForm"))
              {
-               int objNumber = ((PdfReference)superFormElement.Elements["/SuperForm"]).ObjectNumber;
-               // Object numbers count from 1, so the object is looked up at index number minus 1
-               // in the full object list.
-               PdfDictionary sfElement = pdfObjects[objNumber - 1] as PdfDictionary;
+               // The object is resolved through its reference, not by position in the full
+               // object list.
+               PdfDictionary sfElement = ((PdfReference)superFormElement.Elements["/SuperForm"]).Value as PdfDictionary;
                if (sfElement != null && sfElement.Stream != null)
                {
                  if (sfElement.Stream.Value != null)
