@@ -57,7 +57,7 @@ namespace Sollavo.IntelliForms.TaxManager
                 using (var reader = new DataGridTableReader(viewModel))
                 {
                     var details = reader.ItemList.Where(table => vm.ViewInfo.DisplayName == table.SheetName)
-                        .Select(table => CreateDetailTable(vm, table, !_used ? DataGrid1MetadataKey : DataGrid2MetadataKey)).ToList();
+                        .Select(table => { var key = !_used ? DataGrid1MetadataKey : DataGrid2MetadataKey; _used = true; return CreateDetailTable(vm, table, key); }).ToList();
                     // Resets the shared flag after ToList has created every table, so the next
                     // call starts from DataGrid1MetadataKey again.
                     _used = false;
