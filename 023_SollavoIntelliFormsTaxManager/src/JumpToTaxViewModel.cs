@@ -215,9 +215,10 @@ namespace Sollavo.IntelliForms.TaxManager
 			if (form.IsSignatureForm)
 			{
 				var actualForm = FormsetViewModel.Formset.GetForm(form);
-				// Drops the first character of the master name. This assumes the signature form is
-				// present in the formset, because GetForm returning null would throw here.
-				return actualForm.MasterId.Name.Substring(1);
+				// Drops the first character of the master name. When the signature form is not
+				// present in the formset, the name comes from the form key instead.
+				if (actualForm != null)
+					return actualForm.MasterId.Name.Substring(1);
 			}
 
 			return form.Name;
