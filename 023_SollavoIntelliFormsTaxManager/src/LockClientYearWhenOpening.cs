@@ -41,7 +41,8 @@ namespace Sollavo.IntelliForms.TaxManager
 			var formRepository = await clientRepository.Items.GetItemAsync(clientName);
 
 			Result<IDisposable> lockResult;
-			// A failed acquire retries only while no lock for this year is listed, so a lock
+			var retried = false;
+			// A failed acquire is retried once when no lock for this year is listed, so a lock
 			// released between the attempt and the lookup leads to another attempt instead of an
 			// error.
 			while((lockResult = formRepository.TryAcquireLock(year.ToString(), "Open")).IsSuccess == false)
@@ -53,6 +54,12 @@ namespace Sollavo.IntelliForms.TaxManager
 					// Placeholders are 0 = client, 1 = year, 2 = the user holding the lock.
 					throw new OpenException("{2} is currently working in {0}'s {1} forms.\nPlease try again after the forms are closed.".FormatWith(clientName, year, yearLock.LockedBy), "Client Locked");
 				}
+
+				if (retried)
+				{
+					throw new OpenException("{0}'s {1} forms could not be locked for opening.\nPlease try again.".FormatWith(clientName, year), "Client Locked");
+				}
+				retried = true;
 			}
 
 			return lockResult.Value;
