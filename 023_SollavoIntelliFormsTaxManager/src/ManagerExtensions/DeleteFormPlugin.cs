@@ -63,6 +63,11 @@ namespace Sollavo.IntelliForms.TaxManager.ManagerExtensions
             // awaited deletes; a null source is recorded as "Unspecified".
             using var metric = new MenuUsageMetric($"{source ?? "Unspecified"} - Delete Form", "Tax Manager");
 
+            if (_taxManagerViewModel.FormsetViewModel?.ActiveFormView == null)
+            {
+                return;
+            }
+
             var formKey = _taxManagerViewModel.FormsetViewModel.ActiveFormView.FormKey;
             var formDisplayName = _taxManagerViewModel.FormsetViewModel.ActiveFormView.DisplayName;
             // Only when the same form name appears more than once across saved and new forms is
@@ -99,6 +104,8 @@ namespace Sollavo.IntelliForms.TaxManager.ManagerExtensions
             }
             else
             {
+                try
+                {
                 // Only the first client repository the stream yields is used.
                 var clientRepository = await _repositoryResolver.ClientRepository.FirstAsync();
                 var formRepository = _taxManagerViewModel.ClientName == null ? null : await clientRepository.Items.GetItemAsync(_taxManagerViewModel.ClientName);
@@ -172,6 +179,12 @@ namespace Sollavo.IntelliForms.TaxManager.ManagerExtensions
                             var res = SimpleMessageBox.Show("The client you are attempting to delete was not successfully deleted. Please restart the application and try again.", "Cannot Delete Client", SimpleMessageBoxButtons.OK, SimpleMessageBoxIcon.Warning);
                         }
                     }
+                }
+                }
+                catch (Exception ex)
+                {
+                    Logger.WarnException("Could not delete form", ex);
+                    var res = SimpleMessageBox.Show("The form you are attempting to delete was not successfully deleted.", "Cannot Delete Form", SimpleMessageBoxButtons.OK, SimpleMessageBoxIcon.Warning);
                 }
             }
         }
