@@ -23,14 +23,18 @@ namespace Sollavo.IntelliForms.TaxManager.ManagerExtensions
 
 			var disposable = taxManager.FormsetViewModel.ActiveFormViewChanged.Subscribe(f =>
 			{
-				// A null form clears nothing; the previous caption stays.
-				if (f == null) { return; }
+				// A null form clears the caption.
+				if (f == null) { command.Caption = null; return; }
 
 				var formVersion = f.Form.MasterId.Version;
-				// Without a version the last caption is kept.
+				// Without a version the caption is cleared.
 				if (formVersion.HasValue)
 				{
 					command.Caption = "Form Version = {0}".FormatWith(formVersion.Value);
+				}
+				else
+				{
+					command.Caption = null;
 				}
 			});
 
