@@ -137,6 +137,7 @@ namespace Sollavo.IntelliForms.TaxManager.ManagerExtensions
         private void OnPreviewMouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             IfSheetViewModel activeSheet = ActiveSheet;
+            if (activeSheet == null) return;
             FrameworkElement selectedCustomUserElementView = activeSheet.SelectedCustomUserElement;
             if (selectedCustomUserElementView == null) return;
 
@@ -153,6 +154,7 @@ namespace Sollavo.IntelliForms.TaxManager.ManagerExtensions
             if (e.Key != Key.Delete) return;
 
             IfSheetViewModel activeSheet = ActiveSheet;
+            if (activeSheet == null) return;
             FrameworkElement selectedCustomUserElementView = activeSheet.SelectedCustomUserElement;
             if (selectedCustomUserElementView == null) return;
 
