@@ -27,6 +27,8 @@ namespace Sollavo.IntelliForms.TaxManager.ManagerExtensions {
             // only labels the source in the usage metric.
             var command = new DelegateCommand<string>(s => RestoreFieldExecute(loginViewModel, view, s),
                                                    s => CanRestoreField(loginViewModel));
+            EventHandler requery = (sender, args) => command.RaiseCanExecuteChanged();
+            CommandManager.RequerySuggested += requery;
             // An empty command at position 3 sets up the "Field" submenu under Edit before the
             // Restore item is added at 4.
             host.AddMenuItem(new PluginCommand {},
@@ -63,8 +65,8 @@ namespace Sollavo.IntelliForms.TaxManager.ManagerExtensions {
                              "Cells",
                              "_Restore Field"
                              );
-            // Nothing here needs teardown, so an empty disposable is returned.
-            return System.Reactive.Disposables.Disposable.Empty;
+            // Disposing removes the requery subscription.
+            return System.Reactive.Disposables.Disposable.Create(() => CommandManager.RequerySuggested -= requery);
         }
 
 
