@@ -194,11 +194,12 @@ namespace Sollavo.IntelliForms.TaxManager.ManagerExtensions {
         }
         private void SubscribePreviewMouseWheel() {
             if (_view.SheetControl != null) {
-                _view.SheetControl.PreviewMouseWheel += SheetControlOnPreviewMouseWheel;
-                // The removal lambda reads _view.SheetControl when disposed, not the control that
-                // was subscribed here.
+                var sheetControl = _view.SheetControl;
+                sheetControl.PreviewMouseWheel += SheetControlOnPreviewMouseWheel;
+                // The removal lambda detaches from the control that was subscribed here, not
+                // whatever _view.SheetControl holds when disposed.
                 _previewMouseWheelSubscription =
-                Disposable.Create(() => _view.SheetControl.PreviewMouseWheel -= SheetControlOnPreviewMouseWheel);
+                Disposable.Create(() => sheetControl.PreviewMouseWheel -= SheetControlOnPreviewMouseWheel);
             }
         }
 
