@@ -451,13 +451,16 @@ namespace Sollavo.IntelliForms.Update
                 }
 
                 progressViewModel.UnavailableForms.Clear();
-                facilitators.ForEach(f => f.Facilitator.AutomaticUpdate(
+                var updateTasks = facilitators.Select(f => f.Facilitator.AutomaticUpdate(
                     progressViewModel.EventProgress, progressViewModel.Token,
-                    UpdateTypes.Forms));
+                    UpdateTypes.Forms)).ToArray();
 
                 // ShowDialog blocks until the dialog closes, so updateResult is read only after
-                // the completion handler has run.
+                // the completion handler has run. With an outer dialog the update tasks are
+                // awaited instead.
                 ownDialog?.Value.ShowDialog();
+                if (ownDialog == null)
+                    await Task.WhenAll(updateTasks);
 
                 if (updateResult)
                     _updateComplete.OnNext(Unit.Default);
