@@ -43,7 +43,7 @@ namespace Sollavo.Metadata
             // others return the same reference.
             if (cloneValue == null && typeof(ICloneable).IsAssignableFrom(dataType))
             {
-                cloneValue = o => ((ICloneable)o!).Clone();
+                cloneValue = o => ((ICloneable?)o)?.Clone();
             }
             _cloneValue = cloneValue ?? (o => o);
 
