@@ -38,13 +38,13 @@ namespace Sollavo.Runtime.Calculation.Ast
         }
 
         /// <summary>
-        /// ToXml dereferences the value without a null check, unlike the string methods below.
+        /// ToXml handles a null or missing value the same way as the string methods below.
         /// </summary>
         public override XElement ToXml()
         {
             return new XElement("Constant",
-                                new XAttribute("Type", _value.GetType().ToString()),
-                                new XAttribute("Value", _value.ToString()));
+                                new XAttribute("Type", _value != null ? _value.GetType().ToString() : "<<NULL/MISSING>>"),
+                                new XAttribute("Value", ToString()));
         }
 
         public override string ToDebugString()
