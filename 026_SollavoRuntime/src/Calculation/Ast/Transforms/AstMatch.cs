@@ -40,7 +40,7 @@ public class AstMatch
 			preTransformAction(_pattern, _node);
 		}
 
-		return _pattern.ApplyTransformToChildrenThenNode(_node, _children, null);
+		return _pattern.ApplyTransformToChildrenThenNode(_node, _children, preTransformAction);
 	}
 
 	/// <summary>
