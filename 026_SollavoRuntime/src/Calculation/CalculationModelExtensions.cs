@@ -166,6 +166,10 @@ namespace Sollavo.Runtime.Calculation
 
                 return true;
             }
+            if (!object.ReferenceEquals(oldValue, slot.CalculatedValue))
+            {
+                slot.CalculatedValue = oldValue;
+            }
             return false;
         }
 
