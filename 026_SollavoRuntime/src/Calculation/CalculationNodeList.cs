@@ -206,12 +206,13 @@ namespace Sollavo.Runtime.Calculation
 			/// <param name="node">CalculationNode to remove.</param>
 			public void RemoveDormantNode(CalculationNode node)
 			{
-				// Unlike Remove, this does not check Owner, so a node that is not in this list
-				// still has its neighbours relinked and Count decremented.
+				// Like Remove, a node that is not in this list is left untouched.
 				if (node == null)
 				{
 					Gibraltar.Agent.Log.Error("CalcEngine", "Node removal invalid state assertion", "Tried to remove a node, but it was null (concurrent sorts: {0})".FormatWith(_concurrentSortCount));
 				}
+
+				if (node.Owner != this) return;
 
 				if (node == FirstNode)
 				{
