@@ -126,7 +126,7 @@ namespace Sollavo.Runtime.Calculation
 					{
 						result = rangeReference.Sheet.HasObject
 							? rangeReference.Sheet.Object.ResolvedCellValues
-							.ItemsInRangeWithPosition(rangeReference.Range, MissingItemHandling.ReturnDefault)
+							.ItemsInRangeWithPosition(rangeReference.Range, missingItemHandling)
 							: null;
 						return result != null;
 					}
