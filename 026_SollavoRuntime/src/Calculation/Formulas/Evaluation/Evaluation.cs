@@ -338,8 +338,8 @@ namespace Sollavo.Runtime.Calculation.Formulas.Evaluation
         }
 
         /// <summary>
-        /// Arguments are read in place and only popped after the call succeeds. If the call throws,
-        /// the arguments stay on the stack and no result is pushed.
+        /// Arguments are read in place and only popped after the call succeeds. If the call throws
+        /// and is not trapped, the arguments are popped and an invalid-value error is pushed.
         /// </summary>
         public FlowControl VisitFunction(IRuntimeFunctionContext context, int functionId, IRuntimeFunction function, int numArguments)
         {
@@ -367,6 +367,8 @@ namespace Sollavo.Runtime.Calculation.Formulas.Evaluation
                 else
                 {
                     string exceptionString = context.FunctionContext.UniformId.ToCanonicalString();
+                    _valueStack.PopMultiple(numArguments);
+                    _valueStack.Push(RuntimeValueProxy.RuntimeErrorInvalidValue);
                 }
             }
             return null;
