@@ -152,9 +152,15 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
 
 		public override bool Visit(IRuntimeFunctionContext context, string arg1, int arg2)
 		{
-			// Swaps the arguments to reuse the number-then-string overload, which also swaps which
-			// side is greater.
-			return Visit(context, arg2, arg1);
+			// Compares in the given order: numerically when the string parses, otherwise as text.
+			if (Int32.TryParse(arg1, out int parsed))
+			{
+				return Visit(context, parsed, arg2);
+			}
+			else
+			{
+				return Visit(context, arg1, arg2.ToString());
+			}
 		}
 
 		public override bool Visit(IRuntimeFunctionContext context, double arg1, string arg2)
@@ -171,7 +177,14 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
 
 		public override bool Visit(IRuntimeFunctionContext context, string arg1, double arg2)
 		{
-			return Visit(context, arg2, arg1);
+			if (Double.TryParse(arg1, out double parsed))
+			{
+				return Visit(context, parsed, arg2);
+			}
+			else
+			{
+				return Visit(context, arg1, arg2.ToString());
+			}
 		}
 		/// <summary>
 		/// Equality answers come only from the three flags here, so these base hooks must not be
