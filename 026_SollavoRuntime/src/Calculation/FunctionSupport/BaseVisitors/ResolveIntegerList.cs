@@ -85,9 +85,11 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
             {
                 foreach (var element in value.Items)
                 {
-                    // The result of each element is ignored, so an array always reports success,
-                    // even when an element is an error or not an int.
-                    element.Accept(context, state, this);
+                    // The first element that is an error or not an int fails the whole array.
+                    if (!element.Accept(context, state, this))
+                    {
+                        return false;
+                    }
                 }
                 return true;
             }
