@@ -114,10 +114,9 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
                 // Each item is visited with the running state, so nested lists are walked
                 // recursively through this same overload.
                 var vresult = variant.Accept(context, updatedState, this);
-                // Accumulate is given the original state, not updatedState. Each item therefore
-                // accumulates against the starting state, and updatedState holds only the last
-                // item's result.
-                updatedState = _accumulator.Accumulate(context, state, vresult);
+                // Accumulate is given updatedState, so each item accumulates against the
+                // running state built from the items before it.
+                updatedState = _accumulator.Accumulate(context, updatedState, vresult);
             }
 
             // note: we create a normal value from the value list, even though we never
