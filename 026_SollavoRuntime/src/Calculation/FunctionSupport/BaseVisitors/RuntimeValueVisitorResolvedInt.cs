@@ -35,7 +35,13 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
         public override TResult Visit(TContext context, decimal value)
         {
             // The cast truncates toward zero, so 2.9 gives 2 and -2.9 gives -2. A decimal outside
-            // the int range throws OverflowException.
+            // the int range gives a value error.
+            var truncated = decimal.Truncate(value);
+            if (truncated < int.MinValue || truncated > int.MaxValue)
+            {
+                return this.Visit(context, CalcValueError.InvalidValue);
+            }
+
             return this.Visit(context, (int)value);
         }
 
