@@ -40,7 +40,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
                     effectiveInput = effectiveInput.Substring(2);
                     // This range runs from the space up to '-' and then from char 127 to char 159,
                     // written in the same "X-Y" form that the loop below expands.
-                    efilePrefix = " -" + (char)127 + (char)159;
+                    efilePrefix = " --" + (char)127 + "-" + (char)159;
                 }
                 else
                 {
