@@ -489,7 +489,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.Currying
             int columnNumber = array.FindColumn(columnName);
 
             // This is the "lookup a column" case. Column does not exist, return error
-            if (columnNumber == 0)
+            if (columnNumber < 1)
             {
                 return CurryState.InvalidValue(state);
             }
