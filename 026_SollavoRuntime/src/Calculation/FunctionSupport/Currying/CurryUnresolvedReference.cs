@@ -12,8 +12,8 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.Currying
     public abstract class CurryUnresolvedReference<TState> : CurryingVisitorUnresolvedReferenceBase<TState>
     {
         /// <summary>
-        /// This may be null. It always replaces whatever next visitor the reference-type dispatch
-        /// chose.
+        /// This may be null. It replaces the next visitor of a subtype handler that accepted the
+        /// reference (one that returned this visitor); an error visitor it chose is kept.
         /// </summary>
         private readonly ICurryingVisitor<TState> _nextVisitor;
         private readonly Func<IRuntimeFunctionContext, TState, IReference, TState> _function;
@@ -35,14 +35,16 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.Currying
         /// <inheritdoc/>
         public override CurryState<TState> Visit(IRuntimeFunctionContext context, TState state, IReference value)
         {
-            // The dispatch runs the handler for the reference subtype. Both fields of its result
-            // are overwritten below, so only the handler's side effects remain.
+            // The dispatch runs the handler for the reference subtype. A handler that accepts the
+            // reference returns this visitor; any other next visitor, such as an error, is kept.
             var newState = base.Visit(context, state, value);
 
-            newState.NextVisitor = _nextVisitor;
-            // processArgument receives the incoming state, not the state returned by the subtype
-            // handler.
-            newState.State = _function.Invoke(context, state, value);
+            if (ReferenceEquals(newState.NextVisitor, this))
+            {
+                newState.NextVisitor = _nextVisitor;
+                // processArgument receives the state returned by the subtype handler.
+                newState.State = _function.Invoke(context, newState.State, value);
+            }
 
             return newState;
         }
