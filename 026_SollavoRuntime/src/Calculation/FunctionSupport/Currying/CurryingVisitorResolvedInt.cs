@@ -30,12 +30,22 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.Currying
         public override CurryState<TState> Visit(IRuntimeFunctionContext context, TState state, decimal value)
         {
             // The cast truncates toward zero, so 2.9 becomes 2 and -2.9 becomes -2.
+            if (value <= (decimal) int.MinValue - 1 || value >= (decimal) int.MaxValue + 1)
+            {
+                return Visit(context, state, CalcValueError.InvalidValue);
+            }
+
             return Visit(context, state, (int) value);
         }
 
         public override CurryState<TState> Visit(IRuntimeFunctionContext context, TState state, double value)
         {
             // Truncates toward zero: 3.7 becomes 3 and -3.7 becomes -3.
+            if (double.IsNaN(value) || value <= (double) int.MinValue - 1 || value >= (double) int.MaxValue + 1)
+            {
+                return Visit(context, state, CalcValueError.InvalidValue);
+            }
+
             return Visit(context, state, (int) value);
         }
 
