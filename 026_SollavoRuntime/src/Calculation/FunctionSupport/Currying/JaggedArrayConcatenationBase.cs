@@ -103,9 +103,8 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.Currying
 
 		private void InitColumnNames()
 		{
-			// Reads _range directly, so it relies on Range having been computed first; the
-			// ColumnInfo call below does that through InitColumns.
-			_columnNames = new string[_range.NumCols];
+			// Reading Range first computes _range, so the loop below can read _range directly.
+			_columnNames = new string[Range.NumCols];
 			for (int i = 0; i < _range.NumCols; i++)
 			{
 				var columnInfo = ColumnInfo[i];
