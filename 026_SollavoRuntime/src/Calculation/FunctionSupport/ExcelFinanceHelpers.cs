@@ -25,14 +25,14 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
             double result = presentValue;
 
             // With no interest, the payment is the amount divided evenly. A positive future value
-            // replaces the present value instead of being added to it.
+            // is added to the present value, as in the interest-bearing case.
             if (SollavoMath.ApproximatelyZero(rate))
             {
                 if (futureValue > 0d)
                 {
-                    result = futureValue;
+                    result = result + futureValue;
                 }
-                result /= numberOfPayments;
+                result = -result / numberOfPayments;
             }
             else
             {
