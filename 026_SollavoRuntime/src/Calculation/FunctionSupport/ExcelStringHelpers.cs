@@ -15,6 +15,8 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
         {
             int offset = 0;
             int occuranceCount = 0;
+            if (nthOccurance < 1)
+                return -1;
             // The search goes on from past the whole match, so "aaa" holds only one match of "aa".
             for (; ; )
             {
