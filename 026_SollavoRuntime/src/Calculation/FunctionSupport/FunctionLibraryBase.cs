@@ -113,9 +113,9 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
 		{
 			get
 			{
-				// Every id in _library is also in _functionNames, since only Add inserts into
-				// both.
-				return _library.Select(f => new Tuple<int, string, IRuntimeFunction>(f.Key, _functionNames[f.Key], f.Value));
+				// ReplaceFunctionDefinition may put an id into _library that has no name, so the
+				// name is looked up without throwing.
+				return _library.Select(f => new Tuple<int, string, IRuntimeFunction>(f.Key, GetFunctionName(f.Key, false), f.Value));
 			}
 		}
 
