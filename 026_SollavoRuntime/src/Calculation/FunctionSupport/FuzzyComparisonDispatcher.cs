@@ -22,12 +22,13 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
 		{
 			// Arrays over different ranges are compared across the union of both ranges only when
 			// the constructor allowed mismatched arrays. Otherwise the result is an invalid-value
-			// error.
+			// error. Both dispatch arrays visit their second source's item with the first source's
+			// item as state, which makes the second source the left operand, so arg1 goes second.
 			if (!arg1.Range.Equals(arg2.Range))
 			{
 				if (_allowMismatchedArrays)
 				{
-					DoubleDispatchMismatchedArrays a = new DoubleDispatchMismatchedArrays(arg1, arg2, arg1.Range.Union(arg2.Range), context, this);
+					DoubleDispatchMismatchedArrays a = new DoubleDispatchMismatchedArrays(arg2, arg1, arg1.Range.Union(arg2.Range), context, this);
 					return RuntimeValueProxy.Proxy.CreateValue(a);
 				}
 
