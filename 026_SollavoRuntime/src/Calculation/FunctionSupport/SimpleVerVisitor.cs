@@ -34,8 +34,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
             var ret = state.Item1.Accept(context, state.Item1, ElementwiseArrayValueUnwrapper.Singleton);
             if (ret.IsArrayRef())
             {
-                // Only this success path resolves references deeply; the fallback in FailedResult
-                // is returned without that step.
+                // The fallback in FailedResult resolves references deeply in the same way.
                 ret = DeepResolveToValueVisitor.Resolve(context, ret);
             }
             return ret;
@@ -45,7 +44,12 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
         {
             // The fallback is only evaluated here, after verification has failed. That is why
             // vectorising would defeat the purpose: it would force this argument to be evaluated.
-            return state.Item2.Accept(context, state.Item2, ElementwiseArrayValueUnwrapper.Singleton);
+            var ret = state.Item2.Accept(context, state.Item2, ElementwiseArrayValueUnwrapper.Singleton);
+            if (ret.IsArrayRef())
+            {
+                ret = DeepResolveToValueVisitor.Resolve(context, ret);
+            }
+            return ret;
         }
     }
 }
