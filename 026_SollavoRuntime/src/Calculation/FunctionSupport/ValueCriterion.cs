@@ -216,10 +216,10 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
                 }
                 else
                 {
-                    // No closing brace, so it falls back to equality; parsed is cleared so
-                    // ComparableValue is not set from the remaining text.
+                    // No closing brace, so it falls back to equality against the whole
+                    // original text, brace included.
                     _op = Operator.EqualOp;
-                    parsed = false;
+                    criterionString = "{" + criterionString;
                 }
             }
 
