@@ -26,7 +26,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
 
             public static bool ResolveForCount(IRuntimeValueContext context, Variant value)
             {
-                return value.Accept(context, ResolveDoubleVisitor.Visitor).HasValue;
+                return value.Accept(context, CountVisitor).HasValue;
             }
 
             public override double? VisitSpecial(IRuntimeValueContext context, VariantTypeCode specialType)
