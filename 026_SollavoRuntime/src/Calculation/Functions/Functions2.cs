@@ -218,7 +218,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 			{
 				if (state.Count == 0)
 				{
-					value = false;
+					state.Value = value ? 1 : 0;
 				}
 				state.Count += 1;
 				state.Value = System.Math.Max(state.Value, value ? 1 : 0);
