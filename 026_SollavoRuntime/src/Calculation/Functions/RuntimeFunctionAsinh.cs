@@ -17,7 +17,8 @@ namespace Sollavo.Runtime.Calculation.Functions
         /// </summary>
         private static double Implementation(double argnumber)
         {
-            var value = Math.Log(argnumber + Math.Pow(argnumber*argnumber + 1, 0.5));
+            var value = Math.Log(Math.Abs(argnumber) + Math.Pow(argnumber*argnumber + 1, 0.5));
+            if(argnumber < 0) value = -value;
             // Very large inputs can overflow x*x to infinity; any such result is reported as NaN.
             if(double.IsNaN(value) || double.IsInfinity(value))
                 return double.NaN;
