@@ -1,3 +1,4 @@
+using System;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.Reference;
@@ -82,6 +83,8 @@ namespace Sollavo.Runtime.Calculation.Functions
         decoded *= CharacterMappings.Length;
         char to_decode_now = to_decode[i];
         var index = CharacterMappings.IndexOf(to_decode_now);
+        if (index < 0)
+          throw new FormatException("Invalid character in Base 32 input.");
         decoded += index;
       }
       return decoded;
@@ -103,7 +106,16 @@ namespace Sollavo.Runtime.Calculation.Functions
         var result = value.TryAsString;
 
         if (result.IsSuccess)
-          return Variant.Create(Decode(result.Value));
+        {
+          try
+          {
+            return Variant.Create(Decode(result.Value));
+          }
+          catch (FormatException)
+          {
+            return RuntimeValueProxy.RuntimeErrorInvalidValue;
+          }
+        }
         else
           return RuntimeValueProxy.RuntimeErrorInvalidValue;
       }
