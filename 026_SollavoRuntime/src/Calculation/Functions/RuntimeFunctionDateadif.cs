@@ -69,11 +69,24 @@ namespace Sollavo.Runtime.Calculation.Functions
 				return (Variant)((int)eDate.Subtract(sDate).TotalDays + diff);
 			}
 			else if (mode.EqualsIgnoreCase("MD"))
-				return (Variant)(eDate.Day - sDate.Day);
+			{
+				if (eDate.Day >= sDate.Day)
+					return (Variant)(eDate.Day - sDate.Day);
+				var prev = eDate.AddMonths(-1);
+				return (Variant)(int)eDate.Subtract(new DateTime(prev.Year, prev.Month, Math.Min(sDate.Day, DateTime.DaysInMonth(prev.Year, prev.Month)))).TotalDays;
+			}
 			else if (mode.EqualsIgnoreCase("YM"))
-				return (Variant)(eDate.Month - sDate.Month);
+			{
+				var months = eDate.Month - sDate.Month - ((sDate.Day > eDate.Day) ? 1 : 0);
+				return (Variant)(months < 0 ? months + 12 : months);
+			}
 			else if (mode.EqualsIgnoreCase("YD"))
-				return (Variant)(int)eDate.Subtract(new DateTime(eDate.Year, sDate.Month, sDate.Day)).TotalDays;
+			{
+				var anniv = new DateTime(eDate.Year, sDate.Month, Math.Min(sDate.Day, DateTime.DaysInMonth(eDate.Year, sDate.Month)));
+				if (anniv > eDate)
+					anniv = new DateTime(eDate.Year - 1, sDate.Month, Math.Min(sDate.Day, DateTime.DaysInMonth(eDate.Year - 1, sDate.Month)));
+				return (Variant)(int)eDate.Subtract(anniv).TotalDays;
+			}
 			// An unrecognised unit returns 0, not an error.
 			return (Variant)0;
 		}
