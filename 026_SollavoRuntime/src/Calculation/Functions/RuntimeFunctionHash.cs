@@ -14,6 +14,7 @@ namespace Sollavo.Runtime.Calculation.Functions
   [FunctionMetadata(RuntimeFunctionNames.Hash)]
   public class RuntimeFunctionHash : CurryText<string>, IRuntimeFunction
   {
+    [System.ThreadStatic]
     private static SHA1 _sha1;
 
     public RuntimeFunctionHash()
