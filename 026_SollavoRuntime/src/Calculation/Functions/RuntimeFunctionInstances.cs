@@ -47,9 +47,9 @@ namespace Sollavo.Runtime.Calculation.Functions
                 if (ind != -1)
                 {
                     count++;
-                    // Setting i to the match index and letting the loop add one resumes one
-                    // character after the match start, so in "aaa" searching "aa" counts 1.
-                    i = ind;
+                    // Setting i to the last matched index and letting the loop add one resumes
+                    // just after the match, so in "aaa" searching "aa" counts 1.
+                    i = ind + Math.Max(str.Length, 1) - 1;
                 }
             }
             return RuntimeValueProxy.Create(count);
