@@ -111,7 +111,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 
                 // A per-cell length that is neither an int nor numeric text puts an error in that
                 // cell only; the other cells still compute.
-                if (len == -1)
+                if (len < 0)
                 {
                   res.SetItem(mp, RuntimeValueProxy.RuntimeErrorInvalidValue);
                   continue;
