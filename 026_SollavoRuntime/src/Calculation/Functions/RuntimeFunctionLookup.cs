@@ -71,7 +71,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 
       // With the same range for search and result, the value compared is itself the answer and no
       // second cell read is needed.
-      if (state.Item3.Range == state.Item2.Range)
+      if (state.Item3.Range == state.Item2.Range && state.Item3.Sheet == state.Item2.Sheet)
       {
         return foundValue;
       }
