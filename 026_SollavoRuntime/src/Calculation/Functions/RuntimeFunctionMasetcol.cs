@@ -105,7 +105,7 @@ namespace Sollavo.Runtime.Calculation.Functions
                 return RuntimeValueProxy.RuntimeErrorInvalidValue;
             }
 
-            context.RecordMacroEvent("MSETCOL: {0}", theArray.ContainerUniformId.ToCanonicalString());
+            context.RecordMacroEvent("MSETCOL: {0}", theArray.ContainerUniformId?.ToCanonicalString());
             // Rows are 1-based, and each source item is resolved before it is stored.
             for (var ix = 1; ix <= theNewColumn.NumRows; ++ix)
             {
