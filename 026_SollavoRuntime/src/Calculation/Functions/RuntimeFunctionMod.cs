@@ -269,12 +269,15 @@ namespace Sollavo.Runtime.Calculation.Functions
             // and -1.5 rounds to tens.
             int numberOfDigits = (int)(argnumberOfDigits);          // Truncate
 
+            // Negative inputs are rounded by magnitude so that halves round away from zero.
+            if (argnumber < 0) return -Implementation(-argnumber, argnumberOfDigits);
+
             // Based on "Algorithms for Rounding Floating-Point Numbers Correctly"
             if (numberOfDigits > 0)
             {
                 double toRaiseTo = Math.Pow(10, numberOfDigits);    // Not to be confused with PowerOf10
-                // Adding 0.5 and taking the floor rounds halves upward. For negative inputs this
-                // rounds toward positive infinity.
+                // Adding 0.5 and taking the floor rounds halves upward. Inputs here are never
+                // negative.
                 double candidate = (argnumber * toRaiseTo) + 0.5;
 
                 // The small relative nudge lifts values that land just below an integer because of
