@@ -173,7 +173,7 @@ namespace Sollavo.Runtime.Calculation.Functions
                 case VariantTypeCode.Empty:
                 case VariantTypeCode.Unset:
                 {
-                    if (state.InRange)
+                    if (state.InRange && state.Value == LogicalAggregatorValue.Initial)
                         state.Value = LogicalAggregatorValue.False;
                     state.AggregationCount++;
                     return CurryState.Create(state, this);
