@@ -44,7 +44,9 @@ namespace Sollavo.Runtime.Calculation.Functions
             }
 
             // The timeout limits how long a costly pattern can run on one input.
-            Regex regex = new Regex(regexText.AsString, RegexOptions.None, Constants.RegexTimeout);
+            Regex regex;
+            try { regex = new Regex(regexText.AsString, RegexOptions.None, Constants.RegexTimeout); }
+            catch (ArgumentException) { return RuntimeValueProxy.RuntimeErrorInvalidValue; }
             if (searchTextArray == null) { return GetMatchResult(regex, searchText, returnFormat); }
             // Each element of an array input is matched on its own, and the result keeps the
             // input's shape and row associations.
@@ -56,7 +58,9 @@ namespace Sollavo.Runtime.Calculation.Functions
 
         private static Variant GetMatchResult(Regex regex, string input, int? returnFormat)
         {
-            Match match = regex.Match(input);
+            Match match;
+            try { match = regex.Match(input); }
+            catch (RegexMatchTimeoutException) { return RuntimeValueProxy.RuntimeErrorInvalidValue; }
             if (returnFormat == null) {  return match.Success; }
             switch (returnFormat.Value)
             {
