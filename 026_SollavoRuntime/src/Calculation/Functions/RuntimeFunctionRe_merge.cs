@@ -34,7 +34,9 @@ namespace Sollavo.Runtime.Calculation.Functions
             // with "" is not possible here.
             if (string.IsNullOrEmpty(pattern) || string.IsNullOrEmpty(replacement)) { return RuntimeValueProxy.RuntimeErrorInvalidValue; }
 
-            Regex regex = new Regex(pattern, RegexOptions.None, Constants.RegexTimeout);
+            Regex regex;
+            try { regex = new Regex(pattern, RegexOptions.None, Constants.RegexTimeout); }
+            catch (Exception) { return RuntimeValueProxy.RuntimeErrorInvalidValue; }
             // A timeout or other failure during replacement becomes an invalid value instead of an
             // exception.
             try { return RuntimeValueProxy.Create(regex.Replace(input, replacement)); }
