@@ -39,7 +39,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 			{
 				firstString = System.Text.RegularExpressions.Regex.Escape(firstString);
 				firstString = _star.Replace(firstString, ".*");
-				firstString = _question.Replace(firstString, ".?");
+				firstString = _question.Replace(firstString, ".");
 				firstString = firstString.Replace("~\\*", "\\*");
 				firstString = firstString.Replace("~\\?", "\\?");
 
