@@ -250,8 +250,8 @@ namespace Sollavo.Runtime.Calculation.Functions
                     .FirstOrDefault();
                 if (videoControllerObject != null)
                 {
-                    _screenWidth = ToInt32(videoControllerObject["CurrentHorizontalResolution"].ToString(), 0);
-                    _screenHeight = ToInt32(videoControllerObject["CurrentVerticalResolution"].ToString(), 0);
+                    _screenWidth = ToInt32(Convert.ToString(videoControllerObject["CurrentHorizontalResolution"]), 0);
+                    _screenHeight = ToInt32(Convert.ToString(videoControllerObject["CurrentVerticalResolution"]), 0);
                 }
                 _videoInfoRetrieved = true;
             }
