@@ -58,7 +58,7 @@ namespace Sollavo.Runtime.Calculation
         /// </summary>
         public INodeLinks ClearPrecedents(CalculationNode node, CalculationNodeList nodeList)
         {
-            _inner.ClearPrecedents(node, nodeList);
+            _inner = _inner.ClearPrecedents(node, nodeList);
 
             // Obs: we don't clear the new ones; They might be needed later
 
