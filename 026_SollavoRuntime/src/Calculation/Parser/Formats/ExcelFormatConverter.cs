@@ -45,7 +45,7 @@ namespace Sollavo.Runtime.Calculation.Parser.Formats {
 
         private static readonly Regex SSN_FORMAT = new Regex( @"000-00-0000", RegexOptions.IgnoreCase, Constants.RegexTimeout );
         private static readonly Regex EIN_FORMAT = new Regex( @"00-0000000", RegexOptions.IgnoreCase, Constants.RegexTimeout );
-        private static readonly Regex PHONE_NUMBER_FORMAT = new Regex( @"(\(000\)\s*|000-)000-0000;*", RegexOptions.IgnoreCase, Constants.RegexTimeout );
+        private static readonly Regex PHONE_NUMBER_FORMAT = new Regex( @"(\(000\)\s*|000[- ])000-0000;*|000 000 0000;*", RegexOptions.IgnoreCase, Constants.RegexTimeout );
         private static readonly Regex UPPER_FORMAT = new Regex( @"Upper", RegexOptions.IgnoreCase, Constants.RegexTimeout );
         private static readonly Regex MAXLEN_FORMAT = new Regex( @"MaxLen(\d+)", RegexOptions.IgnoreCase, Constants.RegexTimeout );
         private static readonly Regex TEXT_FORMAT = new Regex( @"^Text", RegexOptions.IgnoreCase, Constants.RegexTimeout );
@@ -236,16 +236,16 @@ namespace Sollavo.Runtime.Calculation.Parser.Formats {
             } else if( FormatTypeRequiresTextZeroHandling( result.FormatType ) ) {
                 ConvertPreProcessed( preProcessedAst, result, ref gotError );
                 // FormatTypeRequiresTextZeroHandling includes ForceText, so the second section's
-                // format is set to "Text". This assumes ConvertPreProcessed produced at least two
-                // sections. With one section, or with null sections, the index throws.
-                if( result.FormatType == ExcelValueFormatType.ForceText ) {
+                // format is set to "Text" when ConvertPreProcessed produced at least two sections.
+                // With one section, or with null sections, the sections are left as they are.
+                if( result.FormatType == ExcelValueFormatType.ForceText && result.FormatSections != null && result.FormatSections.Length > 1 ) {
                     result.FormatSections[1].Format = "Text";
                 }
             }
 
             BuildValueFormatExpression( result );
             BuildValidationExpressions( result );
-            return CacheResult( true, excelFormat, result );
+            return CacheResult( !gotError, excelFormat, result );
         }
 
         private static bool FormatTypeRequiresTextZeroHandling( ExcelValueFormatType formatType ) {
