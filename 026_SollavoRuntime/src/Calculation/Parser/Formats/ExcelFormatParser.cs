@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -550,8 +551,8 @@ public class ExcelFormatParser
 
       if (m.Success)
       {
-        // Parsing uses the current culture.
-        ast = CreateConstant(Variant.Create(Double.Parse(m.Value)));
+        // Parsing uses the invariant culture.
+        ast = CreateConstant(Variant.Create(Double.Parse(m.Value, CultureInfo.InvariantCulture)));
         ps.ConsumeThenSkipWhite(m.Length);
         return true;
       }
