@@ -1787,6 +1787,7 @@ namespace Sollavo.Runtime.Calculation.Parser
 			// below also accepts a trailing comma.
 			if(ps.Current == ']')
 			{
+				ps.Advance();
 				ast = CreateConstant(Variant.Create(li));
 				return true;
 			}
@@ -1876,8 +1877,8 @@ namespace Sollavo.Runtime.Calculation.Parser
 							return true;
 						}
 
-						// Unset fills only the empty slot after the last comma. A leading empty
-						// slot ("(,a)") is not stored, so "(,a)" gives just [a], but "(a,,b)"
+						// Unset fills the empty slot after the last comma. Other empty slots are
+						// filled as the commas are read, so "(,a)" gives [Unset, a] and "(a,,b)"
 						// gives [a, Unset, b].
 						if(lastWasComma)
 						{
@@ -1906,6 +1907,7 @@ namespace Sollavo.Runtime.Calculation.Parser
 						}
 						else
 						{
+							li.Add(CreateConstant(Variant.Unset));
 							lastWasComma = true;
 						}
 
@@ -2386,9 +2388,8 @@ namespace Sollavo.Runtime.Calculation.Parser
 			// "1..5" stays an integer followed by the slice operator.
 			if(m.Success)
 			{
-				// double.Parse uses the current culture, so the result depends on that culture's
-				// decimal separator.
-				ast = CreateConstant(Variant.Create(double.Parse(m.Value)));
+				// The literal is read with the invariant culture, matching the '.' in the pattern.
+				ast = CreateConstant(Variant.Create(double.Parse(m.Value, CultureInfo.InvariantCulture)));
 				ps.ConsumeThenSkipWhite(m.Length);
 				return true;
 			}
@@ -2588,7 +2589,7 @@ namespace Sollavo.Runtime.Calculation.Parser
 			var m = _isDouble.Match(ps.Text, ps.Position);
 			if(m.Success)
 			{
-				ast = CreateConstant(Variant.Create(double.Parse(m.Value)));
+				ast = CreateConstant(Variant.Create(double.Parse(m.Value, CultureInfo.InvariantCulture)));
 
 				ps.ConsumeThenSkipWhite(m.Length);
 				return true;
