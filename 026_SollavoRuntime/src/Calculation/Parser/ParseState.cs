@@ -170,8 +170,8 @@ namespace Sollavo.Runtime.Calculation.Parser
                 return SkipWhite();
             }
 
-            // On a mismatch the position is not moved, but Current is cleared to '\0'.
-            Current = '\0';
+            // On a mismatch the position is not moved, and Current is the character at that position.
+            Current = Remaining > 0 ? Text[Position] : '\0';
             return false;
         }
 
