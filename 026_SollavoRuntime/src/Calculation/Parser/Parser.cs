@@ -472,6 +472,10 @@ namespace Sollavo.Runtime.Calculation.Parser
             {
                 // Conditional - add one for the jump
                 numNodes += node.Children.Sum(CountComponents) + 1;
+                if (node.Children.Count == 2)
+                {
+                    numNodes++; // Implicit false constant
+                }
                 node.NodeCount = numNodes;
                 return true;
             }
@@ -481,7 +485,13 @@ namespace Sollavo.Runtime.Calculation.Parser
             {
                 // A lambda's body goes into its own builder. Only the lambda constant counts
                 // toward the outer formula, so the children are not summed.
-                numNodes++; // Added runtime lambda constant
+                numNodes = 1; // Runtime lambda constant only
+                node.NodeCount = numNodes;
+                return true;
+            }
+            if (node.FunctionName.EqualsIgnoreCase("TYPECODE"))
+            {
+                // Only the first argument's constant is emitted, so the children are not summed.
                 node.NodeCount = numNodes;
                 return true;
             }
