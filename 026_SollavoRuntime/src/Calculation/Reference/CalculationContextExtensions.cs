@@ -40,7 +40,7 @@ namespace Sollavo.Runtime.Calculation.Reference
                 switch (field.GetValueType())
                 {
                     case VariantTypeInfo.Reference:
-                        if (resolver.ReferenceResolver.TryResolveToCellData(field as IReference, out var cellData))
+                        if (resolver.ReferenceResolver.TryResolveToCellData(field.ActualValue<IReference>(), out var cellData))
                         {
                             return cellData;
                         }
