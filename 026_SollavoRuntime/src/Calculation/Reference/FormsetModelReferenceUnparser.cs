@@ -70,10 +70,12 @@ namespace Sollavo.Runtime.Calculation.Reference
 			if (context != null)
 			{
                 INavigableByUniformId contextSheetNav = context.GetParentNavigator(FormsetUniformIdAxis.Sheet);
-				// Sheets are matched by their segment string, so two sheets with the same name in
-				// different forms also count as the same sheet here.
+				// Sheets are matched by their segment string, and the reference must also belong to
+				// the context form (a reference with no form part counts as the context form).
 				if (contextSheetNav != null && sheet != null &&
-					contextSheetNav.UniformId.Segment.GetValue<string>() == sheet.Segment.GetValue<string>())
+					contextSheetNav.UniformId.Segment.GetValue<string>() == sheet.Segment.GetValue<string>() &&
+					(form == null || (context.GetParentNavigator(FormsetUniformIdAxis.FormInstance) != null &&
+						context.GetParentNavigator(FormsetUniformIdAxis.FormInstance).UniformId.Segment.GetValue<FormKey>() == form.Segment.GetValue<FormKey>())))
 				{
 					// The adjuster may rewrite text only for same-sheet references; on failure the
 					// unadjusted text is kept.
