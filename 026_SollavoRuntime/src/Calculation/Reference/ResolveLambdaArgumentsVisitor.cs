@@ -15,7 +15,7 @@ namespace Sollavo.Runtime.Calculation.Reference
 	{
 		public override Variant Visit(Tuple<ICanResolveReferences, Variant> context, IReference value)
 		{
-			if (value.ReferenceType != ReferenceType.Simple)
+			if (value.ReferenceType != ReferenceType.Simple || !NeedsResolve(context.Item2))
 			{
 				return context.Item2;
 			}
