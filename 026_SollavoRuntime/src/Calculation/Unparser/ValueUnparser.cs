@@ -1,5 +1,6 @@
 using Sollavo.Core;
 using System;
+using System.Globalization;
 using System.Linq;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.FunctionSupport;
@@ -46,9 +47,9 @@ namespace Sollavo.Runtime.Calculation.Unparser
             // Input:  "2015-01-20T00:00:00.0000000"     Output:  "2015-01-20"
             if (s.EndsWith("00:00:00.0000000"))
             {
-                // Midnight dates are cut to the date part; 16 is the length of the time tail and
-                // the "T" stays, giving "2015-01-20T".
-                return s.Substring(0, s.Length - 16);
+                // Midnight dates are cut to the date part; 17 is the length of the time tail
+                // including the "T", giving "2015-01-20".
+                return s.Substring(0, s.Length - 17);
             }
 
             return s;
@@ -72,9 +73,17 @@ namespace Sollavo.Runtime.Calculation.Unparser
                 case VariantTypeInfo.DateTime:
                     return "d\"" + ShortRoundTripDate(value.ActualValue<DateTime>()) + "\"";
                 case VariantTypeInfo.Double:
-                    // At most eight decimals are written, so 1.123456789 becomes "1.12345679" and
-                    // the text may not parse back to the same value.
-                    return value.ActualValue<double>().ToString("0.########");
+                    // The round-trip digits are written without an exponent, which the parser does
+                    // not read, so 1E-09 becomes "0.000000001" and the text parses back to the
+                    // same value.
+                    var number = value.ActualValue<double>();
+                    var text = number.ToString("R", CultureInfo.InvariantCulture);
+                    var exponent = text.IndexOf('E');
+                    if (exponent < 0)
+                        return text;
+                    var point = text.IndexOf('.');
+                    var decimals = (point < 0 ? 0 : exponent - point - 1) - int.Parse(text.Substring(exponent + 1), CultureInfo.InvariantCulture);
+                    return number.ToString("F" + Math.Max(0, decimals), CultureInfo.InvariantCulture);
                 case VariantTypeInfo.Decimal:
                     return value.ActualValue<decimal>().ToString();
                 case VariantTypeInfo.Int32:
@@ -226,7 +235,7 @@ namespace Sollavo.Runtime.Calculation.Unparser
             switch (value.GetValueType())
             {
                 case VariantTypeInfo.Double:
-                    // Doubles here use default ToString, unlike the eight-decimal form used for
+                    // Doubles here use default ToString, unlike the round-trip form used for
                     // formula constants.
                     return value.ActualValue<double>().ToString();
                 case VariantTypeInfo.Int32:
