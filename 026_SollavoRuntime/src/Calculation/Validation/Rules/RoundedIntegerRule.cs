@@ -18,9 +18,15 @@ namespace Sollavo.Runtime.Calculation.Validation.Rules
             decimal decimalResult;
             if (decimal.TryParse(input, out decimalResult))
             {
-                // Midpoints round away from zero, so 2.5 gives 3 and -2.5 gives -3; the int cast
-                // throws or overflows outside the int range.
-                var result = (int)Math.Round(decimalResult, MidpointRounding.AwayFromZero);
+                // Midpoints round away from zero, so 2.5 gives 3 and -2.5 gives -3; values outside
+                // the int range are reported as errors.
+                var rounded = Math.Round(decimalResult, MidpointRounding.AwayFromZero);
+                if (rounded < int.MinValue || rounded > int.MaxValue)
+                {
+                    return context.Add(ValidationResult.CreateError(input, "Value is outside the integer range."));
+                }
+
+                var result = (int)rounded;
                 return context.Add(ValidationResult.Create(result.ToString(), result));
             }
 
