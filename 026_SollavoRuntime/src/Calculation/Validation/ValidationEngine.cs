@@ -825,7 +825,7 @@ namespace Sollavo.Runtime.Calculation.Validation.Rules
 
             // A first section that is neither a month nor a year counts as valid here; it is only
             // range-checked when it could be a year.
-            return !(firstSection != "0" && IsInRange(firstSection, YearRange)) || ValidateYearFirstSections(sections);
+            return (firstSection != "0" && IsInRange(firstSection, YearRange)) && ValidateYearFirstSections(sections);
             }
 
         private static bool ValidateYearLastSections(string[] sections)
