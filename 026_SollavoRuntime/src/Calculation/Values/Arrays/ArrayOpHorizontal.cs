@@ -52,9 +52,8 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
         {
             var otherOp = other as ArrayOpHorizontal;
             if (otherOp == null) return false;
-            // Only the inner arrays are compared; the reducing functions are not, so two different
-            // reductions of the same array compare equal.
-            return _inner.ArrayEquals(otherOp._inner);
+            // Both the reducing functions and the inner arrays are compared.
+            return Equals(_rowToValue, otherOp._rowToValue) && _inner.ArrayEquals(otherOp._inner);
         }
 
         public override bool UsesArrayRefs => false;
