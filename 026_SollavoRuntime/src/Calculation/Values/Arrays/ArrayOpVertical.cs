@@ -32,8 +32,8 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
         {
             var otherOp = other as ArrayOpVertical;
             if (otherOp == null) return false;
-            // Only the inner arrays are compared; the column functions are not.
-            return _inner.ArrayEquals(otherOp._inner);
+            // Both the inner arrays and the column functions are compared.
+            return Equals(_colToValue, otherOp._colToValue) && _inner.ArrayEquals(otherOp._inner);
         }
 
         public override bool UsesArrayRefs => false;
