@@ -35,7 +35,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
             {
                 // The first array whose row associations link some row to another array wins;
                 // later arrays only add to the version.
-                if (_rowAssociations != null) { break; }
+                if (_rowAssociations != null) { _version += _columns[i].Array.Version; continue; }
 
                 var ra = _columns[i].Array.RowAssociations;
                 if (ra.NumRows > 0)
@@ -81,8 +81,8 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
         {
             var arrayViewConcat = other as ArrayViewConcatCols;
             if (arrayViewConcat == null) { return false; }
-            // Equal only when column counts match and each source array compares equal in order;
-            // the chosen column numbers are not compared.
+            // Equal only when column counts match and each source array and chosen column number
+            // compares equal in order.
             if (_columns.Count != arrayViewConcat._columns.Count) { return false; }
 
             for (var i = 0; i < _columns.Count; i++)
@@ -90,6 +90,8 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
                 IValueArray array = _columns[i].Array;
                 IValueArray otherArray = arrayViewConcat._columns[i].Array;
                 if(!array.ArrayEquals(otherArray))
+                    return false;
+                if (_columns[i].ColumnNumber != arrayViewConcat._columns[i].ColumnNumber)
                     return false;
             }
             return true;
