@@ -105,6 +105,11 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
                 return false;
             }
 
+            if (HasOverrides || typedOther.HasOverrides)
+            {
+                return false;
+            }
+
             return _inner.ArrayEquals(typedOther._inner);
         }
 
