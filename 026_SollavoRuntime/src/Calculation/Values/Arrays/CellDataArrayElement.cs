@@ -126,9 +126,11 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
             }
             else
             {
-                // A provider already found or created is reused; only a cached miss falls through
-                // to creation.
+                // A provider already found or created is reused; a cached miss is looked up again
+                // and falls through to creation only if still missing.
                 if (_innerProvider != null)
+                    return;
+                if (_inner.CellMetadata != null && _inner.CellMetadata.TryGetValue(_pos, out _innerProvider))
                     return;
             }
 
@@ -137,8 +139,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
                 _inner.CellMetadata = new Dictionary<MatrixPos, IItemProvider<MetadataKey, IMetadataValue>>();
             }
             _innerProvider = new DictionaryItemProvider<MetadataKey, IMetadataValue>(key => new MetadataValue(key));
-            // Add throws if another wrapper for the same position already registered a provider
-            // after this one looked.
+            // Add is reached only when no provider was found for this position at the last lookup.
             _inner.CellMetadata.Add(_pos, _innerProvider);
             _gotInnerProvider = true;
         }
