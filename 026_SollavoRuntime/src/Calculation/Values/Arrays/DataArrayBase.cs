@@ -78,21 +78,24 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
         /// </summary>
         public void ApplySort(List<int> sortMappings)
         {
-            // Each mapping entry is the 1-based source row for target row i+1; entries already
-            // consumed are overwritten with -1 so their rows are not swapped back.
+            // Each mapping entry is the 1-based source row for target row i+1; a source row that
+            // was already moved is followed through the mappings to its current position.
             this._version++;
             for (var i = 0; i < sortMappings.Count; i++)
             {
-                if ((i + 1) - sortMappings[i] != 0 && sortMappings[i] > 0)
+                var source = sortMappings[i];
+                while (source > 0 && source < i + 1)
                 {
-                    this.Values.SwapRows(i + 1, sortMappings[i]);
-                    // Marks the swapped-in partner as done, so reaching it later in the loop skips
-                    // it.
-                    sortMappings[sortMappings[i] - 1] = -1;
+                    source = sortMappings[source - 1];
+                }
+
+                if ((i + 1) - source != 0 && source > 0)
+                {
+                    this.Values.SwapRows(i + 1, source);
 
                     // Row keys are 0-based and must move with the values, or row associations
                     // would point at the wrong rows.
-                    this._rowAssociationUniqueKeys.Swap(i, sortMappings[i] - 1);
+                    this._rowAssociationUniqueKeys.Swap(i, source - 1);
                 }
             }
         }
@@ -385,6 +388,15 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
             // such column.
             if (_autoNumberCol >= 1 && _autoNumberCol <= NumCols)
             {
+                for (int row = 1; row <= NumRows; row++)
+                {
+                    var existing = this.GetItem(MatrixPos.Create(row, _autoNumberCol));
+                    if (existing.IsNumeric && existing.AsInt32 >= _nextAutoNumber)
+                    {
+                        _nextAutoNumber = existing.AsInt32 + 1;
+                    }
+                }
+
                 for (int row = 1; row <= NumRows; row++)
                 {
                     var pos = MatrixPos.Create(row, _autoNumberCol);
