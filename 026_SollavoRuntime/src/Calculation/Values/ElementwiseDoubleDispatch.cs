@@ -179,8 +179,8 @@ namespace Sollavo.Runtime.Calculation.Values
                 return false;
             }
 
-            // Equality depends only on the sources, and the operation is not compared.
-            return _source1.ArrayEquals(x._source1) && _source2.ArrayEquals(x._source2);
+            // Equality depends on the sources and the operation.
+            return _source1.ArrayEquals(x._source1) && _source2.ArrayEquals(x._source2) && Equals(_operation, x._operation);
         }
 
         public override bool UsesArrayRefs { get { return _source1.UsesArrayRefs || _source2.UsesArrayRefs; } }
