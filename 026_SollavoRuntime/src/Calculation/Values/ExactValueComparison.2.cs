@@ -52,9 +52,9 @@ namespace Sollavo.Runtime.Calculation.Values
 
 		public override TResult Visit(IRuntimeFunctionContext context, string arg1, string arg2)
 		{
-			// The switch only expects -1, 0 or 1 from CompareTo; any other value throws
+			// The switch only expects -1, 0 or 1 from the comparison; any other value throws
 			// ArgumentOutOfRangeException.
-			switch (arg1.CompareTo(arg2))
+			switch (Math.Sign(string.CompareOrdinal(arg1, arg2)))
 			{
 				case 0:
 					return _equalResult;
