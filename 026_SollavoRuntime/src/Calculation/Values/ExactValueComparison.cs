@@ -91,9 +91,9 @@ namespace Sollavo.Runtime.Calculation.Values
 				});
 			foreach (var args in sequence)
 			{
-				// The right item accepts the left one, which matches the argument order the
-				// visitor gets in the generated class.
-				result = args.right.Accept((IRuntimeFunctionContext) null, args.left, this);
+				// The left item accepts the right one, which matches the argument order used
+				// by scalar compare.
+				result = args.left.Accept((IRuntimeFunctionContext) null, args.right, this);
 				if (result != 0)
 					return result;
 			}
