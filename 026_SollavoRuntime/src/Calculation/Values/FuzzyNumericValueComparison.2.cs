@@ -438,10 +438,10 @@ namespace Sollavo.Runtime.Calculation.Values
 					if (String.IsNullOrEmpty(arg1))
 						return _equalResult;
 					return _greaterResult;
-				// This returns greater whatever the type code is, which differs from the numeric
-				// cases where a non-empty type code makes the value less.
+				// Any other type code sorts above text, so the text is less, as in the numeric
+				// cases.
 				default:
-					return _greaterResult;
+					return _lessResult;
 			}
 		}
 
