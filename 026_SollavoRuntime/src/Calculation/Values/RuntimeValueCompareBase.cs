@@ -301,14 +301,24 @@ namespace Sollavo.Runtime.Calculation.Values
         public override TResult Visit(IRuntimeFunctionContext context, string arg1, RuntimeLambda arg2)
             => _lessResult;
         /// <summary>
-        /// With a string on the left, all three array kinds give _lessResult without checking
-        /// _elementwiseArray.
+        /// With a string on the left, an array reference gives _lessResult without checking
+        /// _elementwiseArray. The other two array kinds check it first.
         /// </summary>
         public override TResult Visit(IRuntimeFunctionContext context, string arg1, IValueArray arg2)
-            => _lessResult;
+        {
+            if (_elementwiseArray)
+                return base.Visit(context, arg1, arg2);
+
+            return _lessResult;
+        }
 
         public override TResult Visit(IRuntimeFunctionContext context, string arg1, ICellDataArray arg2)
-            => _lessResult;
+        {
+            if (_elementwiseArray)
+                return base.Visit(context, arg1, arg2);
+
+            return _lessResult;
+        }
 
         public override TResult Visit(IRuntimeFunctionContext context, string arg1, IValueArrayRef arg2)
             => _lessResult;
@@ -346,13 +356,23 @@ namespace Sollavo.Runtime.Calculation.Values
         public override TResult Visit(IRuntimeFunctionContext context, bool arg1, RuntimeLambda arg2)
             => _lessResult;
         /// <summary>
-        /// As with strings, a bool against any array kind gives _lessResult without checking
-        /// _elementwiseArray.
+        /// As with strings, a bool against an array reference gives _lessResult without checking
+        /// _elementwiseArray. The other two array kinds check it first.
         /// </summary>
         public override TResult Visit(IRuntimeFunctionContext context, bool arg1, IValueArray arg2) 
-            => _lessResult;
+        {
+            if (_elementwiseArray)
+                return base.Visit(context, arg1, arg2);
+
+            return _lessResult;
+        }
         public override TResult Visit(IRuntimeFunctionContext context, bool arg1, ICellDataArray arg2) 
-            => _lessResult;
+        {
+            if (_elementwiseArray)
+                return base.Visit(context, arg1, arg2);
+
+            return _lessResult;
+        }
         public override TResult Visit(IRuntimeFunctionContext context, bool arg1, IValueArrayRef arg2)
             => _lessResult;
 
