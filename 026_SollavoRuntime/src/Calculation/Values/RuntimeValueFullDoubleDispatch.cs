@@ -158,8 +158,8 @@ namespace Sollavo.Runtime.Calculation.Values
         }
         
         /// <summary>
-        /// Reached when both operands are value arrays, or a value array followed by a cell data
-        /// array, and _elementwiseArray is true. Shape matching between the two arrays is left to
+        /// Reached when both operands are arrays, value arrays or cell data arrays in either
+        /// order, and _elementwiseArray is true. Shape matching between the two arrays is left to
         /// the override.
         /// </summary>
         public virtual TResult ElementwiseArrayArray(Sollavo.Runtime.Calculation.FunctionSupport.IRuntimeFunctionContext context, IValueArray arg1, IValueArray arg2)
@@ -2111,15 +2111,15 @@ namespace Sollavo.Runtime.Calculation.Values
         }
 
         /// <summary>
-        /// This overload and the next one call ElementwiseArrayScalar, not ElementwiseArrayArray.
-        /// arg1 is unwrapped to its ValueArray, and arg2 is passed whole to CreateValue as one
-        /// Variant. A subclass that changes either path changes what both-array cell data
+        /// This overload and the next one call ElementwiseArrayArray, not ElementwiseArrayScalar.
+        /// arg1 is unwrapped to its ValueArray, and a cell data array in arg2 is unwrapped to its
+        /// ValueArray too. A subclass that changes either path changes what both-array cell data
         /// operations return.
         /// </summary>
         public virtual TResult Visit(Sollavo.Runtime.Calculation.FunctionSupport.IRuntimeFunctionContext context, ICellDataArray arg1, IValueArray arg2)
         {
             if (_elementwiseArray)
-                return ElementwiseArrayScalar(context, arg1.ValueArray, RuntimeValueProxy.Proxy.CreateValue(arg2));
+                return ElementwiseArrayArray(context, arg1.ValueArray, arg2);
 
             return DefaultResult();
         }
@@ -2127,7 +2127,7 @@ namespace Sollavo.Runtime.Calculation.Values
         public virtual TResult Visit(Sollavo.Runtime.Calculation.FunctionSupport.IRuntimeFunctionContext context, ICellDataArray arg1, ICellDataArray arg2)
         {
             if (_elementwiseArray)
-                return ElementwiseArrayScalar(context, arg1.ValueArray, RuntimeValueProxy.Proxy.CreateValue(arg2));
+                return ElementwiseArrayArray(context, arg1.ValueArray, arg2.ValueArray);
 
             return DefaultResult();
         }
