@@ -106,14 +106,14 @@ namespace Sollavo.Runtime.Calculation.Values.Services
 
             protected override TResult Accept<TContext, TResult>(TContext context, IRuntimeValueVisitor<TContext, TResult> visitor)
             {
-                // The inner value is not set by this constructor, so this variant's own data is
-                // not what gets passed to the visitor.
-                return visitor.Visit(context, ProtectedInnerValue);
+                // The inner value is not set by this constructor, so this variant itself is
+                // passed to the visitor as the ref.
+                return visitor.Visit(context, (IValueArrayRef)this);
             }
 
             protected override TResult Accept<TContext, TState, TResult>(TContext context, TState state, IRuntimeValueVisitorWithState<TContext, TState, TResult> visitor)
             {
-                return visitor.Visit(context, state, ProtectedInnerValue);
+                return visitor.Visit(context, state, (IValueArrayRef)this);
             }
 
             public override VariantTypeInfo ValueType => RuntimeVariantTypeInfo.ArrayRef;
