@@ -51,8 +51,12 @@ namespace Sollavo.Runtime.Calculation.Values
 
         //-------------------------------------------------------------//
         public override int VisitSpecial(IRuntimeFunctionContext context, string arg1, VariantTypeCode arg2)
-        // Preserve old behaviour that (unset = 0 <-> Empty < all) etc.
-        { return -1; }
+        {
+            if (arg2 == VariantTypeCode.String || arg2 == VariantTypeCode.String)
+                return -1;
+            // Preserve old behaviour that (unset = 0 <-> Empty < all) etc.
+            return 1;
+        }
 
         //-------------------------------------------------------------//
         public override int Visit(IRuntimeFunctionContext context, VariantTypeCode arg1, int arg2)
