@@ -104,7 +104,7 @@ namespace Sollavo.Runtime.Calculation.Values
 		{
 			// A null format provider means the current culture, so decimal and group separators
 			// depend on the thread culture.
-			return double.TryParse(value, NumberStyles.Number, null, out result);
+			return double.TryParse(value, NumberStyles.Number | NumberStyles.AllowExponent, null, out result);
 		}
 
 		/// <summary>
@@ -129,6 +129,11 @@ namespace Sollavo.Runtime.Calculation.Values
 		/// </summary>
 		public static bool IsEqualTo(Variant value, object obj, IRuntimeVariantTypeServices typeServices)
 		{
+			if (obj is CalcValueError)
+			{
+				return value.IsError() && value.ActualValue<CalcValueError>() == (CalcValueError) obj;
+			}
+
 			switch (Type.GetTypeCode(obj.GetType()))
 			{
 				case TypeCode.Boolean:
@@ -145,7 +150,7 @@ namespace Sollavo.Runtime.Calculation.Values
 
 				default:
 					// Enums report their underlying integral type code, so an Int32-backed error
-					// enum would land in the Int32 case rather than here.
+					// enum is matched before the switch rather than here.
 					if (obj is CalcValueError)
 					{
 						return value.IsError() && value.ActualValue<CalcValueError>() == (CalcValueError) obj;
