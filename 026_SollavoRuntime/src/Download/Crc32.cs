@@ -10,6 +10,7 @@ namespace Sollavo.Runtime.Download
 
         public Crc32()
         {
+            _lastCrc = InitCrc;
             if (_tbl != null)
             {
                 return;
@@ -43,7 +44,7 @@ namespace Sollavo.Runtime.Download
                 Reset();
             }
             byte[] buffer = new byte[1024];
-            using (var stream = new FileStream(path, FileMode.Open))
+            using (var stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 uint goo;
 
