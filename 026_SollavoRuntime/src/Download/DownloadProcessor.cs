@@ -363,7 +363,10 @@ namespace Sollavo.Runtime.Download
         int ServerErrors(string server)
         {
             int count;
-            _serverErrors.TryGetValue(server, out count);
+            lock (_serverErrors)
+            {
+                _serverErrors.TryGetValue(server, out count);
+            }
             return count;
         }
 
@@ -372,8 +375,11 @@ namespace Sollavo.Runtime.Download
             if (item.Result == DownloadResult.ResponseErr)
             {
                 int count;
-                _serverErrors.TryGetValue(server, out count);
-                _serverErrors[server] = ++count;
+                lock (_serverErrors)
+                {
+                    _serverErrors.TryGetValue(server, out count);
+                    _serverErrors[server] = ++count;
+                }
             }
         }
 
@@ -421,6 +427,7 @@ namespace Sollavo.Runtime.Download
                 {
                     item.Result = DownloadResult.ResponseErr;
                     item.SetCompleted();
+                    Interlocked.Increment(ref _finishedItems);
                 }
             }
         }
