@@ -118,6 +118,7 @@ namespace Sollavo.Runtime.Notes
                 revisions.AddRange( Revisions );
             revisions.Add( new NoteRevision( ReferencedId, Name, Group, DateTime.Now, User, Data, PlainText, IsPermanent, NeedsReview ) );
             Revisions = revisions;
+            OnRevisionsChanged();
         }
     }
 }
