@@ -44,6 +44,7 @@ namespace Sollavo.Runtime.Presentation.Delta {
 			LockState = Optional<CellPresentationLockState>.Empty;
 			FormattedText = Optional<FormattedTextDelta>.Empty;
 			BoundCell = Optional<MatrixPos>.Empty;
+			PresentationGroupId = Optional<int>.Empty;
 			return this;
 		}
     }
