@@ -39,8 +39,8 @@ namespace Sollavo.Runtime.Presentation.Delta {
 
 		[IgnoreDataMember]
 		IEnumerable<ValueMatrixGeometryDelta> IValueMatrixDelta<MatrixCellPresentationDelta>.GeometryChanges {
-			// Falls back to an empty sequence when the property reference is null.
-			get { return !ReferenceEquals(GeometryChanges, null) ? GeometryChanges.Value : Enumerable.Empty<ValueMatrixGeometryDelta>(); }
+			// Falls back to an empty sequence when the property reference is null or holds no value.
+			get { return !ReferenceEquals(GeometryChanges, null) && GeometryChanges.HasValue ? GeometryChanges.Value : Enumerable.Empty<ValueMatrixGeometryDelta>(); }
 		}
     }
 }
