@@ -20,6 +20,7 @@ namespace Sollavo.Runtime.Presentation.Delta {
 		public new PositionedCellPresentationDelta Empty() {
 			// Resets the inherited parts before the positioned ones.
 			base.Empty();
+			GraphicType = Optional<GraphicType>.Empty;
 			Position = Optional<RectDimension>.Empty;
 			return this;
 		}
