@@ -61,6 +61,7 @@ namespace Sollavo.Runtime.Presentation.Delta {
 			PositionedCells = Optional.CreateEmpty<PositionedCellDelta>();
 			Text = Optional.CreateEmpty<TextPresentationDelta[]>();
 			Lines = Optional.CreateEmpty<LinePresentationDelta[]>();
+			MergedRanges = Optional.CreateEmpty<MatrixRange[]>();
 			return this;
 		}
     }
