@@ -31,12 +31,11 @@ namespace Sollavo.Runtime.Presentation
         }
 
         /// <summary>
-        /// Uses the object's own hash, which need not agree with Equals here; sets or dictionaries
-        /// using this comparer may miss layouts that are equal.
+        /// Uses the number of sheets, which is the same for any two layouts that Equals finds equal.
         /// </summary>
         public int GetHashCode(IFormPresentation obj)
         {
-            return obj.GetHashCode();
+            return obj.Sheets.Items.Count();
         }
     }
 }
