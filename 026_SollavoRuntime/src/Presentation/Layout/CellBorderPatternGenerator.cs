@@ -19,10 +19,10 @@ namespace Sollavo.Runtime.Presentation.Layout
         public ICellBorderPattern CreatePattern(CellBorderStyle style, Dimension dot, Dimension dash, Dimension space, Dimension smallDot, Dimension smallSpace)
         {
             var pattern = new CellBorderPattern { Segments = GenerateWidths(style, dot, dash, space, smallDot, smallSpace).ToList() };
-            // Aggregate without a seed throws on an empty sequence, so CellBorderStyle.None fails
-            // here because it yields no segments. A dash-space pattern with the defaults repeats
+            // The sum starts from zero, so CellBorderStyle.None, which yields no segments, gets a
+            // zero repeat width. A dash-space pattern with the defaults repeats
             // every 3/32 + 1/32 = 1/8 inch.
-            pattern.RepeatWidth = pattern.Segments.Select(w => w.Item2).Aggregate((a, b) => a + b);
+            pattern.RepeatWidth = pattern.Segments.Select(w => w.Item2).Aggregate(Dimension.FromInches(0.0), (a, b) => a + b);
             return pattern;
         }
 
