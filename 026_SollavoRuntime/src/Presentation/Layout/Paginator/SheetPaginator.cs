@@ -408,9 +408,9 @@ namespace Sollavo.Runtime.Presentation.Layout.Paginator
             {
                 //last iteration.
                 int bottom = row == rowBreaks.Count ? end.Row : Math.Min(end.Row, rowBreaks[row] - 1);
-                // A band that ends at or above its start row adds no page. This happens when
+                // A band that ends above its start row adds no page. This happens when
                 // breaks fall before the print area or are repeated.
-                if (bottom <= start.Row)
+                if (bottom < start.Row)
                 {
                     continue;
                 }
@@ -419,7 +419,7 @@ namespace Sollavo.Runtime.Presentation.Layout.Paginator
                 {
                     //last iteration.
                     int right = column == columnBreaks.Count ? end.Column : Math.Min(end.Column, columnBreaks[column] - 1);
-                    if (right <= start.Column)
+                    if (right < start.Column)
                     {
                         continue;
                     }
@@ -440,11 +440,11 @@ namespace Sollavo.Runtime.Presentation.Layout.Paginator
                     }
 
                     // The next column band starts after this one. Once a row is done, the column
-                    // start is reset to 1 for the next row.
+                    // start is reset to the print area's first column for the next row.
                     start = new MatrixPos(start.Row, right + 1);
                 }
 
-                start = new MatrixPos(bottom + 1, 1);
+                start = new MatrixPos(bottom + 1, printArea.Cell1.Column);
             }
 
             rowsMissing = rowBreaks.Count == 0;
@@ -473,6 +473,7 @@ namespace Sollavo.Runtime.Presentation.Layout.Paginator
             MatrixRange printAreaRange = new MatrixRange(start, end);
 
             List<ISheetItem> theItems = items.Where(i => printAreaRange.Contains(i.MatrixPosition)).ToList();
+            theItems.ForEach(i => i.PageNo = -1);
 
             // Each pass cuts one page at the first cell that reaches past the scaled bottom margin
             // or right margin.
