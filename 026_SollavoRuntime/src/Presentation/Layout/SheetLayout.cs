@@ -73,8 +73,9 @@ namespace Sollavo.Runtime.Presentation.Layout
 			SetSheetDefinition(_rowColDimensions);
 
 			InitializeView();
-			// The handler is attached after InitializeView, so it runs only for view changes that
-			// come later.
+			// The initial view is applied directly. The handler is attached after InitializeView,
+			// so it runs only for view changes that come later.
+			IntegratedSheetLayoutViewChanged(this, null);
 			ViewLayoutChanged += IntegratedSheetLayoutViewChanged;
 
 			// Every recalculation refreshes the dynamic graphics.
@@ -212,8 +213,8 @@ namespace Sollavo.Runtime.Presentation.Layout
 			if (Sheet.TopBorders.Any() || Sheet.LeftBorders.Any() || Sheet.BottomBorders.Any() ||
 			    Sheet.RightBorders.Any())
 			{
-				// _borderGenerator is only created by the view-changed handler, so it is null
-				// until the first view change after construction.
+				// _borderGenerator is created by the view-changed handler, which the constructor
+				// also runs for the initial view.
 				return _borderGenerator.GetBorders(this, forPrinting);
 			}
 			else
@@ -285,7 +286,13 @@ namespace Sollavo.Runtime.Presentation.Layout
 		/// <param name="isMerged"></param>
 		public MatrixRange GetMergedRange(MatrixPos viewPos, out bool isMerged)
 		{
-			var presentationModelup = base.GetVisibleCellInfo(viewPos).PresentationModelPosition;
+			var cellInfo = base.GetVisibleCellInfo(viewPos);
+			if (cellInfo == null)
+			{
+				isMerged = false;
+				return viewPos.AsRange();
+			}
+			var presentationModelup = cellInfo.PresentationModelPosition;
 			foreach (var range in Sheet.MergedRanges)
 			{
 				if (range.Contains(presentationModelup))
@@ -748,7 +755,7 @@ namespace Sollavo.Runtime.Presentation.Layout
 				case NextViewLocationFlags.FirstInList:
 				{
 					var first = Sheet.SpreadsheetCells.Items.FirstOrDefault();
-					return (GetViewPosIdFromPresentationPos(first.CellPosition));
+					return first == null ? default(ViewPosId) : (GetViewPosIdFromPresentationPos(first.CellPosition));
 				}
 				case NextViewLocationFlags.LastInList:
 				case NextViewLocationFlags.NextItem:
