@@ -145,7 +145,7 @@ namespace Sollavo.Runtime.Presentation.Layout
 
 		private void UpdateSortOrdering()
 		{
-			if (_sortOrdering == null)
+			if (_sortOrdering == null || _array == null)
 			{
 				return;
 			}
