@@ -169,13 +169,15 @@ namespace Sollavo.Runtime.Presentation.Layout
             // batch, single-threaded conversion of the barcodes
             foreach (var barcode in barcodes)
             {
-                // This writes the print offset into the element's stored bounds. Rendering the
-                // same layout again would offset it a second time.
+                // The print offset is written into the element's bounds only while it is drawn.
+                // The stored bounds are put back afterwards.
+                var originalBounds = barcode.BarcodeElement.Bounds;
                 barcode.BarcodeElement.Bounds =
                     new Rect(barcode.BarcodeElement.Bounds.X + barcode.PrintOffset.X,
                         barcode.BarcodeElement.Bounds.Y + barcode.PrintOffset.Y,
                         barcode.BarcodeElement.Bounds.Width, barcode.BarcodeElement.Bounds.Height);
                 renderTarget.DrawBarcode(barcode.BarcodeElement);
+                barcode.BarcodeElement.Bounds = originalBounds;
             }
 
             // draw cell backgrounds
