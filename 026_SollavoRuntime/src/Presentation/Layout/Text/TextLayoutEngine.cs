@@ -79,7 +79,7 @@ namespace Sollavo.Runtime.Presentation.Layout.Text
           }
           else if (formatAction.Action.StartsWith("Fill: ") && formatting.Spans.Count() == 1)
           {
-            fillIndex = formatAction.Index;
+            fillIndex = formatAction.Index + correction;
           }
         }
         formatting = txt;
@@ -93,7 +93,7 @@ namespace Sollavo.Runtime.Presentation.Layout.Text
         {
           // The fill marker is emitted before the character at that offset, so the text already
           // gathered is flushed as its own run first.
-          if (j == fillIndex)
+          if (j + valueSpan.Start == fillIndex)
           {
             if (span.Length > 0)
             {
@@ -126,8 +126,8 @@ namespace Sollavo.Runtime.Presentation.Layout.Text
           spans.Add(WithMetrics(viewportMapping, span.ToString(), valueSpan.Value, false));
           span.Clear();
         }
-        // A fill index equal to the span length places the marker after the last character.
-        if (j == fillIndex)
+        // A fill index equal to the text length places the marker after the last character.
+        if (j + valueSpan.Start == fillIndex && fillIndex == text.Length)
         {
           spans.Add(new FilledEmptyText { Text = "", Format = valueSpan.Value });
         }
@@ -202,7 +202,16 @@ namespace Sollavo.Runtime.Presentation.Layout.Text
           var front = SplitSpan(viewportMapping, ref span, available, line.ChunkCount == 0);
 
           if (front == null)
-            break;
+          {
+            if (line.ChunkCount == 0)
+              break;
+
+            yield return line;
+
+            line = new TextLineWithMetrics();
+            available = availableWidth;
+            continue;
+          }
 
           line.Add(front);
 
@@ -453,8 +462,8 @@ namespace Sollavo.Runtime.Presentation.Layout.Text
     }
 
     /// <summary>
-    /// Breaks mid-word at the longest character prefix that fits. It can return an empty front when
-    /// even one character is too wide.
+    /// Breaks mid-word at the longest character prefix that fits. When even one character is too
+    /// wide, a single character is taken so that the split makes progress.
     /// </summary>
     private TextWithMetrics SplitSpanForce(IViewportMapping viewportMapping, ref TextWithMetrics span, Dimension availableWidth, int estimatedCharacters)
     {
@@ -462,7 +471,7 @@ namespace Sollavo.Runtime.Presentation.Layout.Text
 
       // Estimate split position
       // Compute measurements of the split position
-      var estimatedSplitPosition = estimatedCharacters;
+      var estimatedSplitPosition = Math.Min(Math.Max(estimatedCharacters, 1), localString.Length);
       var estimatedMetrics = _textMetricCalculator.ComputeMetrics(viewportMapping, localString.Substring(0, estimatedSplitPosition), span.Format);
 
       // Estimate is less than available width
@@ -489,7 +498,7 @@ namespace Sollavo.Runtime.Presentation.Layout.Text
       // Walk back until the position isn't too big
       while (estimatedMetrics.Width > availableWidth)
       {
-        if(estimatedSplitPosition <= 0)
+        if(estimatedSplitPosition <= 1)
           break;
         estimatedSplitPosition--;
         estimatedMetrics = _textMetricCalculator.ComputeMetrics(viewportMapping, localString.Substring(0, estimatedSplitPosition), span.Format);
