@@ -81,20 +81,22 @@ namespace Sollavo.Runtime.Presentation.Layout
 				}
 				if (compare < 0)
 				{
-					var prevNode = _next.PrevNode;
-					if (prevNode == null) return default(TItem);
-					compare = CompareKey(prevNode.Item, key);
-					// Keeps stepping backward while earlier items still sort at or before the key.
-					if (compare <= 0) continue;
-					return default(TItem);
-				}
-				// compare > 0
-				{
 					var nextNode = _next.NextNode;
 					if (nextNode == null) return default(TItem);
 					compare = CompareKey(nextNode.Item, key);
+					// Keeps stepping forward while later items still sort at or before the key.
+					if (compare > 0) return default(TItem);
+					_next = nextNode;
+					continue;
+				}
+				// compare > 0
+				{
+					var prevNode = _next.PrevNode;
+					if (prevNode == null) return default(TItem);
+					compare = CompareKey(prevNode.Item, key);
 					// The key falls between two neighbours, so it is not in the list.
 					if (compare < 0) break;
+					_next = prevNode;
 				}
 			}
 			return default(TItem);
@@ -158,6 +160,7 @@ namespace Sollavo.Runtime.Presentation.Layout
 					_list.Remove(_next.NextNode);
 
 				_list.Remove(_next);
+				_next = _list.FirstNode;
 			}
 		}
 
