@@ -183,7 +183,10 @@ namespace Sollavo.Runtime.Presentation
 				cell.TabOrder = delta.TabOrder.Value;
 			}
 			
-			cell.BoundCellId = new MatrixPosUniformId(delta.BoundCell.Value, FormsetUniformIdAxis.MatrixCell);
+			if (delta.BoundCell.HasValue)
+			{
+				cell.BoundCellId = new MatrixPosUniformId(delta.BoundCell.Value, FormsetUniformIdAxis.MatrixCell);
+			}
 	
 			if (delta.FormattedText.Value != null)
 			{
