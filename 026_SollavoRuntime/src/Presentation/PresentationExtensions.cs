@@ -96,12 +96,13 @@ namespace Sollavo.Runtime.Presentation
 
 		public static CellFormatDelta ToDelta(this ICellFormat format)
 		{
-			// Sets no Flags and omits WordWrap and OcrAlignment, so what those fields carry
-			// depends on CellFormatDelta itself.
+			// Sets no Flags, so what those fields carry depends on CellFormatDelta itself.
 			return new CellFormatDelta
 			{
 				HorizontalAlignment = format.HorizontalAlignment,
 				VerticalAlignment = format.VerticalAlignment,
+				WordWrap = format.WordWrap,
+				OcrAlignment = format.OcrAlignment,
 				PatternBackgroundColor = format.PatternBackgroundColor,
 				PatternForegroundColor = format.PatternForegroundColor,
 				PatternStyle = format.PatternStyle,
