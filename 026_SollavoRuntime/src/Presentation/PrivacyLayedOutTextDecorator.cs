@@ -63,7 +63,7 @@ namespace Sollavo.Runtime.Presentation
                 case PrivateDataType.AcctNum:
                     {
                         // The whole text is masked with the same length, so spans still line up.
-                        return new string('X', _decorated.FormattedText.Text.Length);
+                        return new string('X', _decorated.FormattedText.Text?.Length ?? 0);
                     }
                 case PrivateDataType.IDNum:
                 {
@@ -71,7 +71,7 @@ namespace Sollavo.Runtime.Presentation
                 }
                 case PrivateDataType.Date:
                 {
-                    return DateReplace.Replace(_decorated.FormattedText.Text, "X");
+                    return DateReplace.Replace(_decorated.FormattedText.Text ?? "", "X");
                 }
                 default:
                     // Unknown privacy types show the text unmasked.
