@@ -290,10 +290,10 @@ namespace Sollavo.Runtime.Presentation.Records {
 		#region IUniformId Implementations
 
 		public bool Equals(IUniformId other) {
-			return other.Equals(this);
+			return this.IsEqualTo(other);
         }
 		public int CompareTo(IUniformId other) {
-			return other.CompareTo(this);
+			return UniformIdExtensions.CompareTo(this, other);
         }
 
 		public IUniformId Parent => ((IHasUniformId)Sheet).UniformId;
