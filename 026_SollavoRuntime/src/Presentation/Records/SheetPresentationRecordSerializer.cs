@@ -142,9 +142,8 @@ namespace Sollavo.Runtime.Presentation.Records
                         (w, i) => { w.Write(i); });
                     break;
                 case HiddenCellPositionsId:
-                    // An empty array is always written here, whatever the item holds, so a save
-                    // then load always leaves HiddenCellPositions empty.
-                    Record.WriteArray(writer, new HiddenCellPositionsRecord[0], false);
+                    // The item's hidden cell positions are written whether or not Simplify is set.
+                    Record.WriteArray(writer, item.HiddenCellPositions, false);
                     break;
 
                 // An id with no case stops the write with an exception instead of leaving a gap in
@@ -243,8 +242,7 @@ namespace Sollavo.Runtime.Presentation.Records
                 case CenterAcrossCellsId:
                     item.CenterAcrossRanges = Record.ReadArray(reader, r => reader.ReadMatrixRange());
                     break;
-                // Files written by WriteType always hold an empty array at this slot, so this
-                // yields an empty result for them.
+                // Reads back the hidden cell positions that WriteType stored at this slot.
                 case HiddenCellPositionsId:
                     item.HiddenCellPositions = Record.ReadArray<HiddenCellPositionsRecord>(reader);
                     break;
