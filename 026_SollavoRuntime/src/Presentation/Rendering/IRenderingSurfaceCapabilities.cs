@@ -14,9 +14,9 @@ namespace Sollavo.Runtime.Presentation.Rendering
     [Flags]
     public enum RenderingSurfaceCanContain
     {
-        Lines,
-        StyledLines,
-        Text,
-        TextInput
+        Lines = 1,
+        StyledLines = 2,
+        Text = 4,
+        TextInput = 8
     }
 }
