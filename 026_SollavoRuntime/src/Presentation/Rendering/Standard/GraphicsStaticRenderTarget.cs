@@ -109,13 +109,17 @@ namespace Sollavo.Runtime.Presentation.Rendering.Standard
             var encoder = new PngBitmapEncoder();
             encoder.Frames.Add(BitmapFrame.Create(target));
 
-            var bitmapAsStream = new System.IO.MemoryStream();
-            encoder.Save(bitmapAsStream);
-            var bitmapImage = System.Drawing.Image.FromStream(bitmapAsStream);
+            using (var bitmapAsStream = new System.IO.MemoryStream())
+            {
+                encoder.Save(bitmapAsStream);
+                bitmapAsStream.Position = 0;
+                using (var bitmapImage = System.Drawing.Image.FromStream(bitmapAsStream))
+                {
+                    var destinationRect = new System.Drawing.Rectangle(rect.Left, rect.Top, rect.Width, rect.Height);
 
-            var destinationRect = new System.Drawing.Rectangle(rect.Left, rect.Top, rect.Width, rect.Height);
-
-            _context.DrawImage(bitmapImage, destinationRect);
+                    _context.DrawImage(bitmapImage, destinationRect);
+                }
+            }
         }
 
         public IEnumerable<ProcessedTextChunk> ProcessTextChunks(IEnumerable<LayedOutTextChunk> chunks)
@@ -230,9 +234,10 @@ namespace Sollavo.Runtime.Presentation.Rendering.Standard
                     var destinationRect = new System.Drawing.Rectangle((int) targetRect.X, (int) targetRect.Y, (int) targetRect.Width, (int) targetRect.Height);
 
                     var bitmap = imageGraphic.CreateBitmapImage(true);
-                    var gdiImage = System.Drawing.Image.FromStream(bitmap.StreamSource);
-
-                    _context.DrawImage(gdiImage, destinationRect);
+                    using (var gdiImage = System.Drawing.Image.FromStream(bitmap.StreamSource))
+                    {
+                        _context.DrawImage(gdiImage, destinationRect);
+                    }
                 } break;
                 default:
                     throw new NotImplementedException();
@@ -249,8 +254,10 @@ namespace Sollavo.Runtime.Presentation.Rendering.Standard
 
             var box = barcode.Bounds;
             var destinationRect = new System.Drawing.Rectangle((int) box.Left, (int) box.Top, (int) box.Width, (int) box.Height);
-            var gdiImage = System.Drawing.Image.FromStream(barcode.BitmapImage.StreamSource);
-            _context.DrawImage(gdiImage, destinationRect);
+            using (var gdiImage = System.Drawing.Image.FromStream(barcode.BitmapImage.StreamSource))
+            {
+                _context.DrawImage(gdiImage, destinationRect);
+            }
         }
 
         public void EndSheet()
