@@ -206,10 +206,9 @@ namespace Sollavo.Runtime.Presentation.Rendering.Standard
 
         public void FillRectangle(Rect targetRect, RectDimension modelRect, Color color)
         {
-            // Only grey colours (equal R, G and B) wider than 0.01 are filled here; other colours
-            // draw nothing. The underline and strikethrough bars drawn from text go through this
-            // overload.
-            if ((color.Green == color.Blue) && (color.Green == color.Red) && (targetRect.Width >= 0.01))
+            // Only rectangles wider than 0.01 are filled here; narrower ones draw nothing. The
+            // underline and strikethrough bars drawn from text go through this overload.
+            if (targetRect.Width >= 0.01)
             {
                 _pdfPage.Graphics.SetFillColor(color.Red / 255.0, color.Green / 255.0, color.Blue / 255.0);
                 // The rectangle's bottom edge is given in flipped PDF space, since PDF rectangles
