@@ -87,13 +87,6 @@ namespace Sollavo.Runtime.Presentation.Rendering.Standard {
 
         public void FillRectangle(Rect targetRect, RectDimension modelRect, Color color) {
             var wpfColor = color.ToWindowsMediaColor();
-            byte r = wpfColor.R;
-            byte g = wpfColor.G;
-            byte b = wpfColor.B;
-
-            // Only gray colors get drawn, meaning red, green and blue are all equal. Any other
-            // color returns here without drawing anything.
-            if (r != g || r != b || g != b) return;
 
             var colorBrush = new SolidColorBrush(wpfColor);
             // A frozen brush cannot be changed afterwards, and the render thread can use it
