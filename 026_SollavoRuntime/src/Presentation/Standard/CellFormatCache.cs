@@ -44,13 +44,14 @@ namespace Sollavo.Runtime.Presentation.Standard
             ICellFormat foundFormat;
 
             // Builds the lookup on first use from the existing table. Duplicates added earlier
-            // through AddUniqueFormat make Dictionary.Add throw here.
+            // through AddUniqueFormat resolve to the first matching entry in the table.
             if (_formats == null)
             {
                 _formats = new Dictionary<ICellFormat, ICellFormat>(new CellFormatEqualityComparer());
                 foreach (var existingCellFormat in _formatTable)
                 {
-                    _formats.Add(existingCellFormat, existingCellFormat);
+                    if (!_formats.ContainsKey(existingCellFormat))
+                        _formats.Add(existingCellFormat, existingCellFormat);
                 }
             }
 
