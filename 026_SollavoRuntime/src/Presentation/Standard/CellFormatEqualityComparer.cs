@@ -4,7 +4,7 @@ namespace Sollavo.Runtime.Presentation.Standard
 {
     /// <summary>
     /// Equality used for deduplication. Borders must be the same instances, and
-    /// IgnoreBackgroundForPrint is not compared.
+    /// IgnoreBackgroundForPrint is compared.
     /// </summary>
     public class CellFormatEqualityComparer : IEqualityComparer<ICellFormat>
     {
@@ -33,7 +33,9 @@ namespace Sollavo.Runtime.Presentation.Standard
                 &&
                 x.WordWrap == y.WordWrap
                 &&
-                x.OcrAlignment == y.OcrAlignment;
+                x.OcrAlignment == y.OcrAlignment
+                &&
+                x.IgnoreBackgroundForPrint == y.IgnoreBackgroundForPrint;
         }
 
         /// <summary>
