@@ -39,11 +39,14 @@ namespace Sollavo.Runtime.Sort
             // The data array is one-based. Sort row i is read as row i + 1, and column Index 0 as
             // column 1.
             int columnIndex = column.Index + 1;
+            // With no rows, right is -1 and there is no row to read a pivot from.
+            if (left > right)
+                return;
             int i = left;
             int j = right;
             // The pivot is the middle row. For left 0 and right 5 it is (0 + 5 + 1) / 2 = 3, read
             // as array row 4.
-            var pivot = _dataArray.GetItem((left + right + 1) / 2, columnIndex).Value;
+            var pivot = _dataArray.GetItem((left + right + 1) / 2 + 1, columnIndex).Value;
             while (i <= j)
             {
                 while (CompareForSort(_dataArray.GetItem(i + 1, columnIndex).Value, pivot, ascending) < 0)
