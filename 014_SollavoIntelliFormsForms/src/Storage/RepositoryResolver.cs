@@ -141,9 +141,12 @@ namespace Sollavo.IntelliForms.Forms.Storage
         {
             if (_profileRepository != null)
             {
-                using var repository = await _profileRepository.FirstAsync();
+                var repository = await _profileRepository.FirstAsync();
                 if (_accessVerifier.VerifyAccessToSelectedFormsPath())
+                {
                     _profileRepository.OnNext(GetProfileRepository());
+                    repository.Dispose();
+                }
             }
         }
 
