@@ -42,8 +42,7 @@ namespace Sollavo.Taxes.UI
         public string InputTitle { get; set; }
 
         /// <summary>
-        /// A non-empty InputTitle yields Hidden, which keeps its layout space; otherwise Collapsed,
-        /// which removes it.
+        /// A non-empty InputTitle yields Visible; otherwise Collapsed, which removes its layout space.
         /// </summary>
         public Visibility InputVisibility
         {
@@ -53,7 +52,7 @@ namespace Sollavo.Taxes.UI
                 // reaches that method rather than failing here.
                 if (!this.InputTitle.IsNullOrEmpty())
                 {
-                    return Visibility.Hidden;
+                    return Visibility.Visible;
                 }
                 else
                 {
