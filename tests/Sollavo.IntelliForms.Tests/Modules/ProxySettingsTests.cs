@@ -110,7 +110,8 @@ namespace Sollavo.IntelliForms.Tests.Modules
             Assert.Equal("secret", proxy.Credentials.GetCredential(proxy.Address, "Basic").Password);
 
             _preferences.SetValue(MetadataKeys.AuthenticationPrefs, new AuthenticationSettings("", "8080", "", ""));
-            Assert.Null(WebRequest.DefaultWebProxy);
+            // A blank host gives the system's proxy back.
+            Assert.Same(_systemProxy, WebRequest.DefaultWebProxy);
         }
 
         [Fact]
