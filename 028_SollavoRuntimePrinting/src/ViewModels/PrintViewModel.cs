@@ -835,7 +835,7 @@ namespace Sollavo.Runtime.Printing.ViewModels
             {
                 CopyName = copyItemVm.CopyItem.Name,
                 PrintDevice = printCopyToDevice,
-                DocumentPaginator = _documentPaginatorSourceProvider(GetPrintableItems(copyItemVm, copyItemVm.CopyItem.GetCustomWatermark(copyItemVm.SelectedDevice)), copyItemVm.SelectedDevice, ignorePrintDuplexOption),
+                DocumentPaginator = _documentPaginatorSourceProvider(GetPrintableItems(copyItemVm, copyItemVm.CopyItem.GetCustomWatermark(printCopyToDevice)), printCopyToDevice, ignorePrintDuplexOption),
                 Settings = GetPrintSettings(copyItemVm),
                 PrintContext = _printContext,
                 PrintedReturn = _printContext.Formset
