@@ -4,12 +4,14 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reactive.Linq;
+using System.Threading.Tasks;
 using Sollavo.Core.Values;
 using Sollavo.IntelliForms.Forms;
 using Sollavo.IntelliForms.Forms.Storage;
 using Sollavo.IntelliForms.Infrastructure;
 using Sollavo.IntelliForms.Infrastructure.Storage;
 using Sollavo.IntelliForms.Profiles;
+using Runtime::Sollavo.Runtime.Calculation.Values;
 using Runtime::Sollavo.Runtime.Calculation.Values.Arrays;
 using Runtime::Sollavo.Runtime.Structure.Forms.Common;
 using Runtime::Sollavo.Runtime.Structure.Forms.Data;
@@ -101,6 +103,31 @@ namespace Sollavo.IntelliForms.Tests.Managers
                 profiles.Items.DeleteAsync("John Smith").Wait();
                 Assert.Equal(new[] { "John Smith (1)" }, profiles.Descriptors.Select(d => d.Id));
             }
+        }
+
+        [Fact]
+        public async Task AProfileThatCannotBeLoadedIsNotLeftLocked()
+        {
+            using (var profiles = ProfileRepository())
+            {
+                File.WriteAllText(Path.Combine(_profiles, "John Smith.ifprof"), "not a profile");
+                var helper = new ProfilesRepositoryHelper(profiles, null);
+
+                await Assert.ThrowsAnyAsync<Exception>(() => helper.LoadProfile(new DirectExecuter(), "John Smith", new FormsetDataFactory().Create("edit"), true));
+                Assert.Empty(profiles.Locks.ToEnumerable());
+            }
+        }
+
+        [Fact]
+        public void ApplyingToTheRecordAfterTheLastWhenTheCountIsReachedReplacesTheLastRecord()
+        {
+            // ProfileFormApplier: record 2 of a form whose ProfileNum is 1, with record 1 tracked.
+            var tracker = new ProfileCellsMultiRecordTracker(RuntimeValue.Unset);
+            tracker.InsertAt(0, new[] { "IndFFName" }, 1);
+            tracker.InsertAt(1, new[] { "IndFLName" }, 1);
+
+            Assert.Equal(1, tracker.NumRecords());
+            Assert.Equal(new[] { "IndFLName" }, tracker.NamesAt(0));
         }
     }
 }
