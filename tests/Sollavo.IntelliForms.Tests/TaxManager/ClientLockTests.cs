@@ -68,5 +68,22 @@ namespace Sollavo.IntelliForms.Tests.TaxManager
                 Assert.Same(Disposable.Empty, await processor.ProcessAsync(null, 2024));
             }
         }
+
+        [Fact]
+        public async Task AYearLockThatCannotBeTakenNorReadRefusesTheOpen()
+        {
+            using (var clients = FormsStorageTests.ClientRepository(_clients))
+            {
+                clients.Items.GetOrCreateItemAsync("Smith").Wait();
+                IClientOpeningProcessor processor = new LockClientYearWhenOpening(
+                    Fake<IRepositoryResolver>.With(("get_ClientRepository", a => Observable.Return(clients))));
+
+                // A lock file left empty (its writer stopped before writing it) blocks the lock but
+                // lists no holder.
+                File.WriteAllText(Path.Combine(_clients, "Smith", "2024." + RepositoryResolver.LockExtension), "");
+                var opening = Task.Run(() => processor.ProcessAsync("Smith", 2024));
+                await Assert.ThrowsAsync<OpenException>(() => opening.WaitAsync(TimeSpan.FromSeconds(30)));
+            }
+        }
     }
 }
