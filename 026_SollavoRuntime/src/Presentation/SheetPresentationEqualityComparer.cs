@@ -55,12 +55,11 @@ namespace Sollavo.Runtime.Presentation
         public static readonly SheetPresentationEqualityComparer Default = new SheetPresentationEqualityComparer();
 
         /// <summary>
-        /// Returns the reference hash, so two sheets that Equals reports as equal can still hash
-        /// differently in a dictionary or set.
+        /// Uses the sheet index, which is the same for any two sheets that Equals finds equal.
         /// </summary>
         public int GetHashCode(ISheetPresentation obj)
         {
-            return ((object) obj).GetHashCode();
+            return obj.Index;
         }
     }
 }
