@@ -1,4 +1,6 @@
 extern alias Runtime;
+using Sollavo.Core.Matrix;
+using Sollavo.Core.Matrix.Tables;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Ast;
 using Sollavo.Runtime.Calculation.Calculator;
@@ -7,6 +9,8 @@ using Sollavo.Runtime.Calculation.Functions;
 using Sollavo.Runtime.Calculation.Parser;
 using Sollavo.Runtime.Calculation.Unparser;
 using Sollavo.Runtime.Calculation.Values;
+using Sollavo.Runtime.Calculation.Values.Arrays;
+using Sollavo.Runtime.Sort;
 using Sollavo.Runtime.Structure.Forms.Active.Standard;
 using Xunit;
 
@@ -80,6 +84,19 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Calculation
 
             // The error flows through IF's condition instead of choosing a branch.
             Assert.True(new Calculator().EvaluateFormula("=IF(1/0,1,2)").IsError);
+        }
+
+        [Fact]
+        public void SortingADataArrayWithOneRowOrNoRowsLeavesItAsItIs()
+        {
+            var column = new ColumnDescriptor(0, "Amount");
+            var oneRow = new DataArrayBase(1, 1, new[] { Variant.Create(5) });
+            new DataArraySorter(oneRow).Sort(column, TableSortDirection.Ascending);
+            Assert.Equal(5, oneRow.GetItem(MatrixPos.Create(1, 1)).AsInt32);
+
+            var noRows = new DataArrayBase(0, 1);
+            new DataArraySorter(noRows).Sort(column, TableSortDirection.Ascending);
+            Assert.Equal(0, noRows.NumRows);
         }
 
     }
