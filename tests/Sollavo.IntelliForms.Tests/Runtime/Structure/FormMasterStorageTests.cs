@@ -5,6 +5,7 @@ using System.Linq;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Reference;
+using Sollavo.Runtime.Presentation.Records;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.Structure.Forms.Masters.Storage;
@@ -75,6 +76,25 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Structure
             master.ReadFormulaContent(out content, out support);
             Assert.Equal(new byte[] { 1, 2, 3 }, content.ToArray());
             Assert.Equal(new byte[] { 4 }, support.ToArray());
+        }
+
+        [Fact]
+        public void HiddenCellPositionsOfASheetLayoutComeBackAfterSaveAndLoad()
+        {
+            var sheet = new SheetPresentationRecord
+            {
+                Name = "Page1",
+                HiddenCellPositions = new[] { new HiddenCellPositionsRecord { Position = MatrixPos.Parse("B2"), BindingId = 3 } }
+            };
+
+            var stream = new MemoryStream();
+            Sollavo.Core.IO.Records.Record.Write(new BinaryWriter(stream), sheet);
+            stream.Position = 0;
+            var read = Sollavo.Core.IO.Records.Record.Read<SheetPresentationRecord>(new BinaryReader(stream));
+
+            HiddenCellPositionsRecord hidden = Assert.Single(read.HiddenCellPositions);
+            Assert.Equal(MatrixPos.Parse("B2"), hidden.Position);
+            Assert.Equal(3, hidden.BindingId);
         }
     }
 }
