@@ -107,9 +107,9 @@ namespace Sollavo.Runtime.Calculation.Values
 		public override TResult Visit(IRuntimeFunctionContext context, EnhancedValue arg1, EnhancedValue arg2)
 		{
 			// The extra data is compared only when the main values are equal.
-			TResult result = arg2.Value.Accept(context, arg1.Value, this);
+			TResult result = arg1.Value.Accept(context, arg2.Value, this);
 			if (IsEqualResult(result))
-				return arg2.ExtraData.Accept(context, arg1.ExtraData, this);
+				return arg1.ExtraData.Accept(context, arg2.ExtraData, this);
 			return result;
 		}
 
@@ -119,7 +119,7 @@ namespace Sollavo.Runtime.Calculation.Values
 			// numbers match.
 			if (arg1.AppTypeNum < arg2.AppTypeNum) return _lessResult;
 			if (arg1.AppTypeNum > arg2.AppTypeNum) return _greaterResult;
-			return arg2.Value.Accept(context, arg1.Value, this);
+			return arg1.Value.Accept(context, arg2.Value, this);
 		}
 
 		public override TResult Visit(IRuntimeFunctionContext context, IEnumerable<Variant> arg1, IEnumerable<Variant> valueList)
@@ -132,7 +132,7 @@ namespace Sollavo.Runtime.Calculation.Values
 			// greater; for example [1,2] is less than [1,2,3].
 			while (more1 & more2)
 			{
-				TResult result = iter2.Current.Accept(context, iter1.Current, this);
+				TResult result = iter1.Current.Accept(context, iter2.Current, this);
 				if (NotEqualResult(result))
 					return result;
 				more1 = iter1.MoveNext();
