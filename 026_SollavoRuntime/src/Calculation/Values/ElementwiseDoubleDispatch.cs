@@ -296,8 +296,8 @@ namespace Sollavo.Runtime.Calculation.Values
                 return false;
             }
 
-            // Equality compares only the sources; the range and the operation are not compared.
-            return _source1.ArrayEquals(x._source1) && _source2.ArrayEquals(x._source2);
+            // Equality compares the sources and the operation; the range is not compared.
+            return _source1.ArrayEquals(x._source1) && _source2.ArrayEquals(x._source2) && Equals(_operation, x._operation);
         }
 
         public override bool UsesArrayRefs { get { return _source1.UsesArrayRefs || _source2.UsesArrayRefs; } }
