@@ -34,10 +34,9 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
 
         public override bool ArrayEquals(IValueArray other)
         {
-            // Equality compares only the sources, never the operation. Two views over equal
-            // sources with different operations count as equal.
+            // Equality compares the sources and the operation.
             if (!(other is ArrayScalarBinaryOp o)) return false;
-            return _source1.ArrayEquals(o._source1) && _source2.ArrayEquals(o._source2);
+            return _source1.ArrayEquals(o._source1) && _source2.ArrayEquals(o._source2) && Equals(_operation, o._operation);
         }
 
         public override bool UsesArrayRefs => _source1.UsesArrayRefs || _source2.UsesArrayRefs;
