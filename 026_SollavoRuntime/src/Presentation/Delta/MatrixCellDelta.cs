@@ -21,9 +21,9 @@ namespace Sollavo.Runtime.Presentation.Delta {
 		[IgnoreDataMember]
 		public IMatrix<MatrixCellPresentationDelta> ItemChanges {
 			get {
-				// Builds a matrix keyed by each change's CellPosition over the full sheet. This
-				// reads CellChanges.Value directly.
-				return CellChanges.Value.ToMatrix(mcd => mcd.CellPosition, SpreadsheetConstants.FullSheet);
+				// Builds a matrix keyed by each change's CellPosition over the full sheet. Cell
+				// changes that hold no value give an empty matrix.
+				return (CellChanges.HasValue ? CellChanges.Value : new MatrixCellPresentationDelta[0]).ToMatrix(mcd => mcd.CellPosition, SpreadsheetConstants.FullSheet);
 			}
 		}
 
