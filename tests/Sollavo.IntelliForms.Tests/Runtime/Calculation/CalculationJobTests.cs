@@ -1,4 +1,6 @@
 extern alias Runtime;
+using System.Collections.Generic;
+using System.Linq;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Matrix.Tables;
 using Sollavo.Core.Values;
@@ -8,6 +10,8 @@ using Sollavo.Runtime.Calculation.Formulas;
 using Sollavo.Runtime.Calculation.Functions;
 using Sollavo.Runtime.Calculation.Parser;
 using Sollavo.Runtime.Calculation.Unparser;
+using Sollavo.Runtime.Calculation.Validation;
+using Sollavo.Runtime.Calculation.Validation.Rules;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Calculation.Values.Arrays;
 using Sollavo.Runtime.Sort;
@@ -99,5 +103,31 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Calculation
             Assert.Equal(0, noRows.NumRows);
         }
 
+        private static Variant ArrayOf(params int[] values)
+        {
+            return RuntimeValueProxy.Create((IValueArray)new DataArrayBase(values.Length, 1, values.Select(RuntimeValueProxy.Create).ToList()));
+        }
+
+        [Fact]
+        public void ExactComparisonOrdersArraysLeftAgainstRight()
+        {
+            Assert.Equal(-1, ExactValueComparison.CompareWithElementwiseArrayCompare(ArrayOf(1), ArrayOf(2)));
+        }
+
+        [Fact]
+        public void AutoNumberSkipsANumberAlreadyInTheColumn()
+        {
+            var array = new DataArrayBase(3, 1, new List<Variant> { Variant.Empty, Variant.Empty, RuntimeValueProxy.Create(1) });
+            array.SetAutoNumberCol(1, 1);
+            var numbers = Enumerable.Range(1, 3).Select(row => array.GetItem(MatrixPos.Create(row, 1)).AsInt32).ToList();
+            Assert.Equal(new[] { 2, 3, 1 }, numbers);
+        }
+
+        [Fact]
+        public void RoundedIntegerBeyondIntRangeIsAValidationError()
+        {
+            var context = new RoundedIntegerRule().Apply(new ValidationContext("3000000000"));
+            Assert.True(context.IsError);
+        }
     }
 }
