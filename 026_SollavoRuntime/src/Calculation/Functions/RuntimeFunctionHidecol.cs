@@ -44,11 +44,11 @@ namespace Sollavo.Runtime.Calculation.Functions
 		public override CurryState<Variant> Visit(IRuntimeFunctionContext context, Variant state, string value)
 		{
 			decimal decValue;
-			// Any numeric string counts as true, even "0", which differs from the numeric
-			// overloads where zero gives false.
+			// A numeric string counts as true when nonzero and false when zero, matching the numeric
+			// overloads.
 			if (decimal.TryParse(value, out decValue))
 			{
-				return CurryState.Create(RuntimeValueProxy.Create(true), this);
+				return CurryState.Create(RuntimeValueProxy.Create(decValue != 0), this);
 			}
 			// Non-numeric text gives an invalid value in place of a boolean.
 			return CurryState.Create(RuntimeValueProxy.RuntimeErrorInvalidValue, this);
