@@ -129,5 +129,36 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Calculation
             var context = new RoundedIntegerRule().Apply(new ValidationContext("3000000000"));
             Assert.True(context.IsError);
         }
+
+        [Fact]
+        public void DateadifYearDaysFromLeapDayGivesDaysSinceAnniversary()
+        {
+            // 29 Feb 2020 to 1 Mar 2021: the anniversary in 2021 falls on 28 Feb.
+            Assert.Equal(1.0, new Calculator().EvaluateFormula("=DATEADIF(43890,44256,\"YD\")").AsDouble);
+        }
+
+        [Fact]
+        public void RoundRoundsNegativeHalvesAwayFromZero()
+        {
+            Assert.Equal(-0.1, new Calculator().EvaluateFormula("=ROUND(-0.05,1)").AsDouble);
+        }
+
+        [Fact]
+        public void LambdaAsIfBranchKeepsTheFalseBranch()
+        {
+            Assert.Equal("b", new Calculator().EvaluateFormula("=IF(1>2,x -> x,\"b\")").AsString);
+        }
+
+        [Fact]
+        public void LeadingEmptyArgumentKeepsItsPlace()
+        {
+            Assert.Equal("b", new Calculator().EvaluateFormula("=IF(,\"a\",\"b\")").AsString);
+        }
+
+        [Fact]
+        public void DoubleConstantsPrintBackUnchanged()
+        {
+            Assert.Equal("0.000000001+1.123456789", ParseAndPrint("=0.000000001+1.123456789"));
+        }
     }
 }
