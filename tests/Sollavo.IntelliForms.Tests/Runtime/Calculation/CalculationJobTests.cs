@@ -150,6 +150,12 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Calculation
         }
 
         [Fact]
+        public void TwoArgumentIfAsIfBranchKeepsTheFalseBranch()
+        {
+            Assert.Equal("b", new Calculator().EvaluateFormula("=IF(1>2,IF(1>0,\"x\"),\"b\")").AsString);
+        }
+
+        [Fact]
         public void LeadingEmptyArgumentKeepsItsPlace()
         {
             Assert.Equal("b", new Calculator().EvaluateFormula("=IF(,\"a\",\"b\")").AsString);
