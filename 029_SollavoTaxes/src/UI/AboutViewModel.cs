@@ -87,9 +87,11 @@ namespace Sollavo.Taxes.UI
             var sb = new StringBuilder();
             foreach (var an in references)
             {
-                // SortedList.Add throws on a duplicate key, so two loaded assemblies sharing a
-                // simple name, or a subscriber reusing one, would fail construction.
-                list.Add(an.Name, an.Version.ToString());
+                // Two loaded assemblies sharing a simple name share one entry, with their versions
+                // joined. SortedList.Add below still throws when a subscriber reuses a name.
+                string existing;
+                var version = an.Version.ToString();
+                list[an.Name] = list.TryGetValue(an.Name, out existing) ? existing + ", " + version : version;
             }
 
             var eventArgs = new RequestVersionInfoEventArgs { VersionInfo = new Dictionary<string, string>() };
