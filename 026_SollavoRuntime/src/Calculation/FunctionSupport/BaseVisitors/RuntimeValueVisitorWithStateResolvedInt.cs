@@ -37,8 +37,14 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
 
         public override TResult Visit(TContext context, TState state, decimal value)
         {
-            // Truncates toward zero, so -1.5 gives -1; a decimal outside the int range throws
-            // OverflowException.
+            // Truncates toward zero, so -1.5 gives -1; a decimal outside the int range gives a
+            // value error.
+            var truncated = decimal.Truncate(value);
+            if (truncated < int.MinValue || truncated > int.MaxValue)
+            {
+                return this.Visit(context, state, CalcValueError.InvalidValue);
+            }
+
             return this.Visit(context, state, (int)value);
         }
 
