@@ -47,8 +47,12 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
 
         public override TResult Visit(TContext context, double value)
         {
-            // Truncates toward zero; NaN or out-of-range doubles give an unspecified int in an
-            // unchecked context instead of an error.
+            // Truncates toward zero; NaN or out-of-range doubles give a value error.
+            if (double.IsNaN(value) || value <= (double)int.MinValue - 1 || value >= (double)int.MaxValue + 1)
+            {
+                return this.Visit(context, CalcValueError.InvalidValue);
+            }
+
             return this.Visit(context, (int)value);
         }
 

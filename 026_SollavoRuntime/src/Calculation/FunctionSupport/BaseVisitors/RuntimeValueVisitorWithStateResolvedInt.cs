@@ -50,8 +50,12 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
 
         public override TResult Visit(TContext context, TState state, double value)
         {
-            // Truncates toward zero; NaN, infinities and out-of-range values give an unspecified
-            // int instead of an error.
+            // Truncates toward zero; NaN, infinities and out-of-range values give a value error.
+            if (double.IsNaN(value) || value <= (double)int.MinValue - 1 || value >= (double)int.MaxValue + 1)
+            {
+                return this.Visit(context, state, CalcValueError.InvalidValue);
+            }
+
             return this.Visit(context, state, (int)value);
         }
 
