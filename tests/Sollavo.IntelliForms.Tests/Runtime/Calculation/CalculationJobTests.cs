@@ -166,5 +166,44 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Calculation
         {
             Assert.Equal("0.000000001+1.123456789", ParseAndPrint("=0.000000001+1.123456789"));
         }
+
+        [Fact]
+        public void PmtWithoutInterestIsANegativePayment()
+        {
+            Assert.Equal(-100.0, new Calculator().EvaluateFormula("=PMT(0,10,1000)").AsDouble);
+        }
+
+        [Fact]
+        public void MaxCountsTrueAsOne()
+        {
+            Assert.Equal(1.0, new Calculator().EvaluateFormula("=MAX(TRUE,-5)").AsDouble);
+        }
+
+        [Fact]
+        public void AsinhOfALargeNegativeNumberIsFinite()
+        {
+            var result = new Calculator().EvaluateFormula("=ASINH(-100000000)");
+            Assert.False(result.IsError);
+            Assert.Equal(-19.113827924512311, result.AsDouble, 9);
+        }
+
+        [Fact]
+        public void Base32DecodeOfAnUnmappedCharacterIsAnError()
+        {
+            Assert.True(new Calculator().EvaluateFormula("=BASE32(\"b2\",0)").IsError);
+        }
+
+        [Fact]
+        public void LessThanComparesArraysElementByElementInOperandOrder()
+        {
+            static Variant Row(params double[] values) => RuntimeValueProxy.Proxy.CreateValue(
+                (IValueArray)new CalcValueArray(1, values.Length, values.Select(v => RuntimeValueProxy.Create(v)).ToList()));
+            static bool[] Items(Variant result) => result.ActualValue<IValueArray>().Items.Select(i => i.ActualValue<bool>()).ToArray();
+            var lessThan = new RuntimeFunctionLessthan();
+
+            // Same range, and ranges of different sizes compared over their union (missing is empty).
+            Assert.Equal(new[] { true, false }, Items(lessThan.Implementation(null, Row(1, 2), Row(2, 1))));
+            Assert.Equal(new[] { true, false, true }, Items(lessThan.Implementation(null, Row(1, 2), Row(2, 1, 3))));
+        }
     }
 }
