@@ -564,6 +564,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanies
 
             if (FksecUser.HasValue || GuidUserOwner.HasValue)
             {
+                // With or without display text, the owner link uses the same Fk-first,
+                // Guid-column-second precedence as the other references.
                 if (GuidUserOwner.HasValue && !FksecUser.HasValue) FksecUser = GuidUserOwner;
                 if (!string.IsNullOrEmpty(FksecUserText))
                 {
@@ -573,9 +575,6 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanies
                 }
                 else
                 {
-                    // Without display text, the owner link uses the same Fk-first,
-                    // Guid-column-second precedence as the other references.
-                    if (GuidUserOwner.HasValue && !FksecUser.HasValue) FksecUser = GuidUserOwner;
                     result.secUser = new SOLLAVO.Core.Security.BusinessObjects.secUser() { GuidUser = FksecUser.Value };
                 }
             }
