@@ -444,18 +444,17 @@ namespace SOLLAVO.Core.Security.Api.Models.secUserCompanies
             }
             if (this.FksecUser != null || this.GuidUser != null)
             {
+                // With or without text, the user link falls back to GuidUser when FksecUser is
+                // unset, and the fallback is stored on this model, not only on the business object.
+                if (this.GuidUser != null && this.FksecUser == null) this.FksecUser = this.GuidUser;
                 if (FksecUserText != null && FksecUserText != "") //check for format
                 {
                     if (FksecUserText.Contains("|"))
                         FksecUserText = FksecUserText.Split('|')[1]; //strip off ID before |
-                    if (this.GuidUser != null && this.FksecUser == null) this.FksecUser = this.GuidUser;
                     businessObject.secUser = new SOLLAVO.Core.Security.BusinessObjects.secUser() { GuidUser = this.FksecUser.Value, Email = FksecUserText };
                 }
                 else
                 {
-                    // With no text, the user link falls back to GuidUser when FksecUser is unset,
-                    // and the fallback is stored on this model, not only on the business object.
-                    if (this.GuidUser != null && this.FksecUser == null) this.FksecUser = this.GuidUser;
                     businessObject.secUser = new SOLLAVO.Core.Security.BusinessObjects.secUser() { GuidUser = this.FksecUser.Value };
                 }
             }
