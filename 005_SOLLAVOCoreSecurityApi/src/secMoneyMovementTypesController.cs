@@ -208,7 +208,7 @@ namespace SOLLAVO.Core.Security.Api
 		            {
 		                return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest,extraParams);
 		            }
-		            catch (Exception ex)
+		            catch (Exception)
 		            {
 		                return Json(new { type = "error", code = "exception", msg = "An error occurred while processing the request." });
                     }
@@ -277,7 +277,7 @@ namespace SOLLAVO.Core.Security.Api
                         return Content("ok");
                     }                    
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     if (IsRESTRequest)
                     {
@@ -337,7 +337,7 @@ namespace SOLLAVO.Core.Security.Api
                         return Content("ok");
                     }                    
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     if (IsRESTRequest)
                     {

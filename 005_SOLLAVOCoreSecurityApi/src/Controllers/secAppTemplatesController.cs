@@ -129,7 +129,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     return Json(new { responseKey = "error", responseType = "exception", responseMessage = "An error occurred while processing the request." });
                 }
@@ -173,7 +173,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {
@@ -219,7 +219,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {

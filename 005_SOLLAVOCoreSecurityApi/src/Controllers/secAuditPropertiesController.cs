@@ -117,7 +117,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     return Json(new { res = "error", textError = "exception", data = "An error occurred while processing the request." });
                 }
@@ -160,7 +160,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {
@@ -207,7 +207,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {

@@ -135,7 +135,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				        {
 					        return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 				        }
-				        catch(Exception ex)
+				        catch(Exception)
 				        {
 					        return Json(new { result = "error", type = "exception", exception = "An error occurred while processing the request." });
 				        }
@@ -179,7 +179,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {
@@ -225,7 +225,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {

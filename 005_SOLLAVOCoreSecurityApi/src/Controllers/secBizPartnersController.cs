@@ -134,7 +134,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				{
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 				}
-				catch (Exception ex)
+				catch (Exception)
 				{
 					return Json(new { type = "error", subType = "exception", text = "An error occurred while processing the request." });
 				}
@@ -179,7 +179,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					return Content("ok");
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				if (IsRESTRequest)
 				{
@@ -233,7 +233,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
                 }
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
                 if (IsRESTRequest)
                 {

@@ -132,7 +132,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				{
 					return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 				}
-				catch (Exception ex)
+				catch (Exception)
 				{
 					// The error body carries a generic error message, with
 					// status "error" and code "exception".
@@ -178,7 +178,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				// JSON on failure, instead of the wrapped response.
 				return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             	if (IsRESTRequest)
             	{
@@ -222,7 +222,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             	if (IsRESTRequest)
             	{

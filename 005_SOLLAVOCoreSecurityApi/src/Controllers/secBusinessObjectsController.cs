@@ -172,7 +172,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return this.GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // This JSON body does not go through ResolveApiResponse, so its shape differs
                     // from the other responses in this controller.
@@ -231,7 +231,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return this.Content("ok");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
                 // Errors are caught here rather than thrown. REST callers get an
@@ -287,7 +287,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return this.Content("ok");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // Same error shape as delete: REST callers get an "error" response and others get
                 // a generic error message as JSON.

@@ -118,7 +118,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch(Exception ex)
+                catch(Exception)
                 {
                     // The error message is generic and carries no exception details.
                     return Json(new { result = "error", type = "exception", message = "An error occurred while processing the request." });
@@ -161,7 +161,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                     return Content("ok");
             }
-            catch(Exception ex)
+            catch(Exception)
             {
                 if(IsRESTRequest)
                 {
@@ -209,7 +209,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                     return Content("ok");
             }
-            catch(Exception ex)
+            catch(Exception)
             {
                 if(IsRESTRequest)
                 {

@@ -115,7 +115,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // The error message is generic and carries no exception details.
                     return Json(new { status = "error", response = "exception", message = "An error occurred while processing the request." });
@@ -159,7 +159,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {
@@ -202,7 +202,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {

@@ -193,7 +193,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 				return Content("ok");
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				if (IsRESTRequest) return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 
@@ -235,7 +235,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 				return Content("ok");
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				if (IsRESTRequest) return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 

@@ -113,7 +113,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				return base.GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 			}
-			catch(Exception exc)
+			catch(Exception)
 			{
 				return Json(new { status = "error", type = "exception", desc = "An error occurred while processing the request." });
 			}
@@ -153,7 +153,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				// Non-REST callers get plain "ok" text rather than the wrapped API response.
 				return Content("ok");
 			}
-			catch(Exception exc) 
+			catch(Exception) 
 			{ 
 
 				if(this.IsRESTRequest)
@@ -198,7 +198,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				return Content("ok");
 			}
-			catch(Exception exc) 
+			catch(Exception) 
 			{ 
 				if(this.IsRESTRequest)
 				{

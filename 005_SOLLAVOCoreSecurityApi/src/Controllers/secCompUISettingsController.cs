@@ -217,7 +217,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                     return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                     return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
@@ -263,7 +263,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                     return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                     return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);

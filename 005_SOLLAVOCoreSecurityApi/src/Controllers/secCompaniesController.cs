@@ -156,7 +156,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {
@@ -206,7 +206,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {

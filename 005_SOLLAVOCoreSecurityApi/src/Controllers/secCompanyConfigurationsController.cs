@@ -119,7 +119,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
                 // The error body holds a generic message; exception details are not sent back.
@@ -162,7 +162,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                     return Content(@"ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                     return ResolveApiResponse(@"error", @"exception", "An error occurred while processing the request.", null);
@@ -204,7 +204,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                     return Content(@"ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // REST callers get a structured error response. Other callers get a generic error
                 // message as JSON instead of "ok".

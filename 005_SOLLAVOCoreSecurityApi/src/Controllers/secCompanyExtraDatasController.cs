@@ -120,7 +120,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // Only a generic message goes back in the response body.
                     return Json(new Tuple<string, string, string>("error", "exception", "An unexpected error occurred."));

@@ -227,7 +227,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
 #region Code Customized
 			// | omit this catch line for get unhandler exceptions
-            catch (Exception ex)
+            catch (Exception)
             {
                 // A generic error message is returned in the response
                 // body.
@@ -298,7 +298,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 #endregion				
 
 			}
-			catch (Exception ex)
+			catch (Exception)
             {
 #region Resolve Error
 				// REST callers get a structured error response, other callers a bare JSON string
@@ -357,7 +357,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 #endregion				
 
 			}
-			catch (Exception ex)
+			catch (Exception)
             {
 #region Resolve Error
 				if (IsRESTRequest)

@@ -132,7 +132,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception exc)
+                catch (Exception)
                 {
                     // The error body carries a generic error message, without exception details.
                     return Json(new { status = "error", errorType = "exception", errors = "An error occurred while processing the request." });
@@ -194,7 +194,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
                 }
             }
-            catch (Exception exc)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {
@@ -253,7 +253,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");                    
                 }
             }
-            catch (Exception exc)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {

@@ -183,7 +183,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 if (IsRESTRequest) return ResolveApiResponse("success", null, null);
                 else return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest) return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
                 else return Json("An error occurred while processing the request.");

@@ -152,7 +152,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				{
 					return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 				}
-				catch(Exception ex)
+				catch(Exception)
 				{
 					return Json(new { status = "error", @type = "exception", code = "An error occurred while processing the request." });
 				}
@@ -198,7 +198,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				return Content("ok");
 			}
-			catch(Exception ex)
+			catch(Exception)
 			{
 				if(IsRESTRequest)
 				{
@@ -245,7 +245,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 				return Content("ok");
 			}
-			catch(Exception ex)
+			catch(Exception)
 			{
 				if(IsRESTRequest)
 				{	

@@ -161,7 +161,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                try{
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex){
+                catch (Exception){
                     return Json(new {result = "error", errorType = "exception", errorMessage = "An error occurred while processing the request."});
                 }                
             }     
@@ -209,7 +209,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     // All links are deleted in a single business-layer call.
                     secContentMenusBR.Instance.Delete(businessObjects, contextRequest);
             }
-            catch (Exception ex){
+            catch (Exception){
                 if (IsRESTRequest){
                     // REST callers get the error through the standard response wrapper. Other
                     // callers get a generic error message serialized as JSON.
@@ -263,7 +263,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 
             }
-            catch (Exception ex){
+            catch (Exception){
                 if (IsRESTRequest){
                     return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 }

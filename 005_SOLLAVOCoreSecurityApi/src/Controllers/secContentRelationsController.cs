@@ -126,7 +126,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     return Json(new { result = "error", message = "exception", data = "An error occurred while processing the request." });
                 }
@@ -170,7 +170,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {
@@ -216,7 +216,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {

@@ -130,7 +130,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return  GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     return Json(new { result = "error", description = "exception", value = "An error occurred while processing the request." });
                 }
@@ -174,7 +174,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 // failure, instead of the API response shape.
                 return  Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if(IsRESTRequest)
                 {
@@ -218,7 +218,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 return  Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {

@@ -163,7 +163,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 
             }
-            catch (Exception Ex)
+            catch (Exception)
             {
                 // A generic error message is returned in the response body.
                 return Json(new { Type = "error", Key = "exception", Response = "An error occurred while processing the request." });
@@ -201,7 +201,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                     return Content("ok");
             }
-            catch (Exception Ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                     return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
@@ -239,7 +239,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                     return Content("ok");
             }
-            catch (Exception Ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                     return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);

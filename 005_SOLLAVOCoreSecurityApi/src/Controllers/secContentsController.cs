@@ -111,7 +111,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
                 try{
 			        return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
-                }catch(Exception ex){
+                }catch(Exception){
                     return Json(new { type = "error", code = "exception", message = "An unexpected error occurred." });
                 }
 				
@@ -154,7 +154,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                     return Content("ok"); 
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
 			    if (IsRESTRequest)
 			        return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null); 
@@ -192,7 +192,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
 
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
                 if (IsRESTRequest)
 			        return ResolveApiResponse("error", "exception", "An unexpected error occurred.", null); 

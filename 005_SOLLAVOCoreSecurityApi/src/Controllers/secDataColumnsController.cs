@@ -122,7 +122,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				{
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-				catch (Exception ex)
+				catch (Exception)
 				{
 					return Json(new { result = "error", type = "exception", message = "An error occurred while processing the request." });
 				}
@@ -173,7 +173,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					return Content("ok");
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				if (this.IsRESTRequest)
 				{
@@ -221,7 +221,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					return Content("ok");
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				if (this.IsRESTRequest)
 				{

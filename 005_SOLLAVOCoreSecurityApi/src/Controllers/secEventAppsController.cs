@@ -204,7 +204,7 @@ using SOLLAVO.Core.Security.BusinessObjects;
                         return Content("ok");
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // Delete errors are returned, not thrown. REST callers get the error envelope,
                     // other callers get a generic error message serialized as JSON.
@@ -261,7 +261,7 @@ using SOLLAVO.Core.Security.BusinessObjects;
                         return Content("ok");
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     if (IsRESTRequest)
                     {

@@ -140,7 +140,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 if (IsRESTRequest) { return ResolveApiResponse("success", null, null, null); }
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest) { return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null); }
                 return Json("An error occurred while processing the request.");
@@ -175,7 +175,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 if (IsRESTRequest) { return ResolveApiResponse("success", null, null, null); }
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest) { return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null); }
                 return Json("An error occurred while processing the request.");

@@ -129,7 +129,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
 
-                catch (Exception ex)
+                catch (Exception)
                 {
                     return this.Json(new
                     {
@@ -184,7 +184,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 return Content("ok");
             }
 
-            catch (Exception e)
+            catch (Exception)
             {
                 if (this.IsRESTRequest)
                 {
@@ -240,7 +240,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 return Content("ok");
             }
 
-            catch (Exception e)
+            catch (Exception)
             {
                 if (this.IsRESTRequest)
                 {

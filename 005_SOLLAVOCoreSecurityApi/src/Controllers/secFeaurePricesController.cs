@@ -146,7 +146,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return base.GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     return this.Json(new { status = "error", type = "exception", value = "An error occurred while processing the request." });
                 }
@@ -197,7 +197,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 return this.Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (this.IsRESTRequest)
                 {
@@ -248,7 +248,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 return this.Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (this.IsRESTRequest)
                 {

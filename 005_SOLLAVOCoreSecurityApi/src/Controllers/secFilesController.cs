@@ -178,7 +178,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 // on failure.
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if(IsRESTRequest)
                 {
@@ -226,7 +226,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if(IsRESTRequest)
                 {

@@ -140,7 +140,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     {
                         return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
                         return Json(new
                         {
@@ -202,7 +202,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         return Content("ok");
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     if (IsRESTRequest)
                     {
@@ -256,7 +256,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         return Content("ok");
                     }  
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     if (IsRESTRequest)
                     {

@@ -115,7 +115,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     return Json(new
                     {
@@ -170,7 +170,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {
@@ -225,7 +225,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {

@@ -127,7 +127,7 @@ try
 {
 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 }
-catch (Exception exc)
+catch (Exception)
 {
 return Json(new { result = "error", origin = "exception", message = "An error occurred while processing the request." });
 }
@@ -167,7 +167,7 @@ return ResolveApiResponse("success", null, null, null);
 else
 return Content("ok");
 }
-catch (Exception exc)
+catch (Exception)
 {
 // REST callers get the standard error envelope. Other callers get a generic error message as a bare
 // JSON string.
@@ -216,7 +216,7 @@ return ResolveApiResponse("success", null, null, null);
 else
 return Content("ok");
 }
-catch (Exception exc)
+catch (Exception)
 {
 if (IsRESTRequest)
 return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);

@@ -138,7 +138,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // A generic message goes into the response body with status "error"; the exception
                 // details are not sent to the client.
@@ -182,7 +182,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                     return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                     return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");
@@ -226,7 +226,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                     return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // REST callers receive a structured error; other callers get a generic error message
                 // serialised as a JSON string.

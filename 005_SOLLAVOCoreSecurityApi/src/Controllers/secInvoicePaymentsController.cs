@@ -194,7 +194,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return Json(new { result = "error", errorCode = "exception", developerMessage = "An error occurred while processing the request." });
             }
@@ -258,7 +258,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {
@@ -310,7 +310,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {            
                 if (IsRESTRequest)
                 {

@@ -123,7 +123,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // The error content is a generic message without exception details.
                     return Json(new { status = "error", type = "exception", content = "An error occurred while processing the request." });
@@ -176,7 +176,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
                 }
             }
-            catch (Exception exc)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {
@@ -230,7 +230,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
             }
-            catch (Exception exc)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {

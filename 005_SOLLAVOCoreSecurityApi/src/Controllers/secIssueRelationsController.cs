@@ -169,7 +169,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Json("An error occurred while processing the request.");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {
@@ -229,7 +229,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Json("An error occurred while processing the request.");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {

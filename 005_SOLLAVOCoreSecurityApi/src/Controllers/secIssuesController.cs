@@ -140,7 +140,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				{
 					return base.GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 				}
-				catch (Exception ex)
+				catch (Exception)
 				{
 					// The error body holds a generic error message, not the exception details. It is
 					// sent as a normal JSON result, not with an error status code.
@@ -200,7 +200,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					return Content("ok");
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				if (base.IsRESTRequest)
 				{
@@ -253,7 +253,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					return Content("ok");
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				if (base.IsRESTRequest)
 				{

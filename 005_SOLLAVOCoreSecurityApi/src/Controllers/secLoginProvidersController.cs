@@ -196,7 +196,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception exc)
+                catch (Exception)
                 {
                     return Json(new { result = "error", message = "exception", data = "An error occurred while processing the request." });
                 }
@@ -259,7 +259,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                     return Content("ok");
             }
-            catch (Exception exc)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                     return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
@@ -308,7 +308,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                     return Content("ok");
             }
-            catch (Exception exc)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                     return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);

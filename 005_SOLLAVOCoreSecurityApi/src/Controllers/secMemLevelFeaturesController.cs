@@ -128,7 +128,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     return Json(new
                     {
@@ -176,7 +176,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                     return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                     return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
@@ -214,7 +214,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                     return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                     return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);

@@ -158,7 +158,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {                    
                     // The error text is a generic message without exception details,
                     // sent inside a normal JSON result instead of an error status code.
@@ -223,7 +223,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if(IsRESTRequest)
                 {
@@ -280,7 +280,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
                 }                
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if(IsRESTRequest)
                 {

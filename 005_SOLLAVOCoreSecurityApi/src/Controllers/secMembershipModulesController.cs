@@ -132,7 +132,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                         return Json(new { status = "error", type = "exception", message = "An error occurred while processing the request." });
                 }
@@ -179,7 +179,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (this.IsRESTRequest)
                 {
@@ -217,7 +217,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (this.IsRESTRequest)
                 {

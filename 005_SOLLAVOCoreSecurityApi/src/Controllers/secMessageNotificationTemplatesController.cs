@@ -115,7 +115,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return base.GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     return Json(new { result = "error", type = "exception", detail = "An error occurred while processing the request." });
                 }
@@ -162,7 +162,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {
@@ -204,7 +204,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {

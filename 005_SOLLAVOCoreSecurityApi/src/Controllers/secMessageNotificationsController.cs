@@ -134,7 +134,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				{
 					return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 				}
-				catch (Exception ex)
+				catch (Exception)
 				{
 					return Json(new { type = "error", message = "exception", messageDetail = "An unexpected error occurred." });
 				}
@@ -173,7 +173,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 if (IsRESTRequest) return ResolveApiResponse("success", null, null);
                 else return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest) return ResolveApiResponse("error", "exception", "An unexpected error occurred.");
                 else return Json("An unexpected error occurred.");
@@ -210,7 +210,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				if (IsRESTRequest) return ResolveApiResponse("success", null, null);
 				else return Content("ok");
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				if (IsRESTRequest) return ResolveApiResponse("error", "exception", "An unexpected error occurred.");
 				else return Json("An unexpected error occurred.");

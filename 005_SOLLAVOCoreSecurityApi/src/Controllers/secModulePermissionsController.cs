@@ -115,7 +115,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // The error message is a generic text; exception details are not returned.
                     return Json(new { result = "error", error = "exception", message = "An unexpected error occurred." });

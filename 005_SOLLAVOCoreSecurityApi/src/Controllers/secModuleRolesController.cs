@@ -116,7 +116,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
 			} else {
 				try {
 					return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
-				} catch ( Exception ex ) {
+				} catch ( Exception ) {
 					return Json(new { 
 						status = "error",
 						type = "exception",
@@ -160,7 +160,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
 				} else {
 					return Content("ok");
 				}
-			} catch ( Exception ex ) {
+			} catch ( Exception ) {
 				if ( IsRESTRequest ) {
 					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				} else {
@@ -200,7 +200,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
 				} else {
 					return Content("ok");
 				}
-			} catch ( Exception ex ) {
+			} catch ( Exception ) {
 				if ( IsRESTRequest ) {
 					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				} else {

@@ -111,7 +111,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     return Json(new { result= "error", message= "exception", data= "An error occurred while processing the request." });
                 }
@@ -151,7 +151,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                     return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // REST callers get the error wrapped by ResolveApiResponse, and other callers get
                 // a generic error message as a bare JSON string.
@@ -198,7 +198,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else
                     return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                     return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);

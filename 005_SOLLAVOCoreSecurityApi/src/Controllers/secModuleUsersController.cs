@@ -91,7 +91,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
                 {
                     return GetByJsonBase(filter,pageSize,page,orderBy,orderDir,contextRequest,extraParams);
                 }
-                catch(Exception e)
+                catch(Exception)
                 {
                     // A generic error message goes into
                     // response_error.
@@ -131,7 +131,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
                 }
                 return Content("ok");
             }
-            catch(Exception e)
+            catch(Exception)
             {
                 if (IsRESTRequest)
                 {
@@ -176,7 +176,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
                 }
                 return Content("ok");
             }
-            catch(Exception e)
+            catch(Exception)
             {
                 if (IsRESTRequest)
                 {

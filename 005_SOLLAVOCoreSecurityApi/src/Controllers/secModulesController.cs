@@ -129,7 +129,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // This error shape, with model, property and value, differs from what
                     // ResolveApiResponse produces. Clients of this endpoint must handle both
@@ -192,7 +192,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {
@@ -242,7 +242,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {

@@ -132,7 +132,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return Json(new { status = "error", error = "exception", message = "An error occurred while processing the request." });
             }
@@ -176,7 +176,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {
@@ -227,7 +227,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {

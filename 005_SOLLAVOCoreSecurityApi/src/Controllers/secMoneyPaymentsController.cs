@@ -142,7 +142,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
             }
-            catch (Exception exc)
+            catch (Exception)
             {
 
                 // Exceptions are turned into a JSON error only for REST requests. Other requests

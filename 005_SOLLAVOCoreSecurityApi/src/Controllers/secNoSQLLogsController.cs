@@ -134,7 +134,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				{
 					return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 				}
-				catch (Exception ex)
+				catch (Exception)
 				{		            
 					return Json(new { result = "error", typemessage = "exception", message = "An error occurred while processing the request." });
 				}
@@ -174,7 +174,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				if (IsRESTRequest) return ResolveApiResponse("success", null, null, null);
 				return Content("ok");
 			}
-			catch (Exception exc)
+			catch (Exception)
 			{
 				if (IsRESTRequest) return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				return Json("An error occurred while processing the request.");
@@ -216,7 +216,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				if (IsRESTRequest) return ResolveApiResponse("success", null, null, null);
 				return Content("ok");
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				if (IsRESTRequest) return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
 				return Json("An error occurred while processing the request.");

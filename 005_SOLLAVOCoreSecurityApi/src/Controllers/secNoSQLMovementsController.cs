@@ -137,7 +137,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				{
 					return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 				}
-				catch (Exception ex)
+				catch (Exception)
 				{
 					// errDescription carries a generic error message.
 					return Json(new
@@ -196,7 +196,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 				return Content("ok");
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				if (IsRESTRequest)
 					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
@@ -239,7 +239,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 				return Content("ok");
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				if (IsRESTRequest)
 					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);

@@ -144,7 +144,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     return Json(new { status = "error", meta = "exception", data = "An error occurred while processing the request." });
                 }
@@ -196,7 +196,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // REST callers get the standard error envelope. Other callers get a generic
                 // error message serialized as JSON.
@@ -250,7 +250,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {

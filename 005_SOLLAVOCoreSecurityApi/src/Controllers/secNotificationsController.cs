@@ -117,7 +117,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				{
 					return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams); ;
 				}
-				catch (Exception ex)
+				catch (Exception)
 				{
 					return Json(new { type = "error", code = "exception", message = "An error occurred while processing the request." });
 				}

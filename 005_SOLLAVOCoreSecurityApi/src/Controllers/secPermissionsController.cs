@@ -135,7 +135,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     return Json(new { status = "error", type = "exception", message = "An error occurred while processing the request." });
                 }
@@ -187,7 +187,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 return Content("ok");
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (this.IsRESTRequest)
                     return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
@@ -235,7 +235,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (this.IsRESTRequest)
                     return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);

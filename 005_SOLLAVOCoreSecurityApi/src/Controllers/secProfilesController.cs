@@ -147,7 +147,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     return Json(new { Status = "error", ErrorCode = "exception", Message = "An error occurred while processing the request." });
                 }
@@ -201,7 +201,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // Delete reports errors the same way as update: a generic error message, wrapped
                 // for REST callers and plain JSON otherwise.
@@ -247,7 +247,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // Errors are reported with a generic error message. REST callers get the standard
                 // error wrapper; other callers get that text serialized as JSON.

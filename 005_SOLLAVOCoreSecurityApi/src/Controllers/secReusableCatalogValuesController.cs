@@ -170,7 +170,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				{
 					return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 				}
-				catch (Exception ex)
+				catch (Exception)
 				{
 					return Json(new { response = "error", item = "exception", data = "An error occurred while processing the request." });
 				}
@@ -224,7 +224,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					return Content("ok");
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				if (IsRESTRequest)
 				{
@@ -277,7 +277,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					return Content("ok");
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				if (IsRESTRequest)
 				{

@@ -177,7 +177,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     return Json(new
                     {
@@ -233,7 +233,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return ResolveApiResponse("success", null, null, null);
                 return Content("ok");
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                     return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
@@ -273,7 +273,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return ResolveApiResponse("success", null, null, null);
                 return Content("ok");
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                     return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);

@@ -117,7 +117,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
 
 
 				}
-				catch(Exception ex) {
+				catch(Exception) {
 					// REST callers get a general error message in a JSON body instead of an error
 					// status. Non-REST calls let the exception spread to the caller.
 					return Json(new {

@@ -128,7 +128,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // The error body carries a generic error message.
                     return Json(new { result = "error", @type = "exception", data = "An error occurred while processing the request." });
@@ -176,7 +176,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 // Non-REST callers get plain text "ok" instead of the wrapped response.
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {
@@ -226,7 +226,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {

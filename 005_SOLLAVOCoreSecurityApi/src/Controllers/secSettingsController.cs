@@ -99,7 +99,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir,contextRequest, extraParams);
                 }
-                catch(Exception ex)
+                catch(Exception)
                 {
                     return Json(new { result = "error", errorType = "exception", exception = "An error occurred while processing the request." }); 
                 }
@@ -138,7 +138,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else return Content("ok");
             }
             catch
-            (Exception ex)
+            (Exception)
             {
                 if(IsRESTRequest == true)
                 {
@@ -183,7 +183,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 else return Content("ok");
             }
             catch
-            (Exception ex)
+            (Exception)
             {
                 if(IsRESTRequest == true)
                 {

@@ -128,7 +128,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			try {
 				return GetByJsonBase(filter,pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 			}
-			catch (Exception e) {
+			catch (Exception) {
 				// The error body carries a generic error message.
 				return Json(new {status="error",title="exception",errorMessage="An error occurred while processing the request."});
 			}
@@ -170,7 +170,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 				return Content("ok");
 			}
-			catch(Exception e)
+			catch(Exception)
 			{
                 if(IsRESTRequest) {
                     return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
@@ -208,7 +208,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 				return Content("ok");
 			}
-			catch(Exception e)
+			catch(Exception)
 			{
                 if(IsRESTRequest) {
                     return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);

@@ -125,7 +125,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 					return base.GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 				}
-				catch (Exception Ex)
+				catch (Exception)
 				{
 					return base.Json(new { responseType = "error", errorMessage = "exception", message = "An unexpected error occurred." });
 				}

@@ -112,7 +112,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return base.GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     return Json(new { status = "error", type = "exception", message = "An error occurred while processing the request." });
                 }
@@ -162,7 +162,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {
@@ -215,7 +215,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return Content("ok");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
                 if (IsRESTRequest)

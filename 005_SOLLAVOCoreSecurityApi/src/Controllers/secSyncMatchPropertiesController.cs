@@ -151,7 +151,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 				return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				// http://www.restapitutorial.com/httpstatuscodes.html
 				return Json(new { status = "error", message = "exception", data = "An error occurred while processing the request." });
@@ -220,7 +220,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					return Content("ok");
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				if (IsRESTRequest)
 				{
@@ -278,7 +278,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					return Content("ok");
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				if (IsRESTRequest) {
 

@@ -147,7 +147,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
             } else {
                 try {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
-                } catch (Exception ex) {
+                } catch (Exception) {
                     return Json(new { status = "error", internalCode = "exception", internalError = "An error occurred while processing the request." });
                 }
             }
@@ -182,7 +182,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                 } else {
                     return Content("ok");
                 }
-            } catch (Exception ex) {
+            } catch (Exception) {
                 if (IsRESTRequest) {
                     return this.ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 } else {
@@ -217,7 +217,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                 } else {
                     return Content("ok");
                 }
-            } catch (Exception ex) {
+            } catch (Exception) {
                 if (IsRESTRequest) {
                     return this.ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
                 } else {

@@ -120,7 +120,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				{
 					return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 				}
-				catch (Exception ex)
+				catch (Exception)
 				{
 					// The message is generic and carries no exception details.
 					return Json(new { status = "error", errorType = "exception", message = "An error occurred while processing the request." });
@@ -165,7 +165,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				else
 					return Content("ok");
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				// On error, non-REST callers get a generic error message as a JSON string, not the "ok"
 				// content they get on success.
@@ -211,7 +211,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				else
 					return Content("ok");
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				if (IsRESTRequest)
 					return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");

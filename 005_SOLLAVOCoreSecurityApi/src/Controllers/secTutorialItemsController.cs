@@ -125,7 +125,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // The error body carries a generic message; exception details are not returned.
                     return Json(new { status = "error", type = "exception", message = "An unexpected error occurred." });

@@ -120,7 +120,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				{
 					return this.GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 				}
-				catch (Exception ex_)
+				catch (Exception)
 				{
 					// The message is generic and carries no exception details.
 					return Json(new { status = "error", type = "exception", message = "An error occurred while processing the request." });
@@ -167,7 +167,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 return Content(@"ok");
             }
-            catch (Exception ex_)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {
@@ -215,7 +215,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 return Content(@"ok");
             }
-            catch (Exception ex_)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {

@@ -133,7 +133,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     return Json(new { status = "error", errorCode = "exception", detail = "The records could not be listed." });
                 }

@@ -142,7 +142,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return base.GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     return this.Json(new { Response = "error", ErrorKey = "exception", Error = "An error occurred while processing the request." });
                 }
@@ -189,7 +189,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return this.Content("ok");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (this.IsRESTRequest)
                 {
@@ -239,7 +239,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return this.Content("ok");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (this.IsRESTRequest)
                 {

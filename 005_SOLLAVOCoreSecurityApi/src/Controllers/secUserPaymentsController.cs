@@ -123,7 +123,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);//Default. Ignores all exceptions
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     return Json(new { status = "error", type = "exception", message = "An unexpected error occurred." });
                 }
@@ -164,7 +164,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {
@@ -210,7 +210,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                 {

@@ -129,7 +129,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				return Json(new { result = "error", type = "exception", value = "An unexpected error occurred." });
 			}

@@ -153,7 +153,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
             {
                 return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return Json(new { Status = "error", Type = "exception", Message = "An error occurred while processing the request." });
             }
@@ -207,7 +207,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                     return ResolveApiResponse("success", null, null);
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // The error payload holds a generic error message.
                 if (IsRESTRequest)
@@ -245,7 +245,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                     return ResolveApiResponse("success", null, null);
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                     return ResolveApiResponse("error", "exception", "An error occurred while processing the request.");

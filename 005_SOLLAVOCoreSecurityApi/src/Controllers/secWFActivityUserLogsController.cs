@@ -126,7 +126,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
                 try {
                     return GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
-                } catch (System.Exception ex) {
+                } catch (System.Exception) {
                     return Json(new { result = "error", error_type = "exception", error_text = "An error occurred while processing the request." });
                 }
 			}
@@ -173,7 +173,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					return Content("ok"); 
 				}
 			} 
-            catch (Exception ex) 
+            catch (Exception) 
             { 
 				// REST callers get a structured error; other callers get a generic error message
 				// serialized as a JSON string.
@@ -231,7 +231,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					return Content("ok"); 
 				}
 			} 
-            catch (Exception ex) 
+            catch (Exception) 
             { 
 				if (IsRESTRequest)
 				{

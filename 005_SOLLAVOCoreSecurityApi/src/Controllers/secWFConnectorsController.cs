@@ -189,7 +189,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					contextRequest,
 					extraParams);
 				}
-				catch (Exception ex)
+				catch (Exception)
 				{
 					return Json(new
 					{
@@ -249,7 +249,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					return Content("ok");
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				if (IsRESTRequest)
 				{
@@ -304,7 +304,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				if (IsRESTRequest)
 				{

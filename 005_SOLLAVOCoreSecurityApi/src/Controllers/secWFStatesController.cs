@@ -126,7 +126,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 {
                     return base.GetByJsonBase(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     return Json(new { messageType = "error", message = "exception", exceptionMessage = "An error occurred while processing the request." });
                 }
@@ -169,7 +169,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return ResolveApiResponse("success", null, null, null);
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                     return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
@@ -209,7 +209,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     return ResolveApiResponse("success", null, null, null);
                 return Content("ok");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 if (IsRESTRequest)
                     return ResolveApiResponse("error", "exception", "An error occurred while processing the request.", null);
