@@ -82,7 +82,7 @@ namespace IxleVik
             bool bMatchingAppName;
             bool bMatchingRootPath;
             string sInstallRootPath;
-            StringBuilder sbInstallRootPath;
+            string sLongRootPath = Product.LongPathName(sRootPath).ToUpper();
 
             foreach (DictionaryEntry de in this.moCollection)
             {
@@ -90,10 +90,8 @@ namespace IxleVik
 
                 bMatchingAppName    = String.Compare(sAppName, oProduct.AppName) == 0;
 
-                sbInstallRootPath = new StringBuilder(Product.LongPathName(sRootPath));
-
                 sInstallRootPath = oProduct.GetAttribute(Product.InstallRoot).ToUpper();
-                bMatchingRootPath  = String.Compare(sbInstallRootPath.ToString().ToUpper(), sInstallRootPath.ToUpper()) == 0;
+                bMatchingRootPath  = String.Compare(sLongRootPath, sInstallRootPath.ToUpper()) == 0;
 
                 if (bMatchingAppName)
                 {
