@@ -74,17 +74,22 @@ namespace Sollavo.Core.Data.Accessor
 			// Dropping any line marks the set as changed so the next timer tick rewrites the file
 			// without it.
 			_hasChanges = !(_hashes.Count == lines.Length);
-			_saveTimer = new Timer(state =>
-			{
-				lock (_hashes)
-				{
-					if (!_hasChanges)
-						return;
+			_saveTimer = new Timer(state => SaveHashes(), null, refreshFileTimeout, refreshFileTimeout);
+		}
 
-					File.WriteAllLines(_hashFile, _hashes.Select(pair => pair.Key + ";" + pair.Value));
-					_hasChanges = false;
-				}
-			}, null, refreshFileTimeout, refreshFileTimeout);
+		/// <summary>
+		/// Writes the checksums to the hash file when any changed since the last write.
+		/// </summary>
+		private void SaveHashes()
+		{
+			lock (_hashes)
+			{
+				if (!_hasChanges)
+					return;
+
+				File.WriteAllLines(_hashFile, _hashes.Select(pair => pair.Key + ";" + pair.Value));
+				_hasChanges = false;
+			}
 		}
 
 		protected override byte[] LoadFile(string fileName)
@@ -140,14 +145,7 @@ namespace Sollavo.Core.Data.Accessor
 		public void Dispose()
 		{
 			_saveTimer.Dispose();
-			lock (_hashes)
-			{
-				if (_hasChanges)
-				{
-					File.WriteAllLines(_hashFile, _hashes.Select(pair => pair.Key + ";" + pair.Value));
-					_hasChanges = false;
-				}
-			}
+			SaveHashes();
 		}
 	}
 }
