@@ -1351,18 +1351,15 @@ context.SaveChanges();
                             c.Name = c3.countryName;
                             countriesToAdd.Add(c);
                         }
-                        if (countries.Count <= 1)
-                        {
-                            // Insert the rest of the countries
-                            var itemForRemove = countries.FirstOrDefault();
-                            // The row already present is removed from the batch by ISO_CODE so the
-                            // bulk insert does not add it twice.
-                            countriesToAdd = countriesToAdd.Where(p => itemForRemove == null || p.ISO_CODE != itemForRemove.ISO_CODE).ToList();
-                            this.CreateBulk(countriesToAdd, new ContextRequest());
-                            ContextRequest contextRequest2 = new ContextRequest();
-                            contextRequest2.PreventInterceptors = true;
-                            countries = this.GetBy(p => true);
-                        }
+                        // Insert the rest of the countries
+                        var itemForRemove = countries.FirstOrDefault();
+                        // The row already present is removed from the batch by ISO_CODE so the
+                        // bulk insert does not add it twice.
+                        countriesToAdd = countriesToAdd.Where(p => itemForRemove == null || p.ISO_CODE != itemForRemove.ISO_CODE).ToList();
+                        this.CreateBulk(countriesToAdd, new ContextRequest());
+                        ContextRequest contextRequest2 = new ContextRequest();
+                        contextRequest2.PreventInterceptors = true;
+                        countries = this.GetBy(p => true);
 
                     }
 
