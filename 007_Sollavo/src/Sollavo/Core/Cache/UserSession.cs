@@ -100,19 +100,16 @@ namespace SOLLAVO.Core.Cache
                     {
                         data[key] = value;
                     }
-
-                    // Re-setting replaces the entry, so the 30-minute limit is applied again,
-                    // counted from this update.
-                    Cache.Set("session-" + sessionId, data, TimeSpan.FromMinutes(30));
                 }
                 else
                 {
                     data = new ConcurrentDictionary<string, object>();
                     data.TryAdd(key, value);
-                    // A brand-new session dictionary gets the 30-minute absolute expiry,
-                    // counted from this first write.
-                    Cache.Set("session-" + sessionId, data, TimeSpan.FromMinutes(30));
                 }
+
+                // Every write re-sets the entry, so the 30-minute absolute expiry is applied
+                // again, counted from this write, for a new session and an existing one alike.
+                Cache.Set("session-" + sessionId, data, TimeSpan.FromMinutes(30));
             }
             else
             {
