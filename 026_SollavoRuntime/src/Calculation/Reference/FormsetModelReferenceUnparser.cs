@@ -70,12 +70,14 @@ namespace Sollavo.Runtime.Calculation.Reference
 			if (context != null)
 			{
                 INavigableByUniformId contextSheetNav = context.GetParentNavigator(FormsetUniformIdAxis.Sheet);
+                var contextFormNav = context.GetParentNavigator(FormsetUniformIdAxis.FormInstance);
+				// A reference with no form part is treated as belonging to the context form.
+				bool inContextForm = form == null || (contextFormNav != null && contextFormNav.UniformId.Segment.GetValue<FormKey>() == form.Segment.GetValue<FormKey>());
 				// Sheets are matched by their segment string, and the reference must also belong to
-				// the context form (a reference with no form part counts as the context form).
+				// the context form.
 				if (contextSheetNav != null && sheet != null &&
 					contextSheetNav.UniformId.Segment.GetValue<string>() == sheet.Segment.GetValue<string>() &&
-					(form == null || (context.GetParentNavigator(FormsetUniformIdAxis.FormInstance) != null &&
-						context.GetParentNavigator(FormsetUniformIdAxis.FormInstance).UniformId.Segment.GetValue<FormKey>() == form.Segment.GetValue<FormKey>())))
+					inContextForm)
 				{
 					// The adjuster may rewrite text only for same-sheet references; on failure the
 					// unadjusted text is kept.
@@ -90,9 +92,7 @@ namespace Sollavo.Runtime.Calculation.Reference
 					}
 					return postSheetReferenceString;
 				}
-                var contextFormNav = context.GetParentNavigator(FormsetUniformIdAxis.FormInstance);
-				// A reference with no form part is treated as belonging to the context form.
-				if (form == null || (contextFormNav != null && contextFormNav.UniformId.Segment.GetValue<FormKey>() == form.Segment.GetValue<FormKey>()))
+				if (inContextForm)
 				{
 					return sheet == null ? postSheetReferenceString : MatrixReferenceParser.BuildRef(null, sheet.Segment.GetValue<string>(), postSheetReferenceString);
 				}
