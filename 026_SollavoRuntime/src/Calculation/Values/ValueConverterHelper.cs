@@ -129,6 +129,8 @@ namespace Sollavo.Runtime.Calculation.Values
 		/// </summary>
 		public static bool IsEqualTo(Variant value, object obj, IRuntimeVariantTypeServices typeServices)
 		{
+			// Enums report their underlying integral type code, so an Int32-backed error enum is
+			// matched before the switch rather than in its Int32 case.
 			if (obj is CalcValueError)
 			{
 				return value.IsError() && value.ActualValue<CalcValueError>() == (CalcValueError) obj;
@@ -149,13 +151,6 @@ namespace Sollavo.Runtime.Calculation.Values
 					return value.IsString && value.ActualValue<string>() == (string) obj;
 
 				default:
-					// Enums report their underlying integral type code, so an Int32-backed error
-					// enum is matched before the switch rather than here.
-					if (obj is CalcValueError)
-					{
-						return value.IsError() && value.ActualValue<CalcValueError>() == (CalcValueError) obj;
-					}
-
 					if (obj is Variant)
 					{
 						return RuntimeValueProxy.Proxy.IsEqualTo(value, (Variant)obj);
