@@ -113,25 +113,15 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
         /// </summary>
         private void ForceCreateInnerProvider()
         {
-            if (!_gotInnerProvider)
+            // A provider already found or created is reused. Otherwise the position is looked up,
+            // even after a cached miss, and a provider is created only if still missing. Before
+            // the first lookup _innerProvider is always null.
+            if (_innerProvider != null)
+                return;
+            if (_inner.CellMetadata != null && _inner.CellMetadata.TryGetValue(_pos, out _innerProvider))
             {
-                if (_inner.CellMetadata != null)
-                {
-                    if (_inner.CellMetadata.TryGetValue(_pos, out _innerProvider))
-                    {
-                        _gotInnerProvider = true;
-                        return;
-                    }
-                }
-            }
-            else
-            {
-                // A provider already found or created is reused; a cached miss is looked up again
-                // and falls through to creation only if still missing.
-                if (_innerProvider != null)
-                    return;
-                if (_inner.CellMetadata != null && _inner.CellMetadata.TryGetValue(_pos, out _innerProvider))
-                    return;
+                _gotInnerProvider = true;
+                return;
             }
 
             if (_inner.CellMetadata == null)
