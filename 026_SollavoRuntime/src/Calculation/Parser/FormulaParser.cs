@@ -1901,12 +1901,9 @@ namespace Sollavo.Runtime.Calculation.Parser
 							nextExpected = false;
 							lastWasComma = true;
 						}
-						else if(lastWasComma)
-						{
-							li.Add(CreateConstant(Variant.Unset));
-						}
 						else
 						{
+							// An empty slot, leading or between commas.
 							li.Add(CreateConstant(Variant.Unset));
 							lastWasComma = true;
 						}
