@@ -73,7 +73,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 				if (eDate.Day >= sDate.Day)
 					return (Variant)(eDate.Day - sDate.Day);
 				var prev = eDate.AddMonths(-1);
-				return (Variant)(int)eDate.Subtract(new DateTime(prev.Year, prev.Month, Math.Min(sDate.Day, DateTime.DaysInMonth(prev.Year, prev.Month)))).TotalDays;
+				return (Variant)(int)eDate.Subtract(DateWithDayClamped(prev.Year, prev.Month, sDate.Day)).TotalDays;
 			}
 			else if (mode.EqualsIgnoreCase("YM"))
 			{
@@ -82,13 +82,22 @@ namespace Sollavo.Runtime.Calculation.Functions
 			}
 			else if (mode.EqualsIgnoreCase("YD"))
 			{
-				var anniv = new DateTime(eDate.Year, sDate.Month, Math.Min(sDate.Day, DateTime.DaysInMonth(eDate.Year, sDate.Month)));
+				var anniv = DateWithDayClamped(eDate.Year, sDate.Month, sDate.Day);
 				if (anniv > eDate)
-					anniv = new DateTime(eDate.Year - 1, sDate.Month, Math.Min(sDate.Day, DateTime.DaysInMonth(eDate.Year - 1, sDate.Month)));
+					anniv = DateWithDayClamped(eDate.Year - 1, sDate.Month, sDate.Day);
 				return (Variant)(int)eDate.Subtract(anniv).TotalDays;
 			}
 			// An unrecognised unit returns 0, not an error.
 			return (Variant)0;
+		}
+
+		/// <summary>
+		/// A day past the end of the month is moved back to its last day, so day 31 in April
+		/// gives 30 April.
+		/// </summary>
+		private static DateTime DateWithDayClamped(int year, int month, int day)
+		{
+			return new DateTime(year, month, Math.Min(day, DateTime.DaysInMonth(year, month)));
 		}
 	}
 }
