@@ -72,11 +72,9 @@ namespace Sollavo.Runtime.Presentation.Layout
 
 			SetSheetDefinition(_rowColDimensions);
 
-			InitializeView();
-			// The initial view is applied directly. The handler is attached after InitializeView,
-			// so it runs only for view changes that come later.
-			IntegratedSheetLayoutViewChanged(this, null);
+			// The handler is attached before InitializeView, so it also runs for the initial view.
 			ViewLayoutChanged += IntegratedSheetLayoutViewChanged;
+			InitializeView();
 
 			// Every recalculation refreshes the dynamic graphics.
 			_subscriptions.Add(_calcModelAdaptor.Recalculated.Subscribe(_ => UpdateDynamicGraphics()));
