@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -35,20 +34,15 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Behaviors
       var enabled = ( bool ) dependencyPropertyChangedEventArgs.NewValue;
       // Unsubscribing before resubscribing keeps repeated or toggled settings from attaching the
       // handler twice.
-      if ( Registered.Remove( element ) )
-      {
-        element.IsVisibleChanged -= ElementOnIsVisibleChanged;
-      }
+      element.IsVisibleChanged -= ElementOnIsVisibleChanged;
 
       if ( enabled )
-        if ( !Registered.TryGetValue( element , out _ ) )
-        {
-          Registered.Add( element , null );
-          element.IsVisibleChanged += ElementOnIsVisibleChanged;
-          // An element already visible raises no visibility change, so focus is requested now.
-          if ( element.IsVisible )
-            RequestFocus( element );
-        }
+      {
+        element.IsVisibleChanged += ElementOnIsVisibleChanged;
+        // An element already visible raises no visibility change, so focus is requested now.
+        if ( element.IsVisible )
+          RequestFocus( element );
+      }
     }
 
 
@@ -65,8 +59,6 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Behaviors
     }
 
 
-
-    private static readonly ConditionalWeakTable< Selector, object > Registered = new ConditionalWeakTable< Selector, object >();
 
     private static readonly Dictionary< ItemContainerGenerator, Selector > Map =
       new Dictionary< ItemContainerGenerator, Selector >();
