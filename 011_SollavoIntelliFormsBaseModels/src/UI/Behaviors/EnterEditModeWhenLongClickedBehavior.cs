@@ -36,22 +36,11 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Behaviors
       // Handlers are removed before being re-added so repeated settings never subscribe twice.
       element.Loaded -= ElementOnLoaded;
       element.Unloaded -= ElementOnUnloaded;
-      if ( Registered.Remove( element ) )
-      {
-        element.LostFocus -= ElementOnLostFocus;
-        element.MouseLeftButtonDown -= ElementMouseLeftButtonDown;
-        element.KeyDown -= ElementKeyDown;
-      }
+      Detach( element );
 
       if ( enabled )
-        if ( Registered.Add( element ) )
-        {
-          element.MouseLeftButtonDown += ElementMouseLeftButtonDown;
-          element.LostFocus += ElementOnLostFocus;
-          element.KeyDown += ElementKeyDown;
-        }
-      if ( enabled )
       {
+        Attach( element );
         element.Loaded += ElementOnLoaded;
         element.Unloaded += ElementOnUnloaded;
       }
@@ -60,21 +49,35 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Behaviors
     private static void ElementOnUnloaded( object sender , RoutedEventArgs e )
     {
       var element = sender as FrameworkElement;
-      if ( ( ( object ) element == null ) || !Registered.Remove( element ) )
+      if ( ( object ) element == null )
         return;
-      element.LostFocus -= ElementOnLostFocus;
-      element.MouseLeftButtonDown -= ElementMouseLeftButtonDown;
-      element.KeyDown -= ElementKeyDown;
+      Detach( element );
     }
 
     private static void ElementOnLoaded( object sender , RoutedEventArgs e )
     {
       var element = sender as FrameworkElement;
-      if ( ( ( object ) element == null ) || !GetEnable( element ) || !Registered.Add( element ) )
+      if ( ( ( object ) element == null ) || !GetEnable( element ) )
+        return;
+      Attach( element );
+    }
+
+    private static void Attach( FrameworkElement element )
+    {
+      if ( !Registered.Add( element ) )
         return;
       element.MouseLeftButtonDown += ElementMouseLeftButtonDown;
       element.LostFocus += ElementOnLostFocus;
       element.KeyDown += ElementKeyDown;
+    }
+
+    private static void Detach( FrameworkElement element )
+    {
+      if ( !Registered.Remove( element ) )
+        return;
+      element.LostFocus -= ElementOnLostFocus;
+      element.MouseLeftButtonDown -= ElementMouseLeftButtonDown;
+      element.KeyDown -= ElementKeyDown;
     }
 
 
