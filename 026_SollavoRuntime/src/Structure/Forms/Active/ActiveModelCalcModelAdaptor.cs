@@ -225,7 +225,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active
     }
 
     /// <summary>
-    /// Only the disposed flag is set; the recalculation subscription is not released here.
+    /// Releases the recalculation subscription, completes Recalculated and sets the disposed flag.
     /// </summary>
     protected virtual void Dispose(bool disposing)
     {
@@ -234,6 +234,11 @@ namespace Sollavo.Runtime.Structure.Forms.Active
         return;
       }
 
+      if (disposing)
+      {
+        _token.Dispose();
+        _recalculated.OnCompleted();
+      }
 
       _disposed = true;
     }
