@@ -181,8 +181,8 @@ namespace Sollavo.Runtime.Structure.Forms.Active
 		}
 
 		/// <summary>
-		/// Moves a legacy flag into this cell's key. It acts only when the cell holds the array
-		/// key, or holds cellKey set to true; the cell's copy is deleted and the key is appended. A
+		/// Moves a legacy flag into this cell's key. It acts only when the cell holds cellKey set
+		/// to true; the cell's copy is deleted and the key is appended. A
 		/// match is not checked, so repeated calls can add the same key more than once.
 		/// </summary>
 		private static void CleanUpOldMetadataAndCreateNew(			CellElementBase        cellElement,
@@ -191,15 +191,12 @@ namespace Sollavo.Runtime.Structure.Forms.Active
 		                                                   IItemProvider<MetadataKey, IMetadataValue> metadata,
 		                                                   string                                     intersection)
 		{
-			if (!cellElement.BoundCell!.Metadata.HasValue(arrayKey))
+			if (!cellElement.BoundCell!.Metadata.HasValue(cellKey)
+			    || !cellElement.BoundCell.Metadata.GetValue(cellKey).AsBool)
 			{
-				if (!cellElement.BoundCell.Metadata.HasValue(cellKey)
-				    || !cellElement.BoundCell.Metadata.GetValue(cellKey).AsBool)
-				{
-					return;
-				}
+				return;
 			}
-			cellElement.BoundCell!.Metadata.DeleteValue(cellElement.BoundCell.Metadata.HasValue(arrayKey) ? arrayKey : cellKey);
+			cellElement.BoundCell!.Metadata.DeleteValue(cellKey);
 
 			IMetadataValue? variantsMeta = metadata.GetOrCreateItem(arrayKey, out bool newValue);
 			if (variantsMeta == null)
@@ -428,7 +425,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active
 		}
 
 		/// <summary>
-		/// Returns the row ids as text. With both arguments 0 it walks 0..NumRows inclusive;
+		/// Returns the row ids as text. With both arguments 0 it walks 1..NumRows inclusive;
 		/// otherwise it walks startRow..startRow+numRows-1. For example, startRow 5 with numRows 3
 		/// covers rows 5 to 7. A count of 1 covers only startRow. Null when there is no array or no
 		/// row associations.
@@ -466,7 +463,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active
 			}
 			else
 			{
-				for (int i = 0; i <= aRef.RowAssociations.NumRows; i++)
+				for (int i = 1; i <= aRef.RowAssociations.NumRows; i++)
 				{
 					RowAssociation? associatedRow = aRef.RowAssociations.AssociatedRow(i);
 					guidList.Add(associatedRow.RowId.ToString());
@@ -734,8 +731,11 @@ namespace Sollavo.Runtime.Structure.Forms.Active
 			{
 				return false;
 			}
-			// Assumes arrayKey exists on the provider; if it does not, the throw here is not
-			// caught.
+			// Nothing to remove when arrayKey does not exist on the provider.
+			if (!metadata.HasItem(arrayKey))
+			{
+				return false;
+			}
 			Variant value = metadata.GetItem(arrayKey)!.Value;
 			if (!value.IsValueList)
 			{
@@ -921,14 +921,12 @@ namespace Sollavo.Runtime.Structure.Forms.Active
 				values.Remove(match);
 			}
 
-			// If new value is null or empty
-			if (value == null || value.Equals(Variant.Empty))
+			// If new value is not null or empty
+			if (value != null && !value.Equals(Variant.Empty))
 			{
-				return;
+				// Add to the list
+				values.Add(Variant.CreateEnhancedValue(name, value));
 			}
-
-			// Add to the list
-			values.Add(Variant.CreateEnhancedValue(name, value));
 
 			// If there are no more entries
 			if (values.Count == 0)
