@@ -164,6 +164,8 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
           return FormsetUniformId.CurrentFormset;
         case FormsetUniformIdAxis.FormParameterAxisId:
           return FormsetUniformId.CurrentForm;
+        case FormsetUniformIdAxis.FormsetAxisId:
+          return new UniformId(null, id.Segment);
         default:
           return MapCurrent(id.Parent, context).CreateChildId(id.Segment);
       }
