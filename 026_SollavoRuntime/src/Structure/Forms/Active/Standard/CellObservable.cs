@@ -102,11 +102,9 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
                         {
                             var sheetId = subGroup.Key;
                             var ids = subGroup.ToList();
-                            // When the parent id does not resolve to a sheet, the first sheet of
-                            // the first form is used instead. Only when there is no form or sheet
-                            // at all are the cells logged and skipped.
-                            var sheet = _formset.ResolveId(sheetId) as ISheet
-                                        ?? _formset.Forms.FirstOrDefault()?.Sheets.FirstOrDefault();
+                            // When the parent id does not resolve to a sheet, the cells are
+                            // logged and skipped.
+                            var sheet = _formset.ResolveId(sheetId) as ISheet;
                             if (sheet != null)
                             {
                                 obs2.Add(sheet.ObserveMatrixCellValues(ids.Select(c => c.Segment.GetValue<MatrixPos>().AsRange()))
@@ -154,7 +152,10 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
             // silent.
             var obs = obs2.Any() ? obs2.Merge() : null;
             this._subject.Inner = obs;
-            this._prevInner = obs;
+            if (this._prevWatched.IsEmpty())
+            {
+                this._prevInner = obs;
+            }
         }
 
         /// <summary>
