@@ -73,10 +73,16 @@ namespace Sollavo.Runtime.Structure.Forms.Client
             _closing.OnNext(cancelArgs);
             if (cancelArgs.Cancel) return CloseResult.Canceled;
             // The formset is removed before Close is called, so the closing callback from the
-            // formset finds it gone and leaves the subscription in place.
+            // formset finds it gone; the subscription is released here instead.
             if (_formsets.Remove(id))
             {
                 formset.Close();
+                IDisposable disp;
+                if (_formsetsSubscriptions.TryGetValue(id, out disp))
+                {
+                    disp.Dispose();
+                    _formsetsSubscriptions.Remove(id);
+                }
                 _closed.OnNext(id);
                 return CloseResult.Closed;
             }
