@@ -98,9 +98,17 @@ namespace Sollavo.Runtime.Structure.Forms.Common
         // Услуга для watcher.
         public void OnNext(T value)
         {
-            // This throws while nobody is subscribed, because the Subject exists only between the
+            // The value is dropped while nobody is subscribed, because the Subject exists only between the
             // first subscription and the last dispose.
-            _subject.OnNext(value);
+            Subject<T> subject;
+            lock (_gate)
+            {
+                subject = _subject;
+            }
+            if (subject != null)
+            {
+                subject.OnNext(value);
+            }
         }
     }
 }
