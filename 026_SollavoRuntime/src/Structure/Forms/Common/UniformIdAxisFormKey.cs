@@ -64,7 +64,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
             if (mainValue.ExtraData.IsEnhancedValue)
             {
                 mainValue = mainValue.ExtraData.AsEnhancedValue;
-                formMasterNameValue = mainValue.ExtraData.AsString;
+                formMasterNameValue = mainValue.Value.AsString;
             }
 
             // Вторая часть.
