@@ -462,7 +462,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
 
                 if(levelDimensionCount > 0)
                 {
-                    _children = new Dictionary<IUniformIdSegment, CacheLevel>();
+                    _children = new Dictionary<IUniformIdSegment, CacheLevel>(Comparer);
 
                     // Children are stored in groups per axis: axis id, count, then each child
                     // level recursively. Levels are read before leaves, matching the write order.
@@ -475,9 +475,8 @@ namespace Sollavo.Runtime.Structure.Forms.Common
                         {
                             var child = new CacheLevel(this, null);
                             child.ReadCacheLevel(reader, cache, true, (int)axis, ref nextLeafIndex);
-                            // This dictionary uses the default comparer, unlike the ones built
-                            // with Comparer when adding, so segment lookups after a read depend on
-                            // the segment type's own equality.
+                            // This dictionary uses Comparer, like the ones built when adding, so
+                            // segment lookups after a read match those made before it.
                             _children.Add(child._uniformId.Segment, child);
                         }
                     }
@@ -487,7 +486,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
 
                 if(leafDimensionCount > 0)
                 {
-                    _leaves = new Dictionary<IUniformIdSegment, CacheLeaf>();
+                    _leaves = new Dictionary<IUniformIdSegment, CacheLeaf>(Comparer);
 
                     for(int i = 0;i < (long)leafDimensionCount;i++)
                     {
