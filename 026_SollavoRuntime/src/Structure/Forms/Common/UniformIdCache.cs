@@ -327,7 +327,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
                 var childAxisCount = reader.Read7BitEncodedUInt();
                 if (childAxisCount > 0)
                 {
-                    _children = new Dictionary<IUniformIdSegment, CacheLevel>();
+                    _children = new Dictionary<IUniformIdSegment, CacheLevel>(Comparer);
                     for (var i = 0; i < childAxisCount; i++)
                     {
                         var childAxisId = reader.Read7BitEncodedUInt();
@@ -344,7 +344,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
                 var leafAxisCount = reader.Read7BitEncodedUInt();
                 if (leafAxisCount > 0)
                 {
-                    _leaves = new Dictionary<IUniformIdSegment, CacheLeaf>();
+                    _leaves = new Dictionary<IUniformIdSegment, CacheLeaf>(Comparer);
                     for (var i = 0; i < leafAxisCount; i++)
                     {
                         var leafAxisId = reader.Read7BitEncodedUInt();
