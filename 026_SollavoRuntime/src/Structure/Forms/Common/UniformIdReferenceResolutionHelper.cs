@@ -82,7 +82,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
             {
                 var sheetId = ResolveToSheet(context, refFormOrSheetName, refFormName);
                 var cellPos = matrixRange.Cell1;
-                return sheetId.CreateChildId(FormsetUniformIdAxis.MatrixCell, cellPos);
+                return sheetId?.CreateChildId(FormsetUniformIdAxis.MatrixCell, cellPos);
             }
 
             return null;
@@ -131,9 +131,9 @@ namespace Sollavo.Runtime.Structure.Forms.Common
 
                 // attempt to find the local sheet corresponding to the sheet name provided in formOrSheetName
                 var formNavigator = context.GetParentFormNavigator();
-                // GetParentFormNavigator returns null outside a form, and the call is made on that
-                // result without a check.
-                var sheetNavigator = formNavigator.GetChild(FormsetUniformIdAxis.Sheet, formOrSheetName);
+                // GetParentFormNavigator returns null outside a form; no sheet is then found and the
+                // name is taken as a form.
+                var sheetNavigator = formNavigator?.GetChild(FormsetUniformIdAxis.Sheet, formOrSheetName);
                 if (sheetNavigator != null)
                 {
                     // attempt to find a sheet in the current form with the same name
