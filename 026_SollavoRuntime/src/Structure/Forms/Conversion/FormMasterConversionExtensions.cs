@@ -1,3 +1,4 @@
+using System;
 using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Presentation.Standard;
 using Sollavo.Runtime.Structure.Forms.Masters;
@@ -23,8 +24,10 @@ namespace Sollavo.Runtime.Structure.Forms.Conversion
       var newMaster = destinationRepository.Masters.GetOrCreateItem(master.Id, out createdNew);
 
       bool modified;
-      // Converts into the destination master; whether it was new or changed is not passed back.
+      // Converts into the destination master; the out flag reports whether an error occurred.
       converter.Convert(newMaster, formPresentationFactory, staticCalcFormFactory, out modified);
+      if (modified)
+        throw new InvalidOperationException("Form master conversion failed.");
 
       return  newMaster;
     }
