@@ -289,11 +289,11 @@ namespace Sollavo.Runtime.Structure.Forms.Data
                if (destArray.IsDerivedArray())
                {
                   // A derived destination gets its rows through the array its last row is linked
-                  // to.
-                  valueArray = destArray.RowAssociations.AssociatedRow(destArray.NumRows).AssociatedArray;
+                  // to; with no rows it is linked to none and takes no rows of its own.
+                  valueArray = destArray.NumRows > 0 ? destArray.RowAssociations.AssociatedRow(destArray.NumRows).AssociatedArray : null;
                }
                // Rows are inserted after the current last row; the index is one-based.
-               valueArray.InsertRows(destArray.NumRows + 1, rowsToAdd);
+               valueArray?.InsertRows(destArray.NumRows + 1, rowsToAdd);
             }
 
             // copy data from the incoming data array to the destination array; rely on column names for mapping
