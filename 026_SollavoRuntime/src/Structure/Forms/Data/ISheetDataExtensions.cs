@@ -25,7 +25,7 @@ namespace Sollavo.Runtime.Structure.Forms.Data
 			var grandParentAxis = uniformId.Parent.Segment.Axis;
 			if (grandParentAxis == FormsetUniformIdAxis.CurrentSheet)
 			{
-				return sheetData.Cells.GetItem(cellName, true);
+				return sheetData.Cells.GetItem(cellName, createIfNotFound);
 			}
 
 			if (grandParentAxis == FormsetUniformIdAxis.Sheet)
