@@ -675,6 +675,7 @@ namespace Sollavo.Runtime.Structure.Forms.Data.LegacyBrasarenSerialization
                         ? _sheet.Cells.GetOrCreateItem(_cellName, out _)
                         : _form.Cells.GetOrCreateItem(_cellName, out _);
                     _cell.CalculatedValue = RuntimeValueProxy.Proxy.CreateValue(_array);
+                    _cell = null;
                 }
                 
                 _array = null;
