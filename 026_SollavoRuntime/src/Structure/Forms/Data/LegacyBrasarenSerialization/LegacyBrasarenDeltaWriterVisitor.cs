@@ -436,7 +436,7 @@ namespace Sollavo.Runtime.Structure.Forms.Data.LegacyBrasarenSerialization
 				foreach (var cell in form.Cells.Items)
 				{
 					var commentValue = cell.MetadataValues.GetItem(StandardRuntimeMetadata.UserComment);
-					if (commentValue != null)
+					if (commentValue != null || ArrayHasComments(cell))
 					{
 						FormHasComments = true;
 						return;
@@ -450,7 +450,7 @@ namespace Sollavo.Runtime.Structure.Forms.Data.LegacyBrasarenSerialization
 					foreach (var cell in sheet.Cells.Items)
 					{
 						var commentValue = cell.MetadataValues.GetItem(StandardRuntimeMetadata.UserComment);
-						if (commentValue != null)
+						if (commentValue != null || ArrayHasComments(cell))
 						{
 							FormHasComments = true;
 							return;
@@ -474,6 +474,7 @@ namespace Sollavo.Runtime.Structure.Forms.Data.LegacyBrasarenSerialization
 						AddTag("CELL_STATE_OVERRIDE");
 					if (cell.IsEstimated())
 						AddTag("ESTIMATED");
+					AddArrayTags(cell);
 
 				}
 			}
@@ -487,6 +488,7 @@ namespace Sollavo.Runtime.Structure.Forms.Data.LegacyBrasarenSerialization
 							AddTag("CELL_STATE_OVERRIDE");
 						if (cell.IsEstimated())
 							AddTag("ESTIMATED");
+						AddArrayTags(cell);
 					}
 				}
 			}
@@ -495,6 +497,43 @@ namespace Sollavo.Runtime.Structure.Forms.Data.LegacyBrasarenSerialization
 			_overrideTagIdx = _tags.IndexOf("CELL_STATE_OVERRIDE") + 1;
 			_estimatedTagIdx = _tags.IndexOf("ESTIMATED") + 1;
 
+		}
+
+		private static bool ArrayHasComments(INamedCellData cell)
+		{
+			if (!IsArrayValue(cell.CalculatedValue))
+				return false;
+			var array = cell.CalculatedValue.ActualValue<ICellDataArray>();
+			for (var rowIdx = 1; rowIdx <= array.NumRows; rowIdx++)
+			{
+				for (var colIdx = 1; colIdx <= array.NumCols; colIdx++)
+				{
+					var arrayCell = array.GetItem(new MatrixPos(rowIdx, colIdx));
+					if (arrayCell != null && arrayCell.MetadataValues.GetItem(StandardRuntimeMetadata.UserComment) != null)
+						return true;
+				}
+			}
+			return false;
+		}
+
+		private void AddArrayTags(INamedCellData cell)
+		{
+			if (!IsArrayValue(cell.CalculatedValue))
+				return;
+			var array = cell.CalculatedValue.ActualValue<ICellDataArray>();
+			for (var rowIdx = 1; rowIdx <= array.NumRows; rowIdx++)
+			{
+				for (var colIdx = 1; colIdx <= array.NumCols; colIdx++)
+				{
+					var arrayCell = array.GetItem(new MatrixPos(rowIdx, colIdx));
+					if (arrayCell == null)
+						continue;
+					if (arrayCell.IsOverridden())
+						AddTag("CELL_STATE_OVERRIDE");
+					if (arrayCell.IsEstimated())
+						AddTag("ESTIMATED");
+				}
+			}
 		}
 
 		private void AddTag(string tag)
