@@ -485,9 +485,12 @@ namespace Sollavo.Runtime.Structure.Forms.Data.LegacyBrasarenSerialization
                 if (incomingSet.Contains(arrRollover.GetElement(i, rRelatedUniqueId).Value.AsInt32))
                 {
                     cdmArray.InsertRows(insertIndex, 1);
-                    // This write does not check cUniqueId for 0, unlike the loop above.
-                    cdmArray.GetItem(insertIndex, cUniqueId).Value = 
-                        (Variant)arrRollover.GetElement(i, rUniqueId).Value.AsInt32;
+                    // As in the loop above, the id is written only when the column exists.
+                    if (cUniqueId != 0)
+                    {
+                        cdmArray.GetItem(insertIndex, cUniqueId).Value = 
+                            (Variant)arrRollover.GetElement(i, rUniqueId).Value.AsInt32;
+                    }
                     map.RegisterArrayMapping(formKey, array, insertIndex++, i);
                 }
             }
