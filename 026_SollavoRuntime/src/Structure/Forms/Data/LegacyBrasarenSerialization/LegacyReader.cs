@@ -55,6 +55,7 @@ namespace Sollavo.Runtime.Structure.Forms.Data.LegacyBrasarenSerialization
             using (var dest = new MemoryStream())
             {
                 ToLegacyBrasarenReturn(source, map, dest);
+                dest.Position = 0;
                 var reader = new LegacyBrasarenDeltaReader();
                 var retFormset = reader.ReadRetFromStream(dest);
                 retFormset.Forms.Items.ForEach(f =>
@@ -71,6 +72,7 @@ namespace Sollavo.Runtime.Structure.Forms.Data.LegacyBrasarenSerialization
             using (var dest = new MemoryStream())
             {
                 ToLegacyBrasarenReturn(sourceStream, map, dest);
+                dest.Position = 0;
                 var reader = new LegacyBrasarenDeltaReader();
                 var retFormset = reader.ReadRetFromStream(dest);
                 retFormset.Forms.Items.ForEach(f =>
