@@ -59,7 +59,7 @@ namespace Sollavo.Runtime.Structure.Forms.Data.Standard
 			// No comparer is passed here, so form set cell names are not given the
 			// case-insensitive comparer that FormData uses.
 			_namedCells = new DictionaryItemProvider2<string, INamedCellData<IFormsetData, string>>(
-				CreateCell, null);
+				CreateCell, unused => SetModified());
 			_attachments = attachments;
 			// A new form set starts unmodified, whereas a new form starts modified.
 			_modified = false;
