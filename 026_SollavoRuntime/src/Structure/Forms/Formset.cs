@@ -647,11 +647,11 @@ public class Formset : ReferencedObject<FormsetRef, Formset, string>,
     {
         // The check uses instance 1 only, so this can create only the first instance of a name.
         FormKey key = new FormKey(name, originalTableName, 1);
-        if (((IFormProvider)this).Forms.GetItem(key) != null)
+        if (((IFormProvider)this).Forms.GetItem(key, false) != null)
         {
             throw new InvalidOperationException("Cannot create another form with the same name");
         }
-        return ((IFormProvider)this).Forms.GetItem(key);
+        return ((IFormProvider)this).Forms.GetItem(key, true);
     }
 
     public IObservable<Client.FormsetId> FormsetClosing
