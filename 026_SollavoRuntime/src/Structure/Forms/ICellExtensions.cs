@@ -107,7 +107,7 @@ namespace Sollavo.Runtime.Structure.Forms
             // A value must overlap the intersection by substring in either direction and also
             // agree on the first two '@' fields, row id and column, so extra supplemental data
             // does not prevent a match.
-            return values != null && values.Any(v => Contains(v, intersection) && IsIntersectionMatchExact(v, intersection));
+            return values != null && intersection != null && values.Any(v => Contains(v, intersection) && IsIntersectionMatchExact(v, intersection));
         }
 
         private static bool IsIntersectionMatchExact(string value1, string value2)
