@@ -102,7 +102,7 @@ namespace Sollavo.Runtime.Structure.Forms
         {
             var form = ((INavigableByUniformId)formset).GetChild(FormsetUniformIdAxis.FormInstance, key) as INavigableByUniformId;
             var sheet = form?.GetChild(FormsetUniformIdAxis.Sheet, sheetName) as INavigableByUniformId;
-            return sheet?.GetChild(FormsetUniformIdAxis.LocalName, name).UniformId;
+            return sheet?.GetChild(FormsetUniformIdAxis.LocalName, name)?.UniformId;
         }
 
         /// <summary>
