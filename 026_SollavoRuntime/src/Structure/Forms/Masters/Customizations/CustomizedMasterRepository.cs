@@ -110,9 +110,10 @@ public class CustomizedMasterRepository : ICustomizedMasterRepository {
 		if (!entryDidExist) {
 			return null;
 		}
-		// The result of LoadInto is ignored, so when nothing is stored the new empty form is
-		// returned.
-		LoadInto(key, formsetData);
+		// When nothing is stored, null is returned rather than the new empty form.
+		if (!LoadInto(key, formsetData)) {
+			return null;
+		}
 		return formsetData.Forms.GetItem(key);
 	}
 
