@@ -22,6 +22,7 @@ namespace Sollavo.Runtime.Structure.Forms.Masters.Storage
         public CompressedFormMaster(FormMasterId id, Stream stream)
         {
             _id = id;
+            Id = id;
             try
             {
                   _stream = new BufferedStream(stream, (32*1024));
@@ -54,7 +55,7 @@ namespace Sollavo.Runtime.Structure.Forms.Masters.Storage
 
         #region FormMaster Members
         /// <summary>
-        /// This is never assigned; the constructor sets only _id.
+        /// The constructor assigns this together with _id.
         /// </summary>
         public FormMasterId Id { get; private set; }
 
