@@ -110,9 +110,12 @@ namespace Sollavo.Runtime.Structure.Forms.Masters.Storage
 
         public IFormPresentation LoadFormPresentation()
         {
+            // Patches are applied before the reader is built when the file does not exist yet, so
+            // the reader sees the current Id and File.
+            FileWasJustCreated();
             var reader = new StoredFormMasterReader(Id);
-            // The callback lets the reader apply patches on demand when the file does not exist
-            // yet.
+            // The callback lets the reader apply patches on demand when the file goes missing
+            // later.
             return reader.ReadPresentation(File, FileWasJustCreated);        
         }
 
