@@ -18,9 +18,9 @@ namespace Sollavo.Runtime.Structure.Forms.Masters.Storage.Streaming
         {
             get
             {
-                var first = base.Settings;
-                // Settings returned by the base are altered on each read before being handed to
-                // the caller.
+                var first = base.Settings ?? new XmlReaderSettings();
+                // Settings returned by the base, or defaults when it has none, are altered on each
+                // read before being handed to the caller.
                 first.CheckCharacters = false;
                 return first;
             }
