@@ -67,12 +67,11 @@ namespace Sollavo.Runtime.Structure.Forms.Masters.Storage.Streaming
 
         private void InitRefs()
         {
-            // If the sheet has no "snr" element, enumerating or counting references dereferences
-            // null.
+            // If the sheet has no "snr" element, it has no references.
             XElement refsRoot = Root.Element("snr");
             var namedReferenceProvider = new DelegateItemProvider<string, IStaticCalcNamedReference>();
-            namedReferenceProvider.CountDelegate = () => refsRoot.GetAttributeAsInt("rcount", 0);
-            namedReferenceProvider.ItemsDelegate = () => refsRoot.Elements("r").Select(CreateRef);
+            namedReferenceProvider.CountDelegate = () => refsRoot == null ? 0 : refsRoot.GetAttributeAsInt("rcount", 0);
+            namedReferenceProvider.ItemsDelegate = () => refsRoot == null ? Enumerable.Empty<IStaticCalcNamedReference>() : refsRoot.Elements("r").Select(CreateRef);
             namedReferenceProvider.SortedItemsDelegate = namedReferenceProvider.ItemsDelegate;
             NamedReferences = namedReferenceProvider;
         }
