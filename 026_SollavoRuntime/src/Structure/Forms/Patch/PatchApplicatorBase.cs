@@ -34,6 +34,10 @@ namespace Sollavo.Runtime.Structure.Forms.Patch
 
 		public void ApplyPatchesTo(FormMasterId id)
 		{
+			if (Log == null)
+			{
+				Log = LogFactory.Create(LogTypes.Trace);
+			}
 			// A null lock means another run already holds the "<name>_Patching" lock, so this call
 			// returns without work.
 			using (var lockObject = GetMutex(id))
@@ -58,8 +62,8 @@ namespace Sollavo.Runtime.Structure.Forms.Patch
 
 		private void DoApplyPatches(FormMasterId desiredId)
 		{
-			// Log may be left unset by the caller, but the lock path above already uses it before
-			// this point.
+			// Log may be left unset by the caller; ApplyPatchesTo defaults it before the lock path
+			// uses it.
 			if (Log == null)
 			{
 				Log = LogFactory.Create(LogTypes.Trace);
@@ -141,10 +145,10 @@ namespace Sollavo.Runtime.Structure.Forms.Patch
 				var patchedId = FormMasterId.Create(year, masterName, period, existingVersion); ;
 				using (var outStream = GetResultStream(patchedId))
 				{
-					SaveZipFile(outStream, fileData, desiredId.ToString());
+					var saved = SaveZipFile(outStream, fileData, desiredId.ToString());
 					// AtomicFileStream is marked complete only after a full write, so an exception
 					// before this point never finishes the file.
-					if (outStream is AtomicFileStream)
+					if (saved && outStream is AtomicFileStream)
 					{
 						(outStream as AtomicFileStream).Complete();
 					}
@@ -153,8 +157,8 @@ namespace Sollavo.Runtime.Structure.Forms.Patch
 		}
 
 		/// <summary>
-		/// Errors are logged and reported as false rather than thrown; the caller here ignores the
-		/// result.
+		/// Errors are logged and reported as false rather than thrown; the caller here completes the
+		/// result only on true.
 		/// </summary>
 		private bool SaveZipFile(Stream stream, Dictionary<string, byte[]> fileData, string sourceName)
 		{
@@ -224,8 +228,8 @@ namespace Sollavo.Runtime.Structure.Forms.Patch
 				// Keeps patches that start at or after the stored version and end at or before the
 				// target, or all later ones when the target is 0.
 				if (patch.FromVersion >= existingId.Version.Value &&
-					(patch.ToVersion <= desiredId.Version.Value ||
-						desiredId.Version.Value == 0))
+					(patch.ToVersion <= (desiredId.Version ?? 0) ||
+						(desiredId.Version ?? 0) == 0))
 				{
 					patches.Add(patch);
 				}
