@@ -42,7 +42,7 @@ namespace Sollavo.Runtime.Structure.Forms.StoredFormset.LegacyBrasaren
 		{
 			IFormsetDescriptor descriptor = null;
 			var descriptors = new List<IFormsetDescriptor>();
-			IDataReader rs =_reader.Select(LegacyMetadataReaderHelper.CreateSql(_mapper) + Criteria + LegacyGuidHelper.ToLegacyGuid(id) + @"'");
+			IDataReader rs =_reader.Select(LegacyMetadataReaderHelper.CreateSql(_mapper) + Criteria + @" AND " + _mapper.LegacyTableName + @"." + _idPair.Value + @" = '" + LegacyGuidHelper.ToLegacyGuid(id) + @"'");
 			using (new RecordSetDisposer(rs))
 			{
 				if (rs.Read())
