@@ -43,7 +43,7 @@ namespace Sollavo.Runtime.Structure.Forms.StoredFormset.Storage
             _isEncrypted = isEncrypted;
             _dataFactory = dataFactory;
             _storedFormsets = CreateFormsetProvider();
-            Connected = new Subject<bool>();
+            Connected = new BehaviorSubject<bool>(true);
         }
 
         public Action<byte[], string> AlternateMetadataSaver { get; set; }
