@@ -246,6 +246,11 @@ namespace Sollavo.Runtime.Structure.Forms.StoredFormset.Storage
 
         public bool Delete(Variant key)
         {
+			// a renamed attachment still exists in the inner provider under its original key
+			MemoryAttachmentDecorator localAttachment;
+			if (_items != null && _items.TryGetValue(key, out localAttachment) && localAttachment != null
+				&& localAttachment.Inner != null && localAttachment.Inner.Id != key)
+				deletedKeys.Add(localAttachment.Inner.Id);
 			// try to remove it locally
 			bool removedResult = RemoveItem(key);
             // Marked deleted only when the inner provider still has the key under its own name.
