@@ -25,10 +25,10 @@ namespace Sollavo.Runtime.Structure.Forms.StoredFormset
             _zipFile = zipFile;
 
             Id = id;
-            // Metadata is read in the constructor before IsEncrypted is assigned, so a later
-            // change to GetMetadata that checks IsEncrypted would see false.
-            Metadata = GetMetadata();
+            // IsEncrypted is assigned before metadata is read in the constructor, so GetMetadata
+            // sees the encryption flag.
             IsEncrypted = isEncrypted;
+            Metadata = GetMetadata();
         }
 
         public byte[] ReadData()
@@ -42,9 +42,13 @@ namespace Sollavo.Runtime.Structure.Forms.StoredFormset
             }
             var bytes = new byte[dataEntry.Size];
             var stream = _zipFile.GetInputStream(dataEntry);
-            // A single Read call is relied on to fill the buffer; reads are not decrypted here
-            // even when IsEncrypted is set.
+            // A single Read call is relied on to fill the buffer; reads are decrypted here
+            // when IsEncrypted is set.
             stream.Read(bytes, 0, bytes.Length);
+            if(IsEncrypted)
+            {
+                bytes = new CipherOperation(_keyProvider, false).Execute(bytes);
+            }
             return bytes;
         }
 
@@ -118,6 +122,10 @@ namespace Sollavo.Runtime.Structure.Forms.StoredFormset
             var bytes = new byte[entry.Size];
             var stream = _zipFile.GetInputStream(entry);
             stream.Read(bytes, 0, bytes.Length);
+            if(IsEncrypted)
+            {
+                bytes = new CipherOperation(_keyProvider, false).Execute(bytes);
+            }
             return MetadataFileSupport.ReadMetadataFromBuffer(bytes);
         }
 
