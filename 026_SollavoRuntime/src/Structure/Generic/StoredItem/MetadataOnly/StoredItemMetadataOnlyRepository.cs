@@ -138,6 +138,12 @@ namespace Sollavo.Runtime.Structure.Generic.StoredItem.MetadataOnly
 		public void UpdateDescriptor(IStoredItemDescriptor descriptor)
 		{
 			descriptor.Metadata.PrepareForSave();
+			EnsureDescriptorsAreLoaded();
+			var index = _descriptors.IndexOf(_descriptors.FirstOrDefault(d => d.Id.Equals(descriptor.Id)));
+			if (index >= 0)
+				_descriptors[index] = descriptor;
+			else
+				_descriptors.Add(descriptor);
 			// The whole file is rewritten for every single update unless Batch is set.
 			Save();
 		}
@@ -173,9 +179,10 @@ namespace Sollavo.Runtime.Structure.Generic.StoredItem.MetadataOnly
 
 		internal bool DeleteDescriptor(IStoredItemDescriptor descriptor)
 		{
-			var result = _descriptors.Remove(descriptor);
+			EnsureDescriptorsAreLoaded();
+			var result = _descriptors.Remove(_descriptors.FirstOrDefault(d => d.Id.Equals(descriptor.Id)));
 
-			_items.Delete(descriptor.Id);
+			_items?.Delete(descriptor.Id);
 
 			if (result)
 				Save();
