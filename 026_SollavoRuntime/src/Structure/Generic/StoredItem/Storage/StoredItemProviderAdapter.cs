@@ -37,9 +37,9 @@ namespace Sollavo.Runtime.Structure.Generic.StoredItem.Storage
 
     protected override ContainerKey UnWrapKey(Variant outerKey)
     {
-      // Keys are unwrapped with the "ItemData" type, which differs from the item-type key the
+      // Keys are unwrapped with the container item type, matching the item-type key the
       // descriptor adapter uses.
-      return ContainerKey.Create("ItemData", outerKey);
+      return ContainerKey.Create(_itemType, outerKey);
     }
 
     public bool Enabled
