@@ -112,6 +112,12 @@ namespace Sollavo.Runtime.Structure.Manifests
 			{
 				lock (_formMasterMetadataRepositoryLock)
 				{
+					ret = _latestFormsManifest;
+					if (ret != null && !_hasChanged)
+					{
+						return ret;
+					}
+
 					// The previous repository is disposed and cleared before the rebuild, so a
 					// failed rebuild leaves no stale cache.
 					_latestFormsManifest?.Dispose();
