@@ -34,6 +34,15 @@ namespace System.Windows.Media
         /// </summary>
         public static Brush GetBrushBlendedAlpha(this Presentation.Color color, Presentation.Color backgroundColor)
         {
+            // A translucent colour depends on the background, so only opaque colours are cached.
+            if (color.Alpha != 255)
+            {
+                SolidColorBrush blended = new SolidColorBrush(BlendAlphaComponent(color, backgroundColor));
+                blended.Freeze();
+
+                return blended;
+            }
+
             return BrushCache.GetOrAdd(color, c =>
             {
                 SolidColorBrush b = new SolidColorBrush(BlendAlphaComponent(c, backgroundColor));
