@@ -1345,14 +1345,14 @@ namespace Sollavo.Runtime.UI.ViewModel.Application
                 IRowAssociations associations = cell.Value.CellDataArray().RowAssociations;
 
                 int rowCount = associations.NumRows;
-                // The first delete-array row whose row unique id matches the current record's
-                // association becomes the row to delete; 0 means none was found.
+                // The first delete-array row whose row and array unique ids match the current
+                // record's association becomes the row to delete; 0 means none was found.
                 for (int row = 1; row <= rowCount; row++)
                 {
                     RowAssociation association2 = associations.AssociatedRow(row);
 
                     if (association1.RowUniqueId == association2.RowUniqueId &&
-                        association1.ArrayUniqueId == association1.ArrayUniqueId)
+                        association1.ArrayUniqueId == association2.ArrayUniqueId)
                     {
                         record = row;
                         break;
