@@ -398,15 +398,15 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
         }
 
         /// <summary>
-        /// The first loop draws `thickness` one-unit lines at the left edge. Then x jumps by
-        /// another thickness before the periodic lines begin.
+        /// The first loop draws the one-unit lines of the partial period at the left edge, up to
+        /// Left + thickness. Then x jumps by another thickness before the periodic lines begin.
         /// </summary>
         private static Geometry CreateVerticalLineGeometry(Rect rect, int thickness = 3)
         {
             var xSpacing = 4;
             var geometry = new GeometryGroup();
 
-            var x = rect.Left;
+            var x = Math.Max(rect.Left, rect.Left + 2 * thickness - xSpacing);
             for (; x < rect.Left + thickness; x += 1)
             {
                 var part = new StreamGeometry() { FillRule = FillRule.EvenOdd };
