@@ -95,7 +95,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
         /// </summary>
         private void UpdatePayerList()
         {
-            if (_payerManagerList != null)
+            if (_payerManagerList != null || _eventAggregator == null)
             {
                 return;
             }
