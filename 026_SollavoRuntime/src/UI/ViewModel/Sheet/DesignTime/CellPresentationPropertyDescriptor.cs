@@ -19,9 +19,10 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.DesignTime {
         private readonly Action<Object, Object> _setter;
         /// <summary>
         /// Holds the value from just before the last SetValue, so ResetValue undoes only one step.
-        /// Before any SetValue it is null, and a reset would write null.
+        /// Before any SetValue there is nothing saved, and a reset does nothing.
         /// </summary>
         private object _savedValue;
+        private bool _hasSavedValue;
 
         public CellPresentationPropertyDescriptor(string name, string categoryName, string description, Func<SheetViewModel, T> getter, Func<SheetViewModel, T, bool>? setter = null)
             : base(name, new Attribute[]
@@ -46,11 +47,10 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.DesignTime {
         public object? Value => ViewModel != null ? GetValue(ViewModel) : null;
 
         /// <summary>
-        /// Reset is offered whenever a setter exists, even before anything has been saved to reset
-        /// to.
+        /// Reset is offered when a setter exists and a value has been saved to reset to.
         /// </summary>
         public override bool CanResetValue(object component)
-            => IsReadOnly == false;
+            => IsReadOnly == false && _hasSavedValue;
 
         /// <summary>
         /// Called to fetch the current value of the edited property.
@@ -62,7 +62,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.DesignTime {
         /// Called if the editor for this property has a Cancel or Undo option.
         /// </summary>
         public override void ResetValue(object component) {
-            if (_setter == null) {
+            if (_setter == null || !_hasSavedValue) {
                 return;
             }
             // Restores the value captured by the most recent SetValue. Calling it again writes the
@@ -80,6 +80,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.DesignTime {
             // The old value has to be captured before the setter runs, or the undo would save the
             // new value.
             _savedValue = GetValue(component);
+            _hasSavedValue = true;
             _setter(((CellPresentationViewModel)component).Sheet, value);
         }
 
