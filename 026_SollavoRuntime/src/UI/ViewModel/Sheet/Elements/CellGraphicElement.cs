@@ -68,7 +68,11 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
         {
             _resultValue = GraphicResultValue.FromVariant( BoundElement.CalculatedValue.Variant );
             if ( _resultValue == null )
+            {
+                OnPropertyChanged( "IsEnabled" );
+                OnPropertyChanged( "Image" );
                 return;
+            }
 
             Left = LayedOutCell.ScreenLocation.Left + _resultValue.XOffset.WpfUnits;
             Top = LayedOutCell.ScreenLocation.Top + _resultValue.YOffset.WpfUnits;
