@@ -134,8 +134,8 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
             SelectedItems.Add(rangeViewModel);
 
             ActiveRange = rangeViewModel;
-            // This active-cell instance is not in SelectedItems, so UpdateLayout below never
-            // refreshes its Position.
+            // This active-cell instance is not in SelectedItems, so UpdateLayout below
+            // refreshes its Position separately.
             ActiveCell = new SelectedRangeViewModel(Sheet) { Range = range, IsActiveCell = true };
 
             InvokeSelectionChanged(new EventArgs());
@@ -177,6 +177,8 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
         {
             foreach (var v in SelectedItems)
                 v.UpdateLayout();
+            if (_activeCell != null && !SelectedItems.Contains(_activeCell))
+                _activeCell.UpdateLayout();
         }
     }
 }
