@@ -469,7 +469,9 @@ namespace Sollavo.Runtime.UI.Views.Controls
             // left alone.
             if (_displayValues.Any(x => x.EqualsIgnoreCase(Text))) return;
             // This comparison is ordinal and case-sensitive, unlike the display lookups.
-            var match = _backingValues.FirstOrDefault(x => x.Equals(Text));
+            var match = string.IsNullOrWhiteSpace(BackingMemberPath) && string.IsNullOrEmpty(Text)
+                ? null
+                : _backingValues.FirstOrDefault(x => x.Equals(Text));
             if (match != null)
             {
                 var displayValue = _displayValues[_backingValues.IndexOf(match)];
