@@ -284,9 +284,11 @@ namespace Sollavo.Runtime.UI.Views.Controls
 		private void RefreshTextValue()
 		{
 			var formattedValue = GetCellValue();
-			// Needs a non-null cell, since _cell.Value is read even though GetCellValue allows
-			// null.
-			GetEnterableValue(_cell.Value, ref formattedValue);
+			// Skipped without a cell, matching GetCellValue's handling of null.
+			if (_cell != null)
+			{
+				GetEnterableValue(_cell.Value, ref formattedValue);
+			}
 			Text = formattedValue;
 		}
 
