@@ -354,7 +354,7 @@ namespace Sollavo.Runtime.UI.Views.Interactivity
                 {
                     if (TryGetLinkUri(linkUrl, out var linkUri))
                     {
-                        Process.Start(linkUri.AbsoluteUri);
+                        Process.Start(new ProcessStartInfo(linkUri.AbsoluteUri) { UseShellExecute = true });
                     }
                 }
                 catch (Exception ex)
