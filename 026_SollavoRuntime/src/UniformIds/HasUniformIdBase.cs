@@ -60,5 +60,8 @@ namespace Sollavo.Runtime.UniformIds
 
         public override string ToString()
             => this.ToCanonicalString();
+
+        public override int GetHashCode()
+            => UniformIdExtensions.GetHashCode(this);
     }
 }
