@@ -109,7 +109,7 @@ namespace Sollavo.Runtime.UniformIds
             foreach (string seg in line.Split(new[] { '/' }, System.StringSplitOptions.RemoveEmptyEntries))
             {
                 temp = temp + seg;
-                if (temp.EndsWith("]"))
+                if (temp.EndsWith("]") || !temp.Contains("["))
                 {
                     strs.Add(temp);
                     temp = "";
@@ -143,8 +143,8 @@ namespace Sollavo.Runtime.UniformIds
             string sv = m.Groups["Segment"]?.Value;
             if (!string.IsNullOrEmpty(sv))
             {
-                string[] sv2 = sv.Split(new[] { '=' }, System.StringSplitOptions.RemoveEmptyEntries);
-                if (sv2.Length > 0)
+                string[] sv2 = sv.Split(new[] { '=' }, 2);
+                if (sv2.Length > 1)
                 {
                     o = axis.FromString(sv2[1]);
                 }
