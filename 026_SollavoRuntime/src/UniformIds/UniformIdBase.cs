@@ -48,14 +48,13 @@ namespace Sollavo.Runtime.UniformIds
         }
 
         /// <summary>
-        /// Mixes id and axis with 397, which differs from UniformIdExtensions.GetHashCode, so an
-        /// equal UniformId for the same value may hash differently.
+        /// Uses UniformIdExtensions.GetHashCode, so an equal UniformId for the same value hashes the same.
         /// </summary>
         public override int GetHashCode()
         {
             unchecked
             {
-                return (this._id.GetHashCode() * 397) ^ this._axis.GetHashCode();
+                return UniformIdExtensions.GetHashCode(this);
             }
         }
 
