@@ -81,6 +81,12 @@ namespace Sollavo.Runtime.UniformIds
                 return 1;
             }
 
+            var comparable1 = segment1.Value as IComparable;
+            if (comparable1 != null && segment1.Value.GetType() == segment2.Value.GetType())
+            {
+                return comparable1.CompareTo(segment2.Value);
+            }
+
             return segment1.Value.ToString().CompareTo(segment2.Value.ToString());
         }
 
@@ -409,10 +415,9 @@ namespace Sollavo.Runtime.UniformIds
                 if (idToResolve.Parent != null)
                 {
                     IUniformId parent = navigator.MakeNonRelative(idToResolve.Parent);
-                    var parentNavigator = parent as INavigableByUniformId;
-                    if (parentNavigator != null)
+                    if (parent != null)
                     {
-                        return parentNavigator.UniformId.CreatePortableId(idToResolve.Segment);
+                        return parent.CreatePortableId(idToResolve.Segment);
                     }
                 }
 
