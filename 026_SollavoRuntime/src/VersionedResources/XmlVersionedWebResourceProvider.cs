@@ -63,9 +63,10 @@ namespace Sollavo.Runtime.VersionedResources
                 // Full path
                 var localName = Path.Combine(this._resourceFolder, name);
 
-                // Matches on the end of the local path without regard to case, so the first entry
-                // whose path ends with the name is used.
-                var versionedResource = versions.FirstOrDefault(v => v.Source.IsFile && v.Source.LocalPath.EndsWith(name, StringComparison.InvariantCultureIgnoreCase));
+                // Matches the whole local path without regard to case, so only the entry for this
+                // exact file is used.
+                var fullLocalName = Path.GetFullPath(localName);
+                var versionedResource = versions.FirstOrDefault(v => v.Source.IsFile && string.Equals(Path.GetFullPath(v.Source.LocalPath), fullLocalName, StringComparison.InvariantCultureIgnoreCase));
 
                 // With no server configured, only the recorded local entry is returned and no
                 // request is made.
@@ -106,9 +107,9 @@ namespace Sollavo.Runtime.VersionedResources
                             return null;
                         }
 
-                        using (var reader = new StreamReader(responseStream))
+                        using (var fileStream = File.Create(localName))
                         {
-                            File.WriteAllText(localName, reader.ReadToEnd());
+                            responseStream.CopyTo(fileStream);
                         }
                     }
 
@@ -125,13 +126,16 @@ namespace Sollavo.Runtime.VersionedResources
                     // A 304 reply arrives as a WebException; the version file is still rewritten
                     // and the existing entry is returned. Other web errors fall through and return
                     // the entry unchanged, without saving.
-                    if (ex.Response != null && ((HttpWebResponse)ex.Response).StatusCode == HttpStatusCode.NotModified)
+                    using (ex.Response)
                     {
-                        this.SetVersionsAttributes(versions);
+                        if (ex.Response != null && ((HttpWebResponse)ex.Response).StatusCode == HttpStatusCode.NotModified)
+                        {
+                            this.SetVersionsAttributes(versions);
 
-                        this.SaveVersions(versions, versionFileStream);
+                            this.SaveVersions(versions, versionFileStream);
 
-                        return versionedResource;
+                            return versionedResource;
+                        }
                     }
                 }
                 catch (UriFormatException)
