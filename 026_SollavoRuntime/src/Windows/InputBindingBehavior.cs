@@ -56,6 +56,10 @@ namespace Sollavo.Runtime.Windows
 		protected override void OnAttached()
 		{
 			base.OnAttached();
+			if (CommandManager != null)
+			{
+				BindInputs();
+			}
 		}
 
 		private void BindInputs()
