@@ -55,6 +55,10 @@ namespace Sollavo.Runtime.Windows
 		protected override void OnAttached()
 		{
 			base.OnAttached();
+			if (this.CommandManager != null)
+			{
+				this.BindPresentation(this.Scope);
+			}
 		}
 
 		public void BindPresentation(string scope)
