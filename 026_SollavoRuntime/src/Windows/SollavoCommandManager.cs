@@ -121,7 +121,9 @@ namespace Sollavo.Runtime.Windows
 
 		public SollavoCommandView BindPresentation(string bucket, SollavoCommandView commandView)
 		{
-			return AddCommandView(GetParentItemsList(bucket), commandView);
+			var buckets = GetBuckets(bucket);
+			CreateBucket(buckets);
+			return AddCommandView(GetParentItemsList(buckets), commandView);
 		}
 
 		/// <summary>
