@@ -28,7 +28,7 @@ namespace Sollavo.Runtime.Windows
 			{
 				// Any failure, such as reading Windows from a thread other than the dispatcher's,
 				// falls back to MainWindow.
-				return currentApp.MainWindow;
+				return currentApp.Dispatcher.Invoke(() => currentApp.MainWindow);
 			}
 		}
 
