@@ -224,6 +224,7 @@ namespace Sollavo.Runtime.Controls.Datagrid
             }
             ts = new CancellationTokenSource();
             var ct = ts.Token;
+            var totalables = totalsControls.Where(t => t.Key.IsTotalable).ToList();
             
             // Totals are summed off the UI thread. Each cell is written back through
             // Dispatcher.Invoke because the TextBlocks belong to the UI thread.
@@ -240,7 +241,6 @@ namespace Sollavo.Runtime.Controls.Datagrid
                     
                     // Only totalable columns are summed. totals[i] and columnNames[i] share the
                     // same index i.
-                    var totalables = totalsControls.Where(t => t.Key.IsTotalable).ToList();
                     var columns = totalables.Count();
 
                     var totals = new decimal[columns];
@@ -297,7 +297,7 @@ namespace Sollavo.Runtime.Controls.Datagrid
                 {
                     // pass, Likely already disposed
                 }
-            }, new RefreshTotalsParam(CollectionViewSource.GetDefaultView(TargetGrid.Items).GetEnumerator(), TargetGrid.Items.Filter), ts.Token);
+            }, new RefreshTotalsParam(CollectionViewSource.GetDefaultView(TargetGrid.Items).Cast<object>().ToList().GetEnumerator(), TargetGrid.Items.Filter), ts.Token);
         }
 
         /// <summary>
