@@ -57,22 +57,22 @@ namespace Sollavo.Runtime.Controls.Datagrid
 			if (_columnDescriptor != null && _columnDescriptor.ValueFormat.Format.Contains("yy"))
 			{
 				if (string.IsNullOrEmpty(((RuntimeValue)x[_sortDescription.PropertyName]).AsString) || ((RuntimeValue)x[_sortDescription.PropertyName]).AsString == "0")
-					return 1;
+					return (string.IsNullOrEmpty(((RuntimeValue)y[_sortDescription.PropertyName]).AsString) || ((RuntimeValue)y[_sortDescription.PropertyName]).AsString == "0") ? 0 : 1;
 				if (string.IsNullOrEmpty(((RuntimeValue)y[_sortDescription.PropertyName]).AsString) || ((RuntimeValue)y[_sortDescription.PropertyName]).AsString == "0")
 					return -1;
 			}
 
 			int sortComparisonResults = 0;
 
-			// For this value format, only emptiness of x is tested, so blank cells gather at one
+			// For this value format, only emptiness is tested, so blank cells gather at one
 			// end but filled cells keep no ordering among themselves.
 			if (_columnDescriptor != null && _columnDescriptor.CellFormat.VerticalAlignment == System.Windows.VerticalAlignment.Center
 				&& _columnDescriptor.CellFormat.HorizontalAlignment == HorizontalAlignment.Right
 				&& _columnDescriptor.ValueFormat.Format.Contains("[N>0?'0',N<0?-_?\"\",N=0?\"\"]"))
 			{
 				if (string.IsNullOrEmpty(((RuntimeValue)x[_sortDescription.PropertyName]).AsString))
-					sortComparisonResults = 1;
-				else
+					sortComparisonResults = string.IsNullOrEmpty(((RuntimeValue)y[_sortDescription.PropertyName]).AsString) ? 0 : 1;
+				else if (string.IsNullOrEmpty(((RuntimeValue)y[_sortDescription.PropertyName]).AsString))
 					sortComparisonResults = -1;
 			}
 			else
@@ -80,7 +80,7 @@ namespace Sollavo.Runtime.Controls.Datagrid
 				// Blank values return early and skip the descending flip, so they stay last either
 				// way.
 				if (string.IsNullOrEmpty(((RuntimeValue)x[_sortDescription.PropertyName]).AsString))
-					return 1;
+					return string.IsNullOrEmpty(((RuntimeValue)y[_sortDescription.PropertyName]).AsString) ? 0 : 1;
 				if (string.IsNullOrEmpty(((RuntimeValue)y[_sortDescription.PropertyName]).AsString))
 					return -1;
 
