@@ -38,7 +38,7 @@ namespace Sollavo.Runtime.Controls.Datagrid.Printing
 
         public DataGridReportPaginator()
         {
-
+            _reportDataFactory = new Task<IEnumerable<Tuple<IDataGridReportTable, IEnumerable<Tuple<DataTable, IEnumerable<int>>>>>>(CreateReportDataTables);
         }
 
         public DataGridReportPaginator(IEnumerable<DataGridToolbarViewModel> viewModels,
@@ -48,9 +48,9 @@ namespace Sollavo.Runtime.Controls.Datagrid.Printing
             _showRowPosition = showRowPosition;
             // 816 × 1056 device-independent pixels is 8.5 × 11 inches at 96 per inch.
             _pageSize = new Size(816, 1056); // US Letter
-            // The task reads FitToPage and PageSize when it runs on a worker thread, not when the
-            // constructor returns, so values set after construction may or may not be seen.
-            _reportDataFactory = Task.Factory.StartNew(CreateReportDataTables);
+            // The task starts on the first Paginators access, so FitToPage and PageSize set after
+            // construction are seen when it runs on a worker thread.
+            _reportDataFactory = new Task<IEnumerable<Tuple<IDataGridReportTable, IEnumerable<Tuple<DataTable, IEnumerable<int>>>>>>(CreateReportDataTables);
         }
 
         private IEnumerable<Tuple<IDataGridReportTable, IEnumerable<Tuple<DataTable, IEnumerable<int>>>>> CreateReportDataTables()
@@ -60,11 +60,9 @@ namespace Sollavo.Runtime.Controls.Datagrid.Printing
                 return Enumerable.Empty<Tuple<IDataGridReportTable, IEnumerable<Tuple<DataTable, IEnumerable<int>>>>>();
             }
 
-            var list = new ConcurrentBag<Tuple<IDataGridReportTable, IEnumerable<Tuple<DataTable, IEnumerable<int>>>>>();
-
-            // Grids are built in parallel into a ConcurrentBag, so their order in the report need
-            // not follow the order of the view models.
-            _viewModels.AsParallel().ForAll(model =>
+            // Grids are built in parallel, and their order in the report follows the order of the
+            // view models.
+            var list = _viewModels.AsParallel().AsOrdered().Select(model =>
             {
                 var t = new DataGridReportTable(model, _showRowPosition);
                 IEnumerable<Tuple<DataTable, IEnumerable<int>>> tables;
@@ -78,8 +76,8 @@ namespace Sollavo.Runtime.Controls.Datagrid.Printing
                     tables = DataTablePaginator.PaginateIntoTables(t.Table, PageSize, t.ColumnWidths);
                 }
 
-                list.Add(new Tuple<IDataGridReportTable, IEnumerable<Tuple<DataTable, IEnumerable<int>>>>(t, tables));
-            });
+                return new Tuple<IDataGridReportTable, IEnumerable<Tuple<DataTable, IEnumerable<int>>>>(t, tables);
+            }).ToList();
 
             return list;
         }
@@ -407,6 +405,10 @@ namespace Sollavo.Runtime.Controls.Datagrid.Printing
 
                 // Blocks until the background task finishes. The list is cached so each grid's
                 // report is built once until DisposeCachedPaginators clears it.
+                if(_reportDataFactory.Status == TaskStatus.Created)
+                {
+                    _reportDataFactory.Start();
+                }
                 _paginators = _reportDataFactory.Result
                                                 .Select(rp => CreateReport(rp.Item1, rp.Item2))
                                                 .ToList();
@@ -495,13 +497,13 @@ namespace Sollavo.Runtime.Controls.Datagrid.Printing
                 return;
             }
 
-            _pageCount = Paginators.Count();
             // Each child gets this page size before it counts its own pages.
             Paginators.ForEach(p =>
                                {
                                    p.PageSize = PageSize;
                                    p.ComputePageCount();
                                });
+            _pageCount = Paginators.Sum(p => p.PageCount);
         }
 
         public override IDocumentPaginatorSource Source
@@ -563,7 +565,8 @@ namespace Sollavo.Runtime.Controls.Datagrid.Printing
                 DisposeCachedPaginators();
                 // Waits for the background task if it is still running. Then it disposes every
                 // report table and every slice DataTable it produced.
-                var data = _reportDataFactory.Result;
+                bool started = _reportDataFactory.Status != TaskStatus.Created;
+                var data = started ? _reportDataFactory.Result : null;
                 if(data != null)
                 {
                     data.ForEach(rd =>
@@ -577,7 +580,10 @@ namespace Sollavo.Runtime.Controls.Datagrid.Printing
                                  });
                 }
 
-                _reportDataFactory.Dispose();
+                if(started)
+                {
+                    _reportDataFactory.Dispose();
+                }
                 _reportDataFactory = null;
                 _viewModels = null;
             }
