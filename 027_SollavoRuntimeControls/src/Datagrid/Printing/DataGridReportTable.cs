@@ -18,11 +18,12 @@ namespace Sollavo.Runtime.Controls.Datagrid.Printing
     {
         public static readonly string RowPositionColumnName = "_RowPosition_";
         /// <summary>
-        /// These caches are static, so every instance shares them. Rules maps a format string to
+        /// FormattedValues is static, so every instance shares it. Rules belongs to each instance,
+        /// since each instance has its own formatting engine. Rules maps a format string to
         /// the result of defining it in the formatting engine, and Dispose on any instance clears
-        /// both caches for all instances.
+        /// its own Rules and the shared FormattedValues for all instances.
         /// </summary>
-        private static readonly ConcurrentDictionary<string, bool> Rules = new ConcurrentDictionary<string, bool>();
+        private readonly ConcurrentDictionary<string, bool> Rules = new ConcurrentDictionary<string, bool>();
         private static readonly ConcurrentDictionary<string, FormattedValue> FormattedValues = new ConcurrentDictionary<string, FormattedValue>();
 
         private readonly FormattingEngine _formattingEngine;
@@ -106,8 +107,8 @@ namespace Sollavo.Runtime.Controls.Datagrid.Printing
 
             // Cache keys
             var ruleKey = valueFormat.Format;
-            // The cache key joins the format and the raw text with a dot. For example, format
-            // "#,##0" with text "12" gives the key "#,##0.12".
+            // The cache key puts the format length first and joins the format and the raw text
+            // with a dot. For example, format "#,##0" with text "12" gives the key "5:#,##0.12".
             var formattedKey = GetHashCode(ruleKey, value.Variant.AsString);
             // The stored flag only stays true. A format whose first DefineRule returned false is
             // tried again on each later call, and one that succeeded is never redefined.
@@ -124,7 +125,7 @@ namespace Sollavo.Runtime.Controls.Datagrid.Printing
                         ).Text;
         }
 
-        public static string GetHashCode(string format, string text) => $"{format}.{text}";
+        public static string GetHashCode(string format, string text) => $"{format?.Length}:{format}.{text}";
 
         public string GetFormattedTotal(string name)
         {
