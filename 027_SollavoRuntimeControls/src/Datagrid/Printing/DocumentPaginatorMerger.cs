@@ -22,6 +22,7 @@ namespace Sollavo.Runtime.Controls.Datagrid.Printing
 				throw new ArgumentNullException("documentPaginators argument cannot be null or empty.");
 
 			_documentPaginators = documentPaginators;
+			PageSize            = pageSize;
 		}
 
 		public override DocumentPage GetPage(int pageNumber)
