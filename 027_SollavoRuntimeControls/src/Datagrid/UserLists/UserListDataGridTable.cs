@@ -73,7 +73,7 @@ namespace Sollavo.Runtime.Controls.Datagrid.UserLists
             {
                 int num = Columns.Count();
                 var column = (Columns as IList<IColumnDescriptor>);
-                int index = 0;
+                int index = -1;
                 for (int i = 0; i < num; i++)
                 {
                     if (column[i].Id == ncol.Id)
@@ -82,7 +82,8 @@ namespace Sollavo.Runtime.Controls.Datagrid.UserLists
                         break;
                     }
                 }
-                // If no Id matches, index stays 0 and the first column is removed from both lists.
+                // If no Id matches, nothing is removed.
+                if (index < 0) return;
                 column.RemoveAt(index);
                 // Removal is by position, not name, and relies on Columns and the table columns
                 // sharing the same order.
@@ -196,9 +197,10 @@ namespace Sollavo.Runtime.Controls.Datagrid.UserLists
         }
         public bool Sort(string propertyName, ListSortDirection direction)
         {
-            // Each call adds another SortDescription, so earlier sort keys stay in effect ahead of
-            // the new one.
-            CollectionViewSource.GetDefaultView(_table.DefaultView).SortDescriptions.Add(new SortDescription(propertyName, direction));
+            // Each call replaces any earlier sort keys with the new one.
+            var view = CollectionViewSource.GetDefaultView(_table.DefaultView);
+            view.SortDescriptions.Clear();
+            view.SortDescriptions.Add(new SortDescription(propertyName, direction));
             return true;
         }
         #endregion
