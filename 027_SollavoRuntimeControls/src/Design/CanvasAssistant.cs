@@ -18,12 +18,11 @@ namespace Sollavo.Runtime.Controls.Design
                                                 new FrameworkPropertyMetadata(null, OnBoundChildrenChanged));
 
         /// <summary>
-        /// This shares the change callback with BoundChildren, so setting it rebinds using its own
-        /// new value.
+        /// This has no change callback, so setting it does not rebind the canvas.
         /// </summary>
         public static readonly DependencyProperty ItemTemplateSelectorProperty =
             DependencyProperty.RegisterAttached("ItemTemplateSelector", typeof(DataTemplateSelector), typeof(CanvasAssistant),
-                                                new FrameworkPropertyMetadata(null, OnBoundChildrenChanged));
+                                                new FrameworkPropertyMetadata(null));
 
         private static Canvas _currentCanvas;
         private static ObservableCollection<FrameworkElement> _currentObjectCollection;
