@@ -324,7 +324,9 @@ namespace Sollavo.Runtime.Controls.Design.Canvases
         private void ScrollSelectionRightOrDown(SelectedRangeViewModel rangeViewModel, Rect canvasRect, Rect rect, ScrollViewer csv)
         {
             //Determine the new vertical offset and the new horizontal offset
-            var hOffset = csv.HorizontalOffset + (rect.Right - canvasRect.Right);
+            var hOffset = rect.Right > canvasRect.Right
+                ? csv.HorizontalOffset + (rect.Right - canvasRect.Right)
+                : csv.HorizontalOffset;
 
             // The vertical offset only moves when there is room to scroll and the cell's bottom
             // lies below the pane; otherwise it stays as is.
@@ -332,8 +334,8 @@ namespace Sollavo.Runtime.Controls.Design.Canvases
                 ? csv.VerticalOffset + (rect.Bottom - canvasRect.Bottom) 
                 : csv.VerticalOffset;
 
-            // Offsets are clamped at zero; a cell left of or above the pane gives a negative
-            // overhang.
+            // Offsets are clamped at zero; only a cell past the pane's right or bottom edge moves
+            // them.
             if (hOffset < 0)
             {
                 hOffset = 0;
