@@ -545,10 +545,10 @@ namespace Sollavo.Runtime.Controls.Design {
 
 				//This rule allows applying colors to cells following a user defined rule.
 				var colorRule = Model.CellColorRule;
-				// The background is painted only when a colour rule exists; without one, cells
-				// show whatever was drawn beneath them.
-				if (colorRule != null) {
-					var brush = colorRule.GetCellColor(cell) ?? cell.Background;
+				// The rule's colour is painted when there is one; otherwise the cell's own
+				// background is used.
+				var brush = colorRule?.GetCellColor(cell) ?? cell.Background;
+				if (brush != null) {
 					brush.Freeze();
 					dc.DrawRectangle(brush, null, cellRect);
 				}
@@ -699,6 +699,8 @@ namespace Sollavo.Runtime.Controls.Design {
 							location = new Point(cellRect.Right, cellRect.Top + baselineDiff);
 							break;
 						case TextAlignment.Center:
+							location = new Point(cellRect.Left + cellRect.Width / 2, cellRect.Top + baselineDiff);
+							break;
 						case TextAlignment.Justify:
 						default:
 							location = new Point(cellRect.Left,cellRect.Top + baselineDiff);
