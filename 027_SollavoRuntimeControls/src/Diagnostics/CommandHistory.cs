@@ -9,7 +9,7 @@ namespace Sollavo.Runtime.Controls.Diagnostics
         /// An index of -1 means no command is active. Starting from -1, adding "a" and then "b"
         /// leaves the index at 1.
         /// </summary>
-        int _currentCommand;
+        int _currentCommand = -1;
 
         #region ICommandHistory Members
 
@@ -47,7 +47,7 @@ namespace Sollavo.Runtime.Controls.Diagnostics
         public void Add(string cmd)
         {
             _commands.Add(cmd);
-            _currentCommand++;
+            _currentCommand = _commands.Count - 1;
         }
         public void Prior()
         {
