@@ -256,7 +256,7 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools.CalcRegressionDiff
             AllowExportComparison = false;
 
             // Waits synchronously on the UI thread; the work inside finishes on a pool thread.
-            LoadComparison(comparison).Wait();
+            Task.Run(() => LoadComparison(comparison)).Wait();
             GroupedView = true;
         }
 
@@ -329,7 +329,7 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools.CalcRegressionDiff
 
         /// <summary>
         /// async void because it is called from a command; any exception from Load or the report
-        /// step goes unobserved and leaves IsBusy set.
+        /// step is caught here and the busy state is cleared.
         /// </summary>
         private async void OpenRegressionFormset(Func<RegressionFormset, Task> generateReport)
         {
@@ -346,16 +346,25 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools.CalcRegressionDiff
             IsBusy = true;
             CrzFilePath = args.Item;
 
-            BusyMessage = "Loading data...";
-            // Loading runs on a pool thread so the UI stays responsive while the busy message is
-            // shown.
-            var comparison = await Task.Run(() => RegressionFormset.Load(args.Item));
-            BusyMessage = "Generating diff. report...";
-            // Create report
-            await generateReport(comparison);
-
-            IsBusy = false;
-            BusyMessage = string.Empty;
+            try
+            {
+                BusyMessage = "Loading data...";
+                // Loading runs on a pool thread so the UI stays responsive while the busy message is
+                // shown.
+                var comparison = await Task.Run(() => RegressionFormset.Load(args.Item));
+                BusyMessage = "Generating diff. report...";
+                // Create report
+                await generateReport(comparison);
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Debug.WriteLine(ex);
+            }
+            finally
+            {
+                IsBusy = false;
+                BusyMessage = string.Empty;
+            }
         }
 
         /// <summary>
