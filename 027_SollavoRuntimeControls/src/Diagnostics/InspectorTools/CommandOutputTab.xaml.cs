@@ -34,8 +34,7 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools
         private class ConsoleRedirector : StringWriter
         {
             /// <summary>
-            /// Only the two WriteLine overloads reach the text box; Write calls without a line end
-            /// go into the inner string buffer and never appear.
+            /// The text box that receives every Write and WriteLine call.
             /// </summary>
             private readonly TextBox _textBox;
 
@@ -64,6 +63,38 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools
             public override void WriteLine(string value)
             {
                 this._textBox.AppendText(value + Environment.NewLine);
+                this._textBox.ScrollToEnd();
+            }
+
+            /// <summary>
+            /// Writes a character to the text box.
+            /// </summary>
+            /// <param name="value">The character to write.</param>
+            public override void Write(char value)
+            {
+                this._textBox.AppendText(value.ToString());
+                this._textBox.ScrollToEnd();
+            }
+
+            /// <summary>
+            /// Writes a string to the text box.
+            /// </summary>
+            /// <param name="value">The string to write.</param>
+            public override void Write(string value)
+            {
+                this._textBox.AppendText(value);
+                this._textBox.ScrollToEnd();
+            }
+
+            /// <summary>
+            /// Writes a range of characters to the text box.
+            /// </summary>
+            /// <param name="buffer">The characters.</param>
+            /// <param name="index">The start index.</param>
+            /// <param name="count">The number of characters.</param>
+            public override void Write(char[] buffer, int index, int count)
+            {
+                this._textBox.AppendText(new string(buffer, index, count));
                 this._textBox.ScrollToEnd();
             }
         }
