@@ -95,9 +95,9 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools.FormulaParserTool
         {
             var cell = activeCellView?.Cell;
 
-            // A missing or non-calculated cell clears all three properties, so the view shows
-            // nothing instead of the previous cell's formula.
-            if (cell == null || !cell.IsCalculated)
+            // A missing or non-calculated cell, or no formset, clears all three properties, so the
+            // view shows nothing instead of the previous cell's formula.
+            if (cell == null || !cell.IsCalculated || this._formset == null)
             {
                 this._formula = string.Empty;
                 this._location = string.Empty;
