@@ -43,17 +43,17 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools.ScratchPadTool
                     return;
  
                 _formsetViewModel = value;
-                if (_formsetViewModel == null)
-                    return;
- 
-                _formsetViewModel.ActiveCellViewChanged.Subscribe(TrackActiveForm);
  
                 // Drop the previous formset's cell subscriptions before creating the observable
                 // for the new one.
                 CleanUp(ref _cellUpdateSubscription);
  
+                if (_formsetViewModel == null)
+                    return;
+ 
                 _updater = FormsetViewModel.Formset.CreateCellObservable();
                 _cellUpdateSubscription = new CompositeDisposable(
+                    _formsetViewModel.ActiveCellViewChanged.Subscribe(TrackActiveForm),
                     _updater.Subscribe(TrackCell),
                     _unLockedCellUpdater.Subscribe(TrackCell)
                 );
