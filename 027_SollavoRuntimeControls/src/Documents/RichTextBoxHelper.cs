@@ -8,6 +8,8 @@ namespace Sollavo.Runtime.Controls.Documents
 {
     class RichTextBoxHelper : DependencyObject
     {
+        private static bool isWritingBack;
+
         public static string GetDocumentXaml(DependencyObject obj)
         {
             return (string)obj.GetValue(DocumentXamlProperty);
@@ -32,6 +34,16 @@ namespace Sollavo.Runtime.Controls.Documents
                         // The cast throws if this is attached to anything other than a
                         // RichTextBox.
                         var richTextBox = (RichTextBox)obj;
+
+                        // The document's own XAML is being written back, so the content is already current
+                        if (isWritingBack)
+                            return;
+
+                        if (GetDocumentXaml(richTextBox) == null)
+                        {
+                            richTextBox.Document = new FlowDocument();
+                            return;
+                        }
 
                         // Convert the HTML to XAML
                         var xamlString = HtmlToXamlConverter.ConvertHtmlToXaml(
@@ -61,8 +73,16 @@ namespace Sollavo.Runtime.Controls.Documents
                                 range.Save(mem, DataFormats.Xaml);
 
                                 // Writing back is what lets the binding run two-way by default.
-                                SetDocumentXaml(richTextBox,
-                                  System.Text.Encoding.UTF8.GetString(mem.ToArray()));
+                                isWritingBack = true;
+                                try
+                                {
+                                    SetDocumentXaml(richTextBox,
+                                      System.Text.Encoding.UTF8.GetString(mem.ToArray()));
+                                }
+                                finally
+                                {
+                                    isWritingBack = false;
+                                }
                             }
                         };
                     }
