@@ -9,7 +9,7 @@ namespace Sollavo.Runtime.Controls.Documents
         /// Height defaults to 2 unless the footer sets it.
         /// </summary>
         public static readonly DependencyProperty PageFooterHeightProperty =
-        DependencyProperty.Register("PageFooterHeight", typeof(double), typeof(ReportProperties), new UIPropertyMetadata(2D));
+        DependencyProperty.Register("PageFooterHeight", typeof(double), typeof(SectionReportFooter), new UIPropertyMetadata(2D));
         public double PageFooterHeight
         {
 
