@@ -9,7 +9,7 @@ namespace Sollavo.Runtime.Controls.Documents
         /// Height defaults to 2 unless the header sets it.
         /// </summary>
         public static readonly DependencyProperty PageHeaderHeightProperty =
-        DependencyProperty.Register("PageHeaderHeight", typeof(double), typeof(ReportProperties), new UIPropertyMetadata(2D));
+        DependencyProperty.Register("PageHeaderHeight", typeof(double), typeof(SectionReportHeader), new UIPropertyMetadata(2D));
         public double PageHeaderHeight
         {
             get { return (double)GetValue(PageHeaderHeightProperty); }
