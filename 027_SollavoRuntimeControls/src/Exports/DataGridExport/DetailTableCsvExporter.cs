@@ -55,11 +55,14 @@ namespace Sollavo.Runtime.Controls.Exports.DataGridExport
                         ReportProgress(ExportDataEvent.FileSaved, progressViewModel.EventProgress);
                         ReportProgress(ExportDataEvent.Completed, progressViewModel.EventProgress);
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-                        // Any failure ends with FileNotSaved, and the dialog is never shown,
-                        // because it opens only on Completed.
+                        // Any failure ends with FileNotSaved and an error message; the progress
+                        // dialog is never shown, because it opens only on Completed.
                         ReportProgress(ExportDataEvent.FileNotSaved, progressViewModel.EventProgress);
+                        Application.Current?.Dispatcher.BeginInvoke(new Action(() =>
+                            MessageBox.Show("The export could not be saved to " + filePath + ":\n" + ex.Message,
+                                "Save Export As", MessageBoxButton.OK, MessageBoxImage.Error)));
                     }
                 });
             }
