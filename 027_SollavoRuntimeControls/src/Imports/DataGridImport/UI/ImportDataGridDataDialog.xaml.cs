@@ -154,6 +154,11 @@ namespace Sollavo.Runtime.Controls.Imports.DataGridImport.UI
             });
 
             // First() throws when the file held no non-empty rows.
+            if (_viewModel.ArrayResult.Count == 0)
+            {
+                waitCursor.Dispose();
+                return;
+            }
             _viewModel.SelectedItem = _viewModel.ArrayResult.First();
 
             _selectAllRowsCheckBox = new CheckBox();
