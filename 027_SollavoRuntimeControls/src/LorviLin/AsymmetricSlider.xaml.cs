@@ -18,11 +18,11 @@ namespace Sollavo.Runtime.Controls.LorviLin
             new UIPropertyMetadata(0.0, OnMinimumPropertyChanged));
 
         /// <summary>
-        /// No change callback is registered here, so Middle is not clamped to the range or
-        /// realigned with the slide when set.
+        /// The change callback clamps Middle to the range and realigns the slide when set.
         /// </summary>
         public static readonly DependencyProperty MiddleProperty =
-            DependencyProperty.Register("Middle", typeof(double), typeof(AsymmetricSlider), new UIPropertyMetadata(50.0));
+            DependencyProperty.Register("Middle", typeof(double), typeof(AsymmetricSlider),
+            new UIPropertyMetadata(50.0, OnMiddlePropertyChanged));
 
         public static readonly DependencyProperty MaximumProperty =
             DependencyProperty.Register("Maximum", typeof(double), typeof(AsymmetricSlider),
@@ -267,6 +267,10 @@ namespace Sollavo.Runtime.Controls.LorviLin
                 // which also realigns the slide.
                 me.Minimum = me.Maximum;
             }
+            if (me.Value < me.Minimum)
+            {
+                me.Value = me.Minimum;
+            }
             me.AlignSlidePositionWithValue();
         }
 
@@ -295,6 +299,10 @@ namespace Sollavo.Runtime.Controls.LorviLin
             if (newValue < me!.Minimum)
             {
                 me.Maximum = me.Minimum;
+            }
+            if (me.Value > me.Maximum)
+            {
+                me.Value = me.Maximum;
             }
             me.AlignSlidePositionWithValue();
         }
