@@ -131,6 +131,7 @@ namespace Sollavo.Runtime.Controls.LorviLin
 				// Saved before the direct assignment below, which replaces any binding on
 				// DrawingBrush.
 				Binding binding = BindingOperations.GetBinding(this, prop);
+				object localValue = ReadLocalValue(prop);
 
 				// Assign the brush from the checkbox so that it will update if it changes.
 				DrawingBrush = Brushes.Black;
@@ -139,9 +140,13 @@ namespace Sollavo.Runtime.Controls.LorviLin
 				Dispatcher.Invoke(DispatcherPriority.Render, new Action(delegate
 				{ }));
 
-				// Restores the saved binding so DrawingBrush follows its source again.
+				// Restores the saved binding or local value so DrawingBrush follows its source again.
 				if (binding != null)
 					this.SetBinding(prop, binding);
+				else if (localValue == DependencyProperty.UnsetValue)
+					ClearValue(prop);
+				else
+					SetValue(prop, localValue);
 			}
 		}
 
