@@ -106,7 +106,7 @@ namespace Sollavo.Runtime.Controls.LorviLin.Interactivity
 
             // Flipping IsChecked raises Checked or Unchecked, which update the check icon's
             // opacity.
-            AssociatedObject.IsChecked = !AssociatedObject.IsChecked;
+            AssociatedObject.IsChecked = AssociatedObject.IsChecked != true;
             // Flushes pending render work synchronously so the new check state is drawn before the
             // edit flag is set.
             ForceRender();
