@@ -98,10 +98,11 @@ namespace Sollavo.Runtime.Controls.LorviLin.Interactivity
                 if (!AssociatedObject.IsEditable && AssociatedObject.IsDropDownOpen)
                 {
                     //  use the focused element because that is really what we are after, and this can have issues even with a click into the combo,  as we need focus on the selected row in the drop down list and there is not usually any selected
-                    ComboBoxItem comboBoxItem = (ComboBoxItem)FocusManager.GetFocusedElement(Window.GetWindow(AssociatedObject));
-                    // Matches by display text against the focused row; the cast assumes focus is
-                    // on a ComboBoxItem in the open list.
-                    SelectValue(item => item.DisplayText == comboBoxItem.Content.ToString());
+                    ComboBoxItem comboBoxItem = FocusManager.GetFocusedElement(Window.GetWindow(AssociatedObject)) as ComboBoxItem;
+                    // Matches by display text against the focused row; nothing is applied when focus
+                    // is not on a ComboBoxItem in the open list.
+                    if (comboBoxItem != null)
+                        SelectValue(item => item.DisplayText == comboBoxItem.Content.ToString());
                 }
 
                 // Focus returns to the ComboBox after Return or Tab whether or not a row was
