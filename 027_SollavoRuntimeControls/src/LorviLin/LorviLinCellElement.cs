@@ -124,6 +124,7 @@ namespace Sollavo.Runtime.Controls.LorviLin
       {
         BoundElement.Metadata[StandardRuntimeMetadata.Locked] = value;
         this.OnPropertyChanged("IsLocked");
+        this.OnPropertyChanged("IsReadOnly");
       }
     }
 
