@@ -189,6 +189,13 @@ namespace Sollavo.Runtime.Controls.Notes.ViewModels
 
             _notesProvider.Delete(noteToDelete.NoteItem);
 
+            // The deleted note is released without being stored again, then the selection is cleared.
+            noteToDelete.PropertyChanged -= SelectedNotePropertyChanged;
+            noteToDelete.SelectingRevision -= SelectingNoteRevision;
+            _selectedNote = null;
+            _selectedNodeDirty = false;
+            SelecteNote(null);
+
             // The parent group is matched by name. If none matches, the note is gone from the
             // provider but stays in the tree.
             var parent = AllNotes.FirstOrDefault(n => n.Name == noteToDelete.NoteItem.Group);
