@@ -68,7 +68,14 @@ namespace Sollavo.Runtime.Controls
             {
                 if (parentWindow.IsVisible)
                 {
-                    parentWindow.DialogResult = true;
+                    try
+                    {
+                        parentWindow.DialogResult = true;
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        parentWindow.Close();
+                    }
                 }
             }
         }
