@@ -103,6 +103,7 @@ namespace Sollavo.Runtime.Controls.Primitives
 
         protected virtual void OnBrushChanged(Brush oldValue, Brush newValue)
         {
+            this._formattedText = null;
         }
 
         public TextRun[] Runs
@@ -116,8 +117,8 @@ namespace Sollavo.Runtime.Controls.Primitives
         {
             get
             {
-                // Built lazily and cached, and _posRect is set here as well. Only a Text change
-                // clears the cache.
+                // Built lazily and cached, and _posRect is set here as well. Only a Text or Brush
+                // change clears the cache.
                 if (this._formattedText == null)
                 {
                     // FormattedText throws on a null Text or Typeface, so both must be set before
