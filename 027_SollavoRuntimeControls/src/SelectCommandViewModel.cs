@@ -10,7 +10,17 @@ namespace Sollavo.Runtime.Controls
     /// </summary>
     public class SelectCommandViewModel : INotifyPropertyChanged
     {
-        public Windows.SollavoCommandManager CommandManager { get; set; }
+        private Windows.SollavoCommandManager commandManager;
+        public Windows.SollavoCommandManager CommandManager
+        {
+            get { return commandManager; }
+            set
+            {
+                commandManager = value;
+                OnPropertyChanged("CommandManager");
+                OnPropertyChanged("Items");
+            }
+        }
 
         /// <summary>
         /// Built fresh on every read, with one item per manager category captioned by its key.
