@@ -40,7 +40,7 @@ namespace Sollavo.Runtime.Controls
 		public static readonly DependencyProperty CanDeleteCurrentRecordProperty = DependencyProperty.Register("CanDeleteCurrentRecord", typeof(bool), typeof(VCRToolbar), new PropertyMetadata(true));
 		public static readonly DependencyProperty CanFindRecordsProperty = DependencyProperty.Register("CanFindRecords", typeof(bool), typeof(VCRToolbar), new PropertyMetadata(true));
 		public static readonly DependencyProperty CanSortRecordsProperty = DependencyProperty.Register("CanSortRecords", typeof(bool), typeof(VCRToolbar), new PropertyMetadata(true));
-		public static readonly DependencyProperty ViewTypeProperty = DependencyProperty.Register("ViewType", typeof(string), typeof(VCRToolbar), new PropertyMetadata(string.Empty));
+		public static readonly DependencyProperty ViewTypeProperty = DependencyProperty.Register("ViewType", typeof(Runtime.UI.ViewModel.Application.DetailViewType), typeof(VCRToolbar), new PropertyMetadata(Runtime.UI.ViewModel.Application.DetailViewType.None));
 		public ICommand FirstRecordCommand
 		{
 			get { return (ICommand)GetValue(FirstRecordCommandProperty); }
