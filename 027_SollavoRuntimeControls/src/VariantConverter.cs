@@ -10,6 +10,8 @@ namespace Sollavo.Runtime.Controls
 		{
 			// Expects a Variant source. Any other value becomes null here.
 			Variant sValue = value as Variant;
+			if (sValue == null)
+				return null;
 			switch (Type.GetTypeCode(targetType))
 			{
 				// Bool targets get AsBool. Every other target, string included, gets AsString.
