@@ -54,7 +54,7 @@ namespace Sollavo.Runtime.Printing.Models
                 ShowOnPrint = true,
                 Format = TextFormat.WatermarkPrintDefaultFormat,
                 Orientation = 45.0,
-                Opacity = 0,
+                Opacity = 1,
                 ScreenRect = new RectInt((int)printRect.X, (int)printRect.Y, (int)printRect.Width,
                     (int)printRect.Height)
             };
