@@ -453,9 +453,9 @@ namespace Sollavo.Runtime.Printing.Models
                 for (int i = startRowIndex; i < rowHeights.Length; i++)
                 {
                     currentHeight += rowHeights[i];
-                    // A row that alone exceeds the page height yields maxNoOfRows 0. startRowIndex
-                    // would then never advance and the loop would not end.
-                    if ((currentHeight * usedScale) > _availableHeight)
+                    // A row that alone exceeds the page height still gets a band of its own, so
+                    // startRowIndex always advances and the loop ends.
+                    if ((currentHeight * usedScale) > _availableHeight && maxNoOfRows > 0)
                         break;
 
                     maxNoOfRows++;
