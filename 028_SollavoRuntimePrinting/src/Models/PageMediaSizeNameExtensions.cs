@@ -227,7 +227,7 @@ namespace Sollavo.Runtime.Printing.Models
 			},
 			{
 				PageMediaSizeName.ISOB4,
-				SizeDimension.Create(Dimension.FromInches(11.12), Dimension.FromInches(14.33)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(10.12), Dimension.FromInches(14.33)).ToSize(96, 96)
 			},
 			{
 				PageMediaSizeName.ISOB5Extra,
