@@ -144,8 +144,8 @@ namespace Sollavo.Runtime.Printing.Models
             }
 
             int index = 0;
-            // The projection is lazy and is only stored back into Items, so it, and its index
-            // counter, runs again on each enumeration of Items.
+            // The projection is lazy; it, and its index counter, runs once when the ordered
+            // result is materialized into Items below.
             IEnumerable<PrintableItemAdapter> itemsWithOrders = printableItemGroup.Items.Select(i =>
             {
                 index++;
@@ -177,7 +177,7 @@ namespace Sollavo.Runtime.Printing.Models
             });
 
             // OrderBy is stable, so children with equal Order keep their original relative order.
-            printableItemGroup.Items = itemsWithOrders.OrderBy(c => c.Order).Select(c => c.Inner);
+            printableItemGroup.Items = itemsWithOrders.OrderBy(c => c.Order).Select(c => c.Inner).ToList();
         }
 
         /// <summary>
