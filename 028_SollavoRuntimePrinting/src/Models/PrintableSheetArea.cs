@@ -428,11 +428,14 @@ public class PrintableSheetArea : IPrintableItem, IIsFormSource, IPrintableWater
     /// <returns></returns>
     public IPrintableItem Clone()
     {
-        // Only BookmarkData is copied over. Page, watermark settings, agency level and the layout
-        // factory take the constructor defaults.
-        return new PrintableSheetArea(_sheet, _printArea, Name, _renderer, _form, PageCategory, GroupCategory, ShouldPrint, _layoutCoords, Margins, _formulaEvaluator, DuplexPrintOption)
+        // Page, watermark settings, agency level, autosize setting, bookmark data and the layout
+        // factory are copied over.
+        return new PrintableSheetArea(_sheet, _printArea, Name, _renderer, _form, PageCategory, GroupCategory, ShouldPrint, _layoutCoords, Margins, _formulaEvaluator, DuplexPrintOption, _page, ShouldPrintWatermarks, _watermarks, AgencyType)
         {
-            BookmarkData = this.BookmarkData
+            BookmarkData = this.BookmarkData,
+            AutosizeUserCells = this.AutosizeUserCells,
+            CustomWatermark = this.CustomWatermark,
+            _sheetLayoutFactory = this._sheetLayoutFactory
         };
     }
 
@@ -529,8 +532,8 @@ public class PrintableSheetArea : IPrintableItem, IIsFormSource, IPrintableWater
         {
             // Each graphic is moved up by 10% of its Y and shrunk by 10% of its height, with a
             // further 3-unit nudge on both axes. At Y 200 and height 50, it moves up 20 and loses
-            // 5 in height. The Select is lazy, so these changes are applied each time the layout
-            // enumerates the sequence.
+            // 5 in height. The result is materialized, so these changes are applied once however
+            // often the layout enumerates it.
             var margin = customGraphic.Location.Y *
                 0.1; // Inset the graphic (sometimes they overflow into the other pages.)
             var heightOffset = customGraphic.Location.Height *
@@ -538,7 +541,7 @@ public class PrintableSheetArea : IPrintableItem, IIsFormSource, IPrintableWater
             customGraphic.GraphicImage.TopLeft = new Point(customGraphic.Location.X + xOffset + 3, customGraphic.Location.Y - yOffset - margin + 3);
             customGraphic.GraphicImage.Height -= heightOffset;
             return customGraphic;
-        });
+        }).ToList();
     }
 
     /// <summary>
