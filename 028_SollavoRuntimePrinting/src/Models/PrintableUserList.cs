@@ -40,6 +40,9 @@ namespace Sollavo.Runtime.Printing.Models
 				return visual;
 
 			var container = new ContainerVisual();
+			var previousContainer = VisualTreeHelper.GetParent(visual) as ContainerVisual;
+			if (previousContainer != null)
+				previousContainer.Children.Remove(visual);
 			container.Children.Add(visual);
 
 			var viewport = deviceLayout.GetDeviceViewport();
