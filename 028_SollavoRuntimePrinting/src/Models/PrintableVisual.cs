@@ -81,6 +81,10 @@ namespace Sollavo.Runtime.Printing.Models
 			{
 				visualTransform.Children.Add(new TranslateTransform(deviceViewport.Left, deviceViewport.Top + offset.Y));
 			}
+			if (!visualTransform.Children.Any())
+			{
+				visualTransform.Children.Add(new MatrixTransform());
+			}
 			if (visualTransform.Children.Any())
 			{
 				if (_visual is ContainerVisual)
