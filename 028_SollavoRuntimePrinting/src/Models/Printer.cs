@@ -155,7 +155,7 @@ namespace Sollavo.Runtime.Printing.Models
             {
                 // Falls back to 96 when the ticket has no resolution; Ticket itself must not be
                 // null here.
-                return Ticket.PageResolution.X ?? 96;
+                return Ticket.PageResolution?.X ?? 96;
             }
         }
 
@@ -167,7 +167,7 @@ namespace Sollavo.Runtime.Printing.Models
         {
             get
             {
-                return Ticket.PageResolution.Y ?? 96;
+                return Ticket.PageResolution?.Y ?? 96;
             }
         }
 
