@@ -497,6 +497,7 @@ namespace Sollavo.Runtime.Printing.Services
                 {
                     // Nothing to print at this point. Could be paginator count equal to zero
                     // Send a completed notification to the UI thread and do not wait
+                    noPagesToPrint = true;
                     ReportPrintingCompleted(printJob, progress, Resources.PrintDocumentCanceled, onCompletePlusDispose, timeStart, ce.Cancel);
                     return;
                 }
@@ -530,7 +531,7 @@ namespace Sollavo.Runtime.Printing.Services
             }), job, progress, cancelState);
 
             // Nothing to print at this point. Could be paginator count equal to zero
-            // Send a completed notification to the UI thread and do not wait - already sent via ReportNoJobToPrint()
+            // Send a completed notification to the UI thread and do not wait - already sent via ReportNoJobToPrint() or ReportPrintingCompleted()
             if(noPagesToPrint)
                 return;
 
