@@ -149,6 +149,22 @@ namespace Sollavo.Runtime.Printing.Services
 
             _printDevice = printDevice;
 
+            _loadedItemIndex = 0;
+            _lastPageNumberRequest = 0;
+            _enumerator = null;
+            _itemNotPaginated = null;
+            _itemNotPaginatedProgressIncrement = 0;
+            _loadedPageProgressIncrement = 0;
+            _pendingPageBecauseOfDuplex = null;
+            _currentCopyNumber = 1;
+            _currentSetFinishesAtPage = 0;
+            _isPageCountValid = false;
+            if (_loadedDocumentPage != null)
+            {
+                _loadedDocumentPage.Dispose();
+                _loadedDocumentPage = null;
+            }
+
             _pageCount = _itemsList.Count > 0 ? 1 : 0;
             // Stacked items must end 10 units above the printable height.
             _pageHeight = PageSize.Height - 10;
