@@ -191,7 +191,7 @@ namespace Sollavo.Runtime.Printing.Services
             {
                 // Only an explicit Dispose releases the print server; the finalizer path just sets
                 // the flag.
-                _printServer.Dispose();
+                _printServer?.Dispose();
             }
 
             _disposed = true;
