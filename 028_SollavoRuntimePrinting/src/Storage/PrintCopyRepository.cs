@@ -112,11 +112,18 @@ namespace Sollavo.Runtime.Printing.Storage
       // Matches by reference, unlike Save and Delete, which match by name.
       var existingItem = this.PrintCopyItems.FirstOrDefault(i => i == oldItem);
       var index = this.PrintCopyItems.IndexOf(existingItem);
-      // When oldItem is not in the list the index is -1 and Insert throws.
+      // When oldItem is not in the list the index is -1 and the new item is added at the end.
       this.PrintCopyItems.Remove(existingItem);
 
       var copyItem = new PrintCopyItem(newItem);
-      this.PrintCopyItems.Insert(index, copyItem);
+      if (index < 0)
+      {
+        this.PrintCopyItems.Add(copyItem);
+      }
+      else
+      {
+        this.PrintCopyItems.Insert(index, copyItem);
+      }
 
       return copyItem;
     }
