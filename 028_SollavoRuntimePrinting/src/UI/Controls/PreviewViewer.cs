@@ -185,6 +185,7 @@ namespace Sollavo.Runtime.Printing.UI.Controls
         // skip navigation once.
         allowIndex = false;
         CurrentIndex = this.MasterPageNumber;
+        allowIndex = true;
         if (CurrentIndex < this.PageCount)
         {
           SetValue(CanGoToNextProperty, true);
