@@ -61,8 +61,8 @@ namespace Sollavo.Runtime.Printing.UI.Templates
         {
             DataTemplate value;
             // Matching is on the exact runtime type, so a subclass of a registered view model
-            // falls back to DefaultTemplate; a null item throws here.
-            return RegisteredTemplates.TryGetValue(item.GetType(), out value)
+            // falls back to DefaultTemplate; a null item also gets DefaultTemplate.
+            return item != null && RegisteredTemplates.TryGetValue(item.GetType(), out value)
                 ? value
                 : DefaultTemplate;
         }
