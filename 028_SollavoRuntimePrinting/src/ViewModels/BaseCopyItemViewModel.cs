@@ -328,6 +328,7 @@ namespace Sollavo.Runtime.Printing.ViewModels
         protected void LoadPrintDevices(IEnumerable<IPrintDevice> printDevices, string defaultPrintDevice)
         {
             _printDevices = new ObservableCollection<PrintDeviceItem>();
+            NotifyPropertyChanged(nameof(PrintDevices));
 
             if (printDevices == null)
                 return;
