@@ -178,6 +178,18 @@ namespace Sollavo.Runtime.Printing.ViewModels
             {
                  _isRecursiveUpdating = false;
             }
+
+            // Each node of the subtree refreshes its own states; only the outermost call walks
+            // up to the ancestors.
+            if (Parent != null && Parent._isRecursiveUpdating)
+            {
+                NotifyPropertyChanged("HasItemsInViewToExpand");
+                NotifyPropertyChanged("HasItemsInViewToCollapse");
+            }
+            else
+            {
+                UpdateExpandCollapseStates();
+            }
         }
 
         public virtual void SwitchPositionWith(T item)
