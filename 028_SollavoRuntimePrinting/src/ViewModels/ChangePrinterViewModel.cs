@@ -270,7 +270,7 @@ public event PropertyChangedEventHandler PropertyChanged;
             if (SelectedDevice != null && printerSettings.ContainsKey(SelectedDevice.UNCName))
             {
                 var setting = printerSettings[SelectedDevice.UNCName];
-                _printTicket = setting.PrintTicket;
+                _printTicket = setting.PrintTicket?.Clone();
                 IsPortrait = _printTicket.PageOrientation == PageOrientation.Portrait;
                 SelectedPaperSize = GetPaperSize(_printTicket.PageMediaSize);
             }
@@ -304,7 +304,7 @@ public event PropertyChangedEventHandler PropertyChanged;
             // ticket, else a blank ticket.
             if (PrinterSettings.TryGetValue(_selectedDevice.UNCName, out settings))
             {
-                _printTicket = settings.PrintTicket ?? new PrintTicket();
+                _printTicket = settings.PrintTicket?.Clone() ?? new PrintTicket();
             }
             else if (_selectedDevice.Ticket != null)
             {
