@@ -52,6 +52,14 @@ namespace Sollavo.Runtime.Printing.ViewModels
             {
                _selectedReportsTypes = value;
                OnPropertyChanged(nameof(SelectedReportTypes));
+               OnPropertyChanged(nameof(IsSkipReportsIfNoErrorsChecked));
+               OnPropertyChanged(nameof(IsReportErrorsChecked));
+               OnPropertyChanged(nameof(IsReportWarningsChecked));
+               OnPropertyChanged(nameof(IsReportInformationalChecked));
+               OnPropertyChanged(nameof(IsReportEfileChecked));
+               OnPropertyChanged(nameof(IsReportEstimatesChecked));
+               OnPropertyChanged(nameof(IsReportOverridesChecked));
+               OnPropertyChanged(nameof(IsReportFieldNotesChecked));
                // Every change is persisted at once as the flags' integer value. This includes the
                // assignments made while loading, so loading can rewrite the stored value.
                UpdatePreferenceValue();
@@ -72,7 +80,7 @@ namespace Sollavo.Runtime.Printing.ViewModels
             SelectedReportTypes = value
                ? SelectedReportTypes | ReturnReportsType.SkipReportsIfNoErrors
                : SelectedReportTypes & ~ReturnReportsType.SkipReportsIfNoErrors;
-            // Raised here because the SelectedReportTypes setter notifies only its own name.
+            // Raised here as well, since the SelectedReportTypes setter notifies only on a real change.
             OnPropertyChanged(nameof(IsSkipReportsIfNoErrorsChecked));
          }
       }
