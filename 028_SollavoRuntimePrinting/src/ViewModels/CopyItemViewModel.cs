@@ -210,8 +210,8 @@ namespace Sollavo.Runtime.Printing.ViewModels
                 this.TextWatermark = packetsCopyItem.TextWatermark;
                 this.PrintToDevice = packetsCopyItem.PrintToDevice;
                 this.PrintToPdf = packetsCopyItem.PrintToPdf;
-                // Unlike the constructor, only the enabled flag is checked here, not visibility.
-                this.UploadToClientPortal = packetsCopyItem.UploadToClientPortal && this.IsPrintingToClientPortalEnabled;
+                // As in the constructor, both the enabled flag and visibility are checked here.
+                this.UploadToClientPortal = packetsCopyItem.UploadToClientPortal && this.IsPrintingToClientPortalEnabled && this.IsPrintingToClientPortalVisible;
             }
 
             this.LoadPrintPacketsTreeSettings(packetsCopyItem, false);
