@@ -47,6 +47,7 @@ namespace Sollavo.Runtime.Printing.ViewModels
                     // HasWatermark is derived from the watermark, so its bindings must be told as
                     // well.
                     ViewModelHelpers.Notify(PropertyChanged, this, "HasWatermark");
+                    ViewModelHelpers.Notify(PropertyChanged, this, "WatermarkTransform");
                 }
             }
         }
