@@ -422,7 +422,7 @@ namespace Sollavo.Runtime.Printing.ViewModels
             foreach (var copy in CopyItems)
             {
                 var printPacketVm = printCopyRepository.GetPrintCopy(copy.CopyName);
-                if (printPacketVm.PrintableTreeItems.Any())
+                if (printPacketVm != null && printPacketVm.PrintableTreeItems.Any())
                 {
                     copy.LoadPrintPacketsTreeSettings(printPacketVm, true);
                 }
@@ -502,9 +502,12 @@ namespace Sollavo.Runtime.Printing.ViewModels
             // When the user leaves a copy that has not loaded and is not checked, it is dropped
             // from the queue so loading is not spent on a tab nobody will print. Checked copies
             // stay queued.
-            if (_selectedCopyItem != null && !_selectedCopyItem.IsLoaded && !_selectedCopyItem.IsChecked && _copiesToLoad.Contains(_selectedCopyItem))
+            lock (_syncCopies)
             {
-                _copiesToLoad.Remove(_selectedCopyItem);
+                if (_selectedCopyItem != null && !_selectedCopyItem.IsLoaded && !_selectedCopyItem.IsChecked && _copiesToLoad.Contains(_selectedCopyItem))
+                {
+                    _copiesToLoad.Remove(_selectedCopyItem);
+                }
             }
             _selectedCopyItem = copy;
             NotifyPropertyChanged("SelectedCopyItem");
