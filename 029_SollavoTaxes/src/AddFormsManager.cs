@@ -359,9 +359,10 @@ namespace Sollavo.Taxes
 										// thread publishes the completion. The last argument keeps
 										// a strong reference, so the handler stays alive until it
 										// unsubscribes or Dispose runs.
-										_tokenUpdateFormsCompleteEvent = _eventAggregator.GetEvent<UpdateFormsEventComplete>().Subscribe(a =>
+										SubscriptionToken token = null;
+										token = _tokenUpdateFormsCompleteEvent = _eventAggregator.GetEvent<UpdateFormsEventComplete>().Subscribe(a =>
 										{
-												_eventAggregator.GetEvent<UpdateFormsEventComplete>().Unsubscribe(_tokenUpdateFormsCompleteEvent);
+												_eventAggregator.GetEvent<UpdateFormsEventComplete>().Unsubscribe(token);
 												callback?.Invoke(new Tuple<OperationStatus, IEnumerable<Tuple<IFormsetDescriptor, IEnumerable<TaxFormDescriptor>>>>(a.Result, downloadInfo));
 										}, ThreadOption.PublisherThread, true);
 
@@ -482,7 +483,8 @@ namespace Sollavo.Taxes
 
 						// When the update completes, the stored arguments are used to add the
 						// forms. The handler runs on the publisher's thread.
-						_tokenUpdateFormsCompleteEvent = _eventAggregator.GetEvent<UpdateFormsEventComplete>().Subscribe(a => HandleUpdateFormsEventComplete(a, addInfo, flags, addForms, selector, callback), ThreadOption.PublisherThread, true);
+						SubscriptionToken token = null;
+						token = _tokenUpdateFormsCompleteEvent = _eventAggregator.GetEvent<UpdateFormsEventComplete>().Subscribe(a => HandleUpdateFormsEventComplete(a, token, addInfo, flags, addForms, selector, callback), ThreadOption.PublisherThread, true);
 
 						_eventAggregator.GetEvent<UpdateFormsEvent>().Publish(eventArgs);
 				}//fi
@@ -563,6 +565,7 @@ namespace Sollavo.Taxes
 				}//fi
 
 				private void HandleUpdateFormsEventComplete(UpdateFormsEventArgs args,
+						SubscriptionToken token,
 						IEnumerable<Tuple<IFormset, IEnumerable<TaxFormDescriptor>>> addInfo,
 						AddFormsFlags flags,
 						Func<IFormset, IEnumerable<TaxFormDescriptor>, AddFormsFlags, IEnumerable<IForm>> addForms,
@@ -571,7 +574,7 @@ namespace Sollavo.Taxes
 				{
 						// This removes the one-shot subscription before adding forms, so a later
 						// completion event does not add them a second time.
-						_eventAggregator.GetEvent<UpdateFormsEventComplete>().Unsubscribe(_tokenUpdateFormsCompleteEvent);
+						_eventAggregator.GetEvent<UpdateFormsEventComplete>().Unsubscribe(token);
 						AddFormsToFormset(addInfo, flags, addForms, selector, callback);
 				}//fi
 
