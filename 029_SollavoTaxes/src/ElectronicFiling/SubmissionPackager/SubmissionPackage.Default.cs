@@ -428,9 +428,8 @@ namespace Sollavo.Taxes.ElectronicFiling.SubmissionPackager
                     _log.Verbose("Manifest transformed successfully.");
 
                     _log.Verbose("Adding manifest to package.");
-                    // The entry name is always "manifest/manifest.xml": this overload ignores
-                    // path, so an irs manifest is not placed under irs/.
-                    this.zipArchiveBuilder.Add(SubmissionPackagePaths.manifest.ToString() + PackagerConstants.ManifestFileName, msManifest);
+                    // The entry name follows path, so an irs manifest is placed under irs/.
+                    this.zipArchiveBuilder.Add(this.GetManifestPath(path), msManifest);
                     _log.Verbose("Manifest successfully added to package.");
                     return;
                 }
