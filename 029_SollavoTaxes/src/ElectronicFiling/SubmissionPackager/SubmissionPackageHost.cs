@@ -19,6 +19,9 @@ namespace Sollavo.Taxes.ElectronicFiling.SubmissionPackager
     {
         private static readonly ILogger _log = Log.ForContext(typeof(SubmissionPackageHelper));
 
+        private static readonly Lazy<SubmissionPackageHostProvider> _providers =
+            new Lazy<SubmissionPackageHostProvider>(() => new SubmissionPackageHostProvider());
+
         public static ISubmissionPackageHost GetSubmissionPackage(string agencyId, string agencyReturnKind, string packageType)
         {
             if (string.IsNullOrEmpty(agencyId))
@@ -50,15 +53,16 @@ namespace Sollavo.Taxes.ElectronicFiling.SubmissionPackager
 
             // get "AK.Express.540.Submission.dll"
             var trio = $"{agencyId}.{packageTypeName}.{agencyReturnKind}.Submission.dll";
-            // The provider is created once and enumerated twice, so both passes search the same
-            // set of plugins.
-            var providers = new SubmissionPackageHostProvider();
+            // The provider is created once per process and enumerated twice, so both passes search the same
+            // set of plugins. A match is returned as a new instance of its packager type, so no two
+            // packages share one packager's state.
+            var providers = _providers.Value;
             foreach (var packager in providers.SubmissionPackages)
             {
                 if (string.Equals(trio, packager.SubmissionPackageTypeKey, StringComparison.CurrentCultureIgnoreCase))
                 {
                     _log.Debug("Using submission packager plugin {PackagerPlugin}", trio);
-                    return packager;
+                    return new SubmissionPackageHost((ISubmissionPackage)Activator.CreateInstance(packager.SubmissionPackage.GetType()));
                 }
             }
 
@@ -72,7 +76,7 @@ namespace Sollavo.Taxes.ElectronicFiling.SubmissionPackager
             {
                 if (string.Equals(trio, packager.SubmissionPackageTypeKey, StringComparison.CurrentCultureIgnoreCase))
                 {
-                    return packager;
+                    return new SubmissionPackageHost((ISubmissionPackage)Activator.CreateInstance(packager.SubmissionPackage.GetType()));
                 }
             }
 
