@@ -102,8 +102,9 @@ namespace Sollavo.Taxes.ElectronicFiling.SubmissionPackager
         private IEnumerable<Assembly> LoadPlugInAssemblies()
         {
             // The setting is joined by plain concatenation, so it must begin with a path
-            // separator; the base is the current directory, not the application folder.
-            var pluginDir = new DirectoryInfo(Directory.GetCurrentDirectory() + Settings.Default.PluginDir);
+            // separator; the base is the folder this assembly ships in, not the current directory,
+            // so a COM client or service started elsewhere finds the same plug-ins.
+            var pluginDir = new DirectoryInfo(Path.GetDirectoryName(typeof(SubmissionPackageHostProvider).Assembly.Location) + Settings.Default.PluginDir);
 
             // The ?? wildcard lets only names with exactly two characters before the first dot
             // match.
