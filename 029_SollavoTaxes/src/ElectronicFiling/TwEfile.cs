@@ -388,10 +388,17 @@ namespace Sollavo.Taxes.ElectronicFiling
             }
 
             FederalCopyBytes = null;
-            // The name is built as "E", then the fifth character of the tax year, the TIN, the
+            // The name pattern is built as "E", then the fourth character of the tax year, the TIN, the
             // first letter of the package and "US*.EFL"; for example "2023" gives "3". A tax year
-            // shorter than five characters throws.
-            using (var fileStream = new FileStream(filePath + "E" + TaxYr[4] + Tin + Package[0] + "US*.EFL", FileMode.Open))
+            // shorter than four characters throws. The first file matching the pattern is opened.
+            var namePattern = filePath + "E" + TaxYr[3] + Tin + Package[0] + "US*.EFL";
+            var matches = Directory.GetFiles(Path.GetDirectoryName(namePattern), Path.GetFileName(namePattern));
+            if (matches.Length == 0)
+            {
+                throw new FileNotFoundException("Federal efile not found.", namePattern);
+            }
+
+            using (var fileStream = new FileStream(matches[0], FileMode.Open))
             {
                 fileStream.Position = 0;
                 var packageArray = new byte[fileStream.Length];
