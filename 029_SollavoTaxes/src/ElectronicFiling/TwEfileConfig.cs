@@ -187,7 +187,7 @@ namespace Sollavo.Taxes.ElectronicFiling
             // XmlResolver is null so no external entities or DTDs are fetched while loading the
             // template.
             var configureFile = new XmlDocument { XmlResolver = null };
-            using (var fileStream = new FileStream(efileConfigFilePath, FileMode.Open))
+            using (var fileStream = new FileStream(efileConfigFilePath, FileMode.Open, FileAccess.Read))
             {
                 configureFile.Load(fileStream);
                 // Only the node's presence counts; its value and content are ignored.
@@ -260,7 +260,7 @@ namespace Sollavo.Taxes.ElectronicFiling
             // An empty array, never null, is returned when the section is absent or empty.
             string[] manifestNodesToSuppress = { };
             var configureFile = new XmlDocument { XmlResolver = null };
-            using (var fileStream = new FileStream(efileConfigFilePath, FileMode.Open))
+            using (var fileStream = new FileStream(efileConfigFilePath, FileMode.Open, FileAccess.Read))
             {
                 configureFile.Load(fileStream);
                 var suppressManifestNodes = configureFile.SelectSingleNode(SuppressManifestNodesNode);
@@ -340,7 +340,7 @@ namespace Sollavo.Taxes.ElectronicFiling
             }
 
             XmlDocument efileTemplateFile = new XmlDocument { XmlResolver = null };
-            using (var fileStream = new FileStream(efileTemplateFilePath, FileMode.Open))
+            using (var fileStream = new FileStream(efileTemplateFilePath, FileMode.Open, FileAccess.Read))
             {
                 efileTemplateFile.Load(fileStream);
                 XmlNodeList efileConfigNodeList = efileTemplateFile.SelectNodes(EfileConfigNodeName);
