@@ -288,6 +288,7 @@ namespace Sollavo.Taxes
                 ViewModelHelpers.Notify(PropertyChanged, this, "CanNavigateForward");
                 ViewModelHelpers.Notify(PropertyChanged, this, "PreviousHistoryPoint");
                 ViewModelHelpers.Notify(PropertyChanged, this, "NextHistoryPoint");
+                ViewModelHelpers.Notify(PropertyChanged, this, "HistoryPoints");
 
             }
 
