@@ -16,13 +16,13 @@ namespace Sollavo.Taxes.Raven
         public FormsetDescriptors_AllNames()
         {
             Map = f => from f2 in f
-                       select new { Results = new { f2.Id, f2.Name } };
+                       select new { Results = new[] { new { f2.Id, f2.Name } } };
 
             // Grouping by the constant true puts every mapped entry in one group, so the reduce
             // yields exactly one result document.
             Reduce = results => from result in results
                                 group result by true into g
-                                select new { Results = g.Select(g2 => g2.Results) };
+                                select new { Results = g.SelectMany(g2 => g2.Results) };
         }
 
         public class Result
