@@ -38,7 +38,7 @@ namespace Sollavo.Taxes
 
         public virtual string GetSuggestion(string name)
         {
-            return GetSuggestion(name, null);
+            return GetSuggestion(name, Names);
         }
 
         public virtual string GetSuggestion(string name, string nameTemplate, string nameRegex)
