@@ -143,7 +143,7 @@ namespace Sollavo.Runtime.Forms
 		public static bool IsCheckboxChecked( this ICell cell )
 		{
 			// The match is exact and case-sensitive, so "x" or " X" read as unchecked.
-			return cell.Value.AsString == "X";
+			return cell.Value != null && cell.Value.AsString == "X";
 		}
 
 		/// <summary>
