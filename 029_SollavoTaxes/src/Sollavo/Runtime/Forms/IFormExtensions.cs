@@ -225,9 +225,8 @@ namespace Sollavo.Runtime.Forms
 		/// <returns>Whether the form is pending approval.</returns>
 		public static bool IsApprovalPending( this IForm form )
 		{
-			// Dev mode clears the pending state only for a non-null form; a null form goes on to
-			// the checks below.
-			if ( form != null && ( PreferenceRepository.Current?.IsDevModeEnabled() ?? false ) ) return false;
+			// Dev mode clears the pending state, and a null form is not pending.
+			if ( form == null || ( PreferenceRepository.Current?.IsDevModeEnabled() ?? false ) ) return false;
 
 			// Check the approval version mentioned in the form's master
 			Result<int> masterApprovalVersion = form.Metadata?.HasValue( FormMasterMetadata.ApprovalVersion ) ?? false
