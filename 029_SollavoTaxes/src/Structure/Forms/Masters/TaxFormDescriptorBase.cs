@@ -94,8 +94,7 @@ namespace Sollavo.Taxes.Structure.Forms.Masters
         }
 
         /// <summary>
-        /// Only an object whose runtime type is exactly this closed generic type can be equal, so a
-        /// subclass such as TaxFormDescriptor never equals through this overload.
+        /// Only an object whose runtime type matches this instance's runtime type can be equal.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -107,7 +106,7 @@ namespace Sollavo.Taxes.Structure.Forms.Masters
             {
                 return true;
             }
-            if (obj.GetType() != typeof(TaxFormDescriptorBase<TDescriptor>))
+            if (obj.GetType() != GetType())
             {
                 return false;
             }
@@ -128,8 +127,9 @@ namespace Sollavo.Taxes.Structure.Forms.Masters
                 return true;
             }
 
-            // Return true if the fields match.
+            // Return true if the base fields and these fields match.
             return
+                base.Equals(obj) &&
                 Equals(obj.IsSignature, IsSignature) &&
                 Equals(obj.Agency, Agency) &&
                 Equals(obj.EntityType, EntityType) &&
@@ -138,7 +138,7 @@ namespace Sollavo.Taxes.Structure.Forms.Masters
         }
 
         /// <summary>
-        /// Also mixes in the base hash, which Equals does not compare.
+        /// Also mixes in the base hash, as Equals compares the base fields too.
         /// </summary>
         public override int GetHashCode()
         {
