@@ -83,7 +83,8 @@ namespace Sollavo.Taxes.Structure.Forms.Returns.PropertyUpdaters
                 {
                     // A zero billed amount is taken to mean the return was never billed, so the
                     // bill date is set only on first billing.
-                    if (metadata[ReturnHeaderMetadata.AmountBilled].TryAsInt32.Value == 0)
+                    var amountBilled = metadata[ReturnHeaderMetadata.AmountBilled].TryAsInt32;
+                    if (amountBilled.IsFailure || amountBilled.Value == 0)
                         metadata[ReturnHeaderMetadata.DateBilled] = DateTime.Today;
 
                     metadata[ReturnHeaderMetadata.AmountBilled] = GetAmountBilled(formset);
