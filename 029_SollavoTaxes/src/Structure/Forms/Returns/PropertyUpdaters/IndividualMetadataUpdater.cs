@@ -40,10 +40,10 @@ namespace Sollavo.Taxes.Structure.Forms.Returns.PropertyUpdaters
 
             metadata[ReturnHeaderMetadata.SpouseFirstName] = signatureForm.GetCellByName("SFName").ValueAsString(true);
             metadata[ReturnHeaderMetadata.SpouseLastName] = signatureForm.GetCellByName("SLName").ValueAsString(true);
-            if (GetNullZeroDateTime(signatureForm, "DateSpBrthBox ") != null)
+            if (GetNullZeroDateTime(signatureForm, "DateSpBrthBox") != null)
             {
                 metadata[ReturnHeaderMetadata.SpouseDob] =
-                    (DateTime)GetNullZeroDateTime(signatureForm, "DateSpBrthBox ");
+                    (DateTime)GetNullZeroDateTime(signatureForm, "DateSpBrthBox");
             }
 
             // Codes 1 to 5 map to the filing status labels; any other value, or a cell that yields
