@@ -294,7 +294,7 @@ namespace Sollavo.Taxes.UI.Calculator
             {
                 operation = Operation.Backspace;
             }
-            else if (keyEvent.Key == Key.Delete)
+            else if (keyEvent.Key == Key.Delete && (Keyboard.Modifiers & ModifierKeys.Control) == 0)
             {
                 operation = Operation.ClearEntry;
             }
