@@ -115,6 +115,8 @@ namespace Sollavo.Taxes.UI
 
         public void OnTotalItemsChanged(int oldValue, int newValue)
         {
+            if (this.Page > this.Pages - 1)
+                this.Page = this.Pages - 1;
             this.RefreshNavigationCommands();
             this.RefreshCounts();
         }
@@ -177,6 +179,8 @@ namespace Sollavo.Taxes.UI
 
         public void OnPageSizeChanged(int oldValue, int newValue)
         {
+            if (this.Page > this.Pages - 1)
+                this.Page = this.Pages - 1;
             this.RefreshNavigationCommands();
             this.RefreshCounts();
 
