@@ -182,14 +182,16 @@ namespace Sollavo.Taxes.UI
             var desiredChildSize = this.GetDesiredChildSize();
 
             //Now we have the maximum height and maximum width
-            var numberOfRows = this.GetNumberOfRows(availableSize.Width, desiredChildSize.Width);
+            // With unbounded width every child fits on a single row.
+            var numberOfRows = double.IsInfinity(availableSize.Width) ? Math.Min(1, this.Children.Count) : this.GetNumberOfRows(availableSize.Width, desiredChildSize.Width);
 
             //now calculate the actual height
             var totalHeight = desiredChildSize.Height * numberOfRows;
 
-            // Width is returned as given, so an unbounded availableSize would give an infinite
-            // desired width.
-            return new Size(availableSize.Width, totalHeight);
+            // Width is returned as given, except that an unbounded availableSize gives the width
+            // of all children side by side.
+            var measuredWidth = double.IsInfinity(availableSize.Width) ? desiredChildSize.Width * this.Children.Count : availableSize.Width;
+            return new Size(measuredWidth, totalHeight);
         }
 
         protected override Size ArrangeOverride(Size finalSize)
