@@ -105,12 +105,12 @@ namespace Sollavo.Taxes.UI
             if (intersection != Rectangle.Empty)
             {
                 var diffX = intersection.Left == screen.Left ?
-                            window.Width - intersection.Width :
-                            intersection.Width - window.Width;
+                            rect.Width - intersection.Width :
+                            intersection.Width - rect.Width;
 
                 var diffY = intersection.Top == screen.Top ?
-                            window.Height - intersection.Height :
-                            intersection.Height - window.Height;
+                            rect.Height - intersection.Height :
+                            intersection.Height - rect.Height;
 
                 window.Top += diffY;
                 window.Left += diffX;
