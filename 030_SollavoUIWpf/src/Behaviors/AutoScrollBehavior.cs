@@ -72,8 +72,13 @@ namespace Sollavo.UI.Wpf.Behaviors
         {
             var scroll = sender as ScrollViewer;
 
-            // Any offset other than the bottom, including user scrolling, turns following off.
-            if (scroll.VerticalOffset != scroll.ScrollableHeight)
+            // Growing content keeps following the end; any other offset than the bottom,
+            // including user scrolling, turns following off.
+            if (e.ExtentHeightChange != 0)
+            {
+                scroll.ScrollToEnd();
+            }
+            else if (scroll.VerticalOffset != scroll.ScrollableHeight)
             {
                 SetAutoScroll(scroll, false);
             }
