@@ -43,13 +43,13 @@ namespace Sollavo.UI.Wpf.DataGrid
             typeof(SavingExtendedDataGridControl), new UIPropertyMetadata(null));
 
         public static readonly DependencyProperty DefaultSortProperty = DependencyProperty.Register("DefaultSort", typeof(SortDescription),
-            typeof(SavingExtendedDataGridControl), new UIPropertyMetadata(null));
+            typeof(SavingExtendedDataGridControl), new UIPropertyMetadata(default(SortDescription)));
 
         public static readonly DependencyProperty SavePreferenceProperty = DependencyProperty.Register("SavePreference", typeof(MetadataKey),
             typeof(SavingExtendedDataGridControl), new UIPropertyMetadata(null));
 
         public static readonly DependencyProperty AutoSaveProperty = DependencyProperty.Register("AutoSave", typeof(bool),
-            typeof(SavingExtendedDataGridControl), new UIPropertyMetadata(null));
+            typeof(SavingExtendedDataGridControl), new UIPropertyMetadata(false));
 
         private const UserSettings DefaultUserSettings = UserSettings.ColumnPosition
             | UserSettings.ColumnVisibility
