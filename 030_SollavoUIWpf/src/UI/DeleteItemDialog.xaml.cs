@@ -14,6 +14,7 @@ namespace Sollavo.UI.Wpf.UI
         {
             // DialogTextBlock only exists after this call, which DialogText relies on.
             InitializeComponent();
+            DialogTextBlock.Text = _DialogText;
             this.DataContext = this;
             this.Owner = Application.Current.MainWindow;
         }
@@ -35,8 +36,8 @@ namespace Sollavo.UI.Wpf.UI
         private string _DialogText = "Are you sure you want to delete the selected Item?"; // Default value
         public string DialogText
         {
-            // Reads the text block, not the stored field, so before DialogText is set this gives
-            // the empty text from the markup.
+            // Reads the text block, not the stored field; before DialogText is set this gives
+            // the default text written by the constructor.
             get { return DialogTextBlock.Text; }
             set 
             {
