@@ -90,9 +90,9 @@ namespace Sollavo.UI.Wpf.UI
                 for (int i = 0; i < Items.Count; i++)
                 {
                     var item = ItemContainerGenerator.ContainerFromIndex(i) as TabItem;
-                    // While unlocked every tab other than the selected one is disabled; when
-                    // locked, all are enabled again.
-                    if (!IsTabbingLocked && i != selectedIndex)
+                    // While locked every tab other than the selected one is disabled; when
+                    // unlocked, all are enabled again.
+                    if (IsTabbingLocked && i != selectedIndex)
                     {
                         // Containers not yet generated return null and are skipped, so they keep
                         // their current enabled state.
