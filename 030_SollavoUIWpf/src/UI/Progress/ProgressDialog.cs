@@ -79,6 +79,11 @@ namespace Sollavo.UI.Wpf.UI.Progress
                 _viewModel.ExecuteDialogClosedEvent();
             }
 
+            if (e.Cancel)
+            {
+                _closingOrClosed = false;
+            }
+
             if (Owner != null)
             {
                 Owner.Activate();
