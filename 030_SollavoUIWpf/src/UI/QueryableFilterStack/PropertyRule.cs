@@ -26,7 +26,25 @@ namespace Sollavo.UI.Wpf.UI.QueryableFilterStack
                 return;
             }
 
+            if (e.Property == RuleProperty)
+            {
+                if (e.OldValue is IFilterRule oldRule)
+                {
+                    oldRule.RuleChanged -= rule.OnNestedRuleChanged;
+                }
+
+                if (e.NewValue is IFilterRule newRule)
+                {
+                    newRule.RuleChanged += rule.OnNestedRuleChanged;
+                }
+            }
+
             rule.RaiseRuleChanged();
+        }
+
+        private void OnNestedRuleChanged(object sender, System.EventArgs e)
+        {
+            RaiseRuleChanged();
         }
 
         public IFilterRule Rule
