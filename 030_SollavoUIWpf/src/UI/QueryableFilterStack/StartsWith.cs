@@ -60,7 +60,13 @@ namespace Sollavo.UI.Wpf.UI.QueryableFilterStack
 
             // Each space-separated word is an alternative prefix. For example, "ab cd" builds
             // s.StartsWith("ab") || s.StartsWith("cd").
-            Expression expressions = Value.Split(' ')
+            var words = Value.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+            {
+                return null;
+            }
+
+            Expression expressions = words
                 .Select(v => (Expression)Expression.Call(eachString, _method, Expression.Constant(v)))
                 .Aggregate(Expression.OrElse);
             // For a collection, the condition becomes Any(param, s => ...), so it holds when at
