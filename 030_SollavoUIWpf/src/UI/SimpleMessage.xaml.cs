@@ -108,7 +108,7 @@ namespace Sollavo.UI.Wpf.UI
             var result = dialog.ShowDialog();
             if (result == true)
             {
-                return buttons.Single(b => b.Tag == viewModel.SelectedOption);
+                return buttons.SingleOrDefault(b => b.Tag == viewModel.SelectedOption);
             }
             return null;
         }
@@ -139,7 +139,7 @@ namespace Sollavo.UI.Wpf.UI
             var result = dialog.ShowDialog();
             if (result == true)
             {
-                return buttons.Single(b => b.Tag == viewModel.SelectedOption);
+                return buttons.SingleOrDefault(b => b.Tag == viewModel.SelectedOption);
             }
             return null;
         }
