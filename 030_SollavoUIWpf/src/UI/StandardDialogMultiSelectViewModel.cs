@@ -41,10 +41,10 @@ namespace Sollavo.UI.Wpf.UI
         public StandardDialogMultiSelectViewModel(IEnumerable<T> items, Func<T, Selectable<T>> selectableCreator)
         {
             _selectableCreator = selectableCreator;
-            // The constructor raises no notifications and does not compute AtLeastOneItemSelected.
-            // The flag stays false until the first selection change or SetItems, even when the
-            // creator returns preselected items.
+            // The constructor raises no notifications; AtLeastOneItemSelected is computed from the
+            // initial items, so preselected items returned by the creator are reflected.
             SetItemsAndNotify(items, false);
+            _atLeastOneItemSelected = SelectedItems.Any();
         }
 
         public void SetItems(IEnumerable<T> items)
