@@ -97,7 +97,8 @@ namespace Sollavo.UI.Wpf.UI
                         var workingArea = System.Windows.Forms.Screen.FromHandle(new WindowInteropHelper(_window.Owner).Handle).WorkingArea;
                         frame = new Rect(workingArea.Left, workingArea.Top, workingArea.Width, workingArea.Height);
                     }
-                    RepositionWindow(frame);
+                    if (!frame.IsEmpty)
+                        RepositionWindow(frame);
                 }
             }
             else _window.WindowStartupLocation = _window.Owner != null ? WindowStartupLocation.CenterOwner : WindowStartupLocation.CenterScreen;
