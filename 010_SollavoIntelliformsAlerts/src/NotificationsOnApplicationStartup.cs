@@ -42,7 +42,7 @@ namespace Sollavo.Intelliforms.Alerts
                 _preferenceRepository.SetValue(AlertsMetadataKeys.ShowApplicationMessage, true);
             }
             // The flag is read even when nothing was fetched, but a notice is shown only when a
-            // stream exists.
+            // stream exists; a stream not shown is closed, so the next download can replace the file.
             if (_preferenceRepository.GetValue<bool>(AlertsMetadataKeys.ShowApplicationMessage))
             {
                 if (xmlStream != null)
@@ -52,6 +52,10 @@ namespace Sollavo.Intelliforms.Alerts
                         await ShowApplicationNotificationsAsync(xmlStream);
                     }
                 }
+            }
+            else
+            {
+                xmlStream?.Dispose();
             }
         }
 
