@@ -1,4 +1,5 @@
 using Sollavo.Core.Matrix;
+using Sollavo.Runtime.Structure.Forms.Active.Standard;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.UniformIds;
 using Xunit;
@@ -40,6 +41,22 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Structure
             Assert.Equal("rate/2", parsed.Parent.Segment.Value);
             Assert.Null(parsed.Parent.Parent);
             Assert.True(parsed.IsEqualTo(data));
+        }
+
+        [Fact]
+        public void MapCurrentKeepsACellOfAnotherFormUnderItsFormset()
+        {
+            var formset = new UniformId(null, FormsetUniformIdAxis.Formset, "Return 2023");
+            IUniformId context = formset.CreateChildId(FormsetUniformIdAxis.FormInstance, new FormKey("F1040", 1))
+                .CreateChildId(FormsetUniformIdAxis.Sheet, "Page1")
+                .CreateChildId(FormsetUniformIdAxis.MatrixCell, MatrixPos.Create(1, 1));
+            IUniformId other = formset.CreateChildId(FormsetUniformIdAxis.FormInstance, new FormKey("F1040", 2))
+                .CreateChildId(FormsetUniformIdAxis.Sheet, "Page1")
+                .CreateChildId(FormsetUniformIdAxis.MatrixCell, MatrixPos.Create(2, 3));
+
+            IUniformId mapped = ActiveModelReferenceMapper.MapCurrent(other, context);
+
+            Assert.True(mapped.IsEqualTo(other));
         }
     }
 }
