@@ -49,5 +49,18 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Structure
             Assert.Equal(51234.5, readForm.Sheets.GetItem("Page1").Cells.GetItem("Wages").Value.AsDouble);
             Assert.False(read.Modified);
         }
+
+        [Fact]
+        public void RemovingAFormsetVariableMarksTheFormsetModified()
+        {
+            IFormsetData formset = new FormsetDataFactory().Create(Guid.NewGuid().ToString());
+            bool created;
+            formset.Cells.GetOrCreateItem("TaxYear", out created).Value = Variant.Create(2023);
+            formset.ClearModified();
+
+            Assert.True(formset.Cells.Delete("TaxYear"));
+
+            Assert.True(formset.Modified);
+        }
     }
 }
