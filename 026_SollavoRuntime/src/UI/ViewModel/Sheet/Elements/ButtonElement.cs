@@ -192,14 +192,18 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.Elements
 
         /// <summary>
         /// Decoded again on every display update. When decoding gives null, the position and size
-        /// stay as the base class set them from the cell, and Caption and IsEnabled are not
-        /// re-notified here.
+        /// stay as the base class set them from the cell, and Caption and IsEnabled are still
+        /// re-notified.
         /// </summary>
         protected override void CellUpdateForDisplay()
         {
             _resultValue = ButtonResultValue.FromVariant( BoundElement.CalculatedValue.Variant );
             if ( _resultValue == null )
+            {
+                OnPropertyChanged( "Caption" );
+                OnPropertyChanged( "IsEnabled" );
                 return;
+            }
 
             // Offsets are relative to the cell's top-left corner. For example, a cell left of 100
             // with an XOffset of 5 puts the button at 105.
