@@ -1118,8 +1118,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
 		{
 			RefreshScrollbars();
 			RefreshNavigableCellRanges();
-			foreach (var item in Selection.SelectedItems)
-				item.UpdateLayout();
+			Selection.UpdateLayout();
 		}
 
 		public virtual void ViewChanged()
