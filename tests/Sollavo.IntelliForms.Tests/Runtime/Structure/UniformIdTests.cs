@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using Sollavo.Core.Matrix;
+using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Structure.Forms.Active.Standard;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.UniformIds;
@@ -57,6 +59,57 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Structure
             IUniformId mapped = ActiveModelReferenceMapper.MapCurrent(other, context);
 
             Assert.True(mapped.IsEqualTo(other));
+        }
+
+        [Fact]
+        public void ABareSegmentParsesAsASegmentOfItsOwn()
+        {
+            var root = new UniformId((IUniformId)null, UniformId.SimpleRootUniformIdAxis, null);
+            var data = new UniformId(root, UniformId.SimpleDataUniformIdAxis, "x");
+
+            Assert.Equal("Root/Data[Name=x]", data.ToString());
+            IUniformId parsed = UniformId.FromCanonicalString(data.ToString());
+            Assert.Equal("x", parsed.Segment.Value);
+            Assert.Equal(UniformId.SimpleRootUniformIdAxis, parsed.Parent.Segment.Axis);
+            Assert.True(parsed.IsEqualTo(data));
+        }
+
+        [Fact]
+        public void AnEmptyValueParsesBack()
+        {
+            IUniformId argument = UniformId.CreateArgumentUniformId("");
+
+            IUniformId parsed = UniformId.FromCanonicalString(argument.ToString());
+
+            Assert.Equal("", parsed.Segment.Value);
+            Assert.True(parsed.IsEqualTo(argument));
+        }
+
+        [Fact]
+        public void CellIdsSortByRowNotByTheirText()
+        {
+            var sheet = new PortableId(null, FormsetUniformIdAxis.Sheet, "Page1");
+            var b9 = new PortableId(sheet, FormsetUniformIdAxis.MatrixCell, MatrixPos.Parse("B9"));
+            var b10 = new PortableId(sheet, FormsetUniformIdAxis.MatrixCell, MatrixPos.Parse("B10"));
+
+            Assert.True(b9.CompareTo(b10) < 0);
+        }
+
+        [Fact]
+        public void AnObjectThatIsItsOwnIdIsFoundInAHashSetByAnEqualId()
+        {
+            var ids = new HashSet<IUniformId> { new FormsetRef("Return 2023") };
+
+            Assert.True(ids.Contains(new FormsetRef("Return 2023")));
+            Assert.True(ids.Contains(new PortableId(null, FormsetUniformIdAxis.Formset, "Return 2023")));
+        }
+
+        [Fact]
+        public void ARootIdIsFoundInAHashSetByAnEqualIdOfAnotherType()
+        {
+            var ids = new HashSet<IUniformId> { new MatrixPosUniformId(MatrixPos.Create(2, 3), FormsetUniformIdAxis.MatrixCell) };
+
+            Assert.True(ids.Contains(new PortableId(null, FormsetUniformIdAxis.MatrixCell, MatrixPos.Create(2, 3))));
         }
     }
 }
