@@ -24,17 +24,17 @@ namespace Sollavo.IntelliForms.Tests.Modules
         private readonly string _profiles = Path.Combine(Path.GetTempPath(), "if-alerts-" + Guid.NewGuid().ToString("N"));
         private readonly HttpServerStandIn _server;
         private string _version = "\"v1\"";
+        private byte[] _file = Encoding.UTF8.GetBytes(string.Format(ApplicationNoticeTests.AlertsFile, "12/31/49 11:59:59 PM"));
 
         public AlertsDownloadTests()
         {
-            var file = Encoding.UTF8.GetBytes(string.Format(ApplicationNoticeTests.AlertsFile, "12/31/49 11:59:59 PM"));
             _server = new HttpServerStandIn(head =>
             {
                 if (!head.StartsWith("GET /IF/Alerts/Alert.xml "))
                     return ("404 Not Found", "", new byte[0]);
                 if (head.IndexOf("If-None-Match: " + _version, StringComparison.OrdinalIgnoreCase) >= 0)
                     return ("304 Not Modified", $"ETag: {_version}\r\n", new byte[0]);
-                return ("200 OK", $"ETag: {_version}\r\nContent-Type: text/xml\r\n", file);
+                return ("200 OK", $"ETag: {_version}\r\nContent-Type: text/xml\r\n", _file);
             });
         }
 
@@ -76,6 +76,15 @@ namespace Sollavo.IntelliForms.Tests.Modules
             _version = "\"v2\"";
             Assert.Equal(1, await StartAsync());
             Assert.Equal(3, _server.Requests.Count);
+        }
+
+        [Fact]
+        public async Task AnAlertsFileInUtf16ShowsItsNotice()
+        {
+            _file = Encoding.Unicode.GetPreamble().Concat(Encoding.Unicode.GetBytes("<?xml version=\"1.0\" encoding=\"utf-16\"?>" +
+                string.Format(ApplicationNoticeTests.AlertsFile, "12/31/49 11:59:59 PM"))).ToArray();
+
+            Assert.Equal(1, await StartAsync());
         }
 
         private sealed class Profiles : IUserProfilesConfiguration
