@@ -50,5 +50,22 @@ namespace Sollavo.IntelliForms.Tests.Controls
             var error = Assert.Throws<ArgumentException>(() => OptParser.ExecuteCommand(new[] { "eval" }, c => c.Context = context));
             Assert.Contains("Formula", error.Message);
         }
+
+        [Fact]
+        public void TheLastAddedCommandIsActiveAfterAFreshStartAndAfterReset()
+        {
+            var history = new CommandHistory();
+
+            history.Add("eval =1+2");
+            Assert.Equal("eval =1+2", history.ActiveCommand);
+
+            // Escape resets the history; the next command entered is the active one.
+            history.Add("eval =3");
+            history.Reset();
+            history.Add("eval =4");
+            Assert.Equal("eval =4", history.ActiveCommand);
+            history.Prior();
+            Assert.Equal("eval =3", history.ActiveCommand);
+        }
     }
 }
