@@ -57,5 +57,17 @@ namespace Sollavo.IntelliForms.Tests.Printing
             Assert.False(repository.Delete(new PrintCopyItem("Custom Copy")));
             Assert.False(new PrintCopyItem("Empty").HasItemsToPrint());
         }
+
+        [Fact]
+        public void UpdateOfAnItemNotStoredAddsItAtTheEnd()
+        {
+            IPrintCopyRepository repository = new PrintCopyRepository();
+            repository.Save(new PrintCopyItem("Preparer Copy"));
+
+            var updated = repository.Update(new PrintCopyItem("Never Saved"), new PrintCopyItem("Office Copy") { Copies = 2 });
+
+            Assert.Equal(new[] { "Preparer Copy", "Office Copy" }, repository.PrintCopyItems.Select(c => c.Name));
+            Assert.Equal(2, updated.Copies);
+        }
     }
 }
