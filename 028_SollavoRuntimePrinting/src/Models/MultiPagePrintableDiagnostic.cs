@@ -60,7 +60,7 @@ namespace Sollavo.Runtime.Printing.Models
 
                 // On overflow the item moves to a fresh page. An item taller than a whole page is
                 // still placed, alone, and overflows that page.
-                if (uc.DesiredSize.Height > viewPort.Height)
+                if (uc.DesiredSize.Height > viewPort.Height && viewModel.Items.Count > 1)
                 {
                     viewModel.Items.Remove(item);
                     uc.Arrange(new Rect(0, 0, viewPort.Width, viewPort.Height));
@@ -98,6 +98,7 @@ namespace Sollavo.Runtime.Printing.Models
                     ShouldPrintWatermarks = false,
                     CustomWatermark = null,
                     DuplexGroupName = DuplexGroupName,
+                    AutosizeUserCells = this.AutosizeUserCells,
                     BookmarkData = this.BookmarkData
                 };
             }
