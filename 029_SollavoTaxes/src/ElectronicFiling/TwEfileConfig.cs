@@ -209,7 +209,7 @@ namespace Sollavo.Taxes.ElectronicFiling
 
             var shouldRemoveNodes = false;
             var configureFile = new XmlDocument { XmlResolver = null };
-            using (var fileStream = new FileStream(efileConfigFilePath, FileMode.Open))
+            using (var fileStream = new FileStream(efileConfigFilePath, FileMode.Open, FileAccess.Read))
             {
                 configureFile.Load(fileStream);
                 var manifestNodesNode = configureFile.SelectSingleNode(SuppressManifestNodesNode);
@@ -234,7 +234,7 @@ namespace Sollavo.Taxes.ElectronicFiling
 
             var shouldRemoveNodes = false;
             var configureFile = new XmlDocument { XmlResolver = null };
-            using (var fileStream = new FileStream(efileConfigFilePath, FileMode.Open))
+            using (var fileStream = new FileStream(efileConfigFilePath, FileMode.Open, FileAccess.Read))
             {
                 configureFile.Load(fileStream);
                 var efileSuppressNodesNode = configureFile.SelectSingleNode(SuppressEfileNodesNode);
@@ -298,7 +298,7 @@ namespace Sollavo.Taxes.ElectronicFiling
             // An empty array, never null, is returned when the section is absent or empty.
             string[] efileNodesToSuppress = { };
             var configureFile = new XmlDocument { XmlResolver = null };
-            using (var fileStream = new FileStream(efileConfigFilePath, FileMode.Open))
+            using (var fileStream = new FileStream(efileConfigFilePath, FileMode.Open, FileAccess.Read))
             {
                 configureFile.Load(fileStream);
                 var suppressEfileNodes = configureFile.SelectSingleNode(SuppressEfileNodesNode);
