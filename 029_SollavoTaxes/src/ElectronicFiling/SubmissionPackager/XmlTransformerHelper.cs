@@ -18,7 +18,7 @@ namespace Sollavo.Taxes.ElectronicFiling.SubmissionPackager
         /// The setting is concatenated, not combined, so it must begin with a separator.
         /// </summary>
         public XmlTransformerHelper()
-            : this(Directory.GetCurrentDirectory() + Settings.Default.SchemaDir)
+            : this(Path.GetDirectoryName(typeof(XmlTransformerHelper).Assembly.Location) + Settings.Default.SchemaDir)
         {
         }
 

@@ -3,8 +3,8 @@ using System.IO;
 namespace Sollavo.Taxes.ElectronicFiling.SubmissionPackager.Properties
 {
     /// <summary>
-    /// The packager's settings: the folders, below the working directory, that hold the packager
-    /// plug-ins (??.*.Submission.dll) and the XSLT transforms.
+    /// The packager's settings: the folders, below the folder this assembly ships in, that hold
+    /// the packager plug-ins (??.*.Submission.dll) and the XSLT transforms.
     /// </summary>
     internal sealed class Settings
     {
