@@ -97,6 +97,38 @@ namespace Sollavo.IntelliForms.Tests.Taxes
         }
 
         [Fact]
+        public void AFederalManifestAddedAsBytesGoesUnderIrs()
+        {
+            var host = new SubmissionPackageHost();
+            var manifest = Encoding.UTF8.GetBytes("<IRSSubmissionManifest xmlns='" + Efile + "'><SubmissionId>12345620230010000001</SubmissionId></IRSSubmissionManifest>");
+
+            host.AddManifest(SubmissionPackagePaths.irs, manifest, Transform(""));
+
+            var zip = new ZipArchiveExtractor(new MemoryStream(host.ToByteArray()));
+            Assert.Equal(new[] { "irs/manifest/manifest.xml" }, zip.ArchiveEntryFileNames.ToArray());
+        }
+
+        [Fact]
+        public void TheFederalCopyOfAStateReturnIsLoadedForAFourDigitYear()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "efl-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                File.WriteAllBytes(Path.Combine(folder, "E3123456789iUS0001.EFL"), new byte[] { 1, 2, 3 });
+                var efile = new TwEfile { TaxYr = "2023", Tin = "123456789", Package = "individual" };
+
+                efile.GetStateRequiredFederalEfile(folder + Path.DirectorySeparatorChar);
+
+                Assert.Equal(new byte[] { 1, 2, 3 }, efile.FederalCopyBytes);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void StateManifestCarriesTheCategoryAndTheIdentifyingItems()
         {
             var efile = FederalReturn();
