@@ -1,11 +1,14 @@
 extern alias Runtime;
 using System;
 using System.IO;
+using ICSharpCode.SharpZipLib.Zip;
 using Sollavo.Core.IO;
+using Sollavo.Core.Security;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Structure.Forms.Data;
 using Sollavo.Runtime.Structure.Forms.Data.Standard;
+using Sollavo.Runtime.Structure.Forms.StoredFormset;
 using Sollavo.Runtime.Structure.Forms.StoredFormset.Storage;
 using Sollavo.Taxes.Structure.Forms.Returns;
 using Xunit;
@@ -61,6 +64,21 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Structure
             Assert.True(formset.Cells.Delete("TaxYear"));
 
             Assert.True(formset.Modified);
+        }
+
+        [Fact]
+        public void EncryptedAttachmentInThePackageReadsBackItsDataAndMetadata()
+        {
+            var attachments = new ZipBasedAttachmentProvider(ZipFile.Create(new MemoryStream()), new ApplicationKeyProvider()) { IsEncrypted = true };
+            bool created;
+            IAttachment written = attachments.GetOrCreateItem("Receipt", out created);
+            written.WriteData(new byte[] { 1, 2, 3, 4 });
+            written.Metadata[AttachmentMetadata.AttachmentDocumentId] = Variant.Create("Doc-7");
+            written.SaveMetadata();
+
+            IAttachment read = attachments.GetItem("Receipt");
+            Assert.Equal(new byte[] { 1, 2, 3, 4 }, read.ReadData());
+            Assert.Equal("Doc-7", read.Metadata[AttachmentMetadata.AttachmentDocumentId].AsString);
         }
     }
 }
