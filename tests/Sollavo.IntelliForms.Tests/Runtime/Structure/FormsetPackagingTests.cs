@@ -80,5 +80,29 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Structure
             Assert.Equal(new byte[] { 1, 2, 3, 4 }, read.ReadData());
             Assert.Equal("Doc-7", read.Metadata[AttachmentMetadata.AttachmentDocumentId].AsString);
         }
+
+        [Fact]
+        public void AttachmentRenamedThenDeletedIsGoneFromTheStoreAfterCommit()
+        {
+            string root = Directory.CreateTempSubdirectory("attachments").FullName;
+            try
+            {
+                var store = new FileBasedAttachmentProvider(root);
+                bool created;
+                store.GetOrCreateItem("Receipt", out created).WriteData(new byte[] { 1, 2, 3 });
+                var pending = new MemoryAttachmentProviderDecorator(store);
+
+                Assert.True(pending.ChangeKey("Receipt", "Invoice"));
+                Assert.True(pending.Delete("Invoice"));
+                pending.CommitToInnerProvider();
+
+                Assert.Null(store.GetItem("Receipt"));
+                Assert.Null(store.GetItem("Invoice"));
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
     }
 }
