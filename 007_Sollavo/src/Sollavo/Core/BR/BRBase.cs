@@ -4,6 +4,7 @@ using System.Linq;
 using System.Linq.Dynamic.Core;
 using System.Linq.Expressions;
 using System.Reflection;
+using EFCore.BulkExtensions;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using SOLLAVO.Core.Common.Entities.Metadata;
@@ -325,6 +326,26 @@ namespace SOLLAVO.Core.BR
                     entry.Property(column).IsModified = true;
             }
             efContext.SaveChanges();
+        }
+
+        /// <summary>
+        /// Bulk-updates the items in one call. When the request names specific properties, only
+        /// those and the key are written; with none named, whole rows are.
+        /// </summary>
+        protected static void BulkUpdate(DbContext efContext, List<T> items, ContextRequest contextRequest, string keyName)
+        {
+            var fields = contextRequest?.CustomQuery?.SpecificProperties;
+            if (fields != null && fields.Count > 0)
+            {
+                var propertiesToInclude = new List<string>(fields);
+                if (!propertiesToInclude.Contains(keyName))
+                    propertiesToInclude.Add(keyName);
+                efContext.BulkUpdate(items, new BulkConfig { PropertiesToInclude = propertiesToInclude });
+            }
+            else
+            {
+                efContext.BulkUpdate(items);
+            }
         }
 
         #endregion

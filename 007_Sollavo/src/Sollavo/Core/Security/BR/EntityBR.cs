@@ -495,11 +495,7 @@ namespace SOLLAVO.Core.Security.BR
                 }
                 using (EFContext context = new EFContext())
                 {
-                    var fields = contextRequest?.CustomQuery?.SpecificProperties;
-                    if (fields != null && fields.Count > 0)
-                        context.BulkUpdate(items, new BulkConfig { PropertiesToInclude = fields.Union(new[] { KeyName }).ToList() });
-                    else
-                        context.BulkUpdate(items);
+                    BulkUpdate(context, items, contextRequest, KeyName);
                 }
             }
         }

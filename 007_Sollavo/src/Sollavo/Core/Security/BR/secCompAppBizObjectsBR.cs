@@ -1442,20 +1442,7 @@ namespace SOLLAVO.Core.Security.BR
 				{
 					// The whole list is written with BulkUpdate in one call, limited to the field
 					// list when one is given. UpdatedDate is filled only when it is null.
-					var fields = contextRequest?.CustomQuery?.SpecificProperties;
-					if (fields != null && fields.Count > 0)
-					{
-						var props = new List<string>(fields);
-						if (!props.Contains("GuidCompAppBizObject"))
-						{
-							props.Add("GuidCompAppBizObject");
-						}
-						context.BulkUpdate(items, new BulkConfig { PropertiesToInclude = props });
-					}
-					else
-					{
-						context.BulkUpdate(items);
-					}
+					BulkUpdate(context, items, contextRequest, "GuidCompAppBizObject");
 				}
 
 

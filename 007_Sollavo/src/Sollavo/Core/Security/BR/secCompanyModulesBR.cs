@@ -862,14 +862,7 @@ namespace SOLLAVO.Core.Security.BR
                 }
                 using (EFContext context = new EFContext()) 
 				{ 
-					List<string> fields = contextRequest?.CustomQuery?.SpecificProperties;
-					if (fields != null && fields.Count > 0)
-					{
-						List<string> props = new List<string>(fields);
-						if (!props.Contains("GuidCompanyModule")) { props.Add("GuidCompanyModule"); }
-						context.BulkUpdate(items, new BulkConfig { PropertiesToInclude = props });
-					}
-					else { context.BulkUpdate(items); }
+					BulkUpdate(context, items, contextRequest, "GuidCompanyModule");
                 }
 			} 
 		}

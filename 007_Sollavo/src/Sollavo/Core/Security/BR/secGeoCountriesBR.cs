@@ -938,14 +938,7 @@ if (contextRequest != null) {
                 // The bulk update writes straight to the table and does not go through change
                 // tracking.
                 using (var context = new EFContext()) {
-                    var specificProperties = contextRequest?.CustomQuery?.SpecificProperties;
-                    if (specificProperties != null && specificProperties.Count > 0) {
-                        var propertiesToInclude = new List<string>(specificProperties);
-                        if (!propertiesToInclude.Contains("GuidCountry"))
-                            propertiesToInclude.Add("GuidCountry");
-                        context.BulkUpdate(items, new BulkConfig { PropertiesToInclude = propertiesToInclude });
-                    } else
-                        context.BulkUpdate(items);
+                    BulkUpdate(context, items, contextRequest, "GuidCountry");
                 }
             }
 			

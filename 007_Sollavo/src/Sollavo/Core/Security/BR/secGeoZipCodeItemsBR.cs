@@ -918,20 +918,7 @@ namespace SOLLAVO.Core.Security.BR
  
 				using(EFContext context = new EFContext())
 				{
-                    var selectedFields = contextRequest?.CustomQuery?.SpecificProperties;
-                    if(selectedFields != null && selectedFields.Count > 0)
-                    {
-                        var propertiesToInclude = new List<string>(selectedFields);
-                        if(!propertiesToInclude.Contains("GuidGeoZipCodeItem"))
-                        {
-                            propertiesToInclude.Add("GuidGeoZipCodeItem");
-                        }
-                        context.BulkUpdate(items, new BulkConfig { PropertiesToInclude = propertiesToInclude });
-                    }
-                    else
-                    {
-                        context.BulkUpdate(items);
-                    }
+                    BulkUpdate(context, items, contextRequest, "GuidGeoZipCodeItem");
 					
 					 
 				}

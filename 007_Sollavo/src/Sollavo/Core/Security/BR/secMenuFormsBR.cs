@@ -1031,18 +1031,7 @@ namespace SOLLAVO.Core.Security.BR
 
                 using (EFContext context = new EFContext())
                 {
-                    var fieldsToUpdate = contextRequest?.CustomQuery?.SpecificProperties;
-                    if (fieldsToUpdate != null && fieldsToUpdate.Count > 0)
-                    {
-                        var propertiesToInclude = fieldsToUpdate.ToList();
-                        if (!propertiesToInclude.Contains("GuidForm"))
-                            propertiesToInclude.Add("GuidForm");
-                        context.BulkUpdate<secMenuForm>(items, new BulkConfig { PropertiesToInclude = propertiesToInclude });
-                    }
-                    else
-                    {
-                        context.BulkUpdate<secMenuForm>(items);
-                    }
+                    BulkUpdate(context, items, contextRequest, "GuidForm");
                 }
             }
 

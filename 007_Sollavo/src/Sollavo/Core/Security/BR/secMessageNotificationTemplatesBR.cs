@@ -1206,16 +1206,7 @@ namespace SOLLAVO.Core.Security.BR
                 }
                 using (EFContext context = new EFContext())
                 {
-                    List<string> specificProperties = contextRequest?.CustomQuery?.SpecificProperties;
-                    if (specificProperties != null && specificProperties.Count > 0) {
-                        List<string> propertiesToInclude = new List<string>(specificProperties);
-                        if (!propertiesToInclude.Contains("GuidMessageTemplate")) {
-                            propertiesToInclude.Add("GuidMessageTemplate");
-                        }
-                        context.BulkUpdate(items, new BulkConfig { PropertiesToInclude = propertiesToInclude });
-                    } else {
-                        context.BulkUpdate(items);
-                    }
+                    BulkUpdate(context, items, contextRequest, "GuidMessageTemplate");
                 }
 
             }

@@ -1128,15 +1128,7 @@ namespace SOLLAVO.Core.Security.BR
                 {
                     // Bulk update matches rows by primary key. Items whose key has no row are not
                     // inserted. A field list limits the columns written.
-                    var fields = contextRequest?.CustomQuery?.SpecificProperties;
-                    if (fields != null && fields.Count > 0)
-                    {
-                        var props = new List<string>(fields);
-                        if (!props.Contains("GuidMessageToUser")) props.Add("GuidMessageToUser");
-                        context.BulkUpdate(items, new BulkConfig { PropertiesToInclude = props });
-                    }
-                    else
-                        context.BulkUpdate(items);
+                    BulkUpdate(context, items, contextRequest, "GuidMessageToUser");
                 }
             }
         }

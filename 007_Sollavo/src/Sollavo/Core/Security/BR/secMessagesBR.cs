@@ -916,16 +916,7 @@ namespace SOLLAVO.Core.Security.BR
                 }
                 using (EFContext context = new EFContext())
                 {
-                    var fields = contextRequest?.CustomQuery?.SpecificProperties;
-                    if (fields != null && fields.Count > 0)
-                    {
-                        var include = new List<string>(fields);
-                        if (!include.Contains("GuidMessage"))
-                            include.Add("GuidMessage");
-                        context.BulkUpdate(items, new BulkConfig { PropertiesToInclude = include });
-                    }
-                    else
-                        context.BulkUpdate(items);
+                    BulkUpdate(context, items, contextRequest, "GuidMessage");
                 }
             }
         }

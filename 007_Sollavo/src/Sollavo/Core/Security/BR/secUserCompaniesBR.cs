@@ -1613,17 +1613,7 @@ namespace SOLLAVO.Core.Security.BR
 
                 using (EFContext context = new EFContext())
                 {
-                    var fields = contextRequest?.CustomQuery?.SpecificProperties;
-                    if (fields != null && fields.Count > 0)
-                    {
-                        var props = new List<string>(fields);
-                        if (!props.Contains("GuidUserCompany")) { props.Add("GuidUserCompany"); }
-                        context.BulkUpdate(items, new BulkConfig { PropertiesToInclude = props });
-                    }
-                    else
-                    {
-                        context.BulkUpdate(items);
-                    }
+                    BulkUpdate(context, items, contextRequest, "GuidUserCompany");
 
                 }
             }

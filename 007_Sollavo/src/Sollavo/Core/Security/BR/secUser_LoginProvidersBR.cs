@@ -805,15 +805,7 @@ namespace SOLLAVO.Core.Security.BR
 
                 using (var efContext = new EFContext())
                 {
-                    if (contextRequest?.CustomQuery?.SpecificProperties?.Count > 0)
-                    {
-                        var props = new List<string>(contextRequest.CustomQuery.SpecificProperties);
-                        if (!props.Contains("GuidUserLoginProvider"))
-                            props.Add("GuidUserLoginProvider");
-                        efContext.BulkUpdate(items, new BulkConfig { PropertiesToInclude = props });
-                    }
-                    else
-                        efContext.BulkUpdate(items);
+                    BulkUpdate(efContext, items, contextRequest, "GuidUserLoginProvider");
                 }
             }
 		}
