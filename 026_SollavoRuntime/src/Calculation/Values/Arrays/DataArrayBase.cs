@@ -401,16 +401,11 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
                 {
                     var pos = MatrixPos.Create(row, _autoNumberCol);
                     var val = this.GetItem(pos);
-                    // Non-numeric cells get fresh numbers, and existing numbers raise the counter
-                    // past themselves, so a later row with a larger value still moves the counter
-                    // up.
+                    // Non-numeric cells get fresh numbers; the pass above already moved the
+                    // counter past every existing number, so none is handed out again.
                     if (!val.IsNumeric)
                     {
                         this.SetItem(pos, RuntimeValueProxy.Create(_nextAutoNumber++));
-                    }
-                    else if (val.AsInt32 >= _nextAutoNumber)
-                    {
-                        _nextAutoNumber = val.AsInt32 + 1;
                     }
                 }
             }
