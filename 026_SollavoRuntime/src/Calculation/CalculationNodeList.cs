@@ -199,76 +199,6 @@ namespace Sollavo.Runtime.Calculation
 				node.NextNode = null;
 				Count--;
 			}
-
-			/// <summary>
-			/// Removes any calculation node from the dormant list defined by this calculation node list. If the item is not in the list, then nothing happens.
-			/// </summary>
-			/// <param name="node">CalculationNode to remove.</param>
-			public void RemoveDormantNode(CalculationNode node)
-			{
-				// Like Remove, a node that is not in this list is left untouched.
-				if (node == null)
-				{
-					Gibraltar.Agent.Log.Error("CalcEngine", "Node removal invalid state assertion", "Tried to remove a node, but it was null (concurrent sorts: {0})".FormatWith(_concurrentSortCount));
-				}
-
-				if (node.Owner != this) return;
-
-				if (node == FirstNode)
-				{
-					if (node == LastNode)
-					{
-						FirstNode = null;
-						LastNode = null;
-					}
-					else
-					{
-						FirstNode = node.NextNode;
-
-						if (FirstNode == null)
-						{
-							Gibraltar.Agent.Log.Error("CalcEngine", "Node removal invalid state assertion", "Tried to remove head node from a list that contains more elements, but node.NextNode was null (concurrent sorts: {0})".FormatWith(_concurrentSortCount));
-						}
-
-						FirstNode.PrevNode = null;
-					}
-
-				}
-				else if (node == LastNode)
-				{
-					LastNode = node.PrevNode;
-
-					if (LastNode == null)
-					{
-						Gibraltar.Agent.Log.Error("CalcEngine", "Node removal invalid state assertion", "Tried to remove tail node from a list that contains more elements, but node.PrevNode was null (concurrent sorts: {0})".FormatWith(_concurrentSortCount));
-					}
-
-					LastNode.NextNode = null;
-				}
-				else
-				{
-					var prevNode = node.PrevNode;
-					var nextNode = node.NextNode;
-
-					if (prevNode == null)
-					{
-						Gibraltar.Agent.Log.Error("CalcEngine", "Node removal invalid state assertion", "Tried to remove a node from the middle of the list, but node.PrevNode was null (concurrent sorts: {0})".FormatWith(_concurrentSortCount));
-					}
-
-					if (nextNode == null)
-					{
-						Gibraltar.Agent.Log.Error("CalcEngine", "Node removal invalid state assertion", "Tried to remove a node from the middle of the list, but node.NextNode was null (concurrent sorts: {0})".FormatWith(_concurrentSortCount));
-					}
-
-					prevNode.NextNode = nextNode;
-					nextNode.PrevNode = prevNode;
-				}
-
-				node.Owner = null;
-				node.PrevNode = null;
-				node.NextNode = null;
-				Count--;
-			}
 		}
 
 		#region Members
@@ -669,7 +599,7 @@ namespace Sollavo.Runtime.Calculation
 				foreach (var nd in _dormantParticipants[type])
 				{
 					nd.IsActiveParticipant = false;
-					_participants.RemoveDormantNode(nd);
+					_participants.Remove(nd);
 				}
 			}
 			if (_participants.Count != countBefore)
