@@ -29,22 +29,21 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
         /// <returns>The value to be returned if the verification succeeds.</returns>
         protected override Variant VerifiedResult(IRuntimeFunctionContext context, Tuple<Variant, Variant> state)
         {
-            // The first argument is unwrapped element by element. Any array reference still left
-            // is then resolved deeply, so that the caller gets values rather than references.
-            var ret = state.Item1.Accept(context, state.Item1, ElementwiseArrayValueUnwrapper.Singleton);
-            if (ret.IsArrayRef())
-            {
-                // The fallback in FailedResult resolves references deeply in the same way.
-                ret = DeepResolveToValueVisitor.Resolve(context, ret);
-            }
-            return ret;
+            return UnwrapAndResolve(context, state.Item1);
         }
         /// <returns>The value to be returned if the verification fails.</returns>
         protected override Variant FailedResult(IRuntimeFunctionContext context, Tuple<Variant, Variant> state)
         {
             // The fallback is only evaluated here, after verification has failed. That is why
             // vectorising would defeat the purpose: it would force this argument to be evaluated.
-            var ret = state.Item2.Accept(context, state.Item2, ElementwiseArrayValueUnwrapper.Singleton);
+            return UnwrapAndResolve(context, state.Item2);
+        }
+
+        private static Variant UnwrapAndResolve(IRuntimeFunctionContext context, Variant value)
+        {
+            // The value is unwrapped element by element. Any array reference still left is then
+            // resolved deeply, so that the caller gets values rather than references.
+            var ret = value.Accept(context, value, ElementwiseArrayValueUnwrapper.Singleton);
             if (ret.IsArrayRef())
             {
                 ret = DeepResolveToValueVisitor.Resolve(context, ret);
