@@ -236,8 +236,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active
 
       if (disposing)
       {
-        _token.Dispose();
-        _recalculated.OnCompleted();
+        OnRecalcComplete();
       }
 
       _disposed = true;
