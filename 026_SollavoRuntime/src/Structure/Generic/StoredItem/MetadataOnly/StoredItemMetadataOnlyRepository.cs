@@ -138,8 +138,9 @@ namespace Sollavo.Runtime.Structure.Generic.StoredItem.MetadataOnly
 		public void UpdateDescriptor(IStoredItemDescriptor descriptor)
 		{
 			descriptor.Metadata.PrepareForSave();
-			EnsureDescriptorsAreLoaded();
-			var index = _descriptors.IndexOf(_descriptors.FirstOrDefault(d => d.Id.Equals(descriptor.Id)));
+			// GetDescriptorById loads the descriptors, so it runs before _descriptors is read.
+			var existing = GetDescriptorById(descriptor.Id);
+			var index = _descriptors.IndexOf(existing);
 			if (index >= 0)
 				_descriptors[index] = descriptor;
 			else
@@ -179,8 +180,8 @@ namespace Sollavo.Runtime.Structure.Generic.StoredItem.MetadataOnly
 
 		internal bool DeleteDescriptor(IStoredItemDescriptor descriptor)
 		{
-			EnsureDescriptorsAreLoaded();
-			var result = _descriptors.Remove(_descriptors.FirstOrDefault(d => d.Id.Equals(descriptor.Id)));
+			var existing = GetDescriptorById(descriptor.Id);
+			var result = _descriptors.Remove(existing);
 
 			_items?.Delete(descriptor.Id);
 
