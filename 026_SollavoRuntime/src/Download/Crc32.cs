@@ -15,7 +15,6 @@ namespace Sollavo.Runtime.Download
             {
                 return;
             }
-            _lastCrc = InitCrc;
             var table = new uint[256];
             for (uint i = 0; i < 256; i++)
             {
