@@ -34,6 +34,8 @@ namespace Sollavo.Runtime.Structure.Forms.Patch
 
 		public void ApplyPatchesTo(FormMasterId id)
 		{
+			// Log may be left unset by the caller, so it is defaulted before the lock path and
+			// DoApplyPatches use it.
 			if (Log == null)
 			{
 				Log = LogFactory.Create(LogTypes.Trace);
@@ -62,12 +64,6 @@ namespace Sollavo.Runtime.Structure.Forms.Patch
 
 		private void DoApplyPatches(FormMasterId desiredId)
 		{
-			// Log may be left unset by the caller; ApplyPatchesTo defaults it before the lock path
-			// uses it.
-			if (Log == null)
-			{
-				Log = LogFactory.Create(LogTypes.Trace);
-			}
 			var year = desiredId.Year;
 			var masterName = desiredId.Name;
 			var period = desiredId.Period ?? 0;
