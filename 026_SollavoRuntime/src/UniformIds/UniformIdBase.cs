@@ -51,12 +51,7 @@ namespace Sollavo.Runtime.UniformIds
         /// Uses UniformIdExtensions.GetHashCode, so an equal UniformId for the same value hashes the same.
         /// </summary>
         public override int GetHashCode()
-        {
-            unchecked
-            {
-                return UniformIdExtensions.GetHashCode(this);
-            }
-        }
+            => UniformIdExtensions.GetHashCode(this);
 
         public bool Equals(IUniformId other) => this.IsEqualTo(other);
 
