@@ -499,40 +499,38 @@ namespace Sollavo.Runtime.Structure.Forms.Data.LegacyBrasarenSerialization
 
 		}
 
-		private static bool ArrayHasComments(INamedCellData cell)
+		/// <summary>
+		/// The cells held by an array value, row by row; none for a cell that holds no array.
+		/// </summary>
+		private static IEnumerable<ICellData> ArrayCells(INamedCellData cell)
 		{
 			if (!IsArrayValue(cell.CalculatedValue))
-				return false;
+				yield break;
 			var array = cell.CalculatedValue.ActualValue<ICellDataArray>();
 			for (var rowIdx = 1; rowIdx <= array.NumRows; rowIdx++)
 			{
 				for (var colIdx = 1; colIdx <= array.NumCols; colIdx++)
 				{
 					var arrayCell = array.GetItem(new MatrixPos(rowIdx, colIdx));
-					if (arrayCell != null && arrayCell.MetadataValues.GetItem(StandardRuntimeMetadata.UserComment) != null)
-						return true;
+					if (arrayCell != null)
+						yield return arrayCell;
 				}
 			}
-			return false;
+		}
+
+		private static bool ArrayHasComments(INamedCellData cell)
+		{
+			return ArrayCells(cell).Any(arrayCell => arrayCell.MetadataValues.GetItem(StandardRuntimeMetadata.UserComment) != null);
 		}
 
 		private void AddArrayTags(INamedCellData cell)
 		{
-			if (!IsArrayValue(cell.CalculatedValue))
-				return;
-			var array = cell.CalculatedValue.ActualValue<ICellDataArray>();
-			for (var rowIdx = 1; rowIdx <= array.NumRows; rowIdx++)
+			foreach (var arrayCell in ArrayCells(cell))
 			{
-				for (var colIdx = 1; colIdx <= array.NumCols; colIdx++)
-				{
-					var arrayCell = array.GetItem(new MatrixPos(rowIdx, colIdx));
-					if (arrayCell == null)
-						continue;
-					if (arrayCell.IsOverridden())
-						AddTag("CELL_STATE_OVERRIDE");
-					if (arrayCell.IsEstimated())
-						AddTag("ESTIMATED");
-				}
+				if (arrayCell.IsOverridden())
+					AddTag("CELL_STATE_OVERRIDE");
+				if (arrayCell.IsEstimated())
+					AddTag("ESTIMATED");
 			}
 		}
 
