@@ -56,7 +56,6 @@ namespace Sollavo.Runtime.Printing.Models
         {
             string currentPageTitle = this.Name;
             int pageNumber = 1;
-            int itemsOnPage = 0;
             // Landscape swaps the layout's dimensions, and the viewport is taken from the swapped
             // layout.
             var thisPrintLayout = ShouldPrintLandscape ? new PrintLayoutTransposed(printLayout) as IPrintLayout : printLayout;
@@ -70,13 +69,12 @@ namespace Sollavo.Runtime.Printing.Models
             foreach (var item in _reportItems.Value)
             {                
                 uc = _context.AddItem(item);
-                itemsOnPage++;
                 uc.UpdateLayout();
                 uc.Measure(new Size(viewPort.Width, double.PositiveInfinity));
 
                 // When an item overflows it is taken off the page and placed first on a new view.
                 // An item taller than a page still gets a page of its own.
-                if (uc.DesiredSize.Height > viewPort.Height && itemsOnPage > 1)
+                if (uc.DesiredSize.Height > viewPort.Height && _context.Items.Count > 1)
                 {
                     uc = _context.RemoveItem(item);
                     uc.Arrange(new Rect(0, 0, viewPort.Width, viewPort.Height));
@@ -95,7 +93,6 @@ namespace Sollavo.Runtime.Printing.Models
                     // returns.
                     _context.CreateView();
                     uc = _context.AddItem(item);
-                    itemsOnPage = 1;
                 }
             }
 
