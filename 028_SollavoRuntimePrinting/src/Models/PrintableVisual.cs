@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Printing;
 using System.Windows;
 using System.Windows.Media;
@@ -81,22 +80,15 @@ namespace Sollavo.Runtime.Printing.Models
 			{
 				visualTransform.Children.Add(new TranslateTransform(deviceViewport.Left, deviceViewport.Top + offset.Y));
 			}
-			if (!visualTransform.Children.Any())
+			if (_visual is ContainerVisual)
 			{
-				visualTransform.Children.Add(new MatrixTransform());
+				((ContainerVisual)_visual).Transform = visualTransform;
 			}
-			if (visualTransform.Children.Any())
+			else if (_visual is UIElement)
 			{
-				if (_visual is ContainerVisual)
-				{
-					((ContainerVisual)_visual).Transform = visualTransform;
-				}
-				else if (_visual is UIElement)
-				{
-					UIElement visualElement = _visual as UIElement;
-					visualElement.RenderTransform = visualTransform;
-					visualElement.UpdateLayout();
-				}
+				UIElement visualElement = _visual as UIElement;
+				visualElement.RenderTransform = visualTransform;
+				visualElement.UpdateLayout();
 			}
 			return _visual;
 		}
