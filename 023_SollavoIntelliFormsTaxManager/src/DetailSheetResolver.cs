@@ -37,7 +37,6 @@ namespace Sollavo.IntelliForms.TaxManager
             PersistValue = true,
             IntrinsicType = typeof(bool)
         };
-        private static bool _used = false;
 
         public bool CanReplaceFullDetail(ISheetViewModel viewModel)
         {
@@ -57,10 +56,7 @@ namespace Sollavo.IntelliForms.TaxManager
                 using (var reader = new DataGridTableReader(viewModel))
                 {
                     var details = reader.ItemList.Where(table => vm.ViewInfo.DisplayName == table.SheetName)
-                        .Select(table => { var key = !_used ? DataGrid1MetadataKey : DataGrid2MetadataKey; _used = true; return CreateDetailTable(vm, table, key); }).ToList();
-                    // Resets the shared flag after ToList has created every table, so the next
-                    // call starts from DataGrid1MetadataKey again.
-                    _used = false;
+                        .Select((table, index) => CreateDetailTable(vm, table, index == 0 ? DataGrid1MetadataKey : DataGrid2MetadataKey)).ToList();
                     return details;
                 }
             }
