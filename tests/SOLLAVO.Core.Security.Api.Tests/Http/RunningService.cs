@@ -118,7 +118,7 @@ namespace SOLLAVO.Core.Security.Api.Tests.Http
             var output = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
             var root = output;
             while (root != null && !File.Exists(Path.Combine(root.FullName, "Sollavo.sln"))) root = root.Parent;
-            return Path.Combine(root.FullName, "005_SOLLAVOCoreSecurityApi", "bin", output.Parent.Name, output.Name, "SOLLAVO.Core.Security.Api.dll");
+            return Path.Combine(root.FullName, "SOLLAVO.Core.Security.Api", "bin", output.Parent.Name, output.Name, "SOLLAVO.Core.Security.Api.dll");
         }
 
         public void Dispose()
