@@ -9,9 +9,6 @@ namespace Sollavo.Runtime.Calculation.Functions
 	/// <summary>
 	/// The runtime function CALL. Calls to this function are resolved by the runtime and return a value.
 	/// </summary>
-	/// <remarks>
-	/// Implemented by SCWUA-1610
-	/// </remarks>
 	[FunctionMetadata(150)]
 	public class RuntimeFunctionCall : IRuntimeFunction
 	{

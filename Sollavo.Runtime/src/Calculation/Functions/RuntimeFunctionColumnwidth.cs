@@ -9,9 +9,6 @@ namespace Sollavo.Runtime.Calculation.Functions
 	/// <summary>
 	/// The runtime function COLUMNWIDTH. Calls to this function are resolved by the runtime and return a value.
 	/// </summary>
-	/// <remarks>
-	/// Implemented by SCWUA-1666
-	/// </remarks>
 	[FunctionMetadata(453)]
 	public class RuntimeFunctionColumnwidth : IRuntimeFunction
 	{

@@ -11,9 +11,6 @@ namespace Sollavo.Runtime.Calculation.Functions
 	/// <summary>
 	/// The runtime function GENEVENT. Calls to this function are resolved by the runtime and return a value.
 	/// </summary>
-	/// <remarks>
-	/// Implemented by SCWUA-1516
-	/// </remarks>
 	[FunctionMetadata(363)]
 	public class RuntimeFunctionGenevent : IRuntimeFunction
 	{

@@ -11,9 +11,6 @@ namespace Sollavo.Runtime.Calculation.Functions
 	/// <summary>
 	///  Will allow the user to hide a column dynamically based on the logical expression evaluated, will return 1 if hidden.
 	/// </summary>
-	/// <remarks>
-	/// Implemented by SCWUA-1559
-	/// </remarks>
 	[FunctionMetadata(349)]
 	public class RuntimeFunctionHidecol : CurryingVisitorResolvedBool<Variant>, IRuntimeFunction
 	{

@@ -11,9 +11,6 @@ namespace Sollavo.Runtime.Calculation.Functions
 	/// <summary>
 	///  Will allow the user to hide a row dynamically based on the logical expression evaluated, will return 1 if hidden.
 	/// </summary>
-	/// <remarks>
-	/// Implemented by SCWUA-1565
-	/// </remarks>
 	[FunctionMetadata(350)]
 	public class RuntimeFunctionHiderow : CurryingVisitorResolvedBool<Variant>, IRuntimeFunction
 	{

@@ -11,9 +11,6 @@ namespace Sollavo.Runtime.Calculation.Functions
 	/// <summary>
 	/// The runtime function LIST. Calls to this function are resolved by the runtime and return a value.
 	/// </summary>
-	/// <remarks>
-	/// Implemented by SCWUA-1573.
-	/// </remarks>
 	[FunctionMetadata(1018)]
 	public class RuntimeFunctionList : IRuntimeFunction
 	{

@@ -12,9 +12,6 @@ namespace Sollavo.Runtime.Calculation.Functions
 	/// <summary>
 	/// The runtime function LOCKIF. Calls to this function are resolved by the runtime and return a value.
 	/// </summary>
-	/// <remarks>
-	/// Implemented by SCWUA-1520.
-	/// </remarks>
 	[FunctionMetadata(348)]
 	public class RuntimeFunctionLockif : IRuntimeFunction
 	{		

@@ -9,9 +9,6 @@ namespace Sollavo.Runtime.Calculation.Functions
 	/// <summary>
 	/// The runtime function MACRO. Calls to this function are resolved by the runtime and return a value.
 	/// </summary>
-	/// <remarks>
-	/// Implemented by SCWUA-1646
-	/// </remarks>
 	[FunctionMetadata(255)]
 	public class RuntimeFunctionMacro : IRuntimeFunction
 	{

@@ -9,9 +9,6 @@ namespace Sollavo.Runtime.Calculation.Functions
 	/// <summary>
 	/// The runtime function MAKEKEY. Calls to this function are resolved by the runtime and return a value.
 	/// </summary>
-	/// <remarks>
-	/// Implemented by SCWUA-1968.
-	/// </remarks>
 	[FunctionMetadata(537)]
 	public class RuntimeFunctionMakekey : IRuntimeFunction
 	{

@@ -11,9 +11,6 @@ namespace Sollavo.Runtime.Calculation.Functions
 	/// <summary>
 	/// Extract and return the day of the week from the given date.
 	/// </summary>
-	/// <remarks>
-	/// Implemented by SCWUA-1496
-	/// </remarks>
 	[FunctionMetadata(70)]
 	public class RuntimeFunctionWeekday : CurryDoubleUnary, IRuntimeFunction
 	{

@@ -14,9 +14,6 @@ namespace Sollavo.Runtime.Calculation.Functions
 	/// <summary>
 	/// Extract and return the year from the given date.
 	/// </summary>
-	/// <remarks>
-	/// Implemented by SCWUA-1494
-	/// </remarks>
 	[FunctionMetadata(69)]
 	public class RuntimeFunctionYear : CurryDoubleUnary, IRuntimeFunction
 	{
