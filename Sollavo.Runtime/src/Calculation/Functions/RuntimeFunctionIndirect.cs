@@ -24,41 +24,41 @@ namespace Sollavo.Runtime.Calculation.Functions
 
         public Variant Implementation(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)
         {
-            var a1 = false;
+            var useR1C1Style = false;
             // Arguments are popped in order, so the reference text comes first and the optional
             // style flag second.
-            var t0 = ValueResolver.ResolveText(context, arguments.PopArg());
+            var referenceText = ValueResolver.ResolveText(context, arguments.PopArg());
 
             if (arguments.HasArgsRemaining)
             {
-                var t1 = ValueResolver.ResolveBool(context, arguments.PopArg());
-                if (t1 == null) return RuntimeValueProxy.RuntimeErrorInvalidReference;
+                var isA1Style = ValueResolver.ResolveBool(context, arguments.PopArg());
+                if (isA1Style == null) return RuntimeValueProxy.RuntimeErrorInvalidReference;
                 // The second argument is inverted before parsing, so true passes false to
                 // ParseReference.
-                a1 = !t1.Value;
+                useR1C1Style = !isA1Style.Value;
             }
 
             // A null text is checked only after the flag is read, so a bad flag argument is
             // reported first.
-            if (t0 == null) return RuntimeValueProxy.RuntimeErrorInvalidReference;
+            if (referenceText == null) return RuntimeValueProxy.RuntimeErrorInvalidReference;
 
-            var vsr2 = context.ParseReference(t0, a1);
-            if (vsr2 == null) return RuntimeValueProxy.RuntimeErrorInvalidReference;
+            var reference = context.ParseReference(referenceText, useR1C1Style);
+            if (reference == null) return RuntimeValueProxy.RuntimeErrorInvalidReference;
 
             // The parsed reference is registered with the context before the indirect check, even
             // if that check then fails.
-            context.AddIndirectReference(vsr2);
-            if (vsr2.ReferenceType == ReferenceType.Indirect)
+            context.AddIndirectReference(reference);
+            if (reference.ReferenceType == ReferenceType.Indirect)
             {
-                var idr = vsr2 as ICalculationElement;
+                var indirectElement = reference as ICalculationElement;
                 // An indirect reference with no updatable element gives an invalid reference.
-                if (idr == null || idr.UpdatableElement == null)
+                if (indirectElement == null || indirectElement.UpdatableElement == null)
                 {
                     return RuntimeValueProxy.RuntimeErrorInvalidReference;
                 }
             }
 
-            return RuntimeValueProxy.Proxy.CreateValue(vsr2);
+            return RuntimeValueProxy.Proxy.CreateValue(reference);
         }
     }
 }

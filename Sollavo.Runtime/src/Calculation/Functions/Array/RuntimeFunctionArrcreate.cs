@@ -69,11 +69,11 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
             bool columnsDefined = columnNamesMatrix.NumRows == 1;
             // For sparse tables blank names are dropped, so the column count is the number of
             // non-blank names.
-            var didcolumnNames = context.ResolveAndConvertToStrings(VariantConversionErrors.ConvertStrings, columnNamesMatrix.Items)
+            var columnNames = context.ResolveAndConvertToStrings(VariantConversionErrors.ConvertStrings, columnNamesMatrix.Items)
                 .Where(s => ! isSparse || s.Length > 0)
                 .ToList();
 
-            if (didcolumnNames.Count == 0)
+            if (columnNames.Count == 0)
             {
                 context.RecordErrorEvent("No names found in columnNames range");
                 return RuntimeValueProxy.RuntimeErrorInvalidValue;
@@ -92,12 +92,12 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
             if (testArray != null)
             {
                 testArray.Name = name;
-                int numNames = didcolumnNames.Count;
+                int numNames = columnNames.Count;
                 // Each name is put at its 1-based position in turn, inserting or swapping, so
                 // after pass i columns 1..i follow the name list.
                 for (int i = 1; i <= numNames; i++)
                 {
-                    string s = didcolumnNames[i - 1];
+                    string s = columnNames[i - 1];
                     int col = testArray.FindColumn(s);
                     if (col == 0)
                         testArray.InsertColumn(i, s);
@@ -112,7 +112,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
             }
             else
             {
-                int numcolumnNames = didcolumnNames.Count;
+                int numColumnNames = columnNames.Count;
 
                 if (initializationData != null)
                 {
@@ -121,7 +121,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
                     int ncols = columnsDefined ? initializationData.NumCols : initializationData.NumRows;
                     int nnames = columnsDefined ? initializationData.NumRows : initializationData.NumCols;
 
-                    if (ncols != numcolumnNames)
+                    if (ncols != numColumnNames)
                     {
                         context.RecordErrorEvent("Initialization data for arrCreate has wrong number of columns");
                         return RuntimeValueProxy.RuntimeErrorInvalidValue;
@@ -129,7 +129,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
 
                     // The data shape sets the row count, so the row count argument is ignored when
                     // data is given.
-                    testArray = new DataArray(nnames, numcolumnNames, name, true);
+                    testArray = new DataArray(nnames, numColumnNames, name, true);
                     if (columnsDefined)
                         initializationData.ForEach(MissingItemHandling.IgnoreEmptyCell, (pos, value) =>
                             testArray.SetItem(pos.MapRelativeTo(initializationData.Range.Cell1), value));
@@ -139,10 +139,10 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
                 }
                 else
                 {
-                    testArray = new DataArray(numRows, numcolumnNames, name, true);
+                    testArray = new DataArray(numRows, numColumnNames, name, true);
                 }
 
-                foreach (var kvp in didcolumnNames.WithIndex(1))
+                foreach (var kvp in columnNames.WithIndex(1))
                 {
                     testArray.SetColumnName(kvp.Key, kvp.Value);
                 }

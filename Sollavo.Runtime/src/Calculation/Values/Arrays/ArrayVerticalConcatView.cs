@@ -173,8 +173,8 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
         {
             foreach (var x in subRange.Cells)
             {
-                var aaid = OuterRowToInner(x.Row, out var array);
-                var p = new MatrixPos(aaid, x.Column);
+                var innerRow = OuterRowToInner(x.Row, out var array);
+                var p = new MatrixPos(innerRow, x.Column);
                 var item = array.MakeReference(p);
                 // A null reference means a missing cell, and it is left out, so the count can be
                 // less than the cells in subRange.
