@@ -111,7 +111,7 @@ namespace Sollavo.Runtime.Calculation
 		{
 			get
 			{
-				return -116; // BarcodeResult
+				return RuntimeAppDefinedValue.BarcodeResult;
 			}
 		}
 
@@ -144,7 +144,7 @@ namespace Sollavo.Runtime.Calculation
 		/// </summary>
 		public static BarcodeResultValue FromVariant(Variant value)
 		{
-			return CreateFrom<BarcodeResultValue>( -116, value, // BarcodeResult
+			return CreateFrom<BarcodeResultValue>( RuntimeAppDefinedValue.BarcodeResult, value,
 				delegate( IDictionary<int, Variant> rvl )
 				{
 					return new BarcodeResultValue

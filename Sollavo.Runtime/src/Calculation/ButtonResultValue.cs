@@ -44,7 +44,7 @@ namespace Sollavo.Runtime.Calculation
 		{
 			get
 			{
-				return -114; // ButtonResult
+				return RuntimeAppDefinedValue.ButtonResult;
 			}
 		}
 
@@ -73,7 +73,7 @@ namespace Sollavo.Runtime.Calculation
 			if ( value.IsUnset )
 				return null;
 
-			return CreateFrom<ButtonResultValue>( -114, value, // magic number ButtonResult
+			return CreateFrom<ButtonResultValue>( RuntimeAppDefinedValue.ButtonResult, value,
 				  delegate(IDictionary<int, Variant> rvl)
 				  {
 					  return new ButtonResultValue

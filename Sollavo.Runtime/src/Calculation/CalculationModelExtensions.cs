@@ -35,7 +35,7 @@ namespace Sollavo.Runtime.Calculation
 		    {
 				// An app-defined value with this type number is never written. Returning false
 				// leaves the slot unchanged and reports no change.
-				if (newValue.ActualValue<AppDefinedValue>().AppTypeNum == -109)
+				if (newValue.ActualValue<AppDefinedValue>().AppTypeNum == RuntimeAppDefinedValue.IgnoredMacro)
                 {
 					return false;
                 }

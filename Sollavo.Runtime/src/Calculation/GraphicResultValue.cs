@@ -37,7 +37,7 @@ namespace Sollavo.Runtime.Calculation
 		/// <summary>
 		/// The same id is passed to CreateFrom in FromVariant, so the two must change together.
 		/// </summary>
-		protected override int GetAppValueId { get { return -113; } }
+		protected override int GetAppValueId { get { return RuntimeAppDefinedValue.GraphicResult; } }
 
 		/// <summary>
 		/// Dimensions are stored as their full-precision form and read back with
@@ -66,7 +66,7 @@ namespace Sollavo.Runtime.Calculation
 				return null;
 			}
 
-			return CreateFrom(-113, value,
+			return CreateFrom(RuntimeAppDefinedValue.GraphicResult, value,
 			                  rvl =>
 			                  {
 				                  // Each property is read at its GraphicResultProps index,

@@ -62,7 +62,7 @@ namespace Sollavo.Runtime.Calculation
 		{
 			// This id must match the one passed to CreateFrom in FromVariant, or a serialized
 			// value cannot be unpacked.
-			get { return -112; }
+			get { return RuntimeAppDefinedValue.WatermarkResult; }
 		}
 
 		/// <summary>
@@ -92,7 +92,7 @@ namespace Sollavo.Runtime.Calculation
 			// The id and keys here must match GetAppValueId and GetValues, because each field is
 			// read back by the key it was written under.
 			return CreateFrom(
-				-112,
+				RuntimeAppDefinedValue.WatermarkResult,
 				value,
 				rvl => new WatermarkResultValue { Text = GetValue<string>(rvl[1])
 												, ShowOnDisplay = GetValue<bool>(rvl[2])

@@ -103,17 +103,17 @@ namespace Sollavo.Runtime.Calculation.Formatting
         {
             switch (value.AppTypeNum)
             {
-                case -106:
+                case RuntimeAppDefinedValue.Property:
                     return new FormattedValue("#Property");
-                case -101:
+                case RuntimeAppDefinedValue.FormatString:
                     return new FormattedValue("#Format");
-                case -103:
+                case RuntimeAppDefinedValue.MatchExpression:
                     return new FormattedValue("#MatchExpression");
-                case -104:
+                case RuntimeAppDefinedValue.RegularExpression:
                     return new FormattedValue("#Regex");
-                case -102:
+                case RuntimeAppDefinedValue.TypeCode:
                     return new FormattedValue("#TypeCode");
-                case -105:
+                case RuntimeAppDefinedValue.SliceRange:
                     return new FormattedValue("#Slice");
             }
             return new FormattedValue("#AppValue(" + value.AppTypeNum + "," + 

@@ -72,7 +72,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
             {
                 // A -105 value carries a list of two or three numbers: start, end and an optional
                 // step that defaults to 1. Any other length, or any conversion error, gives null.
-                case -105:
+                case RuntimeAppDefinedValue.SliceRange:
                     if (sliceRange.Value.IsValueList)
                     {
                         var elements = sliceRange.Value.ActualValue<IEnumerable<Variant>>().ToList();
@@ -91,9 +91,9 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
 
                 // These app types are wrapped as lambdas; the true flag is also passed for a
                 // RuntimeLambda, while a match list passes false.
-                case -104:
-                case -103:
-                case -101:
+                case RuntimeAppDefinedValue.RegularExpression:
+                case RuntimeAppDefinedValue.MatchExpression:
+                case RuntimeAppDefinedValue.FormatString:
                     var lambda = RuntimeValueProxy.Proxy.CreateValue(sliceRange);
                     return Slice.CreateLambda(true, lambda);
 

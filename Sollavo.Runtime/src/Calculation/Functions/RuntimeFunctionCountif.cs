@@ -270,7 +270,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 
             var list = RuntimeValueProxy.Proxy.CreateValueFromList(variants);
 
-            return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(-105, list));
+            return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.SliceRange, list));
         }
     }
 

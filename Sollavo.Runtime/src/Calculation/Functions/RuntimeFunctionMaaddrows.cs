@@ -44,7 +44,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 			// is returned instead.
 			if (!context.InMacroEvaluation)
 			{
-				return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(-109, RuntimeValueProxy.Empty));
+				return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.IgnoredMacro, RuntimeValueProxy.Empty));
 			}
 
 			//

@@ -37,7 +37,7 @@ namespace Sollavo.Runtime.Calculation.Functions
             // value -109 is returned instead.
             if (!context.InMacroEvaluation)
             {
-                return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(-109, RuntimeValueProxy.Empty));
+                return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.IgnoredMacro, RuntimeValueProxy.Empty));
             }
 
             var theArray = ResolveArrayVisitor.Resolve(context, arguments.PopArg());

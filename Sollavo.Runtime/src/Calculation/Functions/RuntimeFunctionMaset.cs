@@ -35,7 +35,7 @@ namespace Sollavo.Runtime.Calculation.Functions
             // is returned.
             if (!context.InMacroEvaluation)
             {
-                return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(-109, RuntimeValueProxy.Empty));
+                return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.IgnoredMacro, RuntimeValueProxy.Empty));
             }
 
             var theArray = ResolveArrayVisitor.Resolve(context, Array);

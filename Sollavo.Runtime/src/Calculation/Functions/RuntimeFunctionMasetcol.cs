@@ -34,7 +34,7 @@ namespace Sollavo.Runtime.Calculation.Functions
             // -109 is returned.
             if (!context.InMacroEvaluation)
             {
-                return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(-109, RuntimeValueProxy.Empty));
+                return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.IgnoredMacro, RuntimeValueProxy.Empty));
             }
 
             var theArray = ResolveArrayVisitor.Resolve(context, arguments.PopArg());

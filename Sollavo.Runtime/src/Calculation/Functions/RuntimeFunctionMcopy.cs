@@ -104,7 +104,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 
             // Outside macro evaluation nothing is copied and the application-defined value -109 is
             // returned.
-            return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(-109, RuntimeValueProxy.Empty));
+            return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.IgnoredMacro, RuntimeValueProxy.Empty));
         }
     }
 }

@@ -81,7 +81,7 @@ namespace Sollavo.Runtime.Calculation.Functions
                     : Variant.ZeroInt32;
             }
 
-            return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(-109, RuntimeValueProxy.Empty));
+            return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.IgnoredMacro, RuntimeValueProxy.Empty));
         }
     }
 }

@@ -27,10 +27,10 @@ namespace Sollavo.Runtime.Calculation.Functions
             // returned instead.
             if (context.InMacroEvaluation)
             {
-                return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(-115, Variant.ZeroInt32));
+                return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.MacroControl, Variant.ZeroInt32));
             }
             
-            return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(-109, RuntimeValueProxy.Empty));
+            return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.IgnoredMacro, RuntimeValueProxy.Empty));
         }
     }
 }

@@ -51,7 +51,7 @@ namespace Sollavo.Runtime.Calculation.Functions
                 // was given.
                 return dataValue;
             }
-            return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(AppDefinedValue.Create(-109, RuntimeValueProxy.Empty));
+            return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.IgnoredMacro, RuntimeValueProxy.Empty));
         }
     }
 }

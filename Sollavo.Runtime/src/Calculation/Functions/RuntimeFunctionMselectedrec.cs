@@ -28,7 +28,7 @@ namespace Sollavo.Runtime.Calculation.Functions
             // app-defined value is returned.
             if(context.InMacroEvaluation)
                 return Variant.Create(context.GetViewActiveRecord());
-            return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(AppDefinedValue.Create(-109, RuntimeValueProxy.Empty));
+            return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.IgnoredMacro, RuntimeValueProxy.Empty));
         }
     }
 }

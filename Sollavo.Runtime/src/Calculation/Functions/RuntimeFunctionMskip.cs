@@ -32,11 +32,11 @@ namespace Sollavo.Runtime.Calculation.Functions
                 // An unreadable count becomes int.MaxValue, so the skip covers everything
                 // remaining rather than failing.
                 if (!numToSkip.HasValue)
-                    return factory.CreateValue(AppDefinedValue.Create(-115, factory.CreateValue(int.MaxValue)));
+                    return factory.CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.MacroControl, factory.CreateValue(int.MaxValue)));
                 // A valid count is passed through unchanged, including zero or negative values.
-                return factory.CreateValue(AppDefinedValue.Create(-115, factory.CreateValue(numToSkip.Value)));
+                return factory.CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.MacroControl, factory.CreateValue(numToSkip.Value)));
             }
-            return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(AppDefinedValue.Create(-109, RuntimeValueProxy.Empty));
+            return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.IgnoredMacro, RuntimeValueProxy.Empty));
         }
     }
 }

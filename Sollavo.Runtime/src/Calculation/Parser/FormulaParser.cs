@@ -9,6 +9,7 @@ using Ast = Sollavo.Runtime.Calculation.Ast;
 using Sollavo.Core;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
+using Sollavo.Runtime.Calculation.Values;
 
 namespace Sollavo.Runtime.Calculation.Parser
 {
@@ -463,7 +464,7 @@ namespace Sollavo.Runtime.Calculation.Parser
 							return Reject(ps, out ast, startPos);
 						}
 
-						ast = CreateConstant(Variant.CreateAppDefinedValue(-102, value));
+						ast = CreateConstant(Variant.CreateAppDefinedValue(RuntimeAppDefinedValue.TypeCode, value));
 						return true;
 					}
 
@@ -489,7 +490,7 @@ namespace Sollavo.Runtime.Calculation.Parser
 						case 'p':
 						case 'u':
 						case 'z':
-							ast = CreateConstant(Variant.CreateAppDefinedValue(-102, value));
+							ast = CreateConstant(Variant.CreateAppDefinedValue(RuntimeAppDefinedValue.TypeCode, value));
 							return true;
 					}
 				}
@@ -1488,7 +1489,7 @@ namespace Sollavo.Runtime.Calculation.Parser
 						case 'z':
 							// The TypeCode node lets the Match Lambda be detected later on
 							ast = CreateUnaryExpression("TypeCode",
-								CreateConstant(Variant.CreateAppDefinedValue(-102, text)));
+								CreateConstant(Variant.CreateAppDefinedValue(RuntimeAppDefinedValue.TypeCode, text)));
 							return true;
 					}
 
@@ -1650,7 +1651,7 @@ namespace Sollavo.Runtime.Calculation.Parser
 			{
 				// Property names are kept as AppDefinedValue -106 constants and not as references,
 				// so they are never resolved as names.
-				ast = CreateConstant(Variant.CreateAppDefinedValue(-106, Variant.Create(m.Value)));
+				ast = CreateConstant(Variant.CreateAppDefinedValue(RuntimeAppDefinedValue.Property, Variant.Create(m.Value)));
 
 				ps.ConsumeThenSkipWhite(m.Length);
 				return true;
@@ -2462,43 +2463,43 @@ namespace Sollavo.Runtime.Calculation.Parser
 
 					if(ps.ConsumeMatching("#Null!", StringComparison.OrdinalIgnoreCase))
 					{
-						ast = CreateConstant(AppDefinedValue.Create(-100, "#Null!"));
+						ast = CreateConstant(AppDefinedValue.Create(RuntimeAppDefinedValue.ErrorCode, "#Null!"));
 						return true;
 					}
 
 					if(ps.ConsumeMatching("#Div/0!", StringComparison.OrdinalIgnoreCase))
 					{
-						ast = CreateConstant(AppDefinedValue.Create(-100, "#Div/0!"));
+						ast = CreateConstant(AppDefinedValue.Create(RuntimeAppDefinedValue.ErrorCode, "#Div/0!"));
 						return true;
 					}
 
 					if(ps.ConsumeMatching("#Value!", StringComparison.OrdinalIgnoreCase))
 					{
-						ast = CreateConstant(AppDefinedValue.Create(-100, "#Value!"));
+						ast = CreateConstant(AppDefinedValue.Create(RuntimeAppDefinedValue.ErrorCode, "#Value!"));
 						return true;
 					}
 
 					if(ps.ConsumeMatching("#Ref!", StringComparison.OrdinalIgnoreCase))
 					{
-						ast = CreateConstant(AppDefinedValue.Create(-100, "#Ref!"));
+						ast = CreateConstant(AppDefinedValue.Create(RuntimeAppDefinedValue.ErrorCode, "#Ref!"));
 						return true;
 					}
 
 					if(ps.ConsumeMatching("#Name!", StringComparison.OrdinalIgnoreCase))
 					{
-						ast = CreateConstant(AppDefinedValue.Create(-100, "#Name!"));
+						ast = CreateConstant(AppDefinedValue.Create(RuntimeAppDefinedValue.ErrorCode, "#Name!"));
 						return true;
 					}
 
 					if(ps.ConsumeMatching("#Num!", StringComparison.OrdinalIgnoreCase))
 					{
-						ast = CreateConstant(AppDefinedValue.Create(-100, "#Num!"));
+						ast = CreateConstant(AppDefinedValue.Create(RuntimeAppDefinedValue.ErrorCode, "#Num!"));
 						return true;
 					}
 
 					if(ps.ConsumeMatching("#N/A", StringComparison.OrdinalIgnoreCase))
 					{
-						ast = CreateConstant(AppDefinedValue.Create(-100, "#N/A"));
+						ast = CreateConstant(AppDefinedValue.Create(RuntimeAppDefinedValue.ErrorCode, "#N/A"));
 						return true;
 					}
 
@@ -2656,7 +2657,7 @@ namespace Sollavo.Runtime.Calculation.Parser
 
 		private Ast.IAstNode CreateFormatString(string formatString)
 		{
-			return CreateConstant(Variant.CreateAppDefinedValue(-101, Variant.Create(formatString)));
+			return CreateConstant(Variant.CreateAppDefinedValue(RuntimeAppDefinedValue.FormatString, Variant.Create(formatString)));
 		}
 
 		private bool ParseRegularExpression(ParseState ps, out Ast.IAstNode ast)
@@ -2734,7 +2735,7 @@ namespace Sollavo.Runtime.Calculation.Parser
 					//  in order to be able to parse the next construct
 					ps.ReturnTo(endIndex + 1);
 
-					ast = CreateConstant(Variant.CreateAppDefinedValue(-104, Variant.Create(expression)));
+					ast = CreateConstant(Variant.CreateAppDefinedValue(RuntimeAppDefinedValue.RegularExpression, Variant.Create(expression)));
 
 					// We only allow literal parameter lists after string literals, regexps or format strings
 					if(ps.Current == '[')
@@ -2921,7 +2922,7 @@ namespace Sollavo.Runtime.Calculation.Parser
 					if(slice.FunctionName == "DefineSlice" && slice.Children.All(IsConstantSliceArg))
 					{
 						var constantSlice = Variant.Create(slice.Children.Select(c => c.ConstantValue));
-						return CreateConstant(Variant.Create(AppDefinedValue.Create(-105, constantSlice)));
+						return CreateConstant(Variant.Create(AppDefinedValue.Create(RuntimeAppDefinedValue.SliceRange, constantSlice)));
 					}
 					return slice;
 

@@ -162,7 +162,7 @@ namespace Sollavo.Runtime.Calculation.Parser
                         // An app-defined constant with type number -100 carries its value as
                         // error-code text. It is stored as the matching error value, and unknown
                         // text throws ArgumentOutOfRangeException.
-                        if (v.AppTypeNum == -100)
+                        if (v.AppTypeNum == RuntimeAppDefinedValue.ErrorCode)
                         {
                             builder.AddConstant(ParseErrorCode(v.Value.AsString));
                             break;

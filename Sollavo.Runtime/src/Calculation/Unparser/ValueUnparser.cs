@@ -145,13 +145,13 @@ namespace Sollavo.Runtime.Calculation.Unparser
         {
             switch (appTypeNum)
             {
-                case -106:
-                case -101:
-                case -102:
-                case -104:
-                case -105:
+                case RuntimeAppDefinedValue.Property:
+                case RuntimeAppDefinedValue.FormatString:
+                case RuntimeAppDefinedValue.TypeCode:
+                case RuntimeAppDefinedValue.RegularExpression:
+                case RuntimeAppDefinedValue.SliceRange:
                     return UnparseSystemAppDefinedValue(appTypeNum, value);
-                case -103:
+                case RuntimeAppDefinedValue.MatchExpression:
                     return UnparseMatchExpression(value, functionLibrary, context);
             }
 
@@ -188,17 +188,17 @@ namespace Sollavo.Runtime.Calculation.Unparser
 
             switch (appTypeNum)
             {
-                case -106:
+                case RuntimeAppDefinedValue.Property:
                     return value.ActualValue<string>(); // ShouldBeViableIdentifier; presumably, because that's what reference parse expects as output
-                case -101:
+                case RuntimeAppDefinedValue.FormatString:
                     // Single quotes are doubled inside the quoted name, so O'Neil becomes
                     // 'O''Neil'.
                     return "'" + value.ActualValue<string>().Replace("'", "''") + "'";
-                case -102:
+                case RuntimeAppDefinedValue.TypeCode:
                     return value.ActualValue<string>(); // ShouldBeViableNamespace; presumably because that's what reference parse expects as output
-                case -104:
+                case RuntimeAppDefinedValue.RegularExpression:
                     return "{" + value.ActualValue<string>() + "}";
-                case -105:
+                case RuntimeAppDefinedValue.SliceRange:
                     return UnparseSliceRange(value.ActualValue<System.Collections.Generic.IEnumerable<Variant>>().ToList());
             }
             throw new ArgumentOutOfRangeException("appTypeNum");

@@ -14,7 +14,7 @@ namespace Sollavo.Runtime.Calculation.Values
 
         public byte[] Data { get; set; }
 
-        protected override int GetAppValueId => -110;
+        protected override int GetAppValueId => RuntimeAppDefinedValue.Image;
 
         protected override IEnumerable<Variant> GetValues()
         {
@@ -32,7 +32,7 @@ namespace Sollavo.Runtime.Calculation.Values
             }
 
             return CreateFrom(
-                -110,
+                RuntimeAppDefinedValue.Image,
                 value,
                 rvl =>
                 {

@@ -75,7 +75,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.Currying
         /// Returns an app-defined value with code -109 wrapping Empty, built once and shared by all
         /// callers.
         /// </summary>
-        public static readonly ICurryingVisitor<TState> IgnoreMacro = new RuntimeErrorVisitor(RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(-109, RuntimeValueProxy.Empty)));
+        public static readonly ICurryingVisitor<TState> IgnoreMacro = new RuntimeErrorVisitor(RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.IgnoredMacro, RuntimeValueProxy.Empty)));
         public static readonly ICurryingVisitor<TState> SimpleReturn = new CurrySimpleFinalValue();
 
         private class CurryFinalValue : CurryingVisitorFixedBase<TState>

@@ -122,7 +122,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.Currying
         {
             // This application-defined type is passed over without consuming the state; every
             // other application type is invalid.
-            if (value.AppTypeNum == -109)
+            if (value.AppTypeNum == RuntimeAppDefinedValue.IgnoredMacro)
             {
                 return CurryState.IgnoreMacro(state);
             }

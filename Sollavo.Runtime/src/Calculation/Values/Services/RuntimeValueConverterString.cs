@@ -65,12 +65,12 @@ namespace Sollavo.Runtime.Calculation.Values.Services
             switch (value.AppTypeNum)
             {
                 //Object Based Values are shown as is:
-                case -106: return "#Property";
-                case -101: return "#Format";
-                case -103: return "#MatchExpression";
-                case -104: return "#Regex";
-                case -102: return "#TypeCode";
-                case -105: return "#Slice";
+                case RuntimeAppDefinedValue.Property: return "#Property";
+                case RuntimeAppDefinedValue.FormatString: return "#Format";
+                case RuntimeAppDefinedValue.MatchExpression: return "#MatchExpression";
+                case RuntimeAppDefinedValue.RegularExpression: return "#Regex";
+                case RuntimeAppDefinedValue.TypeCode: return "#TypeCode";
+                case RuntimeAppDefinedValue.SliceRange: return "#Slice";
                 default:
                     // Renders the inner value recursively through this converter, e.g. type 7
                     // wrapping 3 gives "#AppValue(7,3)".
