@@ -95,7 +95,7 @@ namespace Sollavo.Runtime.Calculation
 						// A range whose sheet cannot be resolved still returns true, yielding one
 						// invalid-reference error value so that the formula shows an error.
 						result = rangeReference.Sheet.HasObject
-							? (IEnumerable<Variant>)rangeReference.Sheet.Object.ResolvedCellValues.ItemsInRange(rangeReference.Position)
+							? rangeReference.Sheet.Object.ResolvedCellValues.ItemsInRange(rangeReference.Position)
 							: new[] { RuntimeValueProxy.RuntimeErrorInvalidReference };
 						return true;
 					}

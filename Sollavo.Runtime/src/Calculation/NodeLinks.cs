@@ -128,7 +128,7 @@ namespace Sollavo.Runtime.Calculation
 			_precedents = null;
 			// Falls back to Empty only when no dependent list was ever made; an emptied but
 			// allocated list keeps this object.
-			return _dependents != null ? (INodeLinks) this : NodeLinks.Empty;
+			return _dependents != null ? this : NodeLinks.Empty;
 		}
 
 		public INodeLinks ClearDependents(CalculationNode node, CalculationNodeList nodeList)
@@ -143,7 +143,7 @@ namespace Sollavo.Runtime.Calculation
 			}
 
 			_dependents = null;
-			return _precedents != null ? (INodeLinks) this : NodeLinks.Empty;
+			return _precedents != null ? this : NodeLinks.Empty;
 		}
 
 		/// <summary>
@@ -478,7 +478,7 @@ namespace Sollavo.Runtime.Calculation
 			private INodeLinks Downgrade()
 			{
 				return _prec2 == null && _dep2 == null ?
-					_prec1 == null && _dep1 == null ? NodeLinks.Empty : new NodeLinks1(_prec1, _dep1) as INodeLinks :
+					_prec1 == null && _dep1 == null ? NodeLinks.Empty : new NodeLinks1(_prec1, _dep1) :
 					this;
 			}
 
@@ -735,7 +735,7 @@ namespace Sollavo.Runtime.Calculation
 			{
 				return _prec3 == null && _dep3 == null ?
 					_prec2 == null && _dep2 == null ?
-					_prec1 == null && _dep1 == null ? NodeLinks.Empty : new NodeLinks1(_prec1, _dep1) as INodeLinks :
+					_prec1 == null && _dep1 == null ? NodeLinks.Empty : new NodeLinks1(_prec1, _dep1) :
 					new NodeLinks2(_prec1, _prec2, _dep1, _dep2) :
 					this;
 			}

@@ -506,7 +506,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
 			if (itemFormat == null)
 			{
 				bool got = false;
-				return ((IVariantTypeServices)RuntimeValueProxy.Proxy).ConvertToString(item, ref got);
+				return RuntimeValueProxy.Proxy.ConvertToString(item, ref got);
 			}
 
 			return item.Accept(context, itemFormat).Text;

@@ -287,7 +287,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
 		public static bool IsMatchList(IEnumerable<Variant> list)
 		{
 			Variant possibleMatch = list.FirstOrDefault();
-			if ((object)possibleMatch != null && possibleMatch.IsAppDefinedValue)
+			if (possibleMatch != null && possibleMatch.IsAppDefinedValue)
 			{
 				return possibleMatch.ActualValue<AppDefinedValue>().AppTypeNum ==
 				       ConversionFunctions.AppDefinedCase;
@@ -307,7 +307,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
 			if (value.IsValueList)
 			{
 				Variant firstValue = value.ActualValue<IEnumerable<Variant>>().FirstOrDefault();
-				if (((object)firstValue != null) && firstValue.IsAppDefinedValue)
+				if ((firstValue != null) && firstValue.IsAppDefinedValue)
 				{
 					isMatchList = true;
 					return firstValue.ActualValue<AppDefinedValue>().AppTypeNum ==
@@ -334,7 +334,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
 			if (value.IsValueList)
 			{
 				Variant firstValue = value.ActualValue<IEnumerable<Variant>>().FirstOrDefault();
-				if (((object)firstValue != null) && firstValue.IsAppDefinedValue)
+				if ((firstValue != null) && firstValue.IsAppDefinedValue)
 				{
 					return firstValue.ActualValue<AppDefinedValue>().AppTypeNum ==
 					       ConversionFunctions.AppDefinedCase;

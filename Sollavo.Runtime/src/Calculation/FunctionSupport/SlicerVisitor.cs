@@ -97,14 +97,14 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
                     var index = slice.Index(value.Length, ref isError);
                     if (!isError)
                     {
-                        outValue = ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(value.Substring(index - 1, 1));
+                        outValue = RuntimeValueProxy.Proxy.CreateValue(value.Substring(index - 1, 1));
                     }
                     break;
                 case SliceType.SimpleRange:
                     var range = slice.Range(value.Length, out var length, ref isError);
                     if (!isError)
                     {
-                        outValue = ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(value.Substring(range - 1, length));
+                        outValue = RuntimeValueProxy.Proxy.CreateValue(value.Substring(range - 1, length));
                     }
                     break;
                 case SliceType.Set:
@@ -118,12 +118,12 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
                             builder.Append(value[idx - 1]);
                         }
                     }
-                    outValue = ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(builder.ToString());
+                    outValue = RuntimeValueProxy.Proxy.CreateValue(builder.ToString());
                     break;
                 default:
                     // Lambda slices on text return this message as an ordinary string value, not a
                     // failed match.
-                    return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue("Lambda Slice Not Supported On Strings");
+                    return RuntimeValueProxy.Proxy.CreateValue("Lambda Slice Not Supported On Strings");
             }
 
             // A reported error overrides whatever was built, so partial results never escape.
@@ -139,7 +139,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
 
         public Variant Visit(KeyValuePair<IRuntimeFunctionContext, IEnumerator<ISlice>> contextWithSlices, Guid value)
         {
-            return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue("NotImplementedYet");
+            return RuntimeValueProxy.Proxy.CreateValue("NotImplementedYet");
         }
 
         /// <summary>
@@ -150,12 +150,12 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
         {
             switch (index)
             {
-                case 1: return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(date.Year);
-                case 2: return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(date.Month);
-                case 3: return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(date.Day);
-                case 4: return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(date.Hour);
-                case 5: return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(date.Minute);
-                case 6: return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(date.Second);
+                case 1: return RuntimeValueProxy.Proxy.CreateValue(date.Year);
+                case 2: return RuntimeValueProxy.Proxy.CreateValue(date.Month);
+                case 3: return RuntimeValueProxy.Proxy.CreateValue(date.Day);
+                case 4: return RuntimeValueProxy.Proxy.CreateValue(date.Hour);
+                case 5: return RuntimeValueProxy.Proxy.CreateValue(date.Minute);
+                case 6: return RuntimeValueProxy.Proxy.CreateValue(date.Second);
                 default: return Variant.FailedMatch;
             }
         }
@@ -182,7 +182,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
                 case SliceType.Set:
                     // Ranges and sets both go through Indices so that names such as "Month"
                     // resolve through DateIndex; the result is a list in the order requested.
-                    outValue = ((IVariantFactory)RuntimeValueProxy.Proxy).CreateValueFromList(slice.Indices(6, DateIndex, ref isError)
+                    outValue = RuntimeValueProxy.Proxy.CreateValueFromList(slice.Indices(6, DateIndex, ref isError)
                         .Select(idx =>
                         {
                             return DateComponent(idx, value);
@@ -269,13 +269,13 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
                     var range = slice.Range(valueArray.Length, out var length, ref isError);
                     if (!isError)
                     {
-                        outValue = ((IVariantFactory)RuntimeValueProxy.Proxy).CreateValueFromList(
+                        outValue = RuntimeValueProxy.Proxy.CreateValueFromList(
                             valueArray.Skip(range - 1).Take(length));
                     }
                     break;
                 case SliceType.Set:
                     outValue =
-                        ((IVariantFactory)RuntimeValueProxy.Proxy).CreateValueFromList(slice.Indices(valueArray
+                        RuntimeValueProxy.Proxy.CreateValueFromList(slice.Indices(valueArray
                             .Length, elementName => -1, ref isError).Select(idx =>
                         {
                             return valueArray[idx - 1];
@@ -323,7 +323,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
 
         public Variant Visit(KeyValuePair<IRuntimeFunctionContext, IEnumerator<ISlice>> contextWithSlices, byte[] value)
         {
-            return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue("NotImplementedYet");
+            return RuntimeValueProxy.Proxy.CreateValue("NotImplementedYet");
         }
 
         public Variant Visit(KeyValuePair<IRuntimeFunctionContext, IEnumerator<ISlice>> contextWithSlices, decimal value)
@@ -359,7 +359,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
                 var rows = rowSlice.Indices(value.NumRows, elementName => -1, ref isError);
                 if (isError)
                     return RuntimeValueProxy.RuntimeErrorInvalidValue;
-                return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(new ArrayViewSelectRows(value, rows));
+                return RuntimeValueProxy.Proxy.CreateValue(new ArrayViewSelectRows(value, rows));
             }
 
             // Both simple gives a single cell. Note that the column slice type is judged against
@@ -384,7 +384,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
             // Rows are narrowed first, then columns on that view, so both selections apply.
             var selectCols = new ArrayViewSelectCols(
                 new ArrayViewSelectRows(value, confirmedRows), confirmedCols);
-            return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(selectCols);
+            return RuntimeValueProxy.Proxy.CreateValue(selectCols);
         }
 
         public Variant Visit(KeyValuePair<IRuntimeFunctionContext, IEnumerator<ISlice>> contextWithSlices, ICellDataArray value)

@@ -37,7 +37,7 @@ namespace Sollavo.Runtime.Calculation.Functions
             // A number or significance near zero returns 0 before the sign check, so CEILING(-5,
             // 0) is 0, not an error.
             if (SollavoMath.ApproximatelyZero(number) || SollavoMath.ApproximatelyZero(significant))
-                return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(0d);
+                return RuntimeValueProxy.Proxy.CreateValue(0d);
             // Mixed signs are an invalid-number error; for example CEILING(-2.5, 2) fails while
             // CEILING(-2.5, -2) does not.
             if ((number < 0 && significant > 0) || (significant < 0 && number > 0))

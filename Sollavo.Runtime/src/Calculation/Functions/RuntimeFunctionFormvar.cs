@@ -83,8 +83,8 @@ namespace Sollavo.Runtime.Calculation.Functions
 
             if (state == "*")
             {
-                var variables = ((IHasVariableSet)form).VarSet;
-                var localUniformId = ((IHasUniformId)form).UniformId;
+                var variables = form.VarSet;
+                var localUniformId = form.UniformId;
 
                 var count = variables.Count;
                 // Rows are 1-based in the order of Names. For example, names [a, b] fill rows 1
@@ -100,7 +100,7 @@ namespace Sollavo.Runtime.Calculation.Functions
                 return RuntimeValueProxy.Proxy.CreateValue(answers);
             }
 
-            return GetVarSetValue("FormVar." + state, context, ((IHasUniformId) form).UniformId, form);
+            return GetVarSetValue("FormVar." + state, context, form.UniformId, form);
         }
 
         /// <summary>
@@ -111,7 +111,7 @@ namespace Sollavo.Runtime.Calculation.Functions
         {
             // Yes, we could just cast forms to IHasVariableSet and then use VarSets directly.
             // We're doing it this way because it makes it easier to add new logic sources in the future.
-            var innerCell = ((INavigableByUniformId) form).GetChild(FormsetUniformIdAxis.NamedCell, state);
+            var innerCell = form.GetChild(FormsetUniformIdAxis.NamedCell, state);
             if (innerCell == null)
                 return RuntimeValueProxy.Create(0);
 

@@ -56,7 +56,7 @@ namespace Sollavo.Runtime.Calculation.Functions
       var arg1 = ResolveValueSuppressErrors.Resolve(context, arguments.PopArg());
       // A missing second argument counts as false; one that cannot be read as a boolean gives an
       // invalid-value error.
-      var arg2 = arguments.HasArgsRemaining ? ValueResolver.ResolveBool(context, arguments.PopArg()) : (bool?)false;
+      var arg2 = arguments.HasArgsRemaining ? ValueResolver.ResolveBool(context, arguments.PopArg()) : false;
 
       if (!arg2.HasValue)
         return RuntimeValueProxy.RuntimeErrorInvalidValue;

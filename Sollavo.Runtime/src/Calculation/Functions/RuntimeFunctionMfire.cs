@@ -56,7 +56,7 @@ namespace Sollavo.Runtime.Calculation.Functions
             }
             // Outside macro evaluation the result is app-defined value -109 wrapping Empty, the
             // same value every macro command here returns in that case.
-            return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.IgnoredMacro, RuntimeValueProxy.Empty));
+            return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.IgnoredMacro, RuntimeValueProxy.Empty));
         }
     }
 }

@@ -51,7 +51,7 @@ namespace Sollavo.Runtime.Calculation.Functions
                 // was given.
                 return dataValue;
             }
-            return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.IgnoredMacro, RuntimeValueProxy.Empty));
+            return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.IgnoredMacro, RuntimeValueProxy.Empty));
         }
     }
 }

@@ -81,7 +81,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 
             // Cell-data arrays and value arrays are both wrapped as a view over the whole array.
             // Any other value passes through unchanged.
-            if (arg0Val.IsCellDataArray())              array = ((IValueArrayBase)arg0Val.ActualValue<ICellDataArray>()).ValueArray;
+            if (arg0Val.IsCellDataArray())              array = arg0Val.ActualValue<ICellDataArray>().ValueArray;
             else if (arg0Val.IsValueArray())            array = arg0Val.ActualValue<IValueArray>();
             else                                        return arg0;
 

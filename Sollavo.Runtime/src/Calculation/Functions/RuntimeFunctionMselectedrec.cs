@@ -28,7 +28,7 @@ namespace Sollavo.Runtime.Calculation.Functions
             // app-defined value is returned.
             if(context.InMacroEvaluation)
                 return Variant.Create(context.GetViewActiveRecord());
-            return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.IgnoredMacro, RuntimeValueProxy.Empty));
+            return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.IgnoredMacro, RuntimeValueProxy.Empty));
         }
     }
 }

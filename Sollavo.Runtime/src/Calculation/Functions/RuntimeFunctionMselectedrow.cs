@@ -25,7 +25,7 @@ namespace Sollavo.Runtime.Calculation.Functions
             // Above and Below are not used; the result depends only on the view's active record.
             if(context.InMacroEvaluation)
                 return Variant.Create(context.GetViewActiveRecord());
-            return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.IgnoredMacro, RuntimeValueProxy.Empty));
+            return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.IgnoredMacro, RuntimeValueProxy.Empty));
         }
     }
 }

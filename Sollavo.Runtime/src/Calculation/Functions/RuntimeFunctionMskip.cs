@@ -36,7 +36,7 @@ namespace Sollavo.Runtime.Calculation.Functions
                 // A valid count is passed through unchanged, including zero or negative values.
                 return factory.CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.MacroControl, factory.CreateValue(numToSkip.Value)));
             }
-            return ((IRuntimeVariantFactory)RuntimeValueProxy.Proxy).CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.IgnoredMacro, RuntimeValueProxy.Empty));
+            return RuntimeValueProxy.Proxy.CreateValue(AppDefinedValue.Create(RuntimeAppDefinedValue.IgnoredMacro, RuntimeValueProxy.Empty));
         }
     }
 }

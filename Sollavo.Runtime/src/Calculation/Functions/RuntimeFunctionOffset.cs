@@ -45,7 +45,7 @@ namespace Sollavo.Runtime.Calculation.Functions
             // A range shifted or resized beyond the sheet's cells is rejected here, not clipped.
             if (range.Invalid || !sheet.SpreadsheetCells.Range.Contains(range)) { return RuntimeValueProxy.RuntimeErrorInvalidValue; }
             IReference reference = range.IsSingleCell
-                ? (IReference)sheet.Formset.ReferenceCreator.CreateMatrixCellReference(sheet.UniformId, sheet.UniformId, range.Cell1, true, true)
+                ? sheet.Formset.ReferenceCreator.CreateMatrixCellReference(sheet.UniformId, sheet.UniformId, range.Cell1, true, true)
                 : sheet.Formset.ReferenceCreator.CreateRangeReference(sheet.UniformId, sheet.UniformId, range, true, true, true, true);
             // Registering the reference lets the engine track cells that are reached only through
             // this computed reference.

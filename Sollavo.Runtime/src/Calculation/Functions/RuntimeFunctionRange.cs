@@ -46,7 +46,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 			// Registered as an indirect reference so the caller tracks a dependency on the
 			// combined range.
 			context.AddIndirectReference( reference );
-			return RuntimeValueProxy.Proxy.CreateValue( (IReference)reference );
+			return RuntimeValueProxy.Proxy.CreateValue(reference);
 		}
 	}
 }

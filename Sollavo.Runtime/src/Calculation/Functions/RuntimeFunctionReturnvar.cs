@@ -84,7 +84,7 @@ namespace Sollavo.Runtime.Calculation.Functions
                 context.AddIndirectPrecendent(precedent);
             if (state == "*")
             {
-                IVariableSet varSet = ((IHasVariableSet)parentFormset).VarSet;
+                IVariableSet varSet = parentFormset.VarSet;
                 // Builds one row per variable with the name in column 1 and the value in column 2;
                 // rows are 1-based, so three variables give rows 1 to 3.
                 var valueArray = new CalcValueArray(varSet.Count, 2, "");

@@ -52,7 +52,7 @@ namespace Sollavo.Runtime.Calculation.Functions
             bool isFake = false;
             IFormset parentFormset = context.GetParentFormset();
             if (parentFormset != null)
-                if (((IHasVariableSet)parentFormset).VarSet.GetVariable("FakeSystemInfo").AsBool)
+                if (parentFormset.VarSet.GetVariable("FakeSystemInfo").AsBool)
                     isFake = true;
             // The selector is truncated toward zero, so 2.9 selects case 2.
             switch ((int)argIndex)

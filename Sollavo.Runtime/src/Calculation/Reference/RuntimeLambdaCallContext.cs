@@ -151,7 +151,7 @@ namespace Sollavo.Runtime.Calculation.Reference
 
                 // A null value means no argument had this name. The reference then falls through
                 // to the inner context, so names outside the argument list still resolve normally.
-                if ((Object)result != null)
+                if (result != null)
                 {
                     // The argument value may itself be a reference or other indirect value, so it
                     // is fully resolved before it is returned.
@@ -171,12 +171,12 @@ namespace Sollavo.Runtime.Calculation.Reference
                 var argName = reference.ReferenceUniformId.Segment.Value.ToString();
                 var value = _arguments.FirstOrDefault(k => k.Key.Equals(argName, StringComparison.OrdinalIgnoreCase)).Value;
 
-                if ((Object)value != null)
+                if (value != null)
                 {
                     // A matched argument that cannot be enumerated returns false instead of
                     // falling through, so a same-named reference in the outer context is never
                     // used in its place.
-                    Result<IEnumerable<Variant>> valueResult = ((ICanResolveReferences)_innerContext).ResolveToEnumerable(value);
+                    Result<IEnumerable<Variant>> valueResult = _innerContext.ResolveToEnumerable(value);
                     if (valueResult.IsSuccess)
                     {
                         result = valueResult.Value;
@@ -206,7 +206,7 @@ namespace Sollavo.Runtime.Calculation.Reference
                 var argName = reference.ReferenceUniformId.Segment.Value.ToString();
                 var value = _arguments.FirstOrDefault(k => k.Key.Equals(argName, StringComparison.OrdinalIgnoreCase)).Value;
 
-                if ((Object)value != null)
+                if (value != null)
                 {
                     // The inner resolver sets singleCell when the argument resolves to a single
                     // value. That case is reported as false, meaning no matrix.
@@ -225,7 +225,7 @@ namespace Sollavo.Runtime.Calculation.Reference
                 (reference.ReferenceUniformId.Segment.Axis == UniformId.ArgumentUniformIdAxis))
             {
                 var argName = reference.ReferenceUniformId.Segment.Value.ToString();
-                if ((Object)_arguments.FirstOrDefault(k => k.Key.Equals(argName, StringComparison.OrdinalIgnoreCase)).Value != null)
+                if (_arguments.FirstOrDefault(k => k.Key.Equals(argName, StringComparison.OrdinalIgnoreCase)).Value != null)
                 {
                     throw new NotImplementedException();
                 }

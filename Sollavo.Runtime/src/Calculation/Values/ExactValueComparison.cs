@@ -42,12 +42,12 @@ namespace Sollavo.Runtime.Calculation.Values
 		/// </summary>
 		public static int Compare(Variant left, Variant right)
 		{
-			return left.Accept((IRuntimeFunctionContext) null, right, Visitor);
+			return left.Accept(null, right, Visitor);
 		}
 
 		public static int CompareWithElementwiseArrayCompare(Variant left, Variant right)
 		{
-			return left.Accept((IRuntimeFunctionContext) null, right, VisitorWithElementwiseArrayCompare);
+			return left.Accept(null, right, VisitorWithElementwiseArrayCompare);
 		}
 
 		protected override bool IsEqualResult(int result)
@@ -93,7 +93,7 @@ namespace Sollavo.Runtime.Calculation.Values
 			{
 				// The left item accepts the right one, which matches the argument order used
 				// by scalar compare.
-				result = args.left.Accept((IRuntimeFunctionContext) null, args.right, this);
+				result = args.left.Accept(null, args.right, this);
 				if (result != 0)
 					return result;
 			}

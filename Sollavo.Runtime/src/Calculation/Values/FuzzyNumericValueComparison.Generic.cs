@@ -320,7 +320,7 @@ namespace Sollavo.Runtime.Calculation.Values
 		public override TResult Visit(IRuntimeFunctionContext context, int arg1, decimal arg2)
 		{
 			// no type considerations so same as ints and doubles
-			return FuzzyCompare((decimal)arg1, arg2);
+			return FuzzyCompare(arg1, arg2);
 		}
 		#endregion
 

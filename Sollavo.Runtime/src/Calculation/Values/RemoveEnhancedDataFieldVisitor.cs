@@ -177,7 +177,7 @@ namespace Sollavo.Runtime.Calculation.Values
             {
                 // Removes every field equal to the key, not only the first, since the list walk
                 // continues after a match.
-                return ((IVariantTypeServices)RuntimeValueProxy.Proxy).IsEqualTo(value.ExtraData, state.Item2)
+                return RuntimeValueProxy.Proxy.IsEqualTo(value.ExtraData, state.Item2)
                            ? null
                            : state.Item1;
             }

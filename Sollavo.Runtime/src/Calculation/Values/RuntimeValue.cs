@@ -573,7 +573,7 @@ namespace Sollavo.Runtime.Calculation.Values
         public static RuntimeValue ReadFromStream(Stream stream, IArrayCreator arrayCreator)
         {
             using (var reader = new NoCloseBinaryReader(stream))
-                return FromVariant(((BinaryReader) reader).UnpackRuntimeValue(arrayCreator));
+                return FromVariant(reader.UnpackRuntimeValue(arrayCreator));
         }
 
         /// <summary>

@@ -62,7 +62,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
             {
                 // The resolved variant is fed back through this visitor, so a resolved value that
                 // is itself a reference is dispatched again.
-                return RuntimeValueProxy.Accept(context, variant, (IRuntimeValueVisitor<TContext, TResult>)this);
+                return RuntimeValueProxy.Accept(context, variant, this);
             }
 
             return this.Visit(context, CalcValueError.InvalidReference);
@@ -124,7 +124,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
         {
             // Array references are followed to their final value before visiting, so subclasses
             // never see the reference itself.
-            return value.FollowRefsToValue().Accept(context, (IVariantVisitor<TContext, TResult>)this);
+            return value.FollowRefsToValue().Accept(context, this);
         }
     }
 }

@@ -37,7 +37,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
         {
             // The cell's stored value is dispatched again, so a cell holding an error, array or
             // reference is handled by the matching overload.
-            return matrixCell.Value.Variant.Accept(context, (IVariantVisitor<TContext, TResult>)this);
+            return matrixCell.Value.Variant.Accept(context, this);
         }
 
         /// <summary>

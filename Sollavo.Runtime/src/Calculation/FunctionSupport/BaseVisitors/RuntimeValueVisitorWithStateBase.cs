@@ -86,7 +86,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
         {
             // Unwraps the enhanced value and dispatches the inner variant, so wrapping never
             // changes how a value is handled.
-            return value.Value.Accept(context, state, (IVariantVisitorWithState<TContext, TState, TResult>)this);
+            return value.Value.Accept(context, state, this);
         }
 
         public virtual TResult Visit(TContext context, TState state, AppDefinedValue value)

@@ -64,7 +64,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
             // again with the same state.
             if (context.ReferenceResolver.TryResolveToValue(reference, out Variant variant))
             {
-                return RuntimeValueProxy.Accept(context, state, variant, (IRuntimeValueVisitorWithState<TContext, TState, TResult>)this);
+                return RuntimeValueProxy.Accept(context, state, variant, this);
             }
 
             return this.Visit(context, state, CalcValueError.InvalidReference);
@@ -121,7 +121,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
         public override TResult Visit(TContext context, TState state, IValueArrayRef value)
         {
             // Follows array references to their final value before visiting, with the same state.
-            return value.FollowRefsToValue().Accept(context, state, (IVariantVisitorWithState<TContext, TState, TResult>)this);
+            return value.FollowRefsToValue().Accept(context, state, this);
         }
     }
 }

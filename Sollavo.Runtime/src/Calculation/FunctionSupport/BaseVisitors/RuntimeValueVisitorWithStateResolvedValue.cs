@@ -41,7 +41,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
         {
             // Re-dispatches the cell's stored variant with the same state, so errors, arrays and
             // further references each go to their own overload.
-            return matrixCell.Value.Accept(context, state, (IVariantVisitorWithState<TContext, TState, TResult>)this);
+            return matrixCell.Value.Accept(context, state, this);
         }
 
         /// <summary>

@@ -37,7 +37,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
 
 			bool hasErrors = false;
 			double initialBalance = arguments.HasArgsRemaining
-				? ((ICanResolveReferences)context).ResolveAndConvertToDouble(arguments.PopArg(),
+				? context.ResolveAndConvertToDouble(arguments.PopArg(),
 					ref hasErrors)
 				: 0.0;
 			bool subtract = !arguments.HasArgsRemaining || context.ResolveAndConvertToBool(arguments.PopArg(), ref hasErrors);
@@ -51,7 +51,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
 				hasErrors = true;
 			}
 
-			if (!(valueArray != null && hasErrors == false && ((IHasRowsAndColumns)valueArray).NumCols == 1))
+			if (!(valueArray != null && hasErrors == false && valueArray.NumCols == 1))
 			{
 				return RuntimeValueProxy.RuntimeErrorInvalidValue;
 			}
@@ -77,10 +77,10 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
 				appliedColumn = ++numColumns;
 			}
 
-			var calcValueArray = new CalcValueArray(((IHasRowsAndColumns)valueArray).NumRows, numColumns, "");
+			var calcValueArray = new CalcValueArray(valueArray.NumRows, numColumns, "");
 			calcValueArray.SetRowAssociationSource(valueArray.RowAssociations);
 			double balance = initialBalance;
-			for (int i = 1; i <= ((IHasRowsAndColumns)valueArray).NumRows; i++)
+			for (int i = 1; i <= valueArray.NumRows; i++)
 			{
 				// A value that is not numeric stops the loop and the whole call returns an error.
 				double? resolved = ResolveDoubleVisitor.Resolve(context, valueArray.GetItem(i, 1));
@@ -137,7 +137,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
 				return RuntimeValueProxy.RuntimeErrorInvalidValue;
 			}
 
-			return RuntimeValueProxy.Proxy.CreateValue((IValueArray)calcValueArray);
+			return RuntimeValueProxy.Proxy.CreateValue(calcValueArray);
 		}
 	}
 }

@@ -38,7 +38,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
 				return RuntimeValueProxy.Proxy.CreateValue(CalcValueError.InvalidValue);
 			}
 
-			return RuntimeValueProxy.Proxy.CreateValue((IValueArray)new ArrayResolvedView(context, valueArray));
+			return RuntimeValueProxy.Proxy.CreateValue(new ArrayResolvedView(context, valueArray));
 		}
 	}
 }

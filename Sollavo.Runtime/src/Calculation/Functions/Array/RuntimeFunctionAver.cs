@@ -131,8 +131,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
           return arguments.Arg0.Accept<IRuntimeFunctionContext, Tuple<Variant, Variant>, Variant>(
             context,
             Tuple.Create<Variant, Variant>(Variant.True, Variant.False),
-            (IVariantVisitorWithState<IRuntimeFunctionContext, Tuple<Variant, Variant>, Variant>)this
-            ._visitor);
+            this._visitor);
         case 2:
           int? nullable1 = ValueResolver.ResolveInt(context, arguments.Arg1);
           if (!nullable1.HasValue)
@@ -145,16 +144,14 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
               return arguments.Arg0
                 .Accept<IRuntimeFunctionContext, Tuple<Variant, Variant>, Variant>(context,
                   Tuple.Create<Variant, Variant>(Variant.True, Variant.False),
-                  (IVariantVisitorWithState<IRuntimeFunctionContext, Tuple<Variant, Variant>,
-                    Variant>)this._visitorZeroTrue);
+                  this._visitorZeroTrue);
             case 1:
               // Mode 1 passes the resolved value itself as the first result and integer zero as
               // the second, so a matching element yields the original value and others yield 0.
               Variant state = ResolveValueVisitor.Resolve(context, arguments.Arg0, false);
               return state.Accept<IRuntimeFunctionContext, Tuple<Variant, Variant>, Variant>(context,
                 Tuple.Create<Variant, Variant>(state, Variant.ZeroInt32),
-                (IVariantVisitorWithState<IRuntimeFunctionContext, Tuple<Variant, Variant>, Variant>)this
-                ._visitor);
+                this._visitor);
             default:
               return Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.RuntimeErrorInvalidValue;
           }
@@ -165,8 +162,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
           Variant variant2 = ResolveValueVisitor.Resolve(context, arguments.Arg2, false);
           return arguments.Arg0.Accept<IRuntimeFunctionContext, Tuple<Variant, Variant>, Variant>(context,
             Tuple.Create<Variant, Variant>(variant1, variant2),
-            (IVariantVisitorWithState<IRuntimeFunctionContext, Tuple<Variant, Variant>, Variant>)this
-            ._visitor);
+            this._visitor);
         case 4:
           Variant variant3 = ResolveValueVisitor.Resolve(context, arguments.Arg1, false);
           Variant variant4 = ResolveValueVisitor.Resolve(context, arguments.Arg2, false);
@@ -177,8 +173,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
             ? Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.RuntimeErrorInvalidValue
             : arguments.Arg0.Accept<IRuntimeFunctionContext, Tuple<Variant, Variant>, Variant>(context,
               Tuple.Create<Variant, Variant>(variant3, variant4),
-              (IVariantVisitorWithState<IRuntimeFunctionContext, Tuple<Variant, Variant>, Variant>)this
-              ._visitorZeroTrue);
+              this._visitorZeroTrue);
         default:
           return Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.RuntimeErrorInvalidValue;
       }

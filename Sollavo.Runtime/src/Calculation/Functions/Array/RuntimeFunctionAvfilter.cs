@@ -35,7 +35,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
             bool isEmpty;
             // An empty first argument short-circuits to a sticky empty, ahead of the null check,
             // so it never becomes an error.
-            IValueArray arg0 = ResolveArrayOrEmptyVisitor.Resolve((IRuntimeValueContext)context, arguments.Arg0, out isEmpty);
+            IValueArray arg0 = ResolveArrayOrEmptyVisitor.Resolve(context, arguments.Arg0, out isEmpty);
             if (isEmpty)
                 return Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.StickyEmpty;
             if (arg0 != null)
@@ -50,7 +50,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
                     // Returns a view over the source rows rather than copied values, so the result
                     // keeps the original columns.
                     ArrayViewSelectRows arrayViewSelectRows = new ArrayViewSelectRows(arg0, trueIndices, false);
-                    return Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.Proxy.CreateValue((IValueArray)arrayViewSelectRows);
+                    return Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.Proxy.CreateValue(arrayViewSelectRows);
                 }
             }
             return Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.RuntimeErrorInvalidValue;

@@ -34,7 +34,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
         public Variant Implementation(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)
         {
             bool isEmpty;
-            IValueArray arg0 = ResolveArrayOrEmptyVisitor.Resolve((IRuntimeValueContext)context, arguments.Arg0, out isEmpty);
+            IValueArray arg0 = ResolveArrayOrEmptyVisitor.Resolve(context, arguments.Arg0, out isEmpty);
             if (isEmpty)
                 return Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.StickyEmpty;
             if (arg0 != null)
@@ -46,16 +46,16 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
                     IEnumerable<int> trueIndices = ArrayRuntimeFunctionHelpers.ConvertListOfBoolsToListOfIndices(ArrayRuntimeFunctionHelpers.ApplyCriteriaToArrayRows(arg0, context, argCriteriaList, CriteriaMode.And), true);
                     // The result is a one-column array of the matching row indices as values, e.g.
                     // rows 2 and 5 matching gives {2; 5}.
-                    List<Variant> values = RuntimeRawValueFactoryExtensions.CreateValues((IRuntimeVariantFactory)Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.Proxy, trueIndices).ToList<Variant>();
-                    CalcValueArray calcValueArray = new CalcValueArray((IList<Variant>)values, true);
+                    List<Variant> values = RuntimeRawValueFactoryExtensions.CreateValues(Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.Proxy, trueIndices).ToList<Variant>();
+                    CalcValueArray calcValueArray = new CalcValueArray(values, true);
                     // The indices are materialised once so the mapping lambda indexes a fixed list
                     // instead of re-running the filter.
                     List<int> list2 = trueIndices.ToList<int>();
                     // Result row i maps back to source row list2[i - 1], so the row mapping is
                     // 1-based; with matches {2, 5}, result row 2 is linked to source row 5.
-                    MappedRowAssociations mappedRowAssociations = new MappedRowAssociations(arg0, (Func<int, int>)(i => list2[i - 1]), list2.Count);
+                    MappedRowAssociations mappedRowAssociations = new MappedRowAssociations(arg0, i => list2[i - 1], list2.Count);
                     calcValueArray.SetRowAssociationSource(mappedRowAssociations);
-                    return Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.Proxy.CreateValue((IValueArray)calcValueArray);
+                    return Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.Proxy.CreateValue(calcValueArray);
                 }
             }
             return Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.RuntimeErrorInvalidValue;

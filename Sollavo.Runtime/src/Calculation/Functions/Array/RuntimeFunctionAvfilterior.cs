@@ -35,7 +35,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
         public Variant Implementation(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)
         {
             bool isEmpty;
-            IValueArray arg0 = ResolveArrayOrEmptyVisitor.Resolve((IRuntimeValueContext)context, arguments.Arg0, out isEmpty);
+            IValueArray arg0 = ResolveArrayOrEmptyVisitor.Resolve(context, arguments.Arg0, out isEmpty);
             if (isEmpty)
                 return Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.StickyEmpty;
             if (arg0 == null)
@@ -47,14 +47,14 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
             // CriteriaMode.Or makes a row count as soon as any criterion holds; the and-variants
             // differ only here.
             var trueIndices = ArrayRuntimeFunctionHelpers.ConvertListOfBoolsToListOfIndices(ArrayRuntimeFunctionHelpers.ApplyCriteriaToArrayRows(arg0, context, argCriteriaList, CriteriaMode.Or), true);
-            List<Variant> values = RuntimeRawValueFactoryExtensions.CreateValues((IRuntimeVariantFactory)Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.Proxy, trueIndices).ToList<Variant>();
-            CalcValueArray calcValueArray = new CalcValueArray((IList<Variant>)values, true);
+            List<Variant> values = RuntimeRawValueFactoryExtensions.CreateValues(Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.Proxy, trueIndices).ToList<Variant>();
+            CalcValueArray calcValueArray = new CalcValueArray(values, true);
             // The list is built once so the 1-based mapping below reads stable positions, e.g.
             // matches {1, 4} map result row 2 to source row 4.
             List<int> list2 = trueIndices.ToList<int>();
-            MappedRowAssociations mappedRowAssociations = new MappedRowAssociations(arg0, (Func<int, int>)(i => list2[i - 1]), list2.Count);
+            MappedRowAssociations mappedRowAssociations = new MappedRowAssociations(arg0, i => list2[i - 1], list2.Count);
             calcValueArray.SetRowAssociationSource(mappedRowAssociations);
-            return Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.Proxy.CreateValue((IValueArray)calcValueArray);
+            return Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.Proxy.CreateValue(calcValueArray);
         }
     }
 }

@@ -26,7 +26,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
     public Variant Implementation(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)
     {
       bool isEmpty;
-      IValueArray arg0 = ResolveArrayOrEmptyVisitor.Resolve((IRuntimeValueContext) context, arguments.Arg0, out isEmpty);
+      IValueArray arg0 = ResolveArrayOrEmptyVisitor.Resolve(context, arguments.Arg0, out isEmpty);
       if (isEmpty)
         return Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.StickyEmpty;
       if (arg0 == null)

@@ -218,7 +218,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
             };
             IValueArray single = arrays.AsSingleArray();
             IValueArray combined = direction == ArrayFunctionDirection.Horizontal
-                ? (IValueArray)new ArrayOpHorizontal(single, combine)
+                ? new ArrayOpHorizontal(single, combine)
                 : new ArrayOpVertical(single, combine);
             return RuntimeValueProxy.Proxy.CreateValue(combined);
         }

@@ -61,7 +61,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
 		{
 			get
 			{
-				return ((IValueArrayBase)_inner).Name;
+				return _inner.Name;
 			}
 		}
 
@@ -73,7 +73,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
 		{
 			get
 			{
-				return ((IValueArrayBase)_inner).ColumnNames;
+				return _inner.ColumnNames;
 			}
 		}
 
@@ -84,7 +84,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
 		/// <returns>System.Int32.</returns>
 		public int FindColumn(string name)
 		{
-			return ((IValueArrayBase)_inner).FindColumn(name);
+			return _inner.FindColumn(name);
 		}
 
 		/// <summary>
@@ -96,7 +96,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
 		{
 			get
 			{
-				return ((IValueArrayBase)_inner).IsPrimaryDataArray;
+				return _inner.IsPrimaryDataArray;
 			}
 		}
 
@@ -122,7 +122,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
 		{
 			get
 			{
-				return ((IValueArrayBase)_inner).AutoNumberColumn;
+				return _inner.AutoNumberColumn;
 			}
 		}
 
@@ -134,7 +134,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
 		{
 			get
 			{
-				return ((IValueArrayBase)_inner).HasAutoNumberColumn;
+				return _inner.HasAutoNumberColumn;
 			}
 		}
 
@@ -148,7 +148,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
 			// The version is bumped before the inner write, so it has already moved on even if
 			// that write throws.
 			_version++;
-			((IValueArrayBase)_inner).SetColumnName(column, name);
+			_inner.SetColumnName(column, name);
 		}
 
 		/// <summary>
@@ -159,7 +159,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
 		public void InsertRows(int row, int count)
 		{
 			_version++;
-			((IValueArrayBase)_inner).InsertRows(row, count);
+			_inner.InsertRows(row, count);
 			// The cache is shifted only after the inner array has accepted the insert, keeping
 			// cached rows aligned with inner rows.
 			InsertCacheRows(row, count);
@@ -173,7 +173,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
 		public void DeleteRows(int row, int count)
 		{
 			_version++;
-			((IValueArrayBase)_inner).DeleteRows(row, count);
+			_inner.DeleteRows(row, count);
 			// The cache rows are dropped after the inner delete, so a failing delete leaves the
 			// cache untouched.
 			DeleteCacheRows(row, count);
@@ -208,7 +208,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
 		{
 			get
 			{
-				return ((IValueArrayBase)_inner).UsesLazyEvaluation;
+				return _inner.UsesLazyEvaluation;
 			}
 		}
 		
@@ -224,7 +224,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
 		{
 			get
 			{
-				return ((IValueArrayBase)_inner).ContainerUniformId;
+				return _inner.ContainerUniformId;
 			}
 		}
 
@@ -237,7 +237,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
 		{
 			get
 			{
-				return ((IValueArrayBase)_inner).RowAssociations;
+				return _inner.RowAssociations;
 			}
 		}
 
@@ -281,7 +281,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
 		public void SetItem(MatrixPos position, Variant item)
 		{
 			_version++;
-			((IMatrixWithSetItem<Variant>)_inner).SetItem(position, item);
+			_inner.SetItem(position, item);
 			// The new item is written into the cache as well, so the next read does not return the
 			// stale cached value.
 			UpdateItemInCache(position, item);
@@ -304,7 +304,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
 			}
 
 			// Avoid double caching
-			if (((ICacheInfo)arrayToWrapInCache).CacheInfo is CachedValueArray && arrayToWrapInCache is CellDataArray)
+			if (arrayToWrapInCache.CacheInfo is CachedValueArray && arrayToWrapInCache is CellDataArray)
 			{
 				// A cell data array whose cache info is already a CachedValueArray is returned as
 				// is, so it is not wrapped twice.

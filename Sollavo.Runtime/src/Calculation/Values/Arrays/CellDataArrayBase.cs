@@ -48,7 +48,7 @@ namespace Sollavo.Runtime.Calculation.Values.Arrays
         public CellDataArrayBase(IValueArray inner)
         {
             // Lazily evaluated inputs are wrapped in a cache so repeated reads do not re-evaluate.
-            _inner = ((IValueArrayBase)inner).UsesLazyEvaluation ? CachedValueArray.Create(inner) : inner;
+            _inner = inner.UsesLazyEvaluation ? CachedValueArray.Create(inner) : inner;
             _originalNumCols = _inner.NumCols;
             _originalNumRows = _inner.NumRows;
         }

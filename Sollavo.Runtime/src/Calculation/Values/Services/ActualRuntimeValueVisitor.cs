@@ -12,7 +12,7 @@ namespace Sollavo.Runtime.Calculation.Values.Services
     {
         public override object ConvertValue(IRuntimeVariantTypeServices context, Variant value, ref bool gotError)
         {
-            var result = context.Accept(context, value, (IRuntimeValueVisitor<IRuntimeVariantTypeServices, object>) this);
+            var result = context.Accept(context, value, this);
             if (result == null)
                 gotError = true;
             return result;

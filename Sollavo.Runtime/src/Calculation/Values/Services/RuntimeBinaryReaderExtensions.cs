@@ -157,7 +157,7 @@ namespace Sollavo.Runtime.Calculation.Values.Services
             {
                 // Now incorporate the lower 6 bits as an embedded length for a string
                 var stringLength = (byte) (tag & 63);
-                return Variant.Create(reader.ReadStringFromBuffer((int) stringLength));
+                return Variant.Create(reader.ReadStringFromBuffer(stringLength));
             }
             if ((tag & 192) == 64)
             {

@@ -108,12 +108,12 @@ namespace Sollavo.Runtime.Calculation.Values.Services
             {
                 // The inner value is not set by this constructor, so this variant itself is
                 // passed to the visitor as the ref.
-                return visitor.Visit(context, (IValueArrayRef)this);
+                return visitor.Visit(context, this);
             }
 
             protected override TResult Accept<TContext, TState, TResult>(TContext context, TState state, IRuntimeValueVisitorWithState<TContext, TState, TResult> visitor)
             {
-                return visitor.Visit(context, state, (IValueArrayRef)this);
+                return visitor.Visit(context, state, this);
             }
 
             public override VariantTypeInfo ValueType => RuntimeVariantTypeInfo.ArrayRef;

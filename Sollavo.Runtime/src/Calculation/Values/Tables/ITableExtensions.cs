@@ -13,7 +13,7 @@ namespace Sollavo.Runtime.Calculation.Values.Tables
 		/// </summary>
 		public static int FindColumn(this ITable table, string column)
 		{
-			return ((ITable)table).ColumnNames
+			return table.ColumnNames
 				.WithIndex(1)
 				.FirstOrDefault(p => p.Value == column)
 				.Key;
