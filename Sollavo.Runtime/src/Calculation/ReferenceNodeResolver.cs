@@ -23,8 +23,7 @@ namespace Sollavo.Runtime.Calculation
                     // references are RangeReference; any other class throws InvalidCastException.
                     var cellRef = (CellReference) reference;
                     var cell = cellRef.CellRef;
-                    var node = cell.MakeCalculationNode(nodeList);
-                    return node;
+                    return cell.MakeCalculationNode(nodeList);
                 case ReferenceType.MatrixRange:
                     var rangeRef = (RangeReference) reference;
 
@@ -36,8 +35,7 @@ namespace Sollavo.Runtime.Calculation
                     var rangeNodeInfo = sheet.MakeRangeNode(nodeList, range);
                     
                     // always return the RangeNode and not the underlying cell node
-                    var rangeNode = rangeNodeInfo.Node;
-                    return rangeNode;
+                    return rangeNodeInfo.Node;
                 case ReferenceType.Simple:
                     throw new NotImplementedException();
                 default:

@@ -262,8 +262,7 @@ namespace Sollavo.Runtime.Calculation.Formatting
             {
                 lambdaArg = value.AsEnhancedValue.Value;
             }
-            FormattedValue result = ApplyLambda(lambdaArg, rule, true).Accept(lambdaArg, FormatPostProcessingVisitor.Visitor);
-            return result;
+            return ApplyLambda(lambdaArg, rule, true).Accept(lambdaArg, FormatPostProcessingVisitor.Visitor);
         }
     }
 }

@@ -519,14 +519,12 @@ namespace Sollavo.Runtime.Calculation.Functions
             // Only direct boolean arguments add 1 for TRUE and 0 for FALSE.
             if (state.InRange || context.InElementwiseArrayEvaluation)
             {
-                CurryState<DoubleAggregatorState> result2 = state.Create(this);
-                return result2;
+                return state.Create(this);
             }
 
             state.Count++;
             state.Value += ((value != false) ? 1 : 0);
-            CurryState<DoubleAggregatorState> result = state.Create(this);
-            return result;
+            return state.Create(this);
         }
 
         public override CurryState<DoubleAggregatorState> Visit(IRuntimeFunctionContext context, DoubleAggregatorState state, string value)

@@ -218,9 +218,7 @@ public static class ArrayValueExtensions
         var rowComparer = new ArrayRowComparer(array, colIndices, context, comparer);
         // Returns the one-based row numbers in sorted order, not the sorted values; an empty array
         // gives an empty result.
-        var result = Enumerable.Range(1, array.NumRows).OrderBy(k => k, rowComparer).ToArray();
-
-        return result;
+        return Enumerable.Range(1, array.NumRows).OrderBy(k => k, rowComparer).ToArray();
     }
 
    public static int CompareRowsBySelectedColumns(this IValueArray array, IEnumerable<int> colIndices,

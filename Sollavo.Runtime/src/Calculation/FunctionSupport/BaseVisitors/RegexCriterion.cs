@@ -16,8 +16,7 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport.BaseVisitors
 
       public override bool Visit(IRuntimeFunctionContext context, Regex regex, string value)
       {
-         bool isMatch = regex.IsMatch(value);
-         return isMatch;
+         return regex.IsMatch(value);
       }
       public override bool Visit(IRuntimeFunctionContext context, Regex state, CalcValueError value)
       {

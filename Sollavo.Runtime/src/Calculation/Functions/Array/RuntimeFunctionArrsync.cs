@@ -205,8 +205,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
 
 			// Marks the array as produced by ARRSYNC.
 			valueInputArray.IsArrSync = true;
-			Variant variant = RuntimeValueProxy.Proxy.CreateValue((ICellDataArray)valueInputArray);
-			return variant;
+			return RuntimeValueProxy.Proxy.CreateValue((ICellDataArray)valueInputArray);
 		}
 	}
 }

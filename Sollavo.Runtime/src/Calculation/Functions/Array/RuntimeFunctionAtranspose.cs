@@ -42,8 +42,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
         {
             // The result wraps a view over the argument, so no items are copied here.
             var view = new ArrayViewTranspose(state);
-            var value = RuntimeValueProxy.Proxy.CreateValue(view);
-            return value;
+            return RuntimeValueProxy.Proxy.CreateValue(view);
         }
     }
 }
