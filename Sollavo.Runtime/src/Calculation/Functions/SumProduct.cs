@@ -11,7 +11,6 @@ using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.UniformIds;
-using IRuntimeVariant = Sollavo.Core.Values.Variant;
 
 namespace Sollavo.Runtime.Calculation.Functions
 {
@@ -23,7 +22,7 @@ namespace Sollavo.Runtime.Calculation.Functions
 [FunctionMetadata(228)]
 public class RuntimeFunctionSumproduct : IRuntimeFunction
 {
-	public IRuntimeVariant Call(IRuntimeFunctionContext context, FunctionArguments<IRuntimeVariant> arguments)
+	public Variant Call(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)
 	{
 		// SUMPRODUCT accepts between 1 and 30 arguments; anything outside that range is recorded
 		// and answered with an invalid value.
@@ -35,19 +34,19 @@ public class RuntimeFunctionSumproduct : IRuntimeFunction
 		return (Implementation(context, arguments));
 	}
 
-	private static Result<IEnumerable<double>> ResolveAndConvertToDouble(IRuntimeFunctionContext context, IEnumerable<IRuntimeVariant> values)
+	private static Result<IEnumerable<double>> ResolveAndConvertToDouble(IRuntimeFunctionContext context, IEnumerable<Variant> values)
 	{
 		return Result.Success(values.Select(cv => context.ResolveAndConvertToDouble(cv)));
 	}
 
-	private static Result<IRuntimeVariant> IsEnumerable(IRuntimeFunctionContext context, IRuntimeVariant value)
+	private static Result<Variant> IsEnumerable(IRuntimeFunctionContext context, Variant value)
 	{
 		return (value.IsEnumerableReference() 
 			? Result.Success(value) 
-			: Result.Failure<IRuntimeVariant>("TValue is not an Enumerable Range"));
+			: Result.Failure<Variant>("TValue is not an Enumerable Range"));
 	}
 
-	private static bool VerifyRangesAreSameSize(IRuntimeFunctionContext context, FunctionArguments<IRuntimeVariant> arguments)
+	private static bool VerifyRangesAreSameSize(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)
 	{
 		var array = arguments.ToArray();
 		// Indexes are taken instead of values because the extraction helper needs the full
@@ -75,7 +74,7 @@ public class RuntimeFunctionSumproduct : IRuntimeFunction
 					.Count() == 1;
 	}
 
-	public IRuntimeVariant Implementation(IRuntimeFunctionContext context, FunctionArguments<IRuntimeVariant> arguments)
+	public Variant Implementation(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)
 	{
 		var answer = 0.0;
 			
@@ -153,7 +152,7 @@ public class RuntimeFunctionSumsq : DoubleAggregatorBase, IRuntimeFunction
 		return (CurryState.Create(state, this));
 	}
 
-	public override IRuntimeVariant GetResult(IRuntimeFunctionContext context, DoubleAggregatorState state)
+	public override Variant GetResult(IRuntimeFunctionContext context, DoubleAggregatorState state)
 	{
 		return RuntimeValueProxy.Create(state.Value);
 	}
@@ -216,7 +215,7 @@ public class RuntimeFunctionTrunc : CurryDouble<Tuple<double, int>>, IRuntimeFun
 	public RuntimeFunctionTrunc() : base(CurryArgument.Assign1Of2, CurryResult.InvalidValue, _arg2Visitor) { }
 
 	private static readonly ICurryingVisitor<Tuple<double, int>> _arg2Visitor = new CurryInt<Tuple<double, int>>(CurryArgument.Assign2Of2, Implementation, CurryVisitor<Tuple<double, int>>.CalculatedReturn(Implementation));
-	private static IRuntimeVariant Implementation(IRuntimeFunctionContext context, Tuple<double, int> state)
+	private static Variant Implementation(IRuntimeFunctionContext context, Tuple<double, int> state)
 	{
 		return (RuntimeValueProxy.Create(FunctionSupport.ExcelMathHelpers.Trunc(state.Item1, state.Item2)));
 	}
@@ -232,7 +231,7 @@ public class RuntimeFunctionTrunc : CurryDouble<Tuple<double, int>>, IRuntimeFun
 [FunctionMetadata(1016)]
 public class RuntimeFunctionUnaryplus : IRuntimeFunction
 {
-	public IRuntimeVariant Call(IRuntimeFunctionContext context, FunctionArguments<IRuntimeVariant> arguments)
+	public Variant Call(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)
 	{
 		if (arguments.NumArguments != 1)
 		{
@@ -245,7 +244,7 @@ public class RuntimeFunctionUnaryplus : IRuntimeFunction
 	/// <summary>
 	/// Returns the argument unchanged, with no conversion to a number.
 	/// </summary>
-	public IRuntimeVariant Implementation(IRuntimeFunctionContext context, IRuntimeVariant Arg) => Arg;
+	public Variant Implementation(IRuntimeFunctionContext context, Variant Arg) => Arg;
 }
 #endregion
 
@@ -259,7 +258,7 @@ public class RuntimeFunctionUnaryplus : IRuntimeFunction
 public class RuntimeFunctionAscme : IRuntimeFunction
 {
 	private readonly CharacterSubstitutionMap _map = new CharacterSubstitutionMap(excludeMu: false);
-	public IRuntimeVariant Call(IRuntimeFunctionContext context, FunctionArguments<IRuntimeVariant> arguments)
+	public Variant Call(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)
 	{
 		if (arguments.NumArguments < 1 || arguments.NumArguments > 3)
 		{
@@ -269,7 +268,7 @@ public class RuntimeFunctionAscme : IRuntimeFunction
 		return (Implementation(context, arguments));
 	}
 
-	public IRuntimeVariant Implementation(IRuntimeFunctionContext context, FunctionArguments<IRuntimeVariant> arguments)
+	public Variant Implementation(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)
 	{
 		var hasError = false;
 
@@ -335,7 +334,7 @@ public class RuntimeFunctionColumn : CurryingVisitorUnresolvedReferenceBase<int>
 	/// A state of zero means no usable reference was given, so the formula's own matrix cell
 	/// supplies the column.
 	/// </summary>
-	public override IRuntimeVariant GetResult(IRuntimeFunctionContext context, int state)
+	public override Variant GetResult(IRuntimeFunctionContext context, int state)
 	{
 		//execute it in same context as formula
 		if (state == 0)
@@ -410,7 +409,7 @@ public class RuntimeFunctionRow : CurryingVisitorUnresolvedReferenceBase<int>, I
 	public override CurryState<int> Visit(IRuntimeFunctionContext context, int state, DateTime value) => CurryState.InvalidReference(0);
 	public override CurryState<int> Visit(IRuntimeFunctionContext context, int state, EnhancedValue value) => CurryState.InvalidReference(0);
 	public override CurryState<int> Visit(IRuntimeFunctionContext context, int state, AppDefinedValue value) => CurryState.InvalidReference(0);
-	public override CurryState<int> Visit(IRuntimeFunctionContext context, int state, IEnumerable<IRuntimeVariant> valueList) => CurryState.InvalidReference(0);
+	public override CurryState<int> Visit(IRuntimeFunctionContext context, int state, IEnumerable<Variant> valueList) => CurryState.InvalidReference(0);
 	public override CurryState<int> Visit(IRuntimeFunctionContext context, int state, byte[] value) => CurryState.InvalidReference(0);
 
 	public override CurryState<int> Visit(IRuntimeFunctionContext context, int state, decimal value) => CurryState.InvalidReference(0);
@@ -432,7 +431,7 @@ public class RuntimeFunctionRow : CurryingVisitorUnresolvedReferenceBase<int>, I
 	/// A state of zero falls back to the row of the matrix cell that holds the formula; outside a
 	/// matrix cell the result is an invalid reference.
 	/// </summary>
-	public override IRuntimeVariant GetResult(IRuntimeFunctionContext context, int state)
+	public override Variant GetResult(IRuntimeFunctionContext context, int state)
 	{
 		if (state == 0)
 		{
@@ -455,7 +454,7 @@ public class RuntimeFunctionRow : CurryingVisitorUnresolvedReferenceBase<int>, I
 [FunctionMetadata(219)]
 public class RuntimeFunctionAddress : IRuntimeFunction
 {
-	public IRuntimeVariant Call(IRuntimeFunctionContext context, FunctionArguments<IRuntimeVariant> arguments)
+	public Variant Call(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)
 	{
 		// ADDRESS takes between 2 and 5 arguments; the count is checked before the not-implemented
 		// result is returned.
@@ -467,7 +466,7 @@ public class RuntimeFunctionAddress : IRuntimeFunction
 		return (Implementation(context, arguments));
 	}
 
-	public IRuntimeVariant Implementation(IRuntimeFunctionContext context, FunctionArguments<IRuntimeVariant> arguments)
+	public Variant Implementation(IRuntimeFunctionContext context, FunctionArguments<Variant> arguments)
 	{
 		return RuntimeValueProxy.HandleNotImplemented("ADDRESS not implemented");
 	}

@@ -7,8 +7,6 @@ using Sollavo.Runtime.Calculation.Values.Arrays;
 
 namespace Sollavo.Runtime.Calculation.Values
 {
-	using IRuntimeFunctionContext = IRuntimeFunctionContext;
-
 	/// <summary>
 	/// Total ordering with no tolerance, where equal means exactly equal. Subclasses choose what
 	/// value greater, less and equal map to.

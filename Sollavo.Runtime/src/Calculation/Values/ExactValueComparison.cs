@@ -8,8 +8,6 @@ using Sollavo.Runtime.Calculation.Values.Arrays;
 
 namespace Sollavo.Runtime.Calculation.Values
 {
-	using IRuntimeFunctionContext = IRuntimeFunctionContext;
-
 	/// <summary>
 	/// Integer form of exact ordering: 1 means greater, -1 means less and 0 means equal.
 	/// </summary>

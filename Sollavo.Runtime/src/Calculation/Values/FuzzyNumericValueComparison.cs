@@ -4,8 +4,6 @@ using Sollavo.Runtime.Calculation.FunctionSupport;
 
 namespace Sollavo.Runtime.Calculation.Values
 {
-	using IRuntimeFunctionContext = IRuntimeFunctionContext;
-
 	/// <summary>
 	/// Tolerant comparison for integers; besides -1, 0 and 1 it gives separate negative codes, -2
 	/// to -4, for invalid value, reference and name cases.
