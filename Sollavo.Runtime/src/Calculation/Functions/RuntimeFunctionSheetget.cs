@@ -161,34 +161,34 @@ namespace Sollavo.Runtime.Calculation.Functions
             {
                 valueArray.SetColumnName(jointKEYCOLINDEX + 1, "Key");
             }
-            for (int i2 = 1; i2 < sheetNames.Count + 1; i2++)
+            for (int row = 1; row < sheetNames.Count + 1; row++)
             {
-                string item = string.Empty;
-                string item2 = string.Empty;
-                Tuple<string, string, string> tuple = sheetNames[i2 - 1];
+                string sheetName = string.Empty;
+                string tableName = string.Empty;
+                Tuple<string, string, string> tuple = sheetNames[row - 1];
                 if (textCOLINDEX > -1 || jointKEYCOLINDEX > -1)
                 {
-                    item = tuple.Item3;
+                    sheetName = tuple.Item3;
                 }
                 if (sheetCOLINDEX > -1 || jointKEYCOLINDEX > -1)
                 {
                     // Every ".VTS" in the table name is removed, and the match is case-sensitive.
                     // For example, "TAX.VTS" becomes "TAX".
-                    item2 = tuple.Item2.Replace(".VTS", string.Empty);
+                    tableName = tuple.Item2.Replace(".VTS", string.Empty);
                 }
                 if (sheetCOLINDEX > -1)
                 {
-                    valueArray.SetItem(i2, sheetCOLINDEX + 1, Variant.Create(item2));
+                    valueArray.SetItem(row, sheetCOLINDEX + 1, Variant.Create(tableName));
                 }
                 if (textCOLINDEX > -1)
                 {
-                    valueArray.SetItem(i2, textCOLINDEX + 1, Variant.Create(item));
+                    valueArray.SetItem(row, textCOLINDEX + 1, Variant.Create(sheetName));
                 }
                 if (jointKEYCOLINDEX > -1)
                 {
                     // The joint key is the trimmed table name, a dot, then the sheet name. For
                     // example, table "TAX.VTS" and sheet "Main" give "TAX.Main".
-                    valueArray.SetItem(i2, jointKEYCOLINDEX + 1, Variant.Create(item2 + "." + item));
+                    valueArray.SetItem(row, jointKEYCOLINDEX + 1, Variant.Create(tableName + "." + sheetName));
                 }
             }
 

@@ -133,12 +133,12 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
             Tuple.Create<Variant, Variant>(Variant.True, Variant.False),
             this._visitor);
         case 2:
-          int? nullable1 = ValueResolver.ResolveInt(context, arguments.Arg1);
-          if (!nullable1.HasValue)
+          int? mode = ValueResolver.ResolveInt(context, arguments.Arg1);
+          if (!mode.HasValue)
             return Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.RuntimeErrorInvalidValue;
           // The second argument selects the mode and only 0 or 1 is accepted; anything else, or a
           // value that does not resolve to an int, gives the invalid-value error.
-          switch (nullable1.Value)
+          switch (mode.Value)
           {
             case 0:
               return arguments.Arg0
@@ -158,21 +158,21 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
         case 3:
           // Both result values are resolved once up front and shared as state for every element
           // visited.
-          Variant variant1 = ResolveValueVisitor.Resolve(context, arguments.Arg1, false);
-          Variant variant2 = ResolveValueVisitor.Resolve(context, arguments.Arg2, false);
+          Variant verifiedResult = ResolveValueVisitor.Resolve(context, arguments.Arg1, false);
+          Variant failedResult = ResolveValueVisitor.Resolve(context, arguments.Arg2, false);
           return arguments.Arg0.Accept<IRuntimeFunctionContext, Tuple<Variant, Variant>, Variant>(context,
-            Tuple.Create<Variant, Variant>(variant1, variant2),
+            Tuple.Create<Variant, Variant>(verifiedResult, failedResult),
             this._visitor);
         case 4:
-          Variant variant3 = ResolveValueVisitor.Resolve(context, arguments.Arg1, false);
-          Variant variant4 = ResolveValueVisitor.Resolve(context, arguments.Arg2, false);
-          int? nullable2 = ValueResolver.ResolveInt(context, arguments.Arg3);
+          Variant zeroTrueVerifiedResult = ResolveValueVisitor.Resolve(context, arguments.Arg1, false);
+          Variant zeroTrueFailedResult = ResolveValueVisitor.Resolve(context, arguments.Arg2, false);
+          int? zeroTrueMode = ValueResolver.ResolveInt(context, arguments.Arg3);
           // The fourth argument must resolve to exactly 0; otherwise the result is the
           // invalid-value error before the first argument is visited.
-          return !nullable2.HasValue || nullable2.Value != 0
+          return !zeroTrueMode.HasValue || zeroTrueMode.Value != 0
             ? Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.RuntimeErrorInvalidValue
             : arguments.Arg0.Accept<IRuntimeFunctionContext, Tuple<Variant, Variant>, Variant>(context,
-              Tuple.Create<Variant, Variant>(variant3, variant4),
+              Tuple.Create<Variant, Variant>(zeroTrueVerifiedResult, zeroTrueFailedResult),
               this._visitorZeroTrue);
         default:
           return Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.RuntimeErrorInvalidValue;

@@ -50,10 +50,10 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
                     CalcValueArray calcValueArray = new CalcValueArray(values, true);
                     // The indices are materialised once so the mapping lambda indexes a fixed list
                     // instead of re-running the filter.
-                    List<int> list2 = trueIndices.ToList<int>();
-                    // Result row i maps back to source row list2[i - 1], so the row mapping is
+                    List<int> matchingRows = trueIndices.ToList<int>();
+                    // Result row i maps back to source row matchingRows[i - 1], so the row mapping is
                     // 1-based; with matches {2, 5}, result row 2 is linked to source row 5.
-                    MappedRowAssociations mappedRowAssociations = new MappedRowAssociations(arg0, i => list2[i - 1], list2.Count);
+                    MappedRowAssociations mappedRowAssociations = new MappedRowAssociations(arg0, i => matchingRows[i - 1], matchingRows.Count);
                     calcValueArray.SetRowAssociationSource(mappedRowAssociations);
                     return Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.Proxy.CreateValue(calcValueArray);
                 }

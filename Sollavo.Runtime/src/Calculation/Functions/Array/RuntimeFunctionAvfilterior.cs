@@ -51,8 +51,8 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
             CalcValueArray calcValueArray = new CalcValueArray(values, true);
             // The list is built once so the 1-based mapping below reads stable positions, e.g.
             // matches {1, 4} map result row 2 to source row 4.
-            List<int> list2 = trueIndices.ToList<int>();
-            MappedRowAssociations mappedRowAssociations = new MappedRowAssociations(arg0, i => list2[i - 1], list2.Count);
+            List<int> matchingRows = trueIndices.ToList<int>();
+            MappedRowAssociations mappedRowAssociations = new MappedRowAssociations(arg0, i => matchingRows[i - 1], matchingRows.Count);
             calcValueArray.SetRowAssociationSource(mappedRowAssociations);
             return Sollavo.Runtime.Calculation.Values.RuntimeValueProxy.Proxy.CreateValue(calcValueArray);
         }

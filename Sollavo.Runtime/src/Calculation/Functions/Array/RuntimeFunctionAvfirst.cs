@@ -42,8 +42,8 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
         return RuntimeValueProxy.Proxy.CreateValue(new ArrayViewSelectRows(array, new[] { 1 }, false));
       // The limit is capped at the row count, so asking for 10 rows of a 3-row array returns 3; a
       // limit of 0 returns no rows.
-      int num2 = Math.Min(array.NumRows, rowLimit);
-      IEnumerable<int> rowsToSelect = Enumerable.Range(1, num2);
+      int rowCount = Math.Min(array.NumRows, rowLimit);
+      IEnumerable<int> rowsToSelect = Enumerable.Range(1, rowCount);
 
       return RuntimeValueProxy.Proxy.CreateValue(new ArrayViewSelectRows(array, rowsToSelect, false));
     }
