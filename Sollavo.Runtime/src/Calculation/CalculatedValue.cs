@@ -200,7 +200,7 @@ namespace Sollavo.Runtime.Calculation
         /// <summary>
         /// Function id whose trailing use turns off the empty-to-zero step in Update.
         /// </summary>
-        private const int EmptyIfFunctionId = 542;
+        private const int EmptyIfFunctionId = Functions.FunctionNameID.EMPTYIF;
         #endregion
     }
 }

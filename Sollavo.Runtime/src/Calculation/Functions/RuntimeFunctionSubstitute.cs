@@ -40,8 +40,8 @@ namespace Sollavo.Runtime.Calculation.Functions
         /// <returns></returns>
         private static Variant ImplementationFor3Args(IRuntimeFunctionContext context, Tuple<string, string, string, double> state)
         {
-            // Create a new string in 'state.Item1' by substituting the text value 'state.Item2' by the text value 'state.Item3' -1 times.
-            return RuntimeValueProxy.Create(ExcelStringHelpers.Substitute(state.Item1, state.Item2, state.Item3, -1));
+            // Create a new string in 'state.Item1' by substituting the text value 'state.Item2' by the text value 'state.Item3' at every occurrence.
+            return RuntimeValueProxy.Create(ExcelStringHelpers.Substitute(state.Item1, state.Item2, state.Item3, ExcelStringHelpers.SubstituteAll));
         }
 
         /// <summary>
