@@ -493,7 +493,7 @@ namespace Sollavo.Runtime.UI.Views.Controls
 				if (string.IsNullOrWhiteSpace(textEntry))
 				{
 					var currentValue = originalElement.Value;
-					// 32338 - Pressing delete on a cell with a blank whitespace will not give an error.
+					// Pressing delete on a cell with a blank whitespace will not give an error.
 					//				   A function will still exists on the cell with a whitespace assigned to it, instead of clearing the cell out.
 					var desiredValue = originalElement.HasStaticValue || originalElement.IsCalculated || 
 						Sheet.IsRecordBased || cell.IsCalculated ? 
@@ -672,21 +672,21 @@ namespace Sollavo.Runtime.UI.Views.Controls
 			}
 			if (value.IsInt32 || value.IsDouble || value.IsDecimal)
 			{
-				// TFS 4371 For currency fields with parentheses, use the value to check if a number was entered.
+				// For currency fields with parentheses, use the value to check if a number was entered.
 				if (formattedValue.Length >= 2 && formattedValue[0] == '(' && formattedValue[formattedValue.Length-1] == ')')
 				{
 					// Parenthesised currency text is replaced by the plain number, so "(50)"
 					// becomes "-50".
 					formattedValue = value.AsDouble.ToString(CultureInfo.InvariantCulture);
 				}
-				// TFS 4951 -- if the original text is numeric, drop the leading zeroes
-				// TFS 5392 -- ignore decimal strings because they may have trailing zeroes
-				// TFS 18960 -- if property name for schedule is numeric only, it wasn't able to be edited.  Revert back to original format so can edit.
+				// If the original text is numeric, drop the leading zeroes
+				// Ignore decimal strings because they may have trailing zeroes
+				// If property name for schedule is numeric only, it wasn't able to be edited.  Revert back to original format so can edit.
 				var decimalElements = formattedValue.Split('.');
 	            var numDecimals = 0;
 	            if (decimalElements.Length == 2)
 	            {
-	                // 31059 - Problem with decimals always produces a round up/down issue. This change will keep the schedule dep number as originally entered.
+	                // Problem with decimals always produces a round up/down issue. This change will keep the schedule dep number as originally entered.
 	                numDecimals = decimalElements[1].Trim().Length;
 	                if (double.TryParse(decimalElements[0], out var left) && double.TryParse(decimalElements[1], out var right))
 	                {
@@ -701,7 +701,7 @@ namespace Sollavo.Runtime.UI.Views.Controls
 		        {
 		            // we pass the value because it contains the proper number of decimal digits, while the text
 				    // format may just be a whole number.
-	                // 31059 - Problem with decimals always produces a round up/down issue. This change will keep the schedule dep number as originally entered
+	                // Problem with decimals always produces a round up/down issue. This change will keep the schedule dep number as originally entered
 	                var textFormat = "0.".PadRight(numDecimals + 2, '0'); 
 				    // Ensure negative displays as negative
 					formattedValue = value.AsDouble.ToString(textFormat);
@@ -740,7 +740,6 @@ namespace Sollavo.Runtime.UI.Views.Controls
 				// For combo's adv from allowed values, convert back to string.
 				value = RuntimeValue.Create(value.AsString);
 			}
-			// TFS#13117
 			var valueIsInvalid = !isValid || (value.IsEnhancedValue && value.AsEnhancedValue.ExtraData.IsError());
 			CellMetadataHelper.SetCurrentCellIsInvalid(Sheet, valueIsInvalid);
 			return isValid;
