@@ -16,19 +16,19 @@ namespace Sollavo.Runtime.Structure.Forms.Common
         /// renaming either side silently breaks the pairing, since dynamic binding fails only at
         /// run time. The setter stores the raw decimal, while reads always go through GetDecimal.
         /// </summary>
-        public decimal Advertising { get { return GetDecimal(((dynamic)Bag).ReturnHeader_Advertising); } set { ((dynamic)Bag).ReturnHeader_Advertising = value; } }
+        public decimal Advertising { get { return GetDecimal(Bag.ReturnHeader_Advertising); } set { Bag.ReturnHeader_Advertising = value; } }
 
         /// <summary>
         /// Same "ReturnHeader_" naming rule: the bag key is ReturnHeader_AGI, not an expanded name.
         /// </summary>
-        public decimal AGI { get { return GetDecimal(((dynamic)Bag).ReturnHeader_AGI); } set { ((dynamic)Bag).ReturnHeader_AGI = value; } }
+        public decimal AGI { get { return GetDecimal(Bag.ReturnHeader_AGI); } set { Bag.ReturnHeader_AGI = value; } }
 
-        public decimal AmountBilled { get { return GetDecimal(((dynamic)Bag).ReturnHeader_AmountBilled); } set { ((dynamic)Bag).ReturnHeader_AmountBilled = value; } }
+        public decimal AmountBilled { get { return GetDecimal(Bag.ReturnHeader_AmountBilled); } set { Bag.ReturnHeader_AmountBilled = value; } }
 
-        public decimal AmountPaid { get { return GetDecimal(((dynamic)Bag).ReturnHeader_AmountPaid); } set { ((dynamic)Bag).ReturnHeader_AmountPaid = value; } }
+        public decimal AmountPaid { get { return GetDecimal(Bag.ReturnHeader_AmountPaid); } set { Bag.ReturnHeader_AmountPaid = value; } }
 
-        public decimal BadDebts { get { return GetDecimal(((dynamic)Bag).ReturnHeader_BadDebts); } set { ((dynamic)Bag).ReturnHeader_BadDebts = value; } }
+        public decimal BadDebts { get { return GetDecimal(Bag.ReturnHeader_BadDebts); } set { Bag.ReturnHeader_BadDebts = value; } }
 
-        public decimal Business { get { return GetDecimal(((dynamic)Bag).ReturnHeader_Business); } set { ((dynamic)Bag).ReturnHeader_Business = value; } }
+        public decimal Business { get { return GetDecimal(Bag.ReturnHeader_Business); } set { Bag.ReturnHeader_Business = value; } }
     }
 }

@@ -17,22 +17,22 @@ namespace Sollavo.Runtime.Structure.Forms.Common
             // Reading goes through GetDecimal rather than casting the dynamic member directly, so
             // the Bag value is converted to decimal there; a plain cast would fail at runtime when
             // the stored value is another numeric type.
-            get => this.GetDecimal(((dynamic)Bag).ReturnHeader_TaxableIncome);
+            get => this.GetDecimal(Bag.ReturnHeader_TaxableIncome);
             // The setter stores the decimal under the same ReturnHeader_ key the getter reads, so
             // keys must stay paired; a mismatch makes writes invisible to reads.
-            set => ((dynamic)Bag).ReturnHeader_TaxableIncome = value;
+            set => Bag.ReturnHeader_TaxableIncome = value;
         }
 
         public decimal TaxBracket
         {
-            get => this.GetDecimal(((dynamic)Bag).ReturnHeader_TaxBracket);
-            set => ((dynamic)Bag).ReturnHeader_TaxBracket = value;
+            get => this.GetDecimal(Bag.ReturnHeader_TaxBracket);
+            set => Bag.ReturnHeader_TaxBracket = value;
         }
 
         public decimal Taxes
         {
-            get => this.GetDecimal(((dynamic)Bag).ReturnHeader_Taxes);
-            set => ((dynamic)Bag).ReturnHeader_Taxes = value;
+            get => this.GetDecimal(Bag.ReturnHeader_Taxes);
+            set => Bag.ReturnHeader_Taxes = value;
         }
 
         /// <summary>
@@ -40,20 +40,20 @@ namespace Sollavo.Runtime.Structure.Forms.Common
         /// </summary>
         public decimal Taxes2
         {
-            get => this.GetDecimal(((dynamic)Bag).ReturnHeader_Taxes2);
-            set => ((dynamic)Bag).ReturnHeader_Taxes2 = value;
+            get => this.GetDecimal(Bag.ReturnHeader_Taxes2);
+            set => Bag.ReturnHeader_Taxes2 = value;
         }
 
         public decimal TaxOwed
         {
-            get => this.GetDecimal(((dynamic)Bag).ReturnHeader_TaxOwed);
-            set => ((dynamic)Bag).ReturnHeader_TaxOwed = value;
+            get => this.GetDecimal(Bag.ReturnHeader_TaxOwed);
+            set => Bag.ReturnHeader_TaxOwed = value;
         }
 
         public decimal TaxRefund
         {
-            get => this.GetDecimal(((dynamic)Bag).ReturnHeader_TaxRefund);
-            set => ((dynamic)Bag).ReturnHeader_TaxRefund = value;
+            get => this.GetDecimal(Bag.ReturnHeader_TaxRefund);
+            set => Bag.ReturnHeader_TaxRefund = value;
         }
         #endregion
     }
