@@ -17,10 +17,9 @@ namespace Sollavo.Runtime.Structure.Forms.Common
             {
                 // Bag is dynamic, so a misspelt member name fails only at run time, not at compile
                 // time.
-                var value = this.Bag.ReturnHeader_Depreciation;
                 // The stored value is untyped, so the conversion to decimal is left to GetDecimal
                 // rather than cast here.
-                return this.GetDecimal(value);
+                return this.GetDecimal(this.Bag.ReturnHeader_Depreciation);
             }
             set
             {
@@ -32,8 +31,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
         {
             get
             {
-                var value = this.Bag.ReturnHeader_Dividends;
-                return this.GetDecimal(value);
+                return this.GetDecimal(this.Bag.ReturnHeader_Dividends);
             }
             set
             {
@@ -44,8 +42,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
         {
             get
             {
-                var value = this.Bag.ReturnHeader_EmployeeBenefit;
-                return this.GetDecimal(value);
+                return this.GetDecimal(this.Bag.ReturnHeader_EmployeeBenefit);
             }
             set
             {
@@ -56,8 +53,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
         {
             get
             {
-                var value = this.Bag.ReturnHeader_Exemptions;
-                return this.GetDecimal(value);
+                return this.GetDecimal(this.Bag.ReturnHeader_Exemptions);
             }
             set
             {
@@ -68,8 +64,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
         {
             get
             {
-                var value = this.Bag.ReturnHeader_Farm;
-                return this.GetDecimal(value);
+                return this.GetDecimal(this.Bag.ReturnHeader_Farm);
             }
             set
             {
@@ -80,8 +75,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
         {
             get
             {
-                var value = this.Bag.ReturnHeader_Form4797;
-                return this.GetDecimal(value);
+                return this.GetDecimal(this.Bag.ReturnHeader_Form4797);
             }
             set
             {
