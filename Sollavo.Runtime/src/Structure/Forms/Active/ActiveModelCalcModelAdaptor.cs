@@ -38,10 +38,10 @@ namespace Sollavo.Runtime.Structure.Forms.Active
     {
       if(cellId != null)
       {
-        ICell concreteTemp = ResolveActiveCell(cellId);
-        if (concreteTemp != null)
+        ICell activeCell = ResolveActiveCell(cellId);
+        if (activeCell != null)
         {
-          cell = concreteTemp;
+          cell = activeCell;
           return cell.UniformId;
         }
       }
@@ -129,10 +129,10 @@ namespace Sollavo.Runtime.Structure.Forms.Active
     
     public string GetFormName(IUniformId id)
     {
-      var concreteTemp = ResolveRelativeId(id);
-      if (concreteTemp != null)
+      var absoluteId = ResolveRelativeId(id);
+      if (absoluteId != null)
       {
-        return concreteTemp.GetFormKey().Name;
+        return absoluteId.GetFormKey().Name;
       }
 
       // Falls back to the form key of the id as given when the relative id cannot be made
