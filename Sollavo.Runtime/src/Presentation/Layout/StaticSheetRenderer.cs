@@ -786,8 +786,8 @@ namespace Sollavo.Runtime.Presentation.Layout
                     // Only X gets the _offset32 shift, which matches every other print position in
                     // this class. The Y offsets are already included in topOfCell.
                     var printLocation = new Rect(leftOfCell + _offset32.WpfUnits, topOfCell, w, h);
-                    var testBrush2 = new SolidColorBrush(ColorExtensions.ToWindowsMediaColor(foreColor));
-                    testBrush2.Freeze();
+                    var patternBrush = new SolidColorBrush(ColorExtensions.ToWindowsMediaColor(foreColor));
+                    patternBrush.Freeze();
                     var clips = _isPatternClippingEnabled ? CellBackgroundProvider.CreatePatternClips(printLocation, format.PatternStyle) : CellBackgroundProvider.CreatePatternGeometry(printLocation, format.PatternStyle);
                     foreach (var cellClip in clips)
                     {
@@ -798,7 +798,7 @@ namespace Sollavo.Runtime.Presentation.Layout
                         target.PushClip(baseClip);
                         if (_isPatternClippingEnabled)
                         {
-                            target.DrawRectangle(testBrush2, null, printLocation);
+                            target.DrawRectangle(patternBrush, null, printLocation);
                         }
                         else
                         {
@@ -875,16 +875,16 @@ namespace Sollavo.Runtime.Presentation.Layout
 
                 var printLocation = new Rect(leftOfCell + _offset32.WpfUnits, topOfCell, width, height);
 
-                var testBrush2 = new SolidColorBrush(ColorExtensions.ToWindowsMediaColor(foreColor));
-                testBrush2.Freeze();
+                var patternBrush = new SolidColorBrush(ColorExtensions.ToWindowsMediaColor(foreColor));
+                patternBrush.Freeze();
                 var clips = _isPatternClippingEnabled ? CellBackgroundProvider.CreatePatternClips(printLocation, format.PatternStyle) : CellBackgroundProvider.CreatePatternGeometry(printLocation, format.PatternStyle);
                 foreach (var cellClip in clips)
                 {
-                    var testClip = new CombinedGeometry(GeometryCombineMode.Exclude, geom, cellClip);
-                    target.PushClip(testClip);
+                    var baseClip = new CombinedGeometry(GeometryCombineMode.Exclude, geom, cellClip);
+                    target.PushClip(baseClip);
                     if (_isPatternClippingEnabled)
                     {
-                        target.DrawRectangle(testBrush2, null, printLocation);
+                        target.DrawRectangle(patternBrush, null, printLocation);
                     }
                     else
                     {
