@@ -483,10 +483,10 @@ namespace Sollavo.Runtime.UI.Views.Controls
             }
             else if (!string.IsNullOrEmpty(Text))
             {
-                var match2 = _displayValues.FirstOrDefault(x => x.StartsWithIgnoreCase(Text));
-                if (match2 != null)
+                var prefixMatch = _displayValues.FirstOrDefault(x => x.StartsWithIgnoreCase(Text));
+                if (prefixMatch != null)
                 {
-                    SetText(match2, false);
+                    SetText(prefixMatch, false);
                 }
             }
         }
