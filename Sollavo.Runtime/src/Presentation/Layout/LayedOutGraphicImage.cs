@@ -100,7 +100,7 @@ namespace Sollavo.Runtime.Presentation.Layout
 		{
 			// The count is taken before removal so that a collection is considered only when this
 			// scope actually removed bitmaps.
-			long tempCount = BitmapDictionary.Count;
+			long countBeforeRemoval = BitmapDictionary.Count;
 
 			// Remove all the bitmaps
 			foreach ( CompositeKey key in GetKeysForThisScope() )
@@ -120,7 +120,7 @@ namespace Sollavo.Runtime.Presentation.Layout
 			long afterWorkingSet = Process.GetCurrentProcess().WorkingSet64;
 
 			// if we're no longer using bitmaps, attempt to run GC since bitmaps may have been referenced prior to the calculation cycle
-			if ( tempCount > BitmapDictionary.Count && afterWorkingSet - _reclaimableMemory > _memoryTolerance )
+			if ( countBeforeRemoval > BitmapDictionary.Count && afterWorkingSet - _reclaimableMemory > _memoryTolerance )
 			{
 				_reclaimableMemory = 0;
 				_memHelper.RunGarbageCollection();
