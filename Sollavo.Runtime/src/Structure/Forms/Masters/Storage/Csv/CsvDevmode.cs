@@ -182,9 +182,9 @@ namespace Sollavo.Runtime.Structure.Forms.Masters.Storage.Csv {
 
             // An entry whose form name does not end in "QQ" came from the manifest and is left
             // alone; only missing or placeholder entries are rebuilt.
-            var qq = GetDescriptorById(id.Name);
-            if (qq != null
-                && !qq.Metadata[FormMasterMetadata.FormName].AsString.EndsWith("QQ")) {
+            var descriptor = GetDescriptorById(id.Name);
+            if (descriptor != null
+                && !descriptor.Metadata[FormMasterMetadata.FormName].AsString.EndsWith("QQ")) {
                 return;
             }
 
