@@ -105,17 +105,17 @@ namespace Sollavo.Runtime.UniformIds
             List<string> strs = new List<string>();
 
             // split line by '/' but encapsulated strings should not be split
-            string temp = "";
+            string pendingSegment = "";
             foreach (string seg in line.Split(new[] { '/' }, System.StringSplitOptions.RemoveEmptyEntries))
             {
-                temp = temp + seg;
-                if (temp.EndsWith("]") || !temp.Contains("["))
+                pendingSegment = pendingSegment + seg;
+                if (pendingSegment.EndsWith("]") || !pendingSegment.Contains("["))
                 {
-                    strs.Add(temp);
-                    temp = "";
+                    strs.Add(pendingSegment);
+                    pendingSegment = "";
                 }
                 else
-                    temp += "/";
+                    pendingSegment += "/";
             }
 
             IUniformIdSegment segment = ParseSegmentFromCanconicalId(strs[0]);
