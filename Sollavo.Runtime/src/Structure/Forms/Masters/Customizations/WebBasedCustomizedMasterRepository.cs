@@ -143,17 +143,17 @@ namespace Sollavo.Runtime.Structure.Forms.Masters.Customizations
         {
             if (!Contains(key)) return null;
 
-            var temp = new FormsetData("Temp");
+            var throwawayFormset = new FormsetData("Temp");
             bool created;
-            temp.Forms.GetOrCreateItem(key, out created);
+            throwawayFormset.Forms.GetOrCreateItem(key, out created);
 
-            // A freshly created temp formset should always create the item; if it already existed
+            // A freshly created throwaway formset should always create the item; if it already existed
             // the result is abandoned.
             if (!created)
                 return null;
 
-            LoadInto(key, temp);
-            return temp.Forms.GetItem(key);
+            LoadInto(key, throwawayFormset);
+            return throwawayFormset.Forms.GetItem(key);
         }
 
         public void Delete(FormKey key)
