@@ -314,7 +314,7 @@ namespace Sollavo.Runtime.Structure.Forms
         /// Returns null when there is no calculation context, calc engine or matrix cell; otherwise
         /// tests the candidate formula and then puts the old one back.
         /// </summary>
-        public static bool? IsCircular(this ICell cell, string forumla)
+        public static bool? IsCircular(this ICell cell, string formula)
         {
             var formsetElement = ((IActiveFormsetElement)cell);
             var calcContext = formsetElement.Formset != null ? formsetElement.Formset.CalculationContext : null;
@@ -326,16 +326,16 @@ namespace Sollavo.Runtime.Structure.Forms
             }
             var ce = fc.CalcEngine;
             var currentFormula = cell.Formula;
-            cell.Formula = forumla;
+            cell.Formula = formula;
             // Precedents must be rebuilt after each formula swap, or the check and later
             // calculation see stale dependencies.
             calcContext.NodeList.RebuildPrecedents(calcContext);
-            var b = ce.IsCircular(mc.Reference.Node);
+            var isCircular = ce.IsCircular(mc.Reference.Node);
             // Not protected by try/finally, so an exception in the check leaves the candidate
             // formula in place.
             cell.Formula = currentFormula;
             calcContext.NodeList.RebuildPrecedents(calcContext);
-            return b;
+            return isCircular;
         }
 
         #endregion

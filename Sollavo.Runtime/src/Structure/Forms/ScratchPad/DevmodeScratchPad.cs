@@ -157,9 +157,9 @@ namespace Sollavo.Runtime.Structure.Forms.ScratchPad
       /// <summary>
       /// Does nothing when the name has no data item.
       /// </summary>
-      public void UpdatePersistedFormula (string name, string forumla) {
+      public void UpdatePersistedFormula (string name, string formula) {
          var meta = _form.Data.Cells.GetItem (name);
-         if (meta != null) { meta.Metadata [StandardRuntimeMetadata.CellCustomFormula] = forumla; }
+         if (meta != null) { meta.Metadata [StandardRuntimeMetadata.CellCustomFormula] = formula; }
       }
    }
 }

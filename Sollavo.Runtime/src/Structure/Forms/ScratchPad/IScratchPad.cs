@@ -32,6 +32,6 @@ namespace Sollavo.Runtime.Structure.Forms.ScratchPad
         /// <summary>
         /// Replaces the stored formula of the named cell.
         /// </summary>
-        void UpdatePersistedFormula(string name, string forumla);
+        void UpdatePersistedFormula(string name, string formula);
     }
 }

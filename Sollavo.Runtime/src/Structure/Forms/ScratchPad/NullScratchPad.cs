@@ -49,6 +49,6 @@ namespace Sollavo.Runtime.Structure.Forms.ScratchPad
          return ret;
       }
 
-      public void UpdatePersistedFormula (string name, string forumla) { }
+      public void UpdatePersistedFormula (string name, string formula) { }
    }
 }
