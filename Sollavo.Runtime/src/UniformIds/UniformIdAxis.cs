@@ -86,8 +86,7 @@ namespace Sollavo.Runtime.UniformIds
                 throw new ArgumentOutOfRangeException("id");
             }
 
-            var found = RegisteredAxis[id];
-            return found;
+            return RegisteredAxis[id];
         }
 
         /// <summary>

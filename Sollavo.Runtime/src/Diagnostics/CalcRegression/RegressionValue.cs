@@ -256,8 +256,7 @@ namespace Sollavo.Runtime.Diagnostics.CalcRegression
             string mainLine = enumerable.Current;
             if (!mainLine.Equals("#Array"))
             {
-                RegressionValue value = new RegressionValue(mainLine);
-                return value;
+                return new RegressionValue(mainLine);
             }
 
             int colCount = int.MinValue;

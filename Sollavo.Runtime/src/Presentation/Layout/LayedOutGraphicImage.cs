@@ -164,8 +164,7 @@ namespace Sollavo.Runtime.Presentation.Layout
       Update();
       // Update first so the copied bytes are current. The copy owns a separate byte array and has
       // no external source.
-      var newLayout = new LayedOutGraphicImage( Graphic ) { TopLeft = TopLeft, Width = Width, Height = Height, MatrixRange = MatrixRange, Source = RawSource.Source == null ? null : RawSource.Source.ToArray() };
-      return newLayout;
+      return new LayedOutGraphicImage( Graphic ) { TopLeft = TopLeft, Width = Width, Height = Height, MatrixRange = MatrixRange, Source = RawSource.Source == null ? null : RawSource.Source.ToArray() };
     }
     
     public bool IsDynamic

@@ -19,15 +19,13 @@ namespace Sollavo.Runtime.Presentation.Layout
     {
       MatrixRange range = sheet.VisibleRange;
       // Visible columns are 1-based and the list is 0-based, so columns 3 to 7 give SubList(2, 5).
-      IList<PositionedColumn> cols = sheet.PositionedCols.SubList(range.Cell1.Column - 1, range.NumCols);
-      return cols;
+      return sheet.PositionedCols.SubList(range.Cell1.Column - 1, range.NumCols);
     }
 
     public static IList<PositionedRow> VisiblePositionedRows(this ISheetLayout sheet)
     {
       MatrixRange range = sheet.VisibleRange;
-      IList<PositionedRow> rows = sheet.PositionedRows.SubList(range.Cell1.Row - 1, range.NumRows);
-      return rows;
+      return sheet.PositionedRows.SubList(range.Cell1.Row - 1, range.NumRows);
     }
 
     /// <summary>

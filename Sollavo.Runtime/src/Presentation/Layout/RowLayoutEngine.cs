@@ -89,8 +89,7 @@ namespace Sollavo.Runtime.Presentation.Layout
             {
                 if (range.Contains(presentationPos))
                 {
-                    MatrixRange offset = range.Offset(viewPos.Row - presentationPos.Row, viewPos.Column - presentationPos.Column);
-                    return offset;
+                    return range.Offset(viewPos.Row - presentationPos.Row, viewPos.Column - presentationPos.Column);
                 }
             }
             return MatrixRange.InvalidRange;

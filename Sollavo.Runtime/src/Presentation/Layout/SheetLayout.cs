@@ -554,8 +554,7 @@ namespace Sollavo.Runtime.Presentation.Layout
 			// Do runs UpdateBinding only when the sequence is enumerated. The
 			// VisiblePositionedCells property caches it with ToList, so the bindings update once
 			// per reset.
-			var layout = vispositions.Select(calculator.GetLayout).Do(cell => cell.UpdateBinding());
-			return layout;
+			return vispositions.Select(calculator.GetLayout).Do(cell => cell.UpdateBinding());
 		}
 
 		public MatrixCellPresentationCellInfo GetMatrixCell(MatrixPos pos)

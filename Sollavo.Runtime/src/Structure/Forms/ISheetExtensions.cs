@@ -125,8 +125,7 @@ namespace Sollavo.Runtime.Structure.Forms
         public static string GetCellFormulaAsText(this ISheet sheet, MatrixPos position)
         {
             var cell = sheet.SpreadsheetCells.GetItem(position);
-            var formula = cell?.UnparseFormula() ?? string.Empty;
-            return formula;
+            return cell?.UnparseFormula() ?? string.Empty;
         }
 
         public static string GetCellFormulaAsText(this ISheet sheet, string position)

@@ -510,8 +510,7 @@ namespace Sollavo.Runtime.UI.ViewModel
                     return null;
                 }
 
-                var avc = ActiveSheetView.ActiveCellView;
-                return avc;
+                return ActiveSheetView.ActiveCellView;
             }
         }
 

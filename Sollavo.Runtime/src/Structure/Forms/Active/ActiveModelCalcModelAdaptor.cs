@@ -220,8 +220,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active
         return null;
       }
 
-      ICell cell = _formsetElement.ResolveId(cellId) as ICell;
-      return cell;
+      return _formsetElement.ResolveId(cellId) as ICell;
     }
 
     /// <summary>

@@ -29,8 +29,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
             FormKey formKey = (FormKey)value;
             Variant formName = Variant.Create(formKey.Name);
             Variant formInstance = Variant.Create(formKey.InstanceId);
-            Variant result = Variant.Create(EnhancedValue.Create(formName, formInstance));
-            return result;
+            return Variant.Create(EnhancedValue.Create(formName, formInstance));
         }
 
         public override object FromString(string svalue)

@@ -30,8 +30,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
             Variant period = Variant.CreateNullable(formMasterId.Period);
             // The order is year, name, version, period, and FromVariant reads back by the same
             // positions.
-            var result = Variant.Create<Variant[]>(new[] { yearNum, name, version, period });
-            return result;
+            return Variant.Create<Variant[]>(new[] { yearNum, name, version, period });
         }
 
         public override object FromString(string svalue)

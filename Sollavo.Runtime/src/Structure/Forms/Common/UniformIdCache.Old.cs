@@ -568,8 +568,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
             private static IUniformIdSegment ReadUniformIdSegment(BinaryReader reader, int axisId)
             {
                 var axis = UniformIdAxis.FindById(axisId);
-                var segment = new PortableIdSegment(axis, axis.ReadValue(reader));
-                return segment;
+                return new PortableIdSegment(axis, axis.ReadValue(reader));
             }
 
             private CacheLeaf AddLeaf

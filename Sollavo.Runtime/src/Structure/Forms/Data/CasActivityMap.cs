@@ -57,8 +57,7 @@ namespace Sollavo.Runtime.Structure.Forms.Data
 
             // The wrapper holds the live row dictionary, so later registrations are visible
             // through it.
-            IPropertyMap propertyMap = new CasPropertyMap(_propertyMap[fullKey]);
-            return propertyMap;
+            return new CasPropertyMap(_propertyMap[fullKey]);
         }
 
         public void RegisterArrayMapping(FormKey key, string array, int row, int mappedRow)

@@ -121,8 +121,7 @@ namespace Sollavo.Runtime.Structure.Forms.Masters.Storage
         {
             return _sheets.GetOrAdd(sheetName, () =>
                 {
-                    var sheet = new SheetOptimizationInfo(this) { SheetName = sheetName };
-                    return sheet;
+                    return new SheetOptimizationInfo(this) { SheetName = sheetName };
                 });
         }
 

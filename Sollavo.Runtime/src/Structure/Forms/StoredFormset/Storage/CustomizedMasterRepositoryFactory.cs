@@ -31,8 +31,7 @@ namespace Sollavo.Runtime.Structure.Forms.StoredFormset.Storage
 
             // This is the root container: it has no parent, and its key type and id are both
             // "CustomizedMasterData".
-            var container = new Container(null, ContainerKey.Create((Variant)"CustomizedMasterData", (Variant)"CustomizedMasterData"), containerContext, containerDefinition);
-            return container;
+            return new Container(null, ContainerKey.Create((Variant)"CustomizedMasterData", (Variant)"CustomizedMasterData"), containerContext, containerDefinition);
         }
 
         public static ICustomizedMasterRepository Create(IContainerContext containerContext, IContainerBuilder outerContainerBuilder, IContainerBuilder innerContainerBuilder)

@@ -48,8 +48,7 @@ namespace Sollavo.Runtime.Structure.Generic.StoredItem.Storage
         // Without a query provider the items are enumerated and queried locally.
         if (_provider == null) 
           return Items.AsQueryable();
-        var query = new Core.Query.Query<IStoredItemDescriptor>((Core.Query.QueryProvider)_provider);
-        return query;
+        return new Core.Query.Query<IStoredItemDescriptor>((Core.Query.QueryProvider)_provider);
       }
     }
   }
