@@ -396,7 +396,7 @@ namespace Sollavo.Runtime.Diagnostics
             var result = "<noid>";
             if (node == null) return result;
             if (node.GetType() == typeof(Structure.Forms.Active.Standard.DummyCalculationElement)) return result; // Ignore this type
-            var uniformIdNode = node.FunctionContext as INavigableByUniformId;
+            var uniformIdNode = node.FunctionContext;
             if (uniformIdNode == null) return result;
             var uniformId = uniformIdNode.UniformId;
             if (uniformId == null) return result;

@@ -76,7 +76,7 @@ namespace Sollavo.Runtime.Download
             uint crc = partial ? _lastCrc : _lastCrc = InitCrc;
             for (int i = 0; i < len; i++)
             {
-                crc = (uint)(((crc >> 8) & 0x00FFFFFF) ^ _tbl[((int)(crc ^ buffer[i])) & 0xFF]);
+                crc = ((crc >> 8) & 0x00FFFFFF) ^ _tbl[((int)(crc ^ buffer[i])) & 0xFF];
             }
             return ~(_lastCrc = crc);
         }

@@ -64,7 +64,7 @@ namespace Sollavo.Runtime.Notes
             if (metadata == null)
                 return null;
 
-            return !metadata.HasNoteMetadata() ? (INote)new Note() : Deserialize(metadata.GetNoteMetadata().AsByteArray) as INote;
+            return !metadata.HasNoteMetadata() ? new Note() : Deserialize(metadata.GetNoteMetadata().AsByteArray) as INote;
         }
 
         public static void Save(this IMetadata metadata, INote note)

@@ -19,7 +19,7 @@ namespace Sollavo.Runtime.Presentation
         public IUniformId ResolvedBindingId { get; private set; }
         public int RecordNumber { get; set; }
         public Structure.Forms.ICell BoundCell { get; private set; }
-        public virtual IRuntimeElement BoundElement => (Structure.Forms.ICell)BoundCell;
+        public virtual IRuntimeElement BoundElement => BoundCell;
 
         /// <summary>
         /// The backing cell is looked up again only when BindingId no longer matches the last

@@ -112,7 +112,7 @@ namespace Sollavo.Runtime.Presentation
             get
             {
                 // Moves alpha to the low byte. Example: 0x80123456 gives 0x12345680.
-                return (((uint)Red << 24) | ((uint)Green << 16) | ((uint)Blue << 8) | (uint)Alpha);
+                return (((uint)Red << 24) | ((uint)Green << 16) | ((uint)Blue << 8) | Alpha);
             }
         }
 

@@ -28,7 +28,7 @@ namespace Sollavo.Runtime.Presentation
 		{
 			this._form = form;
 			// The form must also be an IActiveFormsetElement, otherwise this cast throws.
-			this._recalcToken = ((IActiveFormsetElement)this._form).Formset.Recalculated.Subscribe(new Action<RecalculatedEventArgs>(this.FormsetRecalculated));
+			this._recalcToken = this._form.Formset.Recalculated.Subscribe(new Action<RecalculatedEventArgs>(this.FormsetRecalculated));
 			this._dormantType = DormantType.None;
 		}
 
@@ -156,7 +156,7 @@ namespace Sollavo.Runtime.Presentation
 		{
 			IUniformId cellId;
 
-			if (((ICanResolveReferences)((IActiveFormsetElement)this._form).Formset).ReferenceResolver.TryResolveToCellUniformId(reference, out cellId, resolveMatrixRangeToFirstCell))
+			if (this._form.Formset.ReferenceResolver.TryResolveToCellUniformId(reference, out cellId, resolveMatrixRangeToFirstCell))
 			{
 				return cellId;
 			}
@@ -197,12 +197,12 @@ namespace Sollavo.Runtime.Presentation
 
         public ICellObservable<ICell> CreateCellObservable()
         {
-            return ((IActiveFormsetElement)this._form).Formset.CreateCellObservable();
+            return this._form.Formset.CreateCellObservable();
         }
 
         public void FireMacro(IUniformId targetId)
 		{
-			((IActiveFormsetElement)this._form).Formset.FireMacro(targetId);
+			this._form.Formset.FireMacro(targetId);
 		}
 
 		/// <summary>
@@ -212,11 +212,11 @@ namespace Sollavo.Runtime.Presentation
 		/// </summary>
 		public void Recalculate()
 		{
-			if (((IActiveFormsetElement)this._form).Formset.MakeCalcsDormant && this._dormantType != DormantType.None)
+			if (this._form.Formset.MakeCalcsDormant && this._dormantType != DormantType.None)
 			{
-				using (new ParticipantActivator(this._dormantType, ((IActiveFormsetElement)this._form).Formset))
+				using (new ParticipantActivator(this._dormantType, this._form.Formset))
 				{
-					((IActiveFormsetElement)this._form).Formset.Update();
+					this._form.Formset.Update();
 				}
 
 				// reset the dormant type once we're done
@@ -224,7 +224,7 @@ namespace Sollavo.Runtime.Presentation
 			}
 			else
 			{
-				((IActiveFormsetElement)this._form).Formset.Update();
+				this._form.Formset.Update();
 			}
 		}
 
@@ -247,7 +247,7 @@ namespace Sollavo.Runtime.Presentation
 		/// </summary>
 		public void SetupDormantActivation(string dormantTypeStr)
 		{
-			if (!((IActiveFormsetElement)this._form).Formset.MakeCalcsDormant)
+			if (!this._form.Formset.MakeCalcsDormant)
 			{
 				return;
 			}
@@ -266,7 +266,7 @@ namespace Sollavo.Runtime.Presentation
 		{
 			if (this._form != null)
 			{
-				((IActiveFormsetElement)this._form).Formset.SendDebugCommand(cmd, activeViewPosition, selectedActiveModelCell);
+				this._form.Formset.SendDebugCommand(cmd, activeViewPosition, selectedActiveModelCell);
 			}
 		}
 
@@ -303,7 +303,7 @@ namespace Sollavo.Runtime.Presentation
 				IHasIndirectReference hasIndirectReference = hasUniformId as IHasIndirectReference;
 				if (hasIndirectReference != null)
 				{
-					cell = ((IActiveFormsetElement)form).Formset.ResolveId(hasIndirectReference.IndirectReference.ReferenceUniformId) as ICell;
+					cell = form.Formset.ResolveId(hasIndirectReference.IndirectReference.ReferenceUniformId) as ICell;
 				}
 
 				if (cell == null)

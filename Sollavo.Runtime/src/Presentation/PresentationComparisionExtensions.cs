@@ -74,7 +74,7 @@ namespace Sollavo.Runtime.Presentation
 			var compare = x.Position.CompareTo(y.Position);
 			if (compare != 0)
 				return compare;
-			compare = ((IFormattedText)x).CompareTo((IFormattedText)y);
+			compare = x.CompareTo((IFormattedText)y);
 			if (compare != 0)
 				return compare;
 
@@ -124,7 +124,7 @@ namespace Sollavo.Runtime.Presentation
 			compare = x.MergedRange.CompareTo(y.MergedRange);
 			if (compare != 0)
 				return compare;
-			compare = ((ICellPresentation)x).CompareTo((ICellPresentation)y);
+			compare = x.CompareTo((ICellPresentation)y);
 			if (compare != 0)
 				return compare;
 
@@ -154,7 +154,7 @@ namespace Sollavo.Runtime.Presentation
 			var compare = x.Position.CompareTo(y.Position);
 			if (compare != 0)
 				return compare;
-			compare = ((ICellPresentation)x).CompareTo((ICellPresentation)y);
+			compare = x.CompareTo((ICellPresentation)y);
 			if (compare != 0)
 				return compare;
 

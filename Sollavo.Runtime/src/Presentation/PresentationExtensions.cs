@@ -39,7 +39,7 @@ namespace Sollavo.Runtime.Presentation
                                | format.TopBorder.Color.Red << 16 
                                | format.BottomBorder.Color.Red << 24;
 
-            return hashCode ^ (int)borderColorsr ^ (int)(format.PatternBackgroundColor.Bgr 
+            return hashCode ^ borderColorsr ^ (int)(format.PatternBackgroundColor.Bgr 
                                                       * format.PatternForegroundColor.Rgb);
 		}
 

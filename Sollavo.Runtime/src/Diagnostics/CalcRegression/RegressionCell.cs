@@ -62,7 +62,7 @@ namespace Sollavo.Runtime.Diagnostics.CalcRegression
             {
                 // ignore user-code-execution errors
             }
-            HasStaticValue = ((IRuntimeElement)cell).HasStaticValue;
+            HasStaticValue = cell.HasStaticValue;
             Value = new RegressionValue(cell.Value.Variant);
         }
 

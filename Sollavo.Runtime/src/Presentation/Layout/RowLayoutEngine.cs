@@ -436,7 +436,7 @@ namespace Sollavo.Runtime.Presentation.Layout
                                     // corner equals this cell's corner. When none matches,
                                     // TextRect keeps its earlier value.
                                     var centerRanges = from c in sheet.Sheet.CenterAcrossRanges
-                                                       select new { c, screenLocation = ((IMatrixViewLayout)sheet).MatrixRangeToScreenLocation(c) } into a
+                                                       select new { c, screenLocation = sheet.MatrixRangeToScreenLocation(c) } into a
                                                        where a.screenLocation.Top == cell.ScreenLocation.Top
                                                        where a.screenLocation.Left == cell.ScreenLocation.Left
                                                        select new Tuple<MatrixRange, RectInt>(a.c, a.screenLocation);
@@ -444,7 +444,7 @@ namespace Sollavo.Runtime.Presentation.Layout
                                     {
                                         var range = centerRanges.First();
                                         cell.TextRect = range.Item2;
-                                        cell.ModelTextRect = ((IMatrixViewLayout)sheet).MatrixRangeToModelDimensions(range.Item1);
+                                        cell.ModelTextRect = sheet.MatrixRangeToModelDimensions(range.Item1);
                                     }
                                 }
                                 else

@@ -68,7 +68,7 @@ namespace Sollavo.Runtime.Presentation.Records {
             // Only an exact CellBorderRecord can be equal. Other ICellBorder types are rejected
             // here even though the typed Equals accepts them.
             if (obj.GetType() != typeof (CellBorderRecord)) return false;
-            return Equals((ICellBorder)(CellBorderRecord) obj);
+            return Equals((CellBorderRecord)obj);
         }
 
         public override int GetHashCode() {

@@ -50,37 +50,37 @@ namespace Sollavo.Runtime.Presentation.Records
                         break;
 
                     case TopLeftId:
-                        writer.Write(((IImageGraphic)item).TopLeft);
+                        writer.Write(item.TopLeft);
                         break;
 
                     case WidthId:
-                        writer.Write(((IImageGraphic)item).Width);
+                        writer.Write(item.Width);
                         break;
 
                     case HeightId:
-                        writer.Write(((IImageGraphic)item).Height);
+                        writer.Write(item.Height);
                         break;
 
                     case DataId:
                         // Record.WriteByteArray and Record.ReadByteArray form a matched pair, so
                         // the image bytes must go through both or neither.
-                        Record.WriteByteArray(writer, ((IImageGraphic)item).Source);
+                        Record.WriteByteArray(writer, item.Source);
                         break;
 
                     case StartRowId:
-                        writer.Write(((IImageGraphic)item).StartRow);
+                        writer.Write(item.StartRow);
                         break;
 
                     case EndRowId:
-                        writer.Write(((IImageGraphic)item).EndRow);
+                        writer.Write(item.EndRow);
                         break;
 
                     case StartColId:
-                        writer.Write(((IImageGraphic)item).StartCol);
+                        writer.Write(item.StartCol);
                         break;
 
                     case EndColId:
-                        writer.Write(((IImageGraphic)item).EndCol);
+                        writer.Write(item.EndCol);
                         break;
 
                     default:
@@ -113,35 +113,35 @@ namespace Sollavo.Runtime.Presentation.Records
                         break;
 
                     case TopLeftId:
-                        ((IImageGraphic)item).TopLeft = reader.ReadPointDimension();
+                        item.TopLeft = reader.ReadPointDimension();
                         break;
 
                     case WidthId:
-                        ((IImageGraphic)item).Width = reader.ReadDimension();
+                        item.Width = reader.ReadDimension();
                         break;
 
                     case HeightId:
-                        ((IImageGraphic)item).Height = reader.ReadDimension();
+                        item.Height = reader.ReadDimension();
                         break;
 
                     case DataId:
-                        ((IImageGraphic)item).Source = Record.ReadByteArray(reader);
+                        item.Source = Record.ReadByteArray(reader);
                         break;
 
                     case StartRowId:
-                        ((IImageGraphic)item).StartRow = reader.ReadInt32();
+                        item.StartRow = reader.ReadInt32();
                         break;
 
                     case EndRowId:
-                        ((IImageGraphic)item).EndRow = reader.ReadInt32();
+                        item.EndRow = reader.ReadInt32();
                         break;
 
                     case StartColId:
-                        ((IImageGraphic)item).StartCol = reader.ReadInt32();
+                        item.StartCol = reader.ReadInt32();
                         break;
 
                     case EndColId:
-                        ((IImageGraphic)item).EndCol = reader.ReadInt32();
+                        item.EndCol = reader.ReadInt32();
                         break;
 
                     default:

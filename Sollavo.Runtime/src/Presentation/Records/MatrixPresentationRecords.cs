@@ -296,7 +296,7 @@ namespace Sollavo.Runtime.Presentation.Records {
 			return UniformIdExtensions.CompareTo(this, other);
         }
 
-		public IUniformId Parent => ((IHasUniformId)Sheet).UniformId;
+		public IUniformId Parent => Sheet.UniformId;
 		public IUniformIdSegment Segment => this;
 		public IUniformId CreateChildId(IUniformIdSegment segment) {
 			throw new InvalidOperationException();

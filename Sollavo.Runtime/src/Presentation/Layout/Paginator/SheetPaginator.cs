@@ -182,8 +182,8 @@ namespace Sollavo.Runtime.Presentation.Layout.Paginator
             // 0.01, which leaves a small margin. For example, 800 / 1000 gives 0.8, less 0.01, so
             // 0.79. Otherwise the print area's percentage is used (75 becomes 0.75), or 1 when
             // there is no print area.
-            double printScaleX = fitPagesChecked && printWidth > maxPrintWidth ? ((double) maxPrintWidth) / printWidth - 0.01 : printArea != null ? (double)printArea.PrintScale / 100 : 1;
-            double printScaleY = fitPagesChecked && printHeight > maxPrintHeight ? ((double) maxPrintHeight) / printHeight - 0.01 : printArea != null ? (double)printArea.PrintScale / 100 : 1;
+            double printScaleX = fitPagesChecked && printWidth > maxPrintWidth ? maxPrintWidth / printWidth - 0.01 : printArea != null ? (double)printArea.PrintScale / 100 : 1;
+            double printScaleY = fitPagesChecked && printHeight > maxPrintHeight ? maxPrintHeight / printHeight - 0.01 : printArea != null ? (double)printArea.PrintScale / 100 : 1;
 
             return new Tuple<double, double>(printScaleX, printScaleY);
         }

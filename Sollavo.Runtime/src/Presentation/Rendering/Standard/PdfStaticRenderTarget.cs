@@ -544,7 +544,7 @@ namespace Sollavo.Runtime.Presentation.Rendering.Standard
                     System.Windows.Media.Color background = System.Windows.Media.Color.FromArgb(255, 240, 240, 240);
                     // The last argument is the colour treated as transparent. The grey background
                     // is passed to CreateImage along with it.
-                    pdfImageRef = _pdfDocument.CreateImage((BitmapSource)image.CreateBitmapImage(), background, true, Colors.Transparent);
+                    pdfImageRef = _pdfDocument.CreateImage(image.CreateBitmapImage(), background, true, Colors.Transparent);
 
                     if (_imageRefs != null && !image.HashCode.IsNullOrEmpty())
                     {
