@@ -108,7 +108,7 @@ namespace Sollavo.Runtime.Structure.Common
 
         public override string ToString()
         {
-            return ((IUniformId)this).ToCanonicalString();
+            return this.ToCanonicalString();
         }
     }
 }

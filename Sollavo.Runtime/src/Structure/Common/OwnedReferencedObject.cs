@@ -27,7 +27,7 @@ namespace Sollavo.Runtime.Structure.Common
             base.Dispose(disposing);
         }
 
-        public override Runtime.UniformIds.INavigableByUniformId ParentNavigator => (Runtime.UniformIds.INavigableByUniformId)Owner;
+        public override Runtime.UniformIds.INavigableByUniformId ParentNavigator => Owner;
 
         /// <summary>
         /// Owned objects have no children. Every segment lookup throws.

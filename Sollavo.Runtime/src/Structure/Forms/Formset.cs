@@ -553,7 +553,7 @@ public class Formset : ReferencedObject<FormsetRef, Formset, string>,
     {
         get
         {
-            return ((IMetadataItemProvider)_data).MetadataValues;
+            return _data.MetadataValues;
         }
     }
 
@@ -1330,7 +1330,7 @@ public class Formset : ReferencedObject<FormsetRef, Formset, string>,
             _cachedStaticCalcForm = null;
 
             // Metadata is cleared only when data was initialized.
-            var metadataValues = _data == null ? null: ((IMetadataItemProvider)_data).MetadataValues;
+            var metadataValues = _data == null ? null: _data.MetadataValues;
 
             if (metadataValues != null)
             {

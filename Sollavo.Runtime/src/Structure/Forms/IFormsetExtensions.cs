@@ -83,7 +83,7 @@ namespace Sollavo.Runtime.Structure.Forms
         /// </summary>
         public static IUniformId GetFormId(this IFormset formset, FormKey key)
         {
-            var form = ((INavigableByUniformId)formset).GetChild(FormsetUniformIdAxis.FormInstance, key);
+            var form = formset.GetChild(FormsetUniformIdAxis.FormInstance, key);
             return form?.UniformId;
         }
 
@@ -93,14 +93,14 @@ namespace Sollavo.Runtime.Structure.Forms
         /// </summary>
         public static IUniformId GetFormNamedReferenceId(this IFormset formset, FormKey key, string name)
         {
-            var form = ((INavigableByUniformId)formset).GetChild(FormsetUniformIdAxis.FormInstance, key) as INavigableByUniformId;
+            var form = formset.GetChild(FormsetUniformIdAxis.FormInstance, key) as INavigableByUniformId;
             var nref = form?.GetChild(FormsetUniformIdAxis.GlobalName, name);
             return nref?.UniformId;
         }
 
         public static IUniformId GetSheetNamedReferenceId(this IFormset formset, FormKey key, string sheetName, string name)
         {
-            var form = ((INavigableByUniformId)formset).GetChild(FormsetUniformIdAxis.FormInstance, key) as INavigableByUniformId;
+            var form = formset.GetChild(FormsetUniformIdAxis.FormInstance, key) as INavigableByUniformId;
             var sheet = form?.GetChild(FormsetUniformIdAxis.Sheet, sheetName) as INavigableByUniformId;
             return sheet?.GetChild(FormsetUniformIdAxis.LocalName, name)?.UniformId;
         }

@@ -24,7 +24,7 @@ namespace Sollavo.Runtime.Structure.Forms
         {
             var dict = range.Cells.ToDictionary(pos => pos, pos => sheet.Cell(pos.Row, pos.Column));
 
-            return new SortedDictionary<MatrixPos, ICell>(dict).AsMatrix(range, (Func<MatrixPos, ICell>)null);
+            return new SortedDictionary<MatrixPos, ICell>(dict).AsMatrix(range, null);
         }
 
 
@@ -85,7 +85,7 @@ namespace Sollavo.Runtime.Structure.Forms
 
         public static IUniformId GetNamedReferenceId(this ISheet sheet, string name)
         {
-            return ((INavigableByUniformId)sheet).GetChild(FormsetUniformIdAxis.LocalName, name).UniformId;
+            return sheet.GetChild(FormsetUniformIdAxis.LocalName, name).UniformId;
         }
 
         /// <summary>
@@ -95,7 +95,7 @@ namespace Sollavo.Runtime.Structure.Forms
         public static INamedReference SetNamedReference(this ISheet sheet, string name, string refStr)
         {
             IReference reference;
-            if (Parser.ParseReference(((IForm) sheet.Parent).Parent.ParsingHost, sheet, refStr, false, out reference))
+            if (Parser.ParseReference(sheet.Parent.Parent.ParsingHost, sheet, refStr, false, out reference))
                 return sheet.CreateNamedReference(name, reference);
             return null;
         }
@@ -112,7 +112,7 @@ namespace Sollavo.Runtime.Structure.Forms
         /// </summary>
         public static RuntimeValue GetCellRuntimeValue(this ISheet sheet, MatrixPos position)
         {
-            var form = ((ISheet) sheet).Parent.Parent;
+            var form = sheet.Parent.Parent;
             var cell = sheet.SpreadsheetCells.GetItem(position);
             if (cell == null)
                 return RuntimeValue.Empty;

@@ -45,7 +45,7 @@ namespace Sollavo.Runtime.Structure.Forms
 			: base(sheet, reference)
 		{
 			_sheet = sheet;
-			_staticMetadata = staticCalcCell == null ? null : ((IMetadataItemProvider) staticCalcCell).MetadataValues;
+			_staticMetadata = staticCalcCell == null ? null : staticCalcCell.MetadataValues;
 
 			Reference.MakeCalculationNode(_sheet.CalculationContext.NodeList);
 
@@ -71,7 +71,7 @@ namespace Sollavo.Runtime.Structure.Forms
 			IMetadataValue alwaysSaveCalcs = MetadataValues.GetItem(StandardRuntimeMetadata.AlwaysSaveCalcs);
 			//used to overwrite Always Save Calcs field on the cellData from the FormDef only
 			if(alwaysSaveCalcs != null && alwaysSaveCalcs.Value.AsBool)
-				((IValue<Variant>) _cellData.MetadataValues.GetOrCreateItem(StandardRuntimeMetadata.AlwaysSaveCalcs, out _)).Value = true;
+				_cellData.MetadataValues.GetOrCreateItem(StandardRuntimeMetadata.AlwaysSaveCalcs, out _).Value = true;
 
 			// The form definition's formula is built only when neither a user link nor an option
 			// box override exists, because those replace it right after.

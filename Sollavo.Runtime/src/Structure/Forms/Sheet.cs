@@ -234,7 +234,7 @@ namespace Sollavo.Runtime.Structure.Forms
 		private void UpdateIsHidden(string id)
 		{
 			bool dummy;
-			((IValue<Variant>)MetadataValues.GetOrCreateItem(StandardRuntimeMetadata.IsHidden, out dummy)).Value = (Variant)(id == "CalcSheet");
+			MetadataValues.GetOrCreateItem(StandardRuntimeMetadata.IsHidden, out dummy).Value = (Variant)(id == "CalcSheet");
 		}
 
 		private void StopWatchingCellCreation()

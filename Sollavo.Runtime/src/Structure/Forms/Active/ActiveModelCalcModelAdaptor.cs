@@ -111,7 +111,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active
     public IUniformId ResolveActiveModelCellId(IReference reference, bool resolveMatrixRangeToFirstCell)
     {
       IUniformId concreteCellId;
-      ((ICanResolveReferences)_formsetElement.Formset).ReferenceResolver.TryResolveToCellUniformId(reference, out concreteCellId, resolveMatrixRangeToFirstCell);
+      _formsetElement.Formset.ReferenceResolver.TryResolveToCellUniformId(reference, out concreteCellId, resolveMatrixRangeToFirstCell);
       return concreteCellId;
     }
 

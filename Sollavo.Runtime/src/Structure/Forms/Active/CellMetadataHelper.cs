@@ -1108,7 +1108,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active
 
 				if (useSheetMeta) // use sheet metadata
 				{
-					metadata = ((IMetadataItemProvider)cell.Parent).MetadataValues;
+					metadata = cell.Parent.MetadataValues;
 					return metadata is not null;
 				}
 
@@ -1164,7 +1164,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active
 						return false;
 					}
 
-					IMetadata? md = ((IMetadataItemProvider)cell.Parent).AsMetadata();
+					IMetadata? md = cell.Parent.AsMetadata();
 					if (md == null)
 					{
 						return false;
@@ -1244,10 +1244,10 @@ namespace Sollavo.Runtime.Structure.Forms.Active
 					// are read there rather than on the wrapper's parent.
 					if (cell is not IHasInner<ICell> wrapper)
 					{
-						metadata = ((IMetadataItemProvider)cell.Parent!).MetadataValues;
+						metadata = cell.Parent!.MetadataValues;
 						return metadata is not null;
 					}
-					metadata = ((IMetadataItemProvider)((IHasInner<ICell>)cell).Inner!.Parent).MetadataValues;
+					metadata = ((IHasInner<ICell>)cell).Inner!.Parent.MetadataValues;
 					return metadata is not null;
 				}
 
@@ -1332,7 +1332,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active
 
 				if (useSheetMeta) // use sheet metadata
 				{
-					metadata = ((IMetadataItemProvider)cell.Parent!).MetadataValues;
+					metadata = cell.Parent!.MetadataValues;
 					return metadata is not null;
 				}
 
@@ -1441,7 +1441,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active
 					{
 						return false;
 					}
-					metadataProvider = ((IMetadataItemProvider)wrapper.Inner!.Parent).MetadataValues;
+					metadataProvider = wrapper.Inner!.Parent.MetadataValues;
 					return metadataProvider is not null;
 				}
 
@@ -1555,7 +1555,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active
 						return false;
 					}
 
-					var x = ((IMetadataItemProvider)wrapper.Inner!.Parent).MetadataValues;
+					var x = wrapper.Inner!.Parent.MetadataValues;
 					metadataProvider = x;
 					return metadataProvider is not null;
 				}

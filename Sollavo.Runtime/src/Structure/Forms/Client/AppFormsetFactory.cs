@@ -128,16 +128,16 @@ namespace Sollavo.Runtime.Structure.Forms.Client
             // Only the named load request is handled; a metadata flag on the formset can turn it
             // off altogether.
             if (!data.Name.EqualsIgnoreCase("LOADWB")) return;
-            if (((Metadata_.IHasMetadata)formset).Metadata.HasValue(FormsetMetadata.IgnoreLoadWb) &&
-                ((Metadata_.IHasMetadata)formset).Metadata.GetValue(FormsetMetadata.IgnoreLoadWb).AsBool) return;
+            if (formset.Metadata.HasValue(FormsetMetadata.IgnoreLoadWb) &&
+                formset.Metadata.GetValue(FormsetMetadata.IgnoreLoadWb).AsBool) return;
             // Arg1 may carry a path and extension; only the bare file name is used as the table
             // name.
             var table = Path.GetFileNameWithoutExtension(data.Arg1.AsString);
             if (formset.IsFormLoaded(table)) return;
             if (!formset.ConfirmLoadWbOperation(new LoadWbConfirmEventArgs(table, data.Context.GetFormKey())))
                 return;
-            var hiddenForms = ((Metadata_.IHasMetadata)formset).Metadata.HasValue(FormsetMetadata.LoadWbHiddenForms)
-                                  ? ((Metadata_.IHasMetadata)formset).Metadata.GetValue(FormsetMetadata.LoadWbHiddenForms).AsValueList.Select(x => x.AsString).ToList()
+            var hiddenForms = formset.Metadata.HasValue(FormsetMetadata.LoadWbHiddenForms)
+                                  ? formset.Metadata.GetValue(FormsetMetadata.LoadWbHiddenForms).AsValueList.Select(x => x.AsString).ToList()
                                   : new List<string>();
             var hidden = data.Arg3.AsBool;
             // The table is recorded as pending hidden before AddForm, so the hidden state is
@@ -146,7 +146,7 @@ namespace Sollavo.Runtime.Structure.Forms.Client
             {
                 hiddenForms.Add(table);
                 var variant = Variant.Create(hiddenForms.Select(Variant.Create));
-                ((Metadata_.IHasMetadata)formset).Metadata.SetValue(FormsetMetadata.LoadWbHiddenForms, variant);
+                formset.Metadata.SetValue(FormsetMetadata.LoadWbHiddenForms, variant);
             }
 
             var form = formset.AddForm(table);
@@ -159,11 +159,11 @@ namespace Sollavo.Runtime.Structure.Forms.Client
             // The metadata key is removed once the list is empty rather than left holding an empty
             // list.
             if (hiddenForms.IsEmpty())
-                ((Metadata_.IHasMetadata)formset).Metadata.DeleteValue(FormsetMetadata.LoadWbHiddenForms);
+                formset.Metadata.DeleteValue(FormsetMetadata.LoadWbHiddenForms);
             else
             {
                 var variant = Variant.Create(hiddenForms.Select(Variant.Create));
-                ((Metadata_.IHasMetadata)formset).Metadata.SetValue(FormsetMetadata.LoadWbHiddenForms, variant);
+                formset.Metadata.SetValue(FormsetMetadata.LoadWbHiddenForms, variant);
             }
         }
 

@@ -50,7 +50,7 @@ namespace Sollavo.Runtime.Structure.Forms.Client
             IncrementSaveCount(item);
 
             // save the formset passed in;  public IFormsetFactory.Save() saves the "app".Formset
-            _repository.Save(((IHasPersistableFormsetData)item).GetPeristableData());
+            _repository.Save(item.GetPeristableData());
         }
 
         public bool Delete(FormsetId id)

@@ -24,7 +24,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
         static FormsetUniformId()
         {
             // A null parent makes this the root of the chain.
-            CurrentFormset = new UniformId((IUniformId)null, FormsetUniformIdAxis.CurrentFormset, NullFormsetUniformIdValue);
+            CurrentFormset = new UniformId(null, FormsetUniformIdAxis.CurrentFormset, NullFormsetUniformIdValue);
             CurrentForm = new UniformId(CurrentFormset, FormsetUniformIdAxis.CurrentForm, NullFormsetUniformIdValue);
             CurrentSheet = new UniformId(CurrentForm, FormsetUniformIdAxis.CurrentSheet, NullFormsetUniformIdValue);
         }

@@ -92,7 +92,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
             uint period = reader.Read7BitEncodedUInt();
             // A value read back as negative was written for a null, so it becomes null again. The
             // order is year, name, period, version.
-            return FormMasterId.Create((int)year, name, period: (int)period < 0 ? (int?)null : (int)period, version: (int)version < 0 ? (int?)null : (int)version);
+            return FormMasterId.Create((int)year, name, period: (int)period < 0 ? null : (int)period, version: (int)version < 0 ? null : (int)version);
         }
     }
 }

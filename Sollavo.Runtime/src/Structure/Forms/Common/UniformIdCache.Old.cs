@@ -466,12 +466,12 @@ namespace Sollavo.Runtime.Structure.Forms.Common
 
                     // Children are stored in groups per axis: axis id, count, then each child
                     // level recursively. Levels are read before leaves, matching the write order.
-                    for(int i = 0;i < (long)levelDimensionCount;i++)
+                    for(int i = 0;i < levelDimensionCount;i++)
                     {
                         uint axis = reader.Read7BitEncodedUInt();
                         uint batchCount = reader.Read7BitEncodedUInt();
 
-                        for(int j = 0;j < (long)batchCount;j++)
+                        for(int j = 0;j < batchCount;j++)
                         {
                             var child = new CacheLevel(this, null);
                             child.ReadCacheLevel(reader, cache, true, (int)axis, ref nextLeafIndex);
@@ -488,12 +488,12 @@ namespace Sollavo.Runtime.Structure.Forms.Common
                 {
                     _leaves = new Dictionary<IUniformIdSegment, CacheLeaf>(Comparer);
 
-                    for(int i = 0;i < (long)leafDimensionCount;i++)
+                    for(int i = 0;i < leafDimensionCount;i++)
                     {
                         uint axis = reader.Read7BitEncodedUInt();
                         uint batchCount = reader.Read7BitEncodedUInt();
 
-                        for(int j = 0;j < (long)batchCount;j++)
+                        for(int j = 0;j < batchCount;j++)
                         {
                             IUniformIdSegment leafSegment = ReadUniformIdSegment(reader, (int)axis);
                             var child = new CacheLeaf(nextLeafIndex++, this, leafSegment);

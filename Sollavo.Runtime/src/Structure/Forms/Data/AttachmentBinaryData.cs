@@ -6,7 +6,7 @@ namespace Sollavo.Runtime.Structure.Forms.Data
 	/// The attachment's raw bytes are carried as they are and serialized by
 	/// FormsetAttachmentSerializer.
 	/// </summary>
-	[DataAccess((string) null)]
+	[DataAccess(null)]
 	public class AttachmentBinaryData : BinaryData
 	{
 		public AttachmentBinaryData(string id, byte[] bytes)

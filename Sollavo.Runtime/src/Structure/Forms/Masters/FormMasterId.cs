@@ -28,7 +28,7 @@ namespace Sollavo.Runtime.Structure.Forms.Masters
         public string Name
         {
             get { return _name ?? string.Empty; }
-            set { _name = value == null ? (string) null : value.ToUpperInvariant(); }
+            set { _name = value == null ? null : value.ToUpperInvariant(); }
         }
 
         [DataMember(Order = 4)]
@@ -72,7 +72,7 @@ namespace Sollavo.Runtime.Structure.Forms.Masters
 
         public override string ToString()
         {
-            return ToString((IFormMasterIdFormatter) FormMasterIdTranslator.Default);
+            return ToString(FormMasterIdTranslator.Default);
         }
 
         public string ToString(IFormMasterIdFormatter formatter)

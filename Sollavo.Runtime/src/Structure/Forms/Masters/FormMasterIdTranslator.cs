@@ -59,7 +59,7 @@ namespace Sollavo.Runtime.Structure.Forms.Masters
         {
             // Empty text or "null" in any case gives no value; any other text that is not an
             // integer throws from Convert.
-            return string.IsNullOrEmpty(value) || value.Equals("null", StringComparison.OrdinalIgnoreCase) ? null : (int?) Convert.ToInt32(value);
+            return string.IsNullOrEmpty(value) || value.Equals("null", StringComparison.OrdinalIgnoreCase) ? null : Convert.ToInt32(value);
         }
     }
 }

@@ -109,7 +109,7 @@ namespace Sollavo.Runtime.Structure.Forms.ScratchPad
          item.Metadata [StandardRuntimeMetadata.IsScratchCell] = true;
          item.Metadata [StandardRuntimeMetadata.AlwaysSaveCalcs] = true;
          item.Metadata [StandardRuntimeMetadata.CellCustomFormula] = formula;
-         var reference = ((INamedReferenceCreator<IFormNamedReference>)_form).CreateNamedMatrixCellReference (name, cell.UniformId);
+         var reference = _form.CreateNamedMatrixCellReference (name, cell.UniformId);
          cell.SetPrimaryNamedReference (reference);
          cell.Formula = formula;
       }

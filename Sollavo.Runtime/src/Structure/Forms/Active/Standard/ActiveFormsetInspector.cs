@@ -612,8 +612,8 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
 
         // ValueId has the form "<sheet id value>.<cell segment value>", which makes it unique
         // across sheets, unlike the cell name alone.
-        var globalSheetId = ((IHasUniformId)_cell).UniformId.Parent.Segment;//ID of Cell's sheet
-        var nameOnlyCellId = ((IHasUniformId)_cell).UniformId.Segment; //Local name of Sheet-relative Cell
+        var globalSheetId = _cell.UniformId.Parent.Segment;//ID of Cell's sheet
+        var nameOnlyCellId = _cell.UniformId.Segment; //Local name of Sheet-relative Cell
 
         //Adding the GUID (Value) of the owners of the Cell (The Sheet) to the SHEET.CELL string
         ValueId = String.Format("{0}.{1}", globalSheetId.Value, nameOnlyCellId.Value);//Build the sheet.cell from the ValueId of the parts

@@ -32,7 +32,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard {
         public void SetIndirectReference(IReference reference) {
             // Unlike the constructor, this takes the creator from the formset; passing null is
             // forwarded to DuplicateReference unchecked.
-            _activeReference = ((IHasReferenceCreator) Owner.Formset).ReferenceCreator.DuplicateReference(Owner.UniformId, reference);
+            _activeReference = Owner.Formset.ReferenceCreator.DuplicateReference(Owner.UniformId, reference);
         }
 
         public ISheet Parent => Owner;
@@ -57,7 +57,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard {
             }
         }
 
-        public IFormset Formset => ((IActiveFormsetElement) Parent).Formset;
+        public IFormset Formset => Parent.Formset;
 
         protected override void OnReferenceChanged(SheetNamedReferenceRef priorReference) {
         }

@@ -21,7 +21,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard {
         public IFormulaBuilder GetFormulaBuilder() {
             // The builder stores the finished formula through OnFinishFormula, replacing any
             // earlier one.
-            return new CalcContextFormulaBuilder(((IHasReferenceCreator)_formset).ReferenceCreator, _context,_formset.ParsingHost.FunctionLibrary, OnFinishFormula);
+            return new CalcContextFormulaBuilder(_formset.ReferenceCreator, _context,_formset.ParsingHost.FunctionLibrary, OnFinishFormula);
         }
 
         public void DeleteFormula() {

@@ -645,7 +645,7 @@ namespace Sollavo.Runtime.Structure.Forms.Data.LegacyBrasarenSerialization
                 // position last visited (_arrRow, _arrCol), so it must follow its dlCol.
                 if (_cell != null)
                 {
-                    var metadataValue = ((IMetadataItemProvider)_cell).MetadataValues.GetOrCreateItem(StandardRuntimeMetadata.UserComment, out bool _);
+                    var metadataValue = _cell.MetadataValues.GetOrCreateItem(StandardRuntimeMetadata.UserComment, out bool _);
                     if (metadataValue != null)
                     {
                         metadataValue.Value = (Variant)_data;
@@ -653,7 +653,7 @@ namespace Sollavo.Runtime.Structure.Forms.Data.LegacyBrasarenSerialization
                 }
                 else if (_array != null)
                 {
-                    var metadataValue = ((IMetadataItemProvider)_array.GetOrCreateItem(MatrixPos.Create(_arrRow, _arrCol), out bool _)).MetadataValues.GetOrCreateItem(StandardRuntimeMetadata.UserComment, out _);
+                    var metadataValue = _array.GetOrCreateItem(MatrixPos.Create(_arrRow, _arrCol), out bool _).MetadataValues.GetOrCreateItem(StandardRuntimeMetadata.UserComment, out _);
                     if (metadataValue != null)
                     {
                         metadataValue.Value = (Variant)_data;

@@ -64,8 +64,8 @@ namespace Sollavo.Runtime.Structure.Forms.Data.Serialization
 
 			// int.MinValue marks an absent period or version, so a stored int.MinValue always
 			// reads back as null.
-			id.Period = (period == int.MinValue) ? (int?) null : period;
-			id.Version = (version == int.MinValue) ? (int?) null : version;
+			id.Period = (period == int.MinValue) ? null : period;
+			id.Version = (version == int.MinValue) ? null : version;
 			return id;
 		}
 	}

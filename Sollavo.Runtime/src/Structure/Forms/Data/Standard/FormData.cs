@@ -126,7 +126,7 @@ namespace Sollavo.Runtime.Structure.Forms.Data.Standard
 			// Marking a form also marks its form set, so a change inside any form shows up at the
 			// set level.
 			_modified = true;
-			((IHasModifiedFlag)Parent).SetModified();
+			Parent.SetModified();
 		}
 
 		public void ClearModified()

@@ -29,7 +29,7 @@ public class CustomizedMasterRepository : ICustomizedMasterRepository {
 	}
 
 	public void Save(Sollavo.Runtime.Structure.Forms.Data.IFormData data, Sollavo.Runtime.Structure.Forms.Data.IFormsetData formsetData) {
-		var containerKey = GetContainerKey(((Sollavo.Core.IIdentifiable<Sollavo.Runtime.Structure.Forms.Common.FormKey>)data).Id);
+		var containerKey = GetContainerKey(data.Id);
 		// The slot is created before writing, so an existing customisation is overwritten rather
 		// than added to.
 		IContainerContent content = _container.Items.GetOrCreateItem(containerKey, out var _);

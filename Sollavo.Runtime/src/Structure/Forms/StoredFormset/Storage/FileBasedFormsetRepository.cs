@@ -67,7 +67,7 @@ namespace Sollavo.Runtime.Structure.Forms.StoredFormset.Storage
                 return;
             }
 
-            var stored = GetFormset(descriptor.Id, false) as FileBasedStoredFormset;
+            var stored = GetFormset(descriptor.Id, false);
 
             if (stored == null)
             {

@@ -34,7 +34,7 @@ namespace Sollavo.Runtime.Structure.Generic.StoredItem.Storage
     {
       get
       {
-        return ((IIdentifiable<ContainerKey>)_container).Id.ItemId;
+        return _container.Id.ItemId;
       }
     }
 
