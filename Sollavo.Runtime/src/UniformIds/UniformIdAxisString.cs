@@ -36,7 +36,7 @@ namespace Sollavo.Runtime.UniformIds
         {
             // The string hash is cast to int before XOR with the axis id; the multiplication by
             // the FNV prime then wraps.
-            return (int)((((int)Hashing.BeginHashWithString((string)value) ^ this.AxisId) * 16777619));
+            return (((int)Hashing.BeginHashWithString((string)value) ^ this.AxisId) * 16777619);
         }
 
         public override object ReadValue(BinaryReader reader)

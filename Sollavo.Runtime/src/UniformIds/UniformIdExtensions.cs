@@ -498,7 +498,7 @@ namespace Sollavo.Runtime.UniformIds
             where TKey : IComparable<TKey>, IEquatable<TKey>
             where TItem : IIdentifiable<TKey>, IHasUniformId
         {
-            return (IHasUniformId)collection.GetItem(segment.GetValue<TKey>());
+            return collection.GetItem(segment.GetValue<TKey>());
         }
 
         /// <summary>

@@ -408,7 +408,7 @@ namespace Sollavo.Runtime.UI.ViewModel
         {
             // The formset check comes first; the form key from the location is compared only for
             // locations on this formset.
-            if (!((IFormsetViewModel)Parent).IsLocationOnFormset(location))
+            if (!Parent.IsLocationOnFormset(location))
             {
                 return false;
             }

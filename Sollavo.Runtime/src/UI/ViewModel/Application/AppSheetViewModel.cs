@@ -314,7 +314,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Application
 
             _recordNumberHasBeenSynchronized = true;
 
-            IEnumerable<ICell> recordNumberCells = RecordNumberCells as IEnumerable<ICell>;
+            IEnumerable<ICell> recordNumberCells = RecordNumberCells;
 
             if (recordNumberCells == null)
             {
@@ -1617,7 +1617,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Application
                     "WatermarkDisplayProforma",
                     "WatermarkPrintProforma"
                 }
-                .Select((name) => ((INavigableByUniformId)this.Parent.Form).GetChild(FormsetUniformIdAxis.GlobalName, name)) // get client types
+                .Select((name) => this.Parent.Form.GetChild(FormsetUniformIdAxis.GlobalName, name)) // get client types
                 .Where(cell => cell != null) // only where they exist
                 .Select(cell => cell.UniformId); // get the UniformId
 

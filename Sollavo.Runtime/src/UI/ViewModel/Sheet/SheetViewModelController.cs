@@ -462,7 +462,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
                 {
                     _matrixCellPresentationSubscription.Dispose();
                 }
-                ((System.Collections.IEnumerable) _sheetLayout.AllGraphics).OfType<IDisposable>().ForEach(d => d.Dispose());
+                _sheetLayout.AllGraphics.OfType<IDisposable>().ForEach(d => d.Dispose());
                 _sheetLayout.Dispose();
                 _cellObservableSubscription.Dispose();
                 _rowColActionRedrawSubscription.Dispose();

@@ -1034,7 +1034,7 @@ namespace Sollavo.Runtime.UI.Views.Interactivity
         /// </summary>
         protected NavigationResult SetNavigationSelection(SheetViewModel model, MatrixPos pos, bool allowNavigationOutsideOfPrintArea, bool startEdit = true)
         {
-            if (!((IHasRange)model.Presentation.SpreadsheetCells).Range.Contains(pos))
+            if (!model.Presentation.SpreadsheetCells.Range.Contains(pos))
             {
                 return NavigationResult.Failure;
             }

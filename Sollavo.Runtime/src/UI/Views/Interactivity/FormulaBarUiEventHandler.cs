@@ -57,10 +57,10 @@ namespace Sollavo.Runtime.UI.Views.Interactivity
             }
 
             IFormset formset = sheet.FormsetViewModel.Formset;
-            var navigable = formset.ResolveId(((IHasUniformId)context.Cell).UniformId) as INavigableByUniformId;
+            var navigable = formset.ResolveId(context.Cell.UniformId) as INavigableByUniformId;
 
             if (navigable != null) { 
-                IStandAloneFormula formula = formset.CreateStandAloneFormula(((IHasUniformId)context.Cell).UniformId);
+                IStandAloneFormula formula = formset.CreateStandAloneFormula(context.Cell.UniformId);
 
                 if (!Parser.Parse(formset.ParsingHost, navigable, formula.GetFormulaBuilder(),
                         context.Text.Substring(context.SelectionStart, context.SelectionLength))) {

@@ -23,9 +23,9 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.DesignTime {
             Inner = new CellBaseTrampoline(this);
         }
 
-        public IUniformId UniformId => ((IHasUniformId)Inner).UniformId;
+        public IUniformId UniformId => Inner.UniformId;
 
-        public IMetadata Metadata => ((IHasMetadata)Inner).Metadata;
+        public IMetadata Metadata => Inner.Metadata;
 
         /// <summary>
         /// Goes through the explicit IRuntimeElement implementation so that the public and
@@ -49,8 +49,8 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.DesignTime {
         }
 
         Variant IValueSlot.StaticValue {
-	        get => ((IValueSlot)Inner).StaticValue;
-	        set { ((IValueSlot)Inner).StaticValue = value; }
+	        get => Inner.StaticValue;
+	        set { Inner.StaticValue = value; }
         }
 
         Variant IValueSlot.Value {
@@ -80,7 +80,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.DesignTime {
 
         public bool HasFormula => Inner.HasFormula;
 
-	    public bool HasStaticValue => ((IRuntimeElement)Inner).HasStaticValue;
+	    public bool HasStaticValue => Inner.HasStaticValue;
 
         public MatrixPos Position => Inner.Position;
 
@@ -100,7 +100,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.DesignTime {
 
         public string UnparseFormula() => Inner.UnparseFormula();
 
-        public void ClearOverride() { ((IRuntimeElement)Inner).ClearOverride(); }
+        public void ClearOverride() { Inner.ClearOverride(); }
 
         public string Formula {
 	        get { return Inner.Formula; }
@@ -116,19 +116,19 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.DesignTime {
         protected override void InitializeObject(ICell inner) {
         }
 
-        public IHasUniformId GetChild(IUniformIdSegment segment) => ((INavigableByUniformId)Inner).GetChild(segment);
+        public IHasUniformId GetChild(IUniformIdSegment segment) => Inner.GetChild(segment);
 
-        public INavigableByUniformId ParentNavigator => ((INavigableByUniformId)Inner).ParentNavigator;
+        public INavigableByUniformId ParentNavigator => Inner.ParentNavigator;
 
-        public IFormset Formset => ((IActiveFormsetElement)Inner).Formset;
+        public IFormset Formset => Inner.Formset;
 
-        public IItemProvider<MetadataKey, IMetadataValue> MetadataValues => ((IMetadataItemProvider)Inner).MetadataValues;
+        public IItemProvider<MetadataKey, IMetadataValue> MetadataValues => Inner.MetadataValues;
 
         public IActiveFormulaSlot FormulaSlot => ((ICalculatedValueSlot)Inner).FormulaSlot;
 
-        public MatrixPos Id => ((IIdentifiable<MatrixPos>)Inner).Id;
+        public MatrixPos Id => Inner.Id;
 
-        public ISheet Parent => ((INavigableChild<ISheet, string, MatrixPos>)Inner).Parent;
+        public ISheet Parent => Inner.Parent;
 
         /// <summary>
         /// Does the routing for the wrapper. Getters read from Read, and setters, ClearOverride and
@@ -142,11 +142,11 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.DesignTime {
 		        : base(wrapper) {
 		        // Metadata gets the same split. The lambda defers Write until metadata is changed,
 		        // so reading metadata never causes the writable copy to be created.
-		        _metadataWithTrampoline = new MetadataWithTrampoline(() => ((IHasMetadata)Write).Metadata, ((IHasMetadata)Read).Metadata);
+		        _metadataWithTrampoline = new MetadataWithTrampoline(() => Write.Metadata, Read.Metadata);
 	        }
 
 
-	        public IUniformId UniformId => ((IHasUniformId)Read).UniformId;
+	        public IUniformId UniformId => Read.UniformId;
 
 	        public IMetadata Metadata => _metadataWithTrampoline;
 
@@ -168,9 +168,9 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.DesignTime {
 	        }
 
 	        Variant IValueSlot.StaticValue {
-		        get => ((IValueSlot)Read).StaticValue;
+		        get => Read.StaticValue;
 		        // Routes like the other slots: the value is read from Read and written to Write.
-		        set { ((IValueSlot)Write).StaticValue = value; }
+		        set { Write.StaticValue = value; }
 	        }
 
 	        Variant IValueSlot.Value {
@@ -194,11 +194,11 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.DesignTime {
 
 	        public bool IsOverridden => Read.IsOverridden();
 
-	        public bool IsCalculated => ((IRuntimeElement)Read).IsCalculated;
+	        public bool IsCalculated => Read.IsCalculated;
 
 	        public bool HasFormula => Read.HasFormula;
 
-	        public bool HasStaticValue => ((IRuntimeElement)Read).HasStaticValue;
+	        public bool HasStaticValue => Read.HasStaticValue;
 
 	        public MatrixPos Position => Read.Position;
 
@@ -221,7 +221,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.DesignTime {
 	        /// <summary>
 	        /// Clearing an override is a change, so it goes to the writable copy like any setter.
 	        /// </summary>
-	        public void ClearOverride() { ((IRuntimeElement)Write).ClearOverride(); }
+	        public void ClearOverride() { Write.ClearOverride(); }
 
 	        public string Formula {
 		        get { return Read.Formula; }
@@ -230,19 +230,19 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.DesignTime {
 
 	        public bool HasCustomFormula => Read.HasCustomFormula;
 
-	        public IHasUniformId GetChild(IUniformIdSegment segment) => ((INavigableByUniformId)Read).GetChild(segment);
+	        public IHasUniformId GetChild(IUniformIdSegment segment) => Read.GetChild(segment);
 
-	        public INavigableByUniformId ParentNavigator => ((INavigableByUniformId)Read).ParentNavigator;
+	        public INavigableByUniformId ParentNavigator => Read.ParentNavigator;
 
-	        public IFormset Formset => ((IActiveFormsetElement)Read).Formset;
+	        public IFormset Formset => Read.Formset;
 
-	        public IItemProvider<MetadataKey, IMetadataValue> MetadataValues => ((IMetadataItemProvider)Read).MetadataValues;
+	        public IItemProvider<MetadataKey, IMetadataValue> MetadataValues => Read.MetadataValues;
 
 	        public IActiveFormulaSlot FormulaSlot => ((ICalculatedValueSlot)Read).FormulaSlot;
 
-	        public MatrixPos Id => ((IIdentifiable<MatrixPos>)Read).Id;
+	        public MatrixPos Id => Read.Id;
 
-	        public ISheet Parent => ((INavigableChild<ISheet, string, MatrixPos>)Read).Parent;
+	        public ISheet Parent => Read.Parent;
         }
     }
 }

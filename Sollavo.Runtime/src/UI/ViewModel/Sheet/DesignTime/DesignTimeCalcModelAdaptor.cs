@@ -226,7 +226,7 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet.DesignTime
 
 		public void SendDebugCommand(string cmd, ViewPosId activeViewPosition, ICell selectedActiveModelCell)
 		{
-			((IActiveFormsetElement)_sheet).Formset.SendDebugCommand(cmd, activeViewPosition, selectedActiveModelCell);
+			_sheet.Formset.SendDebugCommand(cmd, activeViewPosition, selectedActiveModelCell);
 		}
 
 		/// <summary>
