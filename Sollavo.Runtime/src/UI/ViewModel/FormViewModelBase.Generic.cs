@@ -29,10 +29,11 @@ namespace Sollavo.Runtime.UI.ViewModel
         where TSheetView : class, ISheetViewModel<TFormsetView, TFormView, TSheetView>, IInternalViewModel
     {
         /// <summary>
-        /// Axis id compared against a cell-targeting segment in GetViewLocation; such ids carry the
-        /// cell name as their value and are resolved to the cell's own uniform id.
+        /// Axis id of FormsetUniformIdAxis.GlobalName, compared against a cell-targeting segment in
+        /// GetViewLocation; such ids carry the cell name as their value and are resolved to the
+        /// cell's own uniform id.
         /// </summary>
-        private const int CellAxisId = 15;
+        private const int GlobalNameAxisId = 15;
 
         private static readonly ILog _navLogger = LogFactory.Create("Navigation");
 
@@ -395,7 +396,7 @@ namespace Sollavo.Runtime.UI.ViewModel
         public IUniformId GetViewLocation(IUniformId element, ViewLocationHints hintFlags)
         {
             // If a cell is being targeted, resolve it to the cell's own id before drilling down.
-            if (element.Segment.Axis.AxisId == CellAxisId)
+            if (element.Segment.Axis.AxisId == GlobalNameAxisId)
             {
                 var cell = this.Form.GetCellByName(element.Segment.GetValue<string>());
                 element = cell != null ? cell.UniformId : element;
