@@ -689,12 +689,12 @@ namespace Sollavo.Runtime.Presentation.Layout
 		public int NumRows
 		{
 			// Fixed grid limits of 65536 rows and 256 columns.
-			get { return 65536; }
+			get { return SpreadsheetConstants.ExcelSpreadsheetHeight; }
 		}
 
 		public int NumCols
 		{
-			get { return 256; }
+			get { return SpreadsheetConstants.ExcelSpreadsheetWidth; }
 		}
 
 		public bool ShowHiddenRowsAndColumns

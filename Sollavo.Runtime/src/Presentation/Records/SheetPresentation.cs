@@ -407,7 +407,7 @@ namespace Sollavo.Runtime.Presentation.Records
             // 65536-row cell matrix.
             if (_record.RowFormatSpans.Length == 0)
             {
-                rowFormats.ApplyFormat(1, 65536, RowFormat.Default);
+                rowFormats.ApplyFormat(1, SpreadsheetConstants.ExcelSpreadsheetHeight, RowFormat.Default);
             }
             else
             {
@@ -471,7 +471,7 @@ namespace Sollavo.Runtime.Presentation.Records
             LoadIfNecessary();
 
             MatrixWithSetItem<IMatrixCellPresentation> spreadsheet =
-                    new MatrixWithSetItem<IMatrixCellPresentation>(65536, 256, CellFactory, CellNotNull);
+                    new MatrixWithSetItem<IMatrixCellPresentation>(SpreadsheetConstants.ExcelSpreadsheetHeight, SpreadsheetConstants.ExcelSpreadsheetWidth, CellFactory, CellNotNull);
 
             for (int idx = 0; idx < _record.SpreadsheetCells.Length; idx++)
             {

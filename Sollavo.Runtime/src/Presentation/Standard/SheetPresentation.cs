@@ -263,7 +263,7 @@ namespace Sollavo.Runtime.Presentation.Standard
         {
             // The grid is 65536 rows by 256 columns; absent cells are created on demand by
             // CellFactory.
-            _spreadsheetCells = new MatrixWithSetItem<IMatrixCellPresentation>(65536, 256, CellFactory, CellNotNull);
+            _spreadsheetCells = new MatrixWithSetItem<IMatrixCellPresentation>(SpreadsheetConstants.ExcelSpreadsheetHeight, SpreadsheetConstants.ExcelSpreadsheetWidth, CellFactory, CellNotNull);
             Index = index;
             _rowFormats = new RowFormats();
             _colFormats = new ColumnFormats();

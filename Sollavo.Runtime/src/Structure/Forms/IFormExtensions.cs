@@ -113,7 +113,7 @@ namespace Sollavo.Runtime.Structure.Forms
             bool hasFormula = false;
             // Scans the rows below the flag header, capped at 65535, stopping at the first row
             // with no flag cell.
-            for (int i = flagCell.Position.Row + 1; i < 65536; i++)
+            for (int i = flagCell.Position.Row + 1; i < SpreadsheetConstants.ExcelSpreadsheetHeight; i++)
             {
                 // retrieved directly from the sheet by row and column
                 var flag = sheet.Cell(i, flagCell.Position.Column);
