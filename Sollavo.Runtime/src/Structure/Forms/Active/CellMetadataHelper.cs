@@ -1555,8 +1555,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active
 						return false;
 					}
 
-					var x = wrapper.Inner!.Parent.MetadataValues;
-					metadataProvider = x;
+					metadataProvider = wrapper.Inner!.Parent.MetadataValues;
 					return metadataProvider is not null;
 				}
 
