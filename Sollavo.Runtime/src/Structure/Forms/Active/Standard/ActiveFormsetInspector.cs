@@ -492,29 +492,29 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
 				// Columns.Add throws when the name already exists, so calling this again on the
 				// same table will fail. ProcessForArrayData then stores an error string instead of
 				// the table.
-				var dtc1 = dt.Columns.Add("RowAssociation");
-				var dtc2 = dt.Columns.Add("GUID");
+				var rowAssociationColumn = dt.Columns.Add("RowAssociation");
+				var guidColumn = dt.Columns.Add("GUID");
 
-				dtc1.SetOrdinal(0);
-				dtc2.SetOrdinal(1);
+				rowAssociationColumn.SetOrdinal(0);
+				guidColumn.SetOrdinal(1);
 
 				for (int r = 1; r <= arr.NumRows; r++)
 				{
 					var ra = "<NONE>";
-					var ra1 = arr.RowAssociations.AssociatedRow(r);
-					if (ra1 != null)
+					var associatedRow = arr.RowAssociations.AssociatedRow(r);
+					if (associatedRow != null)
 					{
-						ra = ra1.Description;
+						ra = associatedRow.Description;
 					}
-					var guid1 = "<NONE>";
+					var rowGuid = "<NONE>";
 					if (dataArr != null)
 					{
-						guid1 = dataArr.GetRowId(r).ToString();
+						rowGuid = dataArr.GetRowId(r).ToString();
 					}
 
 					var row = dt.Rows[r - 1];
-					row[dtc1] = ra;
-					row[dtc2] = guid1;
+					row[rowAssociationColumn] = ra;
+					row[guidColumn] = rowGuid;
 					for (int c = 1; c <= arr.NumCols; c++)
 					{
 						string sName = "DT:" + arr.ColumnNames[c - 1];
