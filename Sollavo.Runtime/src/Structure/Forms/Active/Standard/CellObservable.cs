@@ -90,7 +90,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
         /// </summary>
         private void ResetWatches()
         {
-            var obs2 = new List<IObservable<ICell>>();
+            var observables = new List<IObservable<ICell>>();
             var groups = this._watched.GroupBy(id => id.Segment.Axis);
             foreach (var group in groups)
             {
@@ -107,7 +107,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
                             var sheet = _formset.ResolveId(sheetId) as ISheet;
                             if (sheet != null)
                             {
-                                obs2.Add(sheet.ObserveMatrixCellValues(ids.Select(c => c.Segment.GetValue<MatrixPos>().AsRange()))
+                                observables.Add(sheet.ObserveMatrixCellValues(ids.Select(c => c.Segment.GetValue<MatrixPos>().AsRange()))
                                               .Cast<ICell>());
                                 continue;
                             }
@@ -127,7 +127,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
                             {
                                 if (_formset.TryResolveToCell(nr.IndirectReference, out var cell))
                                 {
-                                    obs2.Add(cell.Parent.ObserveMatrixCellValues(new[] { cell.Position.AsRange() }));
+                                    observables.Add(cell.Parent.ObserveMatrixCellValues(new[] { cell.Position.AsRange() }));
                                 }
                                 else
                                 {
@@ -150,7 +150,7 @@ namespace Sollavo.Runtime.Structure.Forms.Active.Standard
 
             // An empty watch set yields a null inner source, which leaves subscribers attached but
             // silent.
-            var obs = obs2.Any() ? obs2.Merge() : null;
+            var obs = observables.Any() ? observables.Merge() : null;
             this._subject.Inner = obs;
             if (this._prevWatched.IsEmpty())
             {
