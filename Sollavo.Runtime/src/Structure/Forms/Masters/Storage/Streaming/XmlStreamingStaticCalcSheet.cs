@@ -35,9 +35,9 @@ namespace Sollavo.Runtime.Structure.Forms.Masters.Storage.Streaming
             StreamingParent = parent;
             _stringLookup = stringLookup;
             string mvi;
-            using (var stream2 = new CharacterSafeXmlTextReader(stream))
+            using (var xmlReader = new CharacterSafeXmlTextReader(stream))
             {
-                Root = XDocument.Load(stream2, LoadOptions.PreserveWhitespace).Root;
+                Root = XDocument.Load(xmlReader, LoadOptions.PreserveWhitespace).Root;
             }
 
             // The name is held as a string table index; a missing attribute gives -1 and so a null
