@@ -33,7 +33,7 @@ namespace Sollavo.Runtime.UI.ViewModel
         /// GetViewLocation; such ids carry the cell name as their value and are resolved to the
         /// cell's own uniform id.
         /// </summary>
-        private const int GlobalNameAxisId = 15;
+        private const int GlobalNameAxisId = (int)FormsetDomainAxes.GlobalName;
 
         private static readonly ILog _navLogger = LogFactory.Create("Navigation");
 

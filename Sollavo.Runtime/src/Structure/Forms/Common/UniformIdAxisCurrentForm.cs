@@ -24,8 +24,8 @@ namespace Sollavo.Runtime.Structure.Forms.Common
 
             // Любая попавшаяся форма-сущность или форма по её FormKey.
             // совпадает со всеми формами-сущностями и формами по FormKey.
-            if (otherAxisId == 11 ||
-                otherAxisId == 17)
+            if (otherAxisId == FormsetUniformIdAxis.FormAxisId ||
+                otherAxisId == (int)FormsetDomainAxes.Master)
             {
                 // Setting shortCircuit tells the caller the match is already decided.
                 shortCircuit = true;

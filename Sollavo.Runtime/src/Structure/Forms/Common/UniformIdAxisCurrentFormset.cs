@@ -22,7 +22,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
             int otherAxisId = otherSegment.Axis.AxisId;
 
             // Любой попавшийся фомртсет-сущность совпадает со всеми фомртсетами-сущности.
-            if (otherAxisId == 10)
+            if (otherAxisId == FormsetUniformIdAxis.FormsetAxisId)
             {
                 shortCircuit = true;
                 return true;

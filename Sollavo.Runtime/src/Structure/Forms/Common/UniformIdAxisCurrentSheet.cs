@@ -22,7 +22,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
             int otherAxisId = otherSegment.Axis.AxisId;
 
             // Любой попавшийся лист-сущность совпадает со всеми листами-сущности.
-            if (otherAxisId == 12)
+            if (otherAxisId == FormsetUniformIdAxis.SheetAxisId)
             {
                 shortCircuit = true;
                 return true;

@@ -169,9 +169,9 @@ namespace Sollavo.Runtime.Structure.Forms.Common
         {
             for (; navigator != null; navigator = navigator.ParentNavigator)
             {
-                // Axis ids are compared as raw numbers; these must stay in step with the axis
-                // definitions.
-                if (navigator.UniformId.Segment.Axis.AxisId == 12)
+                // Axis ids are compared by number, so these constants must stay in step with the
+                // axis definitions.
+                if (navigator.UniformId.Segment.Axis.AxisId == FormsetUniformIdAxis.SheetAxisId)
                 {
                     return navigator;
                 }
@@ -213,7 +213,7 @@ namespace Sollavo.Runtime.Structure.Forms.Common
         {
             for (; navigator != null; navigator = navigator.ParentNavigator)
             {
-                if (navigator.UniformId.Segment.Axis.AxisId == 10)
+                if (navigator.UniformId.Segment.Axis.AxisId == FormsetUniformIdAxis.FormsetAxisId)
                 {
                     return navigator;
                 }
