@@ -1,5 +1,5 @@
 // Stand-in for Neodynamic.SDK.Barcode.BarcodeProfessional (outside library, not served): the
-// barcode's settings only, as 026 reads them.
+// barcode's settings only, as Sollavo.Runtime reads them.
 namespace Neodynamic.SDK.Barcode
 {
     /// <summary>

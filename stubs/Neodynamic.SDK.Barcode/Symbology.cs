@@ -1,4 +1,4 @@
-// Stand-in for Neodynamic.SDK.Barcode.Symbology (outside library, not served). 026 keeps a
+// Stand-in for Neodynamic.SDK.Barcode.Symbology (outside library, not served). Sollavo.Runtime keeps a
 // symbology only as its number and names none of them, so none is listed here.
 namespace Neodynamic.SDK.Barcode
 {

@@ -1,5 +1,5 @@
 // A stand-in for ExceptionUtility of EnterpriseLibrary.SemanticLogging, which no registry here
-// serves. 007's SingleLineEventTextFormatter names it in a using alias and calls nothing on it.
+// serves. Sollavo's SingleLineEventTextFormatter names it in a using alias and calls nothing on it.
 namespace Microsoft.Practices.EnterpriseLibrary.SemanticLogging.Utility
 {
     /// <summary>

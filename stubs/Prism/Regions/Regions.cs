@@ -1,5 +1,5 @@
 // A stand-in for Prism's region interfaces (library Prism, which no registry here serves): only
-// the members that 008's region adapters call.
+// the members that Sollavo.Infrastructure's region adapters call.
 using System;
 using System.Collections.Generic;
 
