@@ -20,9 +20,7 @@ namespace System.Reflection
 				// This builds a pack URI to a resource in the named assembly. Only a malformed URI
 				// is caught; a resource that does not exist fails later, when the image loads.
 				var uri = new Uri(string.Format("pack://application:,,,/{0};component/{1}", asm.GetName().Name, pathAndNameForReference));
-				var image = CreateImage(uri);
-
-				return image;
+				return CreateImage(uri);
 			}
 			catch (UriFormatException)
 			{

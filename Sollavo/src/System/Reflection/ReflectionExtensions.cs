@@ -12,9 +12,7 @@ namespace System.Reflection
             var attributes = provider.GetCustomAttributes(typeof(T), true);
             var typedAttributes = attributes.Cast<T>();
             // ToList runs typeExtractor once, right away, for each attribute.
-            var types = typedAttributes.Select(attr => typeExtractor(attr)).ToList();
-
-            return types;
+            return typedAttributes.Select(attr => typeExtractor(attr)).ToList();
         }
 
         public static IEnumerable<TFieldType> GetProviderTypeFields<TAttribute, TFieldType>(

@@ -98,9 +98,7 @@ namespace Sollavo.Core.Diagnostics
             var wmiReporter = new WmiReporter();
             dynamic searcher = wmiReporter.GetWmiInfoForClass("Win32_ComputerSystemProduct");
 
-            Guid id = new Guid(searcher[0].UUID);
-
-            return id;
+            return new Guid(searcher[0].UUID);
         }
     }
 }

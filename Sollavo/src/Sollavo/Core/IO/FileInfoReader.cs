@@ -23,8 +23,7 @@ namespace Sollavo.Core.IO
         {
             using (FileStream stream = medium.Open(FileMode.Open, FileAccess.Read, FileShare.Read))
             {
-                TContent ret = _reader.Read(stream);
-                return ret;
+                return _reader.Read(stream);
             }            
         }
     }

@@ -72,8 +72,7 @@ namespace Sollavo.Core.Layout
 		{
 			get
 			{
-				var toReturn = _dimension != int.MinValue;
-				return toReturn;
+				return _dimension != int.MinValue;
 			}
 		}
 
@@ -81,8 +80,7 @@ namespace Sollavo.Core.Layout
 		{
 			get
 			{
-				var toReturn = _dimension == int.MinValue;
-				return toReturn;
+				return _dimension == int.MinValue;
 			}
 		}
 

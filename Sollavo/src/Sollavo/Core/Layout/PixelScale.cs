@@ -23,13 +23,11 @@ namespace Sollavo.Core.Layout
 		/// </summary>
 		public static PixelScale Create(int physicalDeviceDpi, double scaleFactor = 1.0)
 		{
-			var res = new PixelScale
-					  {
-						  Length = Dimension.FromInches(1.0 / scaleFactor),
-						  Pixels = physicalDeviceDpi
-					  };
-
-			return res;
+			return new PixelScale
+			{
+				Length = Dimension.FromInches(1.0 / scaleFactor),
+				Pixels = physicalDeviceDpi
+			};
 		}
 
 		#endregion

@@ -49,8 +49,7 @@ namespace Sollavo.Core.Metadata
 
 		public IMetadataValue GetMetadataValue(MetadataKey key)
 		{
-			IMetadataValue mdv = this._namedValues.GetItem(key);
-			return mdv;
+			return this._namedValues.GetItem(key);
 		}
 
 		public Variant GetValue(MetadataKey key)

@@ -173,8 +173,7 @@ namespace System.Xml.Linq
             {
                 // Items are not trimmed and empty entries are kept, so "a, b,," gives "a", " b",
                 // "", "".
-                var items = value.Split(',');
-                return items;
+                return value.Split(',');
             }
 
             return Enumerable.Empty<string>();

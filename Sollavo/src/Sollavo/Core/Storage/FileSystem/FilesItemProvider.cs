@@ -74,8 +74,7 @@ namespace Sollavo.Core.Storage.FileSystem
                 if (RootFolder.Exists)
                 {
                     // Ordered by file name with the default string comparer.
-                    var enummy = RootFolder.EnumerateFiles().Select(f => new DataFile(f)).OrderBy(df => df.Id);
-                    return enummy;
+                    return RootFolder.EnumerateFiles().Select(f => new DataFile(f)).OrderBy(df => df.Id);
                 }
                 return Enumerable.Empty<DataFile>();
             }

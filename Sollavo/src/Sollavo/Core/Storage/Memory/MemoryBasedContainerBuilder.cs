@@ -113,9 +113,7 @@ namespace Sollavo.Core.Storage.Memory
         public IQueryable<IMetadataValue> GetDescriptorQueryableItems(Expression expression)
         {
             var innerProvider = new DescriptorFinder();
-            var queryableItems = innerProvider.Find(expression).AsQueryable();
-
-            return queryableItems;
+            return innerProvider.Find(expression).AsQueryable();
         }
 
         #endregion Methods

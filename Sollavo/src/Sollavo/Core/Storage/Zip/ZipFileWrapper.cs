@@ -75,9 +75,7 @@ namespace Sollavo.Core.Storage.Zip
                     // FileInfo caches Exists, so after the delete above it must be refreshed
                     // before choosing between open and create.
                     zipFileInfo.Refresh();
-                    var file = zipFileInfo.Exists ? new ICSharpCode.SharpZipLib.Zip.ZipFile(ZipPath) : ICSharpCode.SharpZipLib.Zip.ZipFile.Create(ZipPath);
-
-                    return file;
+                    return zipFileInfo.Exists ? new ICSharpCode.SharpZipLib.Zip.ZipFile(ZipPath) : ICSharpCode.SharpZipLib.Zip.ZipFile.Create(ZipPath);
                 }
                 catch (IOException exception)
                 {

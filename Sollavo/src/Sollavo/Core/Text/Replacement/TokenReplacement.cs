@@ -107,9 +107,7 @@ namespace Sollavo.Core.Text.Replacement {
                 ProcessToken(options, stringBuilder, token);
             }
 
-            string value = stringBuilder.ToString();
-
-            return value;
+            return stringBuilder.ToString();
         }
 
         private void AddDefaultProviders() {
