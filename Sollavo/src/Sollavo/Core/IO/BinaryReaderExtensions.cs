@@ -138,7 +138,7 @@ namespace Sollavo.Core.IO
 					var items = new List<Variant>(count);
 					for (var i = 0; i < count; i++)
 						items.Add(reader.ReadPackedVariant());
-					return visitor.Visit(context, (IEnumerable<Variant>)items);
+					return visitor.Visit(context, items);
 				}
 				case PackedValueType.EnhancedValue:
 				{

@@ -64,9 +64,9 @@ namespace Sollavo.Core.Layout
             RectInt totalArea = new RectInt(0, 0, paperWidth + paperLeft, paperHeight + paperTop);
             // Pixels are turned into dimensions with the given DPI, so both mappings of the pair
             // describe the same area in device and model units.
-            RectDimension totalAreaDim = (RectDimension)totalArea.ConvertToDimension(PixelScale.Create(xDpi), PixelScale.Create(yDpi));
+            RectDimension totalAreaDim = totalArea.ConvertToDimension(PixelScale.Create(xDpi), PixelScale.Create(yDpi));
             RectInt printableArea = new RectInt(paperLeft, paperTop, paperWidth, paperHeight);
-            RectDimension printableAreaDim = (RectDimension)printableArea.ConvertToDimension(PixelScale.Create(xDpi), PixelScale.Create(yDpi));
+            RectDimension printableAreaDim = printableArea.ConvertToDimension(PixelScale.Create(xDpi), PixelScale.Create(yDpi));
             var paperMapping = new ViewportMapping { DeviceViewport = totalArea, ModelViewport = totalAreaDim };
             var printableMapping = new ViewportMapping { DeviceViewport = printableArea, ModelViewport = printableAreaDim };
             return new LayoutTargetCoordinates(paperMapping, printableMapping);
@@ -98,10 +98,10 @@ namespace Sollavo.Core.Layout
         public static ILayoutTargetCoordinates Create(int paperWidth, int paperHeight, RectInt printableArea, int xDpi, int yDpi)
         {
             RectInt totalArea = new RectInt(0, 0, paperWidth, paperHeight);
-            RectDimension totalAreaDim = (RectDimension)totalArea.ConvertToDimension(PixelScale.Create(xDpi), PixelScale.Create(yDpi));
+            RectDimension totalAreaDim = totalArea.ConvertToDimension(PixelScale.Create(xDpi), PixelScale.Create(yDpi));
             // The printable area is taken as given, so it is not checked against the paper bounds.
             RectInt printableAreaPixels = printableArea;
-            RectDimension printableAreaDim = (RectDimension)printableAreaPixels.ConvertToDimension(PixelScale.Create(xDpi), PixelScale.Create(yDpi));
+            RectDimension printableAreaDim = printableAreaPixels.ConvertToDimension(PixelScale.Create(xDpi), PixelScale.Create(yDpi));
 
             var paperMapping = new ViewportMapping { DeviceViewport = totalArea, ModelViewport = totalAreaDim };
             var printableMapping = new ViewportMapping { DeviceViewport = printableAreaPixels, ModelViewport = printableAreaDim };
@@ -122,9 +122,9 @@ namespace Sollavo.Core.Layout
             RectDimension totalAreaDim = new RectDimension(paperWidth, paperHeight);
             // Here dimensions are the source and pixels are derived, the reverse of the integer
             // overloads; the result depends on how ConvertToPixels rounds.
-            RectInt totalArea = (RectInt)totalAreaDim.ConvertToPixels(PixelScale.Create(xDpi), PixelScale.Create(yDpi));
+            RectInt totalArea = totalAreaDim.ConvertToPixels(PixelScale.Create(xDpi), PixelScale.Create(yDpi));
             RectDimension printableAreaDim = printableArea;
-            RectInt printableAreaPixels = (RectInt)printableAreaDim.ConvertToPixels(PixelScale.Create(xDpi), PixelScale.Create(yDpi));
+            RectInt printableAreaPixels = printableAreaDim.ConvertToPixels(PixelScale.Create(xDpi), PixelScale.Create(yDpi));
 
             var paperMapping = new ViewportMapping { DeviceViewport = totalArea, ModelViewport = totalAreaDim };
             var printableMapping = new ViewportMapping { DeviceViewport = printableAreaPixels, ModelViewport = printableAreaDim };

@@ -24,41 +24,41 @@ namespace Sollavo.Core.Values.Services
 
             switch ((int) leftType)
             {
-                case (int)VariantTypeInfo.Unset:
+                case VariantTypeInfo.Unset:
                     return 0;
 
-                case (int)VariantTypeInfo.Double:
+                case VariantTypeInfo.Double:
                     return left.ActualValue<double>().CompareTo(right.ActualValue<double>());
 
-                case (int)VariantTypeInfo.Int32:
+                case VariantTypeInfo.Int32:
                     return left.ActualValue<int>().CompareTo(right.ActualValue<int>());
 
-                case (int)VariantTypeInfo.String:
+                case VariantTypeInfo.String:
                     // string.CompareTo is culture-sensitive.
                     return left.ActualValue<string>().CompareTo(right.ActualValue<string>());
 
-                case (int)VariantTypeInfo.Boolean:
+                case VariantTypeInfo.Boolean:
                     return left.ActualValue<bool>().CompareTo(right.ActualValue<bool>());
 
-                case (int)VariantTypeInfo.Guid:
+                case VariantTypeInfo.Guid:
                     return left.ActualValue<Guid>().CompareTo(right.ActualValue<Guid>());
 
-                case (int)VariantTypeInfo.DateTime:
+                case VariantTypeInfo.DateTime:
                     return left.ActualValue<DateTime>().CompareTo(right.ActualValue<DateTime>());
 
-                case (int)VariantTypeInfo.Decimal:
+                case VariantTypeInfo.Decimal:
                     return left.ActualValue<decimal>().CompareTo(right.ActualValue<decimal>());
 
-                case (int)VariantTypeInfo.ByteArray:
+                case VariantTypeInfo.ByteArray:
                     return CompareTo(left.ActualValue<byte[]>(), right.ActualValue<byte[]>());
 
-                case (int)VariantTypeInfo.ValueList:
+                case VariantTypeInfo.ValueList:
                     return CompareTo(left.ActualValue<IEnumerable<Variant>>(), right.ActualValue<IEnumerable<Variant>>());
 
                 // Empty and StickyEmpty compare equal only to their own kind; different kinds are
                 // already ordered by type above.
-                case (int)VariantTypeInfo.StickyEmpty:
-                case (int)VariantTypeInfo.Empty:
+                case VariantTypeInfo.StickyEmpty:
+                case VariantTypeInfo.Empty:
                     // all 'empty' types are considered to be equal
                     return 0;
             }

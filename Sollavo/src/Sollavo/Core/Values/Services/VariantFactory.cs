@@ -343,12 +343,11 @@ namespace Sollavo.Core.Values.Services {
             public override IEnumerable<Variant> AsValueList { get { return ProtectedInnerValue; } }
 
             public override TResult Accept<TContext, TResult>(TContext context, IVariantVisitor<TContext, TResult> visitor) {
-                // The cast is needed to choose the IEnumerable overload at compile time.
-                return visitor.Visit(context, (IEnumerable<Variant>)ProtectedInnerValue);
+                return visitor.Visit(context, ProtectedInnerValue);
             }
 
             public override TResult Accept<TContext, TState, TResult>(TContext context, TState state, IVariantVisitorWithState<TContext, TState, TResult> visitor) {
-                return visitor.Visit(context, state, (IEnumerable<Variant>)ProtectedInnerValue);
+                return visitor.Visit(context, state, ProtectedInnerValue);
             }
         }
 

@@ -217,26 +217,26 @@ namespace Sollavo.Core.Values.Services
             // Switching on the int value lets VariantTypeInfo constants serve as case labels.
             switch((int)valType)
             {
-                case (int)VariantTypeInfo.Unusable:
-                case (int)VariantTypeInfo.Unset:
-                case (int)VariantTypeInfo.Empty:
-                case (int)VariantTypeInfo.StickyEmpty:
-                case (int)VariantTypeInfo.FailedMatch:
+                case VariantTypeInfo.Unusable:
+                case VariantTypeInfo.Unset:
+                case VariantTypeInfo.Empty:
+                case VariantTypeInfo.StickyEmpty:
+                case VariantTypeInfo.FailedMatch:
                     // nothing to output besides the name
                     state.Append(':');
                     break;
 
-                case (int)VariantTypeInfo.Guid:
+                case VariantTypeInfo.Guid:
                     state.Append(':');
                     state.Append(value.AsGuid.ToString("N"));
                     break;
 
-                case (int)VariantTypeInfo.DateTime:
+                case VariantTypeInfo.DateTime:
                     state.Append(':');
                     state.Append(value.AsDateTime.ToString("o"));
                     break;
 
-                case (int)VariantTypeInfo.AppDefinedValue:
+                case VariantTypeInfo.AppDefinedValue:
                 {
                     state.Append(":");
                     var appDef = value.AsAppDefinedValue;
@@ -250,7 +250,7 @@ namespace Sollavo.Core.Values.Services
                 }
                     break;
 
-                case (int)VariantTypeInfo.ValueList:
+                case VariantTypeInfo.ValueList:
                 {
                     // Lists have no separate ':' before them; the delimiter ":[" supplies it, as
                     // in "ValueList:[a,b]".
@@ -258,7 +258,7 @@ namespace Sollavo.Core.Values.Services
                 }
                     break;
 
-                case (int)VariantTypeInfo.EnhancedValue:
+                case VariantTypeInfo.EnhancedValue:
                 {
                     state.Append(":");
                     var discrim = value.AsEnhancedValue;
