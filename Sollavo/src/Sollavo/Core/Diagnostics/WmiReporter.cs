@@ -79,14 +79,14 @@ namespace Sollavo.Core.Diagnostics
         /// </summary>
         public dynamic GetWmiInfoForClasses(params string[] classNames)
         {
-            IDictionary<string, object> expano = new ExpandoObject();
+            IDictionary<string, object> expando = new ExpandoObject();
             foreach (string clazz in classNames)
             {
                 IEnumerable<dynamic> forComputer = GetServicesForComputer(".", clazz);
-                expano[clazz] = forComputer;
+                expando[clazz] = forComputer;
             }
 
-            return expano;
+            return expando;
         }
 
         /// <summary>

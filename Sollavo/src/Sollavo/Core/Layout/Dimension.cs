@@ -168,8 +168,8 @@ namespace Sollavo.Core.Layout
 			int numerator = this.FullPrecision;
 			// Integer division truncates toward zero, so negative numerators do not round the same
 			// way as positive ones.
-			int halfugb   = fraction / 2;
-			return (numerator + halfugb) / fraction;
+			int halfFraction = fraction / 2;
+			return (numerator + halfFraction) / fraction;
 		}
 		/// <summary>
 		///   Performs division with modulus calculation

@@ -80,7 +80,7 @@ namespace Sollavo.Core.Metadata
 
         private void DisposeNotificationStopper()
         {
-            List<Tuple<MetadataChangeKind, MetadataKey, IMetadataValue>> pendingNotifiications;
+            List<Tuple<MetadataChangeKind, MetadataKey, IMetadataValue>> pendingNotifications;
             lock (_disposablesLock)
             {
                 _disposables--;
@@ -91,13 +91,13 @@ namespace Sollavo.Core.Metadata
 
                 // The queue is copied and cleared under the lock, but raised outside it so
                 // handlers cannot deadlock against a new PostponeNotifications call.
-                pendingNotifiications = _pendingNotifications.ToList();
+                pendingNotifications = _pendingNotifications.ToList();
                 _pendingNotifications.Clear();
             }
 
             // Queued events are replayed in their original order, one per change, so duplicates
             // for the same key are all delivered.
-            pendingNotifiications.ForEach(
+            pendingNotifications.ForEach(
                 n => { base.OnMetadataChanged(n.Item1, n.Item2, n.Item3); });
         }
     }

@@ -102,9 +102,9 @@ namespace Sollavo.Core.Storage
             }, token);
         }
 
-        private void LogWarning(Task obj)
+        private void LogWarning(Task task)
         {
-            Log.Warning(obj.Exception, nameof(CachingStoredItem), "Unable to access item for caching", "");
+            Log.Warning(task.Exception, nameof(CachingStoredItem), "Unable to access item for caching", "");
         }
 
         public IQueryable<IStoredItemDescriptor> Descriptors => Items.Items.Select(item => item.GetDescriptor()).AsQueryable();
@@ -161,12 +161,12 @@ namespace Sollavo.Core.Storage
             _inner.Items.ChangeKey(item.Id, newId);
         }
 
-        private void DeleteItem(CachingStoredItem obj)
+        private void DeleteItem(CachingStoredItem item)
         {
-            if (_inner.Items.Delete(obj.Id))
+            if (_inner.Items.Delete(item.Id))
             {
                 // The wrapper is marked deleted only when the inner store confirms the delete.
-                obj.MarkDeleted();
+                item.MarkDeleted();
             }
         }
 

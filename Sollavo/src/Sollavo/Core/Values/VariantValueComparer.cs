@@ -14,38 +14,38 @@ namespace Sollavo.Core.Values
 		/// Compare the values of the two variants
 		/// </summary>
 		/// <param name="leftValueTypeInfo"></param>
-		/// <param name="lrv"></param>
+		/// <param name="leftValue"></param>
 		/// <param name="rightValueTypeInfo"></param>
-		/// <param name="rrv"></param>
+		/// <param name="rightValue"></param>
 		/// <returns> &lt; 0 if l is less than r, 0 if equal, &gt; 0 if l is more than r</returns>
-		private int Compare(VariantTypeInfo leftValueTypeInfo, Variant lrv, VariantTypeInfo rightValueTypeInfo, Variant rrv)
+		private int Compare(VariantTypeInfo leftValueTypeInfo, Variant leftValue, VariantTypeInfo rightValueTypeInfo, Variant rightValue)
 		{
 			// Type order decides first; for example an Int32 and a Double never compare
 			// numerically.
 			int comparison = leftValueTypeInfo.CompareTo(rightValueTypeInfo);
 			if (comparison != 0)
 				return comparison;
-			var wrapping = leftValueTypeInfo.TypeNum;
-			switch (wrapping)
+			var typeNum = leftValueTypeInfo.TypeNum;
+			switch (typeNum)
 			{
 				case (int)VariantTypeCode.Double:
-					return lrv.ActualValue<double>().CompareTo(rrv.ActualValue<double>());
+					return leftValue.ActualValue<double>().CompareTo(rightValue.ActualValue<double>());
 				case (int)VariantTypeCode.Int32:
-					return lrv.ActualValue<int>().CompareTo(rrv.ActualValue<int>());
+					return leftValue.ActualValue<int>().CompareTo(rightValue.ActualValue<int>());
 				case (int)VariantTypeCode.String:
-					return lrv.ActualValue<string>().CompareTo(rrv.ActualValue<string>());
+					return leftValue.ActualValue<string>().CompareTo(rightValue.ActualValue<string>());
 				case (int)VariantTypeCode.Boolean:
-					return lrv.ActualValue<bool>().CompareTo(rrv.ActualValue<bool>());
+					return leftValue.ActualValue<bool>().CompareTo(rightValue.ActualValue<bool>());
 				case (int)VariantTypeCode.Guid:
-					return lrv.ActualValue<Guid>().CompareTo(rrv.ActualValue<Guid>());
+					return leftValue.ActualValue<Guid>().CompareTo(rightValue.ActualValue<Guid>());
 				case (int)VariantTypeCode.DateTime:
-					return lrv.ActualValue<DateTime>().CompareTo(rrv.ActualValue<DateTime>());
+					return leftValue.ActualValue<DateTime>().CompareTo(rightValue.ActualValue<DateTime>());
 				case (int)VariantTypeCode.Decimal:
-					return lrv.ActualValue<decimal>().CompareTo(rrv.ActualValue<decimal>());
+					return leftValue.ActualValue<decimal>().CompareTo(rightValue.ActualValue<decimal>());
 				case (int)VariantTypeCode.ByteArray:
-					return CompareTo(lrv.ActualValue<byte[]>(), rrv.ActualValue<byte[]>());
+					return CompareTo(leftValue.ActualValue<byte[]>(), rightValue.ActualValue<byte[]>());
 				case (int)VariantTypeCode.ValueList:
-					return CompareTo(lrv.ActualValue<IEnumerable<Variant>>(), rrv.ActualValue<IEnumerable<Variant>>());
+					return CompareTo(leftValue.ActualValue<IEnumerable<Variant>>(), rightValue.ActualValue<IEnumerable<Variant>>());
 				case (int)VariantTypeCode.Empty:
 				case (int)VariantTypeCode.StickyEmpty:
 				// All empty and unset kinds count as equal to each other within the same type.
