@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Runtime.Serialization;
+using Sollavo.Core.Collections;
 
 namespace Sollavo.Core.Layout
 {
@@ -93,10 +94,10 @@ namespace Sollavo.Core.Layout
 		{
 			unchecked
 			{
-				hash = (hash ^ (uint)Left.FullPrecision) * 16777619;
-				hash = (hash ^ (uint)Top.FullPrecision) * 16777619;
-				hash = (hash ^ (uint)Width.FullPrecision) * 16777619;
-				hash = (hash ^ (uint)Height.FullPrecision) * 16777619;
+				hash = (hash ^ (uint)Left.FullPrecision) * Hashing.FNVPrime32;
+				hash = (hash ^ (uint)Top.FullPrecision) * Hashing.FNVPrime32;
+				hash = (hash ^ (uint)Width.FullPrecision) * Hashing.FNVPrime32;
+				hash = (hash ^ (uint)Height.FullPrecision) * Hashing.FNVPrime32;
 				return hash;
 			}
 		}
@@ -137,7 +138,7 @@ namespace Sollavo.Core.Layout
 
 		public override int GetHashCode()
 		{
-			return (int)CombineHashCode(2166136261);
+			return (int)CombineHashCode(Hashing.EmptyFNVBasis);
 		}
 
 		public static bool operator ==(RectDimension left, RectDimension right)

@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System;
+using Sollavo.Core.Collections;
 
 namespace Sollavo.Core.Layout
 {
@@ -55,11 +56,11 @@ namespace Sollavo.Core.Layout
         /// </summary>
         public uint CombineHashCode(uint hash)
         {
-            hash = (hash ^ (uint)Section) * 16777619;
-            hash = (hash ^ (uint)(Index & 0xff)) * 16777619;
-            hash = (hash ^ ((uint)Index >> 8)) * 16777619;
-            hash = (hash ^ (uint)(Record & 0xff)) * 16777619;
-            hash = (hash ^ ((uint)Record >> 8)) * 16777619;
+            hash = (hash ^ (uint)Section) * Hashing.FNVPrime32;
+            hash = (hash ^ (uint)(Index & 0xff)) * Hashing.FNVPrime32;
+            hash = (hash ^ ((uint)Index >> 8)) * Hashing.FNVPrime32;
+            hash = (hash ^ (uint)(Record & 0xff)) * Hashing.FNVPrime32;
+            hash = (hash ^ ((uint)Record >> 8)) * Hashing.FNVPrime32;
             return hash;
         }
 

@@ -55,7 +55,7 @@ namespace Sollavo.Core.Matrix
         /// yields nothing.
         /// </summary>
         public static MatrixRange InvalidRange => new MatrixRange(0, 0, -1, -1);
-        public static MatrixRange Max => new MatrixRange(1, 1, 65536, 65536);
+        public static MatrixRange Max => new MatrixRange(1, 1, MatrixPos.MaxRow, MatrixPos.MaxCol);
 
         /// <summary>
         /// Row-major order. It is empty when Row2 &lt; Row1 or Column2 &lt; Column1.

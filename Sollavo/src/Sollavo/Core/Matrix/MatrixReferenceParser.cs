@@ -24,7 +24,7 @@ namespace Sollavo.Core.Matrix
         [Conditional("DEBUG")]
         private static void CheckRowInRange(int row)
         {
-            if (row < 1 || row > 65536)
+            if (row < 1 || row > MatrixPos.MaxRow)
             {
                 throw new ArgumentOutOfRangeException("row", "Row out of range 1-65536");
             }
@@ -33,7 +33,7 @@ namespace Sollavo.Core.Matrix
         [Conditional("DEBUG")]
         private static void CheckColInRange(int col)
         {
-            if (col < 1 || col > 65536)
+            if (col < 1 || col > MatrixPos.MaxCol)
             {
                 throw new ArgumentOutOfRangeException("col", "Column out of range 1-65536");
             }
@@ -138,7 +138,7 @@ namespace Sollavo.Core.Matrix
             {
                 if (Int32.TryParse(str.Substring(strPos, endPos - strPos), out row))
                 {
-                    if (row < 1 || row > 65536)
+                    if (row < 1 || row > MatrixPos.MaxRow)
                     {
                         row = -1;
                     }
