@@ -446,11 +446,11 @@ namespace MELRILIX.SuperformsConversion
 	 	// the result of the load is ignored.
 	 	STFReader stf = new STFReader();
     XmlDocument logXml = new XmlDocument();
-    ConversionLog convertionLog = new ConversionLog(ref logXml);
+    ConversionLog conversionLog = new ConversionLog(ref logXml);
 		try
 		{
       stf.LoadSTFForm(FileName);
-			if (!this.ProcessForm(stf, convertionLog, 1))
+			if (!this.ProcessForm(stf, conversionLog, 1))
 			{
         return string.Empty;
 			}
