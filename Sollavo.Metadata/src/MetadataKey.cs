@@ -22,9 +22,9 @@ internal static class Extensions
     }
 
     [DebuggerStepThrough]
-    public static void ThrowIfCouldNotConvert(this bool conversionSuccesfull)
+    public static void ThrowIfCouldNotConvert(this bool conversionSuccessful)
     {
-        if (!conversionSuccesfull)
+        if (!conversionSuccessful)
             throw new ArgumentException("Can not convert the value to type");
     }
 }
