@@ -45,7 +45,7 @@ namespace ELDETEC.Integrations.ResearchAndLearning
 
             // nameof yields the options property names, which are the same names as the settings
             // read here.
-            var options = new ResearchLinkBuilderOptions(
+            return new ResearchLinkBuilderOptions(
                 baseUrl: EnsureAbsolute(settings.BaseUrl, nameof(BaseUrl)),
                 baseToolsUrl: EnsureAbsolute(settings.BaseToolsUrl, nameof(BaseToolsUrl)),
                 baseCalculatorsUrl: EnsureAbsolute(settings.BaseCalculatorsUrl, nameof(BaseCalculatorsUrl)),
@@ -53,8 +53,6 @@ namespace ELDETEC.Integrations.ResearchAndLearning
                 carbonProductId: EnsureNotNullOrEmpty(settings.CarbonProductId, nameof(CarbonProductId)),
                 applicationContext: EnsureNotNullOrEmpty(settings.ApplicationContext, nameof(ApplicationContext)),
                 customerFocusUnit: EnsureNotNullOrEmpty(settings.CustomerFocusUnit, nameof(CustomerFocusUnit)));
-
-            return options;
         }
 
         public ResearchLinkBuilderOptions(
