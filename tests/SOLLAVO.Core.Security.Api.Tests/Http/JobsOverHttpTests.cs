@@ -6,7 +6,7 @@ using Xunit;
 
 namespace SOLLAVO.Core.Security.Api.Tests.Http
 {
-    /// <summary>The jobs of the web service (issue 12), each over HTTP against the started
+    /// <summary>The jobs of the web service, each over HTTP against the started
     /// Program and its PostgreSQL database.</summary>
     public class JobsOverHttpTests : IClassFixture<RunningService>
     {
