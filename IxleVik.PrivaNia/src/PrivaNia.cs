@@ -49,9 +49,9 @@ namespace IxleVik.PrivaNia
                     return "0";
                 }
             }
-            catch (Exception e5)
+            catch (Exception ex)
             {
-                return e5.Message;
+                return ex.Message;
             }
         }
 
@@ -84,9 +84,9 @@ namespace IxleVik.PrivaNia
                 }
                 return "0";
             }
-            catch (Exception e6)
+            catch (Exception ex)
             {
-                return e6.Message;
+                return ex.Message;
             }
         }
 
