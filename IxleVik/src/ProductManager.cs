@@ -265,16 +265,13 @@ namespace IxleVik
         /// </summary>
         internal static string ConfigurationDirectory(bool bAllUsers)
         {
-            string sAppConfig;
             string sUserConfiguration;
             string sSharedConfiguration;
 
             sUserConfiguration = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\TelroVo\Registration\";
             sSharedConfiguration = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\TelroVo\Registration\";
 
-            sAppConfig = bAllUsers ? sSharedConfiguration : sUserConfiguration;
-
-            return sAppConfig;
+            return bAllUsers ? sSharedConfiguration : sUserConfiguration;
         }
 
         #endregion
