@@ -532,8 +532,7 @@ namespace SOLLAVO.Core.Apps
             // The business object type must be public-constructible without arguments and live at
             // "<namespace>.BusinessObjects.<entityName>". entitySetName and contextRequest play no
             // part.
-            var returnValue = Activator.CreateInstance(assemblyBO.GetType((moduleNamespace + ".BusinessObjects."+ entityName)));
-            return returnValue;
+            return Activator.CreateInstance(assemblyBO.GetType((moduleNamespace + ".BusinessObjects."+ entityName)));
         }
 
         public static List<object> GetItemsFromApp(string entityName, string entitySetName, string moduleNamespace, string query,

@@ -17,9 +17,7 @@ namespace SOLLAVO.Core.Chat
         /// </summary>
         public secChatGroup CreateChat(List<secUser> users, ContextRequest contextRequest)
         {
-            var chatGroup = new secChatGroup();
-
-            return chatGroup;
+            return new secChatGroup();
         }
 
         public void SendMessage(Guid? guidChatGroup, string message, ContextRequest contextRequest)

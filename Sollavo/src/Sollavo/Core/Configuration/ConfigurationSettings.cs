@@ -183,9 +183,7 @@ namespace SOLLAVO.Core.Configuration
 
         private static System.Configuration.Configuration GetConfiguration(string configFilePath)
         {
-            System.Configuration.Configuration config = GetConfigurationForCustomFile(configFilePath);
-
-            return config;
+            return GetConfigurationForCustomFile(configFilePath);
         }
 
         public static string GetValue(string configurationKey)

@@ -151,9 +151,7 @@ namespace SOLLAVO.Core.Entities
 
         private static string GetExpressionComparer(string comparer)
         {
-            string resultComparer = "";
-
-            return resultComparer;
+            return "";
         }
 
         public static bool IsEntityFK(PropertyInfo property)

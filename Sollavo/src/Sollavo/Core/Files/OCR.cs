@@ -51,9 +51,7 @@ namespace SOLLAVO.Core.Files
         } 
         private List<Image> ExtractImages(string PDFSourcePath)
         {
-            List<Image> imgList = new List<Image>();
-
-            return imgList;
+            return new List<Image>();
         }
                    string TempPathFull { get; set; }
         string TempPathRoot { get; set; }

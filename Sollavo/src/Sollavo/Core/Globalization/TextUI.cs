@@ -24,9 +24,7 @@ namespace SOLLAVO.Core.Globalization
         /// <returns></returns>
         public static UITexts GetUIText(string resourceKey, string propertyName)
         {
-            UITexts result = null;
-
-            return result;
+            return null;
         }
 
         /// <summary>

@@ -24,8 +24,7 @@ namespace SOLLAVO.Core.Linq
        /// </summary>
        public static List<GroupQuery> ExtractGroups(string query)
         {
-            List<GroupQuery> lGroupQueries = new List<GroupQuery>();
-            return lGroupQueries;
+            return new List<GroupQuery>();
         }
 
         public static string GetQuery(string query, bool allSelected, string selected, string propertyKeyName)

@@ -57,9 +57,7 @@ namespace SOLLAVO.Core.Security.BR
 
         public static BuyCreditsBR NewInstance()
         {
-            BuyCreditsBR br = new BuyCreditsBR();
-
-            return br;
+            return new BuyCreditsBR();
         }
 
         /// <summary>

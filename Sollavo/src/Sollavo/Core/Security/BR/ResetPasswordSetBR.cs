@@ -1014,8 +1014,7 @@ namespace SOLLAVO.Core.Security.BR
                     return evArgs.CountResult;
                 }
             }
-            int returnValue = 0;
-            return returnValue;
+            return 0;
         }
 
         public int GetCount(string predicate, ContextRequest contextRequest)
@@ -1056,8 +1055,7 @@ namespace SOLLAVO.Core.Security.BR
                     return evArgs.CountResult;
                 }
             }
-            int returnValue = 0;
-            return returnValue;
+            return 0;
         }
 
 

@@ -242,9 +242,7 @@ namespace SOLLAVO.Core.Security.BR {
                 }
             }
 
-            var list = this.GetBy(predicate, contextRequest, includeStr.ToString());
-
-	    return list;
+            return this.GetBy(predicate, contextRequest, includeStr.ToString());
 	}
 
 
@@ -253,8 +251,7 @@ namespace SOLLAVO.Core.Security.BR {
             var contextRequest = new ContextRequest();
             contextRequest.CustomQuery = new CustomQuery();
             contextRequest.CustomQuery.FilterExpressionString = "";
-            var list = this.GetBy(predicate, contextRequest, includes);
-	    return list;
+            return this.GetBy(predicate, contextRequest, includes);
         }
 
         /// <summary>
@@ -270,8 +267,7 @@ namespace SOLLAVO.Core.Security.BR {
                 contextRequest.Company = SOLLAVO.Core.My.Context.CurrentContext.Company;
             }
             contextRequest.CustomQuery.FilterExpressionString = "";
-            var list = this.GetBy(predicate, contextRequest, includes);
-            return list;
+            return this.GetBy(predicate, contextRequest, includes);
         }
 
         public bool DisableCache { get; set; }
@@ -331,9 +327,7 @@ namespace SOLLAVO.Core.Security.BR {
                 string filterStringDefined = null;
                 string entityName = null;
 
-                var predicateExpression = base.GetSummaryOperation(context, new SOLLAVO.Core.Security.BusinessObjects.secGeoCountry(), function, filterString, usemode, filterStringDefined, predicateHql, preventCheckExist, entityName, usemodeDefined, predicate, contextRequest, fieldsArray);
-
-                return predicateExpression;
+                return base.GetSummaryOperation(context, new SOLLAVO.Core.Security.BusinessObjects.secGeoCountry(), function, filterString, usemode, filterStringDefined, predicateHql, preventCheckExist, entityName, usemodeDefined, predicate, contextRequest, fieldsArray);
             }
 
         }
@@ -464,8 +458,7 @@ namespace SOLLAVO.Core.Security.BR {
                 contextRequest.Company = SOLLAVO.Core.My.Context.CurrentContext.Company;
             }
             contextRequest.CustomQuery.FilterExpressionString = null;
-            var list = this.GetBy(predicate, contextRequest, "");
-	        return list;
+            return this.GetBy(predicate, contextRequest, "");
         }
         
 
@@ -584,9 +577,7 @@ namespace SOLLAVO.Core.Security.BR {
                         } else throw new Exception("The security rule require a specific user and company");
             }
 
-            var list = this.GetBy(filter, context);
-
-            return list;
+            return this.GetBy(filter, context);
 
         }
 
@@ -614,9 +605,7 @@ namespace SOLLAVO.Core.Security.BR {
             // condition it is given.
             contextRequest.CustomQuery.FilterExpressionString = strWhere;
 
-            var list = this.GetBy(strWhere, contextRequest, "");
-
-            return list;
+            return this.GetBy(strWhere, contextRequest, "");
 
         }
 
@@ -628,8 +617,7 @@ namespace SOLLAVO.Core.Security.BR {
             contextRequest.CustomQuery = new CustomQuery();
             contextRequest.CustomQuery.FilterExpressionString = strWhere;
 
-            var list = this.GetBy(strWhere, contextRequest, null);
-            return list;
+            return this.GetBy(strWhere, contextRequest, null);
         }
 
         public List<secGeoCountry> GetBy(string strWhere, string includes) {
@@ -638,8 +626,7 @@ namespace SOLLAVO.Core.Security.BR {
             contextRequest.CustomQuery.FilterExpressionString = strWhere;
 
 
-            var list = this.GetBy(strWhere, contextRequest, includes);
-            return list;
+            return this.GetBy(strWhere, contextRequest, includes);
         }
 
 

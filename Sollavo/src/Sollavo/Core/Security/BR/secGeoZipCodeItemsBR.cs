@@ -86,9 +86,7 @@ namespace SOLLAVO.Core.Security.BR
 		{
 			EFContext context = new EFContext();
 			{
-				var query = context.secGeoZipCodeItems.AsQueryable();
-
-				return query;
+				return context.secGeoZipCodeItems.AsQueryable();
  			}
 		}
 
@@ -297,9 +295,7 @@ namespace SOLLAVO.Core.Security.BR
  
 
 				// Get list
-				var item = GetSummaryOperation(context, new secGeoZipCodeItem(), function,  filterString, usemode, queryResult, filter, useCache, filterAfterquery, asQueryableQuery,  method, contextRequest, fields.Split(char.Parse(","), StringSplitOptions.None).ToArray());
-
-				return item;
+				return GetSummaryOperation(context, new secGeoZipCodeItem(), function,  filterString, usemode, queryResult, filter, useCache, filterAfterquery, asQueryableQuery,  method, contextRequest, fields.Split(char.Parse(","), StringSplitOptions.None).ToArray());
 			}
         }
 

@@ -140,9 +140,7 @@ namespace SOLLAVO.Core.Security.BR
 
 
             // FirstOrDefault returns null when no record has this key.
-            secMenuForm item = this.GetBy(whereClausule, loadIncludes, r).FirstOrDefault();
-
-            return item;
+            return this.GetBy(whereClausule, loadIncludes, r).FirstOrDefault();
 
         }
         public List<secMenuForm> GetBy(string strWhere, bool loadRelations, ContextRequest contextRequest)
@@ -167,9 +165,7 @@ namespace SOLLAVO.Core.Security.BR
         {
             Expression<Func<secMenuForm, bool>> predForm = p => p.GuidForm == guidForm;
 
-            var query = this.GetBy(predForm, includes).FirstOrDefault();
-
-            return query;
+            return this.GetBy(predForm, includes).FirstOrDefault();
         }
 
 
@@ -180,9 +176,7 @@ namespace SOLLAVO.Core.Security.BR
 
 
 
-            var query = this.GetBy(whereClausule, includes).FirstOrDefault();
-
-            return query;
+            return this.GetBy(whereClausule, includes).FirstOrDefault();
         }
         public secMenuForm GetByKey(Guid guidForm, string usemode, string includes)
         {
@@ -209,9 +203,7 @@ namespace SOLLAVO.Core.Security.BR
 
 
 
-            var query = this.GetBy(whereClausule, context, includes).FirstOrDefault();
-
-            return query;
+            return this.GetBy(whereClausule, context, includes).FirstOrDefault();
         }
 
         public List<secMenuForm> GetBy(Expression<Func<secMenuForm, bool>> predicate, int? pageSize, int? page)

@@ -348,8 +348,7 @@ namespace SOLLAVO.Core.Security.BR
                 bool defaultFilterDeletedValue = false;
                 string defaultEntitySetName = null;
                 Expression<Func<secRole, bool>> extraFilterExp = null;
-                var list = base.GetBy(context, predicate, contextRequest, includes, entityKey, propertiesEntity, defaultEntitySetName, defaultFilterDeletedFieldName, defaultFilterDeletedValue, defaultFilterPropertiesExp, extraFilterExp);
-                return list;
+                return base.GetBy(context, predicate, contextRequest, includes, entityKey, propertiesEntity, defaultEntitySetName, defaultFilterDeletedFieldName, defaultFilterDeletedValue, defaultFilterPropertiesExp, extraFilterExp);
             }
         }
 
@@ -370,9 +369,7 @@ namespace SOLLAVO.Core.Security.BR
                 string extraFilter = null;
 
 
-                var list = base.GetBy(efContext, predicateString, contextRequest, includes, entityKey, propertiesEntity, defaultEntitySetName, defaultFilterDeletedFieldName, defaultFilterDeletedValue, defaultFilterPropertiesString, extraFilter, resultType);
-
-                return list;
+                return base.GetBy(efContext, predicateString, contextRequest, includes, entityKey, propertiesEntity, defaultEntitySetName, defaultFilterDeletedFieldName, defaultFilterDeletedValue, defaultFilterPropertiesString, extraFilter, resultType);
             }
         }
 
@@ -1327,8 +1324,7 @@ namespace SOLLAVO.Core.Security.BR
                 string defaultEntitySetName = null;
                 string extraFilter = null;
                 
-                var resultInteger = GetCount(context, predicate, usemode, contextRequest, listIncludes, defaultEntitySetName, defaultFilterDeletedFieldName, defaultFilterDeletedValue, defaultFilterPropertiesText, extraFilter, sourceKey);
-                return resultInteger;
+                return GetCount(context, predicate, usemode, contextRequest, listIncludes, defaultEntitySetName, defaultFilterDeletedFieldName, defaultFilterDeletedValue, defaultFilterPropertiesText, extraFilter, sourceKey);
             }
         }
 
