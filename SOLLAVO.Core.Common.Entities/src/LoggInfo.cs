@@ -130,8 +130,7 @@ namespace SOLLAVO.Core.Common.Entities
 
         private static System.Reflection.PropertyInfo GetProperty(string name, object item)
         {            
-            System.Reflection.PropertyInfo propertyInfo = null;            
-            return propertyInfo;
+            return null;
         }
   }
 }
