@@ -136,8 +136,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         {
             secCompAppBizObjectModel data = GetByKey(id, contextRequest, true);
 
-            var result = ResolveApiResponse("success", null, null, data);
-            return result;
+            return ResolveApiResponse("success", null, null, data);
         }
 
         [ApiExplorerSettings(IgnoreApi = true)]
