@@ -733,7 +733,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             uiModel.PropertyKeyName = "GuidChatGroupUser";
             // GetProperties may return the shared cached list, so the visibility changes in the
             // switch below mutate the cached definitions too.
-            uiModel.Properties = (List<PropertyDefinition>)GetProperties(uiModel, decript, id);
+            uiModel.Properties = GetProperties(uiModel, decript, id);
 
             switch (formMode)
             {

@@ -133,7 +133,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             // The count uses the same filter syntax as the list queries and is returned as a boxed
             // int.
             int count = secCompanyConfigurationsBR.Instance.GetCount(filter, contextRequest);
-            return ResolveApiResponse(@"success", null, null, (object)count);
+            return ResolveApiResponse(@"success", null, null, count);
         }
 
         [ApiExplorerSettings(IgnoreApi = true)]

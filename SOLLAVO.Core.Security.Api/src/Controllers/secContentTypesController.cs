@@ -174,7 +174,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override ActionResult ApiGetByCount(string filter, ContextRequest contextRequest)
         {
             var output = secContentTypesBR.Instance.GetCount(filter, contextRequest);
-            return ResolveApiResponse("success", null, null, (object)output);
+            return ResolveApiResponse("success", null, null, output);
         }
 
         [ApiExplorerSettings(IgnoreApi = true)]
@@ -182,7 +182,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         {
             
             var output = GetByKey(id, contextRequest, true);
-            return ResolveApiResponse("success", null, null, (object)output);
+            return ResolveApiResponse("success", null, null, output);
         }
 
         [ApiExplorerSettings(IgnoreApi = true)]

@@ -62,9 +62,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             {
                 Api.Models.secIssueVotes.secIssueVoteModel model = new Api.Models.secIssueVotes.secIssueVoteModel(secIssueVote);
                 if (data.ReturnType == "key")
-                    return ResolveApiResponse("success", null, null, (object)model.Id);
+                    return ResolveApiResponse("success", null, null, model.Id);
                 else
-                    return ResolveApiResponse("success", null, null, (object)model);
+                    return ResolveApiResponse("success", null, null, model);
             }
             else
                 return ResolveApiResponse("success", null, null, null);
@@ -128,13 +128,13 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override ActionResult ApiGetByCount(string filter, ContextRequest contextRequest)
         {
             int count = secIssueVotesBR.Instance.GetCount(filter, contextRequest);
-            return ResolveApiResponse("success", null, null, (object)count);
+            return ResolveApiResponse("success", null, null, count);
         }
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override ActionResult ApiGetByKeyJson(string id, ContextRequest contextRequest)
         {
             var secIssueVote = this.GetByKey(id, contextRequest, true);
-            return ResolveApiResponse("success", null, null, (object)secIssueVote);
+            return ResolveApiResponse("success", null, null, secIssueVote);
         }
 
 		[ApiExplorerSettings(IgnoreApi = true)]

@@ -1172,8 +1172,7 @@ IsNavigationPropertyMany = false,
         protected override List<secMoneyMovementModel> GetBy(string filter,  int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest , params object[] extraParams)
         {
             UIModel<secMoneyMovementModel> uiModel =  GetByForShow(filter,  pageSize, page, orderBy, orderDir, contextRequest, extraParams);
-            // The cast relies on GetByForShow always assigning a List to Items.
-            return (List<secMoneyMovementModel>)uiModel.Items;
+            return uiModel.Items;
         }
 
         [ApiExplorerSettings(IgnoreApi = true)]

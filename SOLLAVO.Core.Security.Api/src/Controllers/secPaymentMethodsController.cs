@@ -464,8 +464,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		protected override List<Models.secPaymentMethods.secPaymentMethodModel> GetBy(string filter, int? pageSize, int? page, string orderBy, string orderDir, ContextRequest contextRequest, params object[] extraParams) {
             var uiModel = GetByForShow(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
 
-            // The cast holds because GetByForShow always assigns a List to Items.
-            return (List<Models.secPaymentMethods.secPaymentMethodModel>)uiModel.Items;
+            return uiModel.Items;
 		}
 
         [ApiExplorerSettings(IgnoreApi = true)]
