@@ -104,11 +104,11 @@ namespace SOLLAVO.Core.Files
             int destWidtht = (int)(sourceWidth * nPercent);
             int destHeighth = (int)(sourceHeight * nPercent);
             Bitmap b = new Bitmap(destWidtht,destHeighth);
-            Graphics g = Graphics.FromImage((Image)b);
+            Graphics g = Graphics.FromImage(b);
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
             g.DrawImage(imgToResize, 0, 0, destWidtht, destHeighth);
             g.Dispose();
-            return (Image)b;
+            return b;
         }
 
         /// <summary>
@@ -130,7 +130,7 @@ namespace SOLLAVO.Core.Files
             }
             MemoryStream stream = new MemoryStream();
             Bitmap newBitmap = new Bitmap((int)(w * resizeRatio), (int)(h * resizeRatio));
-            Graphics graphics = Graphics.FromImage((Image)newBitmap);
+            Graphics graphics = Graphics.FromImage(newBitmap);
             graphics.Clear(Color.White);
             graphics.DrawImage(bitmap, new Rectangle(0, 0, (int)(resizeRatio * w), (int)(resizeRatio * h)), new Rectangle(0, 0, (int)w, (int)h), GraphicsUnit.Pixel);
             newBitmap.Save(stream, getImageFormat(path));

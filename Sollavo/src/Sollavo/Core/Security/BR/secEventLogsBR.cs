@@ -326,8 +326,8 @@ namespace SOLLAVO.Core.Security.BR
                 string appendExpressionString = null;
                 Expression<Func<SOLLAVO.Core.Security.BusinessObjects.secEventLog, bool>> appendOrExpression = null;
 
-                return base.GetBy(efContext, predicate, contextRequest, includes, usemodeProperties, includesList, (string)appendExpressionString
-                , (string)filterAppend, ((bool)appendExpressionWhenPredicate), (Expression<System.Func<SOLLAVO.Core.Security.BusinessObjects.secEventLog, bool>>)filterExpression, (Expression<Func<SOLLAVO.Core.Security.BusinessObjects.secEventLog, bool>>)appendOrExpression);
+                return base.GetBy(efContext, predicate, contextRequest, includes, usemodeProperties, includesList, appendExpressionString
+                , filterAppend, appendExpressionWhenPredicate, filterExpression, appendOrExpression);
 
 
 
@@ -358,8 +358,8 @@ namespace SOLLAVO.Core.Security.BR
                 string appendExpressionString = null;
                 string appendOrExpression = null;
 
-                return base.GetBy(efContext, predicateString, contextRequest, includes, usemodeProperties, includesList, (string)appendExpressionString
-                , (string)filterAppend, ((bool)appendExpressionWhenPredicate), (string)filterExpression, (string)appendOrExpression, filterString);
+                return base.GetBy(efContext, predicateString, contextRequest, includes, usemodeProperties, includesList, appendExpressionString
+                , filterAppend, appendExpressionWhenPredicate, filterExpression, appendOrExpression, filterString);
             }
         }
 
@@ -382,8 +382,8 @@ namespace SOLLAVO.Core.Security.BR
                
                 // fields is a comma-separated list, for example "Title,Bytes". A null value throws
                 // when it is split.
-                return GetSummaryOperation(efContext, new SOLLAVO.Core.Security.BusinessObjects.secEventLog(), function, filterString, usemode, (string)filterAppend, (string)appendExpressionString
-                , (bool)appendExpressionWhenPredicate, (string)filterExpression, (string)appendOrExpression, useModeProperties, contextRequest, fields.Split(char.Parse(","))); 
+                return GetSummaryOperation(efContext, new SOLLAVO.Core.Security.BusinessObjects.secEventLog(), function, filterString, usemode, filterAppend, appendExpressionString
+                , appendExpressionWhenPredicate, filterExpression, appendOrExpression, useModeProperties, contextRequest, fields.Split(char.Parse(","))); 
             }
         }
 
