@@ -854,9 +854,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 if (contextRequest == null) {
                     contextRequest = GetContextRequest();
                 }
-                var o0 = BR.secCompaniesBR.Instance.GetByKey(_guidCompany, GetUseMode(), contextRequest, includes);
+                var foundCompany = BR.secCompaniesBR.Instance.GetByKey(_guidCompany, GetUseMode(), contextRequest, includes);
                 // A key with no matching company returns null rather than an empty model.
-                if (o0 != null) model.Bind(o0);
+                if (foundCompany != null) model.Bind(foundCompany);
                 else return null;
 			} else {
 				model = item;

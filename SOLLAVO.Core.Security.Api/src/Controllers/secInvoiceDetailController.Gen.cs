@@ -253,15 +253,15 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             // An empty filter with a fresh context request returns every row, ordered ascending by
             // Bytes.
             var l = SOLLAVO.Core.Security.BR.secInvoiceDetailsBR.Instance.GetBy("", new SOLLAVO.Core.My.ContextRequest {CustomQuery = new SOLLAVO.Core.My.CustomQuery { OrderBy = "Bytes",  SortDirection = SOLLAVO.Core.Data.SortDirection.Ascending}});
-            var l2 = new System.Collections.Generic.List<SOLLAVO.Core.Security.Api.Models.secInvoiceDetails.secInvoiceDetailModel>();
+            var detailModels = new System.Collections.Generic.List<SOLLAVO.Core.Security.Api.Models.secInvoiceDetails.secInvoiceDetailModel>();
             SOLLAVO.Core.Security.Api.Models.secInvoiceDetails.secInvoiceDetailModel m = null;
             foreach (var item in l)
             {
                 m = new SOLLAVO.Core.Security.Api.Models.secInvoiceDetails.secInvoiceDetailModel();
                 m.Bind(item);
-                l2.Add(m);
+                detailModels.Add(m);
             }
-            return l2;
+            return detailModels;
         }
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override System.Collections.Generic.List<SOLLAVO.Core.Api.Models.PropertyDefinition> GetProperties(SOLLAVO.Core.Api.Models.UIModel uiModel, params string[] specificProperties)

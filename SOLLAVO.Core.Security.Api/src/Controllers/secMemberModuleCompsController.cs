@@ -640,23 +640,23 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             if (!cancel && modelTemp == null)
             {
-                Guid temp = Guid.Empty;
+                Guid guid = Guid.Empty;
                 if(dec)
                 {
                     // new Guid throws FormatException for a string that is not a Guid, so a bad id
                     // surfaces as an exception, not as a null result.
-                    temp = new Guid(id);
+                    guid = new Guid(id);
                 }
                 else
                 {
-                    temp = new Guid(SOLLAVO.Core.Entities.Utils.GetPropertyKey(key, null));
+                    guid = new Guid(SOLLAVO.Core.Entities.Utils.GetPropertyKey(key, null));
                 }
                 model = new secMemberModuleCompModel();
                 if(contextRequest == null)
                 {
                     contextRequest = GetContextRequest();
                 }
-                secMemberModuleComp item = Cs.secMemberModuleCompsBR.Instance.GetByKey(temp, GetUseMode(), contextRequest, includes);
+                secMemberModuleComp item = Cs.secMemberModuleCompsBR.Instance.GetByKey(guid, GetUseMode(), contextRequest, includes);
                 // Returns null when no record matches. IsNew is set to false only for a record
                 // that was found.
                 if (item != null)model.Bind(item); else return null;

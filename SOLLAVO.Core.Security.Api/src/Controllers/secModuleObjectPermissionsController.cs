@@ -409,17 +409,17 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			bool cancel = false; secModuleObjectPermissionModel mBefore = null; if (e != null) { cancel = e.Cancel; mBefore = e.Item; }
             if (!cancel && mBefore == null)
             {
-                Guid p1 = Guid.Empty;
+                Guid guidModule = Guid.Empty;
                 // With dec set, the id must already be plain Guid text; new Guid throws
                 // FormatException on anything else, and nothing here catches it.
-                if (dec) p1 = new Guid(id);
-                else p1 = new Guid(Utils.GetPropertyKey(routeId, "GuidModule"));
-                Guid p2 = Guid.Empty;
-                if (dec) p2 = new Guid(id);
-                else p2 = new Guid(Utils.GetPropertyKey(routeId, "GuidBusinessObject"));
-                Guid p3 = Guid.Empty;
-                if (dec) p3 = new Guid(id);
-                else p3 = new Guid(Utils.GetPropertyKey(routeId, "GuidPermission"));
+                if (dec) guidModule = new Guid(id);
+                else guidModule = new Guid(Utils.GetPropertyKey(routeId, "GuidModule"));
+                Guid guidBusinessObject = Guid.Empty;
+                if (dec) guidBusinessObject = new Guid(id);
+                else guidBusinessObject = new Guid(Utils.GetPropertyKey(routeId, "GuidBusinessObject"));
+                Guid guidPermission = Guid.Empty;
+                if (dec) guidPermission = new Guid(id);
+                else guidPermission = new Guid(Utils.GetPropertyKey(routeId, "GuidPermission"));
                 m = new secModuleObjectPermissionModel();
                 if (contextRequest == null)
                 {
@@ -427,7 +427,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 // A null result from the business layer returns null to the caller instead of an
                 // empty model. ApiGetByKeyJson then answers "success" with a null payload.
-                var p = secModuleObjectPermissionsBR.Instance.GetByKey(p1, p2, p3, GetUseMode(), contextRequest, includes);
+                var p = secModuleObjectPermissionsBR.Instance.GetByKey(guidModule, guidBusinessObject, guidPermission, GetUseMode(), contextRequest, includes);
                 if (p != null)                  
                     m.Bind(p);
                 else
