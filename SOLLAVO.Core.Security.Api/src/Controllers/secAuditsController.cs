@@ -308,7 +308,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                             paramValue = id.Value.ToString();
                 }
                 
-                bool isDefault = true;
+                bool includeProperty = true;
                 bool isVitual = false;
 
                 // Edit, Create and CustomProperty screens are flagged as virtual contexts; the
@@ -320,11 +320,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				#region actionkey
 				
-				isDefault = allProperties;
+				includeProperty = allProperties;
                 // Each block below adds one field when all fields are wanted or when its name was
                 // requested. Order sets the display sequence, and SortBy is the expression used to
                 // sort by the field.
-                if (isDefault || specificProperties.Contains("actionkey"))
+                if (includeProperty || specificProperties.Contains("actionkey"))
                 {
                     customProps = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -350,8 +350,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				#region RevisionStamp
 				
-				isDefault = allProperties;
-                if (isDefault || specificProperties.Contains("RevisionStamp"))
+				includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("RevisionStamp"))
                 {
                     customProps = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -377,8 +377,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				#region ExtraInfo
 				
-				isDefault = allProperties;
-                if (isDefault || specificProperties.Contains("ExtraInfo"))
+				includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("ExtraInfo"))
                 {
                     customProps = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -404,8 +404,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				#region ExtraSystemInfo
 				
-				isDefault = allProperties;
-                if (isDefault || specificProperties.Contains("ExtraSystemInfo"))
+				includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("ExtraSystemInfo"))
                 {
                     customProps = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -431,8 +431,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				#region TableName
 				
-				isDefault = allProperties;
-                if (isDefault || specificProperties.Contains("TableName"))
+				includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("TableName"))
                 {
                     customProps = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -458,8 +458,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				#region Actions
 				
-				isDefault = allProperties;
-                if (isDefault || specificProperties.Contains("Actions"))
+				includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("Actions"))
                 {
                     customProps = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -485,8 +485,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				#region ChangedColumns
 				
-				isDefault = allProperties;
-                if (isDefault || specificProperties.Contains("ChangedColumns"))
+				includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("ChangedColumns"))
                 {
                     customProps = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -512,8 +512,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				#region OldData
 				
-				isDefault = allProperties;
-                if (isDefault || specificProperties.Contains("OldData"))
+				includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("OldData"))
                 {
                     customProps = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -539,8 +539,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				#region NewData
 				
-				isDefault = allProperties;
-                if (isDefault || specificProperties.Contains("NewData"))
+				includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("NewData"))
                 {
                     customProps = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -566,8 +566,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				#region AuditId
 				
-				isDefault = allProperties;
-                if (isDefault || specificProperties.Contains("AuditId"))
+				includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("AuditId"))
                 {
                     customProps = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -594,8 +594,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				#region BusinessObjectKey
 				
-				isDefault = allProperties;
-                if (isDefault || specificProperties.Contains("BusinessObjectKey"))
+				includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("BusinessObjectKey"))
                 {
                     customProps = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -621,8 +621,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				#region GuidBusinessObject
 				
-				isDefault = allProperties;
-                if (isDefault || specificProperties.Contains("GuidBusinessObject"))
+				includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("GuidBusinessObject"))
                 {
                     customProps = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -648,8 +648,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				#region GuidUser
 				
-				isDefault = allProperties;
-                if (isDefault || specificProperties.Contains("GuidUser"))
+				includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("GuidUser"))
                 {
                     customProps = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -675,8 +675,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				#region Format
 				
-				isDefault = allProperties;
-                if (isDefault || specificProperties.Contains("Format"))
+				includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("Format"))
                 {
                     customProps = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -702,8 +702,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				#region Bytes
 				
-				isDefault = allProperties;
-                if (isDefault || specificProperties.Contains("Bytes"))
+				includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("Bytes"))
                 {
                     customProps = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -730,8 +730,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				#region CreatedDate
 				
-				isDefault = allProperties;
-                if (isDefault || specificProperties.Contains("CreatedDate"))
+				includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("CreatedDate"))
                 {
                     customProps = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -758,8 +758,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				#region UpdatedDate
 				
-				isDefault = allProperties;
-                if (isDefault || specificProperties.Contains("UpdatedDate"))
+				includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("UpdatedDate"))
                 {
                     customProps = new List<CustomProperty>();
                     // UpdatedDate uses Order 139, out of step with the 100 to 121 range of its
@@ -789,8 +789,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				#region secBusinessObject
 				
-				isDefault = allProperties;
-                if (isDefault || specificProperties.Contains("secBusinessObject"))
+				includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("secBusinessObject"))
                 {
                     // The navigation entry points the generic screens at the secBusinessObjects
                     // set. Choices are loaded through GetAll, shown by Name and stored through
@@ -831,8 +831,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				#region secCompany
 				
-				isDefault = allProperties;
-                if (isDefault || specificProperties.Contains("secCompany"))
+				includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("secCompany"))
                 {
                     customProps = new List<CustomProperty>();                    			customProps.Add(new CustomProperty() { Name = "Fk", Value = "secAudits" });
         			customProps.Add(new CustomProperty() { Name = "FiltrablePropertyPathName", Value = "secCompany.GuidCompany" });
@@ -870,8 +870,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				#region secAuditProperties
 				
-				isDefault = allProperties;
-                if (isDefault || specificProperties.Contains("secAuditProperties"))
+				includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("secAuditProperties"))
                 {
                     // This is a one-to-many navigation (IsNavigationPropertyMany), so it lists
                     // child audit property rows instead of choosing a single related record.
@@ -904,8 +904,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				#region UserDef
 				
-				isDefault = allProperties;
-                if (isDefault || specificProperties.Contains("UserDef"))
+				includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("UserDef"))
                 {
                     customProps = new List<CustomProperty>();
                     			// UserDef is filled from the record's creator, as marked by the
@@ -933,8 +933,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				#region BusinessObjectName
 				
-				isDefault = allProperties;
-                if (isDefault || specificProperties.Contains("BusinessObjectName"))
+				includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("BusinessObjectName"))
                 {
                     customProps = new List<CustomProperty>();
                     			// BusinessObjectName is marked as a computed LINQ value, and the

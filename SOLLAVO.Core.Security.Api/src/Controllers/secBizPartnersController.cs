@@ -324,7 +324,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					}
 				}
 				
-				bool bReturned = true;
+				bool includeProperty = true;
 				bool showAllNavigationProperties = false;
 
 				if (uiModel.ContextType == UIModelContextTypes.Create ||
@@ -334,63 +334,63 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					showAllNavigationProperties = true;
                 }
 
-				// bReturned is reset from returnAll before each field. When specificProperties is
+				// includeProperty is reset from returnAll before each field. When specificProperties is
 				// null or empty, returnAll is true, so the short-circuit skips Contains and a null
 				// array is never read.
-				bReturned = returnAll;
-				if (bReturned || specificProperties.Contains("GuidBizPartner"))
+				includeProperty = returnAll;
+				if (includeProperty || specificProperties.Contains("GuidBizPartner"))
 				{
 					customProps = new List<CustomProperty>();
 					p.Add(new PropertyDefinition { Order = 100, CustomProperties = customProps, PropertyName = "GuidBizPartner", MaxLength = 0, IsRequired = true, IsHidden = true, SystemProperty = SystemProperties.Id, IsDefaultProperty = false, SortBy = "GuidBizPartner", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
 				}
-				bReturned = returnAll;
-				if (bReturned || specificProperties.Contains("CreatedBy"))
+				includeProperty = returnAll;
+				if (includeProperty || specificProperties.Contains("CreatedBy"))
 				{
 					customProps = new List<CustomProperty>();
 					p.Add(new PropertyDefinition { Order = 101, CustomProperties = customProps, PropertyName = "CreatedBy", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "CreatedBy", SystemProperty = SystemProperties.CreatedBy, TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
 				}
-				bReturned = returnAll;
-				if (bReturned || specificProperties.Contains("UpdatedBy"))
+				includeProperty = returnAll;
+				if (includeProperty || specificProperties.Contains("UpdatedBy"))
 				{
 					customProps = new List<CustomProperty>();
 					p.Add(new PropertyDefinition { Order = 102, CustomProperties = customProps, PropertyName = "UpdatedBy", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "UpdatedBy", SystemProperty = SystemProperties.UpdatedBy, TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
 				}
-				bReturned = returnAll;
-				if (bReturned || specificProperties.Contains("CreatedDate"))
+				includeProperty = returnAll;
+				if (includeProperty || specificProperties.Contains("CreatedDate"))
 				{
 					customProps = new List<CustomProperty>();
 					p.Add(new PropertyDefinition { Order = 103, CustomProperties = customProps, PropertyName = "CreatedDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "CreatedDate", SystemProperty = SystemProperties.CreatedDate, TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
 				}
-				bReturned = returnAll;
-				if (bReturned || specificProperties.Contains("UpdatedDate"))
+				includeProperty = returnAll;
+				if (includeProperty || specificProperties.Contains("UpdatedDate"))
 				{
 					customProps = new List<CustomProperty>();
 					// UpdatedDate has Order 115 instead of 104. It therefore sorts after every
 					// other field (100–109), not among the audit fields.
 					p.Add(new PropertyDefinition { Order = 115, CustomProperties = customProps, PropertyName = "UpdatedDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "UpdatedDate", IsUpdatedDate = true, SystemProperty = SystemProperties.UpdatedDate, TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
 				}
-				bReturned = returnAll;
-				if (bReturned || specificProperties.Contains("GuidUser"))
+				includeProperty = returnAll;
+				if (includeProperty || specificProperties.Contains("GuidUser"))
 				{
 					customProps = new List<CustomProperty>();
 					p.Add(new PropertyDefinition { Order = 105, IsForeignKey = true, CustomProperties = customProps, PropertyName = "GuidUser", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "GuidUser", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
 				}
-				bReturned = returnAll;
-				if (bReturned || specificProperties.Contains("Authorized"))
+				includeProperty = returnAll;
+				if (includeProperty || specificProperties.Contains("Authorized"))
 				{
 					customProps = new List<CustomProperty>();
 					p.Add(new PropertyDefinition { Order = 106, CustomProperties = customProps, PropertyName = "Authorized", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "Authorized", TypeName = "Boolean", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
 				}
-				bReturned = returnAll;
-				if (bReturned || specificProperties.Contains("Bytes"))
+				includeProperty = returnAll;
+				if (includeProperty || specificProperties.Contains("Bytes"))
 				{
 					customProps = new List<CustomProperty>();
 					// Bytes is the default display property and also the sort key that GetAll
 					// uses.
 					p.Add(new PropertyDefinition { Order = 107, CustomProperties = customProps, PropertyName = "Bytes", MaxLength = 0, Nullable = true, IsDefaultProperty = true, SortBy = "Bytes", SystemProperty = SystemProperties.ByteStream, TypeName = "Int32", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
 				}
-				bReturned = returnAll;
-				if (bReturned || specificProperties.Contains("secCoupons"))
+				includeProperty = returnAll;
+				if (includeProperty || specificProperties.Contains("secCoupons"))
 				{
 					customProps = new List<CustomProperty>();
 					customProps.Add(new CustomProperty { Name = "Fk", Value = "secBizPartner" });
@@ -400,8 +400,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					// and sorting through the coupon's CouponCode.
 					p.Add(new PropertyDefinition { Order = 108, ModuleKey = "SOLLAVOCoreSecurity", BusinessObjectKey = "secCoupon", BusinessObjectSet = "secCoupons", CustomProperties = customProps, PropertyName = "secCoupons", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "secCoupons.CouponCode", TypeName = "SOLLAVOCoreSecurityModel.secCoupon", IsNavigationProperty = true, IsNavigationPropertyMany = true, PathName = "SOLLAVOCoreSecurity/secCoupons" });
 				}
-				bReturned = returnAll;
-				if (bReturned || specificProperties.Contains("secUser"))
+				includeProperty = returnAll;
+				if (includeProperty || specificProperties.Contains("secUser"))
 				{
 					customProps = new List<CustomProperty>();
 					customProps.Add(new CustomProperty { Name = "Fk", Value = "secBizPartners" });

@@ -408,18 +408,18 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //Create property GuidChatGroupUser
-                var hideProp = true;
+                var includeProperty = true;
                 var showProp = false;
                 if (uiModel.ContextType == UIModelContextTypes.Edit || uiModel.ContextType == UIModelContextTypes.Create || uiModel.ContextType == UIModelContextTypes.Show)
                     showProp = true;
 
-                // hideProp is reused as "include every property": with no specific list, each
+                // includeProperty is reused as "include every property": with no specific list, each
                 // block below runs; with a list, only the named properties are added. The showProp
                 // result set just above is overwritten and never read.
-                hideProp = allProperties;
+                includeProperty = allProperties;
                 // specificProperties is only dereferenced when allProperties is false, which means
                 // it is non-null and non-empty, so Contains cannot hit a null array.
-                if (hideProp || specificProperties.Contains("GuidChatGroupUser"))
+                if (includeProperty || specificProperties.Contains("GuidChatGroupUser"))
                 {
                     customProperties = new List<CustomProperty>();
                     // Order values run 100 to 106 in the same sequence as these blocks, so the
@@ -428,40 +428,40 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //Create property GuidUser
-                hideProp = allProperties;
-                if (hideProp || specificProperties.Contains("GuidUser"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("GuidUser"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition { Order = 101, IsForeignKey = true, CustomProperties = customProperties, PropertyName = "GuidUser", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "GuidUser", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
 
                 //Create property GuidChatGroup
-                hideProp = allProperties;
-                if (hideProp || specificProperties.Contains("GuidChatGroup"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("GuidChatGroup"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition { Order = 102, IsForeignKey = true, CustomProperties = customProperties, PropertyName = "GuidChatGroup", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "GuidChatGroup", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
 
                 //Create property CreatedDate
-                hideProp = allProperties;
-                if (hideProp || specificProperties.Contains("CreatedDate"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("CreatedDate"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition { Order = 103, CustomProperties = customProperties, PropertyName = "CreatedDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "CreatedDate", SystemProperty = SystemProperties.CreatedDate, TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
 
                 //Create property IsOwner
-                hideProp = allProperties;
-                if (hideProp || specificProperties.Contains("IsOwner"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("IsOwner"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition { Order = 104, CustomProperties = customProperties, PropertyName = "IsOwner", MaxLength = 0, IsRequired = true, IsDefaultProperty = false, SortBy = "IsOwner", TypeName = "Boolean", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
 
                 //Create property secChatGroup
-                hideProp = allProperties;
-                if (hideProp || specificProperties.Contains("secChatGroup"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("secChatGroup"))
                 {
                     customProperties = new List<CustomProperty>();
                     // The custom properties name the reverse collection, the filter path and the
@@ -477,8 +477,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //Create property secUser
-                hideProp = allProperties;
-                if (hideProp || specificProperties.Contains("secUser"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("secUser"))
                 {
                     customProperties = new List<CustomProperty>();
                     customProperties.Add(new CustomProperty { Name = "Fk", Value = "secChatGroupUsers" });

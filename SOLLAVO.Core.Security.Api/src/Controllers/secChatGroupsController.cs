@@ -306,17 +306,17 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
 
-                bool hideAll = true;
+                bool includeProperty = true;
 
                 bool hideFields = false;
 
                 if(uiModel.ContextType == Api.UIModelContextTypes.New || uiModel.ContextType == Api.UIModelContextTypes.Edit || uiModel.ContextType == Api.UIModelContextTypes.View)
                     hideFields = true;			
 
-                // hideAll is reset from allProperties before each block, so each property decides
+                // includeProperty is reset from allProperties before each block, so each property decides
                 // on its own whether the specific list includes it.
-                hideAll = allProperties;
-                if(hideAll || specificProperties.Contains("GuidChatGroup"))
+                includeProperty = allProperties;
+                if(includeProperty || specificProperties.Contains("GuidChatGroup"))
                 {
                     customProperties = new List<Api.Models.CustomProperty>();
                     
@@ -342,8 +342,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     
 
                 }
-                hideAll = allProperties;
-                if(hideAll || specificProperties.Contains("CreatedDate"))
+                includeProperty = allProperties;
+                if(includeProperty || specificProperties.Contains("CreatedDate"))
                 {
                     customProperties = new List<Api.Models.CustomProperty>();
                     
@@ -365,8 +365,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     
 
                 }
-                hideAll = allProperties;
-                if(hideAll || specificProperties.Contains("UpdatedDate"))
+                includeProperty = allProperties;
+                if(includeProperty || specificProperties.Contains("UpdatedDate"))
                 {
                     customProperties = new List<Api.Models.CustomProperty>();
                     
@@ -391,8 +391,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     
 
                 }
-                hideAll = allProperties;
-                if(hideAll || specificProperties.Contains("NumPersons"))
+                includeProperty = allProperties;
+                if(includeProperty || specificProperties.Contains("NumPersons"))
                 {
                     customProperties = new List<Api.Models.CustomProperty>();
                     
@@ -414,8 +414,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     
 
                 }
-                hideAll = allProperties;
-                if(hideAll || specificProperties.Contains("GuidModule"))
+                includeProperty = allProperties;
+                if(includeProperty || specificProperties.Contains("GuidModule"))
                 {
                     customProperties = new List<Api.Models.CustomProperty>();
                     
@@ -437,8 +437,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     
 
                 }
-                hideAll = allProperties;
-                if(hideAll || specificProperties.Contains("GuidUserCompany"))
+                includeProperty = allProperties;
+                if(includeProperty || specificProperties.Contains("GuidUserCompany"))
                 {
                     customProperties = new List<Api.Models.CustomProperty>();
                     
@@ -460,8 +460,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     
 
                 }
-                hideAll = allProperties;
-                if(hideAll || specificProperties.Contains("secModule"))
+                includeProperty = allProperties;
+                if(includeProperty || specificProperties.Contains("secModule"))
                 {
                     customProperties = new List<Api.Models.CustomProperty>();
                     
@@ -499,8 +499,8 @@ customProperties.Add(new Api.Models.CustomProperty { Name = "BusinessObjectSetNa
                     
 
                 }
-                hideAll = allProperties;
-                if(hideAll || specificProperties.Contains("secUserCompany"))
+                includeProperty = allProperties;
+                if(includeProperty || specificProperties.Contains("secUserCompany"))
                 {
                     customProperties = new List<Api.Models.CustomProperty>();
                     
@@ -537,8 +537,8 @@ customProperties.Add(new Api.Models.CustomProperty { Name = "BusinessObjectSetNa
                     
 
                 }
-                hideAll = allProperties;
-                if(hideAll || specificProperties.Contains("secChatGroupUsers"))
+                includeProperty = allProperties;
+                if(includeProperty || specificProperties.Contains("secChatGroupUsers"))
                 {
                     customProperties = new List<Api.Models.CustomProperty>();
                     

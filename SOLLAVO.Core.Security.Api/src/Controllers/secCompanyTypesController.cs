@@ -233,15 +233,15 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 #endregion
                 
-                bool flagbusinessObjectCreated = true;                
+                bool includeProperty = true;                
                 bool existModel = false;                               
 
                 if (uiModel.ContextType == Core.Api.UIModelContextTypes.Insert || uiModel.ContextType == Core.Api.UIModelContextTypes.Update || uiModel.ContextType == Core.Api.UIModelContextTypes.Export) existModel = true;
                 
                 #region Sets
                 // Set Name
-                flagbusinessObjectCreated = processAllProperties;
-                if (flagbusinessObjectCreated || specificProperties.Contains("Name"))
+                includeProperty = processAllProperties;
+                if (includeProperty || specificProperties.Contains("Name"))
                 {
                     customProperties = new List<Core.Api.Models.CustomProperty>();
                     
@@ -262,8 +262,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 // Set NameKey
-                flagbusinessObjectCreated = processAllProperties;
-                if (flagbusinessObjectCreated || specificProperties.Contains("NameKey"))
+                includeProperty = processAllProperties;
+                if (includeProperty || specificProperties.Contains("NameKey"))
                 {
                     customProperties = new List<Core.Api.Models.CustomProperty>();
                     
@@ -284,8 +284,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 // Set GuidCompanyType
-                flagbusinessObjectCreated = processAllProperties;
-                if (flagbusinessObjectCreated || specificProperties.Contains("GuidCompanyType"))
+                includeProperty = processAllProperties;
+                if (includeProperty || specificProperties.Contains("GuidCompanyType"))
                 {
                     customProperties = new List<Core.Api.Models.CustomProperty>();
                     
@@ -308,8 +308,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 // Set Bytes
-                flagbusinessObjectCreated = processAllProperties;
-                if (flagbusinessObjectCreated || specificProperties.Contains("Bytes"))
+                includeProperty = processAllProperties;
+                if (includeProperty || specificProperties.Contains("Bytes"))
                 {
                     customProperties = new List<Core.Api.Models.CustomProperty>();
                     
@@ -331,8 +331,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 // Set CreatedDate
-                flagbusinessObjectCreated = processAllProperties;
-                if (flagbusinessObjectCreated || specificProperties.Contains("CreatedDate"))
+                includeProperty = processAllProperties;
+                if (includeProperty || specificProperties.Contains("CreatedDate"))
                 {
                     customProperties = new List<Core.Api.Models.CustomProperty>();
                     
@@ -354,8 +354,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 // Set UpdatedDate
-                flagbusinessObjectCreated = processAllProperties;
-                if (flagbusinessObjectCreated || specificProperties.Contains("UpdatedDate"))
+                includeProperty = processAllProperties;
+                if (includeProperty || specificProperties.Contains("UpdatedDate"))
                 {
                     customProperties = new List<Core.Api.Models.CustomProperty>();
                     
@@ -382,8 +382,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 #region Navigation lists
 
                 // CompanyType List: secCompanies       
-                flagbusinessObjectCreated = processAllProperties;
-                if (flagbusinessObjectCreated || specificProperties.Contains("secCompanies"))
+                includeProperty = processAllProperties;
+                if (includeProperty || specificProperties.Contains("secCompanies"))
                 {   
                     customProperties = new List<Core.Api.Models.CustomProperty>();                    
                     customProperties.Add(new Core.Api.Models.CustomProperty() { Name = "Fk", Value = "secCompanyType" });

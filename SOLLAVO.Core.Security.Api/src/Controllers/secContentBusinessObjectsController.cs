@@ -341,14 +341,14 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					    if (id.HasValue) key = id.Value.ToString();
 					}
 				}
-				var fix = true;
+				var includeProperty = true;
 				var formMode = false;
 				if(uiModel.ContextType == UIModelContextTypes.Edit || uiModel.ContextType == UIModelContextTypes.Add || uiModel.ContextType == UIModelContextTypes.Show)
 					formMode = true;
 				
 				#region GuidContent
-				fix = defaultSets;
-				if(fix || specificProperties.Contains("GuidContent"))
+				includeProperty = defaultSets;
+				if(includeProperty || specificProperties.Contains("GuidContent"))
 				{
 					#region CustomProperties
 					customProperties = new List<CustomProperty>();
@@ -375,8 +375,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				#endregion
 				#region GuidBusinessObject
-				fix = defaultSets;
-				if(fix || specificProperties.Contains("GuidBusinessObject"))
+				includeProperty = defaultSets;
+				if(includeProperty || specificProperties.Contains("GuidBusinessObject"))
 				{
 					#region CustomProperties
 					customProperties = new List<CustomProperty>();
@@ -401,8 +401,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				#endregion
 				#region GuidContentBusinessObject
-				fix = defaultSets;
-				if(fix || specificProperties.Contains("GuidContentBusinessObject"))
+				includeProperty = defaultSets;
+				if(includeProperty || specificProperties.Contains("GuidContentBusinessObject"))
 				{
 					#region CustomProperties
 					customProperties = new List<CustomProperty>();
@@ -431,8 +431,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				#endregion
 				#region secBusinessObject
-				fix = defaultSets;
-				if(fix || specificProperties.Contains("secBusinessObject"))
+				includeProperty = defaultSets;
+				if(includeProperty || specificProperties.Contains("secBusinessObject"))
 				{
 					#region CustomProperties
 					customProperties = new List<CustomProperty>();
@@ -484,8 +484,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				#endregion
 				#region secContent
-				fix = defaultSets;
-				if(fix || specificProperties.Contains("secContent"))
+				includeProperty = defaultSets;
+				if(includeProperty || specificProperties.Contains("secContent"))
 				{
 					#region CustomProperties
 					customProperties = new List<CustomProperty>();

@@ -397,7 +397,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 
 
-                bool changeableFlag = true;
+                bool includeProperty = true;
                 bool forReceive = false;
 
                 // Edit, New and Delete screens count as receiving data; list and bulk screens do
@@ -407,10 +407,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 //
                 // GuidContent
                 //
-                changeableFlag = getAll;
-                // specificProperties is non-null whenever changeableFlag is false here, because
+                includeProperty = getAll;
+                // specificProperties is non-null whenever includeProperty is false here, because
                 // getAll is only cleared after a non-null check.
-                if (changeableFlag || specificProperties.Contains("GuidContent"))
+                if (includeProperty || specificProperties.Contains("GuidContent"))
                 {
                     customProperties = new List<CustomProperty>();
 
@@ -455,8 +455,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 //
                 // MenuKey
                 //
-                changeableFlag = getAll;
-                if (changeableFlag || specificProperties.Contains("MenuKey"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("MenuKey"))
                 {
                     customProperties = new List<CustomProperty>();
 
@@ -499,8 +499,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 //
                 // GuidContentMenu
                 //
-                changeableFlag = getAll;
-                if (changeableFlag || specificProperties.Contains("GuidContentMenu"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("GuidContentMenu"))
                 {
                     customProperties = new List<CustomProperty>();
 
@@ -548,8 +548,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 //
                 // Bytes
                 //
-                changeableFlag = getAll;
-                if (changeableFlag || specificProperties.Contains("Bytes"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("Bytes"))
                 {
                     customProperties = new List<CustomProperty>();
 
@@ -596,8 +596,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 //
                 // CreatedDate
                 //
-                changeableFlag = getAll;
-                if (changeableFlag || specificProperties.Contains("CreatedDate"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("CreatedDate"))
                 {
                     customProperties = new List<CustomProperty>();
 
@@ -644,8 +644,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 //
                 // UpdatedDate
                 //
-                changeableFlag = getAll;
-                if (changeableFlag || specificProperties.Contains("UpdatedDate"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("UpdatedDate"))
                 {
                     customProperties = new List<CustomProperty>();
 
@@ -696,8 +696,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 //
                 // secContent
                 //
-                changeableFlag = getAll;
-                if (changeableFlag || specificProperties.Contains("secContent"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("secContent"))
                 {
                     customProperties = new List<CustomProperty>();
 

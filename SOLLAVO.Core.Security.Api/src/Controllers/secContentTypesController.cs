@@ -337,7 +337,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 #endregion
-                bool BaseAccess = true;
+                bool includeProperty = true;
                 bool showForeignKeyTextProperties = false;
                 // Foreign key text columns are only wanted in single-record forms (Edit, New,
                 // Show), not in lists.
@@ -348,8 +348,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 #region Name
 
-                BaseAccess = all;
-                if (BaseAccess || specificProperties.Contains("Name"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("Name"))
                 {
                     CustomProperties = new List<CustomProperty>();
                     lista.Add(new PropertyDefinition { Order = 100, 
@@ -368,8 +368,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 #region ContentTypeKey
 
-                BaseAccess = all;
-                if (BaseAccess || specificProperties.Contains("ContentTypeKey"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("ContentTypeKey"))
                 {
                     CustomProperties = new List<CustomProperty>();
                     lista.Add(new PropertyDefinition { Order = 101, 
@@ -389,8 +389,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 #region GuidContentType
 
-                BaseAccess = all;
-                if (BaseAccess || specificProperties.Contains("GuidContentType"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("GuidContentType"))
                 {
                     CustomProperties = new List<CustomProperty>();
                     // GuidContentType is the primary key: required, hidden by default and tagged
@@ -415,8 +415,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 #region Name_ES
 
-                BaseAccess = all;
-                if (BaseAccess || specificProperties.Contains("Name_ES"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("Name_ES"))
                 {
                     CustomProperties = new List<CustomProperty>();
                     lista.Add(new PropertyDefinition { Order = 103, 
@@ -436,8 +436,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 #region Name_EN
 
-                BaseAccess = all;
-                if (BaseAccess || specificProperties.Contains("Name_EN"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("Name_EN"))
                 {
                     CustomProperties = new List<CustomProperty>();
                     lista.Add(new PropertyDefinition { Order = 104, 
@@ -457,8 +457,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 #region PluralName
 
-                BaseAccess = all;
-                if (BaseAccess || specificProperties.Contains("PluralName"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("PluralName"))
                 {
                     CustomProperties = new List<CustomProperty>();
                     lista.Add(new PropertyDefinition { Order = 105, 
@@ -478,8 +478,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 #region PluralName_ES
 
-                BaseAccess = all;
-                if (BaseAccess || specificProperties.Contains("PluralName_ES"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("PluralName_ES"))
                 {
                     CustomProperties = new List<CustomProperty>();
                     lista.Add(new PropertyDefinition { Order = 106, 
@@ -499,8 +499,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 #region PluralName_EN
 
-                BaseAccess = all;
-                if (BaseAccess || specificProperties.Contains("PluralName_EN"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("PluralName_EN"))
                 {
                     CustomProperties = new List<CustomProperty>();
                     lista.Add(new PropertyDefinition { Order = 107, 
@@ -520,8 +520,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 #region Bytes
 
-                BaseAccess = all;
-                if (BaseAccess || specificProperties.Contains("Bytes"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("Bytes"))
                 {
                     CustomProperties = new List<CustomProperty>();
                     // Bytes is tagged TotalWithoutFormat so the UI shows the integer as a raw
@@ -544,8 +544,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 #region CreatedDate
 
-                BaseAccess = all;
-                if (BaseAccess || specificProperties.Contains("CreatedDate"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("CreatedDate"))
                 {
                     CustomProperties = new List<CustomProperty>();
                     lista.Add(new PropertyDefinition { Order = 109, 
@@ -566,8 +566,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 #region UpdatedDate
 
-                BaseAccess = all;
-                if (BaseAccess || specificProperties.Contains("UpdatedDate"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("UpdatedDate"))
                 {
                     CustomProperties = new List<CustomProperty>();
                     // UpdatedDate has Order 122, above secContents at 111, so it sorts after the
@@ -592,8 +592,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 #region secContents
 
-                BaseAccess = all;
-                if (BaseAccess || specificProperties.Contains("secContents"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("secContents"))
                 {
                     CustomProperties = new List<CustomProperty>();
                     // These custom properties tell the UI how to follow the one-to-many link: Fk

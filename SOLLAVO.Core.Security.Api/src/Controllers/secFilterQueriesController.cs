@@ -342,15 +342,15 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     }
                 }
 
-                var en = true;
+                var includeProperty = true;
                 bool showAll = false;
 
                 // showAll is true for Edit, New and Lookup screens, but nothing below reads it;
                 // visibility is decided later in GetContextModel.
                 if (uiModel.ContextType == UIModelContextTypes.Edit || uiModel.ContextType == UIModelContextTypes.New || uiModel.ContextType == UIModelContextTypes.Lookup)
                     showAll = true;
-                en = all;
-                if (en || specificProperties.Contains("Title"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("Title"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition
@@ -369,8 +369,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                en = all;
-                if (en || specificProperties.Contains("QueryLinq"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("QueryLinq"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition
@@ -389,8 +389,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                en = all;
-                if (en || specificProperties.Contains("HtmlContent"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("HtmlContent"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition
@@ -409,8 +409,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                en = all;
-                if (en || specificProperties.Contains("IsShared"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("IsShared"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition
@@ -429,8 +429,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                en = all;
-                if (en || specificProperties.Contains("CreatedBy"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("CreatedBy"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition
@@ -449,8 +449,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                en = all;
-                if (en || specificProperties.Contains("UpdatedBy"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("UpdatedBy"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition
@@ -469,8 +469,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                en = all;
-                if (en || specificProperties.Contains("CreatedDate"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("CreatedDate"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition
@@ -489,8 +489,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                en = all;
-                if (en || specificProperties.Contains("UpdatedDate"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("UpdatedDate"))
                 {
                     customProperties = new List<CustomProperty>();
                     // UpdatedDate carries Order 122 while its neighbours run 104 to 113, so any
@@ -514,8 +514,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                en = all;
-                if (en || specificProperties.Contains("UseMode"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("UseMode"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition
@@ -534,8 +534,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                en = all;
-                if (en || specificProperties.Contains("GuidBusinessObject"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("GuidBusinessObject"))
                 {
                     customProperties = new List<CustomProperty>();
                     // GuidBusinessObject is a foreign key, so New and Edit screens leave its
@@ -558,8 +558,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                en = all;
-                if (en || specificProperties.Contains("GuidFilterQuery"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("GuidFilterQuery"))
                 {
                     customProperties = new List<CustomProperty>();
                     // GuidFilterQuery is the record key (SystemProperty Id, named in
@@ -583,8 +583,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                en = all;
-                if (en || specificProperties.Contains("Bytes"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("Bytes"))
                 {
                     customProperties = new List<CustomProperty>();
                     // Bytes is marked as the TimeStamp system property, so New screens hide it
@@ -605,8 +605,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                en = all;
-                if (en || specificProperties.Contains("secBusinessObject"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("secBusinessObject"))
                 {
                     customProperties = new List<CustomProperty>();
                     // These custom properties link secBusinessObject to the secBusinessObjects
@@ -640,8 +640,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                en = all;
-                if (en || specificProperties.Contains("QueryDisplay"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("QueryDisplay"))
                 {
                     customProperties = new List<CustomProperty>();
                     customProperties.Add(new CustomProperty {Name = "FormLayout", Value = "Field"});

@@ -422,38 +422,38 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 
                 //Custom CustomPropertie for UI
-                Boolean fFilter = true;
+                Boolean includeProperty = true;
 
-                fFilter = createAll;
-                if (fFilter || specificProperties.Contains("GuidInvoicePayment"))
+                includeProperty = createAll;
+                if (includeProperty || specificProperties.Contains("GuidInvoicePayment"))
                     {
                         CustomProperties = new List<CustomProperty>();
                         properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 100, CustomProperties = CustomProperties, PropertyName = "GuidInvoicePayment", MaxLength = 0, IsRequired = true, IsHidden = true, SystemProperty = SystemProperties.Id, IsDefaultProperty = false, SortBy = "GuidInvoicePayment", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                     }
                 
-                fFilter = createAll;
-                if (fFilter || specificProperties.Contains("PaymentDate"))
+                includeProperty = createAll;
+                if (includeProperty || specificProperties.Contains("PaymentDate"))
                     {
                         CustomProperties = new List<CustomProperty>();
                         properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 101, CustomProperties = CustomProperties, PropertyName = "PaymentDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "PaymentDate", TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                     }
                 
-                fFilter = createAll;
-                if (fFilter || specificProperties.Contains("Verified"))
+                includeProperty = createAll;
+                if (includeProperty || specificProperties.Contains("Verified"))
                     {
                         CustomProperties = new List<CustomProperty>();
                         properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 102, CustomProperties = CustomProperties, PropertyName = "Verified", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "Verified", TypeName = "Boolean", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                     }
                 
-                fFilter = createAll;
-                if (fFilter || specificProperties.Contains("GuidInvoice"))
+                includeProperty = createAll;
+                if (includeProperty || specificProperties.Contains("GuidInvoice"))
                     {
                         CustomProperties = new List<CustomProperty>();
                         properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 103, IsForeignKey = true, CustomProperties = CustomProperties, PropertyName = "GuidInvoice", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "GuidInvoice", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                     }
                 
-                fFilter = createAll;
-                if (fFilter || specificProperties.Contains("Amount"))
+                includeProperty = createAll;
+                if (includeProperty || specificProperties.Contains("Amount"))
                     {
                         CustomProperties = new List<CustomProperty>();
                         properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 104, CustomProperties = CustomProperties, PropertyName = "Amount", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "Amount", TypeName = "Decimal", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
@@ -461,8 +461,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 
                 #region udt Security.CreatedBy
                 
-                fFilter = createAll;
-                if (fFilter || specificProperties.Contains("CreatedBy"))
+                includeProperty = createAll;
+                if (includeProperty || specificProperties.Contains("CreatedBy"))
                     {
                         CustomProperties = new List<CustomProperty>();
                         properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 105, CustomProperties = CustomProperties, PropertyName = "CreatedBy", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "CreatedBy", SystemProperty = SystemProperties.CreatedBy, TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
@@ -472,8 +472,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 #region udt Security.CreatedDate
                 
-                fFilter = createAll;
-                if (fFilter || specificProperties.Contains("CreatedDate"))
+                includeProperty = createAll;
+                if (includeProperty || specificProperties.Contains("CreatedDate"))
                     {
                         CustomProperties = new List<CustomProperty>();
                         properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 106, CustomProperties = CustomProperties, PropertyName = "CreatedDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "CreatedDate", SystemProperty = SystemProperties.CreatedDate, TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
@@ -483,8 +483,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 #region udt Security.dtbTableName
                 
-                fFilter = createAll;
-                if (fFilter || specificProperties.Contains("CompanyPayment"))
+                includeProperty = createAll;
+                if (includeProperty || specificProperties.Contains("CompanyPayment"))
                     {
                         CustomProperties = new List<CustomProperty>();
                         properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 107, CustomProperties = CustomProperties, PropertyName = "CompanyPayment", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "CompanyPayment", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
@@ -494,8 +494,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 #region udt Security.UpdatedDate
                 
-                fFilter = createAll;
-                if (fFilter || specificProperties.Contains("UpdatedDate"))
+                includeProperty = createAll;
+                if (includeProperty || specificProperties.Contains("UpdatedDate"))
                     {
                         CustomProperties = new List<CustomProperty>();
                         properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 122, CustomProperties = CustomProperties, PropertyName = "UpdatedDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "UpdatedDate", IsUpdatedDate = true, SystemProperty = SystemProperties.UpdatedDate, TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
@@ -505,8 +505,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 #region udt Security.UpdatedBy
                 
-                fFilter = createAll;
-                if (fFilter || specificProperties.Contains("UpdatedBy"))
+                includeProperty = createAll;
+                if (includeProperty || specificProperties.Contains("UpdatedBy"))
                     {
                         CustomProperties = new List<CustomProperty>();
                         properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 109, CustomProperties = CustomProperties, PropertyName = "UpdatedBy", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "UpdatedBy", SystemProperty = SystemProperties.UpdatedUser, TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
@@ -516,8 +516,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 #region udt Security.timestamp
                 
-                fFilter = createAll;
-                if (fFilter || specificProperties.Contains("Bytes"))
+                includeProperty = createAll;
+                if (includeProperty || specificProperties.Contains("Bytes"))
                     {
                         CustomProperties = new List<CustomProperty>();
                         properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 110, CustomProperties = CustomProperties, PropertyName = "Bytes", MaxLength = 0, Nullable = true, IsDefaultProperty = true, SortBy = "Bytes", SystemProperty = SystemProperties.Timestamp, TypeName = "Int32", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
@@ -526,8 +526,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 #endregion
 
                 // Custom CustomPropertie for FK Inluded
-                fFilter = createAll;
-                if (fFilter || specificProperties.Contains("secInvoice"))
+                includeProperty = createAll;
+                if (includeProperty || specificProperties.Contains("secInvoice"))
                     {
                         CustomProperties = new List<CustomProperty>();
 
@@ -541,8 +541,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     }
 
                 // Custom CustomPropertie for FK Inluded
-                fFilter = createAll;
-                if (fFilter || specificProperties.Contains("secInvPaymentFiles"))
+                includeProperty = createAll;
+                if (includeProperty || specificProperties.Contains("secInvPaymentFiles"))
                     {
                         CustomProperties = new List<CustomProperty>();
 

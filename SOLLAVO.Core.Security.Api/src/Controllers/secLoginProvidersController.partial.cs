@@ -362,7 +362,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 #endregion
                 #region CrossCutting properties
-                bool flagCC = true;
+                bool includeProperty = true;
                 #endregion
 
                 // Set 'IsId' and 'ReadOnly' if it is
@@ -376,29 +376,29 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 #region First Level Properties
                 string realPath = "SOLLAVOCoreSecurity/";
-                flagCC = all;
-                if (flagCC || specificProperties.Contains("Name"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("Name"))
                 {
                     string parentProperty = "Name";
                     customProperties = new List<CustomProperty>();                    
                     properties.Add(new PropertyDefinition() { Order = 100, CustomProperties = customProperties, PropertyName = "Name", MaxLength = 20, Nullable = true, IsDefaultProperty = true, SortBy = "Name", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = realPath });
                 }
-                flagCC = all;
-                if (flagCC || specificProperties.Contains("Url"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("Url"))
                 {
                     string parentProperty = "Url";
                     customProperties = new List<CustomProperty>();                    
                     properties.Add(new PropertyDefinition() { Order = 101, CustomProperties = customProperties, PropertyName = "Url", MaxLength = 20, Nullable = true, IsDefaultProperty = false, SortBy = "Url", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = realPath });
                 }
-                flagCC = all;
-                if (flagCC || specificProperties.Contains("Description"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("Description"))
                 {
                     string parentProperty = "Description";
                     customProperties = new List<CustomProperty>();                    
                     properties.Add(new PropertyDefinition() { Order = 102, CustomProperties = customProperties, PropertyName = "Description", MaxLength = 20, Nullable = true, IsDefaultProperty = false, SortBy = "Description", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = realPath });
                 }
-                flagCC = all;
-                if (flagCC || specificProperties.Contains("GuidLoginProvider"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("GuidLoginProvider"))
                 {
                     string parentProperty = "GuidLoginProvider";
                     customProperties = new List<CustomProperty>();
@@ -407,24 +407,24 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     // the Insert and Edit rules above leave it hidden.
                     properties.Add(new PropertyDefinition() { Order = 103, CustomProperties = customProperties, PropertyName = "GuidLoginProvider", MaxLength = 0, IsRequired = true, IsHidden = true, SystemProperty = SystemProperties.ForeignKey, IsDefaultProperty = false, SortBy = "GuidLoginProvider", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = realPath });
                 }
-                flagCC = all;
-                if (flagCC || specificProperties.Contains("Bytes"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("Bytes"))
                 {
                     string parentProperty = "Bytes";
                     customProperties = new List<CustomProperty>();
                 customProperties.Clear();
                     properties.Add(new PropertyDefinition() { Order = 104, CustomProperties = customProperties, PropertyName = "Bytes", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "Bytes", SystemProperty = SystemProperties.FieldLength, TypeName = "Int32", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = realPath });
                 }
-                flagCC = all;
-                if (flagCC || specificProperties.Contains("CreatedDate"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("CreatedDate"))
                 {
                     string parentProperty = "CreatedDate";
                     customProperties = new List<CustomProperty>();
                 customProperties.Clear();
                     properties.Add(new PropertyDefinition() { Order = 105, CustomProperties = customProperties, PropertyName = "CreatedDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "CreatedDate", SystemProperty = SystemProperties.CreatedDate, TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = realPath });
                 }
-                flagCC = all;
-                if (flagCC || specificProperties.Contains("UpdatedDate"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("UpdatedDate"))
                 {
                     string parentProperty = "UpdatedDate";
                     customProperties = new List<CustomProperty>();
@@ -436,8 +436,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 #endregion
 
                 #region Relation Properties
-                flagCC = all;
-                if (flagCC || specificProperties.Contains("secUser_LoginProviders"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("secUser_LoginProviders"))
                 {
                     String parentProperty = "secUser_LoginProviders";
                     

@@ -260,7 +260,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					}
 				}
 
-				bool exportCriteria = true;
+				bool includeProperty = true;
 				bool all = false;
 			
 				if ((uiModel.ContextType == UIModelContextTypes.Edit || uiModel.ContextType == UIModelContextTypes.Insert || uiModel.ContextType == UIModelContextTypes.Save))
@@ -268,72 +268,72 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				// Reset before each block so every property is tested on its own against the
 				// requested names.
-				exportCriteria = first;
-if (exportCriteria || specificProperties.Contains("GuidMemModuleCompCover")) 
+				includeProperty = first;
+if (includeProperty || specificProperties.Contains("GuidMemModuleCompCover")) 
 {
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=100, CustomProperties=customProperties,  PropertyName = "GuidMemModuleCompCover", MaxLength = 0, IsRequired = true, IsHidden = true, SystemProperty = SystemProperties.PrimaryKey, IsDefaultProperty = false	, SortBy = "GuidMemModuleCompCover", TypeName = "Guid", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/"});
 } 
-exportCriteria = first;
-if (exportCriteria || specificProperties.Contains("GuidMemberModuleComp")) 
+includeProperty = first;
+if (includeProperty || specificProperties.Contains("GuidMemberModuleComp")) 
 {
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=101, IsForeignKey =true, CustomProperties=customProperties,  PropertyName = "GuidMemberModuleComp", MaxLength = 0, Nullable= true, IsDefaultProperty = true	, SortBy = "GuidMemberModuleComp", TypeName = "Guid", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/"});
 } 
-exportCriteria = first;
-if (exportCriteria || specificProperties.Contains("StartDate")) 
+includeProperty = first;
+if (includeProperty || specificProperties.Contains("StartDate")) 
 {
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=102, CustomProperties=customProperties,  PropertyName = "StartDate", MaxLength = 0, Nullable= true, IsDefaultProperty = false	, SortBy = "StartDate", TypeName = "DateTime", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/"});
 } 
-exportCriteria = first;
-if (exportCriteria || specificProperties.Contains("Months")) 
+includeProperty = first;
+if (includeProperty || specificProperties.Contains("Months")) 
 {
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=103, CustomProperties=customProperties,  PropertyName = "Months", MaxLength = 0, Nullable= true, IsDefaultProperty = false	, SortBy = "Months", TypeName = "Int32", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/"});
 } 
-exportCriteria = first;
-if (exportCriteria || specificProperties.Contains("EndDate")) 
+includeProperty = first;
+if (includeProperty || specificProperties.Contains("EndDate")) 
 {
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=104, CustomProperties=customProperties,  PropertyName = "EndDate", MaxLength = 0, Nullable= true, IsDefaultProperty = false	, SortBy = "EndDate", TypeName = "DateTime", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/"});
 } 
-exportCriteria = first;
-if (exportCriteria || specificProperties.Contains("GuidMovement")) 
+includeProperty = first;
+if (includeProperty || specificProperties.Contains("GuidMovement")) 
 {
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=105, IsForeignKey =true, CustomProperties=customProperties,  PropertyName = "GuidMovement", MaxLength = 0, IsRequired = true, IsDefaultProperty = false	, SortBy = "GuidMovement", TypeName = "Guid", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/"});
 } 
-exportCriteria = first;
-if (exportCriteria || specificProperties.Contains("UpdatedDate")) 
+includeProperty = first;
+if (includeProperty || specificProperties.Contains("UpdatedDate")) 
 {
 // Order is 119, not 106, so UpdatedDate sorts after the other columns even though it is declared
 // here.
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=119, CustomProperties=customProperties,  PropertyName = "UpdatedDate", MaxLength = 0, Nullable= true, IsDefaultProperty = false	, SortBy = "UpdatedDate", IsUpdatedDate=true, SystemProperty = SystemProperties.UpdatedDate, TypeName = "DateTime", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/"});
 } 
-exportCriteria = first;
-if (exportCriteria || specificProperties.Contains("CreatedDate")) 
+includeProperty = first;
+if (includeProperty || specificProperties.Contains("CreatedDate")) 
 {
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=107, CustomProperties=customProperties,  PropertyName = "CreatedDate", MaxLength = 0, IsRequired = true, IsDefaultProperty = false	, SortBy = "CreatedDate", SystemProperty = SystemProperties.CreatedDate, TypeName = "DateTime", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/"});
 } 
-exportCriteria = first;
-if (exportCriteria || specificProperties.Contains("UpdatedBy")) 
+includeProperty = first;
+if (includeProperty || specificProperties.Contains("UpdatedBy")) 
 {
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=108, CustomProperties=customProperties,  PropertyName = "UpdatedBy", MaxLength = 0, Nullable= true, IsDefaultProperty = false	, SortBy = "UpdatedBy", SystemProperty = SystemProperties.UpdatedBy, TypeName = "Guid", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/"});
 } 
-exportCriteria = first;
-if (exportCriteria || specificProperties.Contains("CreatedBy")) 
+includeProperty = first;
+if (includeProperty || specificProperties.Contains("CreatedBy")) 
 {
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=109, CustomProperties=customProperties,  PropertyName = "CreatedBy", MaxLength = 0, Nullable= true, IsDefaultProperty = false	, SortBy = "CreatedBy", SystemProperty = SystemProperties.CreatedBy, TypeName = "Guid", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/"});
 } 
-exportCriteria = first;
-if (exportCriteria || specificProperties.Contains("Bytes")) 
+includeProperty = first;
+if (includeProperty || specificProperties.Contains("Bytes")) 
 {
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=110, CustomProperties=customProperties,  PropertyName = "Bytes", MaxLength = 0, Nullable= true, IsDefaultProperty = false	, SortBy = "Bytes", SystemProperty = SystemProperties.Bytes, TypeName = "Int32", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/"});
 } 
-exportCriteria = first;
-if (exportCriteria || specificProperties.Contains("secMemberModuleComp")) 
+includeProperty = first;
+if (includeProperty || specificProperties.Contains("secMemberModuleComp")) 
 {
 // Composite navigation to secMemberModuleComp: keyed by GuidMemberModuleComp, shown by Bytes,
 // loaded through GetAll, and sorted on secMemberModuleComp.Bytes.
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); customProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty { Name = "Fk", Value = "secMemberModuleCompCovers"});customProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty { Name = "FiltrablePropertyPathName", Value = "secMemberModuleComp.GuidMemberModuleComp"});customProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty { Name = "BusinessObjectSetName", Value = "secMemberModuleComps"});properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=111, ModuleKey="SOLLAVOCoreSecurity", BusinessObjectKey="secMemberModuleComp", BusinessObjectSet = "secMemberModuleComps", PropertyNavigationKey="GuidMemberModuleComp", PropertyNavigationText="Bytes", NavigationPropertyType= NavigationPropertyTypes.Composite, GetMethodName="GetAll", GetMethodParameters="", GetMethodDisplayText="Bytes", GetMethodDisplayValue="GuidMemberModuleComp",  CustomProperties=customProperties, PropertyName = "secMemberModuleComp", MaxLength = 0, Nullable= true, IsDefaultProperty = false, SortBy = "secMemberModuleComp.Bytes", TypeName = "SOLLAVOCoreSecurityModel.secMemberModuleComp", IsNavigationProperty= true, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/secMemberModuleComps"});
 } 
-exportCriteria = first;
-if (exportCriteria || specificProperties.Contains("secMoneyMovement")) 
+includeProperty = first;
+if (includeProperty || specificProperties.Contains("secMoneyMovement")) 
 {
 // Composite navigation to secMoneyMovement: keyed by GuidMovement, shown by Comments, and
 // required, matching the required GuidMovement field above.

@@ -296,16 +296,16 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     }
                 }
 
-                bool myIfValue1 = true;
+                bool includeProperty = true;
                 bool sendIdValues = false;
 
                 // Only New, Edit and Dialog forms set sendIdValues.
                 if ((((uiModel.ContextType == UIModelContextTypes.New) || (uiModel.ContextType == UIModelContextTypes.Edit))) || (uiModel.ContextType == UIModelContextTypes.Dialog))
                     sendIdValues = true;
-                myIfValue1 = getAllProperties;
+                includeProperty = getAllProperties;
                 // Each block below adds one field when every property is requested or when its
                 // name is among specificProperties. Order sets the display position.
-                if ((myIfValue1) || (specificProperties.Contains("GuidMessageTemplate")))
+                if ((includeProperty) || (specificProperties.Contains("GuidMessageTemplate")))
                 {
                     customProperties = new List<CustomProperty>
                     {
@@ -315,8 +315,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     // AllFields shows it again.
                     mainList.Add(new PropertyDefinition { Order = 100, CustomProperties = customProperties, PropertyName = "GuidMessageTemplate", MaxLength = 0, IsRequired = true, IsHidden = true, SystemProperty = SystemProperties.IsKey, IsDefaultProperty = false, SortBy = "GuidMessageTemplate", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                myIfValue1 = getAllProperties;
-                if ((myIfValue1) || (specificProperties.Contains("FromEmail")))
+                includeProperty = getAllProperties;
+                if ((includeProperty) || (specificProperties.Contains("FromEmail")))
                 {
                     customProperties = new List<CustomProperty>
                     {
@@ -325,8 +325,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     // This is the only default property, and GetAll sorts on it.
                     mainList.Add(new PropertyDefinition { Order = 101, CustomProperties = customProperties, PropertyName = "FromEmail", MaxLength = 255, Nullable = true, IsDefaultProperty = true, SortBy = "FromEmail", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                myIfValue1 = getAllProperties;
-                if ((myIfValue1) || (specificProperties.Contains("TemplateHtml")))
+                includeProperty = getAllProperties;
+                if ((includeProperty) || (specificProperties.Contains("TemplateHtml")))
                 {
                     customProperties = new List<CustomProperty>
                     {
@@ -334,8 +334,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     };
                     mainList.Add(new PropertyDefinition { Order = 102, CustomProperties = customProperties, PropertyName = "TemplateHtml", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "TemplateHtml", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                myIfValue1 = getAllProperties;
-                if ((myIfValue1) || (specificProperties.Contains("FromName")))
+                includeProperty = getAllProperties;
+                if ((includeProperty) || (specificProperties.Contains("FromName")))
                 {
                     customProperties = new List<CustomProperty>
                     {
@@ -343,8 +343,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     };
                     mainList.Add(new PropertyDefinition { Order = 103, CustomProperties = customProperties, PropertyName = "FromName", MaxLength = 255, Nullable = true, IsDefaultProperty = false, SortBy = "FromName", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                myIfValue1 = getAllProperties;
-                if ((myIfValue1) || (specificProperties.Contains("GuidMessageNotification")))
+                includeProperty = getAllProperties;
+                if ((includeProperty) || (specificProperties.Contains("GuidMessageNotification")))
                 {
                     customProperties = new List<CustomProperty>
                     {
@@ -354,8 +354,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     // GetContextModel leave its IsHidden flag unchanged.
                     mainList.Add(new PropertyDefinition { Order = 104, IsForeignKey = true, CustomProperties = customProperties, PropertyName = "GuidMessageNotification", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "GuidMessageNotification", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                myIfValue1 = getAllProperties;
-                if ((myIfValue1) || (specificProperties.Contains("IsBase")))
+                includeProperty = getAllProperties;
+                if ((includeProperty) || (specificProperties.Contains("IsBase")))
                 {
                     customProperties = new List<CustomProperty>
                     {
@@ -363,8 +363,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     };
                     mainList.Add(new PropertyDefinition { Order = 105, CustomProperties = customProperties, PropertyName = "IsBase", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "IsBase", TypeName = "Boolean", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                myIfValue1 = getAllProperties;
-                if ((myIfValue1) || (specificProperties.Contains("CreatedDate")))
+                includeProperty = getAllProperties;
+                if ((includeProperty) || (specificProperties.Contains("CreatedDate")))
                 {
                     customProperties = new List<CustomProperty>
                     {
@@ -372,8 +372,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     };
                     mainList.Add(new PropertyDefinition { Order = 106, CustomProperties = customProperties, PropertyName = "CreatedDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "CreatedDate", SystemProperty = SystemProperties.CreatedDate, TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                myIfValue1 = getAllProperties;
-                if ((myIfValue1) || (specificProperties.Contains("UpdatedDate")))
+                includeProperty = getAllProperties;
+                if ((includeProperty) || (specificProperties.Contains("UpdatedDate")))
                 {
                     customProperties = new List<CustomProperty>
                     {
@@ -383,8 +383,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     // around it are numbered 106 to 110.
                     mainList.Add(new PropertyDefinition { Order = 129, CustomProperties = customProperties, PropertyName = "UpdatedDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "UpdatedDate", IsUpdatedDate = true, SystemProperty = SystemProperties.UpdatedDate, TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                myIfValue1 = getAllProperties;
-                if ((myIfValue1) || (specificProperties.Contains("CreatedBy")))
+                includeProperty = getAllProperties;
+                if ((includeProperty) || (specificProperties.Contains("CreatedBy")))
                 {
                     customProperties = new List<CustomProperty>
                     {
@@ -392,8 +392,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     };
                     mainList.Add(new PropertyDefinition { Order = 108, CustomProperties = customProperties, PropertyName = "CreatedBy", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "CreatedBy", SystemProperty = SystemProperties.CreatedBy, TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                myIfValue1 = getAllProperties;
-                if ((myIfValue1) || (specificProperties.Contains("UpdatedBy")))
+                includeProperty = getAllProperties;
+                if ((includeProperty) || (specificProperties.Contains("UpdatedBy")))
                 {
                     customProperties = new List<CustomProperty>
                     {
@@ -401,8 +401,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     };
                     mainList.Add(new PropertyDefinition { Order = 109, CustomProperties = customProperties, PropertyName = "UpdatedBy", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "UpdatedBy", SystemProperty = SystemProperties.UpdatedBy, TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                myIfValue1 = getAllProperties;
-                if ((myIfValue1) || (specificProperties.Contains("ActionGroupKey")))
+                includeProperty = getAllProperties;
+                if ((includeProperty) || (specificProperties.Contains("ActionGroupKey")))
                 {
                     customProperties = new List<CustomProperty>
                     {
@@ -410,8 +410,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     };
                     mainList.Add(new PropertyDefinition { Order = 110, CustomProperties = customProperties, PropertyName = "ActionGroupKey", MaxLength = 100, Nullable = true, IsDefaultProperty = false, SortBy = "ActionGroupKey", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                myIfValue1 = getAllProperties;
-                if ((myIfValue1) || (specificProperties.Contains("Title")))
+                includeProperty = getAllProperties;
+                if ((includeProperty) || (specificProperties.Contains("Title")))
                 {
                     customProperties = new List<CustomProperty>
                     {
@@ -419,8 +419,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     };
                     mainList.Add(new PropertyDefinition { Order = 111, CustomProperties = customProperties, PropertyName = "Title", MaxLength = 200, Nullable = true, IsDefaultProperty = false, SortBy = "Title", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                myIfValue1 = getAllProperties;
-                if ((myIfValue1) || (specificProperties.Contains("MessageSubject")))
+                includeProperty = getAllProperties;
+                if ((includeProperty) || (specificProperties.Contains("MessageSubject")))
                 {
                     customProperties = new List<CustomProperty>
                     {
@@ -428,8 +428,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     };
                     mainList.Add(new PropertyDefinition { Order = 112, CustomProperties = customProperties, PropertyName = "MessageSubject", MaxLength = 400, Nullable = true, IsDefaultProperty = false, SortBy = "MessageSubject", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                myIfValue1 = getAllProperties;
-                if ((myIfValue1) || (specificProperties.Contains("ToCC")))
+                includeProperty = getAllProperties;
+                if ((includeProperty) || (specificProperties.Contains("ToCC")))
                 {
                     customProperties = new List<CustomProperty>
                     {
@@ -437,8 +437,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     };
                     mainList.Add(new PropertyDefinition { Order = 113, CustomProperties = customProperties, PropertyName = "ToCC", MaxLength = 700, Nullable = true, IsDefaultProperty = false, SortBy = "ToCC", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                myIfValue1 = getAllProperties;
-                if ((myIfValue1) || (specificProperties.Contains("Description_RU")))
+                includeProperty = getAllProperties;
+                if ((includeProperty) || (specificProperties.Contains("Description_RU")))
                 {
                     customProperties = new List<CustomProperty>
                     {
@@ -446,8 +446,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     };
                     mainList.Add(new PropertyDefinition { Order = 114, CustomProperties = customProperties, PropertyName = "Description_RU", MaxLength = 300, Nullable = true, IsDefaultProperty = false, SortBy = "Description_RU", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                myIfValue1 = getAllProperties;
-                if ((myIfValue1) || (specificProperties.Contains("Description_EN")))
+                includeProperty = getAllProperties;
+                if ((includeProperty) || (specificProperties.Contains("Description_EN")))
                 {
                     customProperties = new List<CustomProperty>
                     {
@@ -455,8 +455,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     };
                     mainList.Add(new PropertyDefinition { Order = 115, CustomProperties = customProperties, PropertyName = "Description_EN", MaxLength = 300, Nullable = true, IsDefaultProperty = false, SortBy = "Description_EN", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                myIfValue1 = getAllProperties;
-                if ((myIfValue1) || (specificProperties.Contains("TitleMessage_EN")))
+                includeProperty = getAllProperties;
+                if ((includeProperty) || (specificProperties.Contains("TitleMessage_EN")))
                 {
                     customProperties = new List<CustomProperty>
                     {
@@ -464,8 +464,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     };
                     mainList.Add(new PropertyDefinition { Order = 116, CustomProperties = customProperties, PropertyName = "TitleMessage_EN", MaxLength = 300, Nullable = true, IsDefaultProperty = false, SortBy = "TitleMessage_EN", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                myIfValue1 = getAllProperties;
-                if ((myIfValue1) || (specificProperties.Contains("TitleMessage_RU")))
+                includeProperty = getAllProperties;
+                if ((includeProperty) || (specificProperties.Contains("TitleMessage_RU")))
                 {
                     customProperties = new List<CustomProperty>
                     {
@@ -473,8 +473,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     };
                     mainList.Add(new PropertyDefinition { Order = 117, CustomProperties = customProperties, PropertyName = "TitleMessage_RU", MaxLength = 300, Nullable = true, IsDefaultProperty = false, SortBy = "TitleMessage_RU", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                myIfValue1 = getAllProperties;
-                if ((myIfValue1) || (specificProperties.Contains("Bytes")))
+                includeProperty = getAllProperties;
+                if ((includeProperty) || (specificProperties.Contains("Bytes")))
                 {
                     customProperties = new List<CustomProperty>
                     {
@@ -482,8 +482,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     };
                     mainList.Add(new PropertyDefinition { Order = 118, CustomProperties = customProperties, PropertyName = "Bytes", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "Bytes", SystemProperty = SystemProperties.Bytes, TypeName = "Int32", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                myIfValue1 = getAllProperties;
-                if ((myIfValue1) || (specificProperties.Contains("secMessageNotification")))
+                includeProperty = getAllProperties;
+                if ((includeProperty) || (specificProperties.Contains("secMessageNotification")))
                 {
                     customProperties = new List<CustomProperty>
                     {

@@ -253,16 +253,16 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
                             routeKey = id.Value.ToString();
                     }
                 }
-                // isModelNull is reset to getAllProperties before each block. Each property is
+                // includeProperty is reset to getAllProperties before each block. Each property is
                 // included either when no specific list was given or when its name is in that
                 // list. The name match is exact and case-sensitive, because Contains is a LINQ
                 // sequence match on strings.
-                bool isModelNull = true;
-                isModelNull = getAllProperties;
+                bool includeProperty = true;
+                includeProperty = getAllProperties;
                 // The key column is tagged SystemProperty.Tenant. The Filter and Edit branches of
                 // GetContextModel use that tag to leave this property alone, while they unhide or
                 // hide every other system property.
-                if (isModelNull || specificProperties.Contains("GuidModuleUser"))
+                if (includeProperty || specificProperties.Contains("GuidModuleUser"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                     properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition()
@@ -282,8 +282,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
                         PathName = "SOLLAVOCoreSecurity/"
                     });
                 }
-                isModelNull = getAllProperties;
-                if (isModelNull || specificProperties.Contains("GuidModule"))
+                includeProperty = getAllProperties;
+                if (includeProperty || specificProperties.Contains("GuidModule"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                     properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition()
@@ -302,8 +302,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
                         PathName = "SOLLAVOCoreSecurity/"
                     });
                 }
-                isModelNull = getAllProperties;
-                if (isModelNull || specificProperties.Contains("GuidUser"))
+                includeProperty = getAllProperties;
+                if (includeProperty || specificProperties.Contains("GuidUser"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                     properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition()
@@ -322,8 +322,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
                         PathName = "SOLLAVOCoreSecurity/"
                     });
                 }
-                isModelNull = getAllProperties;
-                if (isModelNull || specificProperties.Contains("AppNotificationToken"))
+                includeProperty = getAllProperties;
+                if (includeProperty || specificProperties.Contains("AppNotificationToken"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                     properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition()
@@ -341,8 +341,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
                         PathName = "SOLLAVOCoreSecurity/"
                     });
                 }
-                isModelNull = getAllProperties;
-                if (isModelNull || specificProperties.Contains("NewNotifications"))
+                includeProperty = getAllProperties;
+                if (includeProperty || specificProperties.Contains("NewNotifications"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                     properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition()
@@ -360,8 +360,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
                         PathName = "SOLLAVOCoreSecurity/"
                     });
                 }
-                isModelNull = getAllProperties;
-                if (isModelNull || specificProperties.Contains("TotalNotifications"))
+                includeProperty = getAllProperties;
+                if (includeProperty || specificProperties.Contains("TotalNotifications"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                     properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition()
@@ -379,11 +379,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
                         PathName = "SOLLAVOCoreSecurity/"
                     });
                 }
-                isModelNull = getAllProperties;
+                includeProperty = getAllProperties;
                 // A navigation property to the parent module. Screens fill its picker by calling
                 // GetAll on the secModules set, showing Name and storing GuidModule. It sorts by
                 // "secModule.Name", so the related text is the sort key, not the foreign key.
-                if (isModelNull || specificProperties.Contains("secModule"))
+                if (includeProperty || specificProperties.Contains("secModule"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                     customProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty() { Name = "Fk", Value = "secModuleUsers" });
@@ -414,8 +414,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
                         PathName = "SOLLAVOCoreSecurity/secModules"
                     });
                 }
-                isModelNull = getAllProperties;
-                if (isModelNull || specificProperties.Contains("secUser"))
+                includeProperty = getAllProperties;
+                if (includeProperty || specificProperties.Contains("secUser"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                     customProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty() { Name = "Fk", Value = "secModuleUsers" });
@@ -446,11 +446,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers{
                         PathName = "SOLLAVOCoreSecurity/secUsers"
                     });
                 }
-                isModelNull = getAllProperties;
+                includeProperty = getAllProperties;
                 // A one-to-many collection. Its Fk custom property is the singular
                 // "secModuleUser", whereas the many-to-one navigations above use "secModuleUsers".
                 // No GetMethod fields are set, so no picker is described for it.
-                if (isModelNull || specificProperties.Contains("secModuleUserDevices"))
+                if (includeProperty || specificProperties.Contains("secModuleUserDevices"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                     customProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty() { Name = "Fk", Value = "secModuleUser" });

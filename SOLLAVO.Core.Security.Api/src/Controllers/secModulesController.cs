@@ -336,7 +336,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     }
                 }
 
-                bool WithDefault = true;
+                bool includeProperty = true;
 
                 // Name is the default display property and is localizable. Its per-language copies
                 // are Name_EN and Name_ES below, linked by LocalizableField "Name".
@@ -454,13 +454,13 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                // WithDefault is reset to IsGetAllProperties before each remaining scalar field.
+                // includeProperty is reset to IsGetAllProperties before each remaining scalar field.
                 // Every block from here on still follows the same rule: include the field when all
                 // fields were asked for or when it was named.
-                WithDefault = IsGetAllProperties;
+                includeProperty = IsGetAllProperties;
                 // Name_EN stores the English value of Name, and Name_ES the Spanish one. Both
                 // share Name's limit of 300 characters.
-                if (WithDefault || specificProperties.Contains("Name_EN"))
+                if (includeProperty || specificProperties.Contains("Name_EN"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -481,8 +481,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("Name_ES"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("Name_ES"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -503,11 +503,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
+                includeProperty = IsGetAllProperties;
                 // DescriptionShort is localizable, and its per-language columns
                 // DescriptionShort_ES and DescriptionShort_EN follow it. All three are limited to
                 // 500 characters.
-                if (WithDefault || specificProperties.Contains("DescriptionShort"))
+                if (includeProperty || specificProperties.Contains("DescriptionShort"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -526,8 +526,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("DescriptionShort_ES"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("DescriptionShort_ES"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -548,8 +548,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("DescriptionShort_EN"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("DescriptionShort_EN"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -570,8 +570,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("DomainApp"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("DomainApp"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -589,10 +589,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
+                includeProperty = IsGetAllProperties;
                 // A nullable foreign key. IsForeignKey keeps it out of the visibility changes made
                 // in Edit and New modes.
-                if (WithDefault || specificProperties.Contains("GuidAdminRole"))
+                if (includeProperty || specificProperties.Contains("GuidAdminRole"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -611,8 +611,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("Slogan"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("Slogan"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -630,8 +630,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("AllowAutoService"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("AllowAutoService"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -649,8 +649,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("ListIDNewsletter"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("ListIDNewsletter"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -668,8 +668,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("Langs"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("Langs"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -687,9 +687,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
+                includeProperty = IsGetAllProperties;
                 // WithPublicPage is required, unlike the other booleans, which are nullable.
-                if (WithDefault || specificProperties.Contains("WithPublicPage"))
+                if (includeProperty || specificProperties.Contains("WithPublicPage"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -707,9 +707,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
+                includeProperty = IsGetAllProperties;
                 // GuidAppTemplate is the key used by the secAppTemplate navigation below.
-                if (WithDefault || specificProperties.Contains("GuidAppTemplate"))
+                if (includeProperty || specificProperties.Contains("GuidAppTemplate"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -728,9 +728,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
+                includeProperty = IsGetAllProperties;
                 // Bytes is marked as the timestamp system property, so Edit mode hides it.
-                if (WithDefault || specificProperties.Contains("Bytes"))
+                if (includeProperty || specificProperties.Contains("Bytes"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -749,8 +749,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("CreatedDate"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("CreatedDate"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -769,10 +769,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
+                includeProperty = IsGetAllProperties;
                 // UpdatedDate uses Order 203, out of sequence with its neighbours, so it sorts
                 // after every other field. It is also the default sort column.
-                if (WithDefault || specificProperties.Contains("UpdatedDate"))
+                if (includeProperty || specificProperties.Contains("UpdatedDate"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -792,8 +792,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("IsTest"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("IsTest"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -811,8 +811,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("FaceBookAppId"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("FaceBookAppId"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -830,8 +830,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("FacebookAppSecret"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("FacebookAppSecret"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -849,8 +849,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("MicrosoftClientId"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("MicrosoftClientId"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -868,8 +868,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("MicrosoftClientSecret"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("MicrosoftClientSecret"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -887,8 +887,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("GoogleClientId"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("GoogleClientId"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -906,8 +906,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("GoogleClientSecret"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("GoogleClientSecret"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -925,10 +925,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
+                includeProperty = IsGetAllProperties;
                 // Marked as a foreign key. It is separate from the secAutoserviceDefaultRole
                 // navigation, which uses GuidRole as its key.
-                if (WithDefault || specificProperties.Contains("GuidAutoServiceRole"))
+                if (includeProperty || specificProperties.Contains("GuidAutoServiceRole"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -947,8 +947,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("UsePersonalCompDefault"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("UsePersonalCompDefault"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -966,8 +966,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("CustomDomain"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("CustomDomain"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -985,8 +985,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("DisableCustDomainCompany"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("DisableCustDomainCompany"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -1004,8 +1004,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("HomeAppPath"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("HomeAppPath"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -1023,8 +1023,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("HomePublicPath"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("HomePublicPath"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -1042,8 +1042,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("HomeDefaultPath"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("HomeDefaultPath"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -1061,9 +1061,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
+                includeProperty = IsGetAllProperties;
                 // GuidCompUISetting is the key used by the secCompUISetting navigation below.
-                if (WithDefault || specificProperties.Contains("GuidCompUISetting"))
+                if (includeProperty || specificProperties.Contains("GuidCompUISetting"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -1082,8 +1082,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("RecaptchaPublicKey"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("RecaptchaPublicKey"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -1101,8 +1101,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("RecaptchaPrivateKey"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("RecaptchaPrivateKey"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -1120,8 +1120,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("DisableThirdPartyProviders"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("DisableThirdPartyProviders"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -1139,8 +1139,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("HidePlatformBrand"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("HidePlatformBrand"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -1158,8 +1158,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("PreventDomainByCompany"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("PreventDomainByCompany"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -1177,8 +1177,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
-                if (WithDefault || specificProperties.Contains("UseOwnUserRepo"))
+                includeProperty = IsGetAllProperties;
+                if (includeProperty || specificProperties.Contains("UseOwnUserRepo"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -1196,10 +1196,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
+                includeProperty = IsGetAllProperties;
                 // Not flagged as a foreign key, so Edit and New modes treat it as an ordinary
                 // field.
-                if (WithDefault || specificProperties.Contains("GuidDefaultCompany"))
+                if (includeProperty || specificProperties.Contains("GuidDefaultCompany"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -2047,9 +2047,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                WithDefault = IsGetAllProperties;
+                includeProperty = IsGetAllProperties;
                 // No SortBy is set, unlike every other field, so this field offers no sort key.
-                if (WithDefault || specificProperties.Contains("CompanyDefaultId"))
+                if (includeProperty || specificProperties.Contains("CompanyDefaultId"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()

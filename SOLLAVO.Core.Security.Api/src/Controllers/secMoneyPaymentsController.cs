@@ -349,7 +349,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                             _id = id.Value.ToString();
                 }
 
-                bool _containsProperty = true;
+                bool includeProperty = true;
                 bool _formContext = false;
 
                 // Edit, Add and Show count as form contexts. The flag is computed but does not
@@ -357,11 +357,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 if (uiModel.ContextType == UIModelContextTypes.Edit || uiModel.ContextType == UIModelContextTypes.Add || uiModel.ContextType == UIModelContextTypes.Show)
                     _formContext = true;
 
-                _containsProperty = allProperties;
+                includeProperty = allProperties;
                 // Each block adds a definition only when every property is wanted or the property
                 // name is listed in specificProperties. The Order values rise from 100 to 104 and
                 // then jump to 111 for UpdatedDate, so UpdatedDate sorts last.
-                if (_containsProperty || specificProperties.Contains("Name"))
+                if (includeProperty || specificProperties.Contains("Name"))
                 {
                     custom = new List<CustomProperty>();
                     _localProperties.Add(new PropertyDefinition()
@@ -380,8 +380,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                _containsProperty = allProperties;
-                if (_containsProperty || specificProperties.Contains("NameKey"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("NameKey"))
                 {
                     custom = new List<CustomProperty>();
                     _localProperties.Add(new PropertyDefinition()
@@ -400,8 +400,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                _containsProperty = allProperties;
-                if (_containsProperty || specificProperties.Contains("GuidPaymentType"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("GuidPaymentType"))
                 {
                     custom = new List<CustomProperty>();
                     // This is the row key (KeyUniqueIdentifierRow), and it is hidden by default.
@@ -425,8 +425,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                _containsProperty = allProperties;
-                if (_containsProperty || specificProperties.Contains("Bytes"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("Bytes"))
                 {
                     custom = new List<CustomProperty>();
                     _localProperties.Add(new PropertyDefinition()
@@ -446,8 +446,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                _containsProperty = allProperties;
-                if (_containsProperty || specificProperties.Contains("CreatedDate"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("CreatedDate"))
                 {
                     custom = new List<CustomProperty>();
                     _localProperties.Add(new PropertyDefinition()
@@ -467,8 +467,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                _containsProperty = allProperties;
-                if (_containsProperty || specificProperties.Contains("UpdatedDate"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("UpdatedDate"))
                 {
                     custom = new List<CustomProperty>();
                     _localProperties.Add(new PropertyDefinition()

@@ -339,12 +339,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 }
 
-                bool flag = true;
+                bool includeProperty = true;
 
-                flag = bringAllProperties;
+                includeProperty = bringAllProperties;
                 // The Guid key is required but hidden by default. Specific display modes unhide it
                 // in GetContextModel.
-                if (flag || specificProperties.Contains("GuidNoSQLOption"))
+                if (includeProperty || specificProperties.Contains("GuidNoSQLOption"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -364,9 +364,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/"
                     });
                 }
-                flag = bringAllProperties;
+                includeProperty = bringAllProperties;
                 // Name is the default property and the sort key, with a maximum of 255 characters.
-                if (flag || specificProperties.Contains("Name"))
+                if (includeProperty || specificProperties.Contains("Name"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -384,9 +384,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/"
                     });
                 }
-                flag = bringAllProperties;
+                includeProperty = bringAllProperties;
                 // NameKey is optional and limited to 100 characters.
-                if (flag || specificProperties.Contains("NameKey"))
+                if (includeProperty || specificProperties.Contains("NameKey"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()

@@ -265,10 +265,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				#region Property - GuidNotification
 
-				bool isAuxiliar = true;
+				bool includeProperty = true;
 				
-				isAuxiliar = emptyProperties;
-				if (isAuxiliar || specificProperties.Contains("GuidNotification"))
+				includeProperty = emptyProperties;
+				if (includeProperty || specificProperties.Contains("GuidNotification"))
 				{
 				customProperties = new List<CustomProperty>();
 					
@@ -293,8 +293,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				#endregion
 				#region Property - ToUser
 
-				isAuxiliar = emptyProperties;
-				if (isAuxiliar || specificProperties.Contains("ToUser"))
+				includeProperty = emptyProperties;
+				if (includeProperty || specificProperties.Contains("ToUser"))
 				{
 				customProperties = new List<CustomProperty>();
 					
@@ -317,8 +317,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				#endregion
 				#region Property - GuidNotificationPriority
 
-				isAuxiliar = emptyProperties;
-				if (isAuxiliar || specificProperties.Contains("GuidNotificationPriority"))
+				includeProperty = emptyProperties;
+				if (includeProperty || specificProperties.Contains("GuidNotificationPriority"))
 				{
 				customProperties = new List<CustomProperty>();
 					
@@ -341,8 +341,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				#endregion
 				#region Property - Title
 
-				isAuxiliar = emptyProperties;
-				if (isAuxiliar || specificProperties.Contains("Title"))
+				includeProperty = emptyProperties;
+				if (includeProperty || specificProperties.Contains("Title"))
 				{
 				customProperties = new List<CustomProperty>();
 					
@@ -365,8 +365,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				#endregion
 				#region Property - Body
 
-				isAuxiliar = emptyProperties;
-				if (isAuxiliar || specificProperties.Contains("Body"))
+				includeProperty = emptyProperties;
+				if (includeProperty || specificProperties.Contains("Body"))
 				{
 				customProperties = new List<CustomProperty>();
 					
@@ -389,8 +389,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				#endregion
 				#region Property - Priority
 
-				isAuxiliar = emptyProperties;
-				if (isAuxiliar || specificProperties.Contains("Priority"))
+				includeProperty = emptyProperties;
+				if (includeProperty || specificProperties.Contains("Priority"))
 				{
 				customProperties = new List<CustomProperty>();
 					
@@ -413,8 +413,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				#endregion
 				#region Property - Sound
 
-				isAuxiliar = emptyProperties;
-				if (isAuxiliar || specificProperties.Contains("Sound"))
+				includeProperty = emptyProperties;
+				if (includeProperty || specificProperties.Contains("Sound"))
 				{
 				customProperties = new List<CustomProperty>();
 					
@@ -437,8 +437,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				#endregion
 				#region Property - ToCustom
 
-				isAuxiliar = emptyProperties;
-				if (isAuxiliar || specificProperties.Contains("ToCustom"))
+				includeProperty = emptyProperties;
+				if (includeProperty || specificProperties.Contains("ToCustom"))
 				{
 				customProperties = new List<CustomProperty>();
 					
@@ -461,8 +461,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				#endregion
 				#region Property - GuidModule
 
-				isAuxiliar = emptyProperties;
-				if (isAuxiliar || specificProperties.Contains("GuidModule"))
+				includeProperty = emptyProperties;
+				if (includeProperty || specificProperties.Contains("GuidModule"))
 				{
 				customProperties = new List<CustomProperty>();
 					
@@ -485,8 +485,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				#endregion
 				#region Property - UriActionIOS
 
-				isAuxiliar = emptyProperties;
-				if (isAuxiliar || specificProperties.Contains("UriActionIOS"))
+				includeProperty = emptyProperties;
+				if (includeProperty || specificProperties.Contains("UriActionIOS"))
 				{
 				customProperties = new List<CustomProperty>();
 					
@@ -508,8 +508,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				#endregion
 				#region Property - UriActionAndroid
 
-				isAuxiliar = emptyProperties;
-				if (isAuxiliar || specificProperties.Contains("UriActionAndroid"))
+				includeProperty = emptyProperties;
+				if (includeProperty || specificProperties.Contains("UriActionAndroid"))
 				{
 				customProperties = new List<CustomProperty>();
 					
@@ -531,8 +531,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				#endregion
 				#region Property - UriActionWeb
 
-				isAuxiliar = emptyProperties;
-				if (isAuxiliar || specificProperties.Contains("UriActionWeb"))
+				includeProperty = emptyProperties;
+				if (includeProperty || specificProperties.Contains("UriActionWeb"))
 				{
 				customProperties = new List<CustomProperty>();
 					
@@ -554,8 +554,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				#endregion
 				#region Property - secModule
 
-				isAuxiliar = emptyProperties;
-				if (isAuxiliar || specificProperties.Contains("secModule"))
+				includeProperty = emptyProperties;
+				if (includeProperty || specificProperties.Contains("secModule"))
 				{
 				customProperties = new List<CustomProperty>();
 					customProperties.Add(new CustomProperty()
@@ -602,8 +602,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				#endregion
 				#region Property - secNotificationPriority
 
-				isAuxiliar = emptyProperties;
-				if (isAuxiliar || specificProperties.Contains("secNotificationPriority"))
+				includeProperty = emptyProperties;
+				if (includeProperty || specificProperties.Contains("secNotificationPriority"))
 				{
 				customProperties = new List<CustomProperty>();
 					customProperties.Add(new CustomProperty()

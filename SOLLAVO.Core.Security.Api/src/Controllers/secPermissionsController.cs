@@ -311,16 +311,16 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     }                
                     
 
-                Boolean continueCode = true;
+                Boolean includeProperty = true;
                 Boolean blankTemplate = false;
 
                 if (uiModel.ContextType == UIModelContextTypes.Details || uiModel.ContextType == UIModelContextTypes.Edit || uiModel.ContextType == UIModelContextTypes.New)
                     blankTemplate = true;
 
                         
-                    continueCode = useAllProperties;
+                    includeProperty = useAllProperties;
 
-                    if (continueCode || specificProperties.Contains("Name"))
+                    if (includeProperty || specificProperties.Contains("Name"))
                     {
                         _customProperties = new List<CustomProperty> {
                         };
@@ -339,9 +339,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     PathName = "SOLLAVOCoreSecurity/", 
                 });
                     }            
-                    continueCode = useAllProperties;
+                    includeProperty = useAllProperties;
 
-                    if (continueCode || specificProperties.Contains("PermissionKey"))
+                    if (includeProperty || specificProperties.Contains("PermissionKey"))
                     {
                         _customProperties = new List<CustomProperty> {
                         };
@@ -360,9 +360,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     PathName = "SOLLAVOCoreSecurity/", 
                 });
                     }            
-                    continueCode = useAllProperties;
+                    includeProperty = useAllProperties;
 
-                    if (continueCode || specificProperties.Contains("GuidPermission"))
+                    if (includeProperty || specificProperties.Contains("GuidPermission"))
                     {
                         _customProperties = new List<CustomProperty> {
                         };
@@ -386,9 +386,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     PathName = "SOLLAVOCoreSecurity/", 
                 });
                     }            
-                    continueCode = useAllProperties;
+                    includeProperty = useAllProperties;
 
-                    if (continueCode || specificProperties.Contains("Name_ES"))
+                    if (includeProperty || specificProperties.Contains("Name_ES"))
                     {
                         _customProperties = new List<CustomProperty> {
                         };
@@ -407,9 +407,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     PathName = "SOLLAVOCoreSecurity/", 
                 });
                     }            
-                    continueCode = useAllProperties;
+                    includeProperty = useAllProperties;
 
-                    if (continueCode || specificProperties.Contains("Name_EN"))
+                    if (includeProperty || specificProperties.Contains("Name_EN"))
                     {
                         _customProperties = new List<CustomProperty> {
                         };
@@ -428,9 +428,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     PathName = "SOLLAVOCoreSecurity/", 
                 });
                     }            
-                    continueCode = useAllProperties;
+                    includeProperty = useAllProperties;
 
-                    if (continueCode || specificProperties.Contains("Bytes"))
+                    if (includeProperty || specificProperties.Contains("Bytes"))
                     {
                         _customProperties = new List<CustomProperty> {
                         };
@@ -450,9 +450,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     PathName = "SOLLAVOCoreSecurity/", 
                 });
                     }            
-                    continueCode = useAllProperties;
+                    includeProperty = useAllProperties;
 
-                    if (continueCode || specificProperties.Contains("CreatedDate"))
+                    if (includeProperty || specificProperties.Contains("CreatedDate"))
                     {
                         _customProperties = new List<CustomProperty> {
                         };
@@ -472,9 +472,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     PathName = "SOLLAVOCoreSecurity/", 
                 });
                     }            
-                    continueCode = useAllProperties;
+                    includeProperty = useAllProperties;
 
-                    if (continueCode || specificProperties.Contains("UpdatedDate"))
+                    if (includeProperty || specificProperties.Contains("UpdatedDate"))
                     {
                         _customProperties = new List<CustomProperty> {
                         };
@@ -497,12 +497,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     PathName = "SOLLAVOCoreSecurity/", 
                 });                         
                     }            
-                    continueCode = useAllProperties;
+                    includeProperty = useAllProperties;
 
                     // Each relation below is a one-to-many navigation. The custom properties give
                     // the foreign-key entity name, the path used for filtering and the related set
                     // name. SortBy names a column of the related entity.
-                    if (continueCode || specificProperties.Contains("secMenuForms"))
+                    if (includeProperty || specificProperties.Contains("secMenuForms"))
                     {
                         _customProperties = new List<CustomProperty> {
                             new SOLLAVO.Core.Api.Models.CustomProperty{Name = "Fk", Value = "secPermission"}, new SOLLAVO.Core.Api.Models.CustomProperty{Name = "FiltrablePropertyPathName", Value = "secMenuForms.GuidForm"}, new SOLLAVO.Core.Api.Models.CustomProperty{Name = "BusinessObjectSetName", Value = "secMenuForms"}
@@ -525,9 +525,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     PathName = "SOLLAVOCoreSecurity/secMenuForms", 
                 });
                     }            
-                    continueCode = useAllProperties;
+                    includeProperty = useAllProperties;
 
-                    if (continueCode || specificProperties.Contains("secModuleObjectPermissions"))
+                    if (includeProperty || specificProperties.Contains("secModuleObjectPermissions"))
                     {
                         _customProperties = new List<CustomProperty> {
                             new SOLLAVO.Core.Api.Models.CustomProperty{Name = "Fk", Value = "secPermission"}, new SOLLAVO.Core.Api.Models.CustomProperty{Name = "FiltrablePropertyPathName", Value = "secModuleObjectPermissions.GuidModule"}, new SOLLAVO.Core.Api.Models.CustomProperty{Name = "BusinessObjectSetName", Value = "secModuleObjectPermissions"}
@@ -550,9 +550,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     PathName = "SOLLAVOCoreSecurity/secModuleObjectPermissions", 
                 });
                     }            
-                    continueCode = useAllProperties;
+                    includeProperty = useAllProperties;
 
-                    if (continueCode || specificProperties.Contains("secRoleModuleObjectPermissions"))
+                    if (includeProperty || specificProperties.Contains("secRoleModuleObjectPermissions"))
                     {
                         _customProperties = new List<CustomProperty> {
                             new SOLLAVO.Core.Api.Models.CustomProperty{Name = "Fk", Value = "secPermission"}, new SOLLAVO.Core.Api.Models.CustomProperty{Name = "FiltrablePropertyPathName", Value = "secRoleModuleObjectPermissions.GuidModule"}, new SOLLAVO.Core.Api.Models.CustomProperty{Name = "BusinessObjectSetName", Value = "secRoleModuleObjectPermissions"}
@@ -575,9 +575,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     PathName = "SOLLAVOCoreSecurity/secRoleModuleObjectPermissions", 
                 });
                     }            
-                    continueCode = useAllProperties;
+                    includeProperty = useAllProperties;
 
-                    if (continueCode || specificProperties.Contains("secRoleModulePermissions"))
+                    if (includeProperty || specificProperties.Contains("secRoleModulePermissions"))
                     {
                         _customProperties = new List<CustomProperty> {
                             new SOLLAVO.Core.Api.Models.CustomProperty{Name = "Fk", Value = "secPermission"}, new SOLLAVO.Core.Api.Models.CustomProperty{Name = "FiltrablePropertyPathName", Value = "secRoleModulePermissions.GuidModule"}, new SOLLAVO.Core.Api.Models.CustomProperty{Name = "BusinessObjectSetName", Value = "secRoleModulePermissions"}
@@ -600,9 +600,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     PathName = "SOLLAVOCoreSecurity/secRoleModulePermissions", 
                 });
                     }            
-                    continueCode = useAllProperties;
+                    includeProperty = useAllProperties;
 
-                    if (continueCode || specificProperties.Contains("secModulePermissions"))
+                    if (includeProperty || specificProperties.Contains("secModulePermissions"))
                     {
                         _customProperties = new List<CustomProperty> {
                             new SOLLAVO.Core.Api.Models.CustomProperty{Name = "Fk", Value = "secPermission"}, new SOLLAVO.Core.Api.Models.CustomProperty{Name = "FiltrablePropertyPathName", Value = "secModulePermissions.GuidModule"}, new SOLLAVO.Core.Api.Models.CustomProperty{Name = "BusinessObjectSetName", Value = "secModulePermissions"}

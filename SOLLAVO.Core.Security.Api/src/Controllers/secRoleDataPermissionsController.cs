@@ -354,13 +354,13 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     }
                 }
 
-                bool isForMany = true;
+                bool includeProperty = true;
                 bool itIsRelatedProperty = false;
                 if (uiModel.ContextType == UIModelContextTypes.Create || uiModel.ContextType == UIModelContextTypes.Edit || uiModel.ContextType == UIModelContextTypes.Delete) itIsRelatedProperty = true;
-                isForMany = all;
+                includeProperty = all;
                 // When all is false, specificProperties cannot be null here, because all only
                 // turns false inside the non-null branch.
-                if (isForMany || specificProperties.Contains("GuidRole"))
+                if (includeProperty || specificProperties.Contains("GuidRole"))
                 {
                     customProperties = new List<CustomProperty>();
                     #region CustomProperties
@@ -372,8 +372,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     properties.Add(new PropertyDefinition { Order = 100, IsForeignKey = true, CustomProperties = customProperties, PropertyName = "GuidRole", MaxLength = 0, IsRequired = true, IsHidden = true, SystemProperty = SystemProperties.Foreign, IsDefaultProperty = false, SortBy = "GuidRole", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
 
-                isForMany = all;
-                if (isForMany || specificProperties.Contains("GuidDataColumn"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("GuidDataColumn"))
                 {
                     customProperties = new List<CustomProperty>();
                     #region CustomProperties
@@ -382,8 +382,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     properties.Add(new PropertyDefinition { Order = 101, IsForeignKey = true, CustomProperties = customProperties, PropertyName = "GuidDataColumn", MaxLength = 0, IsRequired = true, IsHidden = true, SystemProperty = SystemProperties.Foreign, IsDefaultProperty = false, SortBy = "GuidDataColumn", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
 
-                isForMany = all;
-                if (isForMany || specificProperties.Contains("GuidPermission"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("GuidPermission"))
                 {
                     customProperties = new List<CustomProperty>();
                     #region CustomProperties
@@ -395,8 +395,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     properties.Add(new PropertyDefinition { Order = 102, CustomProperties = customProperties, PropertyName = "GuidPermission", MaxLength = 0, IsRequired = true, IsHidden = true, SystemProperty = SystemProperties.Foreign, IsDefaultProperty = false, SortBy = "GuidPermission", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
 
-                isForMany = all;
-                if (isForMany || specificProperties.Contains("Bytes"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("Bytes"))
                 {
                     customProperties = new List<CustomProperty>();
                     #region CustomProperties
@@ -407,8 +407,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     properties.Add(new PropertyDefinition { Order = 103, Nullable = true, CustomProperties = customProperties, PropertyName = "Bytes", MaxLength = 0, IsDefaultProperty = true, SystemProperty = SystemProperties.None, SortBy = "Bytes", TypeName = "Int32", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
 
-                isForMany = all;
-                if (isForMany || specificProperties.Contains("CreatedDate"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("CreatedDate"))
                 {
                     customProperties = new List<CustomProperty>();
                     #region CustomProperties
@@ -417,8 +417,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     properties.Add(new PropertyDefinition { Order = 104, Nullable = true, CustomProperties = customProperties, PropertyName = "CreatedDate", MaxLength = 0, IsDefaultProperty = false, SortBy = "CreatedDate", SystemProperty = SystemProperties.CreatedDate, TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
 
-                isForMany = all;
-                if (isForMany || specificProperties.Contains("UpdatedDate"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("UpdatedDate"))
                 {
                     customProperties = new List<CustomProperty>();
                     #region CustomProperties
@@ -427,8 +427,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     properties.Add(new PropertyDefinition { Order = 113, Nullable = true, CustomProperties = customProperties, PropertyName = "UpdatedDate", MaxLength = 0, IsDefaultProperty = false, SortBy = "UpdatedDate", IsUpdatedDate = true, SystemProperty = SystemProperties.UpdatedDate, TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
 
-                isForMany = all;
-                if (isForMany || specificProperties.Contains("secDataColumn"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("secDataColumn"))
                 {
                     customProperties = new List<CustomProperty>();
                     #region CustomProperties
@@ -444,8 +444,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     properties.Add(new PropertyDefinition { Order = 106, ModuleKey = "SOLLAVOCoreSecurity", PathName = "SOLLAVOCoreSecurity/secDataColumns", BusinessObjectKey = "secDataColumn", BusinessObjectSet = "secDataColumns", PropertyNavigationKey = "GuidDataColumn", PropertyNavigationText = "TableName", NavigationPropertyType = NavigationPropertyTypes.CatalogWithBusinessClass, GetMethodName = "GetAll", GetMethodParameters = "", GetMethodDisplayText = "TableName", GetMethodDisplayValue = "GuidDataColumn", CustomProperties = customProperties, PropertyName = "secDataColumn", MaxLength = 0, IsRequired = true, IsDefaultProperty = false, SortBy = "secDataColumn.TableName", TypeName = "SOLLAVOCoreSecurityModel.secDataColumn", IsNavigationProperty = true, IsNavigationPropertyMany = false });
                 }
 
-                isForMany = all;
-                if (isForMany || specificProperties.Contains("secRole"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("secRole"))
                 {
                     customProperties = new List<CustomProperty>();
                     #region CustomProperties

@@ -257,24 +257,24 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     }
                 }
 
-                bool frmAdditionalProperty = true;
+                bool includeProperty = true;
 
                 bool frmData = false;
                 // frmData is set for Show, Create and Edit contexts. It is not read in this
                 // method.
                 if (uiModel.ContextType == UIModelContextTypes.Show || uiModel.ContextType == UIModelContextTypes.Create || uiModel.ContextType == UIModelContextTypes.Edit)
                     frmData = true;
-                // frmAdditionalProperty is reset to checkAll before each property. Each block
+                // includeProperty is reset to checkAll before each property. Each block
                 // below therefore adds its property either when everything is wanted or when its
                 // own name appears in specificProperties.
-                frmAdditionalProperty = checkAll;
-                if (frmAdditionalProperty || specificProperties.Contains("IsAllowed"))
+                includeProperty = checkAll;
+                if (includeProperty || specificProperties.Contains("IsAllowed"))
                 {
                     l = new List<CustomProperty>();
                     _properties.Add(new PropertyDefinition() { Order = 100, CustomProperties = l, PropertyName = "IsAllowed", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "IsAllowed", TypeName = "Boolean", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                frmAdditionalProperty = checkAll;
-                if (frmAdditionalProperty || specificProperties.Contains("UpdatedDate"))
+                includeProperty = checkAll;
+                if (includeProperty || specificProperties.Contains("UpdatedDate"))
                 {
                     l = new List<CustomProperty>();
                     // Order 115 places UpdatedDate after every other property here, even though it
@@ -282,14 +282,14 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     // order the properties are added.
                     _properties.Add(new PropertyDefinition() { Order = 115, CustomProperties = l, PropertyName = "UpdatedDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "UpdatedDate", IsUpdatedDate = true, SystemProperty = SystemProperties.UpdatedDate, TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                frmAdditionalProperty = checkAll;
-                if (frmAdditionalProperty || specificProperties.Contains("CreatedDate"))
+                includeProperty = checkAll;
+                if (includeProperty || specificProperties.Contains("CreatedDate"))
                 {
                     l = new List<CustomProperty>();
                     _properties.Add(new PropertyDefinition() { Order = 102, CustomProperties = l, PropertyName = "CreatedDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "CreatedDate", SystemProperty = SystemProperties.CreatedDate, TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                frmAdditionalProperty = checkAll;
-                if (frmAdditionalProperty || specificProperties.Contains("GuidModule"))
+                includeProperty = checkAll;
+                if (includeProperty || specificProperties.Contains("GuidModule"))
                 {
                     l = new List<CustomProperty>();
                     // All four key columns are foreign keys that are required and hidden by
@@ -297,46 +297,46 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     // cases in GetContextModel filter on.
                     _properties.Add(new PropertyDefinition() { Order = 103, IsForeignKey = true, CustomProperties = l, PropertyName = "GuidModule", MaxLength = 0, IsRequired = true, IsHidden = true, SystemProperty = SystemProperties.GuidModule, IsDefaultProperty = false, SortBy = "GuidModule", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                frmAdditionalProperty = checkAll;
-                if (frmAdditionalProperty || specificProperties.Contains("GuidBusinessObject"))
+                includeProperty = checkAll;
+                if (includeProperty || specificProperties.Contains("GuidBusinessObject"))
                 {
                     l = new List<CustomProperty>();
                     _properties.Add(new PropertyDefinition() { Order = 104, IsForeignKey = true, CustomProperties = l, PropertyName = "GuidBusinessObject", MaxLength = 0, IsRequired = true, IsHidden = true, SystemProperty = SystemProperties.GuidModule, IsDefaultProperty = false, SortBy = "GuidBusinessObject", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                frmAdditionalProperty = checkAll;
-                if (frmAdditionalProperty || specificProperties.Contains("GuidRole"))
+                includeProperty = checkAll;
+                if (includeProperty || specificProperties.Contains("GuidRole"))
                 {
                     l = new List<CustomProperty>();
                     _properties.Add(new PropertyDefinition() { Order = 105, IsForeignKey = true, CustomProperties = l, PropertyName = "GuidRole", MaxLength = 0, IsRequired = true, IsHidden = true, SystemProperty = SystemProperties.GuidModule, IsDefaultProperty = false, SortBy = "GuidRole", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                frmAdditionalProperty = checkAll;
-                if (frmAdditionalProperty || specificProperties.Contains("GuidPermission"))
+                includeProperty = checkAll;
+                if (includeProperty || specificProperties.Contains("GuidPermission"))
                 {
                     l = new List<CustomProperty>();
                     _properties.Add(new PropertyDefinition() { Order = 106, IsForeignKey = true, CustomProperties = l, PropertyName = "GuidPermission", MaxLength = 0, IsRequired = true, IsHidden = true, SystemProperty = SystemProperties.GuidModule, IsDefaultProperty = false, SortBy = "GuidPermission", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                frmAdditionalProperty = checkAll;
-                if (frmAdditionalProperty || specificProperties.Contains("CreatedBy"))
+                includeProperty = checkAll;
+                if (includeProperty || specificProperties.Contains("CreatedBy"))
                 {
                     l = new List<CustomProperty>();
                     _properties.Add(new PropertyDefinition() { Order = 107, CustomProperties = l, PropertyName = "CreatedBy", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "CreatedBy", SystemProperty = SystemProperties.CreatedBy, TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                frmAdditionalProperty = checkAll;
-                if (frmAdditionalProperty || specificProperties.Contains("UpdatedBy"))
+                includeProperty = checkAll;
+                if (includeProperty || specificProperties.Contains("UpdatedBy"))
                 {
                     l = new List<CustomProperty>();
                     _properties.Add(new PropertyDefinition() { Order = 108, CustomProperties = l, PropertyName = "UpdatedBy", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "UpdatedBy", SystemProperty = SystemProperties.UpdatedBy, TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                frmAdditionalProperty = checkAll;
-                if (frmAdditionalProperty || specificProperties.Contains("Bytes"))
+                includeProperty = checkAll;
+                if (includeProperty || specificProperties.Contains("Bytes"))
                 {
                     l = new List<CustomProperty>();
                     // Bytes is the only property marked IsDefaultProperty. GetAll also sorts on
                     // it, in descending order.
                     _properties.Add(new PropertyDefinition() { Order = 109, CustomProperties = l, PropertyName = "Bytes", MaxLength = 0, Nullable = true, IsDefaultProperty = true, SortBy = "Bytes", SystemProperty = SystemProperties.Bytes, TypeName = "Int32", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                frmAdditionalProperty = checkAll;
-                if (frmAdditionalProperty || specificProperties.Contains("secBusinessObject"))
+                includeProperty = checkAll;
+                if (includeProperty || specificProperties.Contains("secBusinessObject"))
                 {
                     l = new List<CustomProperty>();
                     // The four navigation properties share this pattern. UILookUp asks for a
@@ -351,8 +351,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     l.Add(new CustomProperty { Name = "BusinessObjectSetName", Value = "secBusinessObjects" });
                     _properties.Add(new PropertyDefinition() { Order = 110, ModuleKey = "SOLLAVOCoreSecurity", BusinessObjectKey = "secBusinessObject", BusinessObjectSet = "secBusinessObjects", PropertyNavigationKey = "GuidBusinessObject", PropertyNavigationText = "Name", NavigationPropertyType = NavigationPropertyTypes.FromUI, GetMethodName = "GetAll", GetMethodParameters = "", GetMethodDisplayText = "Name", GetMethodDisplayValue = "GuidBusinessObject", CustomProperties = l, PropertyName = "secBusinessObject", MaxLength = 0, IsRequired = true, IsDefaultProperty = false, SortBy = "secBusinessObject.Name", TypeName = "SOLLAVOCoreSecurityModel.secBusinessObject", IsNavigationProperty = true, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/secBusinessObjects" });
                 }
-                frmAdditionalProperty = checkAll;
-                if (frmAdditionalProperty || specificProperties.Contains("secModule"))
+                includeProperty = checkAll;
+                if (includeProperty || specificProperties.Contains("secModule"))
                 {
                     l = new List<CustomProperty>();
                     l.Add(new CustomProperty { Name = "UILookUp", Value = "true" });
@@ -361,8 +361,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     l.Add(new CustomProperty { Name = "BusinessObjectSetName", Value = "secModules" });
                     _properties.Add(new PropertyDefinition() { Order = 111, ModuleKey = "SOLLAVOCoreSecurity", BusinessObjectKey = "secModule", BusinessObjectSet = "secModules", PropertyNavigationKey = "GuidModule", PropertyNavigationText = "Name", NavigationPropertyType = NavigationPropertyTypes.FromUI, GetMethodName = "GetAll", GetMethodParameters = "", GetMethodDisplayText = "Name", GetMethodDisplayValue = "GuidModule", CustomProperties = l, PropertyName = "secModule", MaxLength = 0, IsRequired = true, IsDefaultProperty = false, SortBy = "secModule.Name", TypeName = "SOLLAVOCoreSecurityModel.secModule", IsNavigationProperty = true, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/secModules" });
                 }
-                frmAdditionalProperty = checkAll;
-                if (frmAdditionalProperty || specificProperties.Contains("secRole"))
+                includeProperty = checkAll;
+                if (includeProperty || specificProperties.Contains("secRole"))
                 {
                     l = new List<CustomProperty>();
                     l.Add(new CustomProperty { Name = "UILookUp", Value = "true" });
@@ -373,8 +373,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     // Name.
                     _properties.Add(new PropertyDefinition() { Order = 112, ModuleKey = "SOLLAVOCoreSecurity", BusinessObjectKey = "secRole", BusinessObjectSet = "secRoles", PropertyNavigationKey = "GuidRole", PropertyNavigationText = "RoleName", NavigationPropertyType = NavigationPropertyTypes.FromUI, GetMethodName = "GetAll", GetMethodParameters = "", GetMethodDisplayText = "RoleName", GetMethodDisplayValue = "GuidRole", CustomProperties = l, PropertyName = "secRole", MaxLength = 0, IsRequired = true, IsDefaultProperty = false, SortBy = "secRole.RoleName", TypeName = "SOLLAVOCoreSecurityModel.secRole", IsNavigationProperty = true, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/secRoles" });
                 }
-                frmAdditionalProperty = checkAll;
-                if (frmAdditionalProperty || specificProperties.Contains("secPermission"))
+                includeProperty = checkAll;
+                if (includeProperty || specificProperties.Contains("secPermission"))
                 {
                     l = new List<CustomProperty>();
                     l.Add(new CustomProperty { Name = "UILookUp", Value = "true" });

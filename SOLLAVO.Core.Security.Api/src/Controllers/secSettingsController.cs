@@ -260,60 +260,60 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                             curKey = id.Value.ToString();
                     }
                 }
-                bool editblesContexts = true;
+                bool includeProperty = true;
                 bool modelReadonlyContext = false;
                 if (uiModel.ContextType == UIModelContextTypes.Create || uiModel.ContextType == UIModelContextTypes.Edit || uiModel.ContextType == UIModelContextTypes.Process) modelReadonlyContext = true;
-                // editblesContexts is reset to processAll after every field block. When processAll
+                // includeProperty is reset to processAll after every field block. When processAll
                 // is true the Contains check is skipped, so a null specificProperties is never
                 // read.
-                editblesContexts = processAll;
-                if (editblesContexts || specificProperties.Contains("GuidSetting"))
+                includeProperty = processAll;
+                if (includeProperty || specificProperties.Contains("GuidSetting"))
                 {
                     lstCustomProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                     // Order values run 100 to 114 in declaration order, except UpdatedDate, which
                     // uses 124; clients that sort by Order will show it last.
-                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 100, CustomProperties = lstCustomProperties, PropertyName = "GuidSetting", MaxLength = 0, IsRequired = true, IsHidden = true, SystemProperty = SystemProperties.Property, IsDefaultProperty = false, SortBy = "GuidSetting", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/"});}editblesContexts = processAll;
-                if (editblesContexts || specificProperties.Contains("NameKey"))
+                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 100, CustomProperties = lstCustomProperties, PropertyName = "GuidSetting", MaxLength = 0, IsRequired = true, IsHidden = true, SystemProperty = SystemProperties.Property, IsDefaultProperty = false, SortBy = "GuidSetting", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/"});}includeProperty = processAll;
+                if (includeProperty || specificProperties.Contains("NameKey"))
                 {
                     lstCustomProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
-                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 101, CustomProperties = lstCustomProperties, PropertyName = "NameKey", MaxLength = 100, Nullable = true, IsDefaultProperty = false, SortBy = "NameKey", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/"});}editblesContexts = processAll;
-                if (editblesContexts || specificProperties.Contains("Name"))
+                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 101, CustomProperties = lstCustomProperties, PropertyName = "NameKey", MaxLength = 100, Nullable = true, IsDefaultProperty = false, SortBy = "NameKey", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/"});}includeProperty = processAll;
+                if (includeProperty || specificProperties.Contains("Name"))
                 {
                     lstCustomProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
-                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 102, CustomProperties = lstCustomProperties, PropertyName = "Name", MaxLength = 255, Nullable = true, IsDefaultProperty = true, SortBy = "Name", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/"});}editblesContexts = processAll;
-                if (editblesContexts || specificProperties.Contains("Description"))
+                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 102, CustomProperties = lstCustomProperties, PropertyName = "Name", MaxLength = 255, Nullable = true, IsDefaultProperty = true, SortBy = "Name", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/"});}includeProperty = processAll;
+                if (includeProperty || specificProperties.Contains("Description"))
                 {
                     lstCustomProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
-                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 103, CustomProperties = lstCustomProperties, PropertyName = "Description", MaxLength = 255, Nullable = true, IsDefaultProperty = false, SortBy = "Description", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/"});}editblesContexts = processAll;
-                if (editblesContexts || specificProperties.Contains("GuidModule"))
+                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 103, CustomProperties = lstCustomProperties, PropertyName = "Description", MaxLength = 255, Nullable = true, IsDefaultProperty = false, SortBy = "Description", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/"});}includeProperty = processAll;
+                if (includeProperty || specificProperties.Contains("GuidModule"))
                 {
                     lstCustomProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                     // GuidModule and GuidSettingVaue are marked as foreign keys, so the Edit and
                     // Create rules in GetContextModel leave them hidden.
-                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 104, IsForeignKey=true, CustomProperties = lstCustomProperties, PropertyName = "GuidModule", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "GuidModule", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/"});}editblesContexts = processAll;
-                if (editblesContexts || specificProperties.Contains("GuidSettingVaue"))
+                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 104, IsForeignKey=true, CustomProperties = lstCustomProperties, PropertyName = "GuidModule", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "GuidModule", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/"});}includeProperty = processAll;
+                if (includeProperty || specificProperties.Contains("GuidSettingVaue"))
                 {
                     lstCustomProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
-                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 105, IsForeignKey=true, CustomProperties = lstCustomProperties, PropertyName = "GuidSettingVaue", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "GuidSettingVaue", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/"});}editblesContexts = processAll;
-                if (editblesContexts || specificProperties.Contains("TypeDataOption"))
+                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 105, IsForeignKey=true, CustomProperties = lstCustomProperties, PropertyName = "GuidSettingVaue", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "GuidSettingVaue", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/"});}includeProperty = processAll;
+                if (includeProperty || specificProperties.Contains("TypeDataOption"))
                 {
                     lstCustomProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
-                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 106, CustomProperties = lstCustomProperties, PropertyName = "TypeDataOption", MaxLength = 50, Nullable = true, IsDefaultProperty = false, SortBy = "TypeDataOption", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/"});}editblesContexts = processAll;
-                if (editblesContexts || specificProperties.Contains("Bytes"))
+                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 106, CustomProperties = lstCustomProperties, PropertyName = "TypeDataOption", MaxLength = 50, Nullable = true, IsDefaultProperty = false, SortBy = "TypeDataOption", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/"});}includeProperty = processAll;
+                if (includeProperty || specificProperties.Contains("Bytes"))
                 {
                     lstCustomProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                     // Bytes is tagged with the CreatedBy system property, so Edit screens hide it
                     // together with the date fields.
-                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 107, CustomProperties = lstCustomProperties, PropertyName = "Bytes", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "Bytes", SystemProperty = SystemProperties.CreatedBy, TypeName = "Int32", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/"});}editblesContexts = processAll;
-                if (editblesContexts || specificProperties.Contains("CreatedDate"))
+                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 107, CustomProperties = lstCustomProperties, PropertyName = "Bytes", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "Bytes", SystemProperty = SystemProperties.CreatedBy, TypeName = "Int32", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/"});}includeProperty = processAll;
+                if (includeProperty || specificProperties.Contains("CreatedDate"))
                 {
                     lstCustomProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
-                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 108, CustomProperties = lstCustomProperties, PropertyName = "CreatedDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "CreatedDate", SystemProperty = SystemProperties.CreatedDate, TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/"});}editblesContexts = processAll;
-                if (editblesContexts || specificProperties.Contains("UpdatedDate"))
+                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 108, CustomProperties = lstCustomProperties, PropertyName = "CreatedDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "CreatedDate", SystemProperty = SystemProperties.CreatedDate, TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/"});}includeProperty = processAll;
+                if (includeProperty || specificProperties.Contains("UpdatedDate"))
                 {
                     lstCustomProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
-                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 124, CustomProperties = lstCustomProperties, PropertyName = "UpdatedDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "UpdatedDate", IsUpdatedDate=true, SystemProperty = SystemProperties.UpdatedDate, TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/"});}editblesContexts = processAll;
-                if (editblesContexts || specificProperties.Contains("secComModSettings"))
+                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 124, CustomProperties = lstCustomProperties, PropertyName = "UpdatedDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "UpdatedDate", IsUpdatedDate=true, SystemProperty = SystemProperties.UpdatedDate, TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/"});}includeProperty = processAll;
+                if (includeProperty || specificProperties.Contains("secComModSettings"))
                 {
                     lstCustomProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                     // One-to-many related sets. Fk names the property on the related record that
@@ -322,22 +322,22 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     lstCustomProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty() { Name = "Fk", Value = "secSetting"});
                     lstCustomProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty() { Name = "FiltrablePropertyPathName", Value = "secComModSettings.GuidCompModSetting"});
                     lstCustomProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty() { Name = "BusinessObjectSetName", Value = "secComModSettings"});
-                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 110, ModuleKey=@"SOLLAVOCoreSecurity", BusinessObjectKey=@"secComModSetting", BusinessObjectSet=@"secComModSettings", CustomProperties = lstCustomProperties, PropertyName = "secComModSettings", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "secComModSettings.ValueString", TypeName = "SOLLAVOCoreSecurityModel.secComModSetting", IsNavigationProperty = true, IsNavigationPropertyMany = true, PathName = @"SOLLAVOCoreSecurity/secComModSettings"});}editblesContexts = processAll;
-                if (editblesContexts || specificProperties.Contains("secSettingValues"))
+                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 110, ModuleKey=@"SOLLAVOCoreSecurity", BusinessObjectKey=@"secComModSetting", BusinessObjectSet=@"secComModSettings", CustomProperties = lstCustomProperties, PropertyName = "secComModSettings", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "secComModSettings.ValueString", TypeName = "SOLLAVOCoreSecurityModel.secComModSetting", IsNavigationProperty = true, IsNavigationPropertyMany = true, PathName = @"SOLLAVOCoreSecurity/secComModSettings"});}includeProperty = processAll;
+                if (includeProperty || specificProperties.Contains("secSettingValues"))
                 {
                     lstCustomProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                     lstCustomProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty() { Name = "Fk", Value = "secSetting"});
                     lstCustomProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty() { Name = "FiltrablePropertyPathName", Value = "secSettingValues.GuidSettingVaue"});
                     lstCustomProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty() { Name = "BusinessObjectSetName", Value = "secSettingValues"});
-                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 111, ModuleKey=@"SOLLAVOCoreSecurity", BusinessObjectKey=@"secSettingValue", BusinessObjectSet=@"secSettingValues", CustomProperties = lstCustomProperties, PropertyName = "secSettingValues", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "secSettingValues.Title", TypeName = "SOLLAVOCoreSecurityModel.secSettingValue", IsNavigationProperty = true, IsNavigationPropertyMany = true, PathName = @"SOLLAVOCoreSecurity/secSettingValues"});}editblesContexts = processAll;
-                if (editblesContexts || specificProperties.Contains("secModuleSettings"))
+                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 111, ModuleKey=@"SOLLAVOCoreSecurity", BusinessObjectKey=@"secSettingValue", BusinessObjectSet=@"secSettingValues", CustomProperties = lstCustomProperties, PropertyName = "secSettingValues", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "secSettingValues.Title", TypeName = "SOLLAVOCoreSecurityModel.secSettingValue", IsNavigationProperty = true, IsNavigationPropertyMany = true, PathName = @"SOLLAVOCoreSecurity/secSettingValues"});}includeProperty = processAll;
+                if (includeProperty || specificProperties.Contains("secModuleSettings"))
                 {
                     lstCustomProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                     lstCustomProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty() { Name = "Fk", Value = "secSetting"});
                     lstCustomProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty() { Name = "FiltrablePropertyPathName", Value = "secModuleSettings.GuidModuleSetting"});
                     lstCustomProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty() { Name = "BusinessObjectSetName", Value = "secModuleSettings"});
-                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 112, ModuleKey=@"SOLLAVOCoreSecurity", BusinessObjectKey=@"secModuleSetting", BusinessObjectSet=@"secModuleSettings", CustomProperties = lstCustomProperties, PropertyName = "secModuleSettings", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "secModuleSettings.ValueString", TypeName = "SOLLAVOCoreSecurityModel.secModuleSetting", IsNavigationProperty = true, IsNavigationPropertyMany = true, PathName = @"SOLLAVOCoreSecurity/secModuleSettings"});}editblesContexts = processAll;
-                if (editblesContexts || specificProperties.Contains("secModule"))
+                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 112, ModuleKey=@"SOLLAVOCoreSecurity", BusinessObjectKey=@"secModuleSetting", BusinessObjectSet=@"secModuleSettings", CustomProperties = lstCustomProperties, PropertyName = "secModuleSettings", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "secModuleSettings.ValueString", TypeName = "SOLLAVOCoreSecurityModel.secModuleSetting", IsNavigationProperty = true, IsNavigationPropertyMany = true, PathName = @"SOLLAVOCoreSecurity/secModuleSettings"});}includeProperty = processAll;
+                if (includeProperty || specificProperties.Contains("secModule"))
                 {
                     lstCustomProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                     // Single related records are chosen by calling GetAll on the related
@@ -347,14 +347,14 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     lstCustomProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty() { Name = "Fk", Value = "secSettings"});
                     lstCustomProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty() { Name = "FiltrablePropertyPathName", Value = "secModule.GuidModule"});
                     lstCustomProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty() { Name = "BusinessObjectSetName", Value = "secModules"});
-                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 113, ModuleKey=@"SOLLAVOCoreSecurity", BusinessObjectKey=@"secModule", BusinessObjectSet=@"secModules", PropertyNavigationKey = @"GuidModule", PropertyNavigationText = @"Name", NavigationPropertyType=NavigationPropertyTypes.add, GetMethodName = @"GetAll", GetMethodParameters = @"", GetMethodDisplayText = @"Name", GetMethodDisplayValue = @"GuidModule", CustomProperties = lstCustomProperties, PropertyName = "secModule", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "secModule.Name", TypeName = "SOLLAVOCoreSecurityModel.secModule", IsNavigationProperty = true, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/secModules"});}editblesContexts = processAll;
-                if (editblesContexts || specificProperties.Contains("secSettingValue"))
+                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 113, ModuleKey=@"SOLLAVOCoreSecurity", BusinessObjectKey=@"secModule", BusinessObjectSet=@"secModules", PropertyNavigationKey = @"GuidModule", PropertyNavigationText = @"Name", NavigationPropertyType=NavigationPropertyTypes.add, GetMethodName = @"GetAll", GetMethodParameters = @"", GetMethodDisplayText = @"Name", GetMethodDisplayValue = @"GuidModule", CustomProperties = lstCustomProperties, PropertyName = "secModule", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "secModule.Name", TypeName = "SOLLAVOCoreSecurityModel.secModule", IsNavigationProperty = true, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/secModules"});}includeProperty = processAll;
+                if (includeProperty || specificProperties.Contains("secSettingValue"))
                 {
                     lstCustomProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                     lstCustomProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty() { Name = "Fk", Value = "secSettings"});
                     lstCustomProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty() { Name = "FiltrablePropertyPathName", Value = "secSettingValue.GuidSettingVaue"});
                     lstCustomProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty() { Name = "BusinessObjectSetName", Value = "secSettingValues"});
-                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 114, ModuleKey=@"SOLLAVOCoreSecurity", BusinessObjectKey=@"secSettingValue", BusinessObjectSet=@"secSettingValues", PropertyNavigationKey = @"GuidSettingVaue", PropertyNavigationText = @"Title", NavigationPropertyType=NavigationPropertyTypes.add, GetMethodName = @"GetAll", GetMethodParameters = @"", GetMethodDisplayText = @"Title", GetMethodDisplayValue = @"GuidSettingVaue", CustomProperties = lstCustomProperties, PropertyName = "secSettingValue", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "secSettingValue.Title", TypeName = "SOLLAVOCoreSecurityModel.secSettingValue", IsNavigationProperty = true, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/secSettingValues"});}editblesContexts = processAll;
+                    ps.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition(){ Order= 114, ModuleKey=@"SOLLAVOCoreSecurity", BusinessObjectKey=@"secSettingValue", BusinessObjectSet=@"secSettingValues", PropertyNavigationKey = @"GuidSettingVaue", PropertyNavigationText = @"Title", NavigationPropertyType=NavigationPropertyTypes.add, GetMethodName = @"GetAll", GetMethodParameters = @"", GetMethodDisplayText = @"Title", GetMethodDisplayValue = @"GuidSettingVaue", CustomProperties = lstCustomProperties, PropertyName = "secSettingValue", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "secSettingValue.Title", TypeName = "SOLLAVOCoreSecurityModel.secSettingValue", IsNavigationProperty = true, IsNavigationPropertyMany = false, PathName = @"SOLLAVOCoreSecurity/secSettingValues"});}includeProperty = processAll;
             // Stored here so the list is only built on the first call.
             _properties=ps;
                 return _properties;

@@ -268,15 +268,15 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     }
                 }
 
-                bool colOk = true;
+                bool includeProperty = true;
                 bool isOfType = false;
                 if (uiModel.ContextType == UIModelContextTypes.Edit || uiModel.ContextType == UIModelContextTypes.Create || uiModel.ContextType == UIModelContextTypes.Delete)
                     isOfType = true;
                 //***********
                 //PROPERTY:GuidSyncItem
                 //***********
-                colOk = allProperties;
-                if (colOk || specificProperties.Contains("GuidSyncItem"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("GuidSyncItem"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition
@@ -302,8 +302,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 //***********
                 //PROPERTY:GuidSyncMatchDefObject
                 //***********
-                colOk = allProperties;
-                if (colOk || specificProperties.Contains("GuidSyncMatchDefObject"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("GuidSyncMatchDefObject"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition
@@ -328,8 +328,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 //***********
                 //PROPERTY:OrigId
                 //***********
-                colOk = allProperties;
-                if (colOk || specificProperties.Contains("OrigId"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("OrigId"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition
@@ -353,8 +353,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 //***********
                 //PROPERTY:GuidSyncIntegrator
                 //***********
-                colOk = allProperties;
-                if (colOk || specificProperties.Contains("GuidSyncIntegrator"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("GuidSyncIntegrator"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition
@@ -379,8 +379,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 //***********
                 //PROPERTY:Bytes
                 //***********
-                colOk = allProperties;
-                if (colOk || specificProperties.Contains("Bytes"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("Bytes"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition
@@ -405,8 +405,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 //***********
                 //PROPERTY:CreatedDate
                 //***********
-                colOk = allProperties;
-                if (colOk || specificProperties.Contains("CreatedDate"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("CreatedDate"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition
@@ -431,8 +431,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 //***********
                 //PROPERTY:UpdatedDate
                 //***********
-                colOk = allProperties;
-                if (colOk || specificProperties.Contains("UpdatedDate"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("UpdatedDate"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition
@@ -458,8 +458,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 //***********
                 //PROPERTY:secSyncMatchDefObject
                 //***********
-                colOk = allProperties;
-                if (colOk || specificProperties.Contains("secSyncMatchDefObject"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("secSyncMatchDefObject"))
                 {
                     customProperties = new List<CustomProperty>();
                     customProperties.Add(new CustomProperty { Name = "Fk", Value = "secSyncItems" });
@@ -496,8 +496,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 //***********
                 //PROPERTY:secSyncIntegrator
                 //***********
-                colOk = allProperties;
-                if (colOk || specificProperties.Contains("secSyncIntegrator"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("secSyncIntegrator"))
                 {
                     customProperties = new List<CustomProperty>();
                     customProperties.Add(new CustomProperty { Name = "Fk", Value = "secSyncItems" });
@@ -534,8 +534,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 //**************************
                 //PROPERTY:EntityComputed
                 //**************************
-                colOk = allProperties;
-                if (colOk || specificProperties.Contains("EntityComputed"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("EntityComputed"))
                 {
                     customProperties = new List<CustomProperty>();
                     customProperties.Add(new CustomProperty
@@ -563,8 +563,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 //**************************
                 //PROPERTY:ModuleComputed
                 //**************************
-                colOk = allProperties;
-                if (colOk || specificProperties.Contains("ModuleComputed"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("ModuleComputed"))
                 {
                     customProperties = new List<CustomProperty>();
                     customProperties.Add(new CustomProperty
@@ -594,8 +594,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 //***********
                 //PROPERTY:TextComputed
                 //***********
-                colOk = allProperties;
-                if (colOk || specificProperties.Contains("TextComputed"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("TextComputed"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition

@@ -275,73 +275,73 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
             //HardBind data
-            bool gen0 = true;
+            bool includeProperty = true;
             bool readOnly = false;
             if (uiModel.ContextType == SOLLAVO.Core.Api.UIModelContextTypes.Update || uiModel.ContextType == SOLLAVO.Core.Api.UIModelContextTypes.Create || uiModel.ContextType == SOLLAVO.Core.Api.UIModelContextTypes.Execute)
                 readOnly = true;
 
-            gen0 = showAllFields;
-            if (gen0 || specificProperties.Contains("GuidSyncMatchDef"))
+            includeProperty = showAllFields;
+            if (includeProperty || specificProperties.Contains("GuidSyncMatchDef"))
             {
                 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                 _properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 100, CustomProperties = customProperties, PropertyName = "GuidSyncMatchDef", MaxLength = 0, IsRequired = true, IsHidden = true, SystemProperty = SOLLAVO.Core.Api.Models.SystemProperties.Id, IsDefaultProperty = false, SortBy = "GuidSyncMatchDef", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
             }
-            gen0 = showAllFields;
-            if (gen0 || specificProperties.Contains("Name"))
+            includeProperty = showAllFields;
+            if (includeProperty || specificProperties.Contains("Name"))
             {
                 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                 _properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 101, CustomProperties = customProperties, PropertyName = "Name", MaxLength = 255, IsRequired = true, IsDefaultProperty = true, SortBy = "Name", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
             }
-            gen0 = showAllFields;
-            if (gen0 || specificProperties.Contains("CreatedBy"))
+            includeProperty = showAllFields;
+            if (includeProperty || specificProperties.Contains("CreatedBy"))
             {
                 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                 _properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 102, CustomProperties = customProperties, PropertyName = "CreatedBy", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "CreatedBy", SystemProperty = SOLLAVO.Core.Api.Models.SystemProperties.CreatedBy, TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
             }
-            gen0 = showAllFields;
-            if (gen0 || specificProperties.Contains("CreatedDate"))
+            includeProperty = showAllFields;
+            if (includeProperty || specificProperties.Contains("CreatedDate"))
             {
                 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                 _properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 103, CustomProperties = customProperties, PropertyName = "CreatedDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "CreatedDate", SystemProperty = SOLLAVO.Core.Api.Models.SystemProperties.CreatedDate, TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
             }
-            gen0 = showAllFields;
-            if (gen0 || specificProperties.Contains("UpdatedBy"))
+            includeProperty = showAllFields;
+            if (includeProperty || specificProperties.Contains("UpdatedBy"))
             {
                 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                 _properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 104, CustomProperties = customProperties, PropertyName = "UpdatedBy", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "UpdatedBy", SystemProperty = SOLLAVO.Core.Api.Models.SystemProperties.UpdatedBy, TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
             }
-            gen0 = showAllFields;
-            if (gen0 || specificProperties.Contains("UpdatedDate"))
+            includeProperty = showAllFields;
+            if (includeProperty || specificProperties.Contains("UpdatedDate"))
             {
                 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                 _properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 119, CustomProperties = customProperties, PropertyName = "UpdatedDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "UpdatedDate", IsUpdatedDate = true, SystemProperty = SOLLAVO.Core.Api.Models.SystemProperties.UpdatedDate, TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
             }
-            gen0 = showAllFields;
-            if (gen0 || specificProperties.Contains("TypeSync"))
+            includeProperty = showAllFields;
+            if (includeProperty || specificProperties.Contains("TypeSync"))
             {
                 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                 _properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 106, CustomProperties = customProperties, PropertyName = "TypeSync", MaxLength = 255, Nullable = true, IsDefaultProperty = false, SortBy = "TypeSync", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
             }
-            gen0 = showAllFields;
-            if (gen0 || specificProperties.Contains("UniqueDirectionObject"))
+            includeProperty = showAllFields;
+            if (includeProperty || specificProperties.Contains("UniqueDirectionObject"))
             {
                 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                 _properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 107, IsForeignKey = true, CustomProperties = customProperties, PropertyName = "UniqueDirectionObject", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "UniqueDirectionObject", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
             }
-            gen0 = showAllFields;
-            if (gen0 || specificProperties.Contains("UseSameId"))
+            includeProperty = showAllFields;
+            if (includeProperty || specificProperties.Contains("UseSameId"))
             {
                 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                 _properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 108, CustomProperties = customProperties, PropertyName = "UseSameId", MaxLength = 0, IsRequired = true, IsDefaultProperty = false, SortBy = "UseSameId", TypeName = "Boolean", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
             }
-            gen0 = showAllFields;
-            if (gen0 || specificProperties.Contains("Bytes"))
+            includeProperty = showAllFields;
+            if (includeProperty || specificProperties.Contains("Bytes"))
             {
                 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                 _properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 109, CustomProperties = customProperties, PropertyName = "Bytes", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "Bytes", SystemProperty = SOLLAVO.Core.Api.Models.SystemProperties.Bytes, TypeName = "Int32", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
             }
-            gen0 = showAllFields;
-            if (gen0 || specificProperties.Contains("secSyncIntegrators"))
+            includeProperty = showAllFields;
+            if (includeProperty || specificProperties.Contains("secSyncIntegrators"))
             {
                 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                 customProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty { Name = "Fk", Value = "secSyncMatchDef" });
@@ -350,8 +350,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 customProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty { Name = "BusinessObjectSetName", Value = "secSyncIntegrators" });
                 _properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 110, ModuleKey = "SOLLAVOCoreSecurity", BusinessObjectKey = "secSyncIntegrator", BusinessObjectSet = "secSyncIntegrators", CustomProperties = customProperties, PropertyName = "secSyncIntegrators", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "secSyncIntegrators.Bytes", TypeName = "SOLLAVOCoreSecurityModel.secSyncIntegrator", IsNavigationProperty = true, IsNavigationPropertyMany = true, PathName = "SOLLAVOCoreSecurity/secSyncIntegrators" });
             }
-            gen0 = showAllFields;
-            if (gen0 || specificProperties.Contains("secSyncMatchDefObjects"))
+            includeProperty = showAllFields;
+            if (includeProperty || specificProperties.Contains("secSyncMatchDefObjects"))
             {
                 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                 customProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty { Name = "Fk", Value = "secSyncMatchDef" });
@@ -360,8 +360,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 customProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty { Name = "BusinessObjectSetName", Value = "secSyncMatchDefObjects" });
                 _properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 111, ModuleKey = "SOLLAVOCoreSecurity", BusinessObjectKey = "secSyncMatchDefObject", BusinessObjectSet = "secSyncMatchDefObjects", CustomProperties = customProperties, PropertyName = "secSyncMatchDefObjects", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "secSyncMatchDefObjects.NameComputed", TypeName = "SOLLAVOCoreSecurityModel.secSyncMatchDefObject", IsNavigationProperty = true, IsNavigationPropertyMany = true, PathName = "SOLLAVOCoreSecurity/secSyncMatchDefObjects" });
             }
-            gen0 = showAllFields;
-            if (gen0 || specificProperties.Contains("secSyncMatchDefProps"))
+            includeProperty = showAllFields;
+            if (includeProperty || specificProperties.Contains("secSyncMatchDefProps"))
             {
                 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                 customProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty { Name = "Fk", Value = "secSyncMatchDef" });
@@ -370,8 +370,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 customProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty { Name = "BusinessObjectSetName", Value = "secSyncMatchDefProps" });
                 _properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order = 112, ModuleKey = "SOLLAVOCoreSecurity", BusinessObjectKey = "secSyncMatchDefProp", BusinessObjectSet = "secSyncMatchDefProps", CustomProperties = customProperties, PropertyName = "secSyncMatchDefProps", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "secSyncMatchDefProps.PropertyMacthName", TypeName = "SOLLAVOCoreSecurityModel.secSyncMatchDefProp", IsNavigationProperty = true, IsNavigationPropertyMany = true, PathName = "SOLLAVOCoreSecurity/secSyncMatchDefProps" });
             }
-            gen0 = showAllFields;
-            if (gen0 || specificProperties.Contains("secSyncMatchDefObject"))
+            includeProperty = showAllFields;
+            if (includeProperty || specificProperties.Contains("secSyncMatchDefObject"))
             {
                 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                 customProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty { Name = "Fk", Value = "secSyncMatchDefs" });

@@ -371,10 +371,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					}
 				}
 
-				bool success = true;
+				bool includeProperty = true;
 
-				success = AllFields;
-				if (success || specificProperties.Contains("GuidSyncMatchProp"))
+				includeProperty = AllFields;
+				if (includeProperty || specificProperties.Contains("GuidSyncMatchProp"))
 				{
 					customProps = new List<CustomProperty>();
 					properties.Add(new PropertyDefinition
@@ -395,8 +395,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					});
 				}
 
-				success = AllFields;
-				if (success || specificProperties.Contains("GuidSyncMacthDefProp"))
+				includeProperty = AllFields;
+				if (includeProperty || specificProperties.Contains("GuidSyncMacthDefProp"))
 				{
 					customProps = new List<CustomProperty>();
 					properties.Add(new PropertyDefinition
@@ -416,8 +416,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					});
 				}
 
-				success = AllFields;
-				if (success || specificProperties.Contains("GuidBizObjProperty"))
+				includeProperty = AllFields;
+				if (includeProperty || specificProperties.Contains("GuidBizObjProperty"))
 				{
 					customProps = new List<CustomProperty>();
 					properties.Add(new PropertyDefinition
@@ -437,8 +437,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					});
 				}
 
-				success = AllFields;
-				if (success || specificProperties.Contains("GuidSyncMatchDefObjects"))
+				includeProperty = AllFields;
+				if (includeProperty || specificProperties.Contains("GuidSyncMatchDefObjects"))
 				{
 					customProps = new List<CustomProperty>();
 					properties.Add(new PropertyDefinition
@@ -458,8 +458,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					});
 				}
 
-				success = AllFields;
-				if (success || specificProperties.Contains("Bytes"))
+				includeProperty = AllFields;
+				if (includeProperty || specificProperties.Contains("Bytes"))
 				{
 					customProps = new List<CustomProperty>();
 					properties.Add(new PropertyDefinition
@@ -479,8 +479,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					});
 				}
 
-				success = AllFields;
-				if (success || specificProperties.Contains("CreatedDate"))
+				includeProperty = AllFields;
+				if (includeProperty || specificProperties.Contains("CreatedDate"))
 				{
 					customProps = new List<CustomProperty>();
 					properties.Add(new PropertyDefinition
@@ -500,8 +500,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					});
 				}
 
-				success = AllFields;
-				if (success || specificProperties.Contains("UpdatedDate"))
+				includeProperty = AllFields;
+				if (includeProperty || specificProperties.Contains("UpdatedDate"))
 				{
 					customProps = new List<CustomProperty>();
 					properties.Add(new PropertyDefinition
@@ -522,8 +522,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					});
 				}
 
-				success = AllFields;
-				if (success || specificProperties.Contains("secBizObjProperty"))
+				includeProperty = AllFields;
+				if (includeProperty || specificProperties.Contains("secBizObjProperty"))
 				{
 					customProps = new List<CustomProperty>();
 					customProps.Add(new CustomProperty { Name = "Fk", Value = "secSyncMatchProperties" });
@@ -555,8 +555,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					});
 				}
 
-				success = AllFields;
-				if (success || specificProperties.Contains("secSyncMatchDefObject"))
+				includeProperty = AllFields;
+				if (includeProperty || specificProperties.Contains("secSyncMatchDefObject"))
 				{
 					customProps = new List<CustomProperty>();
 					customProps.Add(new CustomProperty { Name = "Fk", Value = "secSyncMatchProperties" });
@@ -588,8 +588,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					});
 				}
 
-				success = AllFields;
-				if (success || specificProperties.Contains("secSyncMatchDefProp"))
+				includeProperty = AllFields;
+				if (includeProperty || specificProperties.Contains("secSyncMatchDefProp"))
 				{
 					customProps = new List<CustomProperty>();
 					customProps.Add(new CustomProperty { Name = "Fk", Value = "secSyncMatchProperties" });
@@ -621,8 +621,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					});
 				}
 
-				success = AllFields;
-				if (success || specificProperties.Contains("ComputedEntityName"))
+				includeProperty = AllFields;
+				if (includeProperty || specificProperties.Contains("ComputedEntityName"))
 				{
 					customProps = new List<CustomProperty>();
 					customProps.Add(new CustomProperty { Name = "ComputedLinq", Value = "(p.secBizObjProperty != null ? (p.secBizObjProperty.secBusinessObject != null ? p.secBizObjProperty.secBusinessObject.Name : String.Empty  ) : String.Empty ) " });

@@ -306,62 +306,62 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                         if (id.HasValue) guidTagText = id.Value.ToString();
                     }
                 }
-                bool schemeValue = true;
+                bool includeProperty = true;
                 
 
-                    // schemeValue is reset from useAll before each property, so the include
+                    // includeProperty is reset from useAll before each property, so the include
                     // decision for one property never carries over to the next.
-                    schemeValue = useAll;
-                if (schemeValue || specificProperties.Contains("GuidTag")) {
+                    includeProperty = useAll;
+                if (includeProperty || specificProperties.Contains("GuidTag")) {
                     customProperties = new List<CustomProperty>();
                     
                     properties.Add(new PropertyDefinition() { Order = 100, CustomProperties = customProperties, PropertyName = "GuidTag", MaxLength = 0, IsRequired = true, IsHidden = true, SystemProperty = SystemProperties.IdKeyPrimary, IsDefaultProperty = false, SortBy = "GuidTag", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
                 
-                    schemeValue = useAll;
-                if (schemeValue || specificProperties.Contains("Title")) {
+                    includeProperty = useAll;
+                if (includeProperty || specificProperties.Contains("Title")) {
                     customProperties = new List<CustomProperty>();
                     
                     properties.Add(new PropertyDefinition() { Order = 101, CustomProperties = customProperties, PropertyName = "Title", MaxLength = 100, IsRequired = true, IsDefaultProperty = true, SortBy = "Title", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
                 
-                    schemeValue = useAll;
-                if (schemeValue || specificProperties.Contains("Title_EN")) {
+                    includeProperty = useAll;
+                if (includeProperty || specificProperties.Contains("Title_EN")) {
                     customProperties = new List<CustomProperty>();
                     
                     properties.Add(new PropertyDefinition() { Order = 102, CustomProperties = customProperties, PropertyName = "Title_EN", MaxLength = 100, Nullable = true, IsDefaultProperty = false, SortBy = "Title_EN", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
                 
-                    schemeValue = useAll;
-                if (schemeValue || specificProperties.Contains("Title_ES")) {
+                    includeProperty = useAll;
+                if (includeProperty || specificProperties.Contains("Title_ES")) {
                     customProperties = new List<CustomProperty>();
                     
                     properties.Add(new PropertyDefinition() { Order = 103, CustomProperties = customProperties, PropertyName = "Title_ES", MaxLength = 100, Nullable = true, IsDefaultProperty = false, SortBy = "Title_ES", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
                 
-                    schemeValue = useAll;
-                if (schemeValue || specificProperties.Contains("TagKey")) {
+                    includeProperty = useAll;
+                if (includeProperty || specificProperties.Contains("TagKey")) {
                     customProperties = new List<CustomProperty>();
                     
                     properties.Add(new PropertyDefinition() { Order = 104, CustomProperties = customProperties, PropertyName = "TagKey", MaxLength = 50, Nullable = true, IsDefaultProperty = false, SortBy = "TagKey", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
                 
-                    schemeValue = useAll;
-                if (schemeValue || specificProperties.Contains("Bytes")) {
+                    includeProperty = useAll;
+                if (includeProperty || specificProperties.Contains("Bytes")) {
                     customProperties = new List<CustomProperty>();
                     
                     properties.Add(new PropertyDefinition() { Order = 105, CustomProperties = customProperties, PropertyName = "Bytes", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "Bytes", SystemProperty = SystemProperties.StorageLenght, TypeName = "Int32", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
                 
-                    schemeValue = useAll;
-                if (schemeValue || specificProperties.Contains("CreatedDate")) {
+                    includeProperty = useAll;
+                if (includeProperty || specificProperties.Contains("CreatedDate")) {
                     customProperties = new List<CustomProperty>();
                     
                     properties.Add(new PropertyDefinition() { Order = 106, CustomProperties = customProperties, PropertyName = "CreatedDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "CreatedDate", SystemProperty = SystemProperties.CdCreatedDate, TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
                 
-                    schemeValue = useAll;
-                if (schemeValue || specificProperties.Contains("UpdatedDate")) {
+                    includeProperty = useAll;
+                if (includeProperty || specificProperties.Contains("UpdatedDate")) {
                     customProperties = new List<CustomProperty>();
                     
                     // UpdatedDate has Order 116 while the navigation property has 108, so ordering
@@ -370,8 +370,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                     properties.Add(new PropertyDefinition() { Order = 116, CustomProperties = customProperties, PropertyName = "UpdatedDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "UpdatedDate", IsUpdatedDate = true, SystemProperty = SystemProperties.CdLastUpdated, TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
                 
-                    schemeValue = useAll;
-                if (schemeValue || specificProperties.Contains("secContentTags")) { 
+                    includeProperty = useAll;
+                if (includeProperty || specificProperties.Contains("secContentTags")) { 
                     customProperties = new List<CustomProperty>();
                     
                     // These custom properties tie the collection to the secContentTags set through

@@ -276,7 +276,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 						if (id.HasValue) key = id.Value.ToString();
 					}
 				}
-				bool partialEntity = true;
+				bool includeProperty = true;
 				bool isNew = false;
 				if (uiModel.ContextType == UIModelContextTypes.New ||
 					uiModel.ContextType == UIModelContextTypes.Edit ||
@@ -284,10 +284,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					isNew = true;
 
 				#region property
-				// partialEntity is reset from allProperties before each field so every block makes
+				// includeProperty is reset from allProperties before each field so every block makes
 				// the same all-or-listed test.
-				partialEntity = allProperties;
-				if (partialEntity || specificProperties.Contains("GuidTimeZone"))
+				includeProperty = allProperties;
+				if (includeProperty || specificProperties.Contains("GuidTimeZone"))
 				{
 					customProperties = new List<CustomProperty>();
 					returnList.Add(new PropertyDefinition
@@ -308,8 +308,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					});
 				}
 
-				partialEntity = allProperties;
-				if (partialEntity || specificProperties.Contains("CountryCode"))
+				includeProperty = allProperties;
+				if (includeProperty || specificProperties.Contains("CountryCode"))
 				{
 					customProperties = new List<CustomProperty>();
 					returnList.Add(new PropertyDefinition
@@ -328,8 +328,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					});
 				}
 
-				partialEntity = allProperties;
-				if (partialEntity || specificProperties.Contains("Name"))
+				includeProperty = allProperties;
+				if (includeProperty || specificProperties.Contains("Name"))
 				{
 					customProperties = new List<CustomProperty>();
 					returnList.Add(new PropertyDefinition
@@ -348,8 +348,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					});
 				}
 
-				partialEntity = allProperties;
-				if (partialEntity || specificProperties.Contains("ZoneID"))
+				includeProperty = allProperties;
+				if (includeProperty || specificProperties.Contains("ZoneID"))
 				{
 					customProperties = new List<CustomProperty>();
 					returnList.Add(new PropertyDefinition
@@ -368,8 +368,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					});
 				}
 
-				partialEntity = allProperties;
-				if (partialEntity || specificProperties.Contains("CreatedDate"))
+				includeProperty = allProperties;
+				if (includeProperty || specificProperties.Contains("CreatedDate"))
 				{
 					customProperties = new List<CustomProperty>();
 					returnList.Add(new PropertyDefinition
@@ -389,8 +389,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					});
 				}
 
-				partialEntity = allProperties;
-				if (partialEntity || specificProperties.Contains("CreatedBy"))
+				includeProperty = allProperties;
+				if (includeProperty || specificProperties.Contains("CreatedBy"))
 				{
 					customProperties = new List<CustomProperty>();
 					returnList.Add(new PropertyDefinition
@@ -410,8 +410,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					});
 				}
 
-				partialEntity = allProperties;
-				if (partialEntity || specificProperties.Contains("UpdatedDate"))
+				includeProperty = allProperties;
+				if (includeProperty || specificProperties.Contains("UpdatedDate"))
 				{
 					customProperties = new List<CustomProperty>();
 					// UpdatedDate carries Order 119 rather than continuing the 10x sequence, so it
@@ -435,8 +435,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					});
 				}
 
-				partialEntity = allProperties;
-				if (partialEntity || specificProperties.Contains("UpdatedBy"))
+				includeProperty = allProperties;
+				if (includeProperty || specificProperties.Contains("UpdatedBy"))
 				{
 					customProperties = new List<CustomProperty>();
 					returnList.Add(new PropertyDefinition
@@ -456,8 +456,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					});
 				}
 
-				partialEntity = allProperties;
-				if (partialEntity || specificProperties.Contains("UseDST"))
+				includeProperty = allProperties;
+				if (includeProperty || specificProperties.Contains("UseDST"))
 				{
 					customProperties = new List<CustomProperty>();
 					returnList.Add(new PropertyDefinition
@@ -476,8 +476,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					});
 				}
 
-				partialEntity = allProperties;
-				if (partialEntity || specificProperties.Contains("StartDST"))
+				includeProperty = allProperties;
+				if (includeProperty || specificProperties.Contains("StartDST"))
 				{
 					customProperties = new List<CustomProperty>();
 					returnList.Add(new PropertyDefinition
@@ -496,8 +496,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					});
 				}
 
-				partialEntity = allProperties;
-				if (partialEntity || specificProperties.Contains("EndDST"))
+				includeProperty = allProperties;
+				if (includeProperty || specificProperties.Contains("EndDST"))
 				{
 					customProperties = new List<CustomProperty>();
 					returnList.Add(new PropertyDefinition
@@ -516,8 +516,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					});
 				}
 
-				partialEntity = allProperties;
-				if (partialEntity || specificProperties.Contains("HrsOffsetDST"))
+				includeProperty = allProperties;
+				if (includeProperty || specificProperties.Contains("HrsOffsetDST"))
 				{
 					customProperties = new List<CustomProperty>();
 					returnList.Add(new PropertyDefinition
@@ -536,8 +536,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					});
 				}
 
-				partialEntity = allProperties;
-				if (partialEntity || specificProperties.Contains("HrsOffset"))
+				includeProperty = allProperties;
+				if (includeProperty || specificProperties.Contains("HrsOffset"))
 				{
 					customProperties = new List<CustomProperty>();
 					returnList.Add(new PropertyDefinition

@@ -316,7 +316,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					}
 				}
 
-				bool descriptors = true;
+				bool includeProperty = true;
 				bool userRequired = false;
 
 				// userRequired is set for Insert, Update and Select, but none of the descriptors
@@ -327,11 +327,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			
 				
 				
-				descriptors = specificLoad;
+				includeProperty = specificLoad;
 				// Each field follows the same pattern: add it on a full load, or when its name is
 				// in specificProperties, always with a fresh CustomProperty list so descriptors
 				// never share one.
-				if (descriptors || specificProperties.Contains("GuidTutorial"))
+				if (includeProperty || specificProperties.Contains("GuidTutorial"))
 				{
 					customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 					
@@ -342,8 +342,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition{
 						Order = 100 ,CustomProperties = customProperties, PropertyName = "GuidTutorial", MaxLength = 0, IsRequired = true, IsHidden= true, SystemProperty = SOLLAVO.Core.Api.Models.SystemProperties.Id, IsDefaultProperty = false, SortBy = "GuidTutorial", TypeName = "Guid", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName="SOLLAVOCoreSecurity/" });
 				}
-				descriptors = specificLoad;
-				if (descriptors || specificProperties.Contains("Name"))
+				includeProperty = specificLoad;
+				if (includeProperty || specificProperties.Contains("Name"))
 				{
 					customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 					
@@ -354,8 +354,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition{
 						Order = 101 ,CustomProperties = customProperties, PropertyName = "Name", MaxLength = 255, Nullable = true, IsDefaultProperty = true, SortBy = "Name", TypeName = "String", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName="SOLLAVOCoreSecurity/" });
 				}
-				descriptors = specificLoad;
-				if (descriptors || specificProperties.Contains("NameKey"))
+				includeProperty = specificLoad;
+				if (includeProperty || specificProperties.Contains("NameKey"))
 				{
 					customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 					
@@ -364,8 +364,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition{
 						Order = 102 ,CustomProperties = customProperties, PropertyName = "NameKey", MaxLength = 20, Nullable = true, IsDefaultProperty = false, SortBy = "NameKey", TypeName = "String", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName="SOLLAVOCoreSecurity/" });
 				}
-				descriptors = specificLoad;
-				if (descriptors || specificProperties.Contains("GuidModule"))
+				includeProperty = specificLoad;
+				if (includeProperty || specificProperties.Contains("GuidModule"))
 				{
 					customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 					
@@ -378,8 +378,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 						,IsForeignKey = true
 						,CustomProperties = customProperties, PropertyName = "GuidModule", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "GuidModule", TypeName = "Guid", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName="SOLLAVOCoreSecurity/" });
 				}
-				descriptors = specificLoad;
-				if (descriptors || specificProperties.Contains("CreatedBy"))
+				includeProperty = specificLoad;
+				if (includeProperty || specificProperties.Contains("CreatedBy"))
 				{
 					customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 					
@@ -388,8 +388,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition{
 						Order = 104 ,CustomProperties = customProperties, PropertyName = "CreatedBy", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "CreatedBy", SystemProperty = SOLLAVO.Core.Api.Models.SystemProperties.CreatedBy, TypeName = "Guid", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName="SOLLAVOCoreSecurity/" });
 				}
-				descriptors = specificLoad;
-				if (descriptors || specificProperties.Contains("UpdatedBy"))
+				includeProperty = specificLoad;
+				if (includeProperty || specificProperties.Contains("UpdatedBy"))
 				{
 					customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 					
@@ -398,8 +398,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition{
 						Order = 105 ,CustomProperties = customProperties, PropertyName = "UpdatedBy", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "UpdatedBy", SystemProperty = SOLLAVO.Core.Api.Models.SystemProperties.UpdatedBy, TypeName = "Guid", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName="SOLLAVOCoreSecurity/" });
 				}
-				descriptors = specificLoad;
-				if (descriptors || specificProperties.Contains("CreatedDate"))
+				includeProperty = specificLoad;
+				if (includeProperty || specificProperties.Contains("CreatedDate"))
 				{
 					customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 					
@@ -408,8 +408,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition{
 						Order = 106 ,CustomProperties = customProperties, PropertyName = "CreatedDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "CreatedDate", SystemProperty = SOLLAVO.Core.Api.Models.SystemProperties.CreatedDate, TypeName = "DateTime", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName="SOLLAVOCoreSecurity/" });
 				}
-				descriptors = specificLoad;
-				if (descriptors || specificProperties.Contains("UpdatedDate"))
+				includeProperty = specificLoad;
+				if (includeProperty || specificProperties.Contains("UpdatedDate"))
 				{
 					customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 					
@@ -423,8 +423,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 
 				// N-1 Custom Properties
-				descriptors = specificLoad;
-				if (descriptors || specificProperties.Contains("secModule"))
+				includeProperty = specificLoad;
+				if (includeProperty || specificProperties.Contains("secModule"))
 				{
 					// Many-to-one lookup to the owning module: GetAll on the module set supplies
 					// the options, showing Name and storing GuidModule.
@@ -451,8 +451,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				
 				// 1-N Custom Properties
-				descriptors = specificLoad;
-				if (descriptors || specificProperties.Contains("secTutorialItems"))
+				includeProperty = specificLoad;
+				if (includeProperty || specificProperties.Contains("secTutorialItems"))
 				{
 					// One-to-many list of tutorial items; sorting uses the item ImageUrl path.
 					customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();

@@ -323,13 +323,13 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     }
                 }
 
-                // syncProps is reset to all before each field so a single field's test can never
+                // includeProperty is reset to all before each field so a single field's test can never
                 // leak into the next one.
-                var syncProps = true;
-                syncProps = all;
+                var includeProperty = true;
+                includeProperty = all;
                 // specificProperties is only dereferenced when all is false, which the check above
                 // guarantees means it is non-null.
-                if (syncProps || specificProperties.Contains("GuidUpdate"))
+                if (includeProperty || specificProperties.Contains("GuidUpdate"))
                 {
                     customProps = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 
@@ -352,8 +352,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                syncProps = all;
-                if (syncProps || specificProperties.Contains("VersionID"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("VersionID"))
                 {
                     customProps = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 
@@ -372,8 +372,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                syncProps = all;
-                if (syncProps || specificProperties.Contains("VersionName"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("VersionName"))
                 {
                     customProps = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 
@@ -392,8 +392,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                syncProps = all;
-                if (syncProps || specificProperties.Contains("ScriptSQL"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("ScriptSQL"))
                 {
                     customProps = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 
@@ -412,8 +412,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                syncProps = all;
-                if (syncProps || specificProperties.Contains("CreatedDate"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("CreatedDate"))
                 {
                     customProps = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                     properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition()
@@ -432,8 +432,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                syncProps = all;
-                if (syncProps || specificProperties.Contains("ExecutionResult"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("ExecutionResult"))
                 {
                     customProps = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 
@@ -452,8 +452,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                syncProps = all;
-                if (syncProps || specificProperties.Contains("ExecutionWithError"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("ExecutionWithError"))
                 {
                     customProps = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 
@@ -472,8 +472,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                syncProps = all;
-                if (syncProps || specificProperties.Contains("UpdatedDate"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("UpdatedDate"))
                 {
                     customProps = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
                     // UpdatedDate carries Order 117 while its neighbours run 100 to 109, so any
@@ -495,8 +495,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                syncProps = all;
-                if (syncProps || specificProperties.Contains("GuidModule"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("GuidModule"))
                 {
                     customProps = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 
@@ -519,8 +519,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                syncProps = all;
-                if (syncProps || specificProperties.Contains("secModule"))
+                includeProperty = all;
+                if (includeProperty || specificProperties.Contains("secModule"))
                 {
                     customProps = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 

@@ -326,15 +326,15 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     }
                 }
 
-                var isList = true;
+                var includeProperty = true;
                 var uiForceVisible = false;
 
                 if (uiModel.ContextType == UIModelContextTypes.New || uiModel.ContextType == UIModelContextTypes.Edit || uiModel.ContextType == UIModelContextTypes.Filter)
                     uiForceVisible = true;
 
                 //GuidUser
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("GuidUser"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("GuidUser"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -367,8 +367,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //GuidUserCompany
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("GuidUserCompany"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("GuidUserCompany"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -403,8 +403,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //CompanyAccepted
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("CompanyAccepted"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("CompanyAccepted"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -435,8 +435,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //Useraccepted
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("Useraccepted"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("Useraccepted"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -467,8 +467,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //CreatedBy
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("CreatedBy"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("CreatedBy"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -502,8 +502,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //CompanyUser
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("CompanyUser"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("CompanyUser"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -535,8 +535,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //CreatedDate
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("CreatedDate"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("CreatedDate"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -570,8 +570,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //Disabled
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("Disabled"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("Disabled"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -602,8 +602,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //GuidRole
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("GuidRole"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("GuidRole"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -638,8 +638,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //LastSelectedDate
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("LastSelectedDate"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("LastSelectedDate"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -671,8 +671,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //GuidModule
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("GuidModule"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("GuidModule"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -705,8 +705,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //ENewsLetterSync
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("ENewsLetterSync"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("ENewsLetterSync"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -737,8 +737,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //TotalItems
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("TotalItems"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("TotalItems"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -770,8 +770,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //UpdatedDateTotalItems
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("UpdatedDateTotalItems"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("UpdatedDateTotalItems"))
                 {
                     customProperties = new List<CustomProperty>();
                 	properties.Add(new PropertyDefinition()
@@ -802,8 +802,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //Bytes
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("Bytes"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("Bytes"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -836,8 +836,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //UpdatedDate
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("UpdatedDate"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("UpdatedDate"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -871,8 +871,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //NewNotifications
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("NewNotifications"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("NewNotifications"))
                 {
                     customProperties = new List<CustomProperty>();
                 	properties.Add(new PropertyDefinition()
@@ -903,8 +903,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //TotalNotifications
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("TotalNotifications"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("TotalNotifications"))
                 {
                     customProperties = new List<CustomProperty>();
                 	properties.Add(new PropertyDefinition()
@@ -936,8 +936,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //secModule
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("secModule"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("secModule"))
                 {
                     ///Context properties
                     customProperties = new List<CustomProperty>();
@@ -1010,8 +1010,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //secUser
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("secUser"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("secUser"))
                 {
                     ///Context properties
                     customProperties = new List<CustomProperty>();
@@ -1096,8 +1096,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //secCompany
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("secCompany"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("secCompany"))
                 {
                     ///Context properties
                     customProperties = new List<CustomProperty>();
@@ -1176,8 +1176,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //secChatGroups
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("secChatGroups"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("secChatGroups"))
                 {
                     ///Context properties
                     customProperties = new List<CustomProperty>();
@@ -1236,8 +1236,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //secRole
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("secRole"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("secRole"))
                 {
                     ///Context properties
                     customProperties = new List<CustomProperty>();
@@ -1308,8 +1308,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //UserOwner
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("UserOwner"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("UserOwner"))
                 {
                     customProperties = new List<CustomProperty>();
                     customProperties.Add(new CustomProperty()
@@ -1352,8 +1352,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 }
                 //IsForTest
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("IsForTest"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("IsForTest"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -1382,8 +1382,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //ForTestPattern
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("ForTestPattern"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("ForTestPattern"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -1412,8 +1412,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //ForTestNumber
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("ForTestNumber"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("ForTestNumber"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -1442,8 +1442,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //UserGuidFile
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("UserGuidFile"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("UserGuidFile"))
                 {
                     customProperties = new List<CustomProperty>();
                     customProperties.Add(new CustomProperty()
@@ -1479,8 +1479,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //Email
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("Email"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("Email"))
                 {
                     customProperties = new List<CustomProperty>();
                     customProperties.Add(new CustomProperty()
@@ -1516,8 +1516,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //CompanyGuidFile
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("CompanyGuidFile"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("CompanyGuidFile"))
                 {
                     customProperties = new List<CustomProperty>();
                     customProperties.Add(new CustomProperty()
@@ -1554,8 +1554,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //SetInitialData
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("SetInitialData"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("SetInitialData"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -1584,8 +1584,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //FirstName
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("FirstName"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("FirstName"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -1614,8 +1614,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //LastName
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("LastName"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("LastName"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -1644,8 +1644,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //Password
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("Password"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("Password"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -1674,8 +1674,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //AppNameKey
-                isList = hasSpecificProperties;
-                if (isList || specificProperties.Contains("AppNameKey"))
+                includeProperty = hasSpecificProperties;
+                if (includeProperty || specificProperties.Contains("AppNameKey"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()

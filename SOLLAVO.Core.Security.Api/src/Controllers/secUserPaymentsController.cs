@@ -292,15 +292,15 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     }
                 }
 
-                bool fills = true;
+                bool includeProperty = true;
 
                 bool filterLoaded = false;
                 if (uiModel.ContextType == UIModelContextTypes.Insert || uiModel.ContextType == UIModelContextTypes.Update
                     || uiModel.ContextType == UIModelContextTypes.Display
                     ) filterLoaded = true;
 
-                fills = allProperties;
-                if (fills || specificProperties.Contains("GuidUserPayment"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("GuidUserPayment"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -321,8 +321,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                fills = allProperties;
-                if (fills || specificProperties.Contains("Amount"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("Amount"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -341,8 +341,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                fills = allProperties;
-                if (fills || specificProperties.Contains("UpdatedDate"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("UpdatedDate"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -363,8 +363,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                fills = allProperties;
-                if (fills || specificProperties.Contains("CreatedDate"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("CreatedDate"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -384,8 +384,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                fills = allProperties;
-                if (fills || specificProperties.Contains("Comments"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("Comments"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -404,8 +404,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                fills = allProperties;
-                if (fills || specificProperties.Contains("GuidPaymentMethod"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("GuidPaymentMethod"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -425,8 +425,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                fills = allProperties;
-                if (fills || specificProperties.Contains("GuidUser"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("GuidUser"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -446,8 +446,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                fills = allProperties;
-                if (fills || specificProperties.Contains("CreatedBy"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("CreatedBy"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -467,8 +467,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                fills = allProperties;
-                if (fills || specificProperties.Contains("UpdatedBy"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("UpdatedBy"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -488,8 +488,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                fills = allProperties;
-                if (fills || specificProperties.Contains("Bytes"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("Bytes"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -509,8 +509,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                fills = allProperties;
-                if (fills || specificProperties.Contains("secPaymentMethod"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("secPaymentMethod"))
                 {
                     customProperties = new List<CustomProperty>();
                     customProperties.Add(new CustomProperty() { Name = "Fk", Value = "secUserPayments" });
@@ -543,8 +543,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                fills = allProperties;
-                if (fills || specificProperties.Contains("secMoneyMovements"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("secMoneyMovements"))
                 {
                     customProperties = new List<CustomProperty>();
                     customProperties.Add(new CustomProperty() { Name = "Fk", Value = "secUserPayment" });
@@ -570,8 +570,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                fills = allProperties;
-                if (fills || specificProperties.Contains("secUser"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("secUser"))
                 {
                     customProperties = new List<CustomProperty>();
                     customProperties.Add(new CustomProperty() { Name = "Fk", Value = "secUserPayments" });
@@ -604,8 +604,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     });
                 }
 
-                fills = allProperties;
-                if (fills || specificProperties.Contains("secCompany"))
+                includeProperty = allProperties;
+                if (includeProperty || specificProperties.Contains("secCompany"))
                 {
                     customProperties = new List<CustomProperty>();
                     customProperties.Add(new CustomProperty() { Name = "Fk", Value = "secUserPayments" });

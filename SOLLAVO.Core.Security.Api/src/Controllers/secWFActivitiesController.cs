@@ -340,7 +340,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                     }
                 }
 
-                bool ignoreProperty = true;
+                bool includeProperty = true;
                 var isConsult = false;
 
 
@@ -349,8 +349,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
 
                 // Each block below is included either when all properties are wanted or when its
                 // exact PropertyName was asked for.
-                ignoreProperty = getAll;
-                if (ignoreProperty || specificProperties.Contains("GuidWFActivity"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("GuidWFActivity"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -372,8 +372,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                 }
 
 
-                ignoreProperty = getAll;
-                if (ignoreProperty || specificProperties.Contains("Title"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("Title"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -393,8 +393,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                 }
 
 
-                ignoreProperty = getAll;
-                if (ignoreProperty || specificProperties.Contains("CreatedDate"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("CreatedDate"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -415,8 +415,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                 }
 
 
-                ignoreProperty = getAll;
-                if (ignoreProperty || specificProperties.Contains("CreatedBy"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("CreatedBy"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -437,8 +437,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                 }
 
 
-                ignoreProperty = getAll;
-                if (ignoreProperty || specificProperties.Contains("UpdatedBy"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("UpdatedBy"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -459,8 +459,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                 }
 
 
-                ignoreProperty = getAll;
-                if (ignoreProperty || specificProperties.Contains("UpdatedDate"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("UpdatedDate"))
                 {
                     customProperties = new List<CustomProperty>();
                     // Order 129 puts UpdatedDate after every other property here, whose orders run
@@ -484,8 +484,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                 }
 
 
-                ignoreProperty = getAll;
-                if (ignoreProperty || specificProperties.Contains("GuidProcess"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("GuidProcess"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -506,8 +506,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                 }
 
 
-                ignoreProperty = getAll;
-                if (ignoreProperty || specificProperties.Contains("DecisionYes"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("DecisionYes"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -528,8 +528,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                 }
 
 
-                ignoreProperty = getAll;
-                if (ignoreProperty || specificProperties.Contains("DecisionNo"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("DecisionNo"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -550,8 +550,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                 }
 
 
-                ignoreProperty = getAll;
-                if (ignoreProperty || specificProperties.Contains("GuidFromState"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("GuidFromState"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -572,8 +572,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                 }
 
 
-                ignoreProperty = getAll;
-                if (ignoreProperty || specificProperties.Contains("GuidReusable_ActivityType"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("GuidReusable_ActivityType"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -594,8 +594,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                 }
 
 
-                ignoreProperty = getAll;
-                if (ignoreProperty || specificProperties.Contains("OrderActivity"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("OrderActivity"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -615,8 +615,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                 }
 
 
-                ignoreProperty = getAll;
-                if (ignoreProperty || specificProperties.Contains("Bytes"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("Bytes"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()
@@ -638,11 +638,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
 
 
                 //Por nombre de propiedad
-                ignoreProperty = getAll;
+                includeProperty = getAll;
                 // Navigation entries pair a foreign-key Guid property with a display relation.
                 // Lookups use GetAll and show Title, while filtering goes through the path in
                 // FiltrablePropertyPathName.
-                if (ignoreProperty || specificProperties.Contains("secDecisionNo_WFState"))
+                if (includeProperty || specificProperties.Contains("secDecisionNo_WFState"))
                 {
                     customProperties = new List<CustomProperty>();
                         // Foreign Keywords
@@ -677,8 +677,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
 
 
                 //Por nombre de propiedad
-                ignoreProperty = getAll;
-                if (ignoreProperty || specificProperties.Contains("secDecisionYes_WFState"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("secDecisionYes_WFState"))
                 {
                     customProperties = new List<CustomProperty>();
                         // Foreign Keywords
@@ -713,8 +713,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
 
 
                 //Por nombre de propiedad
-                ignoreProperty = getAll;
-                if (ignoreProperty || specificProperties.Contains("secFromState_WFState"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("secFromState_WFState"))
                 {
                     customProperties = new List<CustomProperty>();
                         // Foreign Keywords
@@ -749,8 +749,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
 
 
                 //Por nombre de propiedad
-                ignoreProperty = getAll;
-                if (ignoreProperty || specificProperties.Contains("secWFProcess"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("secWFProcess"))
                 {
                     customProperties = new List<CustomProperty>();
                         // Foreign Keywords
@@ -785,9 +785,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
 
 
                 //Por nombre de propiedad
-                ignoreProperty = getAll;
+                includeProperty = getAll;
                 // This is a to-many relation, so no navigation key or lookup method is set.
-                if (ignoreProperty || specificProperties.Contains("secWFActivityUsers"))
+                if (includeProperty || specificProperties.Contains("secWFActivityUsers"))
                 {
                     customProperties = new List<CustomProperty>();
                         // Foreign Keywords
@@ -816,8 +816,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
 
 
                 //Por nombre de propiedad
-                ignoreProperty = getAll;
-                if (ignoreProperty || specificProperties.Contains("secWFActivityUserLogs"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("secWFActivityUserLogs"))
                 {
                     customProperties = new List<CustomProperty>();
                         // Foreign Keywords
@@ -846,10 +846,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
 
 
                 //Por catalogo reusable
-                ignoreProperty = getAll;
+                includeProperty = getAll;
                 // This links to values of the WFActivityType reusable catalog. UseMode repeats the
                 // catalog key.
-                if (ignoreProperty || specificProperties.Contains("secReusable_ActivityType"))
+                if (includeProperty || specificProperties.Contains("secReusable_ActivityType"))
                 {
                     customProperties = new List<CustomProperty>();
                         customProperties.Add(new CustomProperty() { Name = "ReusableCatalogKey", Value = "WFActivityType" });
@@ -886,8 +886,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
 
 
                 //Por nombre de propiedad
-                ignoreProperty = getAll;
-                if (ignoreProperty || specificProperties.Contains("secWFConnectors"))
+                includeProperty = getAll;
+                if (includeProperty || specificProperties.Contains("secWFConnectors"))
                 {
                     customProperties = new List<CustomProperty>();
                         // Foreign Keywords
@@ -916,10 +916,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
 
 
                 //Por nombre de propiedad
-                ignoreProperty = getAll;
+                includeProperty = getAll;
                 // This is the second connector collection and is linked through the "To" side,
                 // while the one above uses the "From" side.
-                if (ignoreProperty || specificProperties.Contains("secWFConnectors1"))
+                if (includeProperty || specificProperties.Contains("secWFConnectors1"))
                 {
                     customProperties = new List<CustomProperty>();
                         // Foreign Keywords
@@ -947,9 +947,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers {
                 }
 
 
-                ignoreProperty = getAll;
+                includeProperty = getAll;
                 // Users has no SortBy, so this column gives no sort key.
-                if (ignoreProperty || specificProperties.Contains("Users"))
+                if (includeProperty || specificProperties.Contains("Users"))
                 {
                     customProperties = new List<CustomProperty>();
                     properties.Add(new PropertyDefinition()

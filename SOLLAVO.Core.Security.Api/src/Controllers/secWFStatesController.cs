@@ -291,17 +291,17 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 
                 //1
-                bool showHideWhen = true;
+                bool includeProperty = true;
                 bool showHideWhenAux = false;
 
                 if (uiModel.ContextType == SOLLAVO.Core.Api.UIModelContextTypes.Modify || uiModel.ContextType == SOLLAVO.Core.Api.UIModelContextTypes.Create || uiModel.ContextType == SOLLAVO.Core.Api.UIModelContextTypes.Read)
                     showHideWhenAux = true;
 
-                // Each field block below resets showHideWhen to getAll, so a field is added either
+                // Each field block below resets includeProperty to getAll, so a field is added either
                 // because all fields were asked for or because its name is in specificProperties.
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
-                if (showHideWhen || specificProperties.Contains("GuidWFState"))
+                if (includeProperty || specificProperties.Contains("GuidWFState"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -335,9 +335,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //2
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
-                if (showHideWhen || specificProperties.Contains("Title"))
+                if (includeProperty || specificProperties.Contains("Title"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -366,9 +366,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //3
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
-                if (showHideWhen || specificProperties.Contains("CreatedDate"))
+                if (includeProperty || specificProperties.Contains("CreatedDate"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -398,9 +398,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //4
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
-                if (showHideWhen || specificProperties.Contains("CreatedBy"))
+                if (includeProperty || specificProperties.Contains("CreatedBy"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -430,9 +430,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //5
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
-                if (showHideWhen || specificProperties.Contains("UpdatedBy"))
+                if (includeProperty || specificProperties.Contains("UpdatedBy"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -462,9 +462,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //34
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
-                if (showHideWhen || specificProperties.Contains("UpdatedDate"))
+                if (includeProperty || specificProperties.Contains("UpdatedDate"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -498,9 +498,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //22
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
-                if (showHideWhen || specificProperties.Contains("GuidWorkFlow"))
+                if (includeProperty || specificProperties.Contains("GuidWorkFlow"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -532,9 +532,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //23
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
-                if (showHideWhen || specificProperties.Contains("StateOrder"))
+                if (includeProperty || specificProperties.Contains("StateOrder"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -563,9 +563,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //24
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
-                if (showHideWhen || specificProperties.Contains("ColorClassName"))
+                if (includeProperty || specificProperties.Contains("ColorClassName"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -594,9 +594,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //26
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
-                if (showHideWhen || specificProperties.Contains("SetPropertyValue"))
+                if (includeProperty || specificProperties.Contains("SetPropertyValue"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -625,9 +625,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //44
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
-                if (showHideWhen || specificProperties.Contains("StateKey"))
+                if (includeProperty || specificProperties.Contains("StateKey"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -656,9 +656,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //45
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
-                if (showHideWhen || specificProperties.Contains("GuidPropertySetTrue"))
+                if (includeProperty || specificProperties.Contains("GuidPropertySetTrue"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -688,9 +688,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //46
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
-                if (showHideWhen || specificProperties.Contains("ColorClassNameRow"))
+                if (includeProperty || specificProperties.Contains("ColorClassNameRow"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -719,9 +719,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //48
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
-                if (showHideWhen || specificProperties.Contains("GuidPropertySetFalse"))
+                if (includeProperty || specificProperties.Contains("GuidPropertySetFalse"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -751,9 +751,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //50
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
-                if (showHideWhen || specificProperties.Contains("Bytes"))
+                if (includeProperty || specificProperties.Contains("Bytes"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -783,12 +783,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //25
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
                 // This is a one-to-many link to workflow activities. The Fk custom property names
                 // the relation on the related side, and FiltrablePropertyPathName is the related
                 // key path used for filtering.
-                if (showHideWhen || specificProperties.Contains("secDecisionNO_WFActivities"))
+                if (includeProperty || specificProperties.Contains("secDecisionNO_WFActivities"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -820,11 +820,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //27
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
                 // This block has the same shape as the NO decision list, but it uses the YES
                 // relation.
-                if (showHideWhen || specificProperties.Contains("secDecisionYES_WFActivities"))
+                if (includeProperty || specificProperties.Contains("secDecisionYES_WFActivities"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -856,9 +856,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //29
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
-                if (showHideWhen || specificProperties.Contains("secFromState_WFActivities"))
+                if (includeProperty || specificProperties.Contains("secFromState_WFActivities"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -890,9 +890,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //39
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
-                if (showHideWhen || specificProperties.Contains("secWFProcesses"))
+                if (includeProperty || specificProperties.Contains("secWFProcesses"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -924,11 +924,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //43
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
                 // This is a single reference shown as a dropdown, filled by GetAll on workflow
                 // processes. GuidProcess is the stored value and Title is the text shown.
-                if (showHideWhen || specificProperties.Contains("secWFProcess"))
+                if (includeProperty || specificProperties.Contains("secWFProcess"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -967,12 +967,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //36
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
                 // There are two collections of activity user logs. This one follows the
                 // state-before relation and the next one, secWFActivityUserLogs1, follows the
                 // state-after relation. Both sort by Comments.
-                if (showHideWhen || specificProperties.Contains("secWFActivityUserLogs"))
+                if (includeProperty || specificProperties.Contains("secWFActivityUserLogs"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -1004,9 +1004,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //37
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
-                if (showHideWhen || specificProperties.Contains("secWFActivityUserLogs1"))
+                if (includeProperty || specificProperties.Contains("secWFActivityUserLogs1"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -1038,12 +1038,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //31
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
                 // This is a dropdown of business object properties, filled by GetAll, that stores
                 // GuidBizObjProperty and shows Name. The SetFalse variant below follows the
                 // secWFStates1 relation instead.
-                if (showHideWhen || specificProperties.Contains("secBizObjProperty"))
+                if (includeProperty || specificProperties.Contains("secBizObjProperty"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
@@ -1082,9 +1082,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     );
                 }
                 //47
-                showHideWhen = getAll;
+                includeProperty = getAll;
 
-                if (showHideWhen || specificProperties.Contains("secBizObjPropertySetFalse"))
+                if (includeProperty || specificProperties.Contains("secBizObjPropertySetFalse"))
                 {
                     customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 				
