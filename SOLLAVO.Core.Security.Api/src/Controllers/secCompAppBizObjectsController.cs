@@ -275,14 +275,14 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override List<PropertyDefinition> GetProperties(UIModel uiModel, bool decripted, Guid? id, params string[] specificProperties)
         {
-            // isAkk stays true only when specificProperties is null or empty; any non-empty array
+            // allProperties stays true only when specificProperties is null or empty; any non-empty array
             // limits the list to the names it contains.
-            bool isAkk = true;
+            bool allProperties = true;
             if (specificProperties != null)
             {
                 if (specificProperties.Length > 0)
                 {
-                    isAkk = false;
+                    allProperties = false;
                 }
             }
 
@@ -320,8 +320,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 if (!(uiModel.ContextType != UIModelContextTypes.Edit && uiModel.ContextType != UIModelContextTypes.Show) || uiModel.ContextType == UIModelContextTypes.Delete)
                     enableEncryption = true;
 
-                includeProperty = isAkk;
-                // When isAkk is false, specificProperties is non-null here, so Contains does not
+                includeProperty = allProperties;
+                // When allProperties is false, specificProperties is non-null here, so Contains does not
                 // throw; each block below relies on the same check.
                 if (includeProperty || specificProperties.Contains("GuidCompAppBizObject"))
                 {
@@ -346,7 +346,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 );
                 }
 
-                includeProperty = isAkk;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("GuidCompanyModule"))
                 {
                     myCustoms = new List<CustomProperty>();
@@ -369,7 +369,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 );
                 }
 
-                includeProperty = isAkk;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("GuidBusinessObject"))
                 {
                     myCustoms = new List<CustomProperty>();
@@ -392,7 +392,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 );
                 }
 
-                includeProperty = isAkk;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("TotalBytes"))
                 {
                     myCustoms = new List<CustomProperty>();
@@ -418,7 +418,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 );
                 }
 
-                includeProperty = isAkk;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("TotalDeleted"))
                 {
                     myCustoms = new List<CustomProperty>();
@@ -440,7 +440,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 );
                 }
 
-                includeProperty = isAkk;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("TotalItems"))
                 {
                     myCustoms = new List<CustomProperty>();
@@ -462,7 +462,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 );
                 }
 
-                includeProperty = isAkk;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("TotalsUpdated"))
                 {
                     myCustoms = new List<CustomProperty>();
@@ -484,7 +484,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 );
                 }
 
-                includeProperty = isAkk;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("UpdatedDateTotals"))
                 {
                     myCustoms = new List<CustomProperty>();
@@ -506,7 +506,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 );
                 }
 
-                includeProperty = isAkk;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("Bytes"))
                 {
                     myCustoms = new List<CustomProperty>();
@@ -529,7 +529,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 );
                 }
 
-                includeProperty = isAkk;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("CreatedDate"))
                 {
                     myCustoms = new List<CustomProperty>();
@@ -552,7 +552,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 );
                 }
 
-                includeProperty = isAkk;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("UpdatedDate"))
                 {
                     myCustoms = new List<CustomProperty>();
@@ -576,7 +576,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 );
                 }
 
-                includeProperty = isAkk;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("TotalBytesDeleted"))
                 {
                     myCustoms = new List<CustomProperty>();
@@ -600,7 +600,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 );
                 }
 
-                includeProperty = isAkk;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("secBusinessObject"))
                 {
                     myCustoms = new List<CustomProperty>();
@@ -637,7 +637,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 );
                 }
 
-                includeProperty = isAkk;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("secCompanyModule"))
                 {
                     myCustoms = new List<CustomProperty>();
@@ -672,7 +672,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 );
                 }
 
-                includeProperty = isAkk;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("PluralName"))
                 {
                     myCustoms = new List<CustomProperty>();
@@ -697,7 +697,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 );
                 }
 
-                includeProperty = isAkk;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("ModuleComputed"))
                 {
                     myCustoms = new List<CustomProperty>();
@@ -720,7 +720,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 );
                 }
 
-                includeProperty = isAkk;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("SizeText"))
                 {
                     myCustoms = new List<CustomProperty>();
@@ -742,7 +742,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 );
                 }
 
-                includeProperty = isAkk;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("SizeDeletedText"))
                 {
                     myCustoms = new List<CustomProperty>();

@@ -234,9 +234,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		{
 			// When no property names are given, every definition is built; when some are given,
 			// only those named are added.
-			bool first = true;
+			bool allProperties = true;
 			if (specificProperties != null && specificProperties.Length > 0)
-				first = false;
+				allProperties = false;
 
 			var customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
 			
@@ -268,71 +268,71 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				
 				// Reset before each block so every property is tested on its own against the
 				// requested names.
-				includeProperty = first;
+				includeProperty = allProperties;
 if (includeProperty || specificProperties.Contains("GuidMemModuleCompCover")) 
 {
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=100, CustomProperties=customProperties,  PropertyName = "GuidMemModuleCompCover", MaxLength = 0, IsRequired = true, IsHidden = true, SystemProperty = SystemProperties.PrimaryKey, IsDefaultProperty = false	, SortBy = "GuidMemModuleCompCover", TypeName = "Guid", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/"});
 } 
-includeProperty = first;
+includeProperty = allProperties;
 if (includeProperty || specificProperties.Contains("GuidMemberModuleComp")) 
 {
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=101, IsForeignKey =true, CustomProperties=customProperties,  PropertyName = "GuidMemberModuleComp", MaxLength = 0, Nullable= true, IsDefaultProperty = true	, SortBy = "GuidMemberModuleComp", TypeName = "Guid", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/"});
 } 
-includeProperty = first;
+includeProperty = allProperties;
 if (includeProperty || specificProperties.Contains("StartDate")) 
 {
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=102, CustomProperties=customProperties,  PropertyName = "StartDate", MaxLength = 0, Nullable= true, IsDefaultProperty = false	, SortBy = "StartDate", TypeName = "DateTime", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/"});
 } 
-includeProperty = first;
+includeProperty = allProperties;
 if (includeProperty || specificProperties.Contains("Months")) 
 {
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=103, CustomProperties=customProperties,  PropertyName = "Months", MaxLength = 0, Nullable= true, IsDefaultProperty = false	, SortBy = "Months", TypeName = "Int32", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/"});
 } 
-includeProperty = first;
+includeProperty = allProperties;
 if (includeProperty || specificProperties.Contains("EndDate")) 
 {
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=104, CustomProperties=customProperties,  PropertyName = "EndDate", MaxLength = 0, Nullable= true, IsDefaultProperty = false	, SortBy = "EndDate", TypeName = "DateTime", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/"});
 } 
-includeProperty = first;
+includeProperty = allProperties;
 if (includeProperty || specificProperties.Contains("GuidMovement")) 
 {
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=105, IsForeignKey =true, CustomProperties=customProperties,  PropertyName = "GuidMovement", MaxLength = 0, IsRequired = true, IsDefaultProperty = false	, SortBy = "GuidMovement", TypeName = "Guid", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/"});
 } 
-includeProperty = first;
+includeProperty = allProperties;
 if (includeProperty || specificProperties.Contains("UpdatedDate")) 
 {
 // Order is 119, not 106, so UpdatedDate sorts after the other columns even though it is declared
 // here.
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=119, CustomProperties=customProperties,  PropertyName = "UpdatedDate", MaxLength = 0, Nullable= true, IsDefaultProperty = false	, SortBy = "UpdatedDate", IsUpdatedDate=true, SystemProperty = SystemProperties.UpdatedDate, TypeName = "DateTime", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/"});
 } 
-includeProperty = first;
+includeProperty = allProperties;
 if (includeProperty || specificProperties.Contains("CreatedDate")) 
 {
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=107, CustomProperties=customProperties,  PropertyName = "CreatedDate", MaxLength = 0, IsRequired = true, IsDefaultProperty = false	, SortBy = "CreatedDate", SystemProperty = SystemProperties.CreatedDate, TypeName = "DateTime", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/"});
 } 
-includeProperty = first;
+includeProperty = allProperties;
 if (includeProperty || specificProperties.Contains("UpdatedBy")) 
 {
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=108, CustomProperties=customProperties,  PropertyName = "UpdatedBy", MaxLength = 0, Nullable= true, IsDefaultProperty = false	, SortBy = "UpdatedBy", SystemProperty = SystemProperties.UpdatedBy, TypeName = "Guid", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/"});
 } 
-includeProperty = first;
+includeProperty = allProperties;
 if (includeProperty || specificProperties.Contains("CreatedBy")) 
 {
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=109, CustomProperties=customProperties,  PropertyName = "CreatedBy", MaxLength = 0, Nullable= true, IsDefaultProperty = false	, SortBy = "CreatedBy", SystemProperty = SystemProperties.CreatedBy, TypeName = "Guid", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/"});
 } 
-includeProperty = first;
+includeProperty = allProperties;
 if (includeProperty || specificProperties.Contains("Bytes")) 
 {
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=110, CustomProperties=customProperties,  PropertyName = "Bytes", MaxLength = 0, Nullable= true, IsDefaultProperty = false	, SortBy = "Bytes", SystemProperty = SystemProperties.Bytes, TypeName = "Int32", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/"});
 } 
-includeProperty = first;
+includeProperty = allProperties;
 if (includeProperty || specificProperties.Contains("secMemberModuleComp")) 
 {
 // Composite navigation to secMemberModuleComp: keyed by GuidMemberModuleComp, shown by Bytes,
 // loaded through GetAll, and sorted on secMemberModuleComp.Bytes.
 customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>(); customProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty { Name = "Fk", Value = "secMemberModuleCompCovers"});customProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty { Name = "FiltrablePropertyPathName", Value = "secMemberModuleComp.GuidMemberModuleComp"});customProperties.Add(new SOLLAVO.Core.Api.Models.CustomProperty { Name = "BusinessObjectSetName", Value = "secMemberModuleComps"});properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition { Order=111, ModuleKey="SOLLAVOCoreSecurity", BusinessObjectKey="secMemberModuleComp", BusinessObjectSet = "secMemberModuleComps", PropertyNavigationKey="GuidMemberModuleComp", PropertyNavigationText="Bytes", NavigationPropertyType= NavigationPropertyTypes.Composite, GetMethodName="GetAll", GetMethodParameters="", GetMethodDisplayText="Bytes", GetMethodDisplayValue="GuidMemberModuleComp",  CustomProperties=customProperties, PropertyName = "secMemberModuleComp", MaxLength = 0, Nullable= true, IsDefaultProperty = false, SortBy = "secMemberModuleComp.Bytes", TypeName = "SOLLAVOCoreSecurityModel.secMemberModuleComp", IsNavigationProperty= true, IsNavigationPropertyMany= false, PathName= "SOLLAVOCoreSecurity/secMemberModuleComps"});
 } 
-includeProperty = first;
+includeProperty = allProperties;
 if (includeProperty || specificProperties.Contains("secMoneyMovement")) 
 {
 // Composite navigation to secMoneyMovement: keyed by GuidMovement, shown by Comments, and

@@ -279,11 +279,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		{
 			// True when the caller names no properties, so every descriptor below is added; a
 			// non-empty specificProperties makes it false so only the named fields are added.
-			bool specificLoad = true;
+			bool allProperties = true;
 
 			if(specificProperties != null && specificProperties.Length > 0)
             {
-				specificLoad = false;
+				allProperties = false;
 			}
 
 			List<SOLLAVO.Core.Api.Models.CustomProperty> customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
@@ -327,7 +327,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			
 				
 				
-				includeProperty = specificLoad;
+				includeProperty = allProperties;
 				// Each field follows the same pattern: add it on a full load, or when its name is
 				// in specificProperties, always with a fresh CustomProperty list so descriptors
 				// never share one.
@@ -342,7 +342,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition{
 						Order = 100 ,CustomProperties = customProperties, PropertyName = "GuidTutorial", MaxLength = 0, IsRequired = true, IsHidden= true, SystemProperty = SOLLAVO.Core.Api.Models.SystemProperties.Id, IsDefaultProperty = false, SortBy = "GuidTutorial", TypeName = "Guid", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName="SOLLAVOCoreSecurity/" });
 				}
-				includeProperty = specificLoad;
+				includeProperty = allProperties;
 				if (includeProperty || specificProperties.Contains("Name"))
 				{
 					customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
@@ -354,7 +354,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition{
 						Order = 101 ,CustomProperties = customProperties, PropertyName = "Name", MaxLength = 255, Nullable = true, IsDefaultProperty = true, SortBy = "Name", TypeName = "String", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName="SOLLAVOCoreSecurity/" });
 				}
-				includeProperty = specificLoad;
+				includeProperty = allProperties;
 				if (includeProperty || specificProperties.Contains("NameKey"))
 				{
 					customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
@@ -364,7 +364,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition{
 						Order = 102 ,CustomProperties = customProperties, PropertyName = "NameKey", MaxLength = 20, Nullable = true, IsDefaultProperty = false, SortBy = "NameKey", TypeName = "String", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName="SOLLAVOCoreSecurity/" });
 				}
-				includeProperty = specificLoad;
+				includeProperty = allProperties;
 				if (includeProperty || specificProperties.Contains("GuidModule"))
 				{
 					customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
@@ -378,7 +378,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 						,IsForeignKey = true
 						,CustomProperties = customProperties, PropertyName = "GuidModule", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "GuidModule", TypeName = "Guid", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName="SOLLAVOCoreSecurity/" });
 				}
-				includeProperty = specificLoad;
+				includeProperty = allProperties;
 				if (includeProperty || specificProperties.Contains("CreatedBy"))
 				{
 					customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
@@ -388,7 +388,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition{
 						Order = 104 ,CustomProperties = customProperties, PropertyName = "CreatedBy", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "CreatedBy", SystemProperty = SOLLAVO.Core.Api.Models.SystemProperties.CreatedBy, TypeName = "Guid", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName="SOLLAVOCoreSecurity/" });
 				}
-				includeProperty = specificLoad;
+				includeProperty = allProperties;
 				if (includeProperty || specificProperties.Contains("UpdatedBy"))
 				{
 					customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
@@ -398,7 +398,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition{
 						Order = 105 ,CustomProperties = customProperties, PropertyName = "UpdatedBy", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "UpdatedBy", SystemProperty = SOLLAVO.Core.Api.Models.SystemProperties.UpdatedBy, TypeName = "Guid", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName="SOLLAVOCoreSecurity/" });
 				}
-				includeProperty = specificLoad;
+				includeProperty = allProperties;
 				if (includeProperty || specificProperties.Contains("CreatedDate"))
 				{
 					customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
@@ -408,7 +408,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					properties.Add(new SOLLAVO.Core.Api.Models.PropertyDefinition{
 						Order = 106 ,CustomProperties = customProperties, PropertyName = "CreatedDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "CreatedDate", SystemProperty = SOLLAVO.Core.Api.Models.SystemProperties.CreatedDate, TypeName = "DateTime", IsNavigationProperty= false, IsNavigationPropertyMany= false, PathName="SOLLAVOCoreSecurity/" });
 				}
-				includeProperty = specificLoad;
+				includeProperty = allProperties;
 				if (includeProperty || specificProperties.Contains("UpdatedDate"))
 				{
 					customProperties = new List<SOLLAVO.Core.Api.Models.CustomProperty>();
@@ -423,7 +423,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 
 				// N-1 Custom Properties
-				includeProperty = specificLoad;
+				includeProperty = allProperties;
 				if (includeProperty || specificProperties.Contains("secModule"))
 				{
 					// Many-to-one lookup to the owning module: GetAll on the module set supplies
@@ -451,7 +451,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				
 				// 1-N Custom Properties
-				includeProperty = specificLoad;
+				includeProperty = allProperties;
 				if (includeProperty || specificProperties.Contains("secTutorialItems"))
 				{
 					// One-to-many list of tutorial items; sorting uses the item ImageUrl path.

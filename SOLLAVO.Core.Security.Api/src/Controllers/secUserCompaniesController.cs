@@ -296,11 +296,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override List<PropertyDefinition> GetProperties(UIModel uiModel, bool decripted, Guid? id, params string[] specificProperties)
         {
 
-            bool hasSpecificProperties = true;
+            bool allProperties = true;
 
             if (specificProperties != null && specificProperties.Length > 0)
             {
-                hasSpecificProperties = false;
+                allProperties = false;
             }
 
             List<CustomProperty> customProperties = new List<CustomProperty>();
@@ -333,7 +333,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     uiForceVisible = true;
 
                 //GuidUser
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("GuidUser"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -367,7 +367,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //GuidUserCompany
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("GuidUserCompany"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -403,7 +403,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //CompanyAccepted
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("CompanyAccepted"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -435,7 +435,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //Useraccepted
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("Useraccepted"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -467,7 +467,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //CreatedBy
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("CreatedBy"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -502,7 +502,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //CompanyUser
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("CompanyUser"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -535,7 +535,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //CreatedDate
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("CreatedDate"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -570,7 +570,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //Disabled
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("Disabled"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -602,7 +602,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //GuidRole
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("GuidRole"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -638,7 +638,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //LastSelectedDate
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("LastSelectedDate"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -671,7 +671,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //GuidModule
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("GuidModule"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -705,7 +705,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //ENewsLetterSync
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("ENewsLetterSync"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -737,7 +737,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //TotalItems
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("TotalItems"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -770,7 +770,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //UpdatedDateTotalItems
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("UpdatedDateTotalItems"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -802,7 +802,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //Bytes
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("Bytes"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -836,7 +836,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //UpdatedDate
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("UpdatedDate"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -871,7 +871,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //NewNotifications
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("NewNotifications"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -903,7 +903,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //TotalNotifications
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("TotalNotifications"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -936,7 +936,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //secModule
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("secModule"))
                 {
                     ///Context properties
@@ -1010,7 +1010,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //secUser
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("secUser"))
                 {
                     ///Context properties
@@ -1096,7 +1096,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //secCompany
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("secCompany"))
                 {
                     ///Context properties
@@ -1176,7 +1176,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //secChatGroups
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("secChatGroups"))
                 {
                     ///Context properties
@@ -1236,7 +1236,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //secRole
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("secRole"))
                 {
                     ///Context properties
@@ -1308,7 +1308,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //UserOwner
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("UserOwner"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -1352,7 +1352,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 }
                 //IsForTest
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("IsForTest"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -1382,7 +1382,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //ForTestPattern
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("ForTestPattern"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -1412,7 +1412,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //ForTestNumber
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("ForTestNumber"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -1442,7 +1442,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //UserGuidFile
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("UserGuidFile"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -1479,7 +1479,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //Email
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("Email"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -1516,7 +1516,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //CompanyGuidFile
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("CompanyGuidFile"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -1554,7 +1554,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 
                 //SetInitialData
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("SetInitialData"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -1584,7 +1584,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //FirstName
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("FirstName"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -1614,7 +1614,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //LastName
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("LastName"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -1644,7 +1644,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //Password
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("Password"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -1674,7 +1674,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
 
                 //AppNameKey
-                includeProperty = hasSpecificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("AppNameKey"))
                 {
                     customProperties = new List<CustomProperty>();
