@@ -270,10 +270,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		[ApiExplorerSettings(IgnoreApi = true)]
 		protected override List<PropertyDefinition> GetProperties(UIModel uiModel, bool decripted, Guid? id, params string[] specificProperties)
 		{
-			bool isNecessary = true;
+			bool allProperties = true;
 			if (specificProperties != null && specificProperties.Length > 0)
 			{
-				isNecessary = false;
+				allProperties = false;
 			}
 
 			List<CustomProperty> customProperties = new List<CustomProperty>();;
@@ -305,7 +305,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 				#region AuditId
 
-				showControl = isNecessary;
+				showControl = allProperties;
 				if (showControl || specificProperties.Contains("AuditId"))
 				{
 				customProperties = new List<CustomProperty>();
@@ -316,7 +316,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 				#region PropertyName
 
-				showControl = isNecessary;
+				showControl = allProperties;
 				if (showControl || specificProperties.Contains("PropertyName"))
 				{
 				customProperties = new List<CustomProperty>();
@@ -327,7 +327,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 				#region PropertyValueInt
 
-				showControl = isNecessary;
+				showControl = allProperties;
 				if (showControl || specificProperties.Contains("PropertyValueInt"))
 				{
 				customProperties = new List<CustomProperty>();
@@ -338,7 +338,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 				#region PropertyValueText
 
-				showControl = isNecessary;
+				showControl = allProperties;
 				if (showControl || specificProperties.Contains("PropertyValueText"))
 				{
 				customProperties = new List<CustomProperty>();
@@ -349,7 +349,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 				#region propertyValueGuid
 
-				showControl = isNecessary;
+				showControl = allProperties;
 				if (showControl || specificProperties.Contains("propertyValueGuid"))
 				{
 				customProperties = new List<CustomProperty>();
@@ -360,7 +360,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 				#region propertyValueBinary
 
-				showControl = isNecessary;
+				showControl = allProperties;
 				if (showControl || specificProperties.Contains("propertyValueBinary"))
 				{
 				customProperties = new List<CustomProperty>();
@@ -371,7 +371,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 				#region PropertyType
 
-				showControl = isNecessary;
+				showControl = allProperties;
 				if (showControl || specificProperties.Contains("PropertyType"))
 				{
 				customProperties = new List<CustomProperty>();
@@ -382,7 +382,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 				#region PropertyDisplay
 
-				showControl = isNecessary;
+				showControl = allProperties;
 				if (showControl || specificProperties.Contains("PropertyDisplay"))
 				{
 				customProperties = new List<CustomProperty>();
@@ -393,7 +393,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 				#region PropertyValue
 
-				showControl = isNecessary;
+				showControl = allProperties;
 				if (showControl || specificProperties.Contains("PropertyValue"))
 				{
 				customProperties = new List<CustomProperty>();
@@ -404,7 +404,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 				#region GuidProperty
 
-				showControl = isNecessary;
+				showControl = allProperties;
 				if (showControl || specificProperties.Contains("GuidProperty"))
 				{
 				customProperties = new List<CustomProperty>();
@@ -415,7 +415,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 				#region secAudit
 
-				showControl = isNecessary;
+				showControl = allProperties;
 				if (showControl || specificProperties.Contains("secAudit"))
 				{
 				customProperties = new List<CustomProperty>();

@@ -315,10 +315,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		{
 			// With no specificProperties, all five fields are emitted. Otherwise only the fields
 			// named in it are emitted, matched by exact, case-sensitive PropertyName.
-			var defaultSets = true;
+			var allProperties = true;
 			if(specificProperties != null && specificProperties.Length > 0)
 			{
-				defaultSets = false;
+				allProperties = false;
 			} 
 			
 			var customProperties = new List<CustomProperty>();
@@ -347,7 +347,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					formMode = true;
 				
 				#region GuidContent
-				includeProperty = defaultSets;
+				includeProperty = allProperties;
 				if(includeProperty || specificProperties.Contains("GuidContent"))
 				{
 					#region CustomProperties
@@ -375,7 +375,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				#endregion
 				#region GuidBusinessObject
-				includeProperty = defaultSets;
+				includeProperty = allProperties;
 				if(includeProperty || specificProperties.Contains("GuidBusinessObject"))
 				{
 					#region CustomProperties
@@ -401,7 +401,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				#endregion
 				#region GuidContentBusinessObject
-				includeProperty = defaultSets;
+				includeProperty = allProperties;
 				if(includeProperty || specificProperties.Contains("GuidContentBusinessObject"))
 				{
 					#region CustomProperties
@@ -431,7 +431,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				#endregion
 				#region secBusinessObject
-				includeProperty = defaultSets;
+				includeProperty = allProperties;
 				if(includeProperty || specificProperties.Contains("secBusinessObject"))
 				{
 					#region CustomProperties
@@ -484,7 +484,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				#endregion
 				#region secContent
-				includeProperty = defaultSets;
+				includeProperty = allProperties;
 				if(includeProperty || specificProperties.Contains("secContent"))
 				{
 					#region CustomProperties

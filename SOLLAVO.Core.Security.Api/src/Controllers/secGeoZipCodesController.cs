@@ -279,9 +279,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             // An empty or null specificProperties list means "include every property"; a non-empty
             // list includes only the named ones, so the flag starts true and flips to false when
             // names are given.
-            var _specificProperties = true;
+            var allProperties = true;
             if (specificProperties != null && specificProperties.Length > 0)
-                _specificProperties = false;
+                allProperties = false;
 
             var customProperties = new List<CustomProperty>();
             // The property list is built once per controller instance and cached in _properties;
@@ -316,7 +316,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 if (uiModel.ContextType == UIModelContextTypes.Create || uiModel.ContextType == UIModelContextTypes.Edit
                     || uiModel.ContextType == UIModelContextTypes.Show || uiModel.ContextType == UIModelContextTypes.Edit)
                     tbar = true;
-                includeProperty = _specificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("GuidZipCode"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -344,7 +344,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                     });
                 }
-                includeProperty = _specificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("AdminCode1"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -367,7 +367,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                     });
                 }
-                includeProperty = _specificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("AdminCode2"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -387,7 +387,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                         PathName = "SOLLAVOCoreSecurity/",
                     });
                 }
-                includeProperty = _specificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("AdminCode3"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -409,7 +409,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             
                     });
                 }
-                includeProperty = _specificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("AdminName1"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -430,7 +430,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                             
                     });
                 }
-                includeProperty = _specificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("AdminName2"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -451,7 +451,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                             
                     });
                 }
-                includeProperty = _specificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("AdminName3"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -472,7 +472,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                             
                     });
                 }
-                includeProperty = _specificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("Lng"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -493,7 +493,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             
                     });
                 }
-                includeProperty = _specificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("Lat"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -514,7 +514,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             
                     });
                 }
-                includeProperty = _specificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("CountryCode"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -535,7 +535,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             
                     });
                 }
-                includeProperty = _specificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("PostalCode"))
                 {
                     customProperties = new List<CustomProperty>();
@@ -556,7 +556,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                             
                     });
                 }
-                includeProperty = _specificProperties;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("PlaceName"))
                 {
                     customProperties = new List<CustomProperty>();

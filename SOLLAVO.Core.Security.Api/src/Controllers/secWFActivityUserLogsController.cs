@@ -294,8 +294,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			// With no specificProperties every definition below is added; with a non-empty list
 			// only the names in it are added, for example {"Comments", "secUser"} yields just
 			// those two entries.
-			bool showAllFieldsFromAutocomplete = true;
-			if (specificProperties != null && specificProperties.Length > 0) showAllFieldsFromAutocomplete = false;
+			bool allProperties = true;
+			if (specificProperties != null && specificProperties.Length > 0) allProperties = false;
 
             List<CustomProperty> cp = new List<CustomProperty>();
 			// The list is built once per controller instance and cached in _properties; every
@@ -324,33 +324,33 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				// setShowProperty is assigned for Find, Report and Edit contexts but is not read
 				// further in this method.
 				if (uiModel.ContextType == UIModelContextTypes.Find || uiModel.ContextType == UIModelContextTypes.Report || uiModel.ContextType == UIModelContextTypes.Edit) setShowProperty = true;
-				includeProperty = showAllFieldsFromAutocomplete;
-                // When specificProperties is null, showAllFieldsFromAutocomplete is true, so the
+				includeProperty = allProperties;
+                // When specificProperties is null, allProperties is true, so the
                 // short-circuit skips Contains and no null dereference occurs.
                 if (includeProperty || specificProperties.Contains("GuidWFActivityUserLog"))
 				{
 					cp = new List<CustomProperty>();
 					properties.Add(new PropertyDefinition() { Order = 100, CustomProperties = cp, PropertyName = "GuidWFActivityUserLog", MaxLength = 0, IsRequired = true, IsHidden = true, SystemProperty = SystemProperties.DbKey, IsDefaultProperty = false, SortBy = "GuidWFActivityUserLog", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-				includeProperty = showAllFieldsFromAutocomplete;
+				includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("CreatedDate"))
 				{
 					cp = new List<CustomProperty>();
 					properties.Add(new PropertyDefinition() { Order = 101, CustomProperties = cp, PropertyName = "CreatedDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "CreatedDate", SystemProperty = SystemProperties.Created, TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                includeProperty = showAllFieldsFromAutocomplete;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("CreatedBy"))
                 {  
 					cp = new List<CustomProperty>();
 					properties.Add(new PropertyDefinition() { Order = 102, CustomProperties = cp, PropertyName = "CreatedBy", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "CreatedBy", SystemProperty = SystemProperties.OwnerUser, TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                includeProperty = showAllFieldsFromAutocomplete;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("UpdatedBy"))
 				{
 					cp = new List<CustomProperty>();
 					properties.Add(new PropertyDefinition() { Order = 103, CustomProperties = cp, PropertyName = "UpdatedBy", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "UpdatedBy", SystemProperty = SystemProperties.ModifiedUser, TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                includeProperty = showAllFieldsFromAutocomplete;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("UpdatedDate"))
 				{
 					cp = new List<CustomProperty>();
@@ -359,25 +359,25 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					// GetContextModel.
 					properties.Add(new PropertyDefinition() { Order = 129, CustomProperties = cp, PropertyName = "UpdatedDate", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "UpdatedDate", IsUpdatedDate = true, SystemProperty = SystemProperties.Modified, TypeName = "DateTime", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                includeProperty = showAllFieldsFromAutocomplete;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("GuidUser"))
 				{
 					cp = new List<CustomProperty>();
 					properties.Add(new PropertyDefinition() { Order = 105, IsForeignKey = true, CustomProperties = cp, PropertyName = "GuidUser", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "GuidUser", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                includeProperty = showAllFieldsFromAutocomplete;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("GuidStateBefore"))
 				{
 					cp = new List<CustomProperty>();
 					properties.Add(new PropertyDefinition() { Order = 106, IsForeignKey = true, CustomProperties = cp, PropertyName = "GuidStateBefore", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "GuidStateBefore", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                includeProperty = showAllFieldsFromAutocomplete;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("Decision"))
 				{
 					cp = new List<CustomProperty>();
 					properties.Add(new PropertyDefinition() { Order = 107, CustomProperties = cp, PropertyName = "Decision", MaxLength = 0, IsRequired = true, IsDefaultProperty = false, SortBy = "Decision", TypeName = "Boolean", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                includeProperty = showAllFieldsFromAutocomplete;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("Comments"))
 				{
 					cp = new List<CustomProperty>();
@@ -385,55 +385,55 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					// it.
 					properties.Add(new PropertyDefinition() { Order = 108, CustomProperties = cp, PropertyName = "Comments", MaxLength = 0, Nullable = true, IsDefaultProperty = true, SortBy = "Comments", TypeName = "String", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                includeProperty = showAllFieldsFromAutocomplete;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("GuidBusinessObject"))
 				{
 					cp = new List<CustomProperty>();
 					properties.Add(new PropertyDefinition() { Order = 109, IsForeignKey = true, CustomProperties = cp, PropertyName = "GuidBusinessObject", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "GuidBusinessObject", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                includeProperty = showAllFieldsFromAutocomplete;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("OrigId"))
 				{
 					cp = new List<CustomProperty>();
 					properties.Add(new PropertyDefinition() { Order = 110, CustomProperties = cp, PropertyName = "OrigId", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "OrigId", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                includeProperty = showAllFieldsFromAutocomplete;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("GuidWFActivity"))
 				{
 					cp = new List<CustomProperty>();
 					properties.Add(new PropertyDefinition() { Order = 111, IsForeignKey = true, CustomProperties = cp, PropertyName = "GuidWFActivity", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "GuidWFActivity", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                includeProperty = showAllFieldsFromAutocomplete;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("GuidStateAfter"))
 				{
 					cp = new List<CustomProperty>();
 					properties.Add(new PropertyDefinition() { Order = 112, IsForeignKey = true, CustomProperties = cp, PropertyName = "GuidStateAfter", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "GuidStateAfter", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                includeProperty = showAllFieldsFromAutocomplete;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("GuidWFActivityUser"))
 				{
 					cp = new List<CustomProperty>();
 					properties.Add(new PropertyDefinition() { Order = 113, IsForeignKey = true, CustomProperties = cp, PropertyName = "GuidWFActivityUser", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "GuidWFActivityUser", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                includeProperty = showAllFieldsFromAutocomplete;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("Waiting"))
 				{
 					cp = new List<CustomProperty>();
 					properties.Add(new PropertyDefinition() { Order = 114, CustomProperties = cp, PropertyName = "Waiting", MaxLength = 0, IsRequired = true, IsDefaultProperty = false, SortBy = "Waiting", TypeName = "Boolean", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                includeProperty = showAllFieldsFromAutocomplete;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("Completed"))
 				{
 					cp = new List<CustomProperty>();
 					properties.Add(new PropertyDefinition() { Order = 115, CustomProperties = cp, PropertyName = "Completed", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "Completed", TypeName = "Boolean", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                includeProperty = showAllFieldsFromAutocomplete;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("Bytes"))
 				{
 					cp = new List<CustomProperty>();
 					properties.Add(new PropertyDefinition() { Order = 116, CustomProperties = cp, PropertyName = "Bytes", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "Bytes", SystemProperty = SystemProperties.CreatedSize, TypeName = "Int32", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
-                includeProperty = showAllFieldsFromAutocomplete;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("secBusinessObject"))
 				{
 					cp = new List<CustomProperty>();
@@ -445,7 +445,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					// showing Name while storing GuidBusinessObject.
 					properties.Add(new PropertyDefinition() { Order = 117, ModuleKey = "SOLLAVOCoreSecurity", BusinessObjectKey = "secBusinessObject", BusinessObjectSet = "secBusinessObjects", PropertyNavigationKey = "GuidBusinessObject", PropertyNavigationText = "Name", NavigationPropertyType = SOLLAVO.Core.Api.Models.NavigationPropertyTypes.FK, GetMethodName = "GetAll", GetMethodParameters = "", GetMethodDisplayText = "Name", GetMethodDisplayValue = "GuidBusinessObject", CustomProperties = cp, PropertyName = "secBusinessObject", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "secBusinessObject.Name", TypeName = "SOLLAVOCoreSecurityModel.secBusinessObject", IsNavigationProperty = true, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/secBusinessObjects" });
                 }
-                includeProperty = showAllFieldsFromAutocomplete;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("secUser"))
 				{
 					cp = new List<CustomProperty>();
@@ -454,7 +454,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					cp.Add(new CustomProperty() { Name = "BusinessObjectSetName", Value = "secUsers" });
 					properties.Add(new PropertyDefinition() { Order = 118, ModuleKey = "SOLLAVOCoreSecurity", BusinessObjectKey = "secUser", BusinessObjectSet = "secUsers", PropertyNavigationKey = "GuidUser", PropertyNavigationText = "UserName", NavigationPropertyType = SOLLAVO.Core.Api.Models.NavigationPropertyTypes.FK, GetMethodName = "GetAll", GetMethodParameters = "", GetMethodDisplayText = "UserName", GetMethodDisplayValue = "GuidUser", CustomProperties = cp, PropertyName = "secUser", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "secUser.UserName", TypeName = "SOLLAVOCoreSecurityModel.secUser", IsNavigationProperty = true, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/secUsers" });
                 }
-                includeProperty = showAllFieldsFromAutocomplete;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("secWFActivity"))
 				{
 					cp = new List<CustomProperty>();
@@ -463,7 +463,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					cp.Add(new CustomProperty() { Name = "BusinessObjectSetName", Value = "secWFActivities" });
 					properties.Add(new PropertyDefinition() { Order = 119, ModuleKey = "SOLLAVOCoreSecurity", BusinessObjectKey = "secWFActivity", BusinessObjectSet = "secWFActivities", PropertyNavigationKey = "GuidWFActivity", PropertyNavigationText = "Title", NavigationPropertyType = SOLLAVO.Core.Api.Models.NavigationPropertyTypes.FK, GetMethodName = "GetAll", GetMethodParameters = "", GetMethodDisplayText = "Title", GetMethodDisplayValue = "GuidWFActivity", CustomProperties = cp, PropertyName = "secWFActivity", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "secWFActivity.Title", TypeName = "SOLLAVOCoreSecurityModel.secWFActivity", IsNavigationProperty = true, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/secWFActivities" });
                 }
-                includeProperty = showAllFieldsFromAutocomplete;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("secWFActivityUser"))
 				{
 					cp = new List<CustomProperty>();
@@ -472,7 +472,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					cp.Add(new CustomProperty() { Name = "BusinessObjectSetName", Value = "secWFActivityUsers" });
 					properties.Add(new PropertyDefinition() { Order = 120, ModuleKey = "SOLLAVOCoreSecurity", BusinessObjectKey = "secWFActivityUser", BusinessObjectSet = "secWFActivityUsers", PropertyNavigationKey = "GuidWFActivityUser", PropertyNavigationText = "Title", NavigationPropertyType = SOLLAVO.Core.Api.Models.NavigationPropertyTypes.FK, GetMethodName = "GetAll", GetMethodParameters = "", GetMethodDisplayText = "Title", GetMethodDisplayValue = "GuidWFActivityUser", CustomProperties = cp, PropertyName = "secWFActivityUser", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "secWFActivityUser.Title", TypeName = "SOLLAVOCoreSecurityModel.secWFActivityUser", IsNavigationProperty = true, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/secWFActivityUsers" });
                 }
-                includeProperty = showAllFieldsFromAutocomplete;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("secState_Before_WFState"))
 				{
 					cp = new List<CustomProperty>();
@@ -485,7 +485,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 					// after-state link.
 					properties.Add(new PropertyDefinition() { Order = 121, ModuleKey = "SOLLAVOCoreSecurity", BusinessObjectKey = "secWFState", BusinessObjectSet = "secWFStates", PropertyNavigationKey = "GuidWFState", PropertyNavigationText = "Title", NavigationPropertyType = SOLLAVO.Core.Api.Models.NavigationPropertyTypes.FK, GetMethodName = "GetAll", GetMethodParameters = "", GetMethodDisplayText = "Title", GetMethodDisplayValue = "GuidWFState", CustomProperties = cp, PropertyName = "secState_Before_WFState", MaxLength = 0, Nullable = true, IsDefaultProperty = false, SortBy = "secState_Before_WFState.Title", TypeName = "SOLLAVOCoreSecurityModel.secWFState", IsNavigationProperty = true, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/secWFStates" });
                 }
-                includeProperty = showAllFieldsFromAutocomplete;
+                includeProperty = allProperties;
                 if (includeProperty || specificProperties.Contains("secState_After_WFState"))
 				{
 					cp = new List<CustomProperty>();
