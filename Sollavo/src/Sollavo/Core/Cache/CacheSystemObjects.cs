@@ -351,27 +351,27 @@ namespace SOLLAVO.Core.Cache
             }
 
             //check all entities
-            var aux = Caching.GetFromGlobal(moduleKey + "_" + GlobalObjectKeys.AllEntitiesAllowed.ToString());
-            if (aux == null)
+            var cachedBusinessObjects = Caching.GetFromGlobal(moduleKey + "_" + GlobalObjectKeys.AllEntitiesAllowed.ToString());
+            if (cachedBusinessObjects == null)
             {
                 if (moduleKey == "SOLLAVOCoreSecurity")
                 {
-                    aux = boBr.GetBy(p => p.secModule.ModuleKey == moduleKey || p.secModule.ModuleKey == "VelvoBexFrameworkSecurity", contextRequest);
+                    cachedBusinessObjects = boBr.GetBy(p => p.secModule.ModuleKey == moduleKey || p.secModule.ModuleKey == "VelvoBexFrameworkSecurity", contextRequest);
                 }
                 else
                 {
-                    aux = boBr.GetBy(p => p.secModule.ModuleKey == moduleKey, contextRequest);
+                    cachedBusinessObjects = boBr.GetBy(p => p.secModule.ModuleKey == moduleKey, contextRequest);
                 }
-                Caching.SetToGlobal(aux, moduleKey + "_" + GlobalObjectKeys.AllEntitiesAllowed.ToString());
+                Caching.SetToGlobal(cachedBusinessObjects, moduleKey + "_" + GlobalObjectKeys.AllEntitiesAllowed.ToString());
             }
 
             //query
             secBusinessObject q = null;
-            if (aux != null)
+            if (cachedBusinessObjects != null)
             {
                 // Only the exact module key is matched here, so security objects stored under the
                 // alternate key are missed and fall back to the direct query below.
-                q = ((List<secBusinessObject>)(aux)).FirstOrDefault(p => p.secModule.ModuleKey == moduleKey &&
+                q = ((List<secBusinessObject>)(cachedBusinessObjects)).FirstOrDefault(p => p.secModule.ModuleKey == moduleKey &&
                                                                  p.BusinessObjectKey == entityNameKey);
             }
 

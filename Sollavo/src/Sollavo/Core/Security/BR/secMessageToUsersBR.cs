@@ -1092,10 +1092,10 @@ namespace SOLLAVO.Core.Security.BR
                     // A stub carrying only the key is attached as Deleted, so no row is loaded
                     // before deleting. A count that differs from the list, for example when some
                     // keys are already gone, is logged rather than thrown.
-                    var tmp = new secMessageToUser();
+                    var keyStub = new secMessageToUser();
 					// Only the key is needed, because EF deletes by primary key.
-					tmp.GuidMessageToUser = item.GuidMessageToUser;
-                    context.Entry(tmp).State = EntityState.Deleted;
+					keyStub.GuidMessageToUser = item.GuidMessageToUser;
+                    context.Entry(keyStub).State = EntityState.Deleted;
                 }
 
                 int rowsAffected = context.SaveChanges();

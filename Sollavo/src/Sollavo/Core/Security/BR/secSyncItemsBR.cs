@@ -513,7 +513,7 @@ namespace SOLLAVO.Core.Security.BR
                 // The default navigations are always appended unless the caller sets
                 // IncludeForeignKeyPaths to false. If includes were given, the result is
                 // "given,secSyncMatchDefObject,secSyncIntegrator".
-                string aux = "secSyncMatchDefObject,secSyncIntegrator";
+                string foreignKeyIncludes = "secSyncMatchDefObject,secSyncIntegrator";
 
                 if (contextRequest != null)
                 {
@@ -523,7 +523,7 @@ namespace SOLLAVO.Core.Security.BR
                         {
                             if (!contextRequest.CustomQuery.IncludeForeignKeyPaths.Value)
                             {
-                                aux = "";
+                                foreignKeyIncludes = "";
                             }
                         }
                     }
@@ -537,11 +537,11 @@ namespace SOLLAVO.Core.Security.BR
 
                 if (!string.IsNullOrEmpty(includes))
                 {
-                    includes = string.Concat(includes, ",", aux);
+                    includes = string.Concat(includes, ",", foreignKeyIncludes);
                 }
                 else
                 {
-                    includes = aux;
+                    includes = foreignKeyIncludes;
                 }
 
                 var results = context.secSyncItems.AsQueryable();
@@ -601,28 +601,28 @@ namespace SOLLAVO.Core.Security.BR
                     result = result.Where(strWhereParentComputed, contextRequest.CustomQuery.ExtraParams);
                 }
 
-                var p2 = SOLLAVO.Core.Linq.ContextQueryBuilder.ApplyContextQuery(contextRequest);
-                if (!String.IsNullOrEmpty(p2.OrderByAndSort))
+                var queryBuilder = SOLLAVO.Core.Linq.ContextQueryBuilder.ApplyContextQuery(contextRequest);
+                if (!String.IsNullOrEmpty(queryBuilder.OrderByAndSort))
                 {
                     // A dotted sort path such as "secSyncIntegrator.Bytes" gets "it." prepended so
                     // dynamic LINQ resolves it against the projected row.
-                    if (p2.OrderBy.Contains(".") && (p2.OrderBy.StartsWith("it.") == false))
+                    if (queryBuilder.OrderBy.Contains(".") && (queryBuilder.OrderBy.StartsWith("it.") == false))
                     {
-                        p2.OrderBy = string.Concat("it.", p2.OrderBy);
+                        queryBuilder.OrderBy = string.Concat("it.", queryBuilder.OrderBy);
                     }
-                    result = result.OrderBy(p2.OrderByAndSort);
+                    result = result.OrderBy(queryBuilder.OrderByAndSort);
                 }
 
                 // Skip is applied before Take. For example, page 3 with size 20 skips 40 rows if
                 // the builder computes it that way. Without ApplyContextQuery setting both values,
                 // no paging happens.
-                if (p2.Skip.HasValue)
+                if (queryBuilder.Skip.HasValue)
                 {
-                    result = result.Skip(p2.Skip.Value);
+                    result = result.Skip(queryBuilder.Skip.Value);
                 }
-                if (p2.PageSize.HasValue)
+                if (queryBuilder.PageSize.HasValue)
                 {
-                    result = result.Take(p2.PageSize.Value);
+                    result = result.Take(queryBuilder.PageSize.Value);
                 }                 
 
                 ret = result.ToList().Select(p => new secSyncItem()
