@@ -687,28 +687,28 @@ namespace SOLLAVO.Core.Security.BR
             if (!string.IsNullOrEmpty(strFilter))
             {
                 var search = EscapeFilterText(strFilter);
-                var strWhere2 = new StringBuilder();
+                var searchWhere = new StringBuilder();
                 // Title is only added when it is among the specific properties. Each clause after
                 // the first is joined with " OR ". The two clauses on the message title and
                 // user name are always appended, so the result is never empty once search text
                 // exists.
-                if (contextRequest.CustomQuery.SpecificProperties.Contains("Title")) strWhere2.Append(string.Format(@"Title.Contains(""{0}"")", search));
+                if (contextRequest.CustomQuery.SpecificProperties.Contains("Title")) searchWhere.Append(string.Format(@"Title.Contains(""{0}"")", search));
                 if (contextRequest.CustomQuery.SpecificProperties.Contains("Content"))
                 {
-                    if (strWhere2.Length > 0) strWhere2.Append(" OR ");
-                    strWhere2.Append(string.Format(@"Content.Contains(""{0}"")", search));
+                    if (searchWhere.Length > 0) searchWhere.Append(" OR ");
+                    searchWhere.Append(string.Format(@"Content.Contains(""{0}"")", search));
                 }
                 if (contextRequest.CustomQuery.SpecificProperties.Contains("From"))
                 {
-                    if (strWhere2.Length > 0) strWhere2.Append(" OR ");
-                    strWhere2.Append(string.Format(@"From.Contains(""{0}"")", search));
+                    if (searchWhere.Length > 0) searchWhere.Append(" OR ");
+                    searchWhere.Append(string.Format(@"From.Contains(""{0}"")", search));
                 }
-                if (strWhere2.Length > 0) strWhere2.Append(" OR ");
-                strWhere2.Append(string.Format(@"it.secMessage.TitleMessage.Contains(""{0}"")", search));
-                strWhere2.Append(" OR ");
-                strWhere2.Append(string.Format(@"it.secUser.UserName.Contains(""{0}"")", search));
+                if (searchWhere.Length > 0) searchWhere.Append(" OR ");
+                searchWhere.Append(string.Format(@"it.secMessage.TitleMessage.Contains(""{0}"")", search));
+                searchWhere.Append(" OR ");
+                searchWhere.Append(string.Format(@"it.secUser.UserName.Contains(""{0}"")", search));
                         
-                where = strWhere2.ToString();
+                where = searchWhere.ToString();
             }
             return where;
         }

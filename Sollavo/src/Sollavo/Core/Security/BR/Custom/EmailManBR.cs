@@ -127,20 +127,20 @@ namespace SOLLAVO.Core.Security.BR.Custom
                         String url = @Urls.GetHome(contextRequest);
 
                         key = Guid.NewGuid().ToString();
-                        String urlReset04 = url + "/Go/ResetPassword/" + key;
+                        String resetUrl = url + "/Go/ResetPassword/" + key;
                         if (!string.IsNullOrEmpty(moduleKey))
-                            urlReset04 += "?overrideModule=" + moduleKey;
+                            resetUrl += "?overrideModule=" + moduleKey;
 
                         if (!string.IsNullOrEmpty(ReturnUrl))
                         {
-                            if (!urlReset04.Contains("?"))
+                            if (!resetUrl.Contains("?"))
                                 sep = "?";
-                            urlReset04 += sep + "ReturnUrl=" + System.Web.HttpUtility.UrlEncode(ReturnUrl);
+                            resetUrl += sep + "ReturnUrl=" + System.Web.HttpUtility.UrlEncode(ReturnUrl);
                         }
 
                         messageTemplate = messageTemplate.Replace("{CODE}", code);
                         messageTemplate = messageTemplate.Replace(MessageTokens.TO_USER, to).Replace(MessageTokens.COMPANY, company).Replace(MessageTokens.APPURL, url);
-                        messageTemplate = messageTemplate.Replace(MessageTokens.URLRESETPASSWORD, urlReset04);
+                        messageTemplate = messageTemplate.Replace(MessageTokens.URLRESETPASSWORD, resetUrl);
                     }
                     else
                     {
