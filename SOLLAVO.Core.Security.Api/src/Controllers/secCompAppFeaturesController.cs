@@ -303,24 +303,24 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				List<PropertyDefinition> properties = new List<PropertyDefinition>();
 
-				// The id from the route or query string is resolved here, but id2 is not read
+				// The id from the route or query string is resolved here, but routeId is not read
 				// again in this method.
-				string id2 = GetRouteDataOrQueryParam("id");
+				string routeId = GetRouteDataOrQueryParam("id");
 
-				if (id2 != null)
+				if (routeId != null)
 				{
 					if (!decripted)
 					{
 						// An encoded key arrives with '/' written as '-', so the dashes are put
 						// back before the key is decoded. For example "ab-cd" is decoded as
 						// "ab/cd".
-						id2 = Entities.Utils.GetPropertyKey(id2.Replace("-", "/"), nameof(Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel.GuidCompAppFeature));
+						routeId = Entities.Utils.GetPropertyKey(routeId.Replace("-", "/"), nameof(Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel.GuidCompAppFeature));
 					}
 					else
 					{
 						// When the caller says the key is already decoded, an explicit id
 						// overrides the route value; a null id leaves the route value as it is.
-						if (id != null) id2 = id.Value.ToString();
+						if (id != null) routeId = id.Value.ToString();
 					}
 				}
                 
@@ -826,7 +826,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
 			// The '-' to '/' swap applies only on the encoded path; when dec is true, id is parsed
 			// directly as a Guid.
-			string id2 = id.Replace("-", "/");
+			string routeId = id.Replace("-", "/");
 
 			bool cancel = false;
 			Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel item = null;
@@ -850,7 +850,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				}
 				else
 				{
-					key = new Guid(Entities.Utils.GetPropertyKey(id2, null));
+					key = new Guid(Entities.Utils.GetPropertyKey(routeId, null));
 				}
 				model = new Security.Api.Models.secCompAppFeatures.secCompAppFeatureModel();
 

@@ -1451,10 +1451,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     contextRequest = GetContextRequest();
                 }
 
-                var item2 = secCompUISettingsBR.Instance.GetByKey(pId, this.GetUseMode(), contextRequest, includes);
+                var foundSetting = secCompUISettingsBR.Instance.GetByKey(pId, this.GetUseMode(), contextRequest, includes);
 
-                if (item2 != null)
-                    model.Bind(item2);
+                if (foundSetting != null)
+                    model.Bind(foundSetting);
                 else
                     return null;
             }

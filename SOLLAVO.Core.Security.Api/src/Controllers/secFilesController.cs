@@ -296,14 +296,14 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             if(_properties == null)
             {
                 var properties = new List<PropertyDefinition>();
-                var id2 = GetRouteDataOrQueryParam("id");
+                var routeId = GetRouteDataOrQueryParam("id");
                 
-                if(id2 != null)
+                if(routeId != null)
                 {
                     if(decripted == false)
-                        id2 = Utils.GetPropertyKey(id2.Replace("-", "/"), "GuidFile");
+                        routeId = Utils.GetPropertyKey(routeId.Replace("-", "/"), "GuidFile");
                     else if(id.HasValue)
-                        id2 = id.Value.ToString();
+                        routeId = id.Value.ToString();
                 }
 
                 
@@ -546,7 +546,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
             // The incoming id has '-' where the key token had '/'. The '/' is put back before the
             // token is resolved to a key.
-            var id2 = id.Replace("-", "/");
+            var routeId = id.Replace("-", "/");
             bool cancel = false;
             secFileModel newItem = null;
 
@@ -566,7 +566,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 if(dec == true)
                     key = new Guid(id);
                 else
-                    key = new Guid(Utils.GetPropertyKey(id2, null));
+                    key = new Guid(Utils.GetPropertyKey(routeId, null));
 
                 
                 model = new secFileModel();

@@ -906,22 +906,22 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 // already be a plain Guid string. Otherwise its dashes become slashes and
                 // Utils.GetPropertyKey resolves it first. Either way, new Guid throws
                 // FormatException on text it cannot parse, and that exception is not caught here.
-                Guid id0 = Guid.Empty;
+                Guid guidModule = Guid.Empty;
                 if (dec)
-                    id0 = new Guid(id);
+                    guidModule = new Guid(id);
                 else
-                    id0 = new Guid(Utils.GetPropertyKey(val, "GuidModule"));
-                Guid id1 = Guid.Empty;
+                    guidModule = new Guid(Utils.GetPropertyKey(val, "GuidModule"));
+                Guid guidRole = Guid.Empty;
                 if (dec)
-                    id1 = new Guid(id);
+                    guidRole = new Guid(id);
                 else
-                    id1 = new Guid(Utils.GetPropertyKey(val, "GuidRole"));
+                    guidRole = new Guid(Utils.GetPropertyKey(val, "GuidRole"));
 
-                Guid id2 = Guid.Empty;
+                Guid guidPermission = Guid.Empty;
                 if (dec)
-                    id2 = new Guid(id);
+                    guidPermission = new Guid(id);
                 else
-                    id2 = new Guid(Utils.GetPropertyKey(val, "GuidPermission"));
+                    guidPermission = new Guid(Utils.GetPropertyKey(val, "GuidPermission"));
 
                 model = new SOLLAVO.Core.Security.Api.Models.secRoleModulePermissions.secRoleModulePermissionModel();
                 if (contextRequest == null)
@@ -929,7 +929,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     contextRequest =  GetContextRequest();
                 }
 
-                SOLLAVO.Core.Security.BusinessObjects.secRoleModulePermission responseElement = SOLLAVO.Core.Security.BR.secRoleModulePermissionsBR.Instance.GetByKey(id0, id1, id2, GetUseMode(), contextRequest, includes);
+                SOLLAVO.Core.Security.BusinessObjects.secRoleModulePermission responseElement = SOLLAVO.Core.Security.BR.secRoleModulePermissionsBR.Instance.GetByKey(guidModule, guidRole, guidPermission, GetUseMode(), contextRequest, includes);
                 // If no record matches the key, null is returned to the caller and IsNew is left
                 // unset. ApiGetByKeyJson then passes that null on as a success response.
                 if (responseElement != null)

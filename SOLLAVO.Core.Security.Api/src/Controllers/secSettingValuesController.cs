@@ -565,16 +565,16 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             if (!cancel && eventParameter == null)
             {
-                System.Guid id2 = System.Guid.Empty;
+                System.Guid guid = System.Guid.Empty;
                 // With dec the id must already be a plain Guid string; otherwise it is read from
                 // the hash. Either way a malformed value makes the Guid constructor throw.
                 if (dec)
                 {
-                    id2 = new System.Guid(id);
+                    guid = new System.Guid(id);
                 }
                 else
                 {
-                    id2 = new System.Guid(SOLLAVO.Core.Entities.Utils.GetPropertyKey(hash, null));
+                    guid = new System.Guid(SOLLAVO.Core.Entities.Utils.GetPropertyKey(hash, null));
                 }
 
                 model = new SOLLAVO.Core.Security.Api.Models.secSettingValues.secSettingValueModel();
@@ -584,7 +584,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     contextRequest = GetContextRequest();
                 }
 
-                var businessObject = SOLLAVO.Core.Security.BR.secSettingValuesBR.Instance.GetByKey(id2, GetUseMode(), contextRequest, includes);
+                var businessObject = SOLLAVO.Core.Security.BR.secSettingValuesBR.Instance.GetByKey(guid, GetUseMode(), contextRequest, includes);
                 // A missing record returns null rather than an empty model, so callers must check
                 // for null.
                 if (businessObject != null)

@@ -454,7 +454,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			SOLLAVO.Core.Api.ControllerEventArgs<Models.secSyncIntegrators.secSyncIntegratorModel> e = null;
 			// Uri.EscapeUriString("-") yields "-", so every hyphen becomes a slash. For example,
 			// "ab-cd-" becomes "ab/cd/". Only the non-decrypted path uses this form.
-			var id1 = id.Replace(Uri.EscapeUriString("-"), "/");
+			var routeId = id.Replace(Uri.EscapeUriString("-"), "/");
 			
 			var cancel = false;
 			Models.secSyncIntegrators.secSyncIntegratorModel item = null;
@@ -478,7 +478,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				{
 					// Without dec, the key is first recovered from the slash-restored id. The Guid
 					// constructor then throws if that recovered value is null or is not a Guid.
-					toReturn = new Guid(Utils.GetPropertyKey(id1, null));
+					toReturn = new Guid(Utils.GetPropertyKey(routeId, null));
 				}
 				
 

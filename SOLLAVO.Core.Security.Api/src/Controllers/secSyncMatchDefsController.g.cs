@@ -260,16 +260,16 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 return _properties;
 
             _properties = new List<SOLLAVO.Core.Api.Models.PropertyDefinition>();
-            string id2 = GetRouteDataOrQueryParam("id");
+            string routeId = GetRouteDataOrQueryParam("id");
 
-            if (id2 != null)
+            if (routeId != null)
             {
                 if (!decripted)
-                    id2 = SOLLAVO.Core.Entities.Utils.GetPropertyKey(id2.Replace('-', '/'), "GuidSyncMatchDef");
+                    routeId = SOLLAVO.Core.Entities.Utils.GetPropertyKey(routeId.Replace('-', '/'), "GuidSyncMatchDef");
                 else
                 {
                     if (id.HasValue)
-                        id2 = id.Value.ToString();
+                        routeId = id.Value.ToString();
                 }
             }
 

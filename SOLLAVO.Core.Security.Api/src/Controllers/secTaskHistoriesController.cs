@@ -661,7 +661,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			SOLLAVO.Core.Security.Api.Models.secTaskHistories.secTaskHistoryModel model = null;
 			var e = (SOLLAVO.Core.Api.ControllerEventArgs<SOLLAVO.Core.Security.Api.Models.secTaskHistories.secTaskHistoryModel>)null;
 			// Done before the branch, so a null id throws here even when dec is true.
-			var id1 = id.Replace("-", "/");
+			var routeId = id.Replace("-", "/");
 			var cancel = false;
 			var item = (SOLLAVO.Core.Security.Api.Models.secTaskHistories.secTaskHistoryModel)null;
 			if (e != null)
@@ -683,7 +683,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				{
 					// Without dec, the slash form of the id is resolved through
 					// Utils.GetPropertyKey, and the result must parse as a Guid.
-					pkID = new Guid(Utils.GetPropertyKey(id1, null));
+					pkID = new Guid(Utils.GetPropertyKey(routeId, null));
 				}
 
 
