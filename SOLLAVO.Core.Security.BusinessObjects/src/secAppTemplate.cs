@@ -198,7 +198,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                     // DateTime subtraction ignores Kind, so UpdatedDate is read as if it were UTC.
                     // Example: 1970-01-02 00:00 gives 86400. Ticks below a second stay as the
                     // fractional part of the double.
-                    return ((TimeSpan)(UpdatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc))).TotalSeconds;
+                    return (UpdatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
                 }
                 else
                 {
@@ -221,7 +221,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     // Same epoch arithmetic as _UpdatedDateTS. A date before 1970 gives a negative
                     // number.
-                    return ((TimeSpan)(CreatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc))).TotalSeconds;
+                    return (CreatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
                 }
                 else
                 {

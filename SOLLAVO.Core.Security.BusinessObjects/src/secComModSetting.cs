@@ -296,7 +296,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (UpdatedDate != null)
                 {
                     // Treated as UTC whatever its Kind. Example: 1970-01-01 00:01:30 gives 90.
-                    return ((TimeSpan)(UpdatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc))).TotalSeconds;
+                    return (UpdatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
                 }
                 else
                 {
@@ -318,7 +318,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     // The same epoch arithmetic for CreatedDate. Dates before 1970 give negative
                     // values.
-                    return ((TimeSpan)(CreatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc))).TotalSeconds;
+                    return (CreatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
                 }
                 else
                 {

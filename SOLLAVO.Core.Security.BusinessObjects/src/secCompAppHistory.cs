@@ -92,7 +92,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             {
                 // Seconds since 1970-01-01 UTC as a double, keeping fractions, e.g. 1.5 s past the
                 // epoch gives 1.5. Null when the date is unset.
-                return this.UpdatedDate == null ? null : (System.Nullable<double>)(this.UpdatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+                return this.UpdatedDate == null ? null : (this.UpdatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
             }
         }
 
@@ -103,7 +103,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             {
                 // Same epoch math for CreatedDate. The date's Kind is ignored, so a local time
                 // moves the result by the UTC offset.
-                return this.CreatedDate == null ? null : (System.Nullable<double>)(this.CreatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+                return this.CreatedDate == null ? null : (this.CreatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
             }
         }
 

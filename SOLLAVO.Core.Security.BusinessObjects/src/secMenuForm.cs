@@ -513,7 +513,7 @@ public class secMenuForm : global::SOLLAVO.Core.Common.Entities.ITrackable
 				// Seconds since the Unix epoch, with the fraction kept. For example, 1970-01-02
 				// 00:00:00 gives 86400. DateTime subtraction ignores Kind, so a local value is
 				// counted as if it were UTC.
-				return (Double?)(UpdatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds; 
+				return (UpdatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds; 
 			} 
 		}
 		
@@ -528,7 +528,7 @@ public class secMenuForm : global::SOLLAVO.Core.Common.Entities.ITrackable
 									
 				// Same conversion as _UpdatedDateTS. A null CreatedDate gives null rather than
 				// zero.
-				return (Double?)(CreatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds; 
+				return (CreatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds; 
 			} 
 		}
 

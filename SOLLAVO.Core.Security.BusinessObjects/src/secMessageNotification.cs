@@ -405,7 +405,7 @@ public class secMessageNotification : global::SOLLAVO.Core.Common.Entities.ITrac
 									
 				// Seconds since 1970-01-01 UTC as a double. A time of 00:01:30 on the epoch day
 				// gives 90. The Kind of the stored value is not checked.
-				return (Double?)(UpdatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds; 
+				return (UpdatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds; 
 			} 
 		}
 		
@@ -420,7 +420,7 @@ public class secMessageNotification : global::SOLLAVO.Core.Common.Entities.ITrac
 									
 				// Null stays null, so a missing date is not confused with the epoch, which gives
 				// 0.
-				return (Double?)(CreatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds; 
+				return (CreatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds; 
 			} 
 		}
 

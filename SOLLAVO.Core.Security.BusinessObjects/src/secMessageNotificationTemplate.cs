@@ -505,7 +505,7 @@ public class secMessageNotificationTemplate : global::SOLLAVO.Core.Common.Entiti
 									
 				// Seconds since the Unix epoch. For example, 1970-01-01 01:00 gives 3600. The
 				// value is treated as UTC whatever its Kind.
-				return (Double?)(UpdatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds; 
+				return (UpdatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds; 
 			} 
 		}
 		
@@ -519,7 +519,7 @@ public class secMessageNotificationTemplate : global::SOLLAVO.Core.Common.Entiti
 				
 									
 				// Same epoch conversion as above. A null CreatedDate gives null.
-				return (Double?)(CreatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds; 
+				return (CreatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds; 
 			} 
 		}
 

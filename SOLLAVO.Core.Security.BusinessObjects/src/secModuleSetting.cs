@@ -269,7 +269,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (UpdatedDate != null)
                 {
                     // Read as UTC regardless of Kind. Example: 1970-01-01 01:00 gives 3600.
-                    return ((TimeSpan)(UpdatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc))).TotalSeconds;
+                    return (UpdatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
                 }
                 else
                 {
@@ -290,7 +290,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (CreatedDate != null)
                 {
                     // The same epoch arithmetic. Dates before 1970 come out negative.
-                    return ((TimeSpan)(CreatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc))).TotalSeconds;
+                    return (CreatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
                 }
                 else
                 {

@@ -247,7 +247,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (UpdatedDate != null)
                 {
                     // Treated as UTC whatever its Kind. Example: 1970-01-01 00:00:01.5 gives 1.5.
-                    return ((TimeSpan)(UpdatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc))).TotalSeconds;
+                    return (UpdatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
                 }
                 else
                 {
@@ -268,7 +268,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (CreatedDate != null)
                 {
                     // The same epoch arithmetic. Dates before 1970 give negative values.
-                    return ((TimeSpan)(CreatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc))).TotalSeconds;
+                    return (CreatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
                 }
                 else
                 {

@@ -102,7 +102,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         {
             get
             {
-                return this.UpdatedDate == null ? null : (double?)(this.UpdatedDate - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).Value.TotalSeconds;
+                return this.UpdatedDate == null ? null : (this.UpdatedDate - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).Value.TotalSeconds;
             }
         }
         [NotMapped]
@@ -110,7 +110,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         {
             get
             {
-                return this.CreatedDate == null ? null : (double?)(this.CreatedDate - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).Value.TotalSeconds;
+                return this.CreatedDate == null ? null : (this.CreatedDate - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).Value.TotalSeconds;
             }
         }
         #endregion

@@ -84,7 +84,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             {
                 // Unix seconds, e.g. 2000-01-01 00:00 UTC gives 946684800. A non-UTC DateTime is
                 // subtracted as is, with no time-zone conversion.
-                return this.UpdatedDate == null ? null : (System.Nullable<double>)(this.UpdatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+                return this.UpdatedDate == null ? null : (this.UpdatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
             }
         }
 
@@ -93,7 +93,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         {
             get
             {
-                return this.CreatedDate == null ? null : (System.Nullable<double>)(this.CreatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+                return this.CreatedDate == null ? null : (this.CreatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
             }
         }
 

@@ -86,7 +86,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             {
                 // Seconds since the Unix epoch, e.g. 1970-01-02 00:00 gives 86400. The Kind of the
                 // stored value is not checked, so local times are treated as if they were UTC.
-                return this.UpdatedDate == null ? null : (System.Nullable<double>)(this.UpdatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+                return this.UpdatedDate == null ? null : (this.UpdatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
             }
         }
 
@@ -95,7 +95,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         {
             get
             {
-                return this.CreatedDate == null ? null : (System.Nullable<double>)(this.CreatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+                return this.CreatedDate == null ? null : (this.CreatedDate.Value - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
             }
         }
 
