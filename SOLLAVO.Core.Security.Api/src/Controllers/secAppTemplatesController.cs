@@ -67,7 +67,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override ActionResult ApiCreateGen(ApiWrapperCreate<secAppTemplateModel> data, ContextRequest contextRequest)
         {
-            var model = secAppTemplatesBR.Instance.Create(((ApiWrapper<secAppTemplateModel>)data).Item.GetBusinessObject(), contextRequest);
+            var model = secAppTemplatesBR.Instance.Create(data.Item.GetBusinessObject(), contextRequest);
             // A null ReturnType returns no payload. "key" returns only the new Id. Any other value
             // returns the full created model rebuilt from the business object.
             if (data.ReturnType != null)
@@ -94,7 +94,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             List<secAppTemplate> objects = new List<secAppTemplate>();
             // Every item is converted first and then passed to CreateBulk in a single call. An
             // empty Items list still reaches CreateBulk.
-            foreach (var item in ((ApiWrapper<secAppTemplateModel>)data).Items)
+            foreach (var item in data.Items)
             {
                 objects.Add(item.GetBusinessObject());
             }

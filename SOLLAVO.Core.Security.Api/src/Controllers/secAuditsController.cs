@@ -73,10 +73,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override ActionResult ApiCreateGen(ApiWrapperCreate<secAuditModel> data, ContextRequest contextRequest)
         {
-            // The create wrapper is cast to its ApiWrapper base to reach Item. The response
-            // carries only the key when ReturnType is "key", the full model for any other non-null
-            // value, and no payload when ReturnType is null.
-            var bo = secAuditsBR.Instance.Create(((SOLLAVO.Core.Entities.ApiWrapper<secAuditModel>)data).Item.GetBusinessObject(), contextRequest);
+            // The response carries only the key when ReturnType is "key", the full model for any
+            // other non-null value, and no payload when ReturnType is null.
+            var bo = secAuditsBR.Instance.Create(data.Item.GetBusinessObject(), contextRequest);
             if (data.ReturnType != null)
             {
                 var res = new secAuditModel(bo);
@@ -96,7 +95,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             var objects = new List<secAudit>();
             // Every item is converted before the bulk create runs, so a conversion failure happens
             // before anything is saved.
-            foreach (var m in ((SOLLAVO.Core.Entities.ApiWrapper<secAuditModel>)data).Items)
+            foreach (var m in data.Items)
             {
                 objects.Add(m.GetBusinessObject());
             }

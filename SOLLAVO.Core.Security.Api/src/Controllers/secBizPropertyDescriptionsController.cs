@@ -914,7 +914,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         {
             UIModel<secBizPropertyDescriptionModel> uiModel = new UIModel<secBizPropertyDescriptionModel>(true, "secBizPropertyDescriptions");
             uiModel.UseMode = GetUseMode();
-            uiModel.Controller = (SOLLAVO.Core.Api.Controllers.ControllerBase)this;
+            uiModel.Controller = this;
             uiModel.OverrideApp = GetOverrideApp(null);
             uiModel.ContextType = formMode;
 

@@ -1775,7 +1775,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             // GuidBusinessObject.
             if (this.ContextRequest != null && this.ContextRequest.ApiWrapper != null && this.ContextRequest.ApiWrapper.AllFields)
             {
-                ((UIModel)_e.UIModel).Properties.ForEach(p => p.IsHidden = false);
+                _e.UIModel.Properties.ForEach(p => p.IsHidden = false);
             }
 
             if (_e != null)

@@ -964,7 +964,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         {
             UIModel<MVCModels.secCompanyModuleModel> uiModel = new UIModel<MVCModels.secCompanyModuleModel>(true, "secCompanyModules");
             uiModel.UseMode = GetUseMode();
-            uiModel.Controller = (SOLLAVO.Core.Api.Controllers.ControllerBase)this;
+            uiModel.Controller = this;
             uiModel.OverrideApp = GetOverrideApp(null);
             uiModel.ContextType = formMode;
             uiModel.Id = "secCompanyModule";

@@ -310,13 +310,13 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                     // The Order values 100 to 104 set the display order of the fields; GuidContent
                     // is the only default property.
-                    properties.Add(new PropertyDefinition() { Order = 100, IsForeignKey = true, CustomProperties = customProperties, PropertyName = "GuidContent", MaxLength = (int)0, IsRequired = (bool)true, IsDefaultProperty = true, SortBy = "GuidContent", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
+                    properties.Add(new PropertyDefinition() { Order = 100, IsForeignKey = true, CustomProperties = customProperties, PropertyName = "GuidContent", MaxLength = 0, IsRequired = true, IsDefaultProperty = true, SortBy = "GuidContent", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
                 if (allProperties || specificProperties.Contains("GuidTag"))
                 {
                     customProperties = new List<CustomProperty>();
 
-                    properties.Add(new PropertyDefinition() { Order = 101, IsForeignKey = true, CustomProperties = customProperties, PropertyName = "GuidTag", MaxLength = (int)0, IsRequired = (bool)true, IsDefaultProperty = false, SortBy = "GuidTag", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
+                    properties.Add(new PropertyDefinition() { Order = 101, IsForeignKey = true, CustomProperties = customProperties, PropertyName = "GuidTag", MaxLength = 0, IsRequired = true, IsDefaultProperty = false, SortBy = "GuidTag", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
                 if (allProperties || specificProperties.Contains("GuidContentTag"))
                 {
@@ -325,7 +325,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     // GuidContentTag is the entity key; marking it SystemProperties.Id keeps it
                     // hidden and lets the Create and Edit screens tell it apart from ordinary
                     // fields.
-                    properties.Add(new PropertyDefinition() { Order = 102, CustomProperties = customProperties, PropertyName = "GuidContentTag", MaxLength = (int)0, IsRequired = (bool)true, IsHidden = (bool)true, SystemProperty =  SystemProperties.Id, IsDefaultProperty = false, SortBy = "GuidContentTag", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
+                    properties.Add(new PropertyDefinition() { Order = 102, CustomProperties = customProperties, PropertyName = "GuidContentTag", MaxLength = 0, IsRequired = true, IsHidden = true, SystemProperty =  SystemProperties.Id, IsDefaultProperty = false, SortBy = "GuidContentTag", TypeName = "Guid", IsNavigationProperty = false, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/" });
                 }
                 if (allProperties || specificProperties.Contains("secContent"))
                 {
@@ -337,7 +337,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     // Navigation to secContent: lists are filled by calling GetAll on secContents,
                     // showing Title and storing GuidContent, and sorting by this column sorts on
                     // secContent.Title.
-                    properties.Add(new PropertyDefinition() { Order = 103, ModuleKey = "SOLLAVOCoreSecurity", BusinessObjectKey = "secContent", BusinessObjectSet = "secContents", PropertyNavigationKey = "GuidContent", PropertyNavigationText = "Title", NavigationPropertyType = NavigationPropertyTypes.One, GetMethodName = "GetAll", GetMethodParameters = "", GetMethodDisplayText = "Title", GetMethodDisplayValue = "GuidContent", CustomProperties = customProperties, PropertyName = "secContent", MaxLength = (int)0, IsRequired = (bool)true, IsDefaultProperty = false, SortBy = "secContent.Title", TypeName = "SOLLAVOCoreSecurityModel.secContent", IsNavigationProperty = true, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/secContents" });
+                    properties.Add(new PropertyDefinition() { Order = 103, ModuleKey = "SOLLAVOCoreSecurity", BusinessObjectKey = "secContent", BusinessObjectSet = "secContents", PropertyNavigationKey = "GuidContent", PropertyNavigationText = "Title", NavigationPropertyType = NavigationPropertyTypes.One, GetMethodName = "GetAll", GetMethodParameters = "", GetMethodDisplayText = "Title", GetMethodDisplayValue = "GuidContent", CustomProperties = customProperties, PropertyName = "secContent", MaxLength = 0, IsRequired = true, IsDefaultProperty = false, SortBy = "secContent.Title", TypeName = "SOLLAVOCoreSecurityModel.secContent", IsNavigationProperty = true, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/secContents" });
                 }
                 if (allProperties || specificProperties.Contains("secTag"))
                 {
@@ -348,7 +348,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     customProperties.Add(new CustomProperty { Name = "BusinessObjectSetName", Value = "secTags" });
                     // Navigation to secTag is built the same way as secContent: GetAll on secTags,
                     // Title shown, GuidTag stored, sorted by secTag.Title.
-                    properties.Add(new PropertyDefinition() { Order = 104, ModuleKey = "SOLLAVOCoreSecurity", BusinessObjectKey = "secTag", BusinessObjectSet = "secTags", PropertyNavigationKey = "GuidTag", PropertyNavigationText = "Title", NavigationPropertyType = NavigationPropertyTypes.One, GetMethodName = "GetAll", GetMethodParameters = "", GetMethodDisplayText = "Title", GetMethodDisplayValue = "GuidTag", CustomProperties = customProperties, PropertyName = "secTag", MaxLength = (int)0, IsRequired = (bool)true, IsDefaultProperty = false, SortBy = "secTag.Title", TypeName = "SOLLAVOCoreSecurityModel.secTag", IsNavigationProperty = true, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/secTags" });
+                    properties.Add(new PropertyDefinition() { Order = 104, ModuleKey = "SOLLAVOCoreSecurity", BusinessObjectKey = "secTag", BusinessObjectSet = "secTags", PropertyNavigationKey = "GuidTag", PropertyNavigationText = "Title", NavigationPropertyType = NavigationPropertyTypes.One, GetMethodName = "GetAll", GetMethodParameters = "", GetMethodDisplayText = "Title", GetMethodDisplayValue = "GuidTag", CustomProperties = customProperties, PropertyName = "secTag", MaxLength = 0, IsRequired = true, IsDefaultProperty = false, SortBy = "secTag.Title", TypeName = "SOLLAVOCoreSecurityModel.secTag", IsNavigationProperty = true, IsNavigationPropertyMany = false, PathName = "SOLLAVOCoreSecurity/secTags" });
                 }
 
                 _properties = properties;

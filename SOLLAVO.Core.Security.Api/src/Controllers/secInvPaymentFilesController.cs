@@ -547,7 +547,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             if (this.ContextRequest != null)
                 if (this.ContextRequest.ApiWrapper != null)
                     if (this.ContextRequest.ApiWrapper.AllFields == true)
-                        ((UIModel)e.UIModel).Properties.ForEach(p => p.IsHidden = false);
+                        e.UIModel.Properties.ForEach(p => p.IsHidden = false);
 
 			if (e != null)
 				uiModel = e.UIModel;

@@ -311,7 +311,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
             propertyDefinitionCol.Add(new PropertyDefinition()
             {
-                Order = (int)100,
+                Order = 100,
                 IsForeignKey = true,
                 CustomProperties = defcustomProperties,
                 PropertyName = "GuidFeatureConcept",
@@ -335,7 +335,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
             propertyDefinitionCol.Add(new PropertyDefinition()
             {
-                Order = (int)101,
+                Order = 101,
                 IsForeignKey = true,
                 CustomProperties = defcustomProperties,
                 PropertyName = "GuidMembershipLevel",
@@ -362,7 +362,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             // apart from other system properties.
             propertyDefinitionCol.Add(new PropertyDefinition()
             {
-                Order = (int)102,
+                Order = 102,
                 CustomProperties = defcustomProperties,
                 PropertyName = "GuidMemLevelFeature",
                 MaxLength = 0,
@@ -387,7 +387,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
             propertyDefinitionCol.Add(new PropertyDefinition()
             {
-                Order = (int)103,
+                Order = 103,
                 CustomProperties = defcustomProperties,
                 PropertyName = "ValueBoolean",
                 MaxLength = 0,
@@ -411,7 +411,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             // ValueInt is the only property marked as the default, and GetAll sorts on it.
             propertyDefinitionCol.Add(new PropertyDefinition()
             {
-                Order = (int)104,
+                Order = 104,
                 CustomProperties = defcustomProperties,
                 PropertyName = "ValueInt",
                 MaxLength = 0,
@@ -434,7 +434,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
             propertyDefinitionCol.Add(new PropertyDefinition()
             {
-                Order = (int)105,
+                Order = 105,
                 CustomProperties = defcustomProperties,
                 PropertyName = "ValueUnlimited",
                 MaxLength = 0,
@@ -457,7 +457,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
             propertyDefinitionCol.Add(new PropertyDefinition()
             {
-                Order = (int)106,
+                Order = 106,
                 CustomProperties = defcustomProperties,
                 PropertyName = "ValueLimited",
                 MaxLength = 0,
@@ -480,7 +480,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
             propertyDefinitionCol.Add(new PropertyDefinition()
             {
-                Order = (int)107,
+                Order = 107,
                 CustomProperties = defcustomProperties,
                 PropertyName = "ValueDecimal",
                 MaxLength = 0,
@@ -505,7 +505,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             // hides it.
             propertyDefinitionCol.Add(new PropertyDefinition()
             {
-                Order = (int)108,
+                Order = 108,
                 CustomProperties = defcustomProperties,
                 PropertyName = "Bytes",
                 MaxLength = 0,
@@ -529,7 +529,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
             propertyDefinitionCol.Add(new PropertyDefinition()
             {
-                Order = (int)109,
+                Order = 109,
                 CustomProperties = defcustomProperties,
                 PropertyName = "CreatedDate",
                 MaxLength = 0,
@@ -556,7 +556,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             // sort in GetContextModel uses it.
             propertyDefinitionCol.Add(new PropertyDefinition()
             {
-                Order = (int)123,
+                Order = 123,
                 CustomProperties = defcustomProperties,
                 PropertyName = "UpdatedDate",
                 MaxLength = 0,
@@ -588,7 +588,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             // sorts by the related Name.
             propertyDefinitionCol.Add(new PropertyDefinition()
             {
-                Order = (int)111,
+                Order = 111,
                 ModuleKey = "SOLLAVOCoreSecurity",
                 BusinessObjectKey = "secMembershipLevel",
                 BusinessObjectSet = "secMembershipLevels",
@@ -623,7 +623,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             // level lookup: options show Name and store GuidFeatureConcept.
             propertyDefinitionCol.Add(new PropertyDefinition()
             {
-                Order = (int)112,
+                Order = 112,
                 ModuleKey = "SOLLAVOCoreSecurity",
                 BusinessObjectKey = "secFeatureConcept",
                 BusinessObjectSet = "secFeatureConcepts",

@@ -93,7 +93,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         {
             // Creates a single record. ReturnType "key" returns only the new Id, any other
             // non-null value returns the whole model, and null returns no data.
-            var model = secMembershipLevelsBR.Instance.Create(((ApiWrapper<secMembershipLevelModel>)data).Item.GetBusinessObject(), contextRequest);
+            var model = secMembershipLevelsBR.Instance.Create(data.Item.GetBusinessObject(), contextRequest);
             if (data.ReturnType != null)
             {
                 var newModel = new secMembershipLevelModel(model);
@@ -120,7 +120,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             var models = new List<secMembershipLevel>();
             // Every item is converted before any is saved, so a conversion failure stops the batch
             // before CreateBulk runs.
-            foreach (var item in ((ApiWrapper<secMembershipLevelModel>)data).Items)
+            foreach (var item in data.Items)
             {
                 models.Add(item.GetBusinessObject());
             }

@@ -482,7 +482,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             var uiModel = GetByForShow(filter, pageSize, page, orderBy, orderDir, contextRequest, extraParams);
             // This returns null if Items is ever replaced with something that is not a List of
             // this model.
-            return uiModel.Items as List<Models.secModuleSettings.secModuleSettingModel>;
+            return uiModel.Items;
         }
 
         [ApiExplorerSettings(IgnoreApi = true)]

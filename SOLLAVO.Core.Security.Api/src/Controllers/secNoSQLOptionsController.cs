@@ -75,7 +75,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override ActionResult ApiCreateGen(ApiWrapperCreate<secNoSQLOptionModel> data, ContextRequest contextRequest)
         {
-            SOLLAVO.Core.Security.BusinessObjects.secNoSQLOption ret = SOLLAVO.Core.Security.BR.secNoSQLOptionsBR.Instance.Create((data.Item as secNoSQLOptionModel).GetBusinessObject(), contextRequest);
+            SOLLAVO.Core.Security.BusinessObjects.secNoSQLOption ret = SOLLAVO.Core.Security.BR.secNoSQLOptionsBR.Instance.Create(data.Item.GetBusinessObject(), contextRequest);
 
             if (data.ReturnType != null)
             {

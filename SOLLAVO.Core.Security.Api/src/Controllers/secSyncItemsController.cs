@@ -256,7 +256,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
                 List<PropertyDefinition> properties = new List<PropertyDefinition>();
 
-                string key = GetRouteDataOrQueryParam("id") as string;
+                string key = GetRouteDataOrQueryParam("id");
                 if (key != null)
                 {
                     if (!decripted)

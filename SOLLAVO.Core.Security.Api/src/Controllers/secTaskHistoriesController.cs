@@ -705,7 +705,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				model = item;
 			// Marks the model as existing, so that saving it is treated as an update.
 			model.IsNew = false;
-			return (SOLLAVO.Core.Security.Api.Models.secTaskHistories.secTaskHistoryModel)model;
+			return model;
 		}
 
 		[ApiExplorerSettings(IgnoreApi = true)]

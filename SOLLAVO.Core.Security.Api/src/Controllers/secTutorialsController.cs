@@ -51,9 +51,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		[Microsoft.AspNetCore.Mvc.ApiExplorerSettings(IgnoreApi = true)]
 		protected override Microsoft.AspNetCore.Mvc.ActionResult ApiCreateGen(SOLLAVO.Core.Entities.ApiWrapperCreate<SOLLAVO.Core.Security.Api.Models.secTutorials.secTutorialModel> data, SOLLAVO.Core.My.ContextRequest contextRequest)
         {
-            // The wrapper is cast to its base type to reach Item; the business layer returns the
-            // stored object, which is re-wrapped only when a return type was asked for.
-            SOLLAVO.Core.Security.BusinessObjects.secTutorial bo = SOLLAVO.Core.Security.BR.secTutorialsBR.Instance.Create(((SOLLAVO.Core.Entities.ApiWrapper<SOLLAVO.Core.Security.Api.Models.secTutorials.secTutorialModel>)(data)).Item.GetBusinessObject(), contextRequest);
+            // The business layer returns the stored object, which is re-wrapped only when a return
+            // type was asked for.
+            SOLLAVO.Core.Security.BusinessObjects.secTutorial bo = SOLLAVO.Core.Security.BR.secTutorialsBR.Instance.Create(data.Item.GetBusinessObject(), contextRequest);
 			
 			if(data.ReturnType != null)
 			{
@@ -83,7 +83,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			
 			// All models are converted first, so a conversion error stops the call before anything
 			// is written.
-			foreach (SOLLAVO.Core.Security.Api.Models.secTutorials.secTutorialModel item in ((SOLLAVO.Core.Entities.ApiWrapper<SOLLAVO.Core.Security.Api.Models.secTutorials.secTutorialModel>)(data)).Items)
+			foreach (SOLLAVO.Core.Security.Api.Models.secTutorials.secTutorialModel item in data.Items)
             {
 				items.Add(item.GetBusinessObject());
 			}

@@ -68,10 +68,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override ActionResult ApiCreateGen(ApiWrapperCreate< Models.secWFStates.secWFStateModel> data, ContextRequest contextRequest)
         {
-    		// The incoming wrapper is cast to read its single Item. The business object returned
-    		// by Create is the one bound into the reply, so values set while saving, such as the
-    		// key, appear in the response.
-    		var businessObject = SOLLAVO.Core.Security.BR.secWFStatesBR.Instance.Create(((ApiWrapper<SOLLAVO.Core.Security.Api.Models.secWFStates.secWFStateModel>)data).Item.GetBusinessObject(), contextRequest);
+    		// The business object returned by Create is the one bound into the reply, so values
+    		// set while saving, such as the key, appear in the response.
+    		var businessObject = SOLLAVO.Core.Security.BR.secWFStatesBR.Instance.Create(data.Item.GetBusinessObject(), contextRequest);
 
             if(data.ReturnType != null)
             {
@@ -81,7 +80,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 if (data.ReturnType == "key")
                     return ResolveApiResponse("success", null, null, model.Id);
                 else            
-                    return ResolveApiResponse("success", null, null, (object)model);
+                    return ResolveApiResponse("success", null, null, model);
             }
             return ResolveApiResponse("success", null, null, null);
         }
@@ -92,7 +91,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             var businessObjects = new List<SOLLAVO.Core.Security.BusinessObjects.secWFState>();
             // All items are converted before CreateBulk is called, so a conversion failure stops
             // the batch before anything is saved.
-            foreach (var model in ((ApiWrapper<Models.secWFStates.secWFStateModel>)data).Items)
+            foreach (var model in data.Items)
                 businessObjects.Add(model.GetBusinessObject());
 
             SOLLAVO.Core.Security.BR.secWFStatesBR.Instance.CreateBulk(businessObjects, contextRequest);
@@ -149,7 +148,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             // dec is true, so the id here must be a plain Guid string and is not decoded as a
             // property key.
             var model = GetByKey(id, contextRequest, true);
-            return ResolveApiResponse("success", null, null, (object)model);
+            return ResolveApiResponse("success", null, null, model);
         }
 
         [ApiExplorerSettings(IgnoreApi = true)]

@@ -251,18 +251,17 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompAppBizObjects
 
             if (GuidBusinessObject.HasValue) obj.GuidBusinessObject = GuidBusinessObject.Value;
 
-            // The casts here and below match the property's own type and do not change the value.
-            if (TotalBytes.HasValue) obj.TotalBytes = (double)TotalBytes.Value;
+            if (TotalBytes.HasValue) obj.TotalBytes = TotalBytes.Value;
 
-            if (TotalDeleted.HasValue) obj.TotalDeleted = (int)TotalDeleted.Value;
+            if (TotalDeleted.HasValue) obj.TotalDeleted = TotalDeleted.Value;
 
-            if (TotalItems.HasValue) obj.TotalItems = (int)TotalItems.Value;
+            if (TotalItems.HasValue) obj.TotalItems = TotalItems.Value;
 
             if (TotalsUpdated.HasValue) if(TotalsUpdated.HasValue) obj.TotalsUpdated = TotalsUpdated.Value;
 
             if (UpdatedDateTotals.HasValue) if(UpdatedDateTotals.HasValue) obj.UpdatedDateTotals = UpdatedDateTotals.Value;
 
-            if (Bytes.HasValue) obj.Bytes = (int)Bytes.Value;
+            if (Bytes.HasValue) obj.Bytes = Bytes.Value;
 
             if (CreatedDate.HasValue) if(CreatedDate.HasValue) obj.CreatedDate = CreatedDate.Value;
 
@@ -326,13 +325,13 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompAppBizObjects
                 GuidBusinessObject = businessObject.GuidBusinessObject.Value;
 
             if (businessObject.TotalBytes.HasValue)
-                TotalBytes = (double)businessObject.TotalBytes.Value;
+                TotalBytes = businessObject.TotalBytes.Value;
 
             if (businessObject.TotalDeleted.HasValue)
-                TotalDeleted = (int)businessObject.TotalDeleted.Value;
+                TotalDeleted = businessObject.TotalDeleted.Value;
 
             if (businessObject.TotalItems.HasValue)
-                TotalItems = (int)businessObject.TotalItems.Value;
+                TotalItems = businessObject.TotalItems.Value;
 
             if (businessObject.TotalsUpdated.HasValue)
                 TotalsUpdated = businessObject.TotalsUpdated.Value;
@@ -341,7 +340,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompAppBizObjects
                 UpdatedDateTotals = businessObject.UpdatedDateTotals.Value;
 
             if (businessObject.Bytes.HasValue)
-                Bytes = (int)businessObject.Bytes.Value;
+                Bytes = businessObject.Bytes.Value;
 
             if (businessObject.CreatedDate.HasValue)
                 CreatedDate = businessObject.CreatedDate.Value;

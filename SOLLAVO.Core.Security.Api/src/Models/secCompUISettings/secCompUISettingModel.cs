@@ -309,9 +309,9 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompUISettings
         {
             SOLLAVO.Core.Security.BusinessObjects.secCompUISetting result = new SOLLAVO.Core.Security.BusinessObjects.secCompUISetting();
             if ( GuidCompUISetting.HasValue )
-                result.GuidCompUISetting = (System.Guid)GuidCompUISetting.Value;
+                result.GuidCompUISetting = GuidCompUISetting.Value;
             if ( GuidCompany.HasValue )
-                result.GuidCompany = (System.Guid)GuidCompany.Value;
+                result.GuidCompany = GuidCompany.Value;
             if ( PrimaryButtonsBG != null )
                 result.PrimaryButtonsBG = PrimaryButtonsBG.Trim().Replace("\t",string.Empty);
             if ( PrimaryButtonsTextColor != null )
@@ -331,15 +331,15 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompUISettings
             if ( Title != null )
                 result.Title = Title.Trim().Replace("\t",string.Empty);
             if ( CreatedBy.HasValue )
-                result.CreatedBy = (System.Guid)CreatedBy.Value;
+                result.CreatedBy = CreatedBy.Value;
             if ( UpdatedBy.HasValue )
-                result.UpdatedBy = (System.Guid)UpdatedBy.Value;
+                result.UpdatedBy = UpdatedBy.Value;
             if ( CreatedDate.HasValue )
                 if( CreatedDate.HasValue ) 
-                    result.CreatedDate = (System.DateTime)CreatedDate.Value; 
+                    result.CreatedDate = CreatedDate.Value; 
             if ( UpdatedDate.HasValue )
                 if( UpdatedDate.HasValue ) 
-                    result.UpdatedDate = (System.DateTime)UpdatedDate.Value; 
+                    result.UpdatedDate = UpdatedDate.Value; 
             if ( TextLinkColor != null )
                 result.TextLinkColor = TextLinkColor.Trim().Replace("\t",string.Empty);
             if ( ListHeaderTextColor != null )
@@ -347,9 +347,9 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompUISettings
             if ( ListHeaderBG != null )
                 result.ListHeaderBG = ListHeaderBG.Trim().Replace("\t",string.Empty);
             if ( Bytes.HasValue )
-                result.Bytes = (System.Int32)Bytes.Value;
+                result.Bytes = Bytes.Value;
             if ( IsDeleted.HasValue )
-                result.IsDeleted = (System.Boolean)IsDeleted.Value;
+                result.IsDeleted = IsDeleted.Value;
             if ( WarningColorLiteBG != null )
                 result.WarningColorLiteBG = WarningColorLiteBG.Trim().Replace("\t",string.Empty);
             if ( ErrorColorLiteBG != null )
@@ -367,13 +367,13 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompUISettings
             if ( ListItemOverBG != null )
                 result.ListItemOverBG = ListItemOverBG.Trim().Replace("\t",string.Empty);
             if ( UserProfileInSideMenu.HasValue )
-                result.UserProfileInSideMenu = (System.Boolean)UserProfileInSideMenu.Value;
+                result.UserProfileInSideMenu = UserProfileInSideMenu.Value;
             if ( IconsDefaultColor != null )
                 result.IconsDefaultColor = IconsDefaultColor.Trim().Replace("\t",string.Empty);
             if ( ControlFillColorDefault != null )
                 result.ControlFillColorDefault = ControlFillColorDefault.Trim().Replace("\t",string.Empty);
             if ( GuidModule.HasValue )
-                result.GuidModule = (System.Guid)GuidModule.Value;
+                result.GuidModule = GuidModule.Value;
             // An explicit FksecCompany takes priority over GuidCompany. A reference object is
             // attached only when one of the two is set.
             if ( FksecCompany.HasValue || GuidCompany.HasValue )
@@ -404,11 +404,11 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompUISettings
         public void Bind(SOLLAVO.Core.Security.BusinessObjects.secCompUISetting businessObject)
         {
             base.BusinessObjectObject = businessObject;
-            // This is cast directly with no HasValue check, so a record without a key cannot be
+            // This is copied directly with no HasValue check, so a record without a key cannot be
             // bound.
-            this.GuidCompUISetting = (System.Guid)businessObject.GuidCompUISetting;
+            this.GuidCompUISetting = businessObject.GuidCompUISetting;
             if ( businessObject.GuidCompany.HasValue )
-                this.GuidCompany = (System.Guid)businessObject.GuidCompany.Value;
+                this.GuidCompany = businessObject.GuidCompany.Value;
             if ( businessObject.PrimaryButtonsBG != null )
                 this.PrimaryButtonsBG = businessObject.PrimaryButtonsBG;
             if ( businessObject.PrimaryButtonsTextColor != null )
@@ -427,9 +427,9 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompUISettings
                 this.InputFocusedBG = businessObject.InputFocusedBG;
             this.Title = businessObject.Title != null ? businessObject.Title.Trim().Replace("\t",string.Empty) : "";
             if ( businessObject.CreatedBy.HasValue )
-                this.CreatedBy = (System.Guid)businessObject.CreatedBy.Value;
+                this.CreatedBy = businessObject.CreatedBy.Value;
             if ( businessObject.UpdatedBy.HasValue )
-                this.UpdatedBy = (System.Guid)businessObject.UpdatedBy.Value;
+                this.UpdatedBy = businessObject.UpdatedBy.Value;
             if ( businessObject.CreatedDate.HasValue )            
                 this.CreatedDate = businessObject.CreatedDate.Value;
             if ( businessObject.UpdatedDate.HasValue )            
@@ -441,9 +441,9 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompUISettings
             if ( businessObject.ListHeaderBG != null )
                 this.ListHeaderBG = businessObject.ListHeaderBG;
             if ( businessObject.Bytes.HasValue )
-                this.Bytes = (System.Int32)businessObject.Bytes.Value;
+                this.Bytes = businessObject.Bytes.Value;
             if ( businessObject.IsDeleted.HasValue )
-                this.IsDeleted = (System.Boolean)businessObject.IsDeleted.Value;
+                this.IsDeleted = businessObject.IsDeleted.Value;
             if ( businessObject.WarningColorLiteBG != null )
                 this.WarningColorLiteBG = businessObject.WarningColorLiteBG;
             if ( businessObject.ErrorColorLiteBG != null )
@@ -461,24 +461,24 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompUISettings
             if ( businessObject.ListItemOverBG != null )
                 this.ListItemOverBG = businessObject.ListItemOverBG;
             if ( businessObject.UserProfileInSideMenu.HasValue )
-                this.UserProfileInSideMenu = (System.Boolean)businessObject.UserProfileInSideMenu.Value;
+                this.UserProfileInSideMenu = businessObject.UserProfileInSideMenu.Value;
             if ( businessObject.IconsDefaultColor != null )
                 this.IconsDefaultColor = businessObject.IconsDefaultColor;
             if ( businessObject.ControlFillColorDefault != null )
                 this.ControlFillColorDefault = businessObject.ControlFillColorDefault;
             if ( businessObject.GuidModule.HasValue )
-                this.GuidModule = (System.Guid)businessObject.GuidModule.Value;
+                this.GuidModule = businessObject.GuidModule.Value;
             // The display text comes from the linked company's Name. It is filled only when the
             // record carries the loaded company.
             if ( businessObject.secCompany != null )
             {
                 this.FksecCompanyText = businessObject.secCompany.Name != null ? businessObject.secCompany.Name.ToString() : "";
-                this.FksecCompany = (System.Guid)businessObject.secCompany.GuidCompany;
+                this.FksecCompany = businessObject.secCompany.GuidCompany;
             }
             if ( businessObject.secModule != null )
             {
                 this.FksecModuleText = businessObject.secModule.Name != null ? businessObject.secModule.Name.ToString() : "";
-                this.FksecModule = (System.Guid)businessObject.secModule.GuidModule;
+                this.FksecModule = businessObject.secModule.GuidModule;
             }
         }
         #endregion

@@ -483,39 +483,39 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanies
             // here, result.Name keeps its default.
             if (this.Name != null) result.Name = this.Name.Trim().Replace("\t", System.String.Empty);
 
-            if (GuidCompanyType.HasValue) result.GuidCompanyType = (Guid)GuidCompanyType.Value;
+            if (GuidCompanyType.HasValue) result.GuidCompanyType = GuidCompanyType.Value;
 
-            if (GuidCompany.HasValue) result.GuidCompany = (Guid)GuidCompany.Value;
+            if (GuidCompany.HasValue) result.GuidCompany = GuidCompany.Value;
 
-            if (CompanyParentGuid.HasValue) result.CompanyParentGuid = (Guid)CompanyParentGuid.Value;
+            if (CompanyParentGuid.HasValue) result.CompanyParentGuid = CompanyParentGuid.Value;
 
-            if (this.UpdatedDate.HasValue) if (UpdatedDate.HasValue) result.UpdatedDate = (DateTime)UpdatedDate.Value;
+            if (this.UpdatedDate.HasValue) if (UpdatedDate.HasValue) result.UpdatedDate = UpdatedDate.Value;
 
-            if (this.CreatedDate.HasValue) if (CreatedDate.HasValue) result.CreatedDate = (DateTime)CreatedDate.Value;
+            if (this.CreatedDate.HasValue) if (CreatedDate.HasValue) result.CreatedDate = CreatedDate.Value;
 
-            if (UpdatedBy.HasValue) result.UpdatedBy = (Guid)UpdatedBy.Value;
+            if (UpdatedBy.HasValue) result.UpdatedBy = UpdatedBy.Value;
 
-            if (CreatedBy.HasValue) result.CreatedBy = (Guid)CreatedBy.Value;
+            if (CreatedBy.HasValue) result.CreatedBy = CreatedBy.Value;
 
-            if (IsDeleted.HasValue) result.IsDeleted = (Boolean)IsDeleted.Value;
+            if (IsDeleted.HasValue) result.IsDeleted = IsDeleted.Value;
 
-            if (GuidFileLogo.HasValue) result.GuidFileLogo = (Guid)GuidFileLogo.Value;
+            if (GuidFileLogo.HasValue) result.GuidFileLogo = GuidFileLogo.Value;
 
-            if (GuidCountry.HasValue) result.GuidCountry = (Guid)GuidCountry.Value;
+            if (GuidCountry.HasValue) result.GuidCountry = GuidCountry.Value;
 
-            if (GuidState.HasValue) result.GuidState = (Guid)GuidState.Value;
+            if (GuidState.HasValue) result.GuidState = GuidState.Value;
 
-            if (GuidCity.HasValue) result.GuidCity = (Guid)GuidCity.Value;
+            if (GuidCity.HasValue) result.GuidCity = GuidCity.Value;
 
-            if (GuidUserOwner.HasValue) result.GuidUserOwner = (Guid)GuidUserOwner.Value;
+            if (GuidUserOwner.HasValue) result.GuidUserOwner = GuidUserOwner.Value;
 
             if (this.Description != null) result.Description = this.Description.Trim().Replace("\t", System.String.Empty);
 
-            if (CanChildMoreChildren.HasValue) result.CanChildMoreChildren = (Boolean)CanChildMoreChildren.Value;
+            if (CanChildMoreChildren.HasValue) result.CanChildMoreChildren = CanChildMoreChildren.Value;
 
-            if (CanChildsAdminRoles.HasValue) result.CanChildsAdminRoles = (Boolean)CanChildsAdminRoles.Value;
+            if (CanChildsAdminRoles.HasValue) result.CanChildsAdminRoles = CanChildsAdminRoles.Value;
 
-            if (IntegrationID.HasValue) result.IntegrationID = (Guid)IntegrationID.Value;
+            if (IntegrationID.HasValue) result.IntegrationID = IntegrationID.Value;
 
             if (this.TimeZoneNameID != null) result.TimeZoneNameID = this.TimeZoneNameID.Trim().Replace("\t", System.String.Empty);
 
@@ -525,9 +525,9 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanies
 
             if (this.ColorBGForm != null) result.ColorBGForm = this.ColorBGForm.Trim().Replace("\t", System.String.Empty);
 
-            if (Bytes.HasValue) result.Bytes = (Int32)Bytes.Value;
+            if (Bytes.HasValue) result.Bytes = Bytes.Value;
 
-            if (HidePlatformBrand.HasValue) result.HidePlatformBrand = (Boolean)HidePlatformBrand.Value;
+            if (HidePlatformBrand.HasValue) result.HidePlatformBrand = HidePlatformBrand.Value;
 
             if (this.CustomDomain != null) result.CustomDomain = this.CustomDomain.Trim().Replace("\t", System.String.Empty);
 
@@ -535,7 +535,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanies
 
             if (this.NameKey != null) result.NameKey = this.NameKey.Trim().Replace("\t", System.String.Empty);
 
-            if (GuidCompUISetting.HasValue) result.GuidCompUISetting = (Guid)GuidCompUISetting.Value;
+            if (GuidCompUISetting.HasValue) result.GuidCompUISetting = GuidCompUISetting.Value;
 
             // For each reference, an explicit Fk id takes precedence over the plain Guid column.
             // When only the column is set, it is also written back into the Fk property of this
@@ -587,24 +587,24 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanies
                 result.secCompUISetting = new SOLLAVO.Core.Security.BusinessObjects.secCompUISetting() { GuidCompUISetting = FksecCompUISetting.Value };
             }
 
-            if (NumModules.HasValue) result.NumModules = (Int32)NumModules.Value;
+            if (NumModules.HasValue) result.NumModules = NumModules.Value;
 
-            if (ChildrenComputed.HasValue) result.ChildrenComputed = (Int32)ChildrenComputed.Value;
+            if (ChildrenComputed.HasValue) result.ChildrenComputed = ChildrenComputed.Value;
 
-            if (NumUserRolesComputed.HasValue) result.NumUserRolesComputed = (Int32)NumUserRolesComputed.Value;
+            if (NumUserRolesComputed.HasValue) result.NumUserRolesComputed = NumUserRolesComputed.Value;
 
-            if (ContainModules.HasValue) result.ContainModules = (Boolean)ContainModules.Value;
+            if (ContainModules.HasValue) result.ContainModules = ContainModules.Value;
 
             if (UsedSpaceComputed.HasValue) result.UsedSpaceComputed = (Double)UsedSpaceComputed.Value;
 
             if (this.UsedSpaceText != null) result.UsedSpaceText = this.UsedSpaceText.Trim().Replace("\t", System.String.Empty);
 
-            if (UsedSpacePercent.HasValue) result.UsedSpacePercent = (Int32)UsedSpacePercent.Value;
+            if (UsedSpacePercent.HasValue) result.UsedSpacePercent = UsedSpacePercent.Value;
             // AppNameKeys is passed by reference, not cloned, so the model and the business object
             // share the same instance.
-            if (AppNameKeys != null) result.AppNameKeys = (System.Object)AppNameKeys;
+            if (AppNameKeys != null) result.AppNameKeys = AppNameKeys;
 
-            if (QtyUsers.HasValue) result.QtyUsers = (Int32)QtyUsers.Value;
+            if (QtyUsers.HasValue) result.QtyUsers = QtyUsers.Value;
 
             // ExistImage and GuidSecFile are non-nullable and always copied, so an unset
             // GuidSecFile is sent as Guid.Empty.
@@ -628,40 +628,40 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanies
             // after binding.
             this.Name = businessObject.Name != null ? businessObject.Name.Trim().Replace("\t", System.String.Empty) : "";
 
-            if (businessObject.GuidCompanyType.HasValue) this.GuidCompanyType = (Guid)businessObject.GuidCompanyType.Value;
+            if (businessObject.GuidCompanyType.HasValue) this.GuidCompanyType = businessObject.GuidCompanyType.Value;
 
 
-            this.GuidCompany = (Guid)businessObject.GuidCompany;
+            this.GuidCompany = businessObject.GuidCompany;
 
-            if (businessObject.CompanyParentGuid.HasValue) this.CompanyParentGuid = (Guid)businessObject.CompanyParentGuid.Value;
+            if (businessObject.CompanyParentGuid.HasValue) this.CompanyParentGuid = businessObject.CompanyParentGuid.Value;
 
-            if (businessObject.UpdatedDate.HasValue) this.UpdatedDate = (DateTime)businessObject.UpdatedDate.Value;
+            if (businessObject.UpdatedDate.HasValue) this.UpdatedDate = businessObject.UpdatedDate.Value;
 
-            if (businessObject.CreatedDate.HasValue) this.CreatedDate = (DateTime)businessObject.CreatedDate.Value;
+            if (businessObject.CreatedDate.HasValue) this.CreatedDate = businessObject.CreatedDate.Value;
 
-            if (businessObject.UpdatedBy.HasValue) this.UpdatedBy = (Guid)businessObject.UpdatedBy.Value;
+            if (businessObject.UpdatedBy.HasValue) this.UpdatedBy = businessObject.UpdatedBy.Value;
 
-            if (businessObject.CreatedBy.HasValue) this.CreatedBy = (Guid)businessObject.CreatedBy.Value;
+            if (businessObject.CreatedBy.HasValue) this.CreatedBy = businessObject.CreatedBy.Value;
 
-            if (businessObject.IsDeleted.HasValue) this.IsDeleted = (Boolean)businessObject.IsDeleted.Value;
+            if (businessObject.IsDeleted.HasValue) this.IsDeleted = businessObject.IsDeleted.Value;
 
-            if (businessObject.GuidFileLogo.HasValue) this.GuidFileLogo = (Guid)businessObject.GuidFileLogo.Value;
+            if (businessObject.GuidFileLogo.HasValue) this.GuidFileLogo = businessObject.GuidFileLogo.Value;
 
-            if (businessObject.GuidCountry.HasValue) this.GuidCountry = (Guid)businessObject.GuidCountry.Value;
+            if (businessObject.GuidCountry.HasValue) this.GuidCountry = businessObject.GuidCountry.Value;
 
-            if (businessObject.GuidState.HasValue) this.GuidState = (Guid)businessObject.GuidState.Value;
+            if (businessObject.GuidState.HasValue) this.GuidState = businessObject.GuidState.Value;
 
-            if (businessObject.GuidCity.HasValue) this.GuidCity = (Guid)businessObject.GuidCity.Value;
+            if (businessObject.GuidCity.HasValue) this.GuidCity = businessObject.GuidCity.Value;
 
-            if (businessObject.GuidUserOwner.HasValue) this.GuidUserOwner = (Guid)businessObject.GuidUserOwner.Value;
+            if (businessObject.GuidUserOwner.HasValue) this.GuidUserOwner = businessObject.GuidUserOwner.Value;
 
             if (businessObject.Description != null) this.Description = businessObject.Description;
 
-            if (businessObject.CanChildMoreChildren.HasValue) this.CanChildMoreChildren = (Boolean)businessObject.CanChildMoreChildren.Value;
+            if (businessObject.CanChildMoreChildren.HasValue) this.CanChildMoreChildren = businessObject.CanChildMoreChildren.Value;
 
-            if (businessObject.CanChildsAdminRoles.HasValue) this.CanChildsAdminRoles = (Boolean)businessObject.CanChildsAdminRoles.Value;
+            if (businessObject.CanChildsAdminRoles.HasValue) this.CanChildsAdminRoles = businessObject.CanChildsAdminRoles.Value;
 
-            if (businessObject.IntegrationID.HasValue) this.IntegrationID = (Guid)businessObject.IntegrationID.Value;
+            if (businessObject.IntegrationID.HasValue) this.IntegrationID = businessObject.IntegrationID.Value;
 
             if (businessObject.TimeZoneNameID != null) this.TimeZoneNameID = businessObject.TimeZoneNameID;
 
@@ -671,9 +671,9 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanies
 
             if (businessObject.ColorBGForm != null) this.ColorBGForm = businessObject.ColorBGForm;
 
-            if (businessObject.Bytes.HasValue) this.Bytes = (Int32)businessObject.Bytes.Value;
+            if (businessObject.Bytes.HasValue) this.Bytes = businessObject.Bytes.Value;
 
-            if (businessObject.HidePlatformBrand.HasValue) this.HidePlatformBrand = (Boolean)businessObject.HidePlatformBrand.Value;
+            if (businessObject.HidePlatformBrand.HasValue) this.HidePlatformBrand = businessObject.HidePlatformBrand.Value;
 
             if (businessObject.CustomDomain != null) this.CustomDomain = businessObject.CustomDomain;
 
@@ -681,29 +681,29 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanies
 
             if (businessObject.NameKey != null) this.NameKey = businessObject.NameKey;
 
-            if (businessObject.GuidCompUISetting.HasValue) this.GuidCompUISetting = (Guid)businessObject.GuidCompUISetting.Value;
+            if (businessObject.GuidCompUISetting.HasValue) this.GuidCompUISetting = businessObject.GuidCompUISetting.Value;
 
-            if (businessObject.NumModules.HasValue) this.NumModules = (Int32)businessObject.NumModules.Value;
+            if (businessObject.NumModules.HasValue) this.NumModules = businessObject.NumModules.Value;
 
-            if (businessObject.ChildrenComputed.HasValue) this.ChildrenComputed = (Int32)businessObject.ChildrenComputed.Value;
+            if (businessObject.ChildrenComputed.HasValue) this.ChildrenComputed = businessObject.ChildrenComputed.Value;
 
-            if (businessObject.NumUserRolesComputed.HasValue) this.NumUserRolesComputed = (Int32)businessObject.NumUserRolesComputed.Value;
+            if (businessObject.NumUserRolesComputed.HasValue) this.NumUserRolesComputed = businessObject.NumUserRolesComputed.Value;
 
-            if (businessObject.ContainModules.HasValue) this.ContainModules = (Boolean)businessObject.ContainModules.Value;
+            if (businessObject.ContainModules.HasValue) this.ContainModules = businessObject.ContainModules.Value;
 
             if (businessObject.UsedSpaceComputed.HasValue) this.UsedSpaceComputed = (Double)businessObject.UsedSpaceComputed.Value;
 
             if (businessObject.UsedSpaceText != null) this.UsedSpaceText = businessObject.UsedSpaceText;
 
-            if (businessObject.UsedSpacePercent.HasValue) this.UsedSpacePercent = (Int32)businessObject.UsedSpacePercent.Value;
+            if (businessObject.UsedSpacePercent.HasValue) this.UsedSpacePercent = businessObject.UsedSpacePercent.Value;
 
             if (businessObject.AppNameKeys != null) this.AppNameKeys = businessObject.AppNameKeys;
 
-            if (businessObject.QtyUsers.HasValue) this.QtyUsers = (Int32)businessObject.QtyUsers.Value;
+            if (businessObject.QtyUsers.HasValue) this.QtyUsers = businessObject.QtyUsers.Value;
 
             this.ExistImage = businessObject.ExistImage;
 
-            this.GuidSecFile = (Guid)businessObject.GuidSecFile;
+            this.GuidSecFile = businessObject.GuidSecFile;
 
             // Each loaded navigation object sets the Fk id and a display text: parent Name, type
             // Name, file FileName, user UserName, UI setting Title. A null display name becomes
@@ -712,19 +712,19 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanies
             if (businessObject.Parent != null)
             {
                 this.FkParentText = businessObject.Parent.Name != null ? businessObject.Parent.Name.ToString() : "";
-                this.FkParent = (Guid)businessObject.Parent.GuidCompany;
+                this.FkParent = businessObject.Parent.GuidCompany;
             }
 
             if (businessObject.secCompanyType != null)
             {
                 this.FksecCompanyTypeText = businessObject.secCompanyType.Name != null ? businessObject.secCompanyType.Name.ToString() : "";
-                this.FksecCompanyType = (Guid)businessObject.secCompanyType.GuidCompanyType;
+                this.FksecCompanyType = businessObject.secCompanyType.GuidCompanyType;
             }
 
             if (businessObject.secFile != null)
             {
                 this.FksecFileText = businessObject.secFile.FileName != null ? businessObject.secFile.FileName.ToString() : "";
-                this.FksecFile = (Guid)businessObject.secFile.GuidFile;
+                this.FksecFile = businessObject.secFile.GuidFile;
             }
 
             if (businessObject.secUser != null)
@@ -732,13 +732,13 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanies
                 // UserName goes into FksecUserText. On the way back, GetBusinessObject sends that
                 // text (or its part after "|") as the user's Email.
                 this.FksecUserText = businessObject.secUser.UserName != null ? businessObject.secUser.UserName.ToString() : "";
-                this.FksecUser = (Guid)businessObject.secUser.GuidUser;
+                this.FksecUser = businessObject.secUser.GuidUser;
             }
 
             if (businessObject.secCompUISetting != null)
             {
                 this.FksecCompUISettingText = businessObject.secCompUISetting.Title != null ? businessObject.secCompUISetting.Title.ToString() : "";
-                this.FksecCompUISetting = (Guid)businessObject.secCompUISetting.GuidCompUISetting;
+                this.FksecCompUISetting = businessObject.secCompUISetting.GuidCompUISetting;
             }
         }
         #endregion

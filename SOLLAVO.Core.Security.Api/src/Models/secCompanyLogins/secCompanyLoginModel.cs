@@ -253,23 +253,23 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanyLogins
         {
             SOLLAVO.Core.Security.BusinessObjects.secCompanyLogin result = new SOLLAVO.Core.Security.BusinessObjects.secCompanyLogin();
             if ( GuidCompanyLogin.HasValue )
-                result.GuidCompanyLogin = (System.Guid)GuidCompanyLogin.Value;
+                result.GuidCompanyLogin = GuidCompanyLogin.Value;
             // A non-nullable Guid never equals null, so this branch always runs and an unset
             // GuidCompany is stored as Guid.Empty.
             if ( GuidCompany != null )
-                result.GuidCompany = (System.Guid)GuidCompany;
+                result.GuidCompany = GuidCompany;
             if ( Microsoft.HasValue )
-                result.Microsoft = (System.Boolean)Microsoft.Value;
+                result.Microsoft = Microsoft.Value;
             if ( Google.HasValue )
-                result.Google = (System.Boolean)Google.Value;
+                result.Google = Google.Value;
             if ( LinkedIn.HasValue )
-                result.LinkedIn = (System.Boolean)LinkedIn.Value;
+                result.LinkedIn = LinkedIn.Value;
             if ( Facebook.HasValue )
-                result.Facebook = (System.Boolean)Facebook.Value;
+                result.Facebook = Facebook.Value;
             if ( Yahoo.HasValue )
-                result.Yahoo = (System.Boolean)Yahoo.Value;
+                result.Yahoo = Yahoo.Value;
             if ( Twitter.HasValue )
-                result.Twitter = (System.Boolean)Twitter.Value;
+                result.Twitter = Twitter.Value;
             if ( MicrosoftClientId != null )
                 result.MicrosoftClientId = MicrosoftClientId.Trim().Replace("\t",string.Empty);
             if ( MicrosoftClientSecret != null )
@@ -288,21 +288,21 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanyLogins
         public void Bind(SOLLAVO.Core.Security.BusinessObjects.secCompanyLogin businessObject)
         {
             base.BusinessObjectObject = businessObject;
-            // Both keys are cast directly, so the record must carry them.
-            this.GuidCompanyLogin = (System.Guid)businessObject.GuidCompanyLogin;
-            this.GuidCompany = (System.Guid)businessObject.GuidCompany;
+            // Both keys are copied directly, so the record must carry them.
+            this.GuidCompanyLogin = businessObject.GuidCompanyLogin;
+            this.GuidCompany = businessObject.GuidCompany;
             if ( businessObject.Microsoft.HasValue )
-                this.Microsoft = (System.Boolean)businessObject.Microsoft.Value;
+                this.Microsoft = businessObject.Microsoft.Value;
             if ( businessObject.Google.HasValue )
-                this.Google = (System.Boolean)businessObject.Google.Value;
+                this.Google = businessObject.Google.Value;
             if ( businessObject.LinkedIn.HasValue )
-                this.LinkedIn = (System.Boolean)businessObject.LinkedIn.Value;
+                this.LinkedIn = businessObject.LinkedIn.Value;
             if ( businessObject.Facebook.HasValue )
-                this.Facebook = (System.Boolean)businessObject.Facebook.Value;
+                this.Facebook = businessObject.Facebook.Value;
             if ( businessObject.Yahoo.HasValue )
-                this.Yahoo = (System.Boolean)businessObject.Yahoo.Value;
+                this.Yahoo = businessObject.Yahoo.Value;
             if ( businessObject.Twitter.HasValue )
-                this.Twitter = (System.Boolean)businessObject.Twitter.Value;
+                this.Twitter = businessObject.Twitter.Value;
             if ( businessObject.MicrosoftClientId != null )
                 this.MicrosoftClientId = businessObject.MicrosoftClientId;
             if ( businessObject.MicrosoftClientSecret != null )
@@ -310,7 +310,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompanyLogins
             if ( businessObject.secCompany != null )
             {
                 this.FksecCompanyText = businessObject.secCompany.Name != null ? businessObject.secCompany.Name.ToString() : "";
-                this.FksecCompany = (System.Guid)businessObject.secCompany.GuidCompany;
+                this.FksecCompany = businessObject.secCompany.GuidCompany;
             }
         }
         #endregion

@@ -82,11 +82,11 @@ namespace SOLLAVO.Core.Security.Api.Models.secWFConnectors
         {
             SOLLAVO.Core.Security.BusinessObjects.secWFConnector result = new SOLLAVO.Core.Security.BusinessObjects.secWFConnector();
             if ( GuidWFConnector.HasValue )
-                result.GuidWFConnector = (System.Guid)GuidWFConnector.Value;
+                result.GuidWFConnector = GuidWFConnector.Value;
             if ( GuidWFActivityFrom.HasValue )
-                result.GuidWFActivityFrom = (System.Guid)GuidWFActivityFrom.Value;
+                result.GuidWFActivityFrom = GuidWFActivityFrom.Value;
             if ( GuidWFActivityTo.HasValue )
-                result.GuidWFActivityTo = (System.Guid)GuidWFActivityTo.Value;
+                result.GuidWFActivityTo = GuidWFActivityTo.Value;
             if ( FksecWFActivityFrom.HasValue || GuidWFActivityFrom.HasValue )
             {
                 if ( GuidWFActivityFrom.HasValue && !FksecWFActivityFrom.HasValue )
@@ -111,20 +111,20 @@ namespace SOLLAVO.Core.Security.Api.Models.secWFConnectors
         public void Bind(SOLLAVO.Core.Security.BusinessObjects.secWFConnector businessObject)
         {
             base.BusinessObjectObject = businessObject;
-            this.GuidWFConnector = (System.Guid)businessObject.GuidWFConnector;
+            this.GuidWFConnector = businessObject.GuidWFConnector;
             if ( businessObject.GuidWFActivityFrom.HasValue )
-                this.GuidWFActivityFrom = (System.Guid)businessObject.GuidWFActivityFrom.Value;
+                this.GuidWFActivityFrom = businessObject.GuidWFActivityFrom.Value;
             if ( businessObject.GuidWFActivityTo.HasValue )
-                this.GuidWFActivityTo = (System.Guid)businessObject.GuidWFActivityTo.Value;
+                this.GuidWFActivityTo = businessObject.GuidWFActivityTo.Value;
             if ( businessObject.secWFActivityFrom != null )
             {
                 this.FksecWFActivityFromText = businessObject.secWFActivityFrom.Title != null ? businessObject.secWFActivityFrom.Title.ToString() : "";
-                this.FksecWFActivityFrom = (System.Guid)businessObject.secWFActivityFrom.GuidWFActivity;
+                this.FksecWFActivityFrom = businessObject.secWFActivityFrom.GuidWFActivity;
             }
             if ( businessObject.secWFActivityTo != null )
             {
                 this.FksecWFActivityToText = businessObject.secWFActivityTo.Title != null ? businessObject.secWFActivityTo.Title.ToString() : "";
-                this.FksecWFActivityTo = (System.Guid)businessObject.secWFActivityTo.GuidWFActivity;
+                this.FksecWFActivityTo = businessObject.secWFActivityTo.GuidWFActivity;
             }
         }
         #endregion
