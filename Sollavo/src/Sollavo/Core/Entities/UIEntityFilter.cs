@@ -56,7 +56,7 @@ namespace SOLLAVO.Core.Entities
                 {
                     string fieldName = null;
 
-                    var displayAttribute = (MyDisplayNameAttribute)MetadataAttributes.GetMyAttributes<MyDisplayNameAttribute>(field).FirstOrDefault();
+                    var displayAttribute = MetadataAttributes.GetMyAttributes<MyDisplayNameAttribute>(field).FirstOrDefault();
 
                     if (displayAttribute != null)
                     {

@@ -313,7 +313,7 @@ namespace SOLLAVO.Core.Security.BR
 
                 // fields is split on commas and must not be null, or Split throws before the
                 // summary runs.
-                return (SOLLAVO.Core.Security.BusinessObjects.Register) GetSummaryOperation(efContext, item, function, filterString, usemode, cacheKey, includes, preventDefaultPredicate, cachePredicate, extraPredicate, predicateString, contextRequest, fields.Split(char.Parse(",")).ToArray());
+                return GetSummaryOperation(efContext, item, function, filterString, usemode, cacheKey, includes, preventDefaultPredicate, cachePredicate, extraPredicate, predicateString, contextRequest, fields.Split(char.Parse(",")).ToArray());
             }
         }
 

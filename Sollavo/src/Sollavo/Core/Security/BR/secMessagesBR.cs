@@ -564,7 +564,7 @@ namespace SOLLAVO.Core.Security.BR
             if (string.IsNullOrEmpty(orderBy))
                 orderBy = "UpdatedDate";
 
-            SortDirection ordDir = (SortDirection)SortDirection.Ascending;
+            SortDirection ordDir = SortDirection.Ascending;
             if (!string.IsNullOrEmpty(orderDir))
 
                 if (orderDir == "desc")

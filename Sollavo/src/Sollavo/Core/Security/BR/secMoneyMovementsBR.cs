@@ -716,15 +716,15 @@ string specificFilter = null; string specificFilterString = null; bool disableCa
                     // or updates by key.
                     if (actionKey == "c")
                     {
-                        this.context.BulkInsert(entities as IList<secMoneyMovement>);
+                        this.context.BulkInsert(entities);
                     }
                     else if (actionKey == "u")
                     {
-                        this.context.BulkUpdate(entities as IList<secMoneyMovement>);
+                        this.context.BulkUpdate(entities);
                     }
                     else
                     {
-                        this.context.BulkInsertOrUpdate(entities as IList<secMoneyMovement>);
+                        this.context.BulkInsertOrUpdate(entities);
                     }
                 }
             }
@@ -835,7 +835,7 @@ string specificFilter = null; string specificFilterString = null; bool disableCa
 
                 using(EFContext context = new EFContext())
                 {
-                    context.BulkUpdate(items as IList<secMoneyMovement>);
+                    context.BulkUpdate(items);
 
                 }
             }

@@ -385,7 +385,7 @@ namespace SOLLAVO.Core.Security.BR
                 const bool defaultFilterDeletedValue = false;
                 string defaultFilterDeletedFieldName = null;
                 string defaultEntitySetName = null;
-                return (secRole)GetSummaryOperation(efContext, new secRole(), function, filterString, usemode, defaultEntitySetName, defaultOrderByField, defaultFilterDeletedValue, defaultFilterPropertiesText, defaultFilterDeletedFieldName, resultType, contextRequest, fields.Split(char.Parse(","), StringSplitOptions.None).ToArray());
+                return GetSummaryOperation(efContext, new secRole(), function, filterString, usemode, defaultEntitySetName, defaultOrderByField, defaultFilterDeletedValue, defaultFilterPropertiesText, defaultFilterDeletedFieldName, resultType, contextRequest, fields.Split(char.Parse(","), StringSplitOptions.None).ToArray());
             }
         }
 

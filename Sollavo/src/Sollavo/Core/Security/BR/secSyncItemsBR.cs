@@ -584,12 +584,12 @@ namespace SOLLAVO.Core.Security.BR
                 // them.
                 var result = from p in joinQuery select new { 
                                 GuidSyncItem = p.GuidSyncItem,
-                                GuidSyncMatchDefObject = (Guid?)p.GuidSyncMatchDefObject,
+                                GuidSyncMatchDefObject = p.GuidSyncMatchDefObject,
                                 OrigId = p.OrigId,
-                                GuidSyncIntegrator = (Guid?)p.GuidSyncIntegrator,
-                                Bytes = (int?)p.Bytes,
-                                CreatedDate = (DateTime?)p.CreatedDate,
-                                UpdatedDate = (DateTime?)p.UpdatedDate,
+                                GuidSyncIntegrator = p.GuidSyncIntegrator,
+                                Bytes = p.Bytes,
+                                CreatedDate = p.CreatedDate,
+                                UpdatedDate = p.UpdatedDate,
                                 secSyncMatchDefObject = includesecSyncMatchDefObject ? p.secSyncMatchDefObject : null,
                                 secSyncIntegrator = includesecSyncIntegrator ? p.secSyncIntegrator : null,
                                 EntityComputed = p.secSyncMatchDefObject != null ? p.secSyncMatchDefObject.secBusinessObject != null ? p.secSyncMatchDefObject.secBusinessObject.Name : String.Empty : String.Empty,
@@ -1274,7 +1274,7 @@ namespace SOLLAVO.Core.Security.BR
         {
             ContextRequest contextRequest = new ContextRequest();
             contextRequest.CustomQuery = new CustomQuery();
-            foreach (String field in (String[])fields)
+            foreach (String field in fields)
             {
                 contextRequest.CustomQuery.SpecificProperties.Add(field);
             }

@@ -20,7 +20,7 @@ namespace SOLLAVO.Core.Security.BR.Custom
         public bool SendPasswordForget(String email, SOLLAVO.Core.My.ContextRequest contextRequest)
         {
             bool res = false;
-            String applicationPath = (String)contextRequest?.CurrentContext?.ApplicationPath; 
+            String applicationPath = contextRequest?.CurrentContext?.ApplicationPath; 
 
             String messageTemplate = "";
             string fileDir = String.Format("{0}\\Resources\\HTML\\{1}\\PasswordForget.htm", applicationPath, Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName.ToUpper());
@@ -62,7 +62,7 @@ namespace SOLLAVO.Core.Security.BR.Custom
         public bool SendPasswordReset(String email, out bool exists, String moduleKey, String ReturnUrl, SOLLAVO.Core.My.ContextRequest contextRequest)
         {
             bool res = false;
-            String applicationPath = (String)contextRequest?.CurrentContext?.ApplicationPath; 
+            String applicationPath = contextRequest?.CurrentContext?.ApplicationPath; 
             Object tmp = null;
             string messageTemplate=null;
             Object param = contextRequest.GetParam("from-api");
