@@ -77,11 +77,11 @@ namespace SOLLAVO.Core.My
             // KeyValuePair is a struct, so a missing key yields default(null, null). That is told
             // apart from a match by comparing with default. A duplicate key returns its first
             // value.
-            KeyValuePair<string, string> param1 = ExtraParams.FirstOrDefault(p => p.Key == name);
+            KeyValuePair<string, string> extraParam = ExtraParams.FirstOrDefault(p => p.Key == name);
 
-            if (!param1.Equals(default(KeyValuePair<string, string>)))
+            if (!extraParam.Equals(default(KeyValuePair<string, string>)))
             {
-                result = param1.Value;
+                result = extraParam.Value;
             }
 
             return result;
@@ -94,13 +94,13 @@ namespace SOLLAVO.Core.My
         /// </summary>
         public void SetParam(string name, System.Object value)
         {
-            CustomParam param1 = CustomParams.FirstOrDefault(p => p.Name == name);
-            if (param1 == null)
+            CustomParam customParam = CustomParams.FirstOrDefault(p => p.Name == name);
+            if (customParam == null)
             {
-                param1 = new CustomParam();
-                param1.Name = name;
-                param1.Value = value;
-                CustomParams.Add(param1);
+                customParam = new CustomParam();
+                customParam.Name = name;
+                customParam.Value = value;
+                CustomParams.Add(customParam);
             }
             else
             {
@@ -115,10 +115,10 @@ namespace SOLLAVO.Core.My
         /// </summary>
         public System.Object GetParam(string name)
         {
-            CustomParam param1 = CustomParams.FirstOrDefault(p => p.Name == name);
-            if (param1 != null)
+            CustomParam customParam = CustomParams.FirstOrDefault(p => p.Name == name);
+            if (customParam != null)
             {
-                return param1.Value;
+                return customParam.Value;
             }
             else
             {
