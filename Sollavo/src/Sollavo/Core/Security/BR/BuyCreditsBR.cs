@@ -115,8 +115,6 @@ namespace SOLLAVO.Core.Security.BR
 
         public BuyCredit GetByKey(int idBuyCredit, bool loadIncludes)
         {
-            BuyCredit retValue = null;
-			
             Expression<Func<BuyCredit, bool>> predicate = PredicateBuilder.True<BuyCredit>();
 
 
@@ -132,8 +130,7 @@ namespace SOLLAVO.Core.Security.BR
 
                         ctxRequest.CustomQuery.FilterExpressionString = filter; // String is only for NHibernate Concerns
 
-            retValue = GetBy(filter, loadIncludes, ctxRequest).FirstOrDefault();
-            return retValue;
+            return GetBy(filter, loadIncludes, ctxRequest).FirstOrDefault();
         }
 
         public List<BuyCredit> GetBy(string strWhere, bool loadRelations, ContextRequest contextRequest)
@@ -156,23 +153,17 @@ namespace SOLLAVO.Core.Security.BR
 
         public BuyCredit GetByKey(int idBuyCredit, params Expression<Func<BuyCredit, object>>[] includes)
         {
-            BuyCredit retValue = null;
-
             string strWhere = "IdBuyCredit = " + idBuyCredit.ToString();
             Expression<Func<BuyCredit, bool>> predicate = p => p.IdBuyCredit == idBuyCredit;
 
-            retValue = GetBy(predicate, includes).FirstOrDefault();
-            return retValue;
+            return GetBy(predicate, includes).FirstOrDefault();
         }
 
         public BuyCredit GetByKey(int idBuyCredit, string includes)
         {
-            BuyCredit retValue = null;
-
             string strWhere = "IdBuyCredit = " + idBuyCredit.ToString();
 
-            retValue = GetBy(strWhere, includes).FirstOrDefault();
-            return retValue;
+            return GetBy(strWhere, includes).FirstOrDefault();
         }
 
         public BuyCredit GetByKey(int idBuyCredit, string usemode, string includes)
@@ -182,8 +173,6 @@ namespace SOLLAVO.Core.Security.BR
 
         public BuyCredit GetByKey(int idBuyCredit, string usemode, ContextRequest context, string includes)
         {
-            BuyCredit retValue = null;
-
             string strWhere = "IdBuyCredit = " + idBuyCredit.ToString();
 
             if (context == null)
@@ -197,8 +186,7 @@ namespace SOLLAVO.Core.Security.BR
                 context.UseMode = usemode;
             }
 
-            retValue = GetBy(strWhere, context, includes).FirstOrDefault();
-            return retValue;
+            return GetBy(strWhere, context, includes).FirstOrDefault();
         }
 
         public List<BuyCredit> GetBy(Expression<Func<BuyCredit, bool>> predicate, int? pageSize, int? page)

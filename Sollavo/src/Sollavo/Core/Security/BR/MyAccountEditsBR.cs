@@ -92,8 +92,6 @@ namespace SOLLAVO.Core.Security.BR
         }
         public MyAccountEdit GetByKey(System.Guid userId, bool loadIncludes)
         {
-            MyAccountEdit item = null;
-
             Expression<Func<MyAccountEdit, bool>> predicate = PredicateBuilder.True<MyAccountEdit>();
             string strPredicate = "UserId = Guid(\"" + userId.ToString() + "\")";
             Expression<Func<MyAccountEdit, bool>> lambda = null;
@@ -101,9 +99,7 @@ namespace SOLLAVO.Core.Security.BR
             ContextRequest cr = new ContextRequest();
             cr.CustomQuery = new CustomQuery();
             cr.CustomQuery.FilterExpressionString = strPredicate;
-            item = GetBy(strPredicate, loadIncludes, cr).FirstOrDefault();
-            
-            return item;
+            return GetBy(strPredicate, loadIncludes, cr).FirstOrDefault();
         }
 
         public List<MyAccountEdit> GetBy(string strWhere, bool loadRelations, ContextRequest contextRequest)
@@ -125,31 +121,20 @@ namespace SOLLAVO.Core.Security.BR
 
         public MyAccountEdit GetByKey(System.Guid userId, params Expression<Func<MyAccountEdit, object>>[] includes)
         {
-            MyAccountEdit item = null;
-
             string strPredicate = "UserId = Guid(\"" + userId.ToString() + "\")";
             Expression<Func<MyAccountEdit, bool>> lambda = p => p.UserId == userId;
-            item = GetBy(lambda, includes).FirstOrDefault();
-
-            return item;
+            return GetBy(lambda, includes).FirstOrDefault();
         }
 
         public MyAccountEdit GetByKey(System.Guid userId, string includes)
         {
-            MyAccountEdit item = null;
-
             #region CustomQuery
             string strPredicate = "UserId = Guid(\"" + userId.ToString() + "\")";
             #endregion
 
             
 
-            item = GetBy(strPredicate, includes).FirstOrDefault();
-
-
-
-            
-            return item;
+            return GetBy(strPredicate, includes).FirstOrDefault();
         }
 
         public MyAccountEdit GetByKey(System.Guid userId, string usemode, string includes)
@@ -158,8 +143,6 @@ namespace SOLLAVO.Core.Security.BR
         }
         public MyAccountEdit GetByKey(System.Guid userId, string usemode, ContextRequest context, string includes)
         {
-            MyAccountEdit item = null;
-
             string strPredicate = "UserId = Guid(\"" + userId.ToString() + "\")";
 
             if (context == null)
@@ -170,8 +153,7 @@ namespace SOLLAVO.Core.Security.BR
                 context.CustomQuery.FilterExpressionString = strPredicate;
                 context.UseMode = usemode;
             }
-            item = GetBy(strPredicate, context, includes).FirstOrDefault();
-            return item;
+            return GetBy(strPredicate, context, includes).FirstOrDefault();
         }
 
         public List<MyAccountEdit> GetBy(Expression<Func<MyAccountEdit, bool>> predicate, int? pageSize, int? page)

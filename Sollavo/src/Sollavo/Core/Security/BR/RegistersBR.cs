@@ -99,7 +99,6 @@ namespace SOLLAVO.Core.Security.BR
         
         public SOLLAVO.Core.Security.BusinessObjects.Register GetByKey(System.Int32 idRegister, Boolean loadIncludes)
         {
-            SOLLAVO.Core.Security.BusinessObjects.Register entity = null;
             Expression<Func<SOLLAVO.Core.Security.BusinessObjects.Register, bool>> predicate = PredicateBuilder.True<SOLLAVO.Core.Security.BusinessObjects.Register>();
                    
             // The key lookup goes through the string-filter path, so it gets the same projection
@@ -111,8 +110,7 @@ namespace SOLLAVO.Core.Security.BR
             contextRequest.CustomQuery = new CustomQuery();
             contextRequest.CustomQuery.FilterExpressionString = strWhere;
             
-            entity = GetBy(strWhere, loadIncludes, contextRequest).FirstOrDefault();
-            return entity;
+            return GetBy(strWhere, loadIncludes, contextRequest).FirstOrDefault();
         }
 
         public List<SOLLAVO.Core.Security.BusinessObjects.Register> GetBy(string strWhere, bool loadRelations, ContextRequest contextRequest)
@@ -129,20 +127,16 @@ namespace SOLLAVO.Core.Security.BR
 
         public SOLLAVO.Core.Security.BusinessObjects.Register GetByKey(System.Int32 idRegister, params Expression<Func<SOLLAVO.Core.Security.BusinessObjects.Register, object>>[] includes)
         {
-            SOLLAVO.Core.Security.BusinessObjects.Register entity = null;
             string strWhere = "IdRegister = " + idRegister.ToString();
 
             Expression<Func<SOLLAVO.Core.Security.BusinessObjects.Register, bool>> predicate 
 			= p => p.IdRegister == idRegister;
-            entity = GetBy(predicate, includes).FirstOrDefault();
-            return entity;
+            return GetBy(predicate, includes).FirstOrDefault();
         }
         public SOLLAVO.Core.Security.BusinessObjects.Register GetByKey(System.Int32 idRegister, string includes)
         {
-            SOLLAVO.Core.Security.BusinessObjects.Register entity = null;
             string strWhere = "IdRegister = " + idRegister.ToString();
-            entity =  GetBy(strWhere, includes).FirstOrDefault();
-            return entity;
+            return GetBy(strWhere, includes).FirstOrDefault();
         }
         public SOLLAVO.Core.Security.BusinessObjects.Register GetByKey(System.Int32 idRegister, string usemode, string includes)
         {
@@ -150,7 +144,6 @@ namespace SOLLAVO.Core.Security.BR
         }
         public SOLLAVO.Core.Security.BusinessObjects.Register GetByKey(System.Int32 idRegister, string usemode, ContextRequest context, string includes)
         {
-            SOLLAVO.Core.Security.BusinessObjects.Register entity = null;
             string strWhere = "IdRegister = " + idRegister.ToString();
             
             if (context == null)
@@ -163,8 +156,7 @@ namespace SOLLAVO.Core.Security.BR
                 context.CustomQuery.FilterExpressionString = strWhere;
                 context.UseMode = usemode;
             }
-            entity =  GetBy(strWhere, context, includes).FirstOrDefault();
-            return entity;
+            return GetBy(strWhere, context, includes).FirstOrDefault();
         }
         public List<SOLLAVO.Core.Security.BusinessObjects.Register> GetBy(Expression<Func<SOLLAVO.Core.Security.BusinessObjects.Register, bool>> predicate, int? pageSize, int? page)
         {

@@ -100,7 +100,6 @@ namespace SOLLAVO.Core.Security.BR
         /// </summary>
         public RememberPassword GetByKey(int idRememberPassword, bool loadIncludes)
         {
-            RememberPassword rememberPassword= null;
             #region WhereExpression
             Expression<Func<RememberPassword, bool>> selector = LinqKit.PredicateBuilder.True<RememberPassword>();
             string strPredicate = "IdRememberPassword = " + idRememberPassword.ToString();
@@ -109,8 +108,7 @@ namespace SOLLAVO.Core.Security.BR
             ContextRequest contextRequest = new ContextRequest();
             contextRequest.CustomQuery = new CustomQuery();
             contextRequest.CustomQuery.FilterExpressionString = strPredicate;
-            rememberPassword = GetBy(strPredicate, loadIncludes, contextRequest).FirstOrDefault();
-            return rememberPassword;
+            return GetBy(strPredicate, loadIncludes, contextRequest).FirstOrDefault();
         }
 
 
@@ -132,19 +130,15 @@ namespace SOLLAVO.Core.Security.BR
 
         public RememberPassword GetByKey(int idRememberPassword, params Expression<Func<RememberPassword, object>>[] includes)
         {
-            RememberPassword rememberPassword= null;
             string strPredicate = "IdRememberPassword = " + idRememberPassword.ToString();
             Expression<Func<RememberPassword, bool>> predicate = p => p.IdRememberPassword == idRememberPassword;
-            rememberPassword = GetBy(predicate,includes).FirstOrDefault();
-            return rememberPassword;
+            return GetBy(predicate,includes).FirstOrDefault();
         }
 
         public RememberPassword GetByKey(int idRememberPassword, string includes)
         {
-            RememberPassword rememberPassword= null;
             string strPredicate = "IdRememberPassword = " + idRememberPassword.ToString();
-            rememberPassword = GetBy(strPredicate,includes).FirstOrDefault();
-            return rememberPassword;
+            return GetBy(strPredicate,includes).FirstOrDefault();
         }
 
         public RememberPassword GetByKey(int idRememberPassword, string usemode, string includes)
@@ -158,7 +152,6 @@ namespace SOLLAVO.Core.Security.BR
         /// </summary>
         public RememberPassword GetByKey(int idRememberPassword, string usemode, ContextRequest context, string includes)
         {
-            RememberPassword rememberPassword= null;
             string strPredicate = "IdRememberPassword = " + idRememberPassword.ToString();
             if (context == null)
             {
@@ -168,8 +161,7 @@ namespace SOLLAVO.Core.Security.BR
                 context.CustomQuery.FilterExpressionString = strPredicate;                context.UseMode = usemode;
             }
             
-            rememberPassword = GetBy(strPredicate,context, includes).FirstOrDefault();
-            return rememberPassword;
+            return GetBy(strPredicate,context, includes).FirstOrDefault();
         }
 
 

@@ -146,7 +146,6 @@ namespace SOLLAVO.Core.Security.BR
         /// <returns>ResetPassword object</returns>
         public ResetPassword GetByKey(int idReset, bool loadIncludes)
         {
-            ResetPassword entity = null;
             Expression<Func<ResetPassword, bool>> predicate = PredicateBuilder.True<ResetPassword>();
             // For idReset 42 this builds the filter text "IdReset = 42".
             string strWhere = "IdReset = " + idReset.ToString();
@@ -155,8 +154,7 @@ namespace SOLLAVO.Core.Security.BR
             cr.CustomQuery = new CustomQuery();
             cr.CustomQuery.FilterExpressionString = strWhere;
             // FirstOrDefault yields null when no record matches the key.
-            entity = GetBy(strWhere, loadIncludes, cr).FirstOrDefault();
-            return entity;
+            return GetBy(strWhere, loadIncludes, cr).FirstOrDefault();
         }
 
         #region GetBy    
@@ -188,12 +186,10 @@ namespace SOLLAVO.Core.Security.BR
         /// <returns>ResetPassword object</returns>
         public ResetPassword GetByKey(int idReset, params Expression<Func<ResetPassword, Object>>[] includes)
         {
-            ResetPassword entity = null;
             string strWhere = "IdReset = " + idReset.ToString();
             // The lookup uses this typed predicate, not the strWhere text.
             Expression<Func<ResetPassword, bool>> predicate = p => p.IdReset == idReset;
-            entity = GetBy(predicate, includes).FirstOrDefault();
-            return entity;
+            return GetBy(predicate, includes).FirstOrDefault();
         }
 
 
@@ -206,10 +202,8 @@ namespace SOLLAVO.Core.Security.BR
         /// <returns>ResetPassword object</returns>
         public ResetPassword GetByKey(int idReset, string includes)
         {
-            ResetPassword entity = null;
             string strWhere = "IdReset = " + idReset.ToString();
-            entity = GetBy(strWhere, includes).FirstOrDefault();
-            return entity;
+            return GetBy(strWhere, includes).FirstOrDefault();
         }
         public ResetPassword GetByKey(int idReset, string usemode, string includes)
         {
@@ -217,7 +211,6 @@ namespace SOLLAVO.Core.Security.BR
         }
         public ResetPassword GetByKey(int idReset, string usemode, ContextRequest context, string includes)
         {
-            ResetPassword entity = null;
             string strWhere = "IdReset = " + idReset.ToString();
             // The by-key settings and usemode are applied only when no context is passed. A
             // supplied context is used as given.
@@ -229,8 +222,7 @@ namespace SOLLAVO.Core.Security.BR
                 context.CustomQuery.FilterExpressionString = strWhere;
                 context.UseMode = usemode;
             }
-            entity = GetBy(strWhere, context, includes).FirstOrDefault();
-            return entity;
+            return GetBy(strWhere, context, includes).FirstOrDefault();
         }
         #endregion GetBy
         
