@@ -413,7 +413,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 if (uiModel.ContextType == UIModelContextTypes.Edit || uiModel.ContextType == UIModelContextTypes.Create || uiModel.ContextType == UIModelContextTypes.Show)
                     showProp = true;
 
-                // includeProperty is reused as "include every property": with no specific list, each
+                // includeProperty is set from allProperties: with no specific list, each
                 // block below runs; with a list, only the named properties are added. The showProp
                 // result set just above is overwritten and never read.
                 includeProperty = allProperties;
