@@ -11,8 +11,7 @@ namespace Sollavo.UI.Wpf.UI.FilterStack
             // becomes 5; if Value cannot be converted, ChangeType throws.
             var convertedValue = Convert.ChangeType(Value, value.GetType());
             // Strictly greater: with Value 5, an item of 5 does not match and 6 does.
-            var matches = value.CompareTo(convertedValue) > 0;
-            return matches;
+            return value.CompareTo(convertedValue) > 0;
         }
         #endregion Methods
     }

@@ -9,8 +9,7 @@ namespace Sollavo.UI.Wpf.UI.FilterStack
         {
             // With Value 5, items 5 and 6 match and 4 does not.
             var convertedValue = Convert.ChangeType(Value, value.GetType());
-            var matches = value.CompareTo(convertedValue) >= 0;
-            return matches;
+            return value.CompareTo(convertedValue) >= 0;
         }
         #endregion Methods
     }

@@ -13,8 +13,7 @@ namespace Sollavo.UI.Wpf.UI.FilterStack
         /// <returns><b>true</b> if the value matches the rule, otherwise <b>false</b>.</returns>
         public override bool Matches(object value)
         {
-            var matches = !base.Matches(value);
-            return matches;
+            return !base.Matches(value);
         }
     }
 }

@@ -19,8 +19,7 @@ namespace Sollavo.UI.Wpf.UI.FilterStack
         /// <returns><b>true</b> if the value matches the rule, otherwise <b>false</b>.</returns>
         public virtual bool Matches(object value)
         {
-            var matches = value == null;
-            return matches;
+            return value == null;
         }
 
         #region IFilterRule Members

@@ -19,8 +19,7 @@ namespace Sollavo.UI.Wpf.UI.FilterStack
             // boolean result.
             if (value == null || !(value is bool))
                 throw new ArgumentException();
-            var matches = (bool)value == true;
-            return matches;
+            return (bool)value == true;
         }
         #region IFilterRule Members
         /// <summary>

@@ -9,8 +9,7 @@ namespace Sollavo.UI.Wpf.UI.FilterStack
         {
             var convertedValue = Convert.ChangeType(Value, value.GetType());
             // With Value 5, items 4 and 5 match and 6 does not.
-            var matches = value.CompareTo(convertedValue) <= 0;
-            return matches;
+            return value.CompareTo(convertedValue) <= 0;
         }
         #endregion Methods
     }

@@ -19,8 +19,7 @@ namespace Sollavo.UI.Wpf.UI.FilterStack
         {
             // Any stops at the first matching rule, so the rules after it are never evaluated for
             // that value.
-            var matches = !ApplicableRules.Any(r => r.Matches(value));
-            return matches;
+            return !ApplicableRules.Any(r => r.Matches(value));
         }
         #endregion Methods
     }

@@ -125,8 +125,7 @@ namespace Sollavo.UI.Wpf.UI.FilterStack
         public bool Filter(object item)
         {
             // Rule has no default, so a null Rule throws NullReferenceException here.
-            var matches = Rule.Matches(item);
-            return matches;
+            return Rule.Matches(item);
         }
 
         /// <summary>
@@ -151,8 +150,7 @@ namespace Sollavo.UI.Wpf.UI.FilterStack
             // Composite rules receive ignoreWeakRules; simple rules are called without it.
             var rule = Rule as CompositeFilterRule;
             Func<object, bool> isMatch = v => rule == null ? Rule.Matches(v) : rule.Matches(v, ignoreWeakRules);
-            var matches = isMatch(item);
-            return matches;
+            return isMatch(item);
         }
         #endregion IRuleBasedFilter Members
     }

@@ -195,11 +195,10 @@ namespace Sollavo.UI.Wpf.UI.FilterStack
             // property, and a null property means it was not found on that object, so that object
             // is skipped.
             var propertyInfos = PropertyPathHelper.GetPropertyInfos(item, PropertyName);
-            var matches = propertyInfos
+            return propertyInfos
                 .Where(p => p.Item2 != null)
                 .Select(p => p.Item2.GetValue(p.Item1, null))
                 .Any(isMatch);
-            return matches;
         }
 
         /// <summary>
