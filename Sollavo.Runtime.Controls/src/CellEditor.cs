@@ -770,17 +770,17 @@ namespace Sollavo.Runtime.Controls
                 }
 
                 // Get our list associated with the cell.
-                var cellValueouts = cellValueListServices.GetList(cellElement.CellElement.BoundCell);
+                var cellValueList = cellValueListServices.GetList(cellElement.CellElement.BoundCell);
 
                 // We're good to go if:
                 //  1) we have text.
                 //  2) it's a valid value.
                 //  3) the list is not locked.
                 //  4) we don't already have the value in our list already.
-                if (newText.Length > 0 && isValidValue && cellValueouts.IsLocked == false &&
-                    cellValueouts.Items.Contains(edititem, new CellValueItemComparer()) == false) {
+                if (newText.Length > 0 && isValidValue && cellValueList.IsLocked == false &&
+                    cellValueList.Items.Contains(edititem, new CellValueItemComparer()) == false) {
                     // Add the new value.
-                    cellValueouts.Insert(0, edititem);
+                    cellValueList.Insert(0, edititem);
                 }
             }
         }
