@@ -65,8 +65,8 @@ namespace Sollavo.Runtime.Controls.Datagrid.UserLists
             using (var s = new MemoryStream())
             using (var b = new MemoryStream())
             {
-                var x2 = new XmlSerializer(typeof(List<CustomUserColumnData>));
-                x2.Serialize(b, cols.Select(c => new CustomUserColumnData(c)).ToList());
+                var serializer = new XmlSerializer(typeof(List<CustomUserColumnData>));
+                serializer.Serialize(b, cols.Select(c => new CustomUserColumnData(c)).ToList());
                 var sw = new StreamWriter(s);
                 table.WriteXml(sw, XmlWriteMode.WriteSchema);
                 return Variant.CreateEnhancedValue(b.ToArray(), s.ToArray());
@@ -85,8 +85,8 @@ namespace Sollavo.Runtime.Controls.Datagrid.UserLists
                 using (var b = new MemoryStream(value.AsEnhancedValue.ExtraData.AsByteArray))
                 {
                     IEnumerable<CustomUserColumnData> cols = null;
-                    var x2 = new XmlSerializer(typeof(List<CustomUserColumnData>));
-                    cols = x2.Deserialize(s) as IEnumerable<CustomUserColumnData>;
+                    var serializer = new XmlSerializer(typeof(List<CustomUserColumnData>));
+                    cols = serializer.Deserialize(s) as IEnumerable<CustomUserColumnData>;
                     using (var ds = new DataSet())
                     {
                         ds.ReadXml(b);
@@ -311,8 +311,8 @@ namespace Sollavo.Runtime.Controls.Datagrid.UserLists
             using (var s = new MemoryStream())
             using (var b = new MemoryStream())
             {
-                var x2 = new XmlSerializer(typeof(List<CustomUserColumnData>));
-                x2.Serialize(b, cols.Select(c => new CustomUserColumnData(c)).ToList());
+                var serializer = new XmlSerializer(typeof(List<CustomUserColumnData>));
+                serializer.Serialize(b, cols.Select(c => new CustomUserColumnData(c)).ToList());
                 var sw = new StreamWriter(s);
                 table.WriteXml(sw, XmlWriteMode.WriteSchema);
                 metaData.SetValue(StandardRuntimeMetadata.UserListData, Variant.CreateEnhancedValue(b.ToArray(), s.ToArray()));
@@ -347,8 +347,8 @@ namespace Sollavo.Runtime.Controls.Datagrid.UserLists
             using (var b = new MemoryStream(enhanceValue.AsEnhancedValue.ExtraData.AsByteArray))
             {
                 IEnumerable<CustomUserColumnData> cols = null;
-                var x2 = new XmlSerializer(typeof(List<CustomUserColumnData>));
-                cols = x2.Deserialize(s) as IEnumerable<CustomUserColumnData>;
+                var serializer = new XmlSerializer(typeof(List<CustomUserColumnData>));
+                cols = serializer.Deserialize(s) as IEnumerable<CustomUserColumnData>;
                 using (var ds = new DataSet())
                 {
                     ds.ReadXml(b);
