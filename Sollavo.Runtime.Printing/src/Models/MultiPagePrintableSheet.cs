@@ -304,20 +304,20 @@ namespace Sollavo.Runtime.Printing.Models
             var updated = false;
             foreach (ISheetPresentation sheet in _sheet.SheetPresentation.Form.Sheets.Items)
             {
-                foreach (ISheetSection e in sheet.ExpandableSections.Items)
+                foreach (ISheetSection section in sheet.ExpandableSections.Items)
                 {
-                    var ua = e.BoundArray;
-                    if (ua != null)
+                    var boundArray = section.BoundArray;
+                    if (boundArray != null)
                     {
                         Variant result = null;
-                        var target = ua.Segment.Value;
+                        var target = boundArray.Segment.Value;
 
                         // Cell positions are evaluated relative to the parent segment; string
                         // identifiers are evaluated globally. Any other target type is skipped.
                         if (target is MatrixPos)
                         {
                             var pos = (MatrixPos)target;
-                            result = _formulaEvaluator.Evaluate(pos.ToString(), ua.Parent.Segment);
+                            result = _formulaEvaluator.Evaluate(pos.ToString(), boundArray.Parent.Segment);
                         }
                         else if (target is String)
                         {
@@ -327,12 +327,12 @@ namespace Sollavo.Runtime.Printing.Models
 
                         if ((result != null) && result.IsCellDataArray())
                         {
-                            var x = RuntimeValue.Create(result.ActualValue<ICellDataArray>()).AsTable as TableAdapter;
-                            if (x != null)
+                            var tableAdapter = RuntimeValue.Create(result.ActualValue<ICellDataArray>()).AsTable as TableAdapter;
+                            if (tableAdapter != null)
                             {
                                 // Marks every cell of the table changed so dependent formulas see
                                 // the refreshed data.
-                                x.Inner.NotifyChanged(MatrixPos.AnyCell);
+                                tableAdapter.Inner.NotifyChanged(MatrixPos.AnyCell);
                                 updated = true;
                             }
                         }
