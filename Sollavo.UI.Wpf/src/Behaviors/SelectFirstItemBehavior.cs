@@ -28,7 +28,7 @@ namespace Sollavo.UI.Wpf.Behaviors
 
         public static void SetKeys(DependencyObject obj, Key[] value)
         {
-            obj.SetValue(KeysProperty, (object)value);
+            obj.SetValue(KeysProperty, value);
         }
 
         private static void OnKeysChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)

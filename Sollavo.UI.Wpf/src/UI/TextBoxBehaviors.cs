@@ -23,7 +23,7 @@ namespace Sollavo.UI.Wpf.UI
         }
         public static void SetSelectAllOnFocus(DependencyObject target, bool value)
         {
-            target.SetValue(SelectAllOnFocusProperty, (bool)value);
+            target.SetValue(SelectAllOnFocusProperty, value);
         }
         /// <summary>
         /// Targets that are not a Control are ignored. The handlers use handledEventsToo so they

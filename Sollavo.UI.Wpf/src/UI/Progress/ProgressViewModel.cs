@@ -235,7 +235,7 @@ namespace Sollavo.UI.Wpf.UI.Progress
             var handler = DialogClosedEvent;
             var e = new Sollavo.Core.Model.CancelEventArgs<bool>();
             handler?.Invoke(this, e);
-            return (bool)e.Item;
+            return e.Item;
         }
         #endregion
 
