@@ -882,7 +882,7 @@ namespace Sollavo.Runtime.Controls
 				if (_activeEditor is ComboBox)
 				{
 					// Open the editable combobox popup.
-					var comboBoxPopup = ((ComboBox)_activeEditor).Template.FindName("PART_Popup", (FrameworkElement)_activeEditor) as Popup;
+					var comboBoxPopup = ((ComboBox)_activeEditor).Template.FindName("PART_Popup", _activeEditor) as Popup;
 					if (comboBoxPopup != null) comboBoxPopup.IsOpen = true;
 				}
 			}

@@ -128,7 +128,7 @@ namespace Sollavo.Runtime.Controls.Datagrid
             Title = Table.Title;
             // The view starts from the table's data view, and rotation is taken from the table
             // item when it is present.
-            DataRowsCollection = ((IDetailTable)Table).Data.DataView;
+            DataRowsCollection = Table.Data.DataView;
             if (Table.DgTableItem != null)
             {
                 IsRotated = Table.DgTableItem.ColumnarDisplay;
@@ -139,7 +139,7 @@ namespace Sollavo.Runtime.Controls.Datagrid
 
         public void RefreshItems()
         {
-            ((IDetailTable)Table).Data.Refresh();
+            Table.Data.Refresh();
             DataRowsCollection = Table.Data.DataView;
         }
 

@@ -121,7 +121,7 @@ namespace Sollavo.Runtime.Controls.Imports
 
                     // A null result leaves the cell unwritten.
                     if (variant != null)
-                        ((IValueSlot)array.GetOrCreateItem(MatrixPos.Create(firstInsertedRowIndex, arrayColumn), out _)).Value = variant;
+                        array.GetOrCreateItem(MatrixPos.Create(firstInsertedRowIndex, arrayColumn), out _).Value = variant;
                 }
 
                 ReportProgress(ImportDataEvent.ItemImported);

@@ -27,7 +27,7 @@ namespace Sollavo.Runtime.Controls.LorviLin.Interactivity
         /// </summary>
         protected static void SafeExecuteCommand(ICommand command, TFrameworkElement frameworkElement)
         {
-            var element = GetViewModelElement(frameworkElement) as TViewModelElement;
+            var element = GetViewModelElement(frameworkElement);
             if (element == null) { return; }
             element.Sheet.ExecuteCommand(command, element);
         }

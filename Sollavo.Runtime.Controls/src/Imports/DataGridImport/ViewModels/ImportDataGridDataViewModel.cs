@@ -129,7 +129,7 @@ namespace Sollavo.Runtime.Controls.Imports.DataGridImport.ViewModels
             set
             {
                 _selectedItem = value;
-                ((DelegateCommandBase)ToggleSelectedItemIsMarkedCommand).RaiseCanExecuteChanged();
+                ToggleSelectedItemIsMarkedCommand.RaiseCanExecuteChanged();
                 this.Notify(base.PropertyChangedEvent, this, "SelectedItem");
                 // Raised so the view rereads the value, though this setter does not change it.
                 this.Notify(base.PropertyChangedEvent, this, "AtLeastOneRowSelected");
