@@ -211,7 +211,7 @@ namespace Sollavo.Runtime.Printing.Models
             // Expanding first makes centring account for expandable sections grown to their
             // current row count.
             MatrixRange expandedArea = sheetLayout.ExpandPrintArea(printAreaRange);
-            return ((IMatrixViewLayout)sheetLayout).MatrixRangeToModelDimensions(expandedArea);
+            return sheetLayout.MatrixRangeToModelDimensions(expandedArea);
         }
 
         private ILayoutTargetCoordinates GetTargetCoordinates(IPrintLayout deviceLayout, ISheetLayout sheetLayout, out Point margins)

@@ -52,13 +52,13 @@ namespace Sollavo.Runtime.Printing.Models
 			{
 				if (!_userName.IsNullOrEmpty())
 				{
-					var text = TextFormat.DefaultFormat.CreateFormattedText(_userName, (double)TextFormat.DefaultSize.Points, Brushes.Black, TextFormattingMode.Ideal, false);
+					var text = TextFormat.DefaultFormat.CreateFormattedText(_userName, TextFormat.DefaultSize.Points, Brushes.Black, TextFormattingMode.Ideal, false);
 					drawingContext.DrawText(text, viewport.TopLeft);
 				}
 
 				if (!_userId.IsNullOrEmpty())
 				{
-					var text = TextFormat.DefaultFormat.CreateFormattedText(_userId, (double)TextFormat.DefaultSize.Points, Brushes.Black, TextFormattingMode.Ideal, false);
+					var text = TextFormat.DefaultFormat.CreateFormattedText(_userId, TextFormat.DefaultSize.Points, Brushes.Black, TextFormattingMode.Ideal, false);
 					// Right-aligns the ID by subtracting its measured width, so a long ID can
 					// extend past the left edge rather than the right.
 					var right = viewport.Right - text.Width;

@@ -90,7 +90,7 @@ namespace Sollavo.Runtime.Printing.Services
             var nickName = GetNickName(form);
             // The master name is read through the indexer without a HasValue check, unlike the
             // watermark and nickname, which are checked first.
-            var masterName = ((IHasMetadata)masterDescriptor).Metadata[FormMasterMetadata.MasterName].AsString;
+            var masterName = masterDescriptor.Metadata[FormMasterMetadata.MasterName].AsString;
             // isClientDoc is passed as false, so pages made here are never grouped under Client
             // Documents, even for a client-document master.
             var groupCategory = GetGroupCategory(pageCategory, false);
@@ -123,7 +123,7 @@ namespace Sollavo.Runtime.Printing.Services
         private string GetWatermark(IFormMasterDescriptor descriptor)
         {
             // The key is checked first, so a master without a watermark entry yields null.
-            var metadata = ((IHasMetadata)descriptor).Metadata;
+            var metadata = descriptor.Metadata;
             return metadata.HasValue(FormMasterMetadata.Watermark)
                 ? metadata[FormMasterMetadata.Watermark].AsString
                 : null;
@@ -165,7 +165,7 @@ namespace Sollavo.Runtime.Printing.Services
             var printableItems = from formView in formViews.Where(formView => !formView.IsInternal)   // don't want to cache/extract internal forms
                                  let masterDescriptor = GetMasterDescriptor(formView)
                                  let watermark = GetWatermark(masterDescriptor)
-                                 let duplexPrintOption = (DuplexPrintOption)((IHasMetadata)masterDescriptor).Metadata.GetValue(FormMasterMetadata.PrintDuplex).AsInt32
+                                 let duplexPrintOption = (DuplexPrintOption)masterDescriptor.Metadata.GetValue(FormMasterMetadata.PrintDuplex).AsInt32
                                  let agency = masterDescriptor.GetAgency()
                                  let agencyName = masterDescriptor.GetAgencyName()
                                  let agencyLevel = masterDescriptor.GetAgencyLevel()
@@ -177,14 +177,14 @@ namespace Sollavo.Runtime.Printing.Services
                                  let isFormApprovalPending = formView.Form.IsApprovalPending()
                                  let isWatermarkClientDisable = formView.Form.GetWatermarkClientDisable()
                                  let nickName = GetNickName(formView.Form)
-                                 let printSequence = ((IHasMetadata)masterDescriptor).Metadata[FormMasterMetadata.PrintSequence].AsDouble
-                                 let formMasterName = ((IHasMetadata)masterDescriptor).Metadata[FormMasterMetadata.MasterName].AsString
+                                 let printSequence = masterDescriptor.Metadata[FormMasterMetadata.PrintSequence].AsDouble
+                                 let formMasterName = masterDescriptor.Metadata[FormMasterMetadata.MasterName].AsString
                                  let printCellsWithoutZeros = formView.PrintCellsWithoutZeros(_printPreferences)
                                  from sheetView in formView.GetPrintableSheetViews()
                                  let sheetViewModel = (ISheetViewModel)sheetView
-                                 let sheetPresentation = ((ISimpleSheetViewModel)sheetView).DataSourceContext.SheetPresentation
+                                 let sheetPresentation = sheetView.DataSourceContext.SheetPresentation
                                  from sheetArea in sheetPresentation.PrintAreas.Items
-                                 let printName = sheetArea.GetPrintName(((ISimpleSheetViewModel)sheetViewModel).ViewInfo.DisplayName)
+                                 let printName = sheetArea.GetPrintName(sheetViewModel.ViewInfo.DisplayName)
                                  let pageCategory = PageCategoryResolver.GetPageCategory(sheetArea)
                                  where groupPageResolver(pageCategory)
                                  let groupCategory = groupCategoryResolver(pageCategory, isClientDoc)
@@ -202,7 +202,7 @@ namespace Sollavo.Runtime.Printing.Services
                                      FormMasterName = formMasterName,
                                      Nickname = nickName,
                                      PrintSequence = printSequence,
-                                     PrintAreaId = ((IIdentifiable<string>)sheetArea).Id,
+                                     PrintAreaId = sheetArea.Id,
                                      IsFormApprovalPending = isFormApprovalPending,
                                      IsFormPrintable = isFormPrintable,
                                      PrintableItem = printItem,
@@ -278,8 +278,8 @@ namespace Sollavo.Runtime.Printing.Services
         /// <param name="descriptor">The form master descriptor.</param>
         /// <returns>True if the mast descriptor should be considered a client document, else false.</returns>
         protected static bool GetFormIsClientDoc(IFormMasterDescriptor descriptor) =>
-            ((IHasMetadata)descriptor).Metadata.HasValue(FormMasterMetadata.FormIsClientDocument)
-            && ((IHasMetadata)descriptor).Metadata.GetValue(FormMasterMetadata.FormIsClientDocument).AsInt32 == 1;
+            descriptor.Metadata.HasValue(FormMasterMetadata.FormIsClientDocument)
+            && descriptor.Metadata.GetValue(FormMasterMetadata.FormIsClientDocument).AsInt32 == 1;
 
         /// <summary>
         /// Gets the index of the group name.
@@ -449,7 +449,7 @@ namespace Sollavo.Runtime.Printing.Services
                 where TSheetView : class, ISheetViewModel<TFormsetView, TFormView, TSheetView>
         {
             var form = sheetView.FormView.Form;
-            var item = new MultiPagePrintableSheet(((ISimpleSheetViewModel)sheetView).DataSourceContext,
+            var item = new MultiPagePrintableSheet(sheetView.DataSourceContext,
                                                    sheetArea,
                                                    printName,
                                                    _renderer,
@@ -460,7 +460,7 @@ namespace Sollavo.Runtime.Printing.Services
                                                    shouldPrint,
                                                    sheetView,
                                                    duplexPrintOption,
-                                                   new Lazy<IEnumerable<WatermarkElement>>(() => ((ISheetViewModel)sheetView).GetWaterMarks().ToList()),
+                                                   new Lazy<IEnumerable<WatermarkElement>>(() => sheetView.GetWaterMarks().ToList()),
                                                    nickName,
                                                    !isWatermarkClientDisable,
                                                    printCellsWithoutZeros,

@@ -928,14 +928,13 @@ namespace Sollavo.Runtime.Printing.Services
         }
 
         /// <summary>
-        /// EventProgress must implement IProgress&lt;PrintingProcessEventArgs&gt;, or the cast
-        /// throws.
+        /// A null progress view model reports nothing.
         /// </summary>
         private static void ReportPrintingProgress(IProgressViewModel<PrintingProcessEventArgs> progress, PrintingProcessEventArgs progressEventArgs)
         {
             if (progress != null)
             {
-                ((IProgress<PrintingProcessEventArgs>)progress.EventProgress).Report(progressEventArgs);
+                progress.EventProgress.Report(progressEventArgs);
             }
         }
 

@@ -213,7 +213,7 @@ namespace Sollavo.Runtime.Printing.ViewModels
 
             // initialize default value
             if (_preference.DefaultValue == null)
-                _preference.DefaultValue = (object) (int) GetFilingDefaultLetters();
+                _preference.DefaultValue = (int) GetFilingDefaultLetters();
         }
 
         /// <summary>
