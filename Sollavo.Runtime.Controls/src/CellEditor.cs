@@ -1030,7 +1030,7 @@ namespace Sollavo.Runtime.Controls
 		/// <returns>Widget control of some kind.</returns>
 		private Control CreateWidgetControl (WidgetElement widget)
 		{
-			var control = new Control ()
+			return new Control ()
 			{
 				Width = widget.Width,
 				Height = widget.Height,
@@ -1039,8 +1039,6 @@ namespace Sollavo.Runtime.Controls
 				Visibility = Visibility.Visible,
 				Name = widget.Name
 			};
-
-			return control;
 		}
 
 		/// <summary>

@@ -72,8 +72,7 @@ namespace Sollavo.Runtime.Controls.Notes.ViewModels
                     return Enumerable.Empty<INoteRevision>();
 
                 // Newest revisions come first.
-                var revisions = NoteItem.Revisions.OrderByDescending(r => r.Created);
-                return revisions;
+                return NoteItem.Revisions.OrderByDescending(r => r.Created);
             }
         }
         public INoteRevision SelectedRevision
