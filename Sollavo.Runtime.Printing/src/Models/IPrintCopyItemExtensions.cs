@@ -46,7 +46,7 @@ namespace Sollavo.Runtime.Printing.Models
 
             // Shown on print only and rotated 45 degrees. The viewport coordinates are truncated
             // to ints, so 612.9 becomes 612.
-            var watermark = new LayedOutTextWatermark
+            return new LayedOutTextWatermark
             {
                 AutoGrow = true,
                 Text = watermarkText,
@@ -58,8 +58,6 @@ namespace Sollavo.Runtime.Printing.Models
                 ScreenRect = new RectInt((int)printRect.X, (int)printRect.Y, (int)printRect.Width,
                     (int)printRect.Height)
             };
-
-            return watermark;
         }
 
         /// <summary>

@@ -25,8 +25,7 @@ namespace Sollavo.Runtime.Printing.Models
         /// </summary>
         protected override IDetailDocumentPaginatorSource CreateDetailPaginator() {
             var dataGrid = new DetailDataGridViewModel(_dataSource){ SheetViewModel = this._sheetViewModel };
-            var documentPaginator = new Sollavo.Runtime.Controls.Datagrid.Printing.DataGridReportPaginator(new[] { dataGrid }, true) { Title = _dataSource.Title };
-            return documentPaginator;
+            return new Sollavo.Runtime.Controls.Datagrid.Printing.DataGridReportPaginator(new[] { dataGrid }, true) { Title = _dataSource.Title };
         }
     }    
 }

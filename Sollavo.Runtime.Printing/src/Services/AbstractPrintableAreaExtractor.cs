@@ -98,7 +98,7 @@ namespace Sollavo.Runtime.Printing.Services
 
             // Approval and printability are fixed here rather than read from the form.
             // UnapprovedText is left unset, so these pages get no watermark text.
-            var output = new PrintablePage
+            return new PrintablePage
             {
                 Agency = agency,
                 GroupCategory = groupCategory,
@@ -113,7 +113,6 @@ namespace Sollavo.Runtime.Printing.Services
                 IsFormPrintable = true,
                 PrintableItem = item
             };
-            return output;
         }
 
         /// <summary>

@@ -1006,8 +1006,7 @@ namespace Sollavo.Runtime.Printing.Services
             // The compression options Normal and Maximum cause a performance regression on some Windows 10 versions.
             // Compression option SuperFast avoids this problem.
             PackageStore.AddPackage(packageUri, documentPackage);
-            XpsDocument xpsDoc = new XpsDocument(documentPackage, CompressionOption.SuperFast, packageUri.AbsoluteUri);
-            return xpsDoc;
+            return new XpsDocument(documentPackage, CompressionOption.SuperFast, packageUri.AbsoluteUri);
         }
 
         public FixedDocumentSequence CreatePrintPreview(IPrintJob printPreviewJob)
