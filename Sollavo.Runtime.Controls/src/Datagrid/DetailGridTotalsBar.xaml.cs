@@ -652,23 +652,23 @@ namespace Sollavo.Runtime.Controls.Datagrid
                 var totalColumnWidths = TargetGrid.Columns.Where(col => col.HeaderTemplate != null)
                     .Sum(col => col.ActualWidth);
                 
-                double hackNBack;
+                double barWidth;
                 // When all columns fit, the bar is sized to the extent width. Otherwise it is
                 // sized to the viewport width. Either way the frozen part's width is taken off.
                 // For example, a 900 viewport minus 200 of frozen columns gives a 700 bar.
                 if (totalColumnWidths <= scrollViewer.ViewportWidth)
                 {
-                    hackNBack = scrollViewer.ExtentWidth - TargetGrid.NonFrozenColumnsViewportHorizontalOffset;
+                    barWidth = scrollViewer.ExtentWidth - TargetGrid.NonFrozenColumnsViewportHorizontalOffset;
                 }
                 else
                 {
-                    hackNBack = scrollViewer.ViewportWidth - TargetGrid.NonFrozenColumnsViewportHorizontalOffset;
+                    barWidth = scrollViewer.ViewportWidth - TargetGrid.NonFrozenColumnsViewportHorizontalOffset;
                 }
 
                 // A zero or negative result leaves the last width in place.
-                if (hackNBack > 0.0)
+                if (barWidth > 0.0)
                 {
-                    svf.Width = hackNBack;
+                    svf.Width = barWidth;
                 }
             }
 
