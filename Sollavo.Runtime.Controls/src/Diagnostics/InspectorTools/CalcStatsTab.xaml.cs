@@ -93,17 +93,17 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools
             {
                 //Combine forms.
                 var pairs = timings.ToList();
-                var temp = new Dictionary<Tuple<string, int>, long>();
+                var formTotals = new Dictionary<Tuple<string, int>, long>();
                 foreach (var pair in pairs)
                 {
                     var key = new Tuple<string, int>(pair.Key.Item1, pair.Key.Item2);
-                    if (temp.ContainsKey(key))
-                        temp[key] += pair.Value;
+                    if (formTotals.ContainsKey(key))
+                        formTotals[key] += pair.Value;
                     else
-                        temp[key] = pair.Value;
+                        formTotals[key] = pair.Value;
                 }
 
-                var pairs2 = temp.ToList();
+                var pairs2 = formTotals.ToList();
                 // Largest time first. The order of equal times is not fixed, because List.Sort is
                 // unstable.
                 pairs2.Sort((s1, s2) => -s1.Value.CompareTo(s2.Value));
@@ -111,7 +111,7 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools
                 {
                     // Share of the grand total, rounded to two places, e.g. 1 ms of 3 ms gives
                     // 33.33.
-                    var time = Math.Round(pair.Value * 100.0 / TotalTime, 2);
+                    var percent = Math.Round(pair.Value * 100.0 / TotalTime, 2);
                     _locationData.Add(new LocationInformation
                     {
                         FormName = pair.Key.Item1,
@@ -119,7 +119,7 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools
                         SheetName = "",
                         Address = "",
                         Milliseconds = pair.Value,
-                        Percent = time
+                        Percent = percent
                     });
                 }
             }
@@ -127,21 +127,21 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools
             {
                 //Combine sheets
                 var pairs = timings.ToList();
-                var temp = new Dictionary<Tuple<string, int, string>, long>();
+                var sheetTotals = new Dictionary<Tuple<string, int, string>, long>();
                 foreach (var pair in pairs)
                 {
                     var key = new Tuple<string, int, string>(pair.Key.Item1, pair.Key.Item2, pair.Key.Item3);
-                    if (temp.ContainsKey(key))
-                        temp[key] += pair.Value;
+                    if (sheetTotals.ContainsKey(key))
+                        sheetTotals[key] += pair.Value;
                     else
-                        temp[key] = pair.Value;
+                        sheetTotals[key] = pair.Value;
                 }
 
-                var pairs2 = temp.ToList();
+                var pairs2 = sheetTotals.ToList();
                 pairs2.Sort((s1, s2) => -s1.Value.CompareTo(s2.Value));
                 foreach (var pair in pairs2.Take(numItems))
                 {
-                    var time = Math.Round(pair.Value * 100.0 / TotalTime, 2);
+                    var percent = Math.Round(pair.Value * 100.0 / TotalTime, 2);
                     _locationData.Add(new LocationInformation
                     {
                         FormName = pair.Key.Item1,
@@ -149,7 +149,7 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools
                         SheetName = pair.Key.Item3,
                         Address = "",
                         Milliseconds = pair.Value,
-                        Percent = time
+                        Percent = percent
                     });
                 }
             }
@@ -160,7 +160,7 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools
                 foreach (var pair in pairs.Take(numItems))
                 {
                     var address = pair.Key.Item4;
-                    var time = Math.Round(pair.Value * 100.0 / TotalTime, 2);
+                    var percent = Math.Round(pair.Value * 100.0 / TotalTime, 2);
                     _locationData.Add(new LocationInformation
                     {
                         FormName = pair.Key.Item1,
@@ -168,7 +168,7 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools
                         SheetName = pair.Key.Item3,
                         Address = address.ToString(false, false),
                         Milliseconds = pair.Value,
-                        Percent = time
+                        Percent = percent
                     });
                 }
             }
