@@ -61,13 +61,13 @@ namespace Sollavo.Runtime.Controls.Datagrid.Printing
 					newTableColumnStateSet.Invoke();
 				}
 
-				var temp = pageWidth + columnWidths.ElementAt(idx);
+				var widthWithColumn = pageWidth + columnWidths.ElementAt(idx);
 				//AddColumn if there is still space
-				if (temp < pageSize.Width - 150)
+				if (widthWithColumn < pageSize.Width - 150)
 				{
 					column = table.Columns[idx];
 					dataColumnAction.Invoke();
-					pageWidth = temp;
+					pageWidth = widthWithColumn;
 				}
 				else
 				{
