@@ -7,7 +7,7 @@ using Sollavo.Runtime.UI.Views.Controls;
 namespace Sollavo.Runtime.Controls.Spreadsheet
 {
     /// <summary>
-    /// The sheet's elements as 026's default factory makes them, and its edit control as
+    /// The sheet's elements as Sollavo.Runtime's default factory makes them, and its edit control as
     /// LorviLinViewModelElementFactory makes one: a RichEditViewModel over the active cell.
     /// </summary>
     public class SheetViewModelElementFactory : DefaultViewModelElementFactory, IViewModelElementFactory
