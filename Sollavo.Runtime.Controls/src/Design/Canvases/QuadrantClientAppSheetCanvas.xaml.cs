@@ -251,10 +251,10 @@ namespace Sollavo.Runtime.Controls.Design.Canvases
                 // Left and top are scaled by 1.01 so a cell that starts exactly on a pane edge
                 // falls just past it and is tested against the next pane.
                 Rect cellViewModelSheetRect = new Rect(
-                    Model.SheetLayout.HorizontalScale.PixelsAtDpiToPixels(rectDimension.Left.WpfUnits, 96) * 1.01,
-                    Model.SheetLayout.VerticalScale.PixelsAtDpiToPixels(rectDimension.Top.WpfUnits, 96) * 1.01,
-                    Model.SheetLayout.HorizontalScale.PixelsAtDpiToPixels(rectDimension.Width.WpfUnits,96),
-                    Model.SheetLayout.VerticalScale.PixelsAtDpiToPixels(rectDimension.Height.WpfUnits, 96));
+                    Model.SheetLayout.HorizontalScale.PixelsAtDpiToPixels(rectDimension.Left.WpfUnits, Dimension.WpfPointsPerInch) * 1.01,
+                    Model.SheetLayout.VerticalScale.PixelsAtDpiToPixels(rectDimension.Top.WpfUnits, Dimension.WpfPointsPerInch) * 1.01,
+                    Model.SheetLayout.HorizontalScale.PixelsAtDpiToPixels(rectDimension.Width.WpfUnits,Dimension.WpfPointsPerInch),
+                    Model.SheetLayout.VerticalScale.PixelsAtDpiToPixels(rectDimension.Height.WpfUnits, Dimension.WpfPointsPerInch));
 
                 // Panes are tried in order: frozen corner, frozen rows, frozen columns, then the
                 // scrolling pane; the first match decides how to scroll.
