@@ -128,7 +128,7 @@ namespace Sollavo.Runtime.Printing.Models
             if (!ShouldPrintWatermarks || CustomWatermark == null) return null;
 
             // Converts the font size at 96 DPI and scale 1.0.
-            var pixelScale = PixelScale.Create(96, 1.0);
+            var pixelScale = PixelScale.Create(Dimension.WpfPointsPerInch, 1.0);
             var fontSize = pixelScale.DimensionToPixels(CustomWatermark.Format.Size);
 
             return new FormattedTextWatermark(CustomWatermark,

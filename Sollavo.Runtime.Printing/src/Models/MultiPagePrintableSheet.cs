@@ -243,13 +243,13 @@ namespace Sollavo.Runtime.Printing.Models
             // content is not clipped by unprintable edges.
             var left = (double)deviceMargins.X;
             if (_printArea.LeftMargin != Dimension.Zero)  // If the user has specified a left margin
-                left = (int)Math.Max(_printArea.LeftMargin.AtSpecifiedDpi(96), deviceMargins.X);
+                left = (int)Math.Max(_printArea.LeftMargin.AtSpecifiedDpi(Dimension.WpfPointsPerInch), deviceMargins.X);
             // Otherwise centre the print area horizontally
             else if (_printArea.Options.HasFlag(PrintAreaOptions.Horizontal))
             {
                 // Centring example: 816 wide paper and a 600 wide area give (816 - 600) / 2 = 108;
                 // an area wider than the paper falls back to the device origin.
-                left = (int)Math.Max((paperModelDims.Width.AtSpecifiedDpi(96) - printAreaDims.Width.AtSpecifiedDpi(96)) / 2.0, deviceMargins.X);
+                left = (int)Math.Max((paperModelDims.Width.AtSpecifiedDpi(Dimension.WpfPointsPerInch) - printAreaDims.Width.AtSpecifiedDpi(Dimension.WpfPointsPerInch)) / 2.0, deviceMargins.X);
             }
 
             // Get the origin
@@ -257,12 +257,12 @@ namespace Sollavo.Runtime.Printing.Models
 
             // Calculate the top margin
             if (_printArea.TopMargin != Dimension.Zero) // If the user has specified a top margin
-                top = (int)Math.Max(_printArea.TopMargin.AtSpecifiedDpi(96), deviceMargins.Y);
+                top = (int)Math.Max(_printArea.TopMargin.AtSpecifiedDpi(Dimension.WpfPointsPerInch), deviceMargins.Y);
             // Otherwise centre the print area vertically
             else if (_printArea.Options.HasFlag(PrintAreaOptions.Vertical))
             {
                 // Same rule vertically: 1056 high paper with a 900 high area gives 78.
-                top = (int)Math.Max((paperModelDims.Height.AtSpecifiedDpi(96) - printAreaDims.Height.AtSpecifiedDpi(96)) / 2.0, deviceMargins.Y);
+                top = (int)Math.Max((paperModelDims.Height.AtSpecifiedDpi(Dimension.WpfPointsPerInch) - printAreaDims.Height.AtSpecifiedDpi(Dimension.WpfPointsPerInch)) / 2.0, deviceMargins.Y);
             }
 
             if (PageCategory == PageCategory.Legal || PageCategory == PageCategory.Confidential)
@@ -287,11 +287,11 @@ namespace Sollavo.Runtime.Printing.Models
             margins = new Point(left, top);
 
             // Get mapping from the model srid cordinates to Device Independent pixels
-            var printAreaMapping = ViewportMapping.Create(printAreaDims, 96, 96);
+            var printAreaMapping = ViewportMapping.Create(printAreaDims, Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch);
 
             // Create a new LayoutTargetCoordinates, which bundles a whole bunch of things that have to do with the paper/printable area,
             // including a mapping between paper and wpf coordinates, and a mapping between model srid and wpf coordinates.
-            return new LayoutTargetCoordinates(ViewportMapping.Create(paperModelDims, 96, 96), printAreaMapping);
+            return new LayoutTargetCoordinates(ViewportMapping.Create(paperModelDims, Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch), printAreaMapping);
         }
 
 

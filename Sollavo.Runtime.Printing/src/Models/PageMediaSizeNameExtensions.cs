@@ -195,143 +195,143 @@ namespace Sollavo.Runtime.Printing.Models
 		{
 			{
 				PageMediaSizeName.NorthAmericaLegal,
-				SizeDimension.Create(Dimension.FromInches(8.5), Dimension.FromInches(14.0)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(8.5), Dimension.FromInches(14.0)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.NorthAmericaLetter,
-				SizeDimension.Create(Dimension.FromInches(8.5), Dimension.FromInches(11.0)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(8.5), Dimension.FromInches(11.0)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.NorthAmericaTabloid,
-				SizeDimension.Create(Dimension.FromInches(11.0), Dimension.FromInches(17.0)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(11.0), Dimension.FromInches(17.0)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.NorthAmericaStatement,
-				SizeDimension.Create(Dimension.FromInches(5.5), Dimension.FromInches(8.5)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(5.5), Dimension.FromInches(8.5)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.NorthAmericaExecutive,
-				SizeDimension.Create(Dimension.FromInches(7.25), Dimension.FromInches(10.5)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(7.25), Dimension.FromInches(10.5)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.ISOA3,
-				SizeDimension.Create(Dimension.FromInches(11.69), Dimension.FromInches(16.54)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(11.69), Dimension.FromInches(16.54)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.ISOA4,
-				SizeDimension.Create(Dimension.FromInches(8.27), Dimension.FromInches(11.69)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(8.27), Dimension.FromInches(11.69)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.ISOA5,
-				SizeDimension.Create(Dimension.FromInches(5.82), Dimension.FromInches(8.26)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(5.82), Dimension.FromInches(8.26)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.ISOB4,
-				SizeDimension.Create(Dimension.FromInches(10.12), Dimension.FromInches(14.33)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(10.12), Dimension.FromInches(14.33)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.ISOB5Extra,
-				SizeDimension.Create(Dimension.FromInches(7.17), Dimension.FromInches(10.12)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(7.17), Dimension.FromInches(10.12)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.OtherMetricFolio,
-				SizeDimension.Create(Dimension.FromInches(8.5), Dimension.FromInches(13.0)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(8.5), Dimension.FromInches(13.0)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.NorthAmericaQuarto,
-				SizeDimension.Create(Dimension.FromInches(8.46), Dimension.FromInches(10.83)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(8.46), Dimension.FromInches(10.83)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.NorthAmerica10x14,
-				SizeDimension.Create(Dimension.FromInches(10.0), Dimension.FromInches(14.0)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(10.0), Dimension.FromInches(14.0)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.NorthAmerica11x17,
-				SizeDimension.Create(Dimension.FromInches(11.0), Dimension.FromInches(17.0)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(11.0), Dimension.FromInches(17.0)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.NorthAmericaNote,
-				SizeDimension.Create(Dimension.FromInches(8.5), Dimension.FromInches(11.0)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(8.5), Dimension.FromInches(11.0)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.NorthAmericaNumber9Envelope,
-				SizeDimension.Create(Dimension.FromInches(3.88), Dimension.FromInches(8.88)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(3.88), Dimension.FromInches(8.88)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.NorthAmericaNumber10Envelope,
-				SizeDimension.Create(Dimension.FromInches(4.13), Dimension.FromInches(9.5)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(4.13), Dimension.FromInches(9.5)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.NorthAmericaNumber11Envelope,
-				SizeDimension.Create(Dimension.FromInches(4.5), Dimension.FromInches(10.38)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(4.5), Dimension.FromInches(10.38)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.NorthAmericaNumber12Envelope,
-				SizeDimension.Create(Dimension.FromInches(4.5), Dimension.FromInches(11.0)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(4.5), Dimension.FromInches(11.0)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.NorthAmericaNumber14Envelope,
-				SizeDimension.Create(Dimension.FromInches(5.0), Dimension.FromInches(11.5)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(5.0), Dimension.FromInches(11.5)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.NorthAmericaArchitectureCSheet,
-				SizeDimension.Create(Dimension.FromInches(17.0), Dimension.FromInches(22.0)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(17.0), Dimension.FromInches(22.0)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.NorthAmericaArchitectureDSheet,
-				SizeDimension.Create(Dimension.FromInches(22.0), Dimension.FromInches(34.0)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(22.0), Dimension.FromInches(34.0)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.NorthAmericaArchitectureESheet,
-				SizeDimension.Create(Dimension.FromInches(34.0), Dimension.FromInches(44.0)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(34.0), Dimension.FromInches(44.0)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.ISODLEnvelope,
-				SizeDimension.Create(Dimension.FromInches(4.33), Dimension.FromInches(8.66)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(4.33), Dimension.FromInches(8.66)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.ISOC5Envelope,
-				SizeDimension.Create(Dimension.FromInches(6.38), Dimension.FromInches(9.02)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(6.38), Dimension.FromInches(9.02)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.ISOC3Envelope,
-				SizeDimension.Create(Dimension.FromInches(12.76), Dimension.FromInches(18.03)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(12.76), Dimension.FromInches(18.03)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.ISOC4Envelope,
-				SizeDimension.Create(Dimension.FromInches(9.02), Dimension.FromInches(12.76)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(9.02), Dimension.FromInches(12.76)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.ISOC6Envelope,
-				SizeDimension.Create(Dimension.FromInches(4.49), Dimension.FromInches(6.38)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(4.49), Dimension.FromInches(6.38)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.ISOC6C5Envelope,
-				SizeDimension.Create(Dimension.FromInches(4.49), Dimension.FromInches(9.02)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(4.49), Dimension.FromInches(9.02)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.ISOB4Envelope,
-				SizeDimension.Create(Dimension.FromInches(9.8), Dimension.FromInches(13.9)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(9.8), Dimension.FromInches(13.9)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.ISOB5Envelope,
-				SizeDimension.Create(Dimension.FromInches(6.9), Dimension.FromInches(9.8)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(6.9), Dimension.FromInches(9.8)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.OtherMetricItalianEnvelope,
-				SizeDimension.Create(Dimension.FromInches(4.33), Dimension.FromInches(9.06)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(4.33), Dimension.FromInches(9.06)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.NorthAmericaPersonalEnvelope,
-				SizeDimension.Create(Dimension.FromInches(4.33), Dimension.FromInches(8.66)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(4.33), Dimension.FromInches(8.66)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.NorthAmericaGermanStandardFanfold,
-				SizeDimension.Create(Dimension.FromInches(8.5), Dimension.FromInches(12.0)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(8.5), Dimension.FromInches(12.0)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			},
 			{
 				PageMediaSizeName.NorthAmericaGermanLegalFanfold,
-				SizeDimension.Create(Dimension.FromInches(8.5), Dimension.FromInches(13.0)).ToSize(96, 96)
+				SizeDimension.Create(Dimension.FromInches(8.5), Dimension.FromInches(13.0)).ToSize(Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch)
 			}
 		};
 

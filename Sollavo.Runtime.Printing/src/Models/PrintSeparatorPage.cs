@@ -140,7 +140,7 @@ namespace Sollavo.Runtime.Printing.Models
 
                     //center title horizontally, one inch below the print origin
                     var location = new Point((printOrigin.X + (deviceLayout.GetPrintSize().Width - text.Width) / 2), 
-                                             printOrigin.Y + Dimension.FromInches(1).AtSpecifiedDpi(96));
+                                             printOrigin.Y + Dimension.FromInches(1).AtSpecifiedDpi(Dimension.WpfPointsPerInch));
                     
                     cxt.DrawText(text, location);
                 }
@@ -168,10 +168,10 @@ namespace Sollavo.Runtime.Printing.Models
                 var logicalArea = new RectDimension(Dimension.FromWpf(printableRange.Width), Dimension.FromWpf(printableRange.Height));
 
                 //get the dimensioned viewport for setting our coordinate scaling mapping.
-                var deviceInches = printableRange.ToDimensionedRect(96);
+                var deviceInches = printableRange.ToDimensionedRect(Dimension.WpfPointsPerInch);
 
-                var deviceMapping = ViewportMapping.Create(deviceInches, 96, 96);
-                var logicalMapping = ViewportMapping.Create(logicalArea, 96, 96);
+                var deviceMapping = ViewportMapping.Create(deviceInches, Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch);
+                var logicalMapping = ViewportMapping.Create(logicalArea, Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch);
                 _layoutCoords = new LayoutTargetCoordinates(logicalMapping, deviceMapping);
             }
             return _layoutCoords;
@@ -192,7 +192,7 @@ namespace Sollavo.Runtime.Printing.Models
 
             //center title horizontally, one inch below the print origin
             var location = new Point((printOrigin.X + (deviceLayout.GetPrintSize().Width - text.Width) / 2),
-                                     printOrigin.Y + Dimension.FromInches(1).AtSpecifiedDpi(96));
+                                     printOrigin.Y + Dimension.FromInches(1).AtSpecifiedDpi(Dimension.WpfPointsPerInch));
 
             target.DrawText(Name, DefaultFormat, location);
 

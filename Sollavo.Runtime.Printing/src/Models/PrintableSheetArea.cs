@@ -289,7 +289,7 @@ public class PrintableSheetArea : IPrintableItem, IIsFormSource, IPrintableWater
                 // and then shifted down by the paper width in WPF units (96 per inch) to bring it
                 // back onto the page. For an 8.5-inch width the shift is 816 units. The translate
                 // is pushed before the rotate, so it applies after the rotation.
-                target.PushTransform(new TranslateTransform(0, 96 * _layoutCoords.PaperCoordinates.ModelViewport.Width.Inches));
+                target.PushTransform(new TranslateTransform(0, Dimension.WpfPointsPerInch * _layoutCoords.PaperCoordinates.ModelViewport.Width.Inches));
                 target.PushTransform(new RotateTransform(-90));
             }
             else if ((int)offset.Y != 0)
@@ -355,7 +355,7 @@ public class PrintableSheetArea : IPrintableItem, IIsFormSource, IPrintableWater
                     isRotated && !deviceLayout.SupportsMixedPageOrientation
                         ? deviceLayout.GetDeviceViewport(paperSize)
                         : viewport;
-                watermarks = GetWatermarks(wmViewport, 96);
+                watermarks = GetWatermarks(wmViewport, Dimension.WpfPointsPerInch);
             }
 
             using (var printLayout = _sheetLayoutFactory(_sheet, _formulaEvaluator))

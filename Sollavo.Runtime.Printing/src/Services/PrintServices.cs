@@ -601,9 +601,9 @@ namespace Sollavo.Runtime.Printing.Services
                                 Size pageSize = page.PrintOptions.GetPageSize();
 
                                 IViewportMapping pageMapping = ViewportMapping.Create(
-                                    Dimension.FromSpecifiedDpi(pageSize.Width, 96),
-                                    Dimension.FromSpecifiedDpi(pageSize.Height, 96),
-                                    96, 96);
+                                    Dimension.FromSpecifiedDpi(pageSize.Width, Dimension.WpfPointsPerInch),
+                                    Dimension.FromSpecifiedDpi(pageSize.Height, Dimension.WpfPointsPerInch),
+                                    Dimension.WpfPointsPerInch, Dimension.WpfPointsPerInch);
 
                                 documentStaticRenderTarget.BeginSheet(pageMapping);
 
