@@ -46,20 +46,20 @@ namespace Sollavo.Runtime.Controls.Primitives
         /// </summary>
         private static object OnCoerceText(DependencyObject o, object value)
         {
-            var reneableText = o as RenderableText;
+            var renderableText = o as RenderableText;
 
-            if (reneableText == null)
+            if (renderableText == null)
                 return value;
 
-            return reneableText.OnCoerceText((string)value);
+            return renderableText.OnCoerceText((string)value);
         }
 
         private static void OnTextChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
         {
-            var reneableText = o as RenderableText;
+            var renderableText = o as RenderableText;
 
-            if (reneableText != null)
-                reneableText.OnTextChanged((string)e.OldValue, (string)e.NewValue);
+            if (renderableText != null)
+                renderableText.OnTextChanged((string)e.OldValue, (string)e.NewValue);
         }
 
         protected virtual object OnCoerceText(string value)
