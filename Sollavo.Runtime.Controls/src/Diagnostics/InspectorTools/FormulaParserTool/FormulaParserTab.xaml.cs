@@ -37,11 +37,11 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools.FormulaParserTool
 
         private static void FormsetViewModelChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var tbex = d as FormulaParserTab; if (tbex == null) return;
+            var tab = d as FormulaParserTab; if (tab == null) return;
             // This writes the backing field directly. The CLR property setter below does the same
             // without touching the dependency property, so the two can hold different values.
-            tbex._formsetViewModel = e.NewValue as IFormsetViewModel;
-            tbex.VerifyContent();
+            tab._formsetViewModel = e.NewValue as IFormsetViewModel;
+            tab.VerifyContent();
         }
 
         public IFormsetViewModel FormsetViewModel
@@ -82,14 +82,14 @@ namespace Sollavo.Runtime.Controls.Diagnostics.InspectorTools.FormulaParserTool
 
         private static void ActiveWatchChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var tbex = d as FormulaParserTab; if (tbex == null) return;
+            var tab = d as FormulaParserTab; if (tab == null) return;
             var newValue = e.NewValue as IWatchedCell;
             // A null watch is ignored, so the tab keeps showing the previous cell and formula
             // rather than falling back to the placeholder.
             if (newValue == null) return;
-            tbex._activeElement = newValue.MatrixCell;
-            tbex._formula = newValue.Formula;
-            tbex.VerifyContent();
+            tab._activeElement = newValue.MatrixCell;
+            tab._formula = newValue.Formula;
+            tab.VerifyContent();
         }
 
 
