@@ -136,7 +136,7 @@ namespace Sollavo.Runtime.Controls.Imports
         public static Variant ToVariant(string str, Type type)
         {
             Variant variant;
-            var variant1 = Variant.Create(str);
+            var textVariant = Variant.Create(str);
             try
             {
                 if (typeof(bool) == type)
@@ -149,39 +149,39 @@ namespace Sollavo.Runtime.Controls.Imports
                 }
                 else if (typeof(DateTime) == type)
                 {
-                    variant = Variant.Create(variant1.AsDateTime);
+                    variant = Variant.Create(textVariant.AsDateTime);
                 }
                 else if (typeof(double) == type)
                 {
-                    var result = variant1.TryAsDouble;
+                    var result = textVariant.TryAsDouble;
 
                     // Unparseable text and zero both give null, so the cell stays empty. Other
                     // values are rounded to a whole number, so 2.6 becomes 3.
                     if (result.IsFailure || result.Value == 0)
                         return null;
 
-                    variant = Variant.Create(Math.Round(variant1.AsDouble));
+                    variant = Variant.Create(Math.Round(textVariant.AsDouble));
                 }
                 else if (typeof(decimal) == type)
                 {
-                    var result = variant1.TryAsDecimal;
+                    var result = textVariant.TryAsDecimal;
 
                     if (result.IsFailure || result.Value == 0)
                         return null;
 
-                    variant = Variant.Create(variant1.AsDecimal);
+                    variant = Variant.Create(textVariant.AsDecimal);
                 }
                 else
                 {
-                    if(variant1.AsString == string.Empty)
+                    if(textVariant.AsString == string.Empty)
                         return null;
 
-                    variant = variant1;
+                    variant = textVariant;
                 }
             }
             catch (Exception)
             {
-                variant = variant1;
+                variant = textVariant;
             }
 
             return variant;
