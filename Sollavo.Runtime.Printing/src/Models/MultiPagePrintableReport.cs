@@ -322,25 +322,25 @@ namespace Sollavo.Runtime.Printing.Models
             var result = GroupColumnsInPagesWithScale(colWidths, 1);
             if (_limitPages.HasValue)
             {
-                var scale1 = 1d; //initial scale is 1
+                var scale = 1d; //initial scale is 1
                 var delta = 0.5;//initial delta is 0.5
                 int? minAdequateNumberOfPages = null;
                 while (true)
                 {
                     if (result.Count > _limitPages.Value)
                     {
-                        scale1 -= delta;
+                        scale -= delta;
                         delta /= 2;
                     }
                     else if (result.Count < _limitPages.Value)
                     {
                         // With fewer pages than the limit at full size, the layout is already
                         // fine. Shrinking never applies, and growing past 1 is refused.
-                        if (scale1 == 1)
+                        if (scale == 1)
                         {
                             break;//can't expand a page over 100% for readability
                         }
-                        scale1 += delta;
+                        scale += delta;
                         delta /= 2;
                     }
                     else
@@ -350,21 +350,21 @@ namespace Sollavo.Runtime.Printing.Models
                         int columnsOnLastPages = result.Last().Value.Item2;
                         if (!minAdequateNumberOfPages.HasValue || columnsOnLastPages >= minAdequateNumberOfPages.Value)
                         {
-                            if (scale1 == 1 || delta <= 0.001)
+                            if (scale == 1 || delta <= 0.001)
                                 break;
                             minAdequateNumberOfPages = columnsOnLastPages;
-                            scale1 += delta;
+                            scale += delta;
                         }
                         else if (columnsOnLastPages < minAdequateNumberOfPages.Value)
                         {
                             // Going back a step does not halve delta here, so the next equal-count
                             // pass can enlarge by the same step again.
-                            scale1 -= delta;
+                            scale -= delta;
                         }
                     }
-                    result = GroupColumnsInPagesWithScale(colWidths, scale1);
+                    result = GroupColumnsInPagesWithScale(colWidths, scale);
                 }
-                usedScale = scale1;
+                usedScale = scale;
             }
 
             return result;
