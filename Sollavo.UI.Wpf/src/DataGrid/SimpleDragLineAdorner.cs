@@ -47,8 +47,8 @@ namespace Sollavo.UI.Wpf.DataGrid
             SolidColorBrush selectionBrush = SystemColors.ActiveBorderBrush.Clone();
             selectionBrush.Opacity = 0.45;
 
-            var pen1 = new Pen(selectionBrush, Line.Width);
-            drawingContext.DrawLine(pen1, StartPoint, EndPoint);
+            var pen = new Pen(selectionBrush, Line.Width);
+            drawingContext.DrawLine(pen, StartPoint, EndPoint);
         }
     }
 }
