@@ -9,11 +9,10 @@ namespace Sollavo.Runtime.Printing.UI
     {
         public ChangePrinterDialog(ChangePrinterViewModel model)
         {
-           var viewModel = model;
-            DataContext = viewModel;
+            DataContext = model;
             InitializeComponent();
             // The view model closes the dialog by raising CloseRequest.
-            viewModel.CloseRequest += (s, e) => Close();
+            model.CloseRequest += (s, e) => Close();
             // Clearing DataContext on unload detaches the bindings from the view model.
             Unloaded += (s, e) => DataContext = null;
         }
