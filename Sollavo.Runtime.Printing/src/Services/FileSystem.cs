@@ -18,20 +18,20 @@ namespace Sollavo.Runtime.Printing.Services
         /// </summary>
         public string GetPdfFileName(string defaultFileName)
         {
-            var saveFileName = new SaveFileDialog
+            var saveFileDialog = new SaveFileDialog
             {
                 Filter = "PDF files (*.pdf)|*.pdf",
                 DefaultExt = ".pdf",
                 FileName = defaultFileName
             };
 
-            if (saveFileName.ShowDialog(Application.Current.GetCurrentActiveWindow()).Value == false)
+            if (saveFileDialog.ShowDialog(Application.Current.GetCurrentActiveWindow()).Value == false)
             {
                 return string.Empty;
             }
             else
             {
-                return saveFileName.FileName;
+                return saveFileDialog.FileName;
             }
         }
     }

@@ -126,7 +126,7 @@ namespace Sollavo.Runtime.Printing.Services
         {
             if (ShowSaveAs)
             {
-                var saveFileName = new SaveFileDialog
+                var saveFileDialog = new SaveFileDialog
                 {
                     Filter = "PDF files (*.pdf)|*.pdf",
                     DefaultExt = ".pdf",
@@ -135,13 +135,13 @@ namespace Sollavo.Runtime.Printing.Services
 
                 // ShowDialog returns a nullable bool; .Value assumes it is always set when the
                 // dialog closes.
-                if (saveFileName.ShowDialog(Application.Current.GetCurrentActiveWindow()).Value == false)
+                if (saveFileDialog.ShowDialog(Application.Current.GetCurrentActiveWindow()).Value == false)
                 {
                     return string.Empty;
                 }
                 else
                 {
-                    return saveFileName.FileName;
+                    return saveFileDialog.FileName;
                 }
             }
             else
