@@ -112,8 +112,8 @@ namespace Sollavo.Runtime.Printing.UI
             // Moves keyboard focus from the list itself onto the selected item's container.
             if (ListPrintingCopies.IsFocused && ListPrintingCopies.SelectedItem != null)
             {
-                var lbi = (TabItem)ListPrintingCopies.ItemContainerGenerator.ContainerFromItem(ListPrintingCopies.SelectedItem);
-                Keyboard.Focus(lbi);
+                var tabItem = (TabItem)ListPrintingCopies.ItemContainerGenerator.ContainerFromItem(ListPrintingCopies.SelectedItem);
+                Keyboard.Focus(tabItem);
             }
         }
 
