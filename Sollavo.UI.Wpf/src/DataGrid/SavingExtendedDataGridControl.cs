@@ -238,9 +238,9 @@ namespace Sollavo.UI.Wpf.DataGrid
                 return null;
             }
 
-            var variant = _preferences.Metadata;
+            var metadata = _preferences.Metadata;
 
-            if (!variant.HasValue(SavePreference))
+            if (!metadata.HasValue(SavePreference))
             {
                 return null;
             }
