@@ -391,20 +391,20 @@ namespace Sollavo.Runtime.Controls.Datagrid
         private decimal GetTotal(string name, IEnumerator rows, CancellationToken token)
         {
             rows.Reset();
-            var t = 0.0M;
+            var total = 0.0M;
             while (rows.MoveNext()) // for each row
             {
                 if (token.IsCancellationRequested)
                 {
                     return 0;
                 }
-                var x = (rows.Current as DetailRowView)[name] as RuntimeValue; // add value to total 
-                if (x.IsSet && !string.IsNullOrWhiteSpace(x.AsString) && x.IsNumeric)
+                var value = (rows.Current as DetailRowView)[name] as RuntimeValue; // add value to total 
+                if (value.IsSet && !string.IsNullOrWhiteSpace(value.AsString) && value.IsNumeric)
                 {
-                    t += x.AsDecimal;
+                    total += value.AsDecimal;
                 }
             }
-            return t;
+            return total;
         }
 
         /// <summary>
