@@ -90,17 +90,17 @@ namespace Sollavo.Runtime.Controls.Datagrid
                 return;
             }
             
-            var column = ArrayColumnInformation.Value.AsTable;
+            var columnInformation = ArrayColumnInformation.Value.AsTable;
 
-            if (column == null)
+            if (columnInformation == null)
             {
                 return;
             }
 
             // Table rows are 1-based, so the loop runs from 1 to NumRows inclusive.
-            for (int formatnamerowcounter = 1; formatnamerowcounter <= column.NumRows; formatnamerowcounter++)
+            for (int formatnamerowcounter = 1; formatnamerowcounter <= columnInformation.NumRows; formatnamerowcounter++)
             {
-                string[] strings = column.GetElement(formatnamerowcounter, 4).Value.ToString().Split('~');
+                string[] strings = columnInformation.GetElement(formatnamerowcounter, 4).Value.ToString().Split('~');
                 if (strings.Length > 1)
                 {
                     FriendlyColumnNames.Add(new System.Tuple<string, string>(strings[0], strings[1]));
