@@ -258,7 +258,7 @@ namespace Sollavo.Runtime.Controls.Design.Canvases
 
                 // Panes are tried in order: frozen corner, frozen rows, frozen columns, then the
                 // scrolling pane; the first match decides how to scroll.
-                var _Canvas = Canvas1;
+                var canvas = Canvas1;
                 //Determine where the cell exists currently.
                 var corner1Rect = new Rect(0, 0, Model.Column1Width.Value, Model.Row1Height.Value);
 
@@ -269,44 +269,44 @@ namespace Sollavo.Runtime.Controls.Design.Canvases
                     return;
                 }
 
-                _Canvas = Canvas2;
+                canvas = Canvas2;
 
-                var corner2Rect = new Rect(_Canvas.ContentHorizontalOffset, 0,
-                    (_Canvas.ViewportWidth + Model.Column1Width.Value), Model.Row1Height.Value);
+                var corner2Rect = new Rect(canvas.ContentHorizontalOffset, 0,
+                    (canvas.ViewportWidth + Model.Column1Width.Value), Model.Row1Height.Value);
 
                 if (corner2Rect.IntersectsWith(cellViewModelSheetRect))
                 {
                     // In the frozen rows pane only the horizontal offset is adjusted.
-                    ScrollSelectionLeftOrUp(rangeViewModel, _Canvas, cellViewModelSheetRect, true, false);
+                    ScrollSelectionLeftOrUp(rangeViewModel, canvas, cellViewModelSheetRect, true, false);
                     return;
                 }
 
-                _Canvas = Canvas3;
+                canvas = Canvas3;
 
-                var corner3Rect = new Rect(0, _Canvas.ContentVerticalOffset, Model.Column1Width.Value,
-                    (_Canvas.ViewportHeight + Model.Row1Height.Value));
+                var corner3Rect = new Rect(0, canvas.ContentVerticalOffset, Model.Column1Width.Value,
+                    (canvas.ViewportHeight + Model.Row1Height.Value));
 
                 if (corner3Rect.IntersectsWith(cellViewModelSheetRect))
                 {
                     // In the frozen columns pane only the vertical offset is adjusted.
-                    ScrollSelectionLeftOrUp(rangeViewModel, _Canvas, cellViewModelSheetRect, false);
+                    ScrollSelectionLeftOrUp(rangeViewModel, canvas, cellViewModelSheetRect, false);
                     return;
                 }
 
-                _Canvas = Canvas4;
+                canvas = Canvas4;
 
-                var corner4Rect = new Rect(_Canvas.ContentHorizontalOffset, _Canvas.ContentVerticalOffset,
-                    (_Canvas.ViewportWidth + Model.Column1Width.Value), (_Canvas.ViewportHeight + Model.Row1Height.Value));
+                var corner4Rect = new Rect(canvas.ContentHorizontalOffset, canvas.ContentVerticalOffset,
+                    (canvas.ViewportWidth + Model.Column1Width.Value), (canvas.ViewportHeight + Model.Row1Height.Value));
 
                 if (corner4Rect.Contains(cellViewModelSheetRect))
                 {
-                    ScrollSelectionLeftOrUp(rangeViewModel, _Canvas, cellViewModelSheetRect);
+                    ScrollSelectionLeftOrUp(rangeViewModel, canvas, cellViewModelSheetRect);
                     return;
                 }
 
                 // The cell lies beyond the visible scrolling area, so the offsets move forward by
                 // the overhang.
-                ScrollSelectionRightOrDown(rangeViewModel, corner4Rect, cellViewModelSheetRect, _Canvas);
+                ScrollSelectionRightOrDown(rangeViewModel, corner4Rect, cellViewModelSheetRect, canvas);
             }
             finally
             {
@@ -470,7 +470,7 @@ namespace Sollavo.Runtime.Controls.Design.Canvases
         private void SetVerticalOffset(double vOff, bool adjustForSmallChange = false)
         {
             //remember bottom right canvas is the master
-            var refCurrentOffset = (double)Canvas4.VerticalOffset;
+            var refCurrentOffset = Canvas4.VerticalOffset;
             var offsetChangeAmt = vOff - refCurrentOffset;
 
             // A change of at most one unit counts as a scroll bar arrow step and is widened to the
@@ -503,7 +503,7 @@ namespace Sollavo.Runtime.Controls.Design.Canvases
         private void SetHorizontalOffset(double hOff, bool adjustForSmallChange = false)
         {
             //remember bottom right canvas is the master
-            var refCurrentOffset = (double)Canvas4.HorizontalOffset;
+            var refCurrentOffset = Canvas4.HorizontalOffset;
             var offsetChangeAmt = hOff - refCurrentOffset;
 
             if (adjustForSmallChange && offsetChangeAmt != 0 && Math.Abs(offsetChangeAmt) <= 1)
