@@ -72,11 +72,10 @@ namespace Sollavo.Runtime.Controls.Datagrid.UserLists
             if (UserListManager.TryGetColDescriptor(col, _isTotalableResolver, out ncol) && Columns is IList<IColumnDescriptor> listCols)
             {
                 int num = Columns.Count();
-                var column = (Columns as IList<IColumnDescriptor>);
                 int index = -1;
                 for (int i = 0; i < num; i++)
                 {
-                    if (column[i].Id == ncol.Id)
+                    if (listCols[i].Id == ncol.Id)
                     {
                         index = i;
                         break;
@@ -84,7 +83,7 @@ namespace Sollavo.Runtime.Controls.Datagrid.UserLists
                 }
                 // If no Id matches, nothing is removed.
                 if (index < 0) return;
-                column.RemoveAt(index);
+                listCols.RemoveAt(index);
                 // Removal is by position, not name, and relies on Columns and the table columns
                 // sharing the same order.
                 _table.Columns.RemoveAt(index);
