@@ -57,8 +57,8 @@ namespace Sollavo.Brasaren.Updating
 
         Aborted,
 
-        // The stages as the Update plugin's progress view reads them (024
-        // MultiYearUpdateProgressViewModel); UpdateComplete is the name its progress wrapper holds
+        // The stages as the Update plugin's progress view reads them
+        // (MultiYearUpdateProgressViewModel); UpdateComplete is the name its progress wrapper holds
         // back.
         UpdateStarted,
 

@@ -18,7 +18,7 @@ namespace Sollavo.Brasaren.Updating.Server
         private readonly List<IStoredItemDescriptor> _descriptors;
 
         /// <summary>
-        /// The records are read whole here: callers (024's Updater) close the repository's reader
+        /// The records are read whole here: callers (the Updater) close the repository's reader
         /// as soon as the adapter is built.
         /// </summary>
         public ServerInfoAdapter(IStoredItemRepository<BasicStoredItem> repository)
