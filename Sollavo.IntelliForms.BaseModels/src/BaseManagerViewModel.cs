@@ -205,7 +205,7 @@ namespace Sollavo.IntelliForms.BaseModels
         /// <summary>
         /// The manager itself when asked for under its type or an interface of it (plugins ask while
         /// MEF is still filling its plugin lists, before the container could hand it out); another
-        /// manager is not this host's, so none (016's ClientFormsAndProfilesManagerPlugin takes null
+        /// manager is not this host's, so none (ClientFormsAndProfilesManagerPlugin takes null
         /// for the profiles manager); anything else from the container.
         /// </summary>
         public T Resolve<T>()

@@ -4,7 +4,7 @@ using Sollavo.Taxes;
 namespace Sollavo.IntelliForms.BaseModels.UI
 {
     /// <summary>
-    /// The help keyword a window shows on F1: kept in the inherited HelpKeyword of 029's Help, whose
+    /// The help keyword a window shows on F1: kept in the inherited HelpKeyword of Sollavo.Taxes' Help, whose
     /// F1 handler opens that topic.
     /// </summary>
     public static class WebHelp
