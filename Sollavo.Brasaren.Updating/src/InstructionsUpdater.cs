@@ -49,8 +49,8 @@ namespace Sollavo.Brasaren.Updating
             }
 
             //  Actually do the downloading/processing
-            var dl = new DownloadProcessor(_serverInfo, _year);
-            dl.DownloadAll(downloads, cancellationToken, progress);
+            var downloadProcessor = new DownloadProcessor(_serverInfo, _year);
+            downloadProcessor.DownloadAll(downloads, cancellationToken, progress);
             // Returns true whenever DownloadAll returns, regardless of individual item results.
             return true;
         }
