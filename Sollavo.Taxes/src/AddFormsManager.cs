@@ -98,7 +98,7 @@ namespace Sollavo.Taxes
 						// year. Metadata that is missing falls back to an empty string or 0. The
 						// year travels in the tuple because TaxFormDescriptor gets it only through
 						// MasterId.
-						var results1 = (formsInManifest
+						var descriptorsAndYears = (formsInManifest
 								.Select(descriptor => new
 								{
 										descriptor,
@@ -162,13 +162,13 @@ namespace Sollavo.Taxes
 						// Installed forms get a full id from year, master name and period so the
 						// exact installed master is added. Forms not yet installed carry only name
 						// and year, which is enough for the update request to find them.
-						results1.ForEach(r => r.Item1.MasterId = r.Item1.Availability.HasBeenInstalled()
+						descriptorsAndYears.ForEach(r => r.Item1.MasterId = r.Item1.Availability.HasBeenInstalled()
 								? FormMasterId.Create(r.Item2, r.Item1.Mastername, r.Item1.Period)
 								: new FormMasterId { Name = r.Item1.Mastername, Year = r.Item2 });
 
 						// This projects over the already built list, so MasterId stays as assigned
 						// above on every enumeration.
-						return results1.Select(r => r.Item1);
+						return descriptorsAndYears.Select(r => r.Item1);
 				}
 
 				/// <summary>
@@ -249,10 +249,10 @@ namespace Sollavo.Taxes
 						Func<IFormset, IEnumerable<IForm>, IForm> selector = null, 
 						Action<IEnumerable<Tuple<IFormset, IEnumerable<IForm>, AddFormsResult>>> callback = null)
 				{
-						var addInfo1 = new List<Tuple<IFormset, IEnumerable<TaxFormDescriptor>>>();
+						var descriptorInfo = new List<Tuple<IFormset, IEnumerable<TaxFormDescriptor>>>();
 						foreach (var ai in addInfo)
-								addInfo1.Add(new Tuple<IFormset, IEnumerable<TaxFormDescriptor>>(ai.Item1, NameToDescriptor(ai.Item2, ai.Item1)));
-						DownloadAndAddFormsToFormset(addInfo1, flags, reason, caption, addForms, selector, callback);
+								descriptorInfo.Add(new Tuple<IFormset, IEnumerable<TaxFormDescriptor>>(ai.Item1, NameToDescriptor(ai.Item2, ai.Item1)));
+						DownloadAndAddFormsToFormset(descriptorInfo, flags, reason, caption, addForms, selector, callback);
 				}//fi
 
 				/// <summary>
@@ -280,10 +280,10 @@ namespace Sollavo.Taxes
 						string reason = "", 
 						string caption = "")
 				{
-						var addInfo1 = new List<Tuple<IFormsetDescriptor, IEnumerable<TaxFormDescriptor>>>();
+						var descriptorInfo = new List<Tuple<IFormsetDescriptor, IEnumerable<TaxFormDescriptor>>>();
 						foreach (var ai in downloadInfo)
-								addInfo1.Add(new Tuple<IFormsetDescriptor, IEnumerable<TaxFormDescriptor>>(ai.Item1, NameToDescriptor(ai.Item2, null)));
-						DownloadFormsForFormset(addInfo1, flags, callback, reason, caption);
+								descriptorInfo.Add(new Tuple<IFormsetDescriptor, IEnumerable<TaxFormDescriptor>>(ai.Item1, NameToDescriptor(ai.Item2, null)));
+						DownloadFormsForFormset(descriptorInfo, flags, callback, reason, caption);
 				}//fi
 
 				///<summary>Downloads the forms in a Formlist</summary>
@@ -507,16 +507,16 @@ namespace Sollavo.Taxes
 						{
 								// A null return is allowed. It is recorded as is and later yields
 								// an Unsuccessful result for that formset.
-								var temp = addForms(f.Item1, f.Item2, flags);
-								if (temp != null)
-										addedForms = addedForms.Concat(temp);
-								results.Add(new Tuple<IFormset, IEnumerable<IForm>>(f.Item1, temp));
+								var formsAdded = addForms(f.Item1, f.Item2, flags);
+								if (formsAdded != null)
+										addedForms = addedForms.Concat(formsAdded);
+								results.Add(new Tuple<IFormset, IEnumerable<IForm>>(f.Item1, formsAdded));
 
 								// The selector runs only when exactly one formset is being
 								// handled, so activation is never ambiguous across formsets.
 								if((selector == null) || (addInfo.Count() != 1)) continue;
 
-								var form = selector(f.Item1, temp);
+								var form = selector(f.Item1, formsAdded);
 								// The chosen form is activated by publishing its key. A null
 								// choice leaves the active form unchanged.
 								if (form != null)
