@@ -51,8 +51,7 @@ namespace Sollavo.Taxes
                 all = all.Concat(openReturnNames.Select(r => new Tuple<FormsetId, string>(r.Key, r.Value)));
                 // Distinct by formset id keeps the first entry met, so a saved name wins over the
                 // open-return name for the same return.
-                var names = all.Distinct(i => i.Item1).Select(i => i.Item2);
-                return names;
+                return all.Distinct(i => i.Item1).Select(i => i.Item2);
             }
         }
     }

@@ -393,8 +393,7 @@ namespace Sollavo.Taxes.ElectronicFiling
                 xmlDocument.Save(writer);
                 // The bytes are taken while the writer is still open; this depends on Save having
                 // already flushed the writer.
-                byte[] returnValue = memoryStream.ToArray();
-                return returnValue;
+                return memoryStream.ToArray();
             }
         }
 

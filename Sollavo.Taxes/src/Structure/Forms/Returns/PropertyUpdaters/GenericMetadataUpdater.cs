@@ -139,9 +139,8 @@ namespace Sollavo.Taxes.Structure.Forms.Returns.PropertyUpdaters
 
         private int GetFormTaxOwe(IForm form)
         {
-            int owe = 0;
             if (form == null)
-                return owe;
+                return 0;
 
             var taxOwe = form.GetCellByName("TaxOwe");
             // A missing TaxOwe cell gives zero.
