@@ -272,10 +272,10 @@ namespace Sollavo.Taxes.UI
         {
             get
             {
-                int num = this.Page * this.PageSize;
+                int itemsOnEarlierPages = this.Page * this.PageSize;
                 // Page is zero-based but the shown number is one-based. For example, Page 2 at 10
                 // per page starts at item 21. It is 0 when there are no items.
-                return this.TotalItems == 0 ? 0 : ++num;
+                return this.TotalItems == 0 ? 0 : ++itemsOnEarlierPages;
             }
         }
 
