@@ -206,48 +206,48 @@ namespace Sollavo.Taxes.UI
         /// Returns true only when a path was found and the file exists there; a malformed path is
         /// caught as ArgumentException and reset to empty.
         /// </summary>
-        private static bool GetMsinfo32Path(out string strPath)
+        private static bool GetMsinfo32Path(out string msinfo32Path)
         {
-            strPath = String.Empty;
+            msinfo32Path = String.Empty;
 
-            object oPath = null;
+            object pathValue = null;
 
-            var oKey = Registry.LocalMachine;
-            if (oKey != null)
+            var key = Registry.LocalMachine;
+            if (key != null)
             {
-                oKey = oKey.OpenSubKey(@"Software\Microsoft\Shared Tools\MSInfo");
-                if (oKey != null)
+                key = key.OpenSubKey(@"Software\Microsoft\Shared Tools\MSInfo");
+                if (key != null)
                 {
-                    oPath = oKey.GetValue("Path");
+                    pathValue = key.GetValue("Path");
                 }
                 // Falls back to the alternate registry location when the primary key exists but
                 // has no Path value.
-                if ((oPath == null) && (oKey != null))
+                if ((pathValue == null) && (key != null))
                 {
                     // In Windows XP, MSINFO32.EXE path information (the first value) exists in the wrong Registry subkey.
                     // Verified bug: http://support.microsoft.com/?id=251868
-                    oKey = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Shared Tools Location");
-                    if (oKey != null)
+                    key = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Shared Tools Location");
+                    if (key != null)
                     {
-                        oPath = oKey.GetValue("MSInfo");
-                        if (oPath != null)
+                        pathValue = key.GetValue("MSInfo");
+                        if (pathValue != null)
                         {
-                            strPath = Path.Combine(oPath.ToString(), "MSInfo32.exe");
+                            msinfo32Path = Path.Combine(pathValue.ToString(), "MSInfo32.exe");
                         }
                     }
                 }
-                else if (oPath != null)
+                else if (pathValue != null)
                 {
-                    strPath = oPath.ToString();
+                    msinfo32Path = pathValue.ToString();
                 }
 
                 try
                 {
-                    return (new FileInfo(strPath).Exists);
+                    return (new FileInfo(msinfo32Path).Exists);
                 }
                 catch (ArgumentException)
                 {
-                    strPath = String.Empty;
+                    msinfo32Path = String.Empty;
                 }
             }
             return false;
