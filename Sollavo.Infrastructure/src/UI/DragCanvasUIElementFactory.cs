@@ -65,20 +65,20 @@ namespace Sollavo.Infrastructure.UI
             }
 
             image.DataContext = element;
-            Rect rect1 = new Rect(element.X, element.Y, element.Width, element.Height);
-            Rect rect2 = new Rect(element.MaxX, element.MaxY, element.MaxWidth, element.MaxHeight);
+            Rect bounds = new Rect(element.X, element.Y, element.Width, element.Height);
+            Rect maxRect = new Rect(element.MaxX, element.MaxY, element.MaxWidth, element.MaxHeight);
             // The element is clipped only when the bounds have a positive width and height and do
             // not already contain it.
-            if ((rect2.Width > 0.0) && ((rect2.Height > 0.0) && !rect2.Contains(rect1)))
+            if ((maxRect.Width > 0.0) && ((maxRect.Height > 0.0) && !maxRect.Contains(bounds)))
             {
-                rect1 = GetAdjustedRect(rect1, rect2);
+                bounds = GetAdjustedRect(bounds, maxRect);
             }
 
             // The clipped rectangle is written back, so the element itself keeps the fitted size.
-            element.X = rect1.X;
-            element.Y = rect1.Y;
-            element.Width = rect1.Width;
-            element.Height = rect1.Height;
+            element.X = bounds.X;
+            element.Y = bounds.Y;
+            element.Width = bounds.Width;
+            element.Height = bounds.Height;
 
             return (image);
         }
@@ -105,28 +105,28 @@ namespace Sollavo.Infrastructure.UI
             };
             ctrl.DataContext = element;
             ctrl.SetBinding(BoundRichTextBox.DocumentProperty, binding);
-            RoutedEventHandler h = null;
+            RoutedEventHandler onLoaded = null;
             // Height 0 means the text was never sized. On first load it takes the rendered extent
             // plus 10 padding, scaled. The handler removes itself, so this runs only once.
-            h = delegate (Object s, RoutedEventArgs e)
+            onLoaded = delegate (Object s, RoutedEventArgs e)
             {
                 if (element.Height == 0.0)
                 {
-                    double num = ctrl.ExtentHeight + 10.0;
-                    Rect rect1 = new Rect((((double)element.X) * element.ScaleX), (((double)element.Y) * element.ScaleY), ((ctrl.ExtentWidth + 10.0) * element.ScaleX), (num * element.ScaleY));
-                    Rect rect2 = new Rect(element.MaxX, element.MaxY, element.MaxWidth, element.MaxHeight);
-                    if ((rect2.Width > 0.0) && ((rect2.Height > 0.0) && !rect2.Contains(rect1)))
+                    double paddedHeight = ctrl.ExtentHeight + 10.0;
+                    Rect bounds = new Rect((((double)element.X) * element.ScaleX), (((double)element.Y) * element.ScaleY), ((ctrl.ExtentWidth + 10.0) * element.ScaleX), (paddedHeight * element.ScaleY));
+                    Rect maxRect = new Rect(element.MaxX, element.MaxY, element.MaxWidth, element.MaxHeight);
+                    if ((maxRect.Width > 0.0) && ((maxRect.Height > 0.0) && !maxRect.Contains(bounds)))
                     {
-                        rect1 = GetAdjustedRect(rect1, rect2);
+                        bounds = GetAdjustedRect(bounds, maxRect);
                     }
 
-                    ctrl.Height = rect1.Height;
-                    ctrl.Width = rect1.Width;
+                    ctrl.Height = bounds.Height;
+                    ctrl.Width = bounds.Width;
                 }
 
-                ctrl.Loaded -= h;
+                ctrl.Loaded -= onLoaded;
             };
-            ctrl.Loaded += h;
+            ctrl.Loaded += onLoaded;
 
             if (styleSelector != null)
             {
