@@ -22,16 +22,16 @@ namespace Sollavo.Infrastructure.UI
 
         public Style SelectStyle(object item)
         {
-            var v = item as ICustomUserElement;
+            var element = item as ICustomUserElement;
 
             // No style is chosen when no resources are set or the item is not an
             // ICustomUserElement.
-            if (Resources == null || v == null)
+            if (Resources == null || element == null)
             {
                 return null;
             }
 
-            return Resources[GetResourceName(v.Type)] as Style;
+            return Resources[GetResourceName(element.Type)] as Style;
         }
         /// <summary>
         /// Types other than plain text (Standard) and image (Graphic) map to the empty key, so the lookup finds a style
