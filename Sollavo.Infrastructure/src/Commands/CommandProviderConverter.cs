@@ -20,8 +20,8 @@ namespace Sollavo.Infrastructure.Commands
             }
 
             // A missing or non-string parameter is looked up as the empty name.
-            var strVal = parameter as string ?? String.Empty;
-            return provider[strVal];
+            var commandName = parameter as string ?? String.Empty;
+            return provider[commandName];
         }
 
         /// <summary>
