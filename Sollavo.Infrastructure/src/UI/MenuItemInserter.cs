@@ -27,13 +27,13 @@ namespace Sollavo.Infrastructure.UI
                            .Select(item => new
                            {
                                item,
-                               tempRank = item.Tag as float?,
+                               tagRank = item.Tag as float?,
                            })
-                           .Where(d => d.tempRank.HasValue || float.TryParse(d.item.Tag as string, out parsedFloat))
+                           .Where(d => d.tagRank.HasValue || float.TryParse(d.item.Tag as string, out parsedFloat))
                            .Select(d => new 
                            { 
                                item = d.item, 
-                               rank = d.tempRank ?? parsedFloat,
+                               rank = d.tagRank ?? parsedFloat,
                            })
                            .Where(d => d.rank > desiredRank)
                            .Select(d => new 
