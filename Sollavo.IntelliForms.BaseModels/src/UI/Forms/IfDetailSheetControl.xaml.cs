@@ -439,8 +439,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
         {
             // Any stops at the first grid that toggles, so at most one grid's current cell
             // changes.
-            var blnSucessful = _model.Items.Any(vm => vm.ToggleCurrentCellAsEstimated());
-            return blnSucessful;
+            return _model.Items.Any(vm => vm.ToggleCurrentCellAsEstimated());
         }
     }
 }
