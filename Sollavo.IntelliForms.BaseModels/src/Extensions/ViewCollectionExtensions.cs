@@ -65,8 +65,8 @@ namespace Sollavo.IntelliForms.BaseModels.Extensions
         private static void ViewModelOnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             var viewModelCollection = (ObservableCollection<KeyBinding>)sender;
-            var cc = RegisteredCollections[viewModelCollection];
-            var inputBindings = cc.Item1;
+            var registration = RegisteredCollections[viewModelCollection];
+            var inputBindings = registration.Item1;
 
             switch (e.Action)
             {
@@ -83,7 +83,7 @@ namespace Sollavo.IntelliForms.BaseModels.Extensions
                 default:
                     // Reset collection: re-add all bindings
                     inputBindings.Clear();
-                    inputBindings.AddRange(viewModelCollection.Concat(cc.Item2).ToArray());
+                    inputBindings.AddRange(viewModelCollection.Concat(registration.Item2).ToArray());
                     break;
             }
         }

@@ -52,24 +52,24 @@ namespace Sollavo.IntelliForms.BaseModels.Plugins
             }
 
             var key = path.First();
-            PluginCommandNode c;
-            var d = new CompositeDisposable();
+            PluginCommandNode child;
+            var disposables = new CompositeDisposable();
 
             // Add the node if it doesn't exist
-            if(!Children.TryGetValue(key, out c))
+            if(!Children.TryGetValue(key, out child))
             {
                 // A new intermediate level gets a placeholder command and the default rank of 0
                 // until a later Add places a command on it.
-                c = new PluginCommandNode() { Data = new PluginCommand(), Key = key };
-                Children.Add(key, c);
-                d.Add(Disposable.Create(() => Children.Remove(key)));
+                child = new PluginCommandNode() { Data = new PluginCommand(), Key = key };
+                Children.Add(key, child);
+                disposables.Add(Disposable.Create(() => Children.Remove(key)));
             }
 
-            d.Add(c.Add(command, rank, path.Skip(1).ToArray()));
+            disposables.Add(child.Add(command, rank, path.Skip(1).ToArray()));
             // Raised at every level along the path, since a rank set below may change this level's
             // order.
             OnPropertyChanged("OrderedChildren");
-            return d;
+            return disposables;
         }
 
         public IEnumerator<PluginCommandNode> GetEnumerator()

@@ -167,9 +167,9 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Behaviors
       {
         var child = VisualTreeHelper.GetChild( root , i ) as FrameworkElement;
 
-        var ret = FindFirstFocusableChild( child );
-        if ( (object) ret != null )
-          return ret;
+        var focusableChild = FindFirstFocusableChild( child );
+        if ( (object) focusableChild != null )
+          return focusableChild;
       }
       return null;
     }

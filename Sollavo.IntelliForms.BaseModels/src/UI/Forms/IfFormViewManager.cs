@@ -105,11 +105,11 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
 			// The XAML is parsed on every call. The rt prefix must map to the namespace that holds
 			// IfSheetControl.
 			var stream = new MemoryStream(Encoding.ASCII.GetBytes(@"<DataTemplate><rt:IfSheetControl DataContext=""{Binding SheetControlViewModel}""/></DataTemplate>"));
-			var pc = new ParserContext();
-			pc.XmlnsDictionary.Add("", "http://schemas.microsoft.com/winfx/2006/xaml/presentation");
-			pc.XmlnsDictionary.Add("x", "http://schemas.microsoft.com/winfx/2006/xaml");
-			pc.XmlnsDictionary.Add("rt", "urn:lorrero.com:ui-forms");
-			var template = (DataTemplate)XamlReader.Load(stream, pc);
+			var parserContext = new ParserContext();
+			parserContext.XmlnsDictionary.Add("", "http://schemas.microsoft.com/winfx/2006/xaml/presentation");
+			parserContext.XmlnsDictionary.Add("x", "http://schemas.microsoft.com/winfx/2006/xaml");
+			parserContext.XmlnsDictionary.Add("rt", "urn:lorrero.com:ui-forms");
+			var template = (DataTemplate)XamlReader.Load(stream, parserContext);
 			return template;
 		}
 
