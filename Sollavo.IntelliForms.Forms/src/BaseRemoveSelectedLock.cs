@@ -57,14 +57,14 @@ namespace Sollavo.IntelliForms.Forms
                     return;
                 }
 
-                var res = _messagePresenter.Value.ShowMessageBox(
+                var answer = _messagePresenter.Value.ShowMessageBox(
                     $"The {_fileType} is currently locked by user \"{lockToRemove.LockedBy}\".\nAre you sure you want to remove the lock on \"{fileName}\"?",
                     "Remove Lock",
                     SimpleMessageBox.SimpleMessageBoxButtons.YesNo,
                     SimpleMessageBox.SimpleMessageBoxIcon.Warning);
 
                 // Any answer other than Yes leaves the lock in place without a further message.
-                if (res == SimpleMessageBox.SimpleMessageBoxResult.Yes)
+                if (answer == SimpleMessageBox.SimpleMessageBoxResult.Yes)
                 {
                     // The lock is removed by lockName, so a lock re-taken between the lookup and
                     // this call is removed without a new prompt.

@@ -66,11 +66,11 @@ namespace Sollavo.IntelliForms.Forms.Processors
         {
             get
             {
-                var o = OriginalTableName;
-                if (o.IsNullOrEmpty())
-                    o = Id.Name;
+                var tableName = OriginalTableName;
+                if (tableName.IsNullOrEmpty())
+                    tableName = Id.Name;
 
-                return o;
+                return tableName;
             }
         }
 

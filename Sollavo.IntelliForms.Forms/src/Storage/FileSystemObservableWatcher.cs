@@ -48,9 +48,9 @@ namespace Sollavo.IntelliForms.Forms.Storage
             public IFileSystemObservableWatcher GetSubDirectoryWatcher(string subDirectoryName)
             {
                 // Nested adapters extend the path chain and share the same root subjects.
-                var rc = new SubDirectoryWatcherAdapter(_rootWatcher, _subDirectories.Concat(new[] {subDirectoryName}).ToArray());
-                _toDispose.Add(rc);
-                return rc;
+                var subDirectoryWatcher = new SubDirectoryWatcherAdapter(_rootWatcher, _subDirectories.Concat(new[] {subDirectoryName}).ToArray());
+                _toDispose.Add(subDirectoryWatcher);
+                return subDirectoryWatcher;
             }
 
             public IObservable<string> ItemCreated
