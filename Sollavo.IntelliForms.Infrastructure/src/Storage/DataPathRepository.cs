@@ -60,13 +60,13 @@ public class DataPathRepository : IDataPathRepository, INotifyPropertyChanged
         // This is the live list, not a copy, so edits below change the stored paths directly.
         List<string> storedItems = _storedPaths;
 
-        string str = storedItems.FirstOrDefault((string i) => i.Equals(item));
-        if (str != null)
+        string existingPath = storedItems.FirstOrDefault((string i) => i.Equals(item));
+        if (existingPath != null)
         {
             // Moves an existing path to the front without duplicating it, e.g. [a,b,c] storing c
             // gives [c,a,b].
-            storedItems.RemoveAt(storedItems.IndexOf(str));
-            storedItems.Insert(0, str);
+            storedItems.RemoveAt(storedItems.IndexOf(existingPath));
+            storedItems.Insert(0, existingPath);
         }
         else
         {
