@@ -81,10 +81,10 @@ namespace Sollavo.Brasaren.Updating
 
             // tempPath is where the file will download to....
             var downloadItem = new DownloadItem(_manifestName, downloadToLocation, 0);
-            var items1 = new[] { downloadItem };
+            var downloadItems = new[] { downloadItem };
 
             var downloader = new DownloadProcessor(_serverInfo, _year);
-            downloader.DownloadAll(items1, cancellationToken, progress);
+            downloader.DownloadAll(downloadItems, cancellationToken, progress);
 
             var result = UpdateItem.FromDownloadResult(downloadItem.Result);
 
@@ -120,10 +120,10 @@ namespace Sollavo.Brasaren.Updating
             var tempPath = Path.GetTempPath();
             var downloadToLocation = Path.Combine(tempPath, downloadFromLocation);
             var redirectItem = new DownloadItem(downloadFromLocation, downloadToLocation, 0);
-            var items1 = new[] { redirectItem };
+            var downloadItems = new[] { redirectItem };
 
             var downloader = new DownloadProcessor(_serverInfo, _year);
-            downloader.DownloadAll(items1, cancellationToken, progress);
+            downloader.DownloadAll(downloadItems, cancellationToken, progress);
 
             if (redirectItem.Result == DownloadResult.Success)
             { redirectDest = downloadToLocation; }
