@@ -14,9 +14,9 @@ namespace Sollavo.Brasaren.Updating
         /// Index 0 reads as downloaded, index 1 as processed.
         /// </summary>
         internal string DebugOutput =>
-            !VersionStatus[0] ?
+            !VersionStatus[(int)StatusType.Download] ?
                 "Not Done"
-            : !VersionStatus[1] ?
+            : !VersionStatus[(int)StatusType.Process] ?
                 "Downloaded"
             : "Processed";
     }
