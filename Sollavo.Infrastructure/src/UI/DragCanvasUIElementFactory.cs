@@ -113,7 +113,7 @@ namespace Sollavo.Infrastructure.UI
                 if (element.Height == 0.0)
                 {
                     double paddedHeight = ctrl.ExtentHeight + 10.0;
-                    Rect bounds = new Rect((((double)element.X) * element.ScaleX), (((double)element.Y) * element.ScaleY), ((ctrl.ExtentWidth + 10.0) * element.ScaleX), (paddedHeight * element.ScaleY));
+                    Rect bounds = new Rect((element.X * element.ScaleX), (element.Y * element.ScaleY), ((ctrl.ExtentWidth + 10.0) * element.ScaleX), (paddedHeight * element.ScaleY));
                     Rect maxRect = new Rect(element.MaxX, element.MaxY, element.MaxWidth, element.MaxHeight);
                     if ((maxRect.Width > 0.0) && ((maxRect.Height > 0.0) && !maxRect.Contains(bounds)))
                     {
