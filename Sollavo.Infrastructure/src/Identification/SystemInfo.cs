@@ -82,10 +82,10 @@ namespace Sollavo.Infrastructure.Identification
         private static dynamic GetObjectProperties(ManagementBaseObject obj)
         {
             dynamic dict = new ExpandoObject();
-            var iDict = (IDictionary<string, object>)dict;
+            var propertiesByName = (IDictionary<string, object>)dict;
             foreach (PropertyData prop in obj.Properties)
             {
-                iDict.Add(prop.Name, prop.Value);
+                propertiesByName.Add(prop.Name, prop.Value);
             }
             return dict;
         }

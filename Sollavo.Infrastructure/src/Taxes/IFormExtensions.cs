@@ -122,8 +122,8 @@ namespace Sollavo.Infrastructure.Taxes
             // An existing form of the replacement type decides through its own FormDup, with the
             // signature rule skipped. If no such form exists yet, replacement is allowed, unless
             // the Mastername is empty.
-            var form1 = form.Formset.GetForm(formType + ".VTS");
-            return !String.IsNullOrEmpty(formType) && (form1 == null || form1.CanDuplicate(true));
+            var existingReplacementForm = form.Formset.GetForm(formType + ".VTS");
+            return !String.IsNullOrEmpty(formType) && (existingReplacementForm == null || existingReplacementForm.CanDuplicate(true));
         }
 
         /// <summary>
