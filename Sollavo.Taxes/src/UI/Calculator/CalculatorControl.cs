@@ -114,11 +114,11 @@ namespace Sollavo.Taxes.UI.Calculator
             EventManager.RegisterClassHandler(typeof(CalculatorControl), TextCompositionManager.PreviewTextInputEvent, new RoutedEventHandler(HandleTextInput), true);
         }
 
-        private static void RegisterKeyGesture(KeyGesture kg, Operation op)
+        private static void RegisterKeyGesture(KeyGesture keyGesture, Operation operation)
         {
-            InputBinding ipb = new InputBinding(CalculatorCommands.Operation, kg);
-            ipb.CommandParameter = op;
-            CommandManager.RegisterClassInputBinding(typeof(CalculatorControl), ipb);
+            InputBinding inputBinding = new InputBinding(CalculatorCommands.Operation, keyGesture);
+            inputBinding.CommandParameter = operation;
+            CommandManager.RegisterClassInputBinding(typeof(CalculatorControl), inputBinding);
         }
         #endregion
 
