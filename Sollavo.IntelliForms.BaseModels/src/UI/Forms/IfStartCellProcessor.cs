@@ -16,7 +16,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
     /// </summary>
     public class IfStartCellProcessor : IIfStartCellProcessor
     {
-        private readonly IIfFormsetViewModel _fsvm;
+        private readonly IIfFormsetViewModel _formsetViewModel;
         private bool _disposed;
         /// <summary>
         /// One entry per form and sheet index. A present key means the first-visit handling already
@@ -25,10 +25,10 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
         private readonly Dictionary<Tuple<FormKey, int>, bool> _startCellActivated = new Dictionary<Tuple<FormKey, int>, bool>();
         private readonly System.Reactive.Disposables.CompositeDisposable _tokens = new System.Reactive.Disposables.CompositeDisposable();
 
-        public IfStartCellProcessor(IIfFormsetViewModel fsvm)
+        public IfStartCellProcessor(IIfFormsetViewModel formsetViewModel)
         {
-            _fsvm = fsvm;
-            _tokens.Add(fsvm.ActiveSheetViewChanged.Subscribe(StartCellController));
+            _formsetViewModel = formsetViewModel;
+            _tokens.Add(formsetViewModel.ActiveSheetViewChanged.Subscribe(StartCellController));
             // This runs when _tokens is disposed, so the visited-sheet record is cleared together
             // with the subscription.
             _tokens.Add(System.Reactive.Disposables.Disposable.Create(StartCellCleanUp));
@@ -71,9 +71,9 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
         {
             // This uses the formset's active sheet rather than the one passed to the subscriber,
             // so sheetIndex must belong to it.
-            var sheet = _fsvm.ActiveSheetView;
+            var sheet = _formsetViewModel.ActiveSheetView;
             //First, find the start cell...
-            var cellByName = _fsvm.ActiveFormView.Form.GetCellByName($"StartCell{sheetIndex}");
+            var cellByName = _formsetViewModel.ActiveFormView.Form.GetCellByName($"StartCell{sheetIndex}");
             // ReSharper disable once SuspiciousTypeConversion.Global
             ILayedOutCell startCell = null;
             if (cellByName != null)
@@ -129,12 +129,12 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
         /// </summary>
         public void GotoStartCell()
         {
-            if (_fsvm.ActiveSheetView == null) return;
-            var sheetIndex = _fsvm.ActiveSheetView.SheetLayout.Sheet.Index;
+            if (_formsetViewModel.ActiveSheetView == null) return;
+            var sheetIndex = _formsetViewModel.ActiveSheetView.SheetLayout.Sheet.Index;
             GotoStartCell(sheetIndex);
             // Marked here so that a later sheet-change notification for this sheet does not move
             // the cursor again.
-            _startCellActivated[Tuple.Create(_fsvm.ActiveFormView.FormKey, sheetIndex)] = true;
+            _startCellActivated[Tuple.Create(_formsetViewModel.ActiveFormView.FormKey, sheetIndex)] = true;
         }
     }
 }
