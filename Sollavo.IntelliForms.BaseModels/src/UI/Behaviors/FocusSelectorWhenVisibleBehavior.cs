@@ -156,7 +156,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Behaviors
     [SuppressMessage("ReSharper", "Possibly Local")]
     private static FrameworkElement FindFirstFocusableChild( FrameworkElement root )
     {
-      if ( (object) root == null )
+      if ( root == null )
         return null;
       if ( root.Focusable )
         return root;
@@ -168,7 +168,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Behaviors
         var child = VisualTreeHelper.GetChild( root , i ) as FrameworkElement;
 
         var focusableChild = FindFirstFocusableChild( child );
-        if ( (object) focusableChild != null )
+        if ( focusableChild != null )
           return focusableChild;
       }
       return null;
