@@ -120,9 +120,9 @@ namespace Sollavo.IntelliForms.Forms.Storage
 							var metadataReader = new MetadataVariantReader(formReader);
 							var namedCellReader = new NamedCellDataVariantReader(formReader, metadataReader);
 							var sheetReader = new SheetDataReader(formReader, metadataReader, namedCellReader);
-							var formReader2 = new FormDataReader(formReader, metadataReader, namedCellReader, sheetReader);
-							var result = new FormData(formsetData, formReader2.ReadKey());
-							formReader2.ReadItem(result);
+							var formDataReader = new FormDataReader(formReader, metadataReader, namedCellReader, sheetReader);
+							var result = new FormData(formsetData, formDataReader.ReadKey());
+							formDataReader.ReadItem(result);
 							return result;
 						}
 					}
@@ -174,12 +174,12 @@ namespace Sollavo.IntelliForms.Forms.Storage
 								var metadataWriter = new MetadataVariantWriter(formWriter);
 								var namedCellWriter = new NamedCellDataVariantWriter(formWriter, metadataWriter, false);
 								var sheetWriter = new SheetDataWriter(formWriter, metadataWriter, namedCellWriter);
-								var formWriter2 = new FormDataWriter(formWriter, metadataWriter, namedCellWriter, sheetWriter);
+								var formDataWriter = new FormDataWriter(formWriter, metadataWriter, namedCellWriter, sheetWriter);
 								// This version int must come first; LoadDataAsync reads it before
 								// anything else.
 								formWriter.Write(FormatVersion);
-								formWriter2.WriteKey(formData.Id);
-								formWriter2.WriteItem(formData);
+								formDataWriter.WriteKey(formData.Id);
+								formDataWriter.WriteItem(formData);
 								file.BeginUpdate();
 								file.Add(new StreamDataSource(dataStream), ZipEntryFormData);
 								file.CommitUpdate();

@@ -53,10 +53,10 @@ namespace Sollavo.IntelliForms.Forms.Storage
 				var metadataWriter = new MetadataVariantWriter(formWriter);
 				var namedCellWriter = new NamedCellDataVariantWriter(formWriter, metadataWriter, false);
 				var sheetWriter = new SheetDataWriter(formWriter, metadataWriter, namedCellWriter);
-				var formWriter2 = new FormDataWriter(formWriter, metadataWriter, namedCellWriter, sheetWriter);
+				var formDataWriter = new FormDataWriter(formWriter, metadataWriter, namedCellWriter, sheetWriter);
 				formWriter.Write(FormatVersion);
-				formWriter2.WriteKey(data.Id);
-				formWriter2.WriteItem(data);
+				formDataWriter.WriteKey(data.Id);
+				formDataWriter.WriteItem(data);
 			}
 
 			// File.Move fails when the target exists, so the old master is deleted first. A crash
@@ -87,9 +87,9 @@ namespace Sollavo.IntelliForms.Forms.Storage
 				var metadataReader = new MetadataVariantReader(formReader);
 				var namedCellReader = new NamedCellDataVariantReader(formReader, metadataReader);
 				var sheetReader = new SheetDataReader(formReader, metadataReader, namedCellReader);
-				var formReader2 = new FormDataReader(formReader, metadataReader, namedCellReader, sheetReader);
-				formData = new FormData(parent, formReader2.ReadKey());
-				formReader2.ReadItem(formData);
+				var formDataReader = new FormDataReader(formReader, metadataReader, namedCellReader, sheetReader);
+				formData = new FormData(parent, formDataReader.ReadKey());
+				formDataReader.ReadItem(formData);
 			}
 
 			return true;
