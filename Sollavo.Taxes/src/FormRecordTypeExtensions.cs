@@ -8,30 +8,30 @@ namespace Sollavo.Taxes
         /// </summary>
         public static FormRecordType GetRecordType(string str)
         {
-            var retVal = FormRecordType.Form;
+            var recordType = FormRecordType.Form;
 
             switch (str)
             {
                 case "NonReproducible":
-                    retVal = FormRecordType.NonReproducible;
+                    recordType = FormRecordType.NonReproducible;
                     break;
                 case "Publication":
-                    retVal = FormRecordType.Publication;
+                    recordType = FormRecordType.Publication;
                     break;   
                 case "Electronic Filing Only":
-                    retVal = FormRecordType.ElectronicFilingOnly;
+                    recordType = FormRecordType.ElectronicFilingOnly;
                     break; 
                 case "Agency Internal":
-                    retVal = FormRecordType.AgencyInternal;
+                    recordType = FormRecordType.AgencyInternal;
                     break;
                 case "Online Only":
-                    retVal = FormRecordType.OnlineOnly;
+                    recordType = FormRecordType.OnlineOnly;
                     break;
                 case "Reference Only":
-                    retVal = FormRecordType.ReferenceOnly;
+                    recordType = FormRecordType.ReferenceOnly;
                     break;
             }
-            return retVal;
+            return recordType;
         }
 
         /// <summary>

@@ -227,10 +227,10 @@ namespace Sollavo.Taxes.ElectronicFiling
         /// <returns></returns>
         private static XmlNode GetNode(XmlDocument manifest, string name)
         {
-            XmlNamespaceManager nm = GetNamespaceManager(manifest);
+            XmlNamespaceManager namespaceManager = GetNamespaceManager(manifest);
             // The XPath searches the whole document for an element in the efile namespace;
             // elements outside that namespace are never matched.
-            return manifest.SelectSingleNode(string.Format("//efile:{0}", name), nm);
+            return manifest.SelectSingleNode(string.Format("//efile:{0}", name), namespaceManager);
         }
         #endregion
     }

@@ -335,9 +335,9 @@ namespace Sollavo.Taxes.ElectronicFiling.SubmissionPackager
                 // This writer's output stream is never used. The transform below reads from the
                 // DOM and writes its raw output, so this overload, unlike the byte[] overload,
                 // does not re-serialise without a BOM.
-                using (var sr = new StreamWriter(new MemoryStream(), new UTF8Encoding(false)))
+                using (var writer = new StreamWriter(new MemoryStream(), new UTF8Encoding(false)))
                 {
-                    xml.Save(sr);
+                    xml.Save(writer);
 
                     using (var msEfile = new MemoryStream())
                     {

@@ -24,8 +24,8 @@ namespace Sollavo.Runtime.Forms
 		{
 			// The signature descriptor decides the formset type; with no signature form the type
 			// is None.
-			TDescriptor sig = catalog.GetExistingDescriptors( formset ).FirstOrDefault( d => d.IsSignature );
-			return sig?.EntityType ?? FormEntityType.None;
+			TDescriptor signatureDescriptor = catalog.GetExistingDescriptors( formset ).FirstOrDefault( d => d.IsSignature );
+			return signatureDescriptor?.EntityType ?? FormEntityType.None;
 		}
 
 		/// <summary>
