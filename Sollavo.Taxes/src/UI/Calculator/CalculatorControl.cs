@@ -192,10 +192,10 @@ namespace Sollavo.Taxes.UI.Calculator
         {
             // Assumes the command came from a Button whose content is non-empty; only the first
             // character is sent, so "7" sends '7'.
-            Button b = (Button)e.OriginalSource;
-            char[] caChars = b.Content.ToString().ToCharArray();
-            var calc = ((CalculatorControl)sender);
-            calc.ViewModel.ProcessKey(caChars[0]);
+            Button button = (Button)e.OriginalSource;
+            char[] contentChars = button.Content.ToString().ToCharArray();
+            var calculator = ((CalculatorControl)sender);
+            calculator.ViewModel.ProcessKey(contentChars[0]);
         }
 
         /// <summary>
