@@ -110,7 +110,7 @@ namespace Sollavo.Taxes.ElectronicFiling
             //
             PackageTypeUtils agencyUtils = new PackageTypeUtils();
 
-            // if Federal Agency IDm just return empty; indicates do not attempt to load [EF-2204]
+            // if Federal Agency IDm just return empty; indicates do not attempt to load
             if (agencyUtils.IsFederalAgency(agencyId))
             {
                 // Federal agencies have no agency-based template here, so the empty result tells
