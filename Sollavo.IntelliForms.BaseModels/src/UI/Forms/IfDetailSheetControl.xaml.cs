@@ -172,7 +172,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
             // The new sheet takes over the old sheet's zoom scrollbar position.
             if (oldSheet != null && newSheet != null)
             {
-                (newSheet as SheetViewModel).SetZoomScrollbar((oldSheet as SheetViewModel).ZoomScrollBar.Value, true);                
+                newSheet.SetZoomScrollbar(oldSheet.ZoomScrollBar.Value, true);                
             }
 
             if (oldSheet != null)
@@ -196,7 +196,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
 
             foreach (var item in Model.Items)
             {
-                item.SheetViewModel = newSheet as SheetViewModel;
+                item.SheetViewModel = newSheet;
                 item.RefreshItems();
             }
         }
