@@ -108,10 +108,10 @@ namespace Sollavo.Taxes.ElectronicFiling
             // Package type utilities will not throw exception for invalid
             // agency id.
             //
-            PackageTypeUtils agencyUtils = new PackageTypeUtils();
+            PackageTypeUtils packageTypeUtils = new PackageTypeUtils();
 
             // if Federal Agency IDm just return empty; indicates do not attempt to load
-            if (agencyUtils.IsFederalAgency(agencyId))
+            if (packageTypeUtils.IsFederalAgency(agencyId))
             {
                 // Federal agencies have no agency-based template here, so the empty result tells
                 // the caller not to try loading one.
@@ -123,7 +123,7 @@ namespace Sollavo.Taxes.ElectronicFiling
             string efileTemplateFileName = string.Empty;
             if (!string.IsNullOrEmpty(shortPackageType))
             {
-                char packageType = agencyUtils.PackageCharFromPackageShortString(shortPackageType);
+                char packageType = packageTypeUtils.PackageCharFromPackageShortString(shortPackageType);
 
                 // Build the efile template file name.
                 // Format: "agencyid packageType efile .xml".
@@ -132,7 +132,7 @@ namespace Sollavo.Taxes.ElectronicFiling
                 // Original returns carry no package character in the name, e.g. agency "XX" gives
                 // "XXefile.xml"; other types insert the character, e.g. "XXAefile.xml" for a type
                 // whose char is 'A'.
-                if (agencyUtils.PackageTypeFromPackageShortString(shortPackageType) == ePackageType.Original)
+                if (packageTypeUtils.PackageTypeFromPackageShortString(shortPackageType) == ePackageType.Original)
                 {
                     efileTemplateFile = agencyId + EfileTemplateFileNameBase + EfileTempalteFileTypeExt;
                 }
