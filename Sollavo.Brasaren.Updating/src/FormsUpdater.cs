@@ -83,9 +83,9 @@ namespace Sollavo.Brasaren.Updating
             var incFileFormat = "{{0}}{0}.{{1}}_{{2}}".FormatWith(".sfspmz");
 
             // If looking for this key, returns null. Then config.BoolTryParse returns false.
-            var grouped = false;
+            var downloadPatches = false;
             if (ConfigurationManager.AppSettings.AllKeys.Contains("DownloadPatches"))
-                bool.TryParse(ConfigurationManager.AppSettings["DownloadPatches"], out grouped);
+                bool.TryParse(ConfigurationManager.AppSettings["DownloadPatches"], out downloadPatches);
 
             foreach (var formId in formIds)
             {
@@ -116,7 +116,7 @@ namespace Sollavo.Brasaren.Updating
                     var invariantLocalFormPath = Path.Combine(_path, fileName);
                     var fileItem = new DownloadItem(invariantServerFormPath, invariantLocalFormPath, 0) { Name = fileName };
 
-                    if (grouped)
+                    if (downloadPatches)
                     {
                         for (var i = formId.CurrentVersion; i < formVersionNumber; i++)
                         {
