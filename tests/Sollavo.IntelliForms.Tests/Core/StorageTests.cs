@@ -13,7 +13,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.Core
 {
     /// <summary>
-    /// Job 2 of issue 4: a stream put into the storages and read back.
+    /// A stream put into the storages and read back.
     /// </summary>
     public class StorageTests : IDisposable
     {

@@ -15,7 +15,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.Forms
 {
     /// <summary>
-    /// Job 1 of issue 17: a client's forms saved, listed, opened and deleted through 014's
+    /// A client's forms saved, listed, opened and deleted through 014's
     /// repositories, built as RepositoryResolver.GetClientRepository builds them.
     /// </summary>
     public class FormsStorageTests : IDisposable

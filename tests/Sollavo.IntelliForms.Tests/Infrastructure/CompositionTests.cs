@@ -11,7 +11,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.Infrastructure
 {
     /// <summary>
-    /// Job 1 of issue 13: a Unity container and a MEF catalog joined by
+    /// A Unity container and a MEF catalog joined by
     /// MefCreationExtension.RegisterCatalog, as the start joins them.
     /// </summary>
     public class CompositionTests

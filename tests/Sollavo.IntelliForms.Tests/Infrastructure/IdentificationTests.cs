@@ -10,7 +10,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.Infrastructure
 {
     /// <summary>
-    /// Job 3 of issue 13: the device id and the external address that make up the machine info.
+    /// The device id and the external address that make up the machine info.
     /// The address look-up answers from a stand-in on 127.0.0.1, where 008's settings point.
     /// </summary>
     public class IdentificationTests

@@ -15,7 +15,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.Infrastructure
 {
     /// <summary>
-    /// Job 2 of issue 13: a manager built through the joined containers initializes the plugins
+    /// A manager built through the joined containers initializes the plugins
     /// exported under its contract and under "GlobalPlugins", with itself as host, and what they
     /// add lands in the trees and regions its view binds.
     /// </summary>

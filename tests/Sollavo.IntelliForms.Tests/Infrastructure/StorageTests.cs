@@ -16,7 +16,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.Infrastructure
 {
     /// <summary>
-    /// Job 4 of issue 13: the file system and its watcher, and metadata files written and read
+    /// The file system and its watcher, and metadata files written and read
     /// back through StorageUtils and JsonMetadataSerializer.
     /// </summary>
     public class StorageTests : IDisposable

@@ -9,7 +9,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.Managers
 {
     /// <summary>
-    /// Issue 32, point 1: Blank Forms' Instructions (SelectFormsViewModel, which cannot be built
+    /// Blank Forms' Instructions (SelectFormsViewModel, which cannot be built
     /// here) hands the selected forms' InstructionOpenInfo[] to the start's IItemHandler as it
     /// calls it, and 024's FormInstructionsOpener takes them.
     /// </summary>

@@ -47,7 +47,7 @@ namespace Sollavo.IntelliForms.Tests.Managers
     }
 
     /// <summary>
-    /// Job 2 of issue 17, over 014's folder-based client repository: a client listed in the Client
+    /// Over 014's folder-based client repository: a client listed in the Client
     /// Forms manager is renamed in place (EditableClient, through the safe-path executer); the
     /// marked forms are deleted as DeletePlugin deletes them; another user's lock file is removed
     /// as BaseRemoveSelectedLock removes it. The listing and search (RepositoryLoader's dispatcher,

@@ -8,7 +8,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.Managers
 {
     /// <summary>
-    /// Job 4 of issue 17 (listing): a profiles tab filters its profiles on the search fields of
+    /// A profiles tab filters its profiles on the search fields of
     /// their type and reports the marked ones.
     /// </summary>
     public class ProfileTabTests

@@ -10,7 +10,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.Managers
 {
     /// <summary>
-    /// Point 1 of issue 37: EditProfilePlugin loads the profile with its lock and holds it while the
+    /// EditProfilePlugin loads the profile with its lock and holds it while the
     /// editor is open; Save (SaveProfileData) takes the lock again through GetLockOrShowWarning, as
     /// LoadProfile takes it, around the write. The editor's own lock lets the save through, and the
     /// lock stays until the editor closes. (The save's ProfileViewViewModel holds WPF types.)

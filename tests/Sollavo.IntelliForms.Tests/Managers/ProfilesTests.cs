@@ -22,7 +22,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.Managers
 {
     /// <summary>
-    /// Job 4 of issue 17: a profile is created, duplicated and deleted in 014's profile repository
+    /// A profile is created, duplicated and deleted in 014's profile repository
     /// (as RepositoryResolver.GetProfileRepository builds it), through 021's ProfilesRepositoryHelper
     /// and ProfilesFormHelper as the New, Duplicate and Delete plugins call them. Applying a profile
     /// goes through IForm/IFormset, which load WPF, so it is followed through the code only.

@@ -6,7 +6,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.Metadata
 {
     /// <summary>
-    /// Job 6 of issue 4: MetadataCollection get, set, HasValue and OnChanged with MetadataKey&lt;T&gt;.
+    /// MetadataCollection get, set, HasValue and OnChanged with MetadataKey&lt;T&gt;.
     /// </summary>
     public class MetadataCollectionTests
     {

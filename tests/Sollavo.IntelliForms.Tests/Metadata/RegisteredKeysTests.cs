@@ -15,7 +15,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.Metadata
 {
     /// <summary>
-    /// Job 3 of issue 23: the keys of 012, 013 and 021 are registered by their assemblies. (019's
+    /// The keys of 012, 013 and 021 are registered by their assemblies. (019's
     /// and 023's are too, but this host cannot read them: 019's PrintMetadataKeys holds a 028
     /// type over ReachFramework, and 023's XmlnsDefinition attribute needs System.Xaml.)
     /// </summary>

@@ -11,7 +11,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.Modules
 {
     /// <summary>
-    /// Issue 32, point 6: 017's DefaultProxyInfoProvider, which the proxy editor's "Use System
+    /// 017's DefaultProxyInfoProvider, which the proxy editor's "Use System
     /// Proxy" asks, over the system proxy that ProxySettingsApplier keeps.
     /// </summary>
     [Collection(WebCollection.Name)]

@@ -10,7 +10,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.ProfileImports
 {
     /// <summary>
-    /// Job 4 of issue 15 (the import half): profiles read from an IntelliForms profile export, as
+    /// Profiles read from an IntelliForms profile export, as
     /// the Import Profile Data command reads them before the review dialog.
     /// </summary>
     public class CsvProfileImportTests

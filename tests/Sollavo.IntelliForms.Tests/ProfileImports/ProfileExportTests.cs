@@ -16,7 +16,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.ProfileImports
 {
     /// <summary>
-    /// Job 4 of issue 15 (the export half): 020's ProfileExporter writes a profile type's CSV, one
+    /// 020's ProfileExporter writes a profile type's CSV, one
     /// row per profile, cells in the header's order. The profiles' forms stand in through fakes
     /// that answer GetCellByName and Value only.
     /// </summary>

@@ -12,7 +12,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.ProfileImports
 {
     /// <summary>
-    /// Issue 32, point 10: a SuperForms folder read as Import Profile Data reads it (the start's
+    /// A SuperForms folder read as Import Profile Data reads it (the start's
     /// composition gives the converter its paths), its rows matched with the saved profiles as the
     /// review dialog matches them.
     /// </summary>

@@ -14,7 +14,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.Start
 {
     /// <summary>
-    /// Issue 14: the start's form masters, per year over the data folder's Assets/{year}, as
+    /// The start's form masters, per year over the data folder's Assets/{year}, as
     /// 006's updater lays them out.
     /// </summary>
     [Collection(ProgramDataCollection.Name)]

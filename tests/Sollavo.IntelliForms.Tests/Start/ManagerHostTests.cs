@@ -10,7 +10,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.Start
 {
     /// <summary>
-    /// Issue 30, point 1: the start resolves each manager through Unity, which has MEF build it, and
+    /// The start resolves each manager through Unity, which has MEF build it, and
     /// the manager's plugins ask their host for the manager while MEF is still filling its plugin
     /// list. The real managers build WPF objects, so PluginTests' manager stands in for them.
     /// </summary>

@@ -33,7 +33,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.Start
 {
     /// <summary>
-    /// Issues 14 and 23: the start's composition, built headless through IntelliFormsComposition
+    /// The start's composition, built headless through IntelliFormsComposition
     /// as App builds it, without the window.
     /// </summary>
     public class StartTests
@@ -115,7 +115,7 @@ namespace Sollavo.IntelliForms.Tests.Start
         }
 
         /// <summary>
-        /// Issue 23: the program's parts, composed as the start composes them (019's
+        /// The program's parts, composed as the start composes them (019's
         /// PrintingExtension left out, its three registrations over 028's print services, which
         /// need System.Printing, stood in for). MEF rejects none of them, and the three managers'
         /// view models, TaxManagerOpener and the About dialog's view model compose. Their
@@ -170,7 +170,7 @@ namespace Sollavo.IntelliForms.Tests.Start
         }
 
         /// <summary>
-        /// Issue 23, job 4: a closing listener that cancels (TaxManagerOpener when the user
+        /// A closing listener that cancels (TaxManagerOpener when the user
         /// cancels the save prompt) stops the close; App keeps the window open on it.
         /// </summary>
         [Fact]
@@ -210,7 +210,7 @@ namespace Sollavo.IntelliForms.Tests.Start
         }
 
         /// <summary>
-        /// Issue 23, job 1: "Select Another Location" (the command SafePathExecuter imports) asks
+        /// "Select Another Location" (the command SafePathExecuter imports) asks
         /// again for a folder that cannot be written, and makes the one picked the selected data path.
         /// </summary>
         [Fact]

@@ -15,14 +15,14 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.Start
 {
     /// <summary>
-    /// Issue 15, joined to the start: the Update plugin is composed among the plugins that every
+    /// Joined to the start: the Update plugin is composed among the plugins that every
     /// manager hosts, its Updater over the start's server list path, used forms and manifest
     /// change monitors.
     /// </summary>
     public class UpdateJoinTests
     {
         /// <summary>
-        /// Issue 30, points 2 and 3: over the server list that the build puts in the program folder,
+        /// Over the server list that the build puts in the program folder,
         /// where the start reads it. Its program check (the periodic checker's first) builds its own
         /// adapter over a reader that it closes at once; the stand-in's address has no update here.
         /// </summary>

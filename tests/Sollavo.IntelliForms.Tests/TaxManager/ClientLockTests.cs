@@ -19,7 +19,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.TaxManager
 {
     /// <summary>
-    /// Job 1 of issue 18: a client opens through 023's opening processor, which takes the lock file
+    /// A client opens through 023's opening processor, which takes the lock file
     /// of the client's year in its folder; it is released when the client closes (TaxManagerViewModel
     /// disposes what SetLock was given). Another user's lock of the year refuses the open.
     /// </summary>

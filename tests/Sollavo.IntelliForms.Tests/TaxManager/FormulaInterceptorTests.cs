@@ -12,7 +12,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.TaxManager
 {
     /// <summary>
-    /// Job 2 of issue 18, as far as it runs without WPF. The interceptors act on the formset that
+    /// The formula interceptors, as far as they run without WPF. The interceptors act on the formset that
     /// the pre-calculate event carries, and no IFormset can be had here: its MessageBoxRequest
     /// property is an IObservable&lt;MessageBoxRequest&gt;, whose fields are PresentationFramework's
     /// MessageBox enums, so neither a Formset (its CalculationContext holds that subject) nor a

@@ -16,7 +16,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.TaxManager
 {
     /// <summary>
-    /// Job 9 of issue 25, as far as it runs without WPF: TaxManagerViewModel.SaveClientAsync gives
+    /// Saving a new client's form, as far as it runs without WPF: TaxManagerViewModel.SaveClientAsync gives
     /// a new client's form a stored form in the client's folder and writes it first through
     /// FormsSavingProcessor.WriteNewFormAsync, before FormsSavingProcessor.SaveFormDataAsync loads
     /// its descriptor. The view model and the processor's save take an IFormset, which loads WPF

@@ -14,11 +14,11 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.TaxManager
 {
     /// <summary>
-    /// Issue 35, points 1 and 2: a sheet's text items (023's Insert Text Field) are kept in its
+    /// A sheet's text items (023's Insert Text Field) are kept in its
     /// form's metadata, which 011's IfSheetViewModel.CustomUserItems reaches by casting the form to
     /// IHasMetadata. No Form can be built here (its formset's CalculationContext loads
     /// PresentationFramework, see FormulaInterceptorTests), so the items go through the metadata
-    /// that a Form wraps: its form data's values in a MetadataAdapter. Issue 40, point 3: emptying
+    /// that a Form wraps: its form data's values in a MetadataAdapter. Emptying
     /// one sheet's items keeps the other sheets' items.
     /// </summary>
     public class TaxManagerSheetTests

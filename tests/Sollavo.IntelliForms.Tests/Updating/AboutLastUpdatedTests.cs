@@ -7,7 +7,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.Updating
 {
     /// <summary>
-    /// Issue 32, point 9: About's "Last updated" is the link time in the PE header of About's own
+    /// About's "Last updated" is the link time in the PE header of About's own
     /// assembly (AboutDialogViewModel.RetrieveLinkerTimestamp). Its view model cannot be made in
     /// this host, which loads the test adapter twice (LoadVersionsInfo throws on the duplicate
     /// name), so the header is read here.

@@ -18,7 +18,7 @@ using Xunit;
 namespace Sollavo.IntelliForms.Tests.Updating
 {
     /// <summary>
-    /// Issue 36, point 2: a forms manifest row with empty cells (ChildOf of a form with no parent,
+    /// A forms manifest row with empty cells (ChildOf of a form with no parent,
     /// an empty Set), laid out in the start's data folder as an update leaves it: the periodic
     /// check's forms check (Updater's filter) and Blank Forms' catalog read it.
     /// </summary>

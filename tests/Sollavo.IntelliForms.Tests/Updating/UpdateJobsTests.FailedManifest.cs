@@ -7,7 +7,7 @@ namespace Sollavo.IntelliForms.Tests.Updating
     public partial class UpdateJobsTests
     {
         /// <summary>
-        /// Issue 32, point 8: a forms manifest that cannot be had ends "Collecting forms
+        /// A forms manifest that cannot be had ends "Collecting forms
         /// information" with its failure, which the progress dialog shows as not completed.
         /// </summary>
         [Fact]

@@ -8,7 +8,7 @@ namespace Sollavo.IntelliForms.Tests.Updating
     public partial class UpdateJobsTests
     {
         /// <summary>
-        /// Issue 36, point 4: a forms manifest zip whose entry is misnamed cannot be unzipped, and a
+        /// A forms manifest zip whose entry is misnamed cannot be unzipped, and a
         /// manifest whose revision is no number throws while the forms are chosen; either ends
         /// "Collecting forms information" failed.
         /// </summary>

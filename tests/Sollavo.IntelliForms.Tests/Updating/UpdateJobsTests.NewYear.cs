@@ -15,7 +15,7 @@ namespace Sollavo.IntelliForms.Tests.Updating
     public partial class UpdateJobsTests
     {
         /// <summary>
-        /// Issue 36, point 3: on a machine without the year, the start's repository is subscribed
+        /// On a machine without the year, the start's repository is subscribed
         /// (as Blank Forms does at start); the year's first update, over the start's monitor for the
         /// year as 024's Updater makes it, brings the year and its masters to that subscription.
         /// </summary>
