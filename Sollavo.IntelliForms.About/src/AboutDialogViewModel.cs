@@ -86,8 +86,7 @@ namespace Sollavo.IntelliForms.About
 
 		private string CombinePath(string resource)
 		{
-			var path = Path.Combine(_pathProvider.GetRoot(PathClassifications.Root).FullName, resource);
-			return path;
+			return Path.Combine(_pathProvider.GetRoot(PathClassifications.Root).FullName, resource);
 		}
 
 		private void LoadCopyrightInfo()
@@ -336,27 +335,27 @@ namespace Sollavo.IntelliForms.About
 			string filePath = System.Reflection.Assembly.GetCallingAssembly().Location;
 			const int PeHeaderOffset = 60;
 			const int LinkerTimestampOffset = 8;
-			var b = new byte[2048];
-			Stream s = null;
+			var buffer = new byte[2048];
+			Stream stream = null;
 
 			try
 			{
-				s = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-				s.Read(b, 0, 2048);
+				stream = new FileStream(filePath, FileMode.Open, FileAccess.Read);
+				stream.Read(buffer, 0, 2048);
 			}
 			finally
 			{
-				if (s != null)
+				if (stream != null)
 				{
-					s.Close();
+					stream.Close();
 				}
 			}
 
 			// The four bytes at offset 60 give the file position of the PE header. The linker
 			// timestamp sits 8 bytes past that, counted in seconds since 1970 UTC. Only the first
 			// 2048 bytes are read, so the header must start inside them.
-			int i = BitConverter.ToInt32(b, PeHeaderOffset);
-			int secondsSince1970 = BitConverter.ToInt32(b, i + LinkerTimestampOffset);
+			int peHeaderPosition = BitConverter.ToInt32(buffer, PeHeaderOffset);
+			int secondsSince1970 = BitConverter.ToInt32(buffer, peHeaderPosition + LinkerTimestampOffset);
 			var dt = new DateTime(1970, 1, 1, 0, 0, 0);
 			dt = dt.AddSeconds(secondsSince1970);
 			// Only whole hours of the local offset are added, so for a zone at UTC+5:30 the time
