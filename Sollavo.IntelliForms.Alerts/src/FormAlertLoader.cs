@@ -28,8 +28,7 @@ namespace Sollavo.Intelliforms.Alerts
                 // subfolder used for downloads.
                 var path = _pathProvider.GetPath(new PathDescriptor(PathClassifications.UserProfiles, "Alerts"));
                 var fullPath = Path.Combine(path.FullName, FormAlertsFileName);
-                var stream = File.Open(fullPath, FileMode.Open, FileAccess.Read);
-                return stream;
+                return File.Open(fullPath, FileMode.Open, FileAccess.Read);
             }
             catch (Exception ex)
             {
