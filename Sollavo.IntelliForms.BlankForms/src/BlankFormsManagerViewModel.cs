@@ -209,16 +209,16 @@ namespace Sollavo.IntelliForms.BlankForms
             AddMenuItem(new Sollavo.IntelliForms.BaseModels.Plugins.PluginCommand { Caption = "_Support" }, 3d, new[] { "TopMenu", "_Support" });
         }
 
-        private bool OpenFormsCanExecute(string s)
+        private bool OpenFormsCanExecute(string source)
         {
             // Opening stays disabled while an open is already running and until at least one form
             // is selected, which blocks a second click from starting a parallel open.
             return !_openInProgress && (SelectFormsViewModel?.Items.Any(i => i.IsSelected) ?? false);
         }
 
-        private async void OpenFormsExecute(string s)
+        private async void OpenFormsExecute(string source)
         {
-            using (new MenuUsageMetric($"{s ?? "Unspecified"} - Open Blank Forms", "Blank Forms Manager"))
+            using (new MenuUsageMetric($"{source ?? "Unspecified"} - Open Blank Forms", "Blank Forms Manager"))
             {
                 try
                 {
