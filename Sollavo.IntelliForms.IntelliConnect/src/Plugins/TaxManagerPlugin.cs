@@ -50,13 +50,13 @@ namespace Sollavo.IntelliForms.IntelliConnect.Plugins
             AccessResearchCommand.RaiseCanExecuteChanged();
         }
 
-        private bool CanLaunchTppResearchForCurrentCell(object obj, TaxManagerViewModel taxManagerViewModel)
+        private bool CanLaunchTppResearchForCurrentCell(object source, TaxManagerViewModel taxManagerViewModel)
         {
             var tpp = new TppInfoProvider(taxManagerViewModel.FormsetViewModel);
             return tpp.IsValid;
         }
 
-        private void LaunchTppResearchForCurrentCell(object obj, TaxManagerViewModel taxManagerViewModel)
+        private void LaunchTppResearchForCurrentCell(object source, TaxManagerViewModel taxManagerViewModel)
         {
             var tpp = new TppInfoProvider(taxManagerViewModel.FormsetViewModel);
             // Rechecked because the cell can change between CanExecute and execution.
@@ -65,13 +65,13 @@ namespace Sollavo.IntelliForms.IntelliConnect.Plugins
 
             // A null parameter is recorded as "Unspecified - Tax Line Research". The metric is
             // disposed after AccessTaxPrepPartner returns.
-            using (var mm = new MenuUsageMetric($"{obj ?? "Unspecified"} - Tax Line Research", $"Tax Manager {tpp.FormName} {tpp.LineNumber}"))
+            using (new MenuUsageMetric($"{source ?? "Unspecified"} - Tax Line Research", $"Tax Manager {tpp.FormName} {tpp.LineNumber}"))
             {
                 // Each launch uses a new view model and a new dialog.
                 var taxResearchVM = _researchViewModelFactory.Create();
                 var taxResearchDlg = new TaxResearchIntelliformsDialog();
                 // The view receives the dialog through a factory.
-                var v = new ResearchAndLearningView(taxResearchVM, null, () => taxResearchDlg);
+                var view = new ResearchAndLearningView(taxResearchVM, null, () => taxResearchDlg);
                 taxResearchVM.AccessTaxPrepPartner(tpp);
             }
         }
