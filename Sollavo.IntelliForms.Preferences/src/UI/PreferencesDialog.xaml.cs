@@ -51,7 +51,7 @@ namespace Sollavo.IntelliForms.Preferences.UI
             var enumInfo = checkbox.DataContext as EnumInfo;
             var pref = checkbox.Tag as PreferenceItemViewModel;
             if (pref != null && enumInfo != null)
-                pref.Value = Enum.ToObject(pref.Descriptor.DataType, (int)pref.Value | (int)(object)enumInfo.Value);
+                pref.Value = Enum.ToObject(pref.Descriptor.DataType, (int)pref.Value | (int)enumInfo.Value);
 
             _ignoreChanges = false;
         }
@@ -66,7 +66,7 @@ namespace Sollavo.IntelliForms.Preferences.UI
             var enumInfo = checkbox.DataContext as EnumInfo;
             var pref = checkbox.Tag as PreferenceItemViewModel;
             if (pref != null && enumInfo != null)
-                pref.Value = Enum.ToObject(pref.Descriptor.DataType, (int)pref.Value & ~(int)(object)enumInfo.Value);
+                pref.Value = Enum.ToObject(pref.Descriptor.DataType, (int)pref.Value & ~(int)enumInfo.Value);
 
             _ignoreChanges = false;
         }
@@ -84,7 +84,7 @@ namespace Sollavo.IntelliForms.Preferences.UI
                 if (_ignoreChanges) return;
                 _ignoreChanges = true;
 
-                var checkboxEnumValue = (int)(object)enumInfo.Value;
+                var checkboxEnumValue = (int)enumInfo.Value;
 
                 // A checkbox shows checked only when all of its flag's bits are set, e.g. Value 6
                 // with flag 4 is checked but with flag 5 is not.
