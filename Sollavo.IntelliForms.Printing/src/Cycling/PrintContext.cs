@@ -333,10 +333,10 @@ namespace Sollavo.IntelliForms.Printing.Cycling
             bool mayPrint;
 
             // The overall "may print". If there isn't one, use the cycle!
-            var tryShouldSoPrint = GetShouldPrint(form, printArea.Id, descriptor);
+            var shouldPrint = GetShouldPrint(form, printArea.Id, descriptor);
             // An explicit should-print answer wins. Otherwise the area prints if any page of any
             // cycle may print.
-            mayPrint = tryShouldSoPrint.HasValue ? tryShouldSoPrint.GetValueOrDefault() : resolver.Value.Any(r => r.CanAnyPagesPrint());
+            mayPrint = shouldPrint.HasValue ? shouldPrint.GetValueOrDefault() : resolver.Value.Any(r => r.CanAnyPagesPrint());
 
             if (!mayPrint)
             {
@@ -376,10 +376,10 @@ namespace Sollavo.IntelliForms.Printing.Cycling
 
         private void StandUpCache(IForm form, string prefix, ISheetPrintArea printArea, IEnumerable<CycleRange> cycles)
         {
-            var cm = _cycleResolver.Resolve(form, _cycleLogger);
+            var cycleManager = _cycleResolver.Resolve(form, _cycleLogger);
             // Forwards RequestCancel to this cycle manager while it cycles. It is removed in
             // finally so later cancels don't reach a finished manager.
-            EventHandler cancelHandler = (_, _) => cm.RequestCancel();
+            EventHandler cancelHandler = (_, _) => cycleManager.RequestCancel();
             CancelCycles += cancelHandler;
             try
             {
@@ -400,11 +400,11 @@ namespace Sollavo.IntelliForms.Printing.Cycling
 
                     var pageCategory = PageCategoryResolver.GetPageCategory(printArea);
                     _cycleLogger.AddFormEntry($"{form.FormKey.Name} : {form.FormKey.InstanceId}", pageCategory);
-                    using (cm.CycleForm(cycleRange))
+                    using (cycleManager.CycleForm(cycleRange))
                     {
                         if (_logger.IsTraceEnabled)
                         {
-                            _logger.Trace("Cycled form: {0} for instances {1} - {2} ({3}) on cycle {4} ({5}) using {6}", form.TableName, cycleRange.StartIndex, cycleRange.FinalIndex, cycleRange.IndexNumName, cycleRange.Cycle, cycleRange.CycleNumName, cm.GetType().Name);
+                            _logger.Trace("Cycled form: {0} for instances {1} - {2} ({3}) on cycle {4} ({5}) using {6}", form.TableName, cycleRange.StartIndex, cycleRange.FinalIndex, cycleRange.IndexNumName, cycleRange.Cycle, cycleRange.CycleNumName, cycleManager.GetType().Name);
                         }
 
                         values = new ResolverLookUp();
@@ -431,7 +431,7 @@ namespace Sollavo.IntelliForms.Printing.Cycling
 
                             // StartIndex lets the resolver map instance numbers onto the
                             // allow-print values.
-                            var resolver = values[pArea.Id] = new CyclingPageMayPrintResolver(cycleRange.StartIndex, cm.GetAllowPrint(form, sheetName, pArea.Id, cycleRange));
+                            var resolver = values[pArea.Id] = new CyclingPageMayPrintResolver(cycleRange.StartIndex, cycleManager.GetAllowPrint(form, sheetName, pArea.Id, cycleRange));
                             if (_logger.IsTraceEnabled)
                             {
                                 // For StartIndex 3 and Length 2 this lists cycles 3 and 4.
