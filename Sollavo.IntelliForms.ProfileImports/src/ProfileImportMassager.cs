@@ -38,59 +38,59 @@ namespace Sollavo.IntelliForms.ProfileImports
 					{
 						// "John Q Smith" gives last "Smith", first "John" and middle "Q"; a single
 						// word is taken as the last name only.
-						var a = s.Split(' ');
-						if (a.Any())
+						var nameParts = s.Split(' ');
+						if (nameParts.Any())
 						{
-							row.SetValue(DorlaliaPreparerProfileImportMetadata.LastNameKey, a.Last());
+							row.SetValue(DorlaliaPreparerProfileImportMetadata.LastNameKey, nameParts.Last());
 						}
-						if (a.Length > 1)
+						if (nameParts.Length > 1)
 						{
-							row.SetValue(DorlaliaPreparerProfileImportMetadata.FirstNameKey, a.First());
+							row.SetValue(DorlaliaPreparerProfileImportMetadata.FirstNameKey, nameParts.First());
 						}
-						if (a.Length > 2)
+						if (nameParts.Length > 2)
 						{
-							row.SetValue(DorlaliaPreparerProfileImportMetadata.MiddleInitialKey, a.ElementAt(1));
+							row.SetValue(DorlaliaPreparerProfileImportMetadata.MiddleInitialKey, nameParts.ElementAt(1));
 						}
 					}
 					else if (kvp.Key.Name == DorlaliaIndBusProfileImportMetadata.NameKey.Name)
 					{
 						// The name is stored as "Last, First Middle", so "Smith, John Q" gives
 						// "Smith", "John" and "Q".
-						var a = s.Split(',');
-						if (a.Any())
+						var nameParts = s.Split(',');
+						if (nameParts.Any())
 						{
-							row.SetValue(DorlaliaIndBusProfileImportMetadata.LastNameKey, a.First());
+							row.SetValue(DorlaliaIndBusProfileImportMetadata.LastNameKey, nameParts.First());
 						}
-						if (a.Length > 1)
+						if (nameParts.Length > 1)
 						{
-							var a2 = a.ElementAt(1).Trim().Split(' ');
-							if (a2.Any())
+							var givenNames = nameParts.ElementAt(1).Trim().Split(' ');
+							if (givenNames.Any())
 							{
-								row.SetValue(DorlaliaIndBusProfileImportMetadata.FirstNameKey, a2.First());
+								row.SetValue(DorlaliaIndBusProfileImportMetadata.FirstNameKey, givenNames.First());
 							}
-							if (a2.Length > 1)
+							if (givenNames.Length > 1)
 							{
-								row.SetValue(DorlaliaIndBusProfileImportMetadata.MiddleInitialKey, a2.ElementAt(1));
+								row.SetValue(DorlaliaIndBusProfileImportMetadata.MiddleInitialKey, givenNames.ElementAt(1));
 							}
 						}
 					}
 					else if (kvp.Key.Name == DorlaliaIndBusProfileImportMetadata.SpouseNameKey.Name)
 					{
-						var a = s.Split(',');
-						if (a.Any())
+						var nameParts = s.Split(',');
+						if (nameParts.Any())
 						{
-							row.SetValue(DorlaliaIndBusProfileImportMetadata.SpouseLastNameKey, a.First());
+							row.SetValue(DorlaliaIndBusProfileImportMetadata.SpouseLastNameKey, nameParts.First());
 						}
-						if (a.Length > 1)
+						if (nameParts.Length > 1)
 						{
-							var a2 = a.ElementAt(1).Trim().Split(' ');
-							if (a2.Any())
+							var givenNames = nameParts.ElementAt(1).Trim().Split(' ');
+							if (givenNames.Any())
 							{
-								row.SetValue(DorlaliaIndBusProfileImportMetadata.SpouseFirstNameKey, a2.First());
+								row.SetValue(DorlaliaIndBusProfileImportMetadata.SpouseFirstNameKey, givenNames.First());
 							}
-							if (a2.Length > 1)
+							if (givenNames.Length > 1)
 							{
-								row.SetValue(DorlaliaIndBusProfileImportMetadata.SpouseMiddleInitialKey, a2.ElementAt(1));
+								row.SetValue(DorlaliaIndBusProfileImportMetadata.SpouseMiddleInitialKey, givenNames.ElementAt(1));
 							}
 						}
 					}
@@ -99,14 +99,14 @@ namespace Sollavo.IntelliForms.ProfileImports
 					{
 						// Only individual profiles split the address; the part after the last
 						// comma becomes the apartment number.
-						var a = s.Split(',');
-						if (a.Any())
+						var addressParts = s.Split(',');
+						if (addressParts.Any())
 						{
-							row.SetValue(DorlaliaIndBusProfileImportMetadata.AddressKey, a.First());
+							row.SetValue(DorlaliaIndBusProfileImportMetadata.AddressKey, addressParts.First());
 						}
-						if (a.Length >= 2)
+						if (addressParts.Length >= 2)
 						{
-							row.SetValue(DorlaliaIndBusProfileImportMetadata.ApartmentNumberKey, a.Last().Trim());
+							row.SetValue(DorlaliaIndBusProfileImportMetadata.ApartmentNumberKey, addressParts.Last().Trim());
 						}
 					}
 					else if (kvp.Key.Name == DorlaliaIndBusProfileImportMetadata.OrganizationStateKey.Name)
@@ -121,14 +121,14 @@ namespace Sollavo.IntelliForms.ProfileImports
 					}
 					else if ((kvp.Key.Name == SuperFormsIndividualMetadata.AddressKey.Name) || (kvp.Key.Name == SuperFormsIndividualMetadata.AddressKey.Name))
 					{
-						var a = s.Split(',');
-						if (a.Any())
+						var addressParts = s.Split(',');
+						if (addressParts.Any())
 						{
-							row.SetValue(SuperFormsIndividualMetadata.AddressKey, a.First());
+							row.SetValue(SuperFormsIndividualMetadata.AddressKey, addressParts.First());
 						}
-						if (a.Length >= 2)
+						if (addressParts.Length >= 2)
 						{
-							row.SetValue(SuperFormsIndividualMetadata.ApartmentNumberKey, a.Last().Trim());
+							row.SetValue(SuperFormsIndividualMetadata.ApartmentNumberKey, addressParts.Last().Trim());
 						}
 					}
 					else if (kvp.Key.Name == SuperFormsIndividualMetadata.SsnKey.Name ||
