@@ -282,8 +282,7 @@ namespace Sollavo.IntelliForms.ProfileImports.Plugins
                 case ProfileTypes.IndividualOrBusiness:
                     // Existence is not checked here, so ProfileExists is empty. All flags start
                     // false, so the user must pick a type for each row.
-                    var combinedProfiles = rows.Where(r => r[ProfileDescriptor.ProfileTypeKey].Equals(ProfileTypes.IndividualOrBusiness)).Select(row => new ProfileModel(row, String.Empty) { IsBusiness = false, IsIndividual = false, IsPreparer = false }).ToList();
-                    return combinedProfiles;
+                    return rows.Where(r => r[ProfileDescriptor.ProfileTypeKey].Equals(ProfileTypes.IndividualOrBusiness)).Select(row => new ProfileModel(row, String.Empty) { IsBusiness = false, IsIndividual = false, IsPreparer = false }).ToList();
 
                 default:
                     return Enumerable.Empty<ProfileModel>();
