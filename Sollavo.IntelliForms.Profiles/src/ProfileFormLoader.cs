@@ -59,8 +59,7 @@ namespace Sollavo.IntelliForms.Profiles
                 formData.MasterId.Year = ApplicationConstants.ProductYear;
                 formData.MasterId.Version = -1;
             }
-            var form = profileFormset.AddForm(formData.MasterId, formData);
-            return form;
+            return profileFormset.AddForm(formData.MasterId, formData);
         }
         #endregion
     }

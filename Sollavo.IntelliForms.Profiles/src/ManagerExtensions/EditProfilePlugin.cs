@@ -78,7 +78,7 @@ namespace Sollavo.IntelliForms.Profiles.ManagerExtensions
                 CommandParameter = "Keyboard",
                 ShortcutKey = new KeyGesture(Key.S, ModifierKeys.Control),
             });
-            var editProfielToolbarCmd = new PluginCommand
+            var editProfileToolbarCmd = new PluginCommand
             {
                 Caption = "Edit Profile",
                 Command = EditSelectedProfileCommand,
@@ -86,8 +86,8 @@ namespace Sollavo.IntelliForms.Profiles.ManagerExtensions
                 InputGesture = "Ctrl+S",
                 ToolTip = "Edit Selected Profile"
             };
-            editProfielToolbarCmd.SetImageFromPackUri("/Sollavo.IntelliForms.BaseModels;component/Images/profile_edit.png");
-            host.AddToolbarItem(editProfielToolbarCmd, 3, "default", "profile", "Edit Profile");
+            editProfileToolbarCmd.SetImageFromPackUri("/Sollavo.IntelliForms.BaseModels;component/Images/profile_edit.png");
+            host.AddToolbarItem(editProfileToolbarCmd, 3, "default", "profile", "Edit Profile");
 
             return Disposable.Empty;
         }
