@@ -643,12 +643,12 @@ namespace Sollavo.IntelliForms.Update
 
                 // A form counts as a full form only when all five metadata values exist and the
                 // original version is at least 1; the rest are treated as überforms.
-                var isTwo = originalVer != null && jurisdiction != null && formtype != null && formGroup != null &&
+                var hasFullFormMetadata = originalVer != null && jurisdiction != null && formtype != null && formGroup != null &&
                             version != null;
-                var twoCheck = isTwo && originalVer.AsInt32 >= 1;
+                var isFullForm = hasFullFormMetadata && originalVer.AsInt32 >= 1;
 
                 // überforms don't have syW2 and/or syFRM available for them
-                if (!twoCheck)
+                if (!isFullForm)
                 {
                     if (isUsed && isNotUsedExceptionForm)
                         unavailableForm.Add(form);
