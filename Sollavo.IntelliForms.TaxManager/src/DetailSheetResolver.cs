@@ -106,10 +106,10 @@ namespace Sollavo.IntelliForms.TaxManager
                 {
                     // This cast throws if the header resolver returns any column type other than
                     // DetailColumnDescriptor.
-                    var cc = (DetailColumnDescriptor)col.Col;
-                    cc.ViewPosId = col.Cell.Item1;
-                    cc.ValueFormat = col.Cell.Item2.ValueFormat;
-                    cc.CellFormat = col.Cell.Item2.CellFormat;
+                    var detailColumn = (DetailColumnDescriptor)col.Col;
+                    detailColumn.ViewPosId = col.Cell.Item1;
+                    detailColumn.ValueFormat = col.Cell.Item2.ValueFormat;
+                    detailColumn.CellFormat = col.Cell.Item2.CellFormat;
                 }
 
                 return new DetailTable

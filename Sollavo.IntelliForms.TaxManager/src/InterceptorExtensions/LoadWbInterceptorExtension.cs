@@ -261,10 +261,10 @@ namespace Sollavo.IntelliForms.TaxManager.InterceptorExtensions
         /// </summary>
         private string GetMasterFormFriendlyName(int year, string masterName)
         {
-            var mr = _formMasterRepository.GetManifestServer(year);
-            if (mr == null || mr.FormMasterMetadataRepository() == null) return masterName;
+            var manifestServer = _formMasterRepository.GetManifestServer(year);
+            if (manifestServer == null || manifestServer.FormMasterMetadataRepository() == null) return masterName;
 
-            var repository = mr.FormMasterMetadataRepository();
+            var repository = manifestServer.FormMasterMetadataRepository();
             var masterDescriptor = repository!.GetDescriptorById(masterName);
             if (masterDescriptor == null) return masterName;
             return masterDescriptor.Metadata.HasValue(FormMasterMetadata.MenuName)

@@ -209,7 +209,7 @@ namespace Sollavo.IntelliForms.TaxManager.ManagerExtensions
             }
         }
 
-        private bool CanExecuteRemoveText(string s1)
+        private bool CanExecuteRemoveText(string source)
         {
             return ActiveSheet != null &&
                    ActiveSheet.CustomUserItems.Any() &&
@@ -217,7 +217,7 @@ namespace Sollavo.IntelliForms.TaxManager.ManagerExtensions
                    ActiveSheet.SelectedCustomUserElement.DataContext is ICustomUserElement;
         }
 
-        private void RemoveTextExecute(string s1)
+        private void RemoveTextExecute(string source)
         {
             if (ActiveSheet.SelectedCustomUserElement == null || !(ActiveSheet.SelectedCustomUserElement.DataContext is ICustomUserElement)) return;
             var selectedCustomUserElement = (ICustomUserElement)ActiveSheet.SelectedCustomUserElement.DataContext;

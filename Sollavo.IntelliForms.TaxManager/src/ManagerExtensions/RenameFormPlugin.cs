@@ -56,17 +56,17 @@ namespace Sollavo.IntelliForms.TaxManager.ManagerExtensions
         private static void RenameFormExecute(TaxManagerViewModel viewModel, string source) {
             using (new MenuUsageMetric(
                 "{0} - Rename Form".FormatWith(source ?? "Unspecified"), "Tax Manager")) {
-                var viewModel1 = new RenameFormDialogViewModel(viewModel.FormsetViewModel.ActiveFormView.NickName);
-                var dialog = new RenameFormDialog(viewModel1);
+                var dialogViewModel = new RenameFormDialogViewModel(viewModel.FormsetViewModel.ActiveFormView.NickName);
+                var dialog = new RenameFormDialog(dialogViewModel);
                 var showDialog = dialog.ShowDialog();
                 // A null dialog result falls through and applies the name; only an explicit false
                 // or a non-Ok option cancels.
-                if (showDialog != null && (!showDialog.Value || viewModel1.SelectedOption != RenameFormResult.Rename))
+                if (showDialog != null && (!showDialog.Value || dialogViewModel.SelectedOption != RenameFormResult.Rename))
                     return;
                 // Read again after the dialog closes rather than reusing the view whose nickname
                 // filled the dialog.
                 var activeFormView = viewModel.FormsetViewModel.ActiveFormView;
-                activeFormView.NickName = viewModel1.TabName;
+                activeFormView.NickName = dialogViewModel.TabName;
             }
         }
 
