@@ -489,8 +489,7 @@ namespace Sollavo.IntelliForms.TaxManager
 
         public TaxManagerView Resolve(TaxManagerViewModel model)
         {
-            TaxManagerView view = _openedViews.Keys.FirstOrDefault(v => ReferenceEquals(v.ViewModel, model));
-            return view;
+            return _openedViews.Keys.FirstOrDefault(v => ReferenceEquals(v.ViewModel, model));
         }
 
         #endregion

@@ -98,7 +98,7 @@ namespace Sollavo.IntelliForms.TaxManager.ManagerExtensions
                     catch (Exception ex)
                     {
                         Logger.WarnException("Could not delete form", ex);
-                        var res = SimpleMessageBox.Show("The form you are attempting to delete was not successfully deleted.", "Cannot Delete Form", SimpleMessageBoxButtons.OK, SimpleMessageBoxIcon.Warning);
+                        SimpleMessageBox.Show("The form you are attempting to delete was not successfully deleted.", "Cannot Delete Form", SimpleMessageBoxButtons.OK, SimpleMessageBoxIcon.Warning);
                     }
                 }
             }
@@ -136,7 +136,7 @@ namespace Sollavo.IntelliForms.TaxManager.ManagerExtensions
                         catch (Exception ex)
                         {
                             Logger.WarnException("Could not close client", ex);
-                            var res = SimpleMessageBox.Show("The client you are attempting to close was not successfully closed.", "Cannot Close Client", SimpleMessageBoxButtons.OK, SimpleMessageBoxIcon.Warning);
+                            SimpleMessageBox.Show("The client you are attempting to close was not successfully closed.", "Cannot Close Client", SimpleMessageBoxButtons.OK, SimpleMessageBoxIcon.Warning);
                         }
                     }
                 }
@@ -176,7 +176,7 @@ namespace Sollavo.IntelliForms.TaxManager.ManagerExtensions
                         catch (Exception ex)
                         {
                             Logger.WarnException("Could not delete client", ex);
-                            var res = SimpleMessageBox.Show("The client you are attempting to delete was not successfully deleted. Please restart the application and try again.", "Cannot Delete Client", SimpleMessageBoxButtons.OK, SimpleMessageBoxIcon.Warning);
+                            SimpleMessageBox.Show("The client you are attempting to delete was not successfully deleted. Please restart the application and try again.", "Cannot Delete Client", SimpleMessageBoxButtons.OK, SimpleMessageBoxIcon.Warning);
                         }
                     }
                 }
@@ -184,7 +184,7 @@ namespace Sollavo.IntelliForms.TaxManager.ManagerExtensions
                 catch (Exception ex)
                 {
                     Logger.WarnException("Could not delete form", ex);
-                    var res = SimpleMessageBox.Show("The form you are attempting to delete was not successfully deleted.", "Cannot Delete Form", SimpleMessageBoxButtons.OK, SimpleMessageBoxIcon.Warning);
+                    SimpleMessageBox.Show("The form you are attempting to delete was not successfully deleted.", "Cannot Delete Form", SimpleMessageBoxButtons.OK, SimpleMessageBoxIcon.Warning);
                 }
             }
         }
