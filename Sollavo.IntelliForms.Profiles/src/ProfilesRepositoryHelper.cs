@@ -85,7 +85,7 @@ namespace Sollavo.IntelliForms.Profiles
             suggestedProfileName = suggestedProfileName.Where(ch => !invalidChars.Contains(ch)).Aggregate(string.Empty, (current, ch) => current + ch);
 
             //if we didn't pass an Idset, then obtain the Ids from behind.
-            var _ids = ids == null ? formRepository.Items.Ids.Memoize() : null;
+            var repositoryIds = ids == null ? formRepository.Items.Ids.Memoize() : null;
 
             //deal with conflicting profile names
             string convertedName;
@@ -105,7 +105,7 @@ namespace Sollavo.IntelliForms.Profiles
 
                 //check to see if a profile with this name exists
                 isConflict = ids != null && ids.Contains(convertedName.ToLowerInvariant()) ||
-                             _ids != null && _ids.Contains(convertedName, StringComparer.InvariantCultureIgnoreCase);
+                             repositoryIds != null && repositoryIds.Contains(convertedName, StringComparer.InvariantCultureIgnoreCase);
             } while (isConflict);
 
 
