@@ -255,7 +255,7 @@ namespace Sollavo.IntelliForms.BlankForms
                     }
 
                     var descriptors = clientRepository.Descriptors;
-                    var clientName = (string)null;
+                    string clientName = null;
                     // When the preference is off, no dialog appears and clientName stays null, so
                     // the forms open without an existing client.
                     if (Preferences.GetValue(BlankFormsMetadataKeys.ShowSelectClientTypeDialog))
