@@ -43,12 +43,12 @@ namespace Sollavo.Runtime.Calculation
 		{
 			// Built on every call; each uses the shared timeout so a pathological input cannot
 			// hang matching.
-			Regex onePercentPattern = new Regex(@"^\s*0*(?:\.0+)?\%\s*$", RegexOptions.None, Constants.RegexTimeout);
+			Regex zeroPercentPattern = new Regex(@"^\s*0*(?:\.0+)?\%\s*$", RegexOptions.None, Constants.RegexTimeout);
 			Regex ZeroWithOptionalWhiteSpace = new Regex(@"^\$?\s*0{1,2}\s*$", RegexOptions.None, Constants.RegexTimeout);
-			Regex contakedZeroWithDots = new Regex(@"^\$?\s*0?\s*\.\s*0*\s*$", RegexOptions.None, Constants.RegexTimeout);
+			Regex zeroWithDots = new Regex(@"^\$?\s*0?\s*\.\s*0*\s*$", RegexOptions.None, Constants.RegexTimeout);
 			var formattedValue = value.Text;
 			//Valid regex for 0 or empty for non-percentage value
-			if (ZeroWithOptionalWhiteSpace.IsMatch(formattedValue) || contakedZeroWithDots.IsMatch(formattedValue))
+			if (ZeroWithOptionalWhiteSpace.IsMatch(formattedValue) || zeroWithDots.IsMatch(formattedValue))
 			{
 				// A dollar sign is kept alone so the currency marker still shows while the zero is
 				// blanked.
@@ -61,7 +61,7 @@ namespace Sollavo.Runtime.Calculation
 
 			}
 			//Valid regex for 0% or empty for percentage
-			if (onePercentPattern.IsMatch(formattedValue))
+			if (zeroPercentPattern.IsMatch(formattedValue))
 			{
 				return FormattedValue.Empty;
 			}
