@@ -193,8 +193,8 @@ namespace Sollavo.Runtime.Structure.Forms.Common
                 {
                     // Either of two axes counts as a form here; a walk that checked only one would
                     // skip the other kind of form.
-                    case 11:
-                    case 17:
+                    case FormsetUniformIdAxis.FormAxisId:
+                    case (int)FormsetDomainAxes.Master:
                         return navigator;
                     default:
                         break;
@@ -234,8 +234,8 @@ namespace Sollavo.Runtime.Structure.Forms.Common
                 switch (id.Segment.Axis.AxisId)
                 {
                     // Both an absolute formset and a relative formset segment stop the walk.
-                    case 10:
-                    case 19:
+                    case FormsetUniformIdAxis.FormsetAxisId:
+                    case FormsetUniformIdAxis.FormsetOperatorAxisId:
                         return id;
                     default:
                         break;
