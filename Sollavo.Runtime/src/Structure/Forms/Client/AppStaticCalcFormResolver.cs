@@ -101,7 +101,7 @@ namespace Sollavo.Runtime.Structure.Forms.Client
             if (matchId.Period == null || matchId.Period <= 1) return null;
             for (int p = matchId.Period.Value - 1; p >= 1; p--)
             {
-                var matchId2 = new FormMasterId
+                var earlierPeriodId = new FormMasterId
                 {
                     Name = matchId.Name,
                     Period = p,
@@ -109,7 +109,7 @@ namespace Sollavo.Runtime.Structure.Forms.Client
                     Year = matchId.Year
                 };
 
-                var bestId = GetBestWildCardId(matchId2, allowUpdates);
+                var bestId = GetBestWildCardId(earlierPeriodId, allowUpdates);
                 if (bestId != null) return bestId;
             }
 
