@@ -49,16 +49,16 @@ namespace Sollavo.Runtime.Structure.Forms.Patch
 			{
 				return null;
 			}
-			var split2 = split[3].Split('_');
-			if (split2.Length != 2)
+			var versionRange = split[3].Split('_');
+			if (versionRange.Length != 2)
 			{
 				return null;
 			}
-			if (!Int32.TryParse(split2[0], out var fromVersion))
+			if (!Int32.TryParse(versionRange[0], out var fromVersion))
 			{
 				return null;
 			}
-			if (!Int32.TryParse(split2[1], out var toVersion))
+			if (!Int32.TryParse(versionRange[1], out var toVersion))
 			{
 				return null;
 			}
