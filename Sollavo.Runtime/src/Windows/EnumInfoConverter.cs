@@ -93,7 +93,7 @@ namespace Sollavo.Runtime.Windows
 		/// </summary>
 		public object Convert(object value, Type targetType, Object parameter, System.Globalization.CultureInfo culture)
 		{
-			var x = (
+			var enumInfos = (
 					from field
 					in ((Type)value).GetFields(BindingFlags.Static | BindingFlags.Public)
 					let descriptionAttr = field.GetCustomAttributes(
@@ -110,7 +110,7 @@ namespace Sollavo.Runtime.Windows
 
 			// now filter this based off the converter parameter
 
-      var list = x.ToList();
+      var list = enumInfos.ToList();
 
       // The parameter holds ";"-separated instructions, for example "EXCLUDE:A,B". Instructions
       // are applied in order.
