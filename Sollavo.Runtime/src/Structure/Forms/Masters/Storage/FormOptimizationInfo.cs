@@ -481,8 +481,7 @@ namespace Sollavo.Runtime.Structure.Forms.Masters.Storage
             var count = reader.ReadInt32();
             for (var i = 0; i < count; i++)
             {
-                var x = readerWriter.ReadVariant();
-                _valueReadCache[i] = x;
+                _valueReadCache[i] = readerWriter.ReadVariant();
             }
         }
 
