@@ -1861,7 +1861,7 @@ namespace SOLLAVO.Core.Statics
                             if(totalCustomers > 1000)
                             {
                                 Int64 pagesTemp =  totalCustomers % 1000;
-                                pages = (int)(totalCustomers / 1000);
+                                pages = totalCustomers / 1000;
 
                                 if(pagesTemp > 0)
                                 {
