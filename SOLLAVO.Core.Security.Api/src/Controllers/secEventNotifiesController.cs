@@ -500,11 +500,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 				if(contextRequest == null){
 					contextRequest = GetContextRequest();
 				}
-				var obj = SOLLAVO.Core.Security.BR.secEventNotifiesBR.Instance.GetByKey(primaryKeyValue, GetUseMode(), contextRequest, includes);
+				var eventNotify = SOLLAVO.Core.Security.BR.secEventNotifiesBR.Instance.GetByKey(primaryKeyValue, GetUseMode(), contextRequest, includes);
 				// A missing rule gives null, not an empty model; ApiGetByKeyJson still answers
 				// "success" with that null.
-				if (obj != null)
-					result.Bind(obj);
+				if (eventNotify != null)
+					result.Bind(eventNotify);
 				else
 					return null;
 			}

@@ -77,12 +77,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             [ApiExplorerSettings(IgnoreApi = true)]
             protected override ActionResult ApiCreateGen(ApiWrapperCreate<secFilterQueryModel> data, ContextRequest contextRequest)
             {
-                var obj  = secFilterQueriesBR.Instance.Create(data.Item.GetBusinessObject(), contextRequest);
+                var createdQuery  = secFilterQueriesBR.Instance.Create(data.Item.GetBusinessObject(), contextRequest);
                 // With no ReturnType the response carries no data; "key" returns only the new Id,
                 // and any other value returns the whole model built from the created object.
                 if (data.ReturnType != null)
                 {
-                    var v = new secFilterQueryModel(obj);
+                    var v = new secFilterQueryModel(createdQuery);
                     if (data.ReturnType == "key")
                     {
                         return ResolveApiResponse("success", null, null, v.Id);

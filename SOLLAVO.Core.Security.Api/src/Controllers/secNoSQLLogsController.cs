@@ -152,8 +152,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 		[ApiExplorerSettings(IgnoreApi = true)]
 		protected override ActionResult ApiGetByKeyJson(string id,  Core.My.ContextRequest contextRequest)
 		{
-			var obj = GetByKey(id, contextRequest, true);
-			return ResolveApiResponse("success", null, null, obj);
+			var logModel = GetByKey(id, contextRequest, true);
+			return ResolveApiResponse("success", null, null, logModel);
 		}
 
 		#endregion

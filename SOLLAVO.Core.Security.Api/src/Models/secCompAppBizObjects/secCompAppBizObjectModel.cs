@@ -243,31 +243,31 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompAppBizObjects
 
         public SOLLAVO.Core.Security.BusinessObjects.secCompAppBizObject GetBusinessObject()
         {
-            var obj = new SOLLAVO.Core.Security.BusinessObjects.secCompAppBizObject();
+            var result = new SOLLAVO.Core.Security.BusinessObjects.secCompAppBizObject();
 
-            if (GuidCompAppBizObject.HasValue) obj.GuidCompAppBizObject = GuidCompAppBizObject.Value;
+            if (GuidCompAppBizObject.HasValue) result.GuidCompAppBizObject = GuidCompAppBizObject.Value;
 
-            if (GuidCompanyModule.HasValue) obj.GuidCompanyModule = GuidCompanyModule.Value;
+            if (GuidCompanyModule.HasValue) result.GuidCompanyModule = GuidCompanyModule.Value;
 
-            if (GuidBusinessObject.HasValue) obj.GuidBusinessObject = GuidBusinessObject.Value;
+            if (GuidBusinessObject.HasValue) result.GuidBusinessObject = GuidBusinessObject.Value;
 
-            if (TotalBytes.HasValue) obj.TotalBytes = TotalBytes.Value;
+            if (TotalBytes.HasValue) result.TotalBytes = TotalBytes.Value;
 
-            if (TotalDeleted.HasValue) obj.TotalDeleted = TotalDeleted.Value;
+            if (TotalDeleted.HasValue) result.TotalDeleted = TotalDeleted.Value;
 
-            if (TotalItems.HasValue) obj.TotalItems = TotalItems.Value;
+            if (TotalItems.HasValue) result.TotalItems = TotalItems.Value;
 
-            if (TotalsUpdated.HasValue) if(TotalsUpdated.HasValue) obj.TotalsUpdated = TotalsUpdated.Value;
+            if (TotalsUpdated.HasValue) if(TotalsUpdated.HasValue) result.TotalsUpdated = TotalsUpdated.Value;
 
-            if (UpdatedDateTotals.HasValue) if(UpdatedDateTotals.HasValue) obj.UpdatedDateTotals = UpdatedDateTotals.Value;
+            if (UpdatedDateTotals.HasValue) if(UpdatedDateTotals.HasValue) result.UpdatedDateTotals = UpdatedDateTotals.Value;
 
-            if (Bytes.HasValue) obj.Bytes = Bytes.Value;
+            if (Bytes.HasValue) result.Bytes = Bytes.Value;
 
-            if (CreatedDate.HasValue) if(CreatedDate.HasValue) obj.CreatedDate = CreatedDate.Value;
+            if (CreatedDate.HasValue) if(CreatedDate.HasValue) result.CreatedDate = CreatedDate.Value;
 
-            if (UpdatedDate.HasValue) if(UpdatedDate.HasValue) obj.UpdatedDate = UpdatedDate.Value;
+            if (UpdatedDate.HasValue) if(UpdatedDate.HasValue) result.UpdatedDate = UpdatedDate.Value;
 
-            if (TotalBytesDeleted.HasValue) obj.TotalBytesDeleted = (double)TotalBytesDeleted.Value;
+            if (TotalBytesDeleted.HasValue) result.TotalBytesDeleted = (double)TotalBytesDeleted.Value;
 
             // This block writes to FksecBusinessObject, so calling GetBusinessObject changes the
             // model itself, not just the object it returns.
@@ -278,7 +278,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompAppBizObjects
                 // Casting the nullable Guid to Guid is safe here because the line above fills
                 // FksecBusinessObject from GuidBusinessObject whenever FksecBusinessObject is
                 // null. When both are set, FksecBusinessObject wins even if the two values differ.
-                obj.secBusinessObject = new BusinessObjects.secBusinessObject { GuidBusinessObject = (System.Guid)FksecBusinessObject };
+                result.secBusinessObject = new BusinessObjects.secBusinessObject { GuidBusinessObject = (System.Guid)FksecBusinessObject };
             }
             if (FksecCompanyModule.HasValue || GuidCompanyModule.HasValue)
             {
@@ -287,20 +287,20 @@ namespace SOLLAVO.Core.Security.Api.Models.secCompAppBizObjects
                 // The same rule applies for the module link. FksecCompanyModule is preferred,
                 // GuidCompanyModule is the fallback, and the fallback is copied back into this
                 // model.
-                obj.secCompanyModule = new BusinessObjects.secCompanyModule { GuidCompanyModule = (System.Guid)FksecCompanyModule };
+                result.secCompanyModule = new BusinessObjects.secCompanyModule { GuidCompanyModule = (System.Guid)FksecCompanyModule };
             }
             // Leading and trailing whitespace is trimmed first, and then every tab, including
             // inner ones, is removed. For example, " A\tB " becomes "AB". Null strings are
             // skipped, so the target keeps its own default.
-            if (PluralName != null) obj.PluralName = PluralName.Trim().Replace("\t", string.Empty);
+            if (PluralName != null) result.PluralName = PluralName.Trim().Replace("\t", string.Empty);
 
-            if (ModuleComputed != null) obj.ModuleComputed = ModuleComputed.Trim().Replace("\t", string.Empty);
+            if (ModuleComputed != null) result.ModuleComputed = ModuleComputed.Trim().Replace("\t", string.Empty);
 
-            if (SizeText != null) obj.SizeText = SizeText.Trim().Replace("\t", string.Empty);
+            if (SizeText != null) result.SizeText = SizeText.Trim().Replace("\t", string.Empty);
 
-            if (SizeDeletedText != null) obj.SizeDeletedText = SizeDeletedText.Trim().Replace("\t", string.Empty);
+            if (SizeDeletedText != null) result.SizeDeletedText = SizeDeletedText.Trim().Replace("\t", string.Empty);
 
-            return obj;
+            return result;
         }
 
         /// <summary>
