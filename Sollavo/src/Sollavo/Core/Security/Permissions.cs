@@ -1759,7 +1759,7 @@ namespace SOLLAVO.Core.Security
         /// </summary>
         public static bool UpdateSecurityInfo(string permissionString, Guid guidRole, Guid guidModule)
         {
-            bool flag = false;
+            bool updated = false;
 
             try
             {
@@ -1835,13 +1835,13 @@ namespace SOLLAVO.Core.Security
 
                 secRole secrole = secRolesBR.Instance.GetBy(p => p.GuidRole == guidRole).FirstOrDefault();
                 Permissions.UpdateSecurityInfo(securityInfo, secrole);
-                flag = true;
+                updated = true;
             }
             catch (Exception)
             {
                 
             }
-            return flag;
+            return updated;
         }
     }
 }

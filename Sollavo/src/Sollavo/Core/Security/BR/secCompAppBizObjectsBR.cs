@@ -796,12 +796,12 @@ namespace SOLLAVO.Core.Security.BR
 
 				StringBuilder sb = new StringBuilder();
 				sb.Append("new (");
-				bool flag = false;
+				bool needsSeparator = false;
 
 				foreach (var select in contextRequest.CustomQuery.SelectedFields
 					.Where(p => !string.IsNullOrEmpty(p.Linq)))
 				{
-					if (flag)
+					if (needsSeparator)
 					{
 						sb.Append(", ");
 					}
@@ -815,7 +815,7 @@ namespace SOLLAVO.Core.Security.BR
 					{
 						sb.Append(select.Linq);
 					}
-					flag = true;
+					needsSeparator = true;
 
 				}
 				sb.Append(")");
