@@ -775,8 +775,8 @@ namespace SOLLAVO.Core.Security.BR
 
                 if (!preventInterceptors)
                 {
-                    var eArgs2 = eArgs ?? new BusinessRulesEventArgs<secRole>() { ContextRequest = contextRequest, Item = entity };
-                    OnCreated(this, eArgs2);
+                    var createdArgs = eArgs ?? new BusinessRulesEventArgs<secRole>() { ContextRequest = contextRequest, Item = entity };
+                    OnCreated(this, createdArgs);
                 }
 
                 if (eArgs != null && eArgs.Item != null)
@@ -1055,8 +1055,8 @@ namespace SOLLAVO.Core.Security.BR
                 
                 if (!preventInterceptors)
                 {
-                    var eArgs2 = new BusinessRulesEventArgs<secRole>() { ContextRequest = contextRequest, Item = result };
-                    OnUpdated(this, eArgs2);
+                    var updatedArgs = new BusinessRulesEventArgs<secRole>() { ContextRequest = contextRequest, Item = result };
+                    OnUpdated(this, updatedArgs);
                 }
                 
 
