@@ -241,7 +241,7 @@ namespace Sollavo.Runtime.Printing.Models
 
             // Margins start at the device's printable origin and never end up smaller than it, so
             // content is not clipped by unprintable edges.
-            var left = (double)deviceMargins.X;
+            var left = deviceMargins.X;
             if (_printArea.LeftMargin != Dimension.Zero)  // If the user has specified a left margin
                 left = (int)Math.Max(_printArea.LeftMargin.AtSpecifiedDpi(Dimension.WpfPointsPerInch), deviceMargins.X);
             // Otherwise centre the print area horizontally
@@ -253,7 +253,7 @@ namespace Sollavo.Runtime.Printing.Models
             }
 
             // Get the origin
-            var top = (double)deviceMargins.Y;
+            var top = deviceMargins.Y;
 
             // Calculate the top margin
             if (_printArea.TopMargin != Dimension.Zero) // If the user has specified a top margin
