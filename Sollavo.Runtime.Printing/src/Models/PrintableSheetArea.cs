@@ -599,8 +599,7 @@ public class PrintableSheetArea : IPrintableItem, IIsFormSource, IPrintableWater
         var printNameCell = form.GetCellByName("XName");
         var printName = printNameCell != null && printNameCell.Value.IsString ? printNameCell.Value.AsString : null;
 
-        var isNullOrEmpty = string.IsNullOrEmpty(printName);
-        if (isNullOrEmpty)
+        if (string.IsNullOrEmpty(printName))
         {
             var signatureForm = form.Formset.GetSignatureForm();
             var taxpayerNameCell = signatureForm.HasValue ? signatureForm.Value.GetCellByName("Name") : null;
@@ -624,8 +623,7 @@ public class PrintableSheetArea : IPrintableItem, IIsFormSource, IPrintableWater
         var printNumCell = form.GetCellByName("XIDNum");
         var printNum = printNumCell != null && printNumCell.Value.IsString ? printNumCell.Value.AsString : null;
 
-        var isNullOrEmpty = string.IsNullOrEmpty(printNum);
-        if (isNullOrEmpty)
+        if (string.IsNullOrEmpty(printNum))
         {
             var signatureForm = form.Formset.GetSignatureForm();
             var taxpayerNumCell = signatureForm.HasValue ? signatureForm.Value.GetCellByName("IDNum") : null;
