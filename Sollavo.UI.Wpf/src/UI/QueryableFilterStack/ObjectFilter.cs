@@ -125,8 +125,8 @@ namespace Sollavo.UI.Wpf.UI.QueryableFilterStack
         /// </summary>
         public Expression Filter(ParameterExpression param, bool ignoreWeakRules)
         {
-            var crule = Rule as CompositeFilterRule;
-            if (crule != null) return crule.Filter(param, ignoreWeakRules);
+            var compositeRule = Rule as CompositeFilterRule;
+            if (compositeRule != null) return compositeRule.Filter(param, ignoreWeakRules);
 
             return Rule.Filter(param);
         }
