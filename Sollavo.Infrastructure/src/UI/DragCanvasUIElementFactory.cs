@@ -44,7 +44,7 @@ namespace Sollavo.Infrastructure.UI
                 return (null);
             }
 
-            Binding b = new Binding()
+            Binding binding = new Binding()
             {
                 Source = element,
                 Path = new PropertyPath("Data"),
@@ -55,7 +55,7 @@ namespace Sollavo.Infrastructure.UI
             {
                 Stretch = Stretch.Fill
             };
-            image.SetBinding(Image.SourceProperty, b);
+            image.SetBinding(Image.SourceProperty, binding);
 
             // The binding has an explicit Source, so it resolves here. A null Source means the
             // converter produced no picture, and then no element is created.
