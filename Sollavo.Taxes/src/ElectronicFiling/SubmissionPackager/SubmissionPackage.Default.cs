@@ -915,10 +915,10 @@ namespace Sollavo.Taxes.ElectronicFiling.SubmissionPackager
             {
                 // GetElementsByTagName matches by qualified name, so a prefixed SubmissionType
                 // element would not be found. Only the first match is changed.
-                var elem = this.submissionManifest.DocumentElement.GetElementsByTagName("SubmissionType");
-                if (elem != null && elem.Count > 0)
+                var submissionTypeElements = this.submissionManifest.DocumentElement.GetElementsByTagName("SubmissionType");
+                if (submissionTypeElements != null && submissionTypeElements.Count > 0)
                 {
-                    elem[0].InnerText = "540NR";
+                    submissionTypeElements[0].InnerText = "540NR";
                 }
             }
 
