@@ -45,12 +45,12 @@ namespace Sollavo.Brasaren.Updating
 
         public UpdateResult GetLatest(IStoredItemDescriptor manifestInfo, CancellationToken cancellationToken, IProgress<DownloadEventArgs> progress = null)
         {
-            var forms = manifestInfo.Metadata;
-            var manifestName = forms[AppManifestMetadata.ServerFileName].AsString;
-            var version = forms[AppManifestMetadata.Version].AsInt32;
+            var manifestMetadata = manifestInfo.Metadata;
+            var manifestName = manifestMetadata[AppManifestMetadata.ServerFileName].AsString;
+            var version = manifestMetadata[AppManifestMetadata.Version].AsInt32;
             var downloadManifestName = GetManifestName(manifestName, true, version);
             var manifestZipName = GetManifestName(manifestName, false, version);
-            var serverPath = forms[AppManifestMetadata.ServerPath].AsString;
+            var serverPath = manifestMetadata[AppManifestMetadata.ServerPath].AsString;
             var downloadToLocation = Path.GetTempFileName();
             var tempPath = Path.GetTempPath();
             var unzippedLocation = Path.Combine(tempPath, manifestZipName);
@@ -58,10 +58,10 @@ namespace Sollavo.Brasaren.Updating
             var downloadItem = new DownloadItem(serverPath + "/" + downloadManifestName, downloadToLocation, 0)
             { UnzipLocation = tempPath };
 
-            var item = new[] { downloadItem };
+            var downloadItems = new[] { downloadItem };
 
             var downloader = new DownloadProcessor(_serverInfo, _year);
-            downloader.DownloadAll(item, cancellationToken, progress);
+            downloader.DownloadAll(downloadItems, cancellationToken, progress);
 
             // we just downloaded a form file; lets process it
             if (downloadItem.Result == DownloadResult.Success)

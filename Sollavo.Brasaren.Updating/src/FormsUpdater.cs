@@ -73,8 +73,8 @@ namespace Sollavo.Brasaren.Updating
             var downloadItems = new List<DownloadItem>();
 
             // gotten from the forms manifest
-            var forms = manifestInfo.Metadata;
-            var serverPath = forms[AppManifestMetadata.ServerPath].AsString;
+            var manifestMetadata = manifestInfo.Metadata;
+            var serverPath = manifestMetadata[AppManifestMetadata.ServerPath].AsString;
 
             var downloadProcessor = new DownloadProcessor(_serverInfo, _year);
 
