@@ -31,18 +31,18 @@ namespace Sollavo.Taxes
             var duplicate = _dataDuplicator.DuplicateFormset(((IHasPersistableFormsetData)original).GetPeristableData().Data, _formsetDataFactory, FormsetDataDuplicaterOptions.SkipForms);
             // The duplicate's Id must parse as a Guid. A non-Guid string makes the constructor
             // throw.
-            var fsid = new FormsetId(new Guid(((IIdentifiable<string>)duplicate).Id));
+            var formsetId = new FormsetId(new Guid(((IIdentifiable<string>)duplicate).Id));
 
             // The callback can edit the copy before it is built. Returning false cancels the
             // duplication, and a null callback counts as continue.
-            var shouldContinue = updateDuplicatedReturn?.Invoke(fsid, duplicate);
+            var shouldContinue = updateDuplicatedReturn?.Invoke(formsetId, duplicate);
 
             if (!shouldContinue.GetValueOrDefault(true))
             {
                 return null;
             }
 
-            var newFormset = _formsetFactory.Create(fsid, duplicate, FormsetFactoryCreateFlags.None);
+            var newFormset = _formsetFactory.Create(formsetId, duplicate, FormsetFactoryCreateFlags.None);
 
             return newFormset;
         }
