@@ -58,7 +58,7 @@ namespace Sollavo.Taxes.UI
 
         #endregion
 
-        private bool _areUpdatesAvailalbe;
+        private bool _areUpdatesAvailable;
         private readonly Subject<Unit> _refreshRequested;
 
         private DelegateCommand<object> _refreshCommand;
@@ -223,14 +223,14 @@ namespace Sollavo.Taxes.UI
 
         public bool AreUpdatesAvailable
         {
-            get { return _areUpdatesAvailalbe; }
+            get { return _areUpdatesAvailable; }
             set
             {
                 // Skipping unchanged values avoids redundant notifications and command re-queries.
-                if (_areUpdatesAvailalbe == value)
+                if (_areUpdatesAvailable == value)
                     return;
 
-                _areUpdatesAvailalbe = value;
+                _areUpdatesAvailable = value;
                 this.OnPropertyChanged("AreUpdatesAvailable");
                 // The command's CanExecute reads this flag, so it must be re-queried.
                 this.RefreshCommand.RaiseCanExecuteChanged();
