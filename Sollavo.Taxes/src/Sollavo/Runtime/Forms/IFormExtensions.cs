@@ -33,8 +33,8 @@ namespace Sollavo.Runtime.Forms
 		{
 			// The cast assumes every form passed in implements IHasVariableSet; an unset variable
 			// reads as a cost of 0.
-			var built = ( ( IHasVariableSet ) form ).VarSet.GetVariable( FormBillCostName );
-			return built.IsUnset ? 0.0 : built.AsDouble;
+			var billCost = ( ( IHasVariableSet ) form ).VarSet.GetVariable( FormBillCostName );
+			return billCost.IsUnset ? 0.0 : billCost.AsDouble;
 		}
 
 		/// <summary>
