@@ -359,10 +359,10 @@ namespace Sollavo.Infrastructure.Taxes
 
                 // "W-2:Old" with newName "New" becomes "W-2:New". With an empty newName it becomes
                 // "W-2".
-                string newStr = FormTabNameConverter.Convert(displayName, newName);
-                if (form.VarSet.GetVariable("TabName").AsString != newStr)
+                string newTabName = FormTabNameConverter.Convert(displayName, newName);
+                if (form.VarSet.GetVariable("TabName").AsString != newTabName)
                 {
-                    form.VarSet.SetVariable("TabName", newStr);
+                    form.VarSet.SetVariable("TabName", newTabName);
                     formNeedsUpdate = true;
                 }
             }
