@@ -109,8 +109,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
 			parserContext.XmlnsDictionary.Add("", "http://schemas.microsoft.com/winfx/2006/xaml/presentation");
 			parserContext.XmlnsDictionary.Add("x", "http://schemas.microsoft.com/winfx/2006/xaml");
 			parserContext.XmlnsDictionary.Add("rt", "urn:lorrero.com:ui-forms");
-			var template = (DataTemplate)XamlReader.Load(stream, parserContext);
-			return template;
+			return (DataTemplate)XamlReader.Load(stream, parserContext);
 		}
 
 		protected override ICalcModelAdaptor GetCalcModelAdaptor(INavigableByUniformId viewContext)
