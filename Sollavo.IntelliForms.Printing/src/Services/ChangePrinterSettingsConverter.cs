@@ -22,14 +22,14 @@ namespace Sollavo.IntelliForms.Printing.Services
 
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            var message = value as ChangePrinterSettings;
-            if (message == null)
+            var settings = value as ChangePrinterSettings;
+            if (settings == null)
             {
                 writer.WriteNull();
                 return;
             }
 
-            serializer.Serialize(writer, ToByteArray(message));
+            serializer.Serialize(writer, ToByteArray(settings));
         }
 
         private static byte[] ToByteArray(ChangePrinterSettings value)
