@@ -114,14 +114,14 @@ namespace Sollavo.IntelliForms.ProfileImports
                 if (_repositoryResolver.ProfileRepository == null)
                     return;
 
-                // Get repo and sorted ids list once before we get into the loop
+                // Get repo and its lowercase ids once before we get into the loop
                 IFormRepository repo = await _repositoryResolver.ProfileRepository.FirstAsync();
 
                 var applyProfileImportToForm = new ApplyProfileImportToForm();
                 var profilesHelper = new ProfilesRepositoryHelper(repo, _messagePresenter);
                 // Built once before the loop and kept current by the save callback, so each
                 // profile does not re-scan every repository id.
-                var sortedIds = new HashSet<string>(repo.Items.Ids.Select(pid => pid.ToLowerInvariant()));
+                var lowercaseIds = new HashSet<string>(repo.Items.Ids.Select(pid => pid.ToLowerInvariant()));
                 foreach (var profile in profiles)
                 {
                     var profileType = profile.GetValue<ProfileTypes>(ProfileDescriptor.ProfileTypeKey);
@@ -145,7 +145,7 @@ namespace Sollavo.IntelliForms.ProfileImports
                         var descriptor = new ProfileDescriptor(string.Empty);
                         ProfilesFormHelper.UpdateDescriptorFromForm(descriptor, data, profileType);
                         // The save is awaited synchronously with Wait() inside the lock, so
-                        // profiles are saved one at a time and sortedIds is never changed by two
+                        // profiles are saved one at a time and lowercaseIds is never changed by two
                         // saves at once.
                         lock (_lockObj)
                         {
@@ -153,22 +153,22 @@ namespace Sollavo.IntelliForms.ProfileImports
                             {
                                 // Runs inside the lock held by the caller and blocks on .Result,
                                 // so the id callback is serialized with the loop's updates to
-                                // sortedIds. A false Item1 means the item was not freshly created,
+                                // lowercaseIds. A false Item1 means the item was not freshly created,
                                 // so the cached lowercase id set no longer matches the repository
                                 // and is rebuilt from repo.Items.Ids.
                                 var result = repo.Items.GetOrCreateItemAsync(id).Result;
                                 if (!result.Item1)
                                 {
                                     // There was a create id miss, need to refresh repo items
-                                    sortedIds.Clear();
-                                    sortedIds.AddRange(repo.Items.Ids.Select(pid => pid.ToLowerInvariant()));
+                                    lowercaseIds.Clear();
+                                    lowercaseIds.AddRange(repo.Items.Ids.Select(pid => pid.ToLowerInvariant()));
                                 }
                                 return result;
-                            }, sortedIds).Wait();
+                            }, lowercaseIds).Wait();
                             // Records the saved id in lowercase so the next profile in this run
                             // sees it as taken without re-reading the repository; ids are compared
                             // case-insensitively by lowering both sides.
-                            sortedIds.Add(descriptor.Id.ToLowerInvariant());
+                            lowercaseIds.Add(descriptor.Id.ToLowerInvariant());
                         }
                     }
 

@@ -185,9 +185,9 @@ namespace Sollavo.IntelliForms.ProfileImports.Plugins
                                 // are written.
                                 await _profilesManagerVm.CloseUpdates();
 
-                                var target = new ProfileImportHelper(_formsetFactory, _repositoryResolver, _safePathExecuter, _messagePresenter);
+                                var importHelper = new ProfileImportHelper(_formsetFactory, _repositoryResolver, _safePathExecuter, _messagePresenter);
 
-                                await target.CreateProfilesAsync(profileModels.Select(pm => pm.ProfileData));
+                                await importHelper.CreateProfilesAsync(profileModels.Select(pm => pm.ProfileData));
 
                                 // The profile list is refreshed only after every profile has been
                                 // created, so the manager shows the new entries in one pass.
