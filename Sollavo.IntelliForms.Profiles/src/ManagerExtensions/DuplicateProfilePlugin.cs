@@ -64,13 +64,13 @@ namespace Sollavo.IntelliForms.Profiles.ManagerExtensions
 
                     using (var viewModel = new ProfileViewViewModel(_startCellProcessorFactory, _formsetViewModelFactory))
                     {
-                        var helpers = new ProfilesRepositoryHelper(_profilesManagerViewModel.ProfileRepository,
+                        var profilesHelper = new ProfilesRepositoryHelper(_profilesManagerViewModel.ProfileRepository,
                             _messagePresenter,
                             ItemRepaired, 
                             RepairFailed);
                         // The profile is loaded into the throwaway view model's formset data; a
                         // failed load returns without opening an editor.
-                        var result = await _safePathExecuter.Value.DoAsync(context => helpers.LoadProfile(
+                        var result = await _safePathExecuter.Value.DoAsync(context => profilesHelper.LoadProfile(
                             context,
                             selectedProfile.Id,
                             viewModel.Formset.Data,
@@ -99,7 +99,7 @@ namespace Sollavo.IntelliForms.Profiles.ManagerExtensions
                             // An empty Id lets SaveNewProfile assign a fresh identity, keeping the
                             // copy from overwriting the source profile.
                             newDescriptor = new ProfileDescriptor(string.Empty);
-                            await helpers.SaveNewProfile(viewModel.Formset, viewModel.FormData, viewModel.ProfileType,
+                            await profilesHelper.SaveNewProfile(viewModel.Formset, viewModel.FormData, viewModel.ProfileType,
                                 _safePathExecuter, newDescriptor);
                         }
                         else
