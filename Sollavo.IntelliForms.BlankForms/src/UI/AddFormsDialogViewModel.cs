@@ -116,14 +116,14 @@ namespace Sollavo.IntelliForms.BlankForms.UI
 			// Orders 1, 2, 4 and 5 set the button positions; no item uses order 3.
 			ToolBarTree.Add(helpButton, 4, "default", "all", "Help");
 
-			var CancelButton = new PluginCommand
+			var cancelButton = new PluginCommand
 			{
 				Caption = @"Cancel",
 				Command = CancelCommand,
 				CommandParameter = "Toolbar",
 				ToolTip = "Cancel"
 			}.SetImageFromPackUri("/Sollavo.IntelliForms.BaseModels;component/Images/cancel.png");
-			ToolBarTree.Add(CancelButton, 5, "default", "all", "Cancel");
+			ToolBarTree.Add(cancelButton, 5, "default", "all", "Cancel");
 		}
 
 		private void InitMenuItems()
