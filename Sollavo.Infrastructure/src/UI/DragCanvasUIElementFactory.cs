@@ -67,7 +67,7 @@ namespace Sollavo.Infrastructure.UI
             image.DataContext = element;
             Rect bounds = new Rect(element.X, element.Y, element.Width, element.Height);
             Rect maxRect = new Rect(element.MaxX, element.MaxY, element.MaxWidth, element.MaxHeight);
-            // The element is clipped only when the bounds have a positive width and height and do
+            // The element is clipped only when maxRect has a positive width and height and does
             // not already contain it.
             if ((maxRect.Width > 0.0) && ((maxRect.Height > 0.0) && !maxRect.Contains(bounds)))
             {
