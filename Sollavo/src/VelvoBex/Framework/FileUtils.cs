@@ -7,7 +7,7 @@ namespace VelvoBex.Framework
 	{
 		public static string GetFileUrl(
 			string controllerName,
-			string noduleNamespace,
+			string moduleNamespace,
 			string propertyIdName,
 			string propertyDataName,
 			string propertyFileTypeName,

@@ -10,7 +10,7 @@ namespace VelvoBex.Framework
 
 		public static string GetImageUrl(
 			string controllerName,
-			string noduleNamespace,
+			string moduleNamespace,
 			string propertyIdName,
 			string propertyDataName,
 			string propertyFileTypeName,

@@ -165,7 +165,7 @@ namespace SOLLAVO.Core.Images
         /// Returns only the scheme and host of the current request. If there is no request, it
         /// falls back to the configured home address.
         /// </summary>
-        public static string GetImageUrl(string controllerName, string noduleNamespace, string propertyIdName, string propertyDataName, string propertyFileTypeName, string propertySizeName,
+        public static string GetImageUrl(string controllerName, string moduleNamespace, string propertyIdName, string propertyDataName, string propertyFileTypeName, string propertySizeName,
             string propertyIdValue, string modelPathType, int? w, int? h, My.ContextRequest contextRequest)
         {
             StringBuilder sb = new StringBuilder();
