@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Printing;
 using System.Windows;
+using Sollavo.Core.Layout;
 
 namespace Sollavo.Runtime.Printing.Models
 {
@@ -81,8 +82,8 @@ namespace Sollavo.Runtime.Printing.Models
         public static IPrintLayout DefaultPrintLayout = new PrintLayout(
             printSize: new Size(816, 1056),
             printOrigin: new Point(0, 0),       // primary image box upper left hand corner Hardmargins (screen resolution)
-            horizontalDpi: 96,                  // Expressed as Dots per inch using pixels converted to device independent pixels.
-            verticalDpi: 96
+            horizontalDpi: Dimension.WpfPointsPerInch,  // Expressed as Dots per inch using pixels converted to device independent pixels.
+            verticalDpi: Dimension.WpfPointsPerInch
             );
     }
 

@@ -8,6 +8,7 @@ namespace Sollavo.Runtime.Presentation
 	using Sollavo.Core.Matrix;
 	using Sollavo.Core.Diagnostics;
 	using Sollavo.Runtime.Presentation.Delta;
+	using Sollavo.Runtime.Structure.Forms.Common;
 	using Sollavo.Runtime.UniformIds;
 	using System;
 	using System.Collections.Generic;
@@ -272,8 +273,8 @@ namespace Sollavo.Runtime.Presentation
 		/// </summary>
 		public static void InitializeDefaults(this ISheetPresentation sheet)
 		{
-			sheet.ColFormats.ApplyFormat(1, 256, ColFormat.Default);
-			sheet.RowFormats.ApplyFormat(1, 65536, RowFormat.Default);
+			sheet.ColFormats.ApplyFormat(1, SpreadsheetConstants.ExcelSpreadsheetWidth, ColFormat.Default);
+			sheet.RowFormats.ApplyFormat(1, SpreadsheetConstants.ExcelSpreadsheetHeight, RowFormat.Default);
 		}
 
 		/// <summary>
