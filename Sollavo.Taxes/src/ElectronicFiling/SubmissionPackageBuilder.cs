@@ -24,12 +24,12 @@ namespace Sollavo.Taxes.ElectronicFiling
         /// <summary>
         /// This is Int32.MaxValue, so the limit is 2 GiB minus one byte.
         /// </summary>
-        private const long maxSubmissionPackageSizeByteCount = 2147483647; // max 2G zip size
+        private const long maxSubmissionPackageSizeByteCount = int.MaxValue; // max 2G zip size
         /// <summary>
         /// This is 60 × 1024 × 1024 − 1 bytes (62,914,560 − 1), so an attachment of exactly 60 MiB
         /// is rejected.
         /// </summary>
-        private const long maxAllowedAttachmentSize = 62914559; // max size 60MB - 1
+        private const long maxAllowedAttachmentSize = SubmissionPackager.PackagerConstants.MaxAllowedAttachmentSize; // max size 60MB - 1
         private const string TwdXmlTemplateDir = "XMLTemplate\\";   // location of TWD efile tempate / manifest configuration file
         private IZipArchiveBuilder zipArchiveBuilder;
         private int submissionPackageItemCount;
