@@ -43,7 +43,7 @@ namespace Sollavo.Runtime.Notes
         /// </summary>
         public static IUniformId GetGlobalNameUniformIdForCell(this IForm form, ICell cell)
         {
-            return form.Formset.GetFormNamedReferenceId(form.FormKey, cell.GetCellName());
+            return ((IActiveFormsetElement) form).Formset.GetFormNamedReferenceId(form.FormKey, cell.GetCellName());
         }
     }
 }
