@@ -39,7 +39,7 @@ namespace Sollavo.Runtime.Structure.Forms
         public static void SetFormula(this ICell cell, IAstNode formulaAst)
         {
             // Requires the cell to also be an IActiveFormsetElement; otherwise the cast throws.
-            Parser.Parse(cell.Formset.ParsingHost, cell, cell.FormulaSlot.GetFormulaBuilder(),
+            Parser.Parse(((IActiveFormsetElement) cell).Formset.ParsingHost, cell, cell.FormulaSlot.GetFormulaBuilder(),
                 formulaAst, true);
         }
 

@@ -44,7 +44,7 @@ namespace  Sollavo.Runtime.Structure.Forms.Common
       {
         // Looked up on first use and kept; the form set must implement IHasFormsetInspector or
         // this cast throws.
-        _inspector = Formset.GetInspector();
+        _inspector = ((IHasFormsetInspector) (Formset)).GetInspector();
       }
       
       return _inspector.Evaluate(formula, context);
