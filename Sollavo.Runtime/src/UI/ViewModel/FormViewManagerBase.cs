@@ -122,7 +122,7 @@ namespace Sollavo.Runtime.UI.ViewModel
             {
                 // Falls back to the shared empty metadata, so callers never get null. The cast
                 // throws if the presentation does not implement IHasMetadata.
-                return _formPresentation.Metadata ?? NullMetadata.Singleton;
+                return ((IHasMetadata) _formPresentation).Metadata ?? NullMetadata.Singleton;
             }
         }
 

@@ -30,7 +30,7 @@ namespace Sollavo.Runtime.UI.ViewModel
         {
             // The cast keeps the result typed to the form view. A null ActiveFormView yields null
             // rather than throwing.
-            return formset.ActiveFormView?.Form;
+            return ((TFormView)formset.ActiveFormView)?.Form;
         }
 
         /// <summary>
