@@ -37,13 +37,9 @@ namespace Sollavo.Runtime.Notes
                             : notes;
         }
 
-        /// <summary>
-        /// Requires the form to be an IActiveFormsetElement; any other form throws
-        /// InvalidCastException at the cast.
-        /// </summary>
         public static IUniformId GetGlobalNameUniformIdForCell(this IForm form, ICell cell)
         {
-            return ((IActiveFormsetElement) form).Formset.GetFormNamedReferenceId(form.FormKey, cell.GetCellName());
+            return form.Formset.GetFormNamedReferenceId(form.FormKey, cell.GetCellName());
         }
     }
 }

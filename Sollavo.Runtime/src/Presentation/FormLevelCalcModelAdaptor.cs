@@ -27,8 +27,7 @@ namespace Sollavo.Runtime.Presentation
 		public FormLevelCalcModelAdaptor(IForm form)
 		{
 			this._form = form;
-			// The form must also be an IActiveFormsetElement, otherwise this cast throws.
-			this._recalcToken = ((IActiveFormsetElement)this._form).Formset.Recalculated.Subscribe(new Action<RecalculatedEventArgs>(this.FormsetRecalculated));
+			this._recalcToken = this._form.Formset.Recalculated.Subscribe(new Action<RecalculatedEventArgs>(this.FormsetRecalculated));
 			this._dormantType = DormantType.None;
 		}
 

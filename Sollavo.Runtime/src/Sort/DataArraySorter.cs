@@ -104,8 +104,8 @@ namespace Sollavo.Runtime.Sort
             if (row1 != row2)
             {
                 // Rows move only on a DataArrayBase, either directly or as the Inner of an
-                // IHasInner wrapper. The cast throws if the array is neither.
-                if ((_dataArray as DataArrayBase ?? ((IHasInner<IValueArray>)_dataArray).Inner as DataArrayBase) is DataArrayBase arrayBase)
+                // IHasInner wrapper; any other array is left as it is.
+                if ((_dataArray as DataArrayBase ?? _dataArray.Inner as DataArrayBase) is DataArrayBase arrayBase)
                     arrayBase.SwapRows(row1, row2);
             }
         }

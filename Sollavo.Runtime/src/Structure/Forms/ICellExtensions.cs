@@ -38,8 +38,7 @@ namespace Sollavo.Runtime.Structure.Forms
 
         public static void SetFormula(this ICell cell, IAstNode formulaAst)
         {
-            // Requires the cell to also be an IActiveFormsetElement; otherwise the cast throws.
-            Parser.Parse(((IActiveFormsetElement) cell).Formset.ParsingHost, cell, cell.FormulaSlot.GetFormulaBuilder(),
+            Parser.Parse(cell.Formset.ParsingHost, cell, cell.FormulaSlot.GetFormulaBuilder(),
                 formulaAst, true);
         }
 

@@ -120,9 +120,8 @@ namespace Sollavo.Runtime.UI.ViewModel
         {
             get
             {
-                // Falls back to the shared empty metadata, so callers never get null. The cast
-                // throws if the presentation does not implement IHasMetadata.
-                return ((IHasMetadata) _formPresentation).Metadata ?? NullMetadata.Singleton;
+                // Falls back to the shared empty metadata, so callers never get null.
+                return _formPresentation.Metadata ?? NullMetadata.Singleton;
             }
         }
 

@@ -28,9 +28,8 @@ namespace Sollavo.Runtime.UI.ViewModel
             where TFormView : class, IFormViewModel<TFormsetView, TFormView, TSheetView>
             where TSheetView : ISheetViewModel<TFormsetView, TFormView, TSheetView>
         {
-            // The cast keeps the result typed to the form view. A null ActiveFormView yields null
-            // rather than throwing.
-            return ((TFormView)formset.ActiveFormView)?.Form;
+            // A null ActiveFormView yields null rather than throwing.
+            return formset.ActiveFormView?.Form;
         }
 
         /// <summary>

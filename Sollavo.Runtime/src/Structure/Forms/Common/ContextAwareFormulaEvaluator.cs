@@ -42,9 +42,8 @@ namespace  Sollavo.Runtime.Structure.Forms.Common
 
       if (_inspector == null)
       {
-        // Looked up on first use and kept; the form set must implement IHasFormsetInspector or
-        // this cast throws.
-        _inspector = ((IHasFormsetInspector) (Formset)).GetInspector();
+        // Looked up on first use and kept.
+        _inspector = Formset.GetInspector();
       }
       
       return _inspector.Evaluate(formula, context);

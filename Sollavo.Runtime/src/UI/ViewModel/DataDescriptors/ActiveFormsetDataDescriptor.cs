@@ -23,8 +23,7 @@ namespace Sollavo.Runtime.UI.ViewModel.DataDescriptors
 
 			// GetEntryAssembly can return null, and then no Build row is added.
 			var assemblyDescriptor = new AssemblyDataDescriptor(Assembly.GetEntryAssembly());
-			// The form must implement IActiveFormsetElement or this cast throws.
-			var formsetDescriptor = new FormsetDataDescriptor(((IActiveFormsetElement)form).Formset);
+			var formsetDescriptor = new FormsetDataDescriptor(form.Formset);
 			var formDescriptor = new FormDataDescriptor(formView, form);
 			var sheetDescriptor = new SheetDataDescriptor(sheetView);
 
