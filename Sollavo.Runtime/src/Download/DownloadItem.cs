@@ -12,6 +12,7 @@ namespace Sollavo.Runtime.Download
             ServerItem = serverItem;
             LocalItem = localItem;
             CheckSum = checkSum;
+            Result = DownloadResult.Failed;
         }
 
         public string ServerItem { get; private set; }

@@ -83,5 +83,16 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Structure
 
             Assert.Equal(DownloadResult.BadChecksum, item.Result);
         }
+
+        [Fact]
+        public void AnItemLeftUndownloadedByACancelIsNotReportedAsSuccess()
+        {
+            var item = new DownloadItem("2023/manifest.txt", Path.Combine(_folder, "manifest.txt"));
+
+            new DownloadProcessor(new ServerList(_server), "2023").DownloadAll(new[] { item }, new CancellationToken(true));
+
+            Assert.False(File.Exists(item.LocalItem));
+            Assert.NotEqual(DownloadResult.Success, item.Result);
+        }
     }
 }
