@@ -57,5 +57,18 @@ namespace Sollavo.IntelliForms.Tests.Core
                 Assert.Null(session.Load<Client>("clients/Cole"));
             }
         }
+
+        [Fact]
+        public void OverlappingAsyncStoresAreAllKept()
+        {
+            var database = new MemoryDatabase();
+            using (var session = database.OpenAsyncSession())
+            {
+                var stores = Enumerable.Range(0, 20000).Select(i => session.StoreAsync(new Client { Id = "c" + i, Year = i })).ToArray();
+                System.Threading.Tasks.Task.WaitAll(stores);
+
+                Assert.Equal(20000, session.Query<Client>().Count());
+            }
+        }
     }
 }

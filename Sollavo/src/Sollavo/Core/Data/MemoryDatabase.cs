@@ -386,37 +386,37 @@ namespace Sollavo.Core.Data
             }
 
             /// <summary>
-            /// These only run the synchronous calls on the thread pool; they share the same
-            /// unsynchronized dictionaries.
+            /// These run the synchronous calls on the calling thread and return completed tasks,
+            /// as the dictionaries are not synchronized.
             /// </summary>
             public Task<T[]> LoadAsync<T>(IEnumerable<ValueType> ids)
             {
-                return Task.Factory.StartNew(() => Load<T>(ids));
+                return Task.FromResult(Load<T>(ids));
             }
 
             public Task<T[]> LoadAsync<T>(params ValueType[] ids)
             {
-                return Task.Factory.StartNew(() => Load<T>(ids));
+                return Task.FromResult(Load<T>(ids));
             }
 
             public Task<T> LoadAsync<T>(ValueType id)
             {
-                return Task.Factory.StartNew(() => Load<T>(id));
+                return Task.FromResult(Load<T>(id));
             }
 
             public Task<T[]> LoadAsync<T>(IEnumerable<string> ids)
             {
-                return Task.Factory.StartNew(() => Load<T>(ids));
+                return Task.FromResult(Load<T>(ids));
             }
 
             public Task<T[]> LoadAsync<T>(params string[] ids)
             {
-                return Task.Factory.StartNew(() => Load<T>(ids));
+                return Task.FromResult(Load<T>(ids));
             }
 
             public Task<T> LoadAsync<T>(string id)
             {
-                return Task.Factory.StartNew(() => Load<T>(id));
+                return Task.FromResult(Load<T>(id));
             }
 
             public Task SaveChangesAsync()
@@ -426,12 +426,14 @@ namespace Sollavo.Core.Data
 
             public Task StoreAsync(object entity, string id)
             {
-                return Task.Factory.StartNew(() => Store(entity, id));
+                Store(entity, id);
+                return Task.CompletedTask;
             }
 
             public Task StoreAsync(object entity)
             {
-                return Task.Factory.StartNew(() => Store(entity));
+                Store(entity);
+                return Task.CompletedTask;
             }
         }
     }
