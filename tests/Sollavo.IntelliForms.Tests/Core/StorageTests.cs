@@ -120,6 +120,16 @@ namespace Sollavo.IntelliForms.Tests.Core
         }
 
         [Fact]
+        public void WithoutTheDataFilterBytesAreStoredAndReadBackPlain()
+        {
+            var context = new ContainerContext(Path.Combine(_dir, "plain"));
+            var data = Encoding.UTF8.GetBytes("plain text");
+
+            Assert.Same(data, context.Filter(data));
+            Assert.Equal("plain text", Encoding.UTF8.GetString(context.Unfilter(data)));
+        }
+
+        [Fact]
         public void ZipBatchIsWrittenOnlyOnCommitAndMissingKeyGivesNull()
         {
             var path = NewZip();

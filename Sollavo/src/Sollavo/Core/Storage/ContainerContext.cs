@@ -34,8 +34,8 @@ namespace Sollavo.Core.Storage
             // The default key provider is created for each context instance.
             keyProvider = keyProvider ?? new ApplicationKeyProvider();
 
-            // Always starts with a cipher filter, so Unfilter deciphers even when ApplyDataFilter
-            // is false. Setting DataFilter later replaces both directions.
+            // Always starts with a cipher filter, which Filter and Unfilter use only when
+            // ApplyDataFilter is set. Setting DataFilter later replaces both directions.
             DataFilter = new ReversableDataConverter<byte[]>();
             // The true/false flag is the only thing that separates the encrypting step from its
             // reverse; the same key provider serves both.

@@ -31,9 +31,8 @@ namespace Sollavo.Core.Storage
         /// <returns>An array of bytes unconverted by the container's context, if either are set; otherwise the original unconverted contents <paramref name="data"/>.</returns>
         public static byte[] Unfilter(this IContainerContext containerContext, byte[] data)
         {
-            // Unconvert depends only on a filter being present and does not read ApplyDataFilter,
-            // unlike Filter, so the two calls differ when the flag is off.
-            return (containerContext.DataFilter != null) ? containerContext.DataFilter.Unconvert(data) : data;
+            // The same test as Filter, so data stored plain when the flag is off is read plain.
+            return containerContext.IsApplyDataFilter() ? containerContext.DataFilter.Unconvert(data) : data;
         }
 
         /// <summary>
