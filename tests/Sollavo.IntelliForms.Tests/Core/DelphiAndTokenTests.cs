@@ -86,6 +86,16 @@ namespace Sollavo.IntelliForms.Tests.Core
         }
 
         [Fact]
+        public void TokenReplacementFillsTheSameTokenUsedTwice()
+        {
+            Environment.SetEnvironmentVariable("SOLLAVO_TEST_TOKEN", "ok");
+            var replacement = new TokenReplacement(new Names());
+
+            Assert.Equal("ok and ok, [ok]",
+                replacement.Process("${env.SOLLAVO_TEST_TOKEN} and ${env.SOLLAVO_TEST_TOKEN}, ${names.inner}", TokenReplacementOptions.Replace));
+        }
+
+        [Fact]
         public void DelphiStringsKeepAnsiTextAndTheShortStringLayout()
         {
             // "Café" as Delphi writes it: é is the single ANSI byte 0xE9.

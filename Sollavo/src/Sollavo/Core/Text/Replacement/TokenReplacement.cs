@@ -160,10 +160,9 @@ namespace Sollavo.Core.Text.Replacement {
         }
 
         private void ProcessToken(TokenReplacementOptions options, StringBuilder stringBuilder, IToken token) {
-            // Token text already resolved in this Process call is rejected, compared
+            // Token text still being resolved in this Process call is rejected, compared
             // case-insensitively. This stops a value that expands back into its own token from
-            // recursing without end. It also means the same token text appearing twice in one call
-            // throws.
+            // recursing without end.
             if (_processedTokens.ContainsKey(token.MatchText)) {
                 throw new TokenReplacementException(Properties.Resources.TokenReplacementRecursiveToken, token.MatchText);
             }
@@ -181,13 +180,13 @@ namespace Sollavo.Core.Text.Replacement {
 
                 // This allows for embedded replacement tokens
                 if (ContainsTokens(result)) {
-                    // The nested pass shares the same resolved-token set, so a value that contains
-                    // an already resolved token throws.
+                    // The nested pass shares the same token set, so a value that contains a token
+                    // still being resolved throws.
                     result = ProcessInternal(result, options);
                 }
+                _processedTokens.Remove(token.MatchText);
 
-                // Any other option value leaves the token text in place, although it still counts
-                // as resolved.
+                // Any other option value leaves the token text in place.
                 if (options == TokenReplacementOptions.Overlay) {
                     OverlayTokenValue(stringBuilder, result, token);
                 } else if (options == TokenReplacementOptions.Replace) {
