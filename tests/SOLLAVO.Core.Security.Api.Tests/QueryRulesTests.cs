@@ -89,6 +89,19 @@ namespace SOLLAVO.Core.Security.Api.Tests
             Assert.Equal(new[] { modules[0].GuidModule }, info.Modules.Select(m => m.IdModule));
         }
 
+        [Fact]
+        public void AddFormIfNotExist_UnderAParent_AddsTheFormOnce()
+        {
+            string key = "form-" + Guid.NewGuid().ToString("N");
+            var module = SiteMapBuilder.AddModuleIfNotExist("Forms", key, "Tests", null);
+            SiteMapBuilder.AddFormIfNotExist(key + "-parent", "/parent", "Parent", null, module.GuidModule);
+
+            SiteMapBuilder.AddFormIfNotExist(key, "/form", "Form", key + "-parent", module.GuidModule);
+            SiteMapBuilder.AddFormIfNotExist(key, "/form", "Form", key + "-parent", module.GuidModule);
+
+            Assert.Equal(1, secMenuFormsBR.Instance.GetCount(p => p.FormKey == key));
+        }
+
         private static ContextRequest NewRequest()
         {
             return new ContextRequest() { CurrentContext = Context.CurrentContext, User = Context.CurrentContext.User, Company = Context.CurrentContext.Company };

@@ -66,8 +66,8 @@ namespace SOLLAVO.Core.Security
                 }
 
 
-                // Permission and parent are linked only when a permission key is given; with none,
-                // a new form is created but never updated.
+                // The permission is linked only when a permission key is given; the parent
+                // whenever a parent key is given.
                 if (!string.IsNullOrEmpty(permissionKey))
                 {
                     // Permission keys are compared case-insensitively here, unlike the exact match
@@ -81,20 +81,20 @@ namespace SOLLAVO.Core.Security
                     {
                         MenuFormExist.secPermission = permission;
                     }
-
-                    if (!string.IsNullOrEmpty(parentKey))
-                    {
-                        // The parent is searched by key within the same module; if none exists yet
-                        // the form stays top-level, so parents should be added first.
-                        MenuFormParent = (from p in secMenuFormsBR.Instance.GetBy(p => p.FormKey == parentKey && p.secModule.GuidModule == guidModule) select p).FirstOrDefault();
-                        if (MenuFormParent != null)
-                        {
-                            MenuFormExist.secMenuParent = MenuFormParent;
-                        }
-                    }
-                    MenuFormExist = secMenuFormsBR.Instance.Update(MenuFormExist);
-
                 }
+
+                if (!string.IsNullOrEmpty(parentKey))
+                {
+                    // The parent is searched by key within the same module; if none exists yet
+                    // the form stays top-level, so parents should be added first.
+                    MenuFormParent = (from p in secMenuFormsBR.Instance.GetBy(p => p.FormKey == parentKey && p.secModule.GuidModule == guidModule) select p).FirstOrDefault();
+                    if (MenuFormParent != null)
+                    {
+                        MenuFormExist.secMenuParent = MenuFormParent;
+                    }
+                }
+                MenuFormExist = secMenuFormsBR.Instance.Update(MenuFormExist);
+
             }
         }
 
@@ -130,8 +130,8 @@ namespace SOLLAVO.Core.Security
         }
 
         /// <summary>
-        /// Registers a form with no permission key, so it is created but not linked to a permission
-        /// or parent.
+        /// Registers a form with no permission key, so it is created and linked to its parent but
+        /// not to a permission.
         /// </summary>
         public static void AddFormIfNotExist(string formKey, string url, string title, string parentKey, Guid idModule)
         {
