@@ -102,6 +102,16 @@ namespace SOLLAVO.Core.Security.Api.Tests
             Assert.Equal(1, secMenuFormsBR.Instance.GetCount(p => p.FormKey == key));
         }
 
+        [Fact]
+        public void SendMessage_OutsideAHubConnection_StoresTheMessageAndEnds()
+        {
+            string subject = "note-" + Guid.NewGuid().ToString("N");
+
+            new SOLLAVO.Core.Messages.MessagesHub().SendMessage(new SOLLAVO.Core.Messages.MessageInfo() { Subject = subject, Body = "hello", ToGuidUser = Guid.NewGuid() }, NewRequest()).Wait();
+
+            Assert.Equal(1, secMessagesBR.Instance.GetCount(p => p.TitleMessage == subject));
+        }
+
         private static ContextRequest NewRequest()
         {
             return new ContextRequest() { CurrentContext = Context.CurrentContext, User = Context.CurrentContext.User, Company = Context.CurrentContext.Company };

@@ -37,7 +37,10 @@ namespace SOLLAVO.Core.Messages
                 userMessage = secMessageToUsersBR.Instance.Create(userMessage, contextRequest);
             }
 
-            await Clients.Client(message.ToGuidUser.ToString()).SendAsync("ReceiveMessage", message);
+            // A hub made outside a SignalR connection, as Messages does, has no clients to push to;
+            // the stored message is all it delivers.
+            if (Clients != null)
+                await Clients.Client(message.ToGuidUser.ToString()).SendAsync("ReceiveMessage", message);
         }
     }
 }
