@@ -19,7 +19,8 @@ namespace SOLLAVO.Core.My
         public bool Restrict()
         {
             bool result = false;
-            if ( Context.CurrentContext.Company != null)
+            // The Company getter gives an empty company, with no name, when none is signed in.
+            if ( Context.CurrentContext.Company?.Name != null)
             {
                 if (Context.CurrentContext.Company.Name.ToLower().Contains("prime") || Context.CurrentContext.Company.Name.ToLower().Contains("prime"))
                 {
