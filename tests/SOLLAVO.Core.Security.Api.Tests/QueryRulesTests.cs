@@ -112,6 +112,15 @@ namespace SOLLAVO.Core.Security.Api.Tests
             Assert.Equal(1, secMessagesBR.Instance.GetCount(p => p.TitleMessage == subject));
         }
 
+        [Fact]
+        public void Authorization_UserWithNoRoleOrGrant_IsRefusedThePermission()
+        {
+            if (secUsersBR.Instance.GetCount(p => p.UserName == "tester") == 0)
+                secUsersBR.Instance.Create(new secUser() { GuidUser = Context.CurrentContext.User.GuidUser, UserName = "tester", Email = "tester@example.org", FirstName = "T", LastName = "T" }, new ContextRequest());
+
+            Assert.False(Authorization.IsAllowed("r"));
+        }
+
         private static ContextRequest NewRequest()
         {
             return new ContextRequest() { CurrentContext = Context.CurrentContext, User = Context.CurrentContext.User, Company = Context.CurrentContext.Company };
