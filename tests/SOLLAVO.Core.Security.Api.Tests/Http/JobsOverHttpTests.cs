@@ -54,6 +54,21 @@ namespace SOLLAVO.Core.Security.Api.Tests.Http
             Assert.Single(service.List("secUsers", "UserName = \"" + name + "\""));
         }
 
+        /// <summary>A "myaccount" list of user-company links (any company) leaves the plain lists
+        /// after it to the signed-in company.</summary>
+        [Fact]
+        public void Job01_UserCompanies_ListAfterAMyAccountList_KeepsToTheCompany()
+        {
+            string other = service.Create(service.Anonymous, "secCompanies", new { Name = "Other " + Unique() });
+            string name = "u" + Unique();
+            string user = service.Create(service.Anonymous, "secUsers", new { UserName = name, Email = name + "@example.org", FirstName = "Una", LastName = "Elsewhere" });
+            service.Create(service.Anonymous, "secUserCompanies", new { GuidUser = user, GuidCompany = other });
+            string filter = "GuidUser = \"" + user + "\"";
+
+            Assert.Equal("success", (string)service.Send(service.SignedIn, "secUserCompanies/Get?usemode=myaccount&pageSize=20&page=1&filter=" + Uri.EscapeDataString(filter)).Body["status"]);
+            Assert.Empty(service.List("secUserCompanies", filter));
+        }
+
         [Fact]
         public void Job02_Roles_NamesAvailable_AndModulePermissions()
         {

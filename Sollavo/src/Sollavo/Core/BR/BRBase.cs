@@ -26,6 +26,12 @@ namespace SOLLAVO.Core.BR
     {
         protected bool preventSecurityRestrictions;
 
+        /// <summary>What a BR's getting or counting hook decides from the request for the query
+        /// that runs on this thread (each query starts it false); true leaves out the company
+        /// filter as preventSecurityRestrictions does.</summary>
+        [ThreadStatic]
+        protected static bool preventSecurityForQuery;
+
         public string AppNameKey { get; set; }
 
         public string EntityKey { get; set; }
@@ -130,6 +136,7 @@ namespace SOLLAVO.Core.BR
             if (contextRequest == null) contextRequest = new ContextRequest();
             if (contextRequest.CustomQuery == null) contextRequest.CustomQuery = new CustomQuery();
             if (contextRequest.UseMode == null) contextRequest.UseMode = usemode;
+            preventSecurityForQuery = false;
             return contextRequest;
         }
 
@@ -209,7 +216,7 @@ namespace SOLLAVO.Core.BR
                 query = query.Where(parsingConfig, SOLLAVO.Core.Linq.Dynamic.IsNotDeleted);
 
             string keyName = KeyName(efContext);
-            if (!preventSecurityRestrictions && !contextRequest.CustomQuery.IncludeAllCompanies && contextRequest.Company != null
+            if (!preventSecurityRestrictions && !preventSecurityForQuery && !contextRequest.CustomQuery.IncludeAllCompanies && contextRequest.Company != null
                 && keyName != "GuidCompany" && entityType?.FindProperty("GuidCompany") != null)
                 query = query.Where(parsingConfig, "GuidCompany = @0", contextRequest.Company.GuidCompany);
             return query;

@@ -288,12 +288,12 @@ namespace SOLLAVO.Core.Security.BR
                 {
                     if (e.ContextRequest.UseMode == "children")
                     {
-                       preventSecurityRestrictions = true;
+                       preventSecurityForQuery = true;
                         
                     }
                     else
                     {
-                        preventSecurityRestrictions = false;
+                        preventSecurityForQuery = false;
                         if (e.ContextRequest.Company != null)
                         {
                             var guidCompany = e.ContextRequest.Company.GuidCompany;
@@ -307,17 +307,17 @@ namespace SOLLAVO.Core.Security.BR
                     
                 }
 
-                if (!isApp && !preventSecurityRestrictions)
+                if (!isApp && !preventSecurityForQuery)
                 {
                     //Sometime there are vars that cannot be filtered with BRs
                     if (e.ContextRequest.UseMode == "myaccount" || (e.ContextRequest.CurrentContext != null && e.ContextRequest.CurrentContext.IsSuperAdmin()) || e.ContextRequest.UseMode == "changingCompany" || e.ContextRequest.UseMode=="inject-permissions" || (e.ContextRequest.HttpContext != null && e.ContextRequest.HttpContext.Request != null && !string.IsNullOrEmpty(e.ContextRequest.OverrideApp)))
                     {
                         //any filter apply
-                        preventSecurityRestrictions = true;
+                        preventSecurityForQuery = true;
                     }
                     else
                     {
-                        preventSecurityRestrictions = false;
+                        preventSecurityForQuery = false;
                     }
 
                     //Free text search
@@ -394,11 +394,11 @@ namespace SOLLAVO.Core.Security.BR
                 if (e.ContextRequest.UseMode == "myaccount" || (e.ContextRequest.CurrentContext != null && e.ContextRequest.CurrentContext.IsSuperAdmin()) || e.ContextRequest.UseMode == "changingCompany" || e.ContextRequest.UseMode == "inject-permissions" || (e.ContextRequest.HttpContext != null && e.ContextRequest.HttpContext.Request != null && !string.IsNullOrEmpty(e.ContextRequest.OverrideApp)))
                 {
                     //any filter apply
-                    preventSecurityRestrictions = true;
+                    preventSecurityForQuery = true;
                 }
                 else
                 {
-                    preventSecurityRestrictions = false;
+                    preventSecurityForQuery = false;
                 }
 
                 //Free text search
