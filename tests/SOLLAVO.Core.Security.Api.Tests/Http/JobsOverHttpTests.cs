@@ -1,5 +1,6 @@
 using System;
 using System.Net;
+using System.Net.Http;
 using System.Text;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -86,6 +87,29 @@ namespace SOLLAVO.Core.Security.Api.Tests.Http
 
             var granted = Assert.Single(service.List("secRoleModulePermissions", "GuidRole = \"" + role + "\""));
             Assert.Equal(new[] { module, permission, "True" }, new[] { (string)granted["GuidModule"], (string)granted["GuidPermission"], (string)granted["IsAllowed"] });
+        }
+
+        /// <summary>A role that a user makes after a super admin's list of roles still records
+        /// who made it.</summary>
+        [Fact]
+        public void Job02_Roles_MadeAfterASuperAdminsList_RecordTheirCreator()
+        {
+            const string superAdmins = "59A9D643-C110-4247-9490-693CFD223F99";
+            service.Create(service.Anonymous, "secCompanies", new { GuidCompany = superAdmins, Name = "Super admins" });
+            string role = service.Create(service.Anonymous, "secRoles", new { RoleName = "superadmin", IsHeritable = false });
+            string name = "s" + Unique();
+            string admin = service.Create(service.Anonymous, "secUsers", new { UserName = name, Email = name + "@example.org", FirstName = "Sam", LastName = "Admin" });
+            service.Create(service.Anonymous, "secUserCompanies", new { GuidUser = admin, GuidCompany = superAdmins, GuidRole = role });
+            var superAdmin = new HttpClient(new HttpClientHandler() { CookieContainer = new CookieContainer() }) { BaseAddress = service.SignedIn.BaseAddress };
+            var signIn = new HttpRequestMessage(HttpMethod.Get, "Values/Puff");
+            signIn.Headers.Add("X-SignIn-User", name);
+            superAdmin.SendAsync(signIn).Result.EnsureSuccessStatusCode();
+
+            Assert.Equal("success", (string)service.Send(superAdmin, "secRoles/Get?pageSize=1&page=1").Body["status"]);
+            string made = service.Create(service.SignedIn, "secRoles", new { RoleName = "r" + Unique(), IsHeritable = false });
+
+            string owner = (string)Assert.Single(service.List("secUsers", "UserName = \"owner\""))["GuidUser"];
+            Assert.Equal(owner, (string)service.Read("secRoles", made)["CreatedBy"]);
         }
 
         /// <summary>Groups 3 to 11: a create, a filtered list and a read through each group's

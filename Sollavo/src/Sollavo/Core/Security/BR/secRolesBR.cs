@@ -1508,16 +1508,15 @@ secRole.PropertyNames.secCompanyRoles, e.ContextRequest.Company.GuidCompany);
             }
 
 
-            // This resets preventSecurityRestrictions on the shared instance at every get or
-            // count, so a flag set through the constructor lasts only until the next query on this
-            // object.
+            // A super admin's get or count runs without security restrictions; the decision holds
+            // for this query only, so the shared instance keeps the flag its constructor set.
             if (SOLLAVO.Core.My.Context.CurrentContext != null && SOLLAVO.Core.My.Context.CurrentContext.IsSuperAdmin())
             {
-                preventSecurityRestrictions = true;
+                preventSecurityForQuery = true;
             }
             else
             {
-                preventSecurityRestrictions = false;
+                preventSecurityForQuery = false;
             }
 
 
