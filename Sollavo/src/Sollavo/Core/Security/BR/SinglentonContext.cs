@@ -3,7 +3,7 @@ using SOLLAVO.Core.Security.BusinessObjects;
 namespace SOLLAVO.Core.Security.BR
 {
     /// <summary>
-    /// One EF context is shared by every caller through Instance.
+    /// Each thread has its own EF context through Instance, as a context is not thread-safe.
     /// </summary>
     public class SinglentonContext
     {
@@ -11,7 +11,7 @@ namespace SOLLAVO.Core.Security.BR
         {
             get
             {
-                 // Created lazily on first use and then reused.
+                 // Created lazily on this thread's first use and then reused on it.
                  if (context == null)
                   context = new EFContext();
                  return context;
@@ -20,11 +20,12 @@ namespace SOLLAVO.Core.Security.BR
 
         public static EFContext RenewInstance()
         {            
-            // Replaces the shared context for all later callers of Instance.
+            // Replaces this thread's context for its later callers of Instance.
             context = new EFContext();
             return context;
         }
 
+        [System.ThreadStatic]
         private static EFContext context;
 
         public static EFContext NewInstance
