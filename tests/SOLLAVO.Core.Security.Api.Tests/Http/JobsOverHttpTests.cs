@@ -206,5 +206,16 @@ namespace SOLLAVO.Core.Security.Api.Tests.Http
             string key = service.Create(service.SignedIn, "secCoupons", new { Id = "", CouponCode = code });
             Assert.Equal(code, (string)service.Read("secCoupons", key)["CouponCode"]);
         }
+
+        /// <summary>The same for the other models whose Id setter parses the key; "{u}" in the
+        /// item is a unique text.</summary>
+        [Theory]
+        [InlineData("secUsers", "{'UserName':'{u}','Email':'{u}@example.org','FirstName':'Ema','LastName':'Id'}")]
+        public void NewModelWithItsEmptyId_IsCreated(string controller, string item)
+        {
+            var row = JObject.Parse(item.Replace('\'', '"').Replace("{u}", "e" + Unique()));
+            row["Id"] = "";
+            Assert.NotNull(service.Read(controller, service.Create(service.SignedIn, controller, row)));
+        }
     }
 }
