@@ -211,6 +211,12 @@ namespace SOLLAVO.Core.Security.Api.Tests.Http
         /// item is a unique text.</summary>
         [Theory]
         [InlineData("secUsers", "{'UserName':'{u}','Email':'{u}@example.org','FirstName':'Ema','LastName':'Id'}")]
+        [InlineData("secEventApps", "{}")]
+        [InlineData("secEventNotifies", "{}")]
+        [InlineData("secEventNotifyTos", "{}")]
+        [InlineData("secProcessQueues", "{}")]
+        [InlineData("secBizPartners", "{}")]
+        [InlineData("secAudits", "{}")]
         public void NewModelWithItsEmptyId_IsCreated(string controller, string item)
         {
             var row = JObject.Parse(item.Replace('\'', '"').Replace("{u}", "e" + Unique()));

@@ -20,9 +20,9 @@ namespace SOLLAVO.Core.Security.Api.Models.MyAccount
         }
 
         /// <summary>
-        /// Id is IdMyCompanyChange as text. Setting a value that is not an integer throws.
+        /// Id is IdMyCompanyChange as text. Empty text leaves it null; other text that is not an integer throws.
         /// </summary>
-        public override string Id { get { return IdMyCompanyChange.ToString(); } set { IdMyCompanyChange =  int.Parse(value);  } }
+        public override string Id { get { return IdMyCompanyChange.ToString(); } set { IdMyCompanyChange =  string.IsNullOrEmpty(value) ? null : int.Parse(value);  } }
 
         public override string ToString()
         {

@@ -20,9 +20,10 @@ namespace SOLLAVO.Core.Security.Api.Models.Public
         }
 
         /// <summary>
-        /// Id is IdRegister as text. Setting a value that is not an integer throws FormatException.
+        /// Id is IdRegister as text. Empty text leaves it null; other text that is not an integer throws
+        /// FormatException.
         /// </summary>
-        public override string Id { get { return IdRegister.ToString(); } set { IdRegister =  int.Parse(value);  } }
+        public override string Id { get { return IdRegister.ToString(); } set { IdRegister =  string.IsNullOrEmpty(value) ? null : int.Parse(value);  } }
 
         public override string ToString()
         {

@@ -20,10 +20,10 @@ namespace SOLLAVO.Core.Security.Api.Models.Public
         }
 
         /// <summary>
-        /// Id is IdRememberPassword as text. A value that is not an integer throws FormatException
-        /// when set.
+        /// Id is IdRememberPassword as text. Empty text leaves it null; other text that is not an
+        /// integer throws FormatException when set.
         /// </summary>
-        public override string Id { get { return IdRememberPassword.ToString(); } set { IdRememberPassword =  int.Parse(value);  } }
+        public override string Id { get { return IdRememberPassword.ToString(); } set { IdRememberPassword =  string.IsNullOrEmpty(value) ? null : int.Parse(value);  } }
 
         public override string ToString()
         {

@@ -20,9 +20,10 @@ namespace SOLLAVO.Core.Security.Api.Models.Public
         }
 
         /// <summary>
-        /// Id is IdReset as text. Setting a value that is not an integer throws FormatException.
+        /// Id is IdReset as text. Empty text leaves it null; other text that is not an integer throws
+        /// FormatException.
         /// </summary>
-        public override string Id { get { return IdReset.ToString(); } set { IdReset =  int.Parse(value);  } }
+        public override string Id { get { return IdReset.ToString(); } set { IdReset =  string.IsNullOrEmpty(value) ? null : int.Parse(value);  } }
 
         /// <summary>
         /// Returns the reset id as the display text, so any logging or UI that calls

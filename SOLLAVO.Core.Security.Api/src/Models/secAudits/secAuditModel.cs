@@ -25,7 +25,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secAudits
         }
 
         /// <summary>
-        /// Id is the text form of AuditId. The setter throws if the value is not a valid Guid.
+        /// Id is the text form of AuditId. The setter leaves it null for null or empty text and
+        /// throws if the value is not a valid Guid.
         /// </summary>
         public override string Id
         {
@@ -35,7 +36,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secAudits
             }
             set
             {
-                this.AuditId = new Guid(value);
+                this.AuditId = string.IsNullOrEmpty(value) ? null : new Guid(value);
             }
         }
 

@@ -25,8 +25,9 @@ namespace SOLLAVO.Core.Security.Api.Models.secBizPartners
         }
 
         /// <summary>
-        /// Id is the text form of GuidBizPartner. The setter throws if the value is not a valid
-        /// Guid. When GuidBizPartner is null, the getter returns an empty string.
+        /// Id is the text form of GuidBizPartner. The setter leaves it null for null or empty text
+        /// and throws if the value is not a valid Guid. When GuidBizPartner is null, the getter
+        /// returns an empty string.
         /// </summary>
         public override string Id
         {
@@ -36,7 +37,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secBizPartners
             }
             set
             {
-                this.GuidBizPartner = new Guid(value);
+                this.GuidBizPartner = string.IsNullOrEmpty(value) ? null : new Guid(value);
             }
         }
 

@@ -23,10 +23,10 @@ namespace SOLLAVO.Core.Security.Api.Models.secEventApps
         }
 
         /// <summary>
-        /// The getter gives an empty string when GuidEventApp is null; the setter throws on null or
-        /// on text that is not a GUID.
+        /// The getter gives an empty string when GuidEventApp is null; the setter leaves it null for
+        /// null or empty text and throws on text that is not a GUID.
         /// </summary>
-        public override string Id { get { return GuidEventApp.ToString(); } set { GuidEventApp = new Guid(value); } }
+        public override string Id { get { return GuidEventApp.ToString(); } set { GuidEventApp = string.IsNullOrEmpty(value) ? null : new Guid(value); } }
 
         public override string ToString()
         {

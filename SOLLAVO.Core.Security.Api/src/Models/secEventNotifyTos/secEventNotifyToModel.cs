@@ -24,9 +24,9 @@ namespace SOLLAVO.Core.Security.Api.Models.secEventNotifyTos
 
         /// <summary>
         /// The id travels as text: the getter gives an empty string when GuidEventNotifyTo is null,
-        /// and the setter throws on null or on text that is not a GUID.
+        /// and the setter leaves it null for null or empty text and throws on text that is not a GUID.
         /// </summary>
-        public override string Id { get { return GuidEventNotifyTo.ToString(); } set { GuidEventNotifyTo = new Guid(value); } }
+        public override string Id { get { return GuidEventNotifyTo.ToString(); } set { GuidEventNotifyTo = string.IsNullOrEmpty(value) ? null : new Guid(value); } }
 
         public override string ToString()
         {

@@ -25,8 +25,8 @@ namespace SOLLAVO.Core.Security.Api.Models.secProcessQueues
         }
 
         /// <summary>
-        /// Id is the text form of GuidsecProcessQueue. The setter throws if the value is not a
-        /// valid Guid.
+        /// Id is the text form of GuidsecProcessQueue. The setter leaves it null for null or empty
+        /// text and throws if the value is not a valid Guid.
         /// </summary>
         public override string Id
         {
@@ -36,7 +36,7 @@ namespace SOLLAVO.Core.Security.Api.Models.secProcessQueues
             }
             set
             {
-                this.GuidsecProcessQueue = new Guid(value);
+                this.GuidsecProcessQueue = string.IsNullOrEmpty(value) ? null : new Guid(value);
             }
         }
 

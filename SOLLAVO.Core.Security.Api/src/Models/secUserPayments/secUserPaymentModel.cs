@@ -326,8 +326,9 @@ namespace SOLLAVO.Core.Security.Api.Models.secUserPayments
 			}
 			set
 			{
-				// Int32.Parse throws on empty or non-numeric text, for example on a Guid string.
-				IdBuyCredit = Int32.Parse(value);
+				// Empty text leaves IdBuyCredit null; Int32.Parse throws on non-numeric text, for
+				// example on a Guid string.
+				IdBuyCredit = string.IsNullOrEmpty(value) ? null : Int32.Parse(value);
 			}
 		}
 
