@@ -105,7 +105,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 }
                 catch (Exception exp)
                 {
-                    return Json(new { status = "error", code = "exception", data = exp.ToString() });
+                    return Json(new { status = "error", code = "exception", data = "An error occurred while processing the request." });
                 }
             }
         }
@@ -138,7 +138,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             catch (Exception exp)
             {
-                if (IsRESTRequest) { return ResolveApiResponse("error", "exception", exp.ToString()); } else { return Json(exp.ToString()); }
+                if (IsRESTRequest) { return ResolveApiResponse("error", "exception", "An error occurred while processing the request."); } else { return Json(exp.ToString()); }
             }
 
         }
@@ -159,7 +159,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             catch (Exception exp)
             {
-                if (IsRESTRequest) { return ResolveApiResponse("error", "exception", exp.ToString()); } else { return Json(exp.ToString()); }
+                if (IsRESTRequest) { return ResolveApiResponse("error", "exception", "An error occurred while processing the request."); } else { return Json(exp.ToString()); }
             }
         }
 

@@ -197,6 +197,15 @@ namespace SOLLAVO.Core.Security.Api.Tests.Http
             Assert.Equal("unauthorized", (string)anonymous.Body["reason"]);
         }
 
+        /// <summary>A list that fails (its filter names no column) answers "error" with a plain
+        /// message, not the exception's text.</summary>
+        [Fact]
+        public void Job13_FailedList_AnswersErrorWithAPlainMessage()
+        {
+            var body = service.Send(service.SignedIn, "secUserConfigurations/Get?filter=" + Uri.EscapeDataString("NoSuchColumn = 1")).Body;
+            Assert.Equal(new[] { "error", "An error occurred while processing the request." }, new[] { (string)body["status"], (string)body["data"] });
+        }
+
         /// <summary>A new coupon posted as the model serializes it (an empty Id, as a new model
         /// gives) is created.</summary>
         [Fact]
