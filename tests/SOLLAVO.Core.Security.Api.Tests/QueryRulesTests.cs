@@ -51,6 +51,17 @@ namespace SOLLAVO.Core.Security.Api.Tests
             Assert.False(found.IsAllowed);
         }
 
+        /// <summary>The same for an entity without a CompositeKey class, whose BR names the parts.</summary>
+        [Fact]
+        public void GetByKey_FindsTheRowOfAKeyInPartsThatTheBRNames()
+        {
+            Guid module = Guid.NewGuid(), read = Guid.NewGuid(), write = Guid.NewGuid();
+            foreach (var permission in new[] { read, write })
+                secModulePermissionsBR.Instance.Create(new secModulePermission() { GuidModulePermission = Guid.NewGuid(), GuidModule = module, GuidPermission = permission }, new ContextRequest());
+
+            Assert.Equal(write, secModulePermissionsBR.Instance.GetByKey(module, write, null, NewRequest(), null).GuidPermission);
+        }
+
         [Fact]
         public void Filter_SplitsComputedClausesFromStoredOnes()
         {

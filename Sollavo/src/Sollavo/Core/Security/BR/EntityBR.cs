@@ -111,10 +111,18 @@ namespace SOLLAVO.Core.Security.BR
             return GetByCompositeKey(usemode, contextRequest, includes, key1, key2, key3, key4);
         }
 
-        /// <summary>By the parts of the entity's CompositeKey, in the order that class declares them.</summary>
+        /// <summary>The names of the key parts that GetByKey(key1, key2, ...) takes, in its order: the
+        /// properties of the entity's CompositeKey class, in the order that class declares them. The
+        /// BR of an entity without that class names them.</summary>
+        protected virtual string[] CompositeKeyNames
+        {
+            get { return typeof(T).GetNestedType("CompositeKey").GetProperties().Select(p => p.Name).ToArray(); }
+        }
+
+        /// <summary>By the key parts that CompositeKeyNames names, in that order.</summary>
         private T GetByCompositeKey(string usemode, ContextRequest contextRequest, string includes, params Guid[] keys)
         {
-            var names = typeof(T).GetNestedType("CompositeKey").GetProperties().Select(p => p.Name).ToArray();
+            var names = CompositeKeyNames;
             Expression<Func<T, bool>> predicate = PredicateBuilder.New<T>(true);
             for (int i = 0; i < keys.Length; i++)
                 predicate = predicate.And(PropertyEquals(names[i], keys[i]));

@@ -13,5 +13,11 @@ namespace SOLLAVO.Core.Security.BR
         {
             this.PreventSecurity = preventSecurity;
         }
+
+        /// <summary>GetByKey(company, catalog): the entity has no CompositeKey class.</summary>
+        protected override string[] CompositeKeyNames
+        {
+            get { return new[] { "GuidCompany", "GuidReusableCatalog" }; }
+        }
     }
 }

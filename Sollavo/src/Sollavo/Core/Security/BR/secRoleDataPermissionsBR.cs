@@ -13,5 +13,11 @@ namespace SOLLAVO.Core.Security.BR
         {
             this.PreventSecurity = preventSecurity;
         }
+
+        /// <summary>GetByKey(role, permission, data column): the entity has no CompositeKey class.</summary>
+        protected override string[] CompositeKeyNames
+        {
+            get { return new[] { "GuidRole", "GuidPermission", "GuidDataColumn" }; }
+        }
     }
 }
