@@ -902,24 +902,25 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             if (!cancel && item == null)
             {
                 // The three parts of the key passed to the business GetByKey are read from the same
-                // id, each by its own name (module, role, permission). When dec is true the id must
-                // already be a plain Guid string. Otherwise its dashes become slashes and
+                // id, each by its own name (module, role, permission). When dec is true the id is the
+                // plain key, "module|role|permission" as the business object's Key gives it, and each
+                // part is taken by its place. Otherwise its dashes become slashes and
                 // Utils.GetPropertyKey resolves it first. Either way, new Guid throws
                 // FormatException on text it cannot parse, and that exception is not caught here.
                 Guid guidModule = Guid.Empty;
                 if (dec)
-                    guidModule = new Guid(id);
+                    guidModule = new Guid(id.Split('|')[0]);
                 else
                     guidModule = new Guid(Utils.GetPropertyKey(val, "GuidModule"));
                 Guid guidRole = Guid.Empty;
                 if (dec)
-                    guidRole = new Guid(id);
+                    guidRole = new Guid(id.Split('|')[1]);
                 else
                     guidRole = new Guid(Utils.GetPropertyKey(val, "GuidRole"));
 
                 Guid guidPermission = Guid.Empty;
                 if (dec)
-                    guidPermission = new Guid(id);
+                    guidPermission = new Guid(id.Split('|')[2]);
                 else
                     guidPermission = new Guid(Utils.GetPropertyKey(val, "GuidPermission"));
 

@@ -112,6 +112,20 @@ namespace SOLLAVO.Core.Security.Api.Tests.Http
             Assert.Equal(owner, (string)service.Read("secRoles", made)["CreatedBy"]);
         }
 
+        /// <summary>A link row is read by its key: its parts joined by "|" in the order of the
+        /// business object's Key.</summary>
+        [Fact]
+        public void Job02_LinkRows_ReadByTheirKeyInParts()
+        {
+            string name = "k" + Unique();
+            string role = service.Create(service.SignedIn, "secRoles", new { RoleName = name, IsHeritable = false });
+            string module = service.Create(service.SignedIn, "secModules", new { ModuleKey = "m" + name, WithPublicPage = false });
+            string permission = service.Create(service.SignedIn, "secPermissions", new { Name = "Read", PermissionKey = "read" + name });
+            service.Create(service.SignedIn, "secRoleModulePermissions", new { GuidRole = role, GuidModule = module, GuidPermission = permission, IsAllowed = true });
+
+            Assert.Equal(role, (string)service.Read("secRoleModulePermissions", module + "|" + role + "|" + permission)["GuidRole"]);
+        }
+
         /// <summary>Groups 3 to 11: a create, a filtered list and a read through each group's
         /// controllers; "{secXxx}" in the item is the key of a row made first.</summary>
         [Theory]
