@@ -454,12 +454,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             if (!cancel && item == null)
             {
                 Guid _guidModule = Guid.Empty;
-                // When dec is true, the same id string is parsed as a Guid for both keys, so
-                // GuidModule and GuidPermission get the same value. new Guid throws
-                // FormatException if id is not a valid Guid string.
+                // When dec is true, the id is the plain key, "module|permission" as the business
+                // object's Key gives it, and each part is taken by its place. new Guid throws
+                // FormatException if a part is not a valid Guid string.
                 if (dec)
                 {
-                    _guidModule = new Guid(id);
+                    _guidModule = new Guid(id.Split('|')[0]);
                 }
                 else
                 {
@@ -471,7 +471,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 Guid _guidPermission = Guid.Empty;
                 if (dec)
                 {
-                    _guidPermission = new Guid(id);
+                    _guidPermission = new Guid(id.Split('|')[1]);
                 }
                 else
                 {

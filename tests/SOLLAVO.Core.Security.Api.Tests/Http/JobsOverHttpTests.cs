@@ -122,8 +122,10 @@ namespace SOLLAVO.Core.Security.Api.Tests.Http
             string module = service.Create(service.SignedIn, "secModules", new { ModuleKey = "m" + name, WithPublicPage = false });
             string permission = service.Create(service.SignedIn, "secPermissions", new { Name = "Read", PermissionKey = "read" + name });
             service.Create(service.SignedIn, "secRoleModulePermissions", new { GuidRole = role, GuidModule = module, GuidPermission = permission, IsAllowed = true });
+            service.Create(service.SignedIn, "secModulePermissions", new { GuidModule = module, GuidPermission = permission });
 
             Assert.Equal(role, (string)service.Read("secRoleModulePermissions", module + "|" + role + "|" + permission)["GuidRole"]);
+            Assert.Equal(permission, (string)service.Read("secModulePermissions", module + "|" + permission)["GuidPermission"]);
         }
 
         /// <summary>Groups 3 to 11: a create, a filtered list and a read through each group's
