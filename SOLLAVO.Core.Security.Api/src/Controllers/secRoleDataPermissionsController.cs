@@ -180,8 +180,8 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override ActionResult ApiGetByKeyJson(string id, ContextRequest contextRequest)
         {
 
-            // true means the id is a plain Guid string, not a route key. A missing entry returns a
-            // null model in a success response.
+            // true means the id is the plain key (role|data column|permission), not a route key. A
+            // missing entry returns a null model in a success response.
             var model = GetByKey(id, contextRequest, true);
             return ResolveApiResponse("success", null, null, model);
 
@@ -578,12 +578,14 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             }
             if (!cancel && item == null)
             {
-                // All three keys come from the same id. When dec is true, that id must be a plain
-                // Guid string, or the Guid constructor throws FormatException.
+                // All three keys come from the same id. When dec is true, that id is the plain key,
+                // "role|data column|permission" as the business object's Key gives it, and each part
+                // is taken by its place; the Guid constructor throws FormatException on a part that
+                // is not a Guid.
                 Guid primary = Guid.Empty;
                 if (dec)
                 {
-                    primary = new Guid(id);
+                    primary = new Guid(id.Split('|')[0]);
                 }
                 else
                 {
@@ -594,7 +596,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 Guid secondary = Guid.Empty;
                 if (dec)
                 {
-                    secondary = new Guid(id);
+                    secondary = new Guid(id.Split('|')[2]);
                 }
                 else
                 {
@@ -603,7 +605,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 Guid guidDataColumn = Guid.Empty;
                 if (dec)
                 {
-                    guidDataColumn = new Guid(id);
+                    guidDataColumn = new Guid(id.Split('|')[1]);
                 }
                 else
                 {

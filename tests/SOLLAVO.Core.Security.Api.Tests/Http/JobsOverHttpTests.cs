@@ -123,9 +123,12 @@ namespace SOLLAVO.Core.Security.Api.Tests.Http
             string permission = service.Create(service.SignedIn, "secPermissions", new { Name = "Read", PermissionKey = "read" + name });
             service.Create(service.SignedIn, "secRoleModulePermissions", new { GuidRole = role, GuidModule = module, GuidPermission = permission, IsAllowed = true });
             service.Create(service.SignedIn, "secModulePermissions", new { GuidModule = module, GuidPermission = permission });
+            string column = service.Create(service.SignedIn, "secDataColumns", new { });
+            service.Create(service.SignedIn, "secRoleDataPermissions", new { GuidRole = role, GuidDataColumn = column, GuidPermission = permission });
 
             Assert.Equal(role, (string)service.Read("secRoleModulePermissions", module + "|" + role + "|" + permission)["GuidRole"]);
             Assert.Equal(permission, (string)service.Read("secModulePermissions", module + "|" + permission)["GuidPermission"]);
+            Assert.Equal(column, (string)service.Read("secRoleDataPermissions", role + "|" + column + "|" + permission)["GuidDataColumn"]);
         }
 
         /// <summary>Groups 3 to 11: a create, a filtered list and a read through each group's
