@@ -596,8 +596,9 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 
         /// <summary>
         /// Reads one configuration by key. A dash in the id is turned into a slash before the key
-        /// is parsed. When dec is true, the id is read directly as a Guid. Returns null when the
-        /// business layer finds no row; otherwise the model is marked as not new.
+        /// is parsed. When dec is true, the id is read directly as the plain key, company|catalog.
+        /// Returns null when the business layer finds no row; otherwise the model is marked as not
+        /// new.
         /// </summary>
         [ApiExplorerSettings(IgnoreApi = true)]
                         protected secCompanyConfigurationModel GetByKey(string id, string includes, ContextRequest contextRequest, bool dec)
@@ -618,7 +619,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 Guid guidCompany = Guid.Empty;
                 if (dec)
                 {
-                    guidCompany = new Guid(id);
+                    guidCompany = new Guid(id.Split('|')[0]);
 
                 }
                 else
@@ -626,11 +627,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                     guidCompany = new Guid(Utils.GetPropertyKey(key, "GuidCompany"));
                 }
                 // Both key parts are built from the same id value, each read by its own name, and
-                // they follow the same dec rule as the company part above.
+                // they follow the same dec rule as the company part above: with dec set, the id is
+                // the plain key, "company|catalog" as the business object's Key gives it.
                 Guid guidReusableCatalog = Guid.Empty;
                 if (dec)
                 {
-                    guidReusableCatalog = new Guid(id);
+                    guidReusableCatalog = new Guid(id.Split('|')[1]);
 
                 }
                 else

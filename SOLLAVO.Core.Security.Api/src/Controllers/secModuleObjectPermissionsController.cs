@@ -410,15 +410,16 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             if (!cancel && mBefore == null)
             {
                 Guid guidModule = Guid.Empty;
-                // With dec set, the id must already be plain Guid text; new Guid throws
-                // FormatException on anything else, and nothing here catches it.
-                if (dec) guidModule = new Guid(id);
+                // With dec set, the id is the plain key, "module|business object|permission" as
+                // the business object's Key gives it, and each part is taken by its place; new Guid
+                // throws FormatException on a part that is not Guid text, and nothing here catches it.
+                if (dec) guidModule = new Guid(id.Split('|')[0]);
                 else guidModule = new Guid(Utils.GetPropertyKey(routeId, "GuidModule"));
                 Guid guidBusinessObject = Guid.Empty;
-                if (dec) guidBusinessObject = new Guid(id);
+                if (dec) guidBusinessObject = new Guid(id.Split('|')[1]);
                 else guidBusinessObject = new Guid(Utils.GetPropertyKey(routeId, "GuidBusinessObject"));
                 Guid guidPermission = Guid.Empty;
-                if (dec) guidPermission = new Guid(id);
+                if (dec) guidPermission = new Guid(id.Split('|')[2]);
                 else guidPermission = new Guid(Utils.GetPropertyKey(routeId, "GuidPermission"));
                 m = new secModuleObjectPermissionModel();
                 if (contextRequest == null)

@@ -485,12 +485,12 @@ namespace SOLLAVO.Core.Security.Api.Controllers
             if (!cancel && entity == null)
             {
                 Guid GuidModule = Guid.Empty;
-				// With dec true, id must be a plain Guid string, and new Guid throws
-				// FormatException otherwise. The same id value is parsed into each of the four key
-				// parts.
+				// With dec true, id is the plain key, "module|business object|role|permission" as
+				// the business object's Key gives it, and each of the four key parts is taken by its
+				// place; new Guid throws FormatException on a part that is not a Guid string.
 				if (dec)
 				{
-                	GuidModule = new Guid(id);
+                	GuidModule = new Guid(id.Split('|')[0]);
 				}
 				else
 				{
@@ -501,7 +501,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 Guid GuidBusinessObject = Guid.Empty;
 				if (dec)
 				{
-                	GuidBusinessObject = new Guid(id);
+                	GuidBusinessObject = new Guid(id.Split('|')[1]);
 				}
 				else
 				{
@@ -510,7 +510,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 Guid GuidRole = Guid.Empty;
 				if (dec)
 				{
-                	GuidRole = new Guid(id);
+                	GuidRole = new Guid(id.Split('|')[2]);
 				}
 				else
 				{
@@ -519,7 +519,7 @@ namespace SOLLAVO.Core.Security.Api.Controllers
                 Guid GuidPermission = Guid.Empty;
 				if (dec)
 				{
-                	GuidPermission = new Guid(id);
+                	GuidPermission = new Guid(id.Split('|')[3]);
 				}
 				else
 				{

@@ -633,13 +633,14 @@ namespace SOLLAVO.Core.Security.Api.Controllers
 			{
 				Guid GuidUserbase = Guid.Empty;
 				// Both halves of the composite key are built from the same id. When dec is true
-				// the id must already be a plain Guid string, and both GuidUserbase and
-				// GuidReusableCatalogGuid receive that one value. When dec is false each takes its
-				// own named part of correctKey from Utils.GetPropertyKey. A malformed id makes
-				// new Guid throw a FormatException here rather than return null.
-				if (dec) { GuidUserbase = new Guid(id); } else { GuidUserbase = new Guid(Utils.GetPropertyKey(correctKey, "GuidUser")); }
+				// the id is the plain key, "user|catalog" as the business object's Key gives it, and
+				// GuidUserbase and GuidReusableCatalogGuid each take their part by its place. When
+				// dec is false each takes its own named part of correctKey from
+				// Utils.GetPropertyKey. A malformed id makes new Guid throw a FormatException here
+				// rather than return null.
+				if (dec) { GuidUserbase = new Guid(id.Split('|')[0]); } else { GuidUserbase = new Guid(Utils.GetPropertyKey(correctKey, "GuidUser")); }
 				Guid GuidReusableCatalogGuid = Guid.Empty;
-				if (dec) { GuidReusableCatalogGuid = new Guid(id); } else { GuidReusableCatalogGuid = new Guid(Utils.GetPropertyKey(correctKey, "GuidReusableCatalog")); }
+				if (dec) { GuidReusableCatalogGuid = new Guid(id.Split('|')[1]); } else { GuidReusableCatalogGuid = new Guid(Utils.GetPropertyKey(correctKey, "GuidReusableCatalog")); }
 				model = new SOLLAVO.Core.Security.Api.Models.secUserConfigurations.secUserConfigurationModel();
 				if (contextRequest == null) { contextRequest = GetContextRequest(); }
 				var tmpBO = SOLLAVO.Core.Security.BR.secUserConfigurationsBR.Instance.GetByKey(GuidUserbase, GuidReusableCatalogGuid, GetUseMode(), contextRequest, includes);

@@ -125,10 +125,18 @@ namespace SOLLAVO.Core.Security.Api.Tests.Http
             service.Create(service.SignedIn, "secModulePermissions", new { GuidModule = module, GuidPermission = permission });
             string column = service.Create(service.SignedIn, "secDataColumns", new { });
             service.Create(service.SignedIn, "secRoleDataPermissions", new { GuidRole = role, GuidDataColumn = column, GuidPermission = permission });
+            string business = service.Create(service.SignedIn, "secBusinessObjects", new { GuidModule = module, BusinessObjectKey = "b" + name });
+            service.Create(service.SignedIn, "secModuleObjectPermissions", new { GuidModule = module, GuidBusinessObject = business, GuidPermission = permission });
+            service.Create(service.SignedIn, "secRoleModuleObjectPermissions", new { GuidModule = module, GuidBusinessObject = business, GuidRole = role, GuidPermission = permission });
+            string catalog = service.Create(service.SignedIn, "secReusableCatalogs", new { });
+            service.Create(service.SignedIn, "secCompanyConfigurations", new { GuidCompany = service.CompanyKey, GuidReusableCatalog = catalog, ValueString = name });
 
             Assert.Equal(role, (string)service.Read("secRoleModulePermissions", module + "|" + role + "|" + permission)["GuidRole"]);
             Assert.Equal(permission, (string)service.Read("secModulePermissions", module + "|" + permission)["GuidPermission"]);
             Assert.Equal(column, (string)service.Read("secRoleDataPermissions", role + "|" + column + "|" + permission)["GuidDataColumn"]);
+            Assert.Equal(business, (string)service.Read("secModuleObjectPermissions", module + "|" + business + "|" + permission)["GuidBusinessObject"]);
+            Assert.Equal(role, (string)service.Read("secRoleModuleObjectPermissions", module + "|" + business + "|" + role + "|" + permission)["GuidRole"]);
+            Assert.Equal(name, (string)service.Read("secCompanyConfigurations", service.CompanyKey + "|" + catalog)["ValueString"]);
         }
 
         /// <summary>Groups 3 to 11: a create, a filtered list and a read through each group's
