@@ -108,13 +108,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             get { return __secCompany; }
             set
             {
-                // Setting a company copies its GuidCompany. Setting null resets the key to
-                // Guid.Empty.
+                // Setting a company copies its GuidCompany. Setting null (a company not loaded)
+                // leaves the key as it is.
                 __secCompany = value;
                 if (value != null)
                     __GuidCompany = value.GuidCompany;
-                else
-                    __GuidCompany = System.Guid.Empty;
             }
         }
         [DataMember]
@@ -123,12 +121,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             get { return __secRole; }
             set
             {
-                // Setting a role copies its GuidRole. Setting null resets the key to Guid.Empty.
+                // Setting a role copies its GuidRole. Setting null (a role not loaded) leaves the
+                // key as it is.
                 __secRole = value;
                 if (value != null)
                     __GuidRole = value.GuidRole;
-                else
-                    __GuidRole = System.Guid.Empty;
             }
         }
         [DataMember]
