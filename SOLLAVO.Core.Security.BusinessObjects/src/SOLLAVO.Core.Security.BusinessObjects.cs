@@ -525,7 +525,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
 
 		/// <summary>
-		/// Setting the user also copies its id into GuidUser, and clearing it clears the id. Both
+		/// Setting the user also copies its id into GuidUser, and clearing it keeps the id. Both
 		/// go through the fields, so the GuidUser setter logic does not run again.
 		/// </summary>
 		[DataMember]
@@ -538,10 +538,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     __GuidUser = value.GuidUser;
-                }
-                else
-                {
-                    __GuidUser = null;
                 }
 			}
 		}
@@ -816,7 +812,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         }
 
 		/// <summary>
-		/// Assigning the partner keeps GuidBizPartner in step, and null clears it.
+		/// Assigning the partner keeps GuidBizPartner in step, and null keeps it.
 		/// </summary>
 		[DataMember]
 		public virtual secBizPartner secBizPartner
@@ -828,10 +824,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     __GuidBizPartner = value.GuidBizPartner;
-                }
-                else
-                {
-                    __GuidBizPartner = null;
                 }
 			}
 		}
@@ -851,10 +843,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     __GuidCouponType = value.GuidReusableCatalogValue;
-                }
-                else
-                {
-                    __GuidCouponType = null;
                 }
 			}
 		}

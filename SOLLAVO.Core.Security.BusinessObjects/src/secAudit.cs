@@ -160,8 +160,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 
 			    if (value != null) {
 				    __GuidBusinessObject = value.GuidBusinessObject;
-			    } else {
-				    __GuidBusinessObject = null;
 			    }
                 
 			}
@@ -173,13 +171,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 			get { return __secCompany; }
 			set { 
 				// GuidCompany is the CompanyPropertyName for this entity, so setting this object
-				// also sets the company scope of the entry; null clears it.
+				// also sets the company scope of the entry; null keeps it.
 				__secCompany = value;
                 
 			    if (value != null) {
 				    __GuidCompany = value.GuidCompany;
-			    } else {
-				    __GuidCompany = null;
 			    }
                 
 			}

@@ -51,16 +51,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 			}
 			set
 			{
-				// AuditId is a non-nullable Guid, so detaching the audit stores Guid.Empty instead
-				// of null. AuditId is listed as required, so an empty value here means no audit is
-				// set.
+				// Detaching the audit (null, as when it is not loaded) keeps AuditId as it is.
 				__secAudit = value;
 				if (value != null)
 				{
 					__AuditId = value.AuditId;
-				}
-				else {
-					__AuditId = Guid.Empty;
 				}
 			}
 		}

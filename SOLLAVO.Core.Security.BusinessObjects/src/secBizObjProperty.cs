@@ -127,11 +127,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects{
 				{	
                     __GuidBusinessObject = value.GuidBusinessObject; 
 				}
-				else
-				{ 
-                    // Clearing the parent clears its id too.
-                    __GuidBusinessObject = default(System.Nullable<System.Guid>);
-				}
             }
 		}
 

@@ -174,26 +174,26 @@ Tabella:          secBizPropertyDescriptions
 
         #endregion
         /// <summary>
-        /// Assigning a related object copies its key into GuidBizObjProperty, and null clears the
+        /// Assigning a related object copies its key into GuidBizObjProperty, and null keeps the
         /// key. The backing field is written directly so the key setter's own sync does not run and
         /// replace this object with a stub.
         /// </summary>
         [DataMember]
-        public virtual secBizObjProperty secBizObjProperty { get { return __secBizObjProperty; } set { __secBizObjProperty = value; if (value != null) { __GuidBizObjProperty = value.GuidBizObjProperty; } else { __GuidBizObjProperty = null; } } }
+        public virtual secBizObjProperty secBizObjProperty { get { return __secBizObjProperty; } set { __secBizObjProperty = value; if (value != null) { __GuidBizObjProperty = value.GuidBizObjProperty; } } }
         private secBizObjProperty __secBizObjProperty;
         /// <summary>
-        /// Same sync for secBusinessObject: its key goes into GuidBusinessObject, and null clears
+        /// Same sync for secBusinessObject: its key goes into GuidBusinessObject, and null keeps
         /// it.
         /// </summary>
         [DataMember]
-        public virtual secBusinessObject secBusinessObject { get { return __secBusinessObject; } set { __secBusinessObject = value; if (value != null) { __GuidBusinessObject = value.GuidBusinessObject; } else { __GuidBusinessObject = null; } } }
+        public virtual secBusinessObject secBusinessObject { get { return __secBusinessObject; } set { __secBusinessObject = value; if (value != null) { __GuidBusinessObject = value.GuidBusinessObject; } } }
         private secBusinessObject __secBusinessObject;
         /// <summary>
         /// Same sync for secCompany, but its GuidCompany goes into OwnerComptany, a field with a
         /// different name.
         /// </summary>
         [DataMember]
-        public virtual secCompany secCompany { get { return __secCompany; } set { __secCompany = value; if (value != null) { __OwnerComptany = value.GuidCompany; } else { __OwnerComptany = null; } } }
+        public virtual secCompany secCompany { get { return __secCompany; } set { __secCompany = value; if (value != null) { __OwnerComptany = value.GuidCompany; } } }
         private secCompany __secCompany;
         private Guid __GuidBizPropertyDescription;
         [DataMember]

@@ -291,7 +291,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public virtual secModule secModule
         {
             // Assigning the module also copies its GuidModule into the key, and assigning null
-            // clears the key.
+            // keeps the key.
             get { return __secModule; }
             set
             { 
@@ -299,10 +299,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 				if (value != null)
 				{
 					__GuidModule = value.GuidModule;
-				}
-				else
-				{
-					__GuidModule = null;
 				}
             }
         }
@@ -314,7 +310,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public virtual secBusinessObject secParent
         {
             // The parent link is stored in UsemodeFrom, so setting secParent overwrites that
-            // value, and null clears it.
+            // value, and null keeps it.
             get { return __secParent; }
             set
             { 
@@ -322,10 +318,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 				if (value != null)
 				{
 					__UsemodeFrom = value.GuidBusinessObject;
-				}
-				else
-				{
-					__UsemodeFrom = null;
 				}
             }
         }
@@ -344,10 +336,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 				{
 					__GuidReusableStoragePrimary = value.GuidReusableCatalogValue;
 				}
-				else
-				{
-					__GuidReusableStoragePrimary = null;
-				}
             }
         }
 
@@ -364,10 +352,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 				if (value != null)
 				{
 					__GuidReusableStorageForGet = value.GuidReusableCatalogValue;
-				}
-				else
-				{
-					__GuidReusableStorageForGet = null;
 				}
             }
         }

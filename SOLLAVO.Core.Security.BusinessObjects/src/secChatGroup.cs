@@ -182,14 +182,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             }
 		    set
             {
-                // Keeps GuidModule equal to the assigned module's key, or clears it when the
+                // Keeps GuidModule equal to the assigned module's key, and as it is when the
                 // module is null.
                 __secModule = value;
-				if (value == null)
-				{
-        			__GuidModule = default(Guid?);
-				}
-				else 
+				if (value != null)
 				{
         			__GuidModule = value.GuidModule;
 				}
@@ -206,14 +202,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             }
 		    set
             {
-                // Keeps GuidUserCompany equal to the assigned record's key, or clears it when the
+                // Keeps GuidUserCompany equal to the assigned record's key, and as it is when the
                 // record is null.
                 __secUserCompany = value;
-				if (value == null)
-				{
-        			__GuidUserCompany = default(Guid?);
-				}
-				else 
+				if (value != null)
 				{
         			__GuidUserCompany = value.GuidUserCompany;
 				}

@@ -99,7 +99,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 return __secChatGroup;
             }
 
-            // Assigning the group also sets GuidChatGroup to match, and assigning null clears it.
+            // Assigning the group also sets GuidChatGroup to match, and assigning null keeps it.
             // The backing field is written directly, so the GuidChatGroup setter's stub logic does
             // not run here.
             set
@@ -108,10 +108,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     __GuidChatGroup = value.GuidChatGroup;
-                }
-                else
-                {
-                    __GuidChatGroup = default(Guid?);
                 }
             }
         }
@@ -125,7 +121,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 return __secUser;
             }
 
-            // Assigning the user also sets GuidUser to match, and assigning null clears it. As
+            // Assigning the user also sets GuidUser to match, and assigning null keeps it. As
             // with the group, the GuidUser setter is bypassed.
             set
             {
@@ -133,10 +129,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     __GuidUser = value.GuidUser;
-                }
-                else
-                {
-                    __GuidUser = default(Guid?);
                 }
             }
         }

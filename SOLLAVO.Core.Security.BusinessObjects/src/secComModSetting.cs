@@ -366,15 +366,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             {
                 // The navigation setter writes the key's backing field directly, not through the
                 // GuidSettingVaue setter. This avoids recursion and avoids creating a stub. A null
-                // principal also clears the key.
+                // principal keeps the key.
                 _secSettingValue = value;
                 if (value != null)
                 {
                     _GuidSettingVaue = value.GuidSettingVaue;
-                }
-                else
-                {
-                    _GuidSettingVaue = null;
                 }
             }
 
@@ -389,15 +385,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             get { return _secSetting; }
             set
             {
-                // Setting the principal overwrites GuidSetting with its id. Null clears the key.
+                // Setting the principal overwrites GuidSetting with its id. Null keeps the key.
                 _secSetting = value;
                 if (value != null)
                 {
                     _GuidSetting = value.GuidSetting;
-                }
-                else
-                {
-                    _GuidSetting = null;
                 }
             }
 
@@ -412,16 +404,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             get { return _secCompanyModule; }
             set
             {
-                // Setting the principal overwrites GuidCompanyModule with its id. Null clears the
+                // Setting the principal overwrites GuidCompanyModule with its id. Null keeps the
                 // key.
                 _secCompanyModule = value;
                 if (value != null)
                 {
                     _GuidCompanyModule = value.GuidCompanyModule;
-                }
-                else
-                {
-                    _GuidCompanyModule = null;
                 }
             }
 

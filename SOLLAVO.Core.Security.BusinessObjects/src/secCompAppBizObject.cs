@@ -163,7 +163,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 		}
 
 		/// <summary>
-		/// Assigning the related entity copies its key into the foreign key field, and null clears
+		/// Assigning the related entity copies its key into the foreign key field, and null keeps
 		/// it. secCompanyModule follows the same pattern.
 		/// </summary>
 		[DataMember]
@@ -175,8 +175,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 					__secBusinessObject = value;
 					if (value != null) {
 						__GuidBusinessObject = value.GuidBusinessObject;
-					} else {
-						__GuidBusinessObject = null;
 					}
 			}
 		}
@@ -190,8 +188,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 					__secCompanyModule = value;
 					if (value != null) {
 						__GuidCompanyModule = value.GuidCompanyModule;
-					} else {
-						__GuidCompanyModule = null;
 					}
 			}
 		}

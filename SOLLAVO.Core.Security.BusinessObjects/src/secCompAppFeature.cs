@@ -144,7 +144,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         {
             get { return __secCompany; }
             // Assigning the parent also copies its key into the GuidCompany field, so the object
-            // and the id stay in step. Assigning null clears the id.
+            // and the id stay in step. Assigning null keeps the id.
             set
             {
                 __secCompany = value;
@@ -152,10 +152,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     __GuidCompany = value.GuidCompany;
-                }
-                else
-                {
-                    __GuidCompany = default(Guid?);
                 }
             }
         }
@@ -167,8 +163,8 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public virtual secFeatureConcept secFeatureConcept
         {
             get { return __secFeatureConcept; }
-            // Keeps GuidFeatureConcept equal to the parent's key, and null when the parent is
-            // null.
+            // Keeps GuidFeatureConcept equal to the parent's key, and keeps it when the parent
+            // is null.
             set
             {
                 __secFeatureConcept = value;
@@ -176,10 +172,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     __GuidFeatureConcept = value.GuidFeatureConcept;
-                }
-                else
-                {
-                    __GuidFeatureConcept = default(Guid?);
                 }
             }
         }
@@ -191,7 +183,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public virtual secModule secModule
         {
             get { return __secModule; }
-            // Keeps GuidModule equal to the parent's key, and null when the parent is null.
+            // Keeps GuidModule equal to the parent's key, and keeps it when the parent is null.
             set
             {
                 __secModule = value;
@@ -199,10 +191,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     __GuidModule = value.GuidModule;
-                }
-                else
-                {
-                    __GuidModule = default(Guid?);
                 }
             }
         }
@@ -214,7 +202,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public virtual secCompanyModule secCompanyModule
         {
             get { return __secCompanyModule; }
-            // Keeps GuidCompanyModule equal to the parent's key, and null when the parent is null.
+            // Keeps GuidCompanyModule equal to the parent's key, and keeps it when the parent is null.
             set
             {
                 __secCompanyModule = value;
@@ -222,10 +210,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     __GuidCompanyModule = value.GuidCompanyModule;
-                }
-                else
-                {
-                    __GuidCompanyModule = default(Guid?);
                 }
             }
         }

@@ -145,10 +145,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     this.__GuidCompanyModule = value.GuidCompanyModule;
                 }
-                else
-                {
-    				this.__GuidCompanyModule = null;
-                }
             }
         }
 

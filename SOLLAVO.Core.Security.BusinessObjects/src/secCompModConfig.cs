@@ -78,9 +78,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 				if (value != null) {
           this.__GuidReusable_CompModConfig = value.GuidReusableCatalogValue;
     			}
-		      else {
-      	    this.__GuidReusable_CompModConfig = default(System.Guid?);
-		      }
       }
     }
     
@@ -92,9 +89,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 				if (value != null) {
           this.__GuidCompanyModule = value.GuidCompanyModule;
     			}
-		      else {
-      	    this.__GuidCompanyModule = default(System.Guid?);
-		      }
       }
     }
     

@@ -68,16 +68,13 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 			}
 			set
 			{
-				// Setting the company also rewrites GuidCompany, and null clears it. The backing
+				// Setting the company also rewrites GuidCompany, and null keeps it. The backing
 				// field is written directly, so the GuidCompany setter's reconciliation does not
 				// run again.
 				__secCompany = value;
 				if (value != null)
 				{
 					__GuidCompany = value.GuidCompany;
-				}
-				else {
-					__GuidCompany = null;
 				}
 			}
 		}
@@ -94,14 +91,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 			set
 			{
 				// Mirrors secCompany for the default module: GuidModule follows the assigned
-				// module, and null clears it.
+				// module, and null keeps it.
 				__secModule = value;
 				if (value != null)
 				{
 					__GuidModule = value.GuidModule;
-				}
-				else {
-					__GuidModule = null;
 				}
 			}
 		}

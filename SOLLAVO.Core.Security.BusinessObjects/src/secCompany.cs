@@ -184,7 +184,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 		private secCompany __Parent;
 		/// <summary>
 		/// Setting a navigation reference also copies its key into the matching foreign key field,
-		/// and null clears that key. Parent writes to CompanyParentGuid.
+		/// and null keeps that key. Parent writes to CompanyParentGuid.
 		/// </summary>
 		[DataMember]
 		public virtual secCompany Parent
@@ -198,10 +198,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 	    	        // The backing field is written directly, so the foreign key setter's reference
 	    	        // checks do not run again.
 	    	        this.__CompanyParentGuid = value.GuidCompany;
-	    	    }
-	    	    else
-	    	    {
-	    	        this.__CompanyParentGuid = default(System.Nullable<System.Guid>);
 	    	    }
 	    	}
 		}
@@ -219,10 +215,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 	    	        // secCompanyType keeps GuidCompanyType in step the same way.
 	    	        this.__GuidCompanyType = value.GuidCompanyType;
 	    	    }
-	    	    else
-	    	    {
-	    	        this.__GuidCompanyType = default(System.Nullable<System.Guid>);
-	    	    }
 	    	}
 		}
 		
@@ -238,10 +230,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 	    	    {
 	    	        // The file's GuidFile goes to GuidFileLogo, not to GuidSecFile.
 	    	        this.__GuidFileLogo = value.GuidFile;
-	    	    }
-	    	    else
-	    	    {
-	    	        this.__GuidFileLogo = default(System.Nullable<System.Guid>);
 	    	    }
 	    	}
 		}
@@ -259,10 +247,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 	    	        // The user's GuidUser is stored as GuidUserOwner.
 	    	        this.__GuidUserOwner = value.GuidUser;
 	    	    }
-	    	    else
-	    	    {
-	    	        this.__GuidUserOwner = default(System.Nullable<System.Guid>);
-	    	    }
 	    	}
 		}
 		
@@ -278,10 +262,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 	    	    {
 	    	        // This single reference is distinct from the secCompUISettings collection.
 	    	        this.__GuidCompUISetting = value.GuidCompUISetting;
-	    	    }
-	    	    else
-	    	    {
-	    	        this.__GuidCompUISetting = default(System.Nullable<System.Guid>);
 	    	    }
 	    	}
 		}

@@ -178,16 +178,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             get { return __secReusableCatalog; }
             set
             { 
-				// Both keys here are non-nullable, so clearing a navigation property resets its
-				// key to Guid.Empty rather than to null.
+				// Clearing a navigation property (null, as when it is not loaded) keeps its key as it
+				// is.
 				__secReusableCatalog = value;
 				if (value != null)
 				{
 					__GuidReusableCatalog = value.GuidReusableCatalog;
-				}
-				else
-				{
-					__GuidReusableCatalog = default(Guid);
 				}
             }
         }
@@ -205,10 +201,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 				if (value != null)
 				{
 					__GuidCompany = value.GuidCompany;
-				}
-				else
-				{
-					__GuidCompany = default(Guid);
 				}
             }
         }

@@ -127,7 +127,7 @@ public secCompanyExtraData (Guid? guidExtraData,string paypalIdOrEmail) : this()
 	{ 
 		get { return __secCompany; }
 		// Assigning the navigation copies its GuidCompany into the foreign key, and assigning null
-		// clears the key, so both stay in step. The backing field is written directly so the
+		// keeps the key. The backing field is written directly so the
 		// GuidCompany setter does not run.
 		set {
 				__secCompany = value;
@@ -135,10 +135,6 @@ public secCompanyExtraData (Guid? guidExtraData,string paypalIdOrEmail) : this()
 				{ 
 					this.__GuidCompany = value.GuidCompany;
  				} 
-				else
-				{
-					this.__GuidCompany = null;
-				}
 		}
 	}
 	private secCompany __secCompany;

@@ -127,12 +127,12 @@ Tabella:          secCompanyLogin
 
         #endregion
         /// <summary>
-        /// Assigning a company copies its GuidCompany. Because the key is not nullable, clearing
-        /// the company sets the key to the default Guid instead of null. The backing field is
-        /// written directly so the key setter does not replace this object with a stub.
+        /// Assigning a company copies its GuidCompany; clearing the company keeps the key. The
+        /// backing field is written directly so the key setter does not replace this object with a
+        /// stub.
         /// </summary>
         [DataMember]
-        public virtual secCompany secCompany { get { return __secCompany; } set { __secCompany = value; if (value != null) { __GuidCompany = value.GuidCompany; } else { __GuidCompany = Guid.Empty; } } }
+        public virtual secCompany secCompany { get { return __secCompany; } set { __secCompany = value; if (value != null) { __GuidCompany = value.GuidCompany; } } }
         private secCompany __secCompany;
         private Guid __GuidCompanyLogin;
         [DataMember]

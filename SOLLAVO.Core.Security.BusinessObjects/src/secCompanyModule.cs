@@ -247,7 +247,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 		public virtual ICollection<secInvoice> secInvoices { get; set; }
 
 		/// <summary>
-		/// Assigning the related entity copies its key into the foreign key field, and null clears
+		/// Assigning the related entity copies its key into the foreign key field, and null keeps
 		/// it. The field is written directly so the GuidAppTemplate setter's stub logic does not
 		/// run. secCompany and secModule follow the same pattern.
 		/// </summary>
@@ -260,8 +260,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 					__secAppTemplate = value;
 					if (value != null) {
 						__GuidAppTemplate = value.GuidAppTemplate;
-					} else {
-						__GuidAppTemplate = null;
 					}
 			}
 		}
@@ -275,8 +273,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 					__secCompany = value;
 					if (value != null) {
 						__GuidCompany = value.GuidCompany;
-					} else {
-						__GuidCompany = null;
 					}
 			}
 		}
@@ -290,8 +286,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 					__secModule = value;
 					if (value != null) {
 						__GuidModule = value.GuidModule;
-					} else {
-						__GuidModule = null;
 					}
 			}
 		}

@@ -117,7 +117,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     
         /// <summary>
         /// Each reference setter below copies the related entity's key into the matching
-        /// foreign-key field, or clears that field when given null. It writes the backing field
+        /// foreign-key field, or keeps that field when given null. It writes the backing field
         /// directly, so the FK property setter and its reconciliation logic are not run.
         /// </summary>
         [DataMember]
@@ -128,10 +128,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     this.__GuidBusinessObject = value.GuidBusinessObject;
-                }
-                else
-                {
-                    this.__GuidBusinessObject = null;
                 }
             }
     }
@@ -148,10 +144,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     this.__GuidFeatureParent = value.GuidContent;
                 }
-                else
-                {
-                    this.__GuidFeatureParent = null;
-                }
             }
     }
         
@@ -167,10 +159,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     this.__GuidReusableFeatureType = value.GuidReusableCatalogValue;
                 }
-                else
-                {
-                    this.__GuidReusableFeatureType = null;
-                }
             }
     }
         
@@ -185,10 +173,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     this.__ImageShowPlace = value.GuidReusableCatalogValue;
-                }
-                else
-                {
-                    this.__ImageShowPlace = null;
                 }
             }
     }
@@ -208,10 +192,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     this.__RedirectToContent = value.GuidContent;
                 }
-                else
-                {
-                    this.__RedirectToContent = null;
-                }
             }
     }
         
@@ -226,10 +206,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     this.__GuidContentType = value.GuidContentType;
-                }
-                else
-                {
-                    this.__GuidContentType = null;
                 }
             }
     }
@@ -246,10 +222,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     this.__GuidFile = value.GuidFile;
                 }
-                else
-                {
-                    this.__GuidFile = null;
-                }
             }
     }
         
@@ -264,10 +236,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     this.__GuidFile_EN = value.GuidFile;
-                }
-                else
-                {
-                    this.__GuidFile_EN = null;
                 }
             }
     }
@@ -284,10 +252,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     this.__GuidFile_ES = value.GuidFile;
                 }
-                else
-                {
-                    this.__GuidFile_ES = null;
-                }
             }
     }
         
@@ -302,10 +266,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     this.__GuidModule = value.GuidModule;
-                }
-                else
-                {
-                    this.__GuidModule = null;
                 }
             }
     }
@@ -322,10 +282,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     this.__ForwardType = value.GuidReusableCatalogValue;
                 }
-                else
-                {
-                    this.__ForwardType = null;
-                }
             }
     }
         
@@ -340,10 +296,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     this.__FormatType = value.GuidReusableCatalogValue;
-                }
-                else
-                {
-                    this.__FormatType = null;
                 }
             }
     }

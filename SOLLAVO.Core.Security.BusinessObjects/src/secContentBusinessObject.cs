@@ -109,15 +109,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public virtual secBusinessObject secBusinessObject
         {
             get { return __secBusinessObject; }
-            // Assigning the navigation copies its key. Assigning null resets the key to
-            // Guid.Empty.
+            // Assigning the navigation copies its key. Assigning null keeps the key.
             set
             {
                 __secBusinessObject = value;
                 if (value != null)
                     __GuidBusinessObject = value.GuidBusinessObject;
-                else
-                    __GuidBusinessObject = System.Guid.Empty;
             }
         }
         [DataMember]
@@ -129,8 +126,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 __secContent = value;
                 if (value != null)
                     __GuidContent = value.GuidContent;
-                else
-                    __GuidContent = System.Guid.Empty;
             }
         }
         [DataMember]

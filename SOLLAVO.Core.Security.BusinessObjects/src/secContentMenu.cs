@@ -103,18 +103,13 @@ public secContentMenu (Guid? guidContentMenu,string menuKey) : this()
 	public virtual secContent secContent
 	{ 
 		get { return __secContent; }
-		// The navigation sets the key. Because GuidContent is a non-nullable Guid, clearing the
-		// navigation sets it to Guid.Empty rather than null.
+		// The navigation sets the key. Clearing the navigation keeps the key.
 		set {
 				__secContent = value;
 				if(value!=null)
 				{ 
 					this.__GuidContent = value.GuidContent;
  				} 
-				else
-				{
-					this.__GuidContent = Guid.Empty;
-				}
 		}
 	}
 	private secContent __secContent;

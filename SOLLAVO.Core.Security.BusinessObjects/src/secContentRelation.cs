@@ -109,10 +109,6 @@ public secContentRelation (Guid? guidContentsRelation,int orderParent) : this()
 				{ 
 					this.__GuidContent = value.GuidContent;
  				} 
-				else
-				{
-					this.__GuidContent = Guid.Empty;
-				}
 		}
 	}
 	private secContent __secContent;
@@ -122,17 +118,13 @@ public secContentRelation (Guid? guidContentsRelation,int orderParent) : this()
 	{ 
 		get { return __secContent1; }
 		// The parent navigation fills GuidParent from the parent's own GuidContent. Clearing it
-		// sets GuidParent to Guid.Empty.
+		// keeps GuidParent.
 		set {
 				__secContent1 = value;
 				if(value!=null)
 				{ 
 					this.__GuidParent = value.GuidContent;
  				} 
-				else
-				{
-					this.__GuidParent = Guid.Empty;
-				}
 		}
 	}
 	private secContent __secContent1;

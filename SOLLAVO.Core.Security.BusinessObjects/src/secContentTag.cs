@@ -107,12 +107,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             get { return __secContent; }
             set
             {
-                // The content's key is copied in. A null content resets GuidContent to Guid.Empty.
+                // The content's key is copied in. A null content keeps GuidContent.
                 __secContent = value;
                 if (value != null)
                     __GuidContent = value.GuidContent;
-                else
-                    __GuidContent = System.Guid.Empty;
             }
         }
         [DataMember]
@@ -121,12 +119,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             get { return __secTag; }
             set
             {
-                // The tag's key is copied in. A null tag resets GuidTag to Guid.Empty.
+                // The tag's key is copied in. A null tag keeps GuidTag.
                 __secTag = value;
                 if (value != null)
                     __GuidTag = value.GuidTag;
-                else
-                    __GuidTag = System.Guid.Empty;
             }
         }
         [DataMember]

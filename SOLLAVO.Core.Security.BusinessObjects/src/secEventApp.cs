@@ -163,7 +163,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         private secModule __secModule;
 
         /// <summary>
-        /// Assigning the module copies its GuidModule into the key field, or clears the key for
+        /// Assigning the module copies its GuidModule into the key field, or keeps the key for
         /// null, without running the GuidModule setter.
         /// </summary>
         [DataMember]
@@ -176,10 +176,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                   if (value != null)
                   {
                       __GuidModule = value.GuidModule;
-                  }
-                  else
-                  {
-                      __GuidModule = default(Guid?);
                   }
                 
              }

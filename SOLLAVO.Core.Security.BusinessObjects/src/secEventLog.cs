@@ -157,8 +157,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 __secCompany = value;
                 if (value != null)
                     this.__GuidCompanyLog = value.GuidCompany;
-                else
-                    this.__GuidCompanyLog = null;
             }
         }
         #endregion secCompanies
@@ -169,15 +167,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public virtual secIssue secIssue
         {
             get { return __secIssue; }
-            // Keeps GuidIssue equal to the linked issue's id; clearing the issue clears the id
-            // too.
+            // Keeps GuidIssue equal to the linked issue's id; clearing the issue keeps the id.
             set
             {
                 __secIssue = value;
                 if (value != null)
                     this.__GuidIssue = value.GuidIssue;
-                else
-                    this.__GuidIssue = null;
             }
         }
         #endregion secIssues
@@ -188,15 +183,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public virtual secModule secModule
         {
             get { return __secModule; }
-            // Keeps GuidModule equal to the linked module's id; clearing the module clears the id
-            // too.
+            // Keeps GuidModule equal to the linked module's id; clearing the module keeps the id.
             set
             {
                 __secModule = value;
                 if (value != null)
                     this.__GuidModule = value.GuidModule;
-                else
-                    this.__GuidModule = null;
             }
         }
         #endregion secModules

@@ -132,10 +132,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 				 if(value != null) {
 					__GuidEventApp = value.GuidEventApp;
 				 }
-				else
-				 {
-					 __GuidEventApp = null;
-				 }
 			}
 		}
 		private secEventApp __secEventApp;

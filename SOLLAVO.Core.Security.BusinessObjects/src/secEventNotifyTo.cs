@@ -123,10 +123,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 				 if(value != null) {
 					__GuidEventNotify = value.GuidEventNotify;
 				 }
-				else
-				 {
-					 __GuidEventNotify = null;
-				 }
 			}
 		}
 		private secEventNotify __secEventNotify;
@@ -175,10 +171,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 				 __secReusableCatalogValue = value;
 				 if(value != null) {
 					__GuidDestinataryType = value.GuidReusableCatalogValue;
-				 }
-				else
-				 {
-					 __GuidDestinataryType = null;
 				 }
 			}
 		}

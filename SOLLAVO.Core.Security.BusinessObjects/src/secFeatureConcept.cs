@@ -203,14 +203,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 				__secModule = value;
 				// Setting the module copies its key into the backing field and not into the
 				// property. This avoids running the GuidModule setter, which would otherwise
-				// replace or clear the module that was just set.
+				// replace the module that was just set.
 				if(value != null)
 				{
 					__GuidModule = value.GuidModule;
-				}
-				else 
-				{
-					__GuidModule = null;
 				}
 			}
 		}

@@ -122,10 +122,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 				 if(value != null) {
 					__GuidFeatureConcept = value.GuidFeatureConcept;
 				 }
-				else
-				 {
-					 __GuidFeatureConcept = null;
-				 }
 			}
 		}
 		private secFeatureConcept __secFeatureConcept;

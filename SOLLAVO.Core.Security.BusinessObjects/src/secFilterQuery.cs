@@ -132,7 +132,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 		/// <summary>
 		/// Setting the navigation also copies its key into the GuidBusinessObject backing field.
 		/// This skips that property's setter, so the two never point at different objects. Null
-		/// clears both.
+		/// keeps the key.
 		/// </summary>
 		[DataMember]
 		public virtual secBusinessObject secBusinessObject
@@ -148,10 +148,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 				if ( value != null )
 				{
 					__GuidBusinessObject = new Guid?(value.GuidBusinessObject);
-				}
-				else
-				{
-					__GuidBusinessObject = null;
 				}
 
 			}

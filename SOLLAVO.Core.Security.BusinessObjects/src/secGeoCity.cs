@@ -202,7 +202,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
         /// <summary>
         /// Setting the navigation also rewrites the foreign key. It writes the GuidState field
-        /// directly, so the GuidState setter's stub logic does not run. Null clears the key.
+        /// directly, so the GuidState setter's stub logic does not run. Null keeps the key.
         /// </summary>
         [DataMember]
         public virtual secGeoState secGeoState
@@ -215,10 +215,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                   {
                       __GuidState = value.GuidState;
                   }
-                  else
-                  {
-                      __GuidState = default(Guid?);
-                  }
                 
              }
              
@@ -230,7 +226,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         private secGeoCity __ParentCity;
 
         /// <summary>
-        /// Keeps GuidParent equal to the parent's GuidCity, and clears it when the parent is set to
+        /// Keeps GuidParent equal to the parent's GuidCity, and keeps it when the parent is set to
         /// null. Assigning the city itself makes it its own parent, and nothing here prevents that.
         /// </summary>
         [DataMember]
@@ -243,10 +239,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                   if (value != null)
                   {
                       __GuidParent = value.GuidCity;
-                  }
-                  else
-                  {
-                      __GuidParent = default(Guid?);
                   }
                 
              }

@@ -189,7 +189,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
         /// <summary>
         /// Assigning a country copies its GuidCountry into the key field directly, bypassing the
-        /// GuidCountry setter. Null clears the key.
+        /// GuidCountry setter. Null keeps the key.
         /// </summary>
         [DataMember]
         public virtual secGeoCountry secGeoCountry
@@ -201,10 +201,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                   if (value != null)
                   {
                       __GuidCountry = value.GuidCountry;
-                  }
-                  else
-                  {
-                      __GuidCountry = default(Guid?);
                   }
                 
              }

@@ -161,19 +161,19 @@ Tabella:          secInvPaymentFile
 
         #endregion
         /// <summary>
-        /// Assigning a file copies its GuidFile, and null clears the key. The backing field is
+        /// Assigning a file copies its GuidFile, and null keeps the key. The backing field is
         /// written directly so the key setter does not replace this object with a stub.
         /// </summary>
         [DataMember]
-        public virtual secFile secFile { get { return __secFile; } set { __secFile = value; if (value != null) { __GuidFile = value.GuidFile; } else { __GuidFile = null; } } }
+        public virtual secFile secFile { get { return __secFile; } set { __secFile = value; if (value != null) { __GuidFile = value.GuidFile; } } }
         private secFile __secFile;
         /// <summary>
-        /// Assigning a payment copies its GuidInvoicePayment, and null clears the key. This does
+        /// Assigning a payment copies its GuidInvoicePayment, and null keeps the key. This does
         /// not add this record to the payment's secInvPaymentFiles, so both sides must be set
         /// separately.
         /// </summary>
         [DataMember]
-        public virtual secInvoicePayment secInvoicePayment { get { return __secInvoicePayment; } set { __secInvoicePayment = value; if (value != null) { __GuidInvoicePayment = value.GuidInvoicePayment; } else { __GuidInvoicePayment = null; } } }
+        public virtual secInvoicePayment secInvoicePayment { get { return __secInvoicePayment; } set { __secInvoicePayment = value; if (value != null) { __GuidInvoicePayment = value.GuidInvoicePayment; } } }
         private secInvoicePayment __secInvoicePayment;
         private Guid __GuidInvPaymentFile;
         [DataMember]

@@ -152,7 +152,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public virtual secCompany secCompany
         {
             get { return __secCompany; }
-            // Copies the company key into GuidCompany, or clears it when the company is set to
+            // Copies the company key into GuidCompany, or keeps it when the company is set to
             // null.
             set
             {
@@ -161,10 +161,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     __GuidCompany = value.GuidCompany;
-                }
-                else
-                {
-                    __GuidCompany = default(Guid?);
                 }
             }
         }
@@ -176,7 +172,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public virtual secModule secModule
         {
             get { return __secModule; }
-            // Copies the module key into GuidModule, or clears it when the module is set to null.
+            // Copies the module key into GuidModule, or keeps it when the module is set to null.
             set
             {
                 __secModule = value;
@@ -184,10 +180,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     __GuidModule = value.GuidModule;
-                }
-                else
-                {
-                    __GuidModule = default(Guid?);
                 }
             }
         }
@@ -199,7 +191,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public virtual secCompanyModule secCompanyModule
         {
             get { return __secCompanyModule; }
-            // Copies the company-module key into GuidCompanyModule, or clears it when it is set to
+            // Copies the company-module key into GuidCompanyModule, or keeps it when it is set to
             // null.
             set
             {
@@ -208,10 +200,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     __GuidCompanyModule = value.GuidCompanyModule;
-                }
-                else
-                {
-                    __GuidCompanyModule = default(Guid?);
                 }
             }
         }

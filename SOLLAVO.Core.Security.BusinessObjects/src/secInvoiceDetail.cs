@@ -134,8 +134,8 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public virtual secFeatureConcept secFeatureConcept
         {
             get { return __secFeatureConcept; }
-            // Keeps GuidFeatureConcept equal to the parent's key, and null when the parent is
-            // null.
+            // Keeps GuidFeatureConcept equal to the parent's key, and keeps it when the parent
+            // is null.
             set
             {
                 __secFeatureConcept = value;
@@ -143,10 +143,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     __GuidFeatureConcept = value.GuidFeatureConcept;
-                }
-                else
-                {
-                    __GuidFeatureConcept = default(Guid?);
                 }
             }
         }
@@ -158,8 +154,8 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public virtual secInvoice secInvoice
         {
             get { return __secInvoice; }
-            // Keeps GuidInvoice equal to the parent invoice's key, and null when the invoice is
-            // null.
+            // Keeps GuidInvoice equal to the parent invoice's key, and keeps it when the invoice
+            // is null.
             set
             {
                 __secInvoice = value;
@@ -167,10 +163,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     __GuidInvoice = value.GuidInvoice;
-                }
-                else
-                {
-                    __GuidInvoice = default(Guid?);
                 }
             }
         }

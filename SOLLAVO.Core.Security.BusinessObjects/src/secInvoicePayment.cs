@@ -167,11 +167,11 @@ Tabella:          secInvoicePayment
         //FK_IDInv_IDInvPaym.
         public virtual ICollection<secInvPaymentFile> secInvPaymentFiles { get; set; }
         /// <summary>
-        /// Assigning an invoice copies its GuidInvoice, and null clears the key. The backing field
+        /// Assigning an invoice copies its GuidInvoice, and null keeps the key. The backing field
         /// is written directly so GuidInvoice's setter does not swap this object for a stub.
         /// </summary>
         [DataMember]
-        public virtual secInvoice secInvoice { get { return __secInvoice; } set { __secInvoice = value; if (value != null) { __GuidInvoice = value.GuidInvoice; } else { __GuidInvoice = null; } } }
+        public virtual secInvoice secInvoice { get { return __secInvoice; } set { __secInvoice = value; if (value != null) { __GuidInvoice = value.GuidInvoice; } } }
         private secInvoice __secInvoice;
         private Guid __GuidInvoicePayment;
         [DataMember]

@@ -145,7 +145,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         #region Navigation Properties
     	/// <summary>
     	/// Assigning the object also sets the key. This writes the backing field directly, so the
-    	/// key setter's stub logic does not run. Assigning null clears GuidBusinessObject.
+    	/// key setter's stub logic does not run. Assigning null keeps GuidBusinessObject.
     	/// </summary>
     	[DataMember]
     	public virtual secBusinessObject secBusinessObject
@@ -158,15 +158,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                 	__GuidBusinessObject = value.GuidBusinessObject;
                 }
-                else
-                {
-                	__GuidBusinessObject = null;
-                }
             }
     	}
         /// <summary>
         /// Self-reference to another issue. Setting it copies that issue's GuidIssue into
-        /// GuidIssueRelated, and null clears the key.
+        /// GuidIssueRelated, and null keeps the key.
         /// </summary>
         [DataMember]
     	public virtual secIssue secIssue1
@@ -178,10 +174,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                 	__GuidIssueRelated = value.GuidIssue;
-                }
-                else
-                {
-                	__GuidIssueRelated = null;
                 }
             }
     	}
@@ -196,10 +188,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                 	__GuidModule = value.GuidModule;
                 }
-                else
-                {
-                	__GuidModule = null;
-                }
             }
     	}
         [DataMember]
@@ -212,10 +200,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                 	__GuidIssueLevel = value.GuidReusableCatalogValue;
-                }
-                else
-                {
-                	__GuidIssueLevel = null;
                 }
             }
     	}
@@ -230,10 +214,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                 	__GuidIssueType = value.GuidReusableCatalogValue;
                 }
-                else
-                {
-                	__GuidIssueType = null;
-                }
             }
     	}
         [DataMember]
@@ -246,10 +226,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                 	__GuidStatus = value.GuidReusableCatalogValue;
-                }
-                else
-                {
-                	__GuidStatus = null;
                 }
             }
     	}
@@ -264,10 +240,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                 	__GuidReusable_RepositoryCode = value.GuidReusableCatalogValue;
                 }
-                else
-                {
-                	__GuidReusable_RepositoryCode = null;
-                }
             }
     	}
         [DataMember]
@@ -280,10 +252,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                 	__GuidCompanyOwner = value.GuidCompany;
-                }
-                else
-                {
-                	__GuidCompanyOwner = null;
                 }
             }
     	}
@@ -300,10 +268,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                 	__GuidUserAcepted = value.GuidUser;
-                }
-                else
-                {
-                	__GuidUserAcepted = null;
                 }
             }
     	}

@@ -194,10 +194,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects{
 				{	
                     __GuidIssue = value.GuidIssue; 
 				}
-				else
-				{ 
-                    __GuidIssue = default(System.Nullable<System.Guid>);
-				}
             }
 		}
 
@@ -209,7 +205,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects{
         public virtual secIssue secIssueOther
         {
 		    get { return __secIssueOther;}
-		    // Setting secIssueOther copies its GuidIssue into GuidIssueOther, and null clears it;
+		    // Setting secIssueOther copies its GuidIssue into GuidIssueOther, and null keeps it;
 		    // both ends of the link use the secIssue type.
 		    set
 		    {
@@ -218,10 +214,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects{
                 if (value != null)
 				{	
                     __GuidIssueOther = value.GuidIssue; 
-				}
-				else
-				{ 
-                    __GuidIssueOther = default(System.Nullable<System.Guid>);
 				}
             }
 		}
@@ -243,10 +235,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects{
                 if (value != null)
 				{	
                     __GuidStatus = value.GuidReusableCatalogValue; 
-				}
-				else
-				{ 
-                    __GuidStatus = default(System.Nullable<System.Guid>);
 				}
             }
 		}

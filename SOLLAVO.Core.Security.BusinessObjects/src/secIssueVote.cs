@@ -162,12 +162,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects{
 				{	
                     __GuidIssue = value.GuidIssue; 
 				}
-				else
-				{ 
-                    // Clearing the navigation also clears the foreign key, so secIssue = null
-                    // leaves GuidIssue null.
-                    __GuidIssue = default(System.Nullable<System.Guid>);
-				}
             }
 		}
 	#endregion Navigation Properties

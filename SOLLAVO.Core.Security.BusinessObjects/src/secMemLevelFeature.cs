@@ -120,10 +120,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 				 if(value != null) {
 					__GuidMembershipLevel = value.GuidMembershipLevel;
 				 }
-				else
-				 {
-					 __GuidMembershipLevel = null;
-				 }
 			}
 		}
 		private secMembershipLevel __secMembershipLevel;
@@ -135,10 +131,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 				 __secFeatureConcept = value;
 				 if(value != null) {
 					__GuidFeatureConcept = value.GuidFeatureConcept;
-				 }
-				else
-				 {
-					 __GuidFeatureConcept = null;
 				 }
 			}
 		}

@@ -162,15 +162,13 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 		public virtual secMembershipModule secMembershipModule
         {
 			get { return __secMembershipModule; }
-			// Setting the company object also rewrites GuidCompanyUse; setting null clears the key
+			// Setting the company object also rewrites GuidCompanyUse; setting null keeps the key
 			// as well.
 			set { 
 				__secMembershipModule = value;
                 
 			    if (value != null) {
 				    __GuidMembershipModule = value.GuidMembershipModule;
-			    } else {
-				    __GuidMembershipModule = null;
 			    }
                 
 			}
@@ -185,8 +183,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 
 			    if (value != null) {
 				    __GuidCompanyUse = value.GuidCompany;
-			    } else {
-				    __GuidCompanyUse = null;
 			    }
                 
 			}

@@ -155,8 +155,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 
 			    if (value != null) {
 				    __GuidMemberModuleComp = value.GuidMemberModuleComp;
-			    } else {
-				    __GuidMemberModuleComp = null;
 			    }
                 
 			}
@@ -166,15 +164,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 		public virtual secMoneyMovement secMoneyMovement
         {
 			get { return __secMoneyMovement; }
-			// Unlike the other links, the key is not nullable, so clearing the movement sets
-			// GuidMovement to Guid.Empty rather than null.
+			// Clearing the movement keeps GuidMovement.
 			set { 
 				__secMoneyMovement = value;
                 
 			    if (value != null) {
 				    __GuidMovement = value.GuidMovement;
-			    } else {
-				    __GuidMovement = Guid.Empty;
 			    }
                 
 			}

@@ -125,8 +125,8 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
         public virtual ICollection<secMemberModuleComp> secMemberModuleComps { get; set; }
 
 		/// <summary>
-		/// Setting the tier also copies its GUID into the foreign key, and setting null clears the
-		/// key, so the two never disagree after this setter runs.
+		/// Setting the tier also copies its GUID into the foreign key, and setting null keeps the
+		/// key.
 		/// </summary>
 		[DataMember]
 		public virtual secMembershipLevel secMembershipLevel
@@ -142,16 +142,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 				{
 					__GuidMembershipLevel = value.GuidMembershipLevel;
 				}
-				else
-				{
-					__GuidMembershipLevel = null;
-				}
 			}
 		}
 
 		/// <summary>
 		/// Keeps GuidModule in step with the module object: a new object copies its GUID, and null
-		/// clears it.
+		/// keeps it.
 		/// </summary>
 		[DataMember]
 		public virtual secModule secModule
@@ -166,10 +162,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 				if (value != null)
 				{
 					__GuidModule = value.GuidModule;
-				}
-				else
-				{
-					__GuidModule = null;
 				}
 			}
 		}

@@ -371,10 +371,6 @@ public class secMenuForm : global::SOLLAVO.Core.Common.Entities.ITrackable
 				{
 					__GuidBusinessObject = value.GuidBusinessObject;
 				}
-				else
-				{
-					__GuidBusinessObject = default(Guid?);
-				}
 			}
 		}
  
@@ -389,15 +385,11 @@ public class secMenuForm : global::SOLLAVO.Core.Common.Entities.ITrackable
 			}
 			set
 			{
-				// Assigning null detaches the form and makes it a root by clearing ParentGuidForm.
+				// Assigning null detaches the form object and keeps ParentGuidForm.
 				__secMenuParent = value;
 				if (value != null)
 				{
 					__ParentGuidForm = value.GuidForm;
-				}
-				else
-				{
-					__ParentGuidForm = default(Guid?);
 				}
 			}
 		}
@@ -418,10 +410,6 @@ public class secMenuForm : global::SOLLAVO.Core.Common.Entities.ITrackable
 				{
 					__GuidModule = value.GuidModule;
 				}
-				else
-				{
-					__GuidModule = default(Guid?);
-				}
 			}
 		}
  
@@ -440,10 +428,6 @@ public class secMenuForm : global::SOLLAVO.Core.Common.Entities.ITrackable
 				if (value != null)
 				{
 					__GuidPermission = value.GuidPermission;
-				}
-				else
-				{
-					__GuidPermission = default(Guid?);
 				}
 			}
 		}

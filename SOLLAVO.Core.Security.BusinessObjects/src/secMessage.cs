@@ -148,8 +148,8 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     }
     public virtual System.Collections.Generic.ICollection<secMessageToUser> secMessageToUsers { get; set; }
     /// <summary>
-    /// Setting the sender also copies its GuidUser into the foreign key. Setting it to null clears
-    /// the key, keeping entity and id consistent.
+    /// Setting the sender also copies its GuidUser into the foreign key. Setting it to null keeps
+    /// the key.
     /// </summary>
     [DataMember]
     public virtual secUser secUser
@@ -162,16 +162,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         {
           __GuidUser = value.GuidUser;
         }
-        else
-        {
-          __GuidUser = null;
-        }
       }
     }
 
     /// <summary>
     /// Recipient navigation, paired with ToUser rather than GuidUser. Assigning it overwrites
-    /// ToUser, and null clears it.
+    /// ToUser, and null keeps it.
     /// </summary>
     [DataMember]
     public virtual secUser secUser1
@@ -183,10 +179,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         if (value != null)
         {
           __ToUser = value.GuidUser;
-        }
-        else
-        {
-          __ToUser = null;
         }
       }
     }

@@ -305,16 +305,11 @@ public class secMessageNotification : global::SOLLAVO.Core.Common.Entities.ITrac
 			}
 			set
 			{
-				// The foreign key follows the assigned object. Null sets GuidBusinessObject to
-				// null.
+				// The foreign key follows the assigned object. Null keeps GuidBusinessObject.
 				__secBusinessObject = value;
 				if (value != null)
 				{
 					__GuidBusinessObject = value.GuidBusinessObject;
-				}
-				else
-				{
-					__GuidBusinessObject = default(Guid?);
 				}
 			}
 		}
@@ -330,15 +325,11 @@ public class secMessageNotification : global::SOLLAVO.Core.Common.Entities.ITrac
 			}
 			set
 			{
-				// The foreign key follows the assigned module. Null sets GuidModule to null.
+				// The foreign key follows the assigned module. Null keeps GuidModule.
 				__secModule = value;
 				if (value != null)
 				{
 					__GuidModule = value.GuidModule;
-				}
-				else
-				{
-					__GuidModule = default(Guid?);
 				}
 			}
 		}

@@ -431,12 +431,6 @@ public class secMessageNotificationTemplate : global::SOLLAVO.Core.Common.Entiti
 				{
 					__GuidMessageNotification = value.GuidMessageNotification;
 				}
-				else
-				{
-					// Clearing the notification also clears the foreign key, leaving the template
-					// unlinked.
-					__GuidMessageNotification = default(Guid?);
-				}
 			}
 		}
 

@@ -130,8 +130,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
       this.ModifiedProperties = new List<string>();
     }
     /// <summary>
-    /// Assigning the message copies its GuidMessage. Assigning null resets the key to Guid.Empty,
-    /// because the key cannot hold null.
+    /// Assigning the message copies its GuidMessage. Assigning null keeps the key.
     /// </summary>
     [DataMember]
     public virtual secMessage secMessage
@@ -144,15 +143,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         {
           __GuidMessage = value.GuidMessage;
         }
-        else
-        {
-          __GuidMessage = Guid.Empty;
-        }
       }
     }
 
     /// <summary>
-    /// Same rule for the user: null sets GuidUser to Guid.Empty.
+    /// Same rule for the user: null keeps GuidUser.
     /// </summary>
     [DataMember]
     public virtual secUser secUser
@@ -164,10 +159,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         if (value != null)
         {
           __GuidUser = value.GuidUser;
-        }
-        else
-        {
-          __GuidUser = Guid.Empty;
         }
       }
     }

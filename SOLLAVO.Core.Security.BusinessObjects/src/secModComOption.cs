@@ -122,7 +122,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 		private secModuleOption __secModuleOption;
 		/// <summary>
 		/// Setting the option definition also writes its GuidModuleOption into the key's backing
-		/// field, skipping that setter. Null clears the key.
+		/// field, skipping that setter. Null keeps the key.
 		/// </summary>
 		[DataMember]
 		public virtual secModuleOption secModuleOption
@@ -139,10 +139,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 				{
 					__GuidModuleOption = new Guid?(value.GuidModuleOption);
 				}
-				else
-				{
-					__GuidModuleOption = null;
-				}
 
 			}
 		}
@@ -150,7 +146,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 		private secCompany __secCompany;
 		/// <summary>
 		/// Setting the company also writes its GuidCompany into the backing field, skipping the
-		/// GuidCompany setter. Null clears the key.
+		/// GuidCompany setter. Null keeps the key.
 		/// </summary>
 		[DataMember]
 		public virtual secCompany secCompany
@@ -166,10 +162,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 				if ( value != null )
 				{
 					__GuidCompany = new Guid?(value.GuidCompany);
-				}
-				else
-				{
-					__GuidCompany = null;
 				}
 
 			}

@@ -210,7 +210,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
         /// <summary>
         /// Writing the template also writes GuidAppTemplate through its backing field, so the key
-        /// always matches the object just assigned. Null clears both.
+        /// always matches the object just assigned. Null keeps the key.
         /// </summary>
         [DataMember]
         public virtual secAppTemplate secAppTemplate
@@ -221,13 +221,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 __secAppTemplate = value;
                 if (value != null)
                     __GuidAppTemplate = value.GuidAppTemplate;
-                else
-                    __GuidAppTemplate = null;
             }
         }
         private secAppTemplate __secAppTemplate;
         /// <summary>
-        /// Writing this single setting also writes GuidCompUISetting, and null clears it. It is
+        /// Writing this single setting also writes GuidCompUISetting, and null keeps it. It is
         /// unrelated to the secCompUISettings collection.
         /// </summary>
         [DataMember]
@@ -239,13 +237,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 __secCompUISetting = value;
                 if (value != null)
                     __GuidCompUISetting = value.GuidCompUISetting;
-                else
-                    __GuidCompUISetting = null;
             }
         }
         private secCompUISetting __secCompUISetting;
         /// <summary>
-        /// Sets GuidAdminRole from the role's GuidRole, or clears it for null. It writes the
+        /// Sets GuidAdminRole from the role's GuidRole, or keeps it for null. It writes the
         /// backing field directly, so the key's own setter and its stub logic do not run.
         /// </summary>
         [DataMember]
@@ -257,8 +253,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 __secRole = value;
                 if (value != null)
                     __GuidAdminRole = value.GuidRole;
-                else
-                    __GuidAdminRole = null;
             }
         }
         private secRole __secRole;
@@ -275,8 +269,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 __secAutoserviceDefaultRole = value;
                 if (value != null)
                     __GuidAutoServiceRole = value.GuidRole;
-                else
-                    __GuidAutoServiceRole = null;
             }
         }
         private secRole __secAutoserviceDefaultRole;

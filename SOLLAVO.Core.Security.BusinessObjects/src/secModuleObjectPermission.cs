@@ -102,17 +102,13 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         {
             get { return __secBusinessObject; }
             // Assigning the navigation writes the backing foreign-key field directly, bypassing
-            // the GuidBusinessObject setter and its stub logic. Null resets the key to Guid.Empty.
+            // the GuidBusinessObject setter and its stub logic. Null keeps the key.
             set
             {
                 __secBusinessObject = value;
                 if(value != null)
                 {
                         __GuidBusinessObject = value.GuidBusinessObject;
-                }
-                else
-                {
-                                    __GuidBusinessObject = Guid.Empty;
                 }
             }
         }
@@ -122,18 +118,13 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public virtual secModule secModule
         {
             get { return __secModule; }
-            // Same pattern as secBusinessObject: the key follows the object, and null clears it to
-            // Guid.Empty.
+            // Same pattern as secBusinessObject: the key follows the object, and null keeps it.
             set
             {
                 __secModule = value;
                 if(value != null)
                 {
                         __GuidModule = value.GuidModule;
-                }
-                else
-                {
-                                    __GuidModule = Guid.Empty;
                 }
             }
         }
@@ -143,17 +134,13 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public virtual secPermission secPermission
         {
             get { return __secPermission; }
-            // Same pattern: the key follows the object, and null clears it to Guid.Empty.
+            // Same pattern: the key follows the object, and null keeps it.
             set
             {
                 __secPermission = value;
                 if(value != null)
                 {
                         __GuidPermission = value.GuidPermission;
-                }
-                else
-                {
-                                    __GuidPermission = Guid.Empty;
                 }
             }
         }

@@ -132,7 +132,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 		private secModule __secModule;
 		/// <summary>
 		/// Setting the module also writes its GuidModule into the backing field, skipping the
-		/// GuidModule setter. Null clears it.
+		/// GuidModule setter. Null keeps it.
 		/// </summary>
 		[DataMember]
 		public virtual secModule secModule
@@ -148,10 +148,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 				if ( value != null )
 				{
 					__GuidModule = new Guid?(value.GuidModule);
-				}
-				else
-				{
-					__GuidModule = null;
 				}
 
 			}

@@ -115,12 +115,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             get { return __secModule; }
             set
             {
-                // The module's key is copied in. A null module resets GuidModule to Guid.Empty.
+                // The module's key is copied in. A null module keeps GuidModule.
                 __secModule = value;
                 if (value != null)
                     __GuidModule = value.GuidModule;
-                else
-                    __GuidModule = System.Guid.Empty;
             }
         }
         [DataMember]
@@ -129,13 +127,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             get { return __secPermission; }
             set
             {
-                // The permission's key is copied in. A null permission resets GuidPermission to
-                // Guid.Empty.
+                // The permission's key is copied in. A null permission keeps GuidPermission.
                 __secPermission = value;
                 if (value != null)
                     __GuidPermission = value.GuidPermission;
-                else
-                    __GuidPermission = System.Guid.Empty;
             }
         }
         [DataMember]

@@ -107,12 +107,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             get { return __secModule; }
             set
             {
-                // Setting a module copies its key. Setting null leaves GuidModule null.
+                // Setting a module copies its key. Setting null leaves GuidModule as it is.
                 __secModule = value;
                 if (value != null)
                     __GuidModule = value.GuidModule;
-                else
-                    __GuidModule = null;
             }
         }
         [DataMember]
@@ -121,12 +119,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             get { return __secRole; }
             set
             {
-                // Setting a role copies its key. Setting null leaves GuidRole null.
+                // Setting a role copies its key. Setting null leaves GuidRole as it is.
                 __secRole = value;
                 if (value != null)
                     __GuidRole = value.GuidRole;
-                else
-                    __GuidRole = null;
             }
         }
         [DataMember]

@@ -332,15 +332,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             set
             {
                 // Writes _GuidModule directly, not through the GuidModule setter, so no stub is
-                // made and there is no recursion. Null clears the key.
+                // made and there is no recursion. Null keeps the key.
                 _secModule = value;
                 if (value != null)
                 {
                     _GuidModule = value.GuidModule;
-                }
-                else
-                {
-                    _GuidModule = null;
                 }
             }
 
@@ -352,15 +348,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             get { return _secSetting; }
             set
             {
-                // Setting the principal copies its GuidSetting into the key. Null clears the key.
+                // Setting the principal copies its GuidSetting into the key. Null keeps the key.
                 _secSetting = value;
                 if (value != null)
                 {
                     _GuidSetting = value.GuidSetting;
-                }
-                else
-                {
-                    _GuidSetting = null;
                 }
             }
 
@@ -378,10 +370,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     _GuidSettingVaueDefault = value.GuidSettingVaue;
-                }
-                else
-                {
-                    _GuidSettingVaueDefault = null;
                 }
             }
 

@@ -98,15 +98,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 			get { return __secModule; }
 			set
 			{
-				// Setting the module also writes its key into GuidModule, and null clears it.
+				// Setting the module also writes its key into GuidModule, and null keeps it.
 				__secModule = value;
 				if(value != null)
 				{
 					this.__GuidModule = value.GuidModule;
-				}
-				else
-				{
-					this.__GuidModule = null;
 				}
 			}
 		}
@@ -117,15 +113,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 			get { return __secUser; }
 			set
 			{
-				// Setting the user also writes its key into GuidUser, and null clears it.
+				// Setting the user also writes its key into GuidUser, and null keeps it.
 				__secUser = value;
 				if(value != null)
 				{
 					this.__GuidUser = value.GuidUser;
-				}
-				else
-				{
-					this.__GuidUser = null;
 				}
 			}
 		}

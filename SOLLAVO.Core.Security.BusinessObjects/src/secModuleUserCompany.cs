@@ -149,14 +149,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             }
 		    set
             {
-                // Copies the company's GuidCompany into the foreign key, or clears the key when
+                // Copies the company's GuidCompany into the foreign key, or keeps the key when
                 // the company is null.
                 __secCompany = value;
-				if (value == null)
-				{
-        			__GuidCompany = default(Guid?);
-				}
-				else 
+				if (value != null)
 				{
         			__GuidCompany = value.GuidCompany;
 				}
@@ -175,11 +171,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             {
                 // Same rule as secCompany, for the module and GuidModule.
                 __secModule = value;
-				if (value == null)
-				{
-        			__GuidModule = default(Guid?);
-				}
-				else 
+				if (value != null)
 				{
         			__GuidModule = value.GuidModule;
 				}
@@ -198,11 +190,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             {
                 // Same rule as secCompany, for the user and GuidUser.
                 __secUser = value;
-				if (value == null)
-				{
-        			__GuidUser = default(Guid?);
-				}
-				else 
+				if (value != null)
 				{
         			__GuidUser = value.GuidUser;
 				}

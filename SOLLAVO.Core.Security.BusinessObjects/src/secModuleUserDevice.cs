@@ -136,14 +136,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             }
 		    set
             {
-                // Keeps GuidModuleUser equal to the assigned user's key, or clears it when the
+                // Keeps GuidModuleUser equal to the assigned user's key, and as it is when the
                 // user is set to null.
                 __secModuleUser = value;
-				if (value == null)
-				{
-        			__GuidModuleUser = default(Guid?);
-				}
-				else 
+				if (value != null)
 				{
         			__GuidModuleUser = value.GuidModuleUser;
 				}

@@ -171,7 +171,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         
         /// <summary>
         /// Setting the movement type copies its GuidMoneyMovementType into the id field. Setting
-        /// null clears the id. The private field is written directly, so the id setter's own logic
+        /// null keeps the id. The private field is written directly, so the id setter's own logic
         /// is not run again.
         /// </summary>
         [DataMember]
@@ -188,15 +188,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     __GuidMoneyMovementType = value.GuidMoneyMovementType;
                 }
-                else
-                {
-                    __GuidMoneyMovementType = null;
-                }
             }
         }
 
         /// <summary>
-        /// Setting the payment copies its GuidUserPayment into the id field. Setting null clears
+        /// Setting the payment copies its GuidUserPayment into the id field. Setting null keeps
         /// the id.
         /// </summary>
         [DataMember]
@@ -213,16 +209,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     __GuidUserPayment = value.GuidUserPayment;
                 }
-                else
-                {
-                    __GuidUserPayment = null;
-                }
             }
         }
 
         /// <summary>
         /// secUser is paired with GuidUserCharge, not GuidUserAdd. Its GuidUser is copied into that
-        /// id, and null clears it.
+        /// id, and null keeps it.
         /// </summary>
         [DataMember]
         public virtual secUser secUser 
@@ -237,10 +229,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if(value != null)
                 {
                     __GuidUserCharge = value.GuidUser;
-                }
-                else
-                {
-                    __GuidUserCharge = null;
                 }
             }
         }
@@ -263,10 +251,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     __GuidUserAdd = value.GuidUser;
                 }
-                else
-                {
-                    __GuidUserAdd = null;
-                }
             }
         }
 
@@ -288,10 +272,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     __GuidCompanyAdd = value.GuidCompany;
                 }
-                else
-                {
-                    __GuidCompanyAdd = null;
-                }
             }
         }
 
@@ -311,10 +291,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if(value != null)
                 {
                     __GuidCompanyCharge = value.GuidCompany;
-                }
-                else
-                {
-                    __GuidCompanyCharge = null;
                 }
             }
         }
@@ -836,7 +812,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public virtual ICollection<secChatGroup> secChatGroups { get; set; }
         
         /// <summary>
-        /// Setting the module copies its GuidModule into the id field. Setting null clears the id.
+        /// Setting the module copies its GuidModule into the id field. Setting null keeps the id.
         /// </summary>
         [DataMember]
         public virtual secModule secModule 
@@ -852,15 +828,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     __GuidModule = value.GuidModule;
                 }
-                else
-                {
-                    __GuidModule = null;
-                }
             }
         }
 
         /// <summary>
-        /// Setting the user copies its GuidUser into the id field. Setting null clears the id.
+        /// Setting the user copies its GuidUser into the id field. Setting null keeps the id.
         /// </summary>
         [DataMember]
         public virtual secUser secUser 
@@ -876,16 +848,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     __GuidUser = value.GuidUser;
                 }
-                else
-                {
-                    __GuidUser = null;
-                }
             }
         }
 
         /// <summary>
-        /// GuidCompany cannot be null, so clearing the company sets the id to Guid.Empty instead of
-        /// null.
+        /// Clearing the company keeps GuidCompany.
         /// </summary>
         [DataMember]
         public virtual secCompany secCompany 
@@ -901,17 +868,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     __GuidCompany = value.GuidCompany;
                 }
-                else
-                {
-                    // Guid.Empty here means no company is linked. GuidCompany and secCompany are
-                    // both listed in RequiredProperties.
-                    __GuidCompany = Guid.Empty;
-                }
             }
         }
 
         /// <summary>
-        /// Setting the role copies its GuidRole into the id field. Setting null clears the id.
+        /// Setting the role copies its GuidRole into the id field. Setting null keeps the id.
         /// </summary>
         [DataMember]
         public virtual secRole secRole 
@@ -926,10 +887,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if(value != null)
                 {
                     __GuidRole = value.GuidRole;
-                }
-                else
-                {
-                    __GuidRole = null;
                 }
             }
         }

@@ -94,16 +94,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 			get { return __secBusinessObject; }
 			set
 			{
-				// Storing the object also sets GuidBusinessObject from it, and null clears that
+				// Storing the object also sets GuidBusinessObject from it, and null keeps that
 				// key.
 				__secBusinessObject = value;
 				if(value != null)
 				{
 					this.__GuidBusinessObject = value.GuidBusinessObject;
-				}
-				else
-				{
-					this.__GuidBusinessObject = null;
 				}
 			}
 		}
@@ -114,16 +110,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 			get { return __secNoSQLMovement; }
 			set
 			{
-				// Storing the movement also sets GuidNoSQLMovement from it, and null clears that
+				// Storing the movement also sets GuidNoSQLMovement from it, and null keeps that
 				// key.
 				__secNoSQLMovement = value;
 				if(value != null)
 				{
 					this.__GuidNoSQLMovement = value.GuidNoSQLMovement;
-				}
-				else
-				{
-					this.__GuidNoSQLMovement = null;
 				}
 			}
 		}

@@ -122,16 +122,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 			get { return __secBusinessObject; }
 			set
 			{
-				// Assigning the business object overwrites GuidBusinessObject with its key, or
-				// null.
+				// Assigning the business object overwrites GuidBusinessObject with its key; null
+				// keeps the key.
 				__secBusinessObject = value;
 				if(value != null)
 				{
 					this.__GuidBusinessObject = value.GuidBusinessObject;
-				}
-				else
-				{
-					this.__GuidBusinessObject = null;
 				}
 			}
 		}

@@ -159,15 +159,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             }
 		    set
             {
-                // Assigning the related module also overwrites GuidModule: a null module clears
+                // Assigning the related module also overwrites GuidModule: a null module keeps
                 // it, and any other module copies its GuidModule. The GuidModule setter is
                 // bypassed, so no stub object is made here.
                 __secModule = value;
-				if (value == null)
-				{
-        			__GuidModule = default(Guid?);
-				}
-				else 
+				if (value != null)
 				{
         			__GuidModule = value.GuidModule;
 				}
@@ -185,13 +181,9 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 		    set
             {
                 // Same rule as secModule: the priority's key is copied into
-                // GuidNotificationPriority, or cleared when the priority is null.
+                // GuidNotificationPriority, or kept when the priority is null.
                 __secNotificationPriority = value;
-				if (value == null)
-				{
-        			__GuidNotificationPriority = default(Guid?);
-				}
-				else 
+				if (value != null)
 				{
         			__GuidNotificationPriority = value.GuidNotificationPriority;
 				}

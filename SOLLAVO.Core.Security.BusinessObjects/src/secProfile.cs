@@ -161,7 +161,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         #region Navigation Properties
         /// <summary>
         /// Link to the actual country. Setting it also copies its GuidCountry into
-        /// GuidActualCountry, and null clears that id. The backing field is written directly, so
+        /// GuidActualCountry, and null keeps that id. The backing field is written directly, so
         /// the GuidActualCountry setter's own sync does not run.
         /// </summary>
         [DataMember]
@@ -178,8 +178,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     this.__GuidActualCountry = value.GuidCountry;
                 }
-                else
-                    this.__GuidActualCountry = null;
                 }
         }
         /// <summary>
@@ -200,12 +198,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     this.__GuidWorkCountry = value.GuidCountry;
                 }
-                else
-                    this.__GuidWorkCountry = null;
                 }
         }
         /// <summary>
-        /// Link to the actual city. It keeps GuidActualCity in step from GuidCity, and null clears
+        /// Link to the actual city. It keeps GuidActualCity in step from GuidCity, and null keeps
         /// it.
         /// </summary>
         [DataMember]
@@ -222,12 +218,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     this.__GuidActualCity = value.GuidCity;
                 }
-                else
-                    this.__GuidActualCity = null;
                 }
         }
         /// <summary>
-        /// Link to the work city. It keeps GuidWorkCity in step from GuidCity, and null clears it.
+        /// Link to the work city. It keeps GuidWorkCity in step from GuidCity, and null keeps it.
         /// </summary>
         [DataMember]
         public virtual secGeoCity secGeoCity1
@@ -243,13 +237,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     this.__GuidWorkCity = value.GuidCity;
                 }
-                else
-                    this.__GuidWorkCity = null;
                 }
         }
         /// <summary>
         /// Link to the actual state. It keeps GuidActualState in step from GuidState, and null
-        /// clears it.
+        /// keeps it.
         /// </summary>
         [DataMember]
         public virtual secGeoState secGeoState
@@ -265,12 +257,10 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     this.__GuidActualState = value.GuidState;
                 }
-                else
-                    this.__GuidActualState = null;
                 }
         }
         /// <summary>
-        /// Link to the work state. It keeps GuidWorkState in step from GuidState, and null clears
+        /// Link to the work state. It keeps GuidWorkState in step from GuidState, and null keeps
         /// it.
         /// </summary>
         [DataMember]
@@ -287,8 +277,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     this.__GuidWorkState = value.GuidState;
                 }
-                else
-                    this.__GuidWorkState = null;
                 }
         }
         #endregion

@@ -86,7 +86,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public virtual ICollection<secUserConfiguration> secUserConfigurations { get; set; }
         /// <summary>
         /// The value that DataType points to. Setting it copies its id into DataType, and null
-        /// clears DataType.
+        /// keeps DataType.
         /// </summary>
         [DataMember]
         public virtual secReusableCatalogValue secReusableCatalogValue
@@ -102,8 +102,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     this.__DataType = value.GuidReusableCatalogValue;
                 }
-                else
-                    this.__DataType = null;
                 }
         }
         #endregion

@@ -120,7 +120,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public virtual ICollection<secContent> secContents3 { get; set; }
         /// <summary>
         /// The owning catalog. Setting it copies its GuidReusableCatalog into this value's foreign
-        /// key, and null clears the key.
+        /// key, and null keeps the key.
         /// </summary>
         [DataMember]
         public virtual secReusableCatalog secReusableCatalog
@@ -136,8 +136,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     this.__GuidReusableCatalog = value.GuidReusableCatalog;
                 }
-                else
-                    this.__GuidReusableCatalog = null;
                 }
         }
         #endregion

@@ -66,12 +66,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 				{
 					__ParentGuidRole = value.GuidRole;
 				}
-				else
-				{
-					// Clearing the parent reference also clears ParentGuidRole, so a role with no
-					// parent object never keeps a stale parent key.
-					__ParentGuidRole = null;
-				}
 			}
 
 		}

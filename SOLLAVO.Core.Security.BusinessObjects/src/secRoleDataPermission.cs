@@ -153,16 +153,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             set
             {
                 // Setting the navigation also copies its key into the foreign key field, so the
-                // two stay in step; clearing it resets GuidDataColumn to Guid.Empty.
+                // two stay in step; clearing it keeps GuidDataColumn.
                 this.__secDataColumn = value;
                 
                 if (value != null)
                 {
                     this.__GuidDataColumn = value.GuidDataColumn;
-                }
-                else
-                {
-                    this.__GuidDataColumn = System.Guid.Empty;
                 }
             }
         }
@@ -176,17 +172,13 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
             set
             {
-                // Setting the role overwrites GuidRole, and null resets it to Guid.Empty, so
-                // assigning a null navigation after setting GuidRole erases the key.
+                // Setting the role overwrites GuidRole, and null keeps it, so assigning a null
+                // navigation after setting GuidRole leaves the key.
                 this.__secRole = value;
                 
                 if (value != null)
                 {
                     this.__GuidRole = value.GuidRole;
-                }
-                else
-                {
-                    this.__GuidRole = System.Guid.Empty;
                 }
             }
         }

@@ -168,17 +168,13 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
             set
             {
-                // Assigning a business object copies its key into GuidBusinessObject; null sets
-                // Guid.Empty, which also changes the composite Key.
+                // Assigning a business object copies its key into GuidBusinessObject, which also
+                // changes the composite Key; null keeps it.
                 this.__secBusinessObject = value;
                 
                 if (value != null)
                 {
                     this.__GuidBusinessObject = value.GuidBusinessObject;
-                }
-                else
-                {
-                    this.__GuidBusinessObject = System.Guid.Empty;
                 }
             }
         }
@@ -198,10 +194,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     this.__GuidModule = value.GuidModule;
                 }
-                else
-                {
-                    this.__GuidModule = System.Guid.Empty;
-                }
             }
         }
 		[DataMember]
@@ -220,10 +212,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     this.__GuidRole = value.GuidRole;
                 }
-                else
-                {
-                    this.__GuidRole = System.Guid.Empty;
-                }
             }
         }
 		[DataMember]
@@ -237,17 +225,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             set
             {
                 // This navigation also drives GuidPermission, the property named as the entity
-                // key, so assigning or clearing the permission changes the key; null makes it
-                // Guid.Empty.
+                // key, so assigning the permission changes the key; null keeps it.
                 this.__secPermission = value;
                 
                 if (value != null)
                 {
                     this.__GuidPermission = value.GuidPermission;
-                }
-                else
-                {
-                    this.__GuidPermission = System.Guid.Empty;
                 }
             }
         }

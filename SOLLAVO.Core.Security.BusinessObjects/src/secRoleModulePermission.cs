@@ -159,17 +159,13 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 
             set
             {
-                // Assigning the module updates GuidModule; clearing it sets Guid.Empty and so
-                // alters the composite Key.
+                // Assigning the module updates GuidModule and so alters the composite Key; clearing
+                // it keeps GuidModule.
                 this.__secModule = value;
                 
                 if (value != null)
                 {
                     this.__GuidModule = value.GuidModule;
-                }
-                else
-                {
-                    this.__GuidModule = System.Guid.Empty;
                 }
             }
         }
@@ -189,10 +185,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     this.__GuidRole = value.GuidRole;
                 }
-                else
-                {
-                    this.__GuidRole = System.Guid.Empty;
-                }
             }
         }
 		[DataMember]
@@ -206,16 +198,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             set
             {
                 // The permission navigation drives GuidPermission, the entity's key property, so
-                // replacing or clearing it changes the key itself.
+                // replacing it changes the key itself; clearing it keeps the key.
                 this.__secPermission = value;
                 
                 if (value != null)
                 {
                     this.__GuidPermission = value.GuidPermission;
-                }
-                else
-                {
-                    this.__GuidPermission = System.Guid.Empty;
                 }
             }
         }

@@ -326,7 +326,7 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         }
         /// <summary>
         /// The setter writes _GuidModule directly, so no stub is created and the GuidModule setter
-        /// is not re-entered. Null clears the key.
+        /// is not re-entered. Null keeps the key.
         /// </summary>
         [DataMember]
         public virtual secModule secModule
@@ -339,16 +339,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     _GuidModule = value.GuidModule;
                 }
-                else
-                {
-                    _GuidModule = null;
-                }
             }
 
         }
         private secModule _secModule;
         /// <summary>
-        /// The setter copies the principal's id into _GuidSettingVaue. Null clears it.
+        /// The setter copies the principal's id into _GuidSettingVaue. Null keeps it.
         /// </summary>
         [DataMember]
         public virtual secSettingValue secSettingValue
@@ -360,10 +356,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     _GuidSettingVaue = value.GuidSettingVaue;
-                }
-                else
-                {
-                    _GuidSettingVaue = null;
                 }
             }
 

@@ -91,14 +91,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     	get { return this.__secSetting; }
       set { 
         			this.__secSetting = value; 
-				// Setting the linked setting copies its GuidSetting into this row. Null clears the
-				// id, keeping the id and the object in step.
+				// Setting the linked setting copies its GuidSetting into this row. Null keeps the
+				// id.
 				if (value != null) {
           this.__GuidSetting = value.GuidSetting;
     			}
-		      else {
-      	    this.__GuidSetting = default(System.Guid?);
-		      }
       }
     }
     

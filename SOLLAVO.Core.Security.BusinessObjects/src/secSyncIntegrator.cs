@@ -124,16 +124,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
             }
             set
             {
-                // Assigning the company also copies its key into OwnerCompany, or null when it is
-                // cleared.
+                // Assigning the company also copies its key into OwnerCompany, which it keeps when
+                // the company is cleared.
                 this.__secCompany = value;
                 if (value != null)
                 {
                     this.__OwnerCompany = value.GuidCompany;
-                }
-                else
-                {
-                    this.__OwnerCompany = null;
                 }
             }
         }        private secSyncMatchDef __secSyncMatchDef;
@@ -146,16 +142,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
             }
             set
             {
-                // Assigning the definition also copies its key into GuidSyncMatchDef, or null when
-                // it is cleared.
+                // Assigning the definition also copies its key into GuidSyncMatchDef, which it keeps
+                // when the definition is cleared.
                 this.__secSyncMatchDef = value;
                 if (value != null)
                 {
                     this.__GuidSyncMatchDef = value.GuidSyncMatchDef;
-                }
-                else
-                {
-                    this.__GuidSyncMatchDef = null;
                 }
             }
         }

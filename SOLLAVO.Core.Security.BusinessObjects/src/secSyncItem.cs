@@ -124,14 +124,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         public virtual secSyncMatchDefObject secSyncMatchDefObject
         {
             get { return __secSyncMatchDefObject; }
-            // Keeps GuidSyncMatchDefObject in step through the backing field; null clears both.
+            // Keeps GuidSyncMatchDefObject in step through the backing field; null keeps both.
             set
             {
                 __secSyncMatchDefObject = value;
                 if (value != null)
                     this.__GuidSyncMatchDefObject = value.GuidSyncMatchDefObject;
-                else
-                    this.__GuidSyncMatchDefObject = null;
             }
         }
         #endregion secSyncMatchDefObjects
@@ -147,8 +145,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 __secSyncIntegrator = value;
                 if (value != null)
                     this.__GuidSyncIntegrator = value.GuidSyncIntegrator;
-                else
-                    this.__GuidSyncIntegrator = null;
             }
         }
         #endregion secSyncIntegrators

@@ -132,16 +132,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
             }
             set
             {
-                // Assigning the object also copies its key into UniqueDirectionObject, or null
-                // when it is cleared.
+                // Assigning the object also copies its key into UniqueDirectionObject, which it
+                // keeps when the object is cleared.
                 this.__secSyncMatchDefObject = value;
                 if (value != null)
                 {
                     this.__UniqueDirectionObject = value.GuidSyncMatchDefObject;
-                }
-                else
-                {
-                    this.__UniqueDirectionObject = null;
                 }
             }
         }

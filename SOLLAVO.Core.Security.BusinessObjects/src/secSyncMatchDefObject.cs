@@ -140,10 +140,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
                 {
                     this.__GuidBusinessObject = value.GuidBusinessObject;
                 }
-                else
-                {
-                    this.__GuidBusinessObject = null;
-                }
             }
         }        private secSyncMatchDef __secSyncMatchDef;
         [DataMember]
@@ -161,10 +157,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
                     // Setting the navigation writes the backing field directly. This avoids the
                     // key setter, which could otherwise replace the object just assigned.
                     this.__GuidSyncMatchDef = value.GuidSyncMatchDef;
-                }
-                else
-                {
-                    this.__GuidSyncMatchDef = null;
                 }
             }
         }

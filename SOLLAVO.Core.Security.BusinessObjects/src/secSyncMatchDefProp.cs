@@ -124,16 +124,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
             }
             set
             {
-                // Assigning the parent also copies its key into GuidSyncMatchDef, or null when it
-                // is cleared.
+                // Assigning the parent also copies its key into GuidSyncMatchDef, which it keeps
+                // when the parent is cleared.
                 this.__secSyncMatchDef = value;
                 if (value != null)
                 {
                     this.__GuidSyncMatchDef = value.GuidSyncMatchDef;
-                }
-                else
-                {
-                    this.__GuidSyncMatchDef = null;
                 }
             }
         }

@@ -137,8 +137,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 __secBizObjProperty = value;
                 if (value != null)
                     this.__GuidBizObjProperty = value.GuidBizObjProperty;
-                else
-                    this.__GuidBizObjProperty = null;
             }
         }
         #endregion secBizObjProperties
@@ -150,14 +148,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects
         {
             get { return __secSyncMatchDefObject; }
             // Copies the linked object's GuidSyncMatchDefObject into the plural-named
-            // GuidSyncMatchDefObjects field; null clears it.
+            // GuidSyncMatchDefObjects field; null keeps it.
             set
             {
                 __secSyncMatchDefObject = value;
                 if (value != null)
                     this.__GuidSyncMatchDefObjects = value.GuidSyncMatchDefObject;
-                else
-                    this.__GuidSyncMatchDefObjects = null;
             }
         }
         #endregion secSyncMatchDefObjects
@@ -173,8 +169,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 __secSyncMatchDefProp = value;
                 if (value != null)
                     this.__GuidSyncMacthDefProp = value.GuidSyncMacthDefProp;
-                else
-                    this.__GuidSyncMacthDefProp = null;
             }
         }
         #endregion secSyncMatchDefProps

@@ -132,15 +132,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             }
             set
             {
-                // Keeps GuidModule in line with the assigned module; null clears both.
+                // Keeps GuidModule in line with the assigned module; null keeps the key.
                 this.__secModule = value;
                 if (value != null)
                 {
                     this.__GuidModule = value.GuidModule;
-                }
-                else
-                {
-    				this.__GuidModule = null;
                 }
             }
         }

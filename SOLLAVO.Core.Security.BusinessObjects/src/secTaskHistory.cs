@@ -132,15 +132,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             set
             {
                 // Assigning the navigation also copies its key into the foreign key. Clearing the
-                // navigation clears the key as well.
+                // navigation keeps the key.
                 this.__secTask = value;
                 if (value != null)
                 {
                     this.__GuidTask = value.GuidTask;
-                }
-                else
-                {
-    				this.__GuidTask = null;
                 }
             }
         }

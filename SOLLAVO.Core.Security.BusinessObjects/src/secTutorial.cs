@@ -142,17 +142,13 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 return __secModule;
             }
 
-            // Assigning the module also sets GuidModule to match, and null clears it. The
+            // Assigning the module also sets GuidModule to match, and null keeps it. The
             // GuidModule setter is not invoked here.
             set{
                 __secModule = value;
                 if(value != null) 
                 {
                         __GuidModule = value.GuidModule;
-                }
-                else 
-                {
-                    __GuidModule = default(Guid?);               
                 }
             } 
         }

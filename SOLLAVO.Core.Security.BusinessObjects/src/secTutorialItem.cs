@@ -133,17 +133,13 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 return __secTutorial;
             }
 
-            // Assigning the parent tutorial copies its id into GuidTutorial, and null clears it.
+            // Assigning the parent tutorial copies its id into GuidTutorial, and null keeps it.
             // The GuidTutorial setter's stub logic is bypassed.
             set{
                 __secTutorial = value;
                 if(value != null) 
                 {
                         __GuidTutorial = value.GuidTutorial;
-                }
-                else 
-                {
-                    __GuidTutorial = default(Guid?);               
                 }
             } 
         }

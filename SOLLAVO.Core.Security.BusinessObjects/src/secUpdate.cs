@@ -120,17 +120,13 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 		{
 			get { return __secModule; }
 			// Setting the navigation also copies its key into GuidModule. Setting it to null
-			// clears the key, so the object and the key agree.
+			// keeps the key.
 			set
 			{
 				__secModule = value;
 				if(value != null)
 				{
 					this.__GuidModule = value.GuidModule;
-				}
-				else
-				{
-					this.__GuidModule = null;
 				}
 			}
 		}

@@ -150,12 +150,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     this.__GuidReusableCatalog = value.GuidReusableCatalog;
                 }
-                else
-                {
-                    // A cleared reference resets the key to Guid.Empty, since the property type
-                    // cannot hold null.
-                    this.__GuidReusableCatalog = Guid.Empty;
-                }
             }
         }
 
@@ -172,10 +166,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     this.__GuidUser = value.GuidUser;
-                }
-                else
-                {
-                    this.__GuidUser = Guid.Empty;
                 }
             }
         }

@@ -150,15 +150,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             }
             set
             {
-                // The key follows the object: assigning null sets GuidPaymentMethod to null.
+                // The key follows the object; assigning null keeps GuidPaymentMethod.
                 this.__secPaymentMethod = value;
                 if (value != null)
                 {
                     this.__GuidPaymentMethod = value.GuidPaymentMethod;
-                }
-                else
-                {
-                    this.__GuidPaymentMethod = default(Guid?);
                 }
             }
         }
@@ -177,10 +173,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     this.__GuidUser = value.GuidUser;
                 }
-                else
-                {
-                    this.__GuidUser = default(Guid?);
-                }
             }
         }
 
@@ -197,10 +189,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     this.__GuidCompany = value.GuidCompany;
-                }
-                else
-                {
-                    this.__GuidCompany = default(Guid?);
                 }
             }
         }

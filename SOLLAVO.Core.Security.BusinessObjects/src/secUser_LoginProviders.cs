@@ -158,16 +158,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
             set
             {
                 // The reference is stored before the key is copied, so after this setter
-                // GuidLoginProvider always matches the assigned object, or is null when it is
-                // cleared.
+                // GuidLoginProvider matches the assigned object; clearing it keeps the key.
                 this.__secLoginProvider = value;
                 if (value != null)
                 {
                     this.__GuidLoginProvider = value.GuidLoginProvider;
-                }
-                else
-                {
-                    this.__GuidLoginProvider = default(Guid?);
                 }
             }
         }
@@ -186,10 +181,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 {
                     this.__GuidUser = value.GuidUser;
                 }
-                else
-                {
-                    this.__GuidUser = default(Guid?);
-                }
             }
         }
 
@@ -206,10 +197,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
                 if (value != null)
                 {
                     this.__GuidFile = value.GuidFile;
-                }
-                else
-                {
-                    this.__GuidFile = default(Guid?);
                 }
             }
         }

@@ -119,10 +119,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 					// set. Changing GuidWFState on the state later does not update this key.
 					this.__DecisionNo = value.GuidWFState;
 				}
-				else
-				{
-					this.__DecisionNo = null;
-				}
 				
 			}
 		}
@@ -142,10 +138,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 					// does not replace this state with a stub.
 					this.__DecisionYes = value.GuidWFState;
 				}
-				else
-				{
-					this.__DecisionYes = null;
-				}
 				
 			}
 		}
@@ -161,13 +153,9 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 				__secFromState_WFState = value;
 				if (value != null)
 				{
-					// This keeps GuidFromState equal to the assigned state's id, or null when the
+					// This keeps GuidFromState equal to the assigned state's id, and keeps it when the
 					// state is cleared.
 					this.__GuidFromState = value.GuidWFState;
-				}
-				else
-				{
-					this.__GuidFromState = null;
 				}
 				
 			}
@@ -184,13 +172,9 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 				__secWFProcess = value;
 				if (value != null)
 				{
-					// This keeps GuidProcess equal to the assigned process's id, or null when the
+					// This keeps GuidProcess equal to the assigned process's id, and keeps it when the
 					// process is cleared.
 					this.__GuidProcess = value.GuidProcess;
-				}
-				else
-				{
-					this.__GuidProcess = null;
 				}
 				
 			}
@@ -208,12 +192,8 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 				if (value != null)
 				{
 					// This keeps the activity-type key equal to the catalog value's
-					// GuidReusableCatalogValue, or null when it is cleared.
+					// GuidReusableCatalogValue, and keeps it when the value is cleared.
 					this.__GuidReusable_ActivityType = value.GuidReusableCatalogValue;
-				}
-				else
-				{
-					this.__GuidReusable_ActivityType = null;
 				}
 				
 			}

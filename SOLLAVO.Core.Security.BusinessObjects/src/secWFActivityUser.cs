@@ -171,16 +171,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     		get { return __secUser; } 
     		set 
     		{ 
-    			// Assigning the user always writes GuidUser from it, and null clears the key; the
+    			// Assigning the user always writes GuidUser from it, and null keeps the key; the
     			// setter for the key does the reverse, so either side can be set first.
     			__secUser = value; 			
     			if (value != null)
     			{
     				 __GuidUser = value.GuidUser; 			
-    			}
-    			else
-    			{ 
-    				 __GuidUser = null;			
     			}
     		} 
     	}
@@ -198,10 +194,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     			{
     				 __GuidWFActivity = value.GuidWFActivity; 			
     			}
-    			else
-    			{ 
-    				 __GuidWFActivity = null;			
-    			}
     		} 
     	}
     		
@@ -214,15 +206,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     		set 
     		{ 
     			// This navigation object backs GuidBizObjPropertyUsers, so assigning it rewrites
-    			// that key, and null clears it.
+    			// that key, and null keeps it.
     			__secBizObjProperty = value; 			
     			if (value != null)
     			{
     				 __GuidBizObjPropertyUsers = value.GuidBizObjProperty; 			
-    			}
-    			else
-    			{ 
-    				 __GuidBizObjPropertyUsers = null;			
     			}
     		} 
     	}

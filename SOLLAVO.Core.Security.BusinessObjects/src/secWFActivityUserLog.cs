@@ -92,8 +92,8 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     }
     
     /// <summary>
-    /// Assigning a linked object also copies its id into the backing field. Assigning null clears
-    /// the id, so the id and the object never disagree after a set.
+    /// Assigning a linked object also copies its id into the backing field. Assigning null keeps
+    /// the id.
     /// </summary>
     [DataMember]
     public virtual secBusinessObject secBusinessObject { 
@@ -106,9 +106,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 				if (value != null) {
           this.__GuidBusinessObject = value.GuidBusinessObject;
     			}
-		      else {
-      	    this.__GuidBusinessObject = default(System.Guid?);
-		      }
       }
     }
     
@@ -120,9 +117,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 				if (value != null) {
           this.__GuidUser = value.GuidUser;
     			}
-		      else {
-      	    this.__GuidUser = default(System.Guid?);
-		      }
       }
     }
     
@@ -134,9 +128,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 				if (value != null) {
           this.__GuidWFActivity = value.GuidWFActivity;
     			}
-		      else {
-      	    this.__GuidWFActivity = default(System.Guid?);
-		      }
       }
     }
     
@@ -148,9 +139,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 				if (value != null) {
           this.__GuidWFActivityUser = value.GuidWFActivityUser;
     			}
-		      else {
-      	    this.__GuidWFActivityUser = default(System.Guid?);
-		      }
       }
     }
     
@@ -166,9 +154,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 				if (value != null) {
           this.__GuidStateBefore = value.GuidWFState;
     			}
-		      else {
-      	    this.__GuidStateBefore = default(System.Guid?);
-		      }
       }
     }
     
@@ -180,9 +165,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
 				if (value != null) {
           this.__GuidStateAfter = value.GuidWFState;
     			}
-		      else {
-      	    this.__GuidStateAfter = default(System.Guid?);
-		      }
       }
     }
     

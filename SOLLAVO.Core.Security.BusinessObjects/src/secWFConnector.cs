@@ -39,15 +39,12 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 			set
 			{
 				// Assigning a navigation object also overwrites the foreign key field directly, so
-				// GuidWFActivityFrom always matches the attached activity; a null activity clears
+				// GuidWFActivityFrom always matches the attached activity; a null activity keeps
 				// the key.
 				__secWFActivityFrom = value;
 				if (value != null)
 				{
 					__GuidWFActivityFrom = value.GuidWFActivity;
-				}
-				else {
-					__GuidWFActivityFrom = null;
 				}
 			}
 		}
@@ -69,9 +66,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 				if (value != null)
 				{
 					__GuidWFActivityTo = value.GuidWFActivity;
-				}
-				else {
-					__GuidWFActivityTo = null;
 				}
 			}
 		}

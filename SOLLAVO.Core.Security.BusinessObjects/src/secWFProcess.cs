@@ -110,10 +110,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 				{
 					this.__GuidBizObjProperty = value.GuidBizObjProperty;
 				}
-				else
-				{
-					this.__GuidBizObjProperty = null;
-				}
 				
 			}
 		}
@@ -130,12 +126,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 				if (value != null)
 				{
 					this.__GuidBusinessObject = value.GuidBusinessObject;
-				}
-				else
-				{
-					// GuidBusinessObject is a non-nullable Guid, so clearing the business object
-					// stores Guid.Empty rather than null. Guid.Empty then reads as "not set".
-					this.__GuidBusinessObject = Guid.Empty;
 				}
 				
 			}
@@ -156,10 +146,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 					// navigation names differ here.
 					this.__GuidDefaultState = value.GuidWFState;
 				}
-				else
-				{
-					this.__GuidDefaultState = null;
-				}
 				
 			}
 		}
@@ -176,10 +162,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 				if (value != null)
 				{
 					this.__GuidPropertyUserWaiting = value.GuidBizObjProperty;
-				}
-				else
-				{
-					this.__GuidPropertyUserWaiting = null;
 				}
 				
 			}
@@ -200,10 +182,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 					// must be kept wherever the name is used, including in PropertyNames.
 					this.__GuiBusinessObjectUsersWaiting = value.GuidBusinessObject;
 				}
-				else
-				{
-					this.__GuiBusinessObjectUsersWaiting = null;
-				}
 				
 			}
 		}
@@ -220,10 +198,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 				if (value != null)
 				{
 					this.__GuidPropertyUsersWaiting = value.GuidBizObjProperty;
-				}
-				else
-				{
-					this.__GuidPropertyUsersWaiting = null;
 				}
 				
 			}
@@ -243,10 +217,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects {
 					// The author property is stored under GuidPropertyAuthor, so the key name does
 					// not follow the navigation name.
 					this.__GuidPropertyAuthor = value.GuidBizObjProperty;
-				}
-				else
-				{
-					this.__GuidPropertyAuthor = null;
 				}
 				
 			}

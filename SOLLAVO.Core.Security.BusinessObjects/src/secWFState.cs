@@ -200,16 +200,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     		set 
     		{ 
     			// Setting the navigation object always rewrites GuidWorkFlow from it, and
-    			// assigning null clears the key, so the object and the key cannot disagree after
-    			// this setter runs.
+    			// assigning null keeps the key.
     			__secWFProcess = value; 			
     			if (value != null)
     			{
     				 __GuidWorkFlow = value.GuidProcess; 			
-    			}
-    			else
-    			{ 
-    				 __GuidWorkFlow = null;			
     			}
     		} 
     	}
@@ -234,10 +229,6 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     			{
     				 __GuidPropertySetTrue = value.GuidBizObjProperty; 			
     			}
-    			else
-    			{ 
-    				 __GuidPropertySetTrue = null;			
-    			}
     		} 
     	}
     		
@@ -250,15 +241,11 @@ namespace SOLLAVO.Core.Security.BusinessObjects
     		set 
     		{ 
     			// Assigning this object rewrites GuidPropertySetFalse from its GuidBizObjProperty,
-    			// and null clears the key.
+    			// and null keeps the key.
     			__secBizObjPropertySetFalse = value; 			
     			if (value != null)
     			{
     				 __GuidPropertySetFalse = value.GuidBizObjProperty; 			
-    			}
-    			else
-    			{ 
-    				 __GuidPropertySetFalse = null;			
     			}
     		} 
     	}
