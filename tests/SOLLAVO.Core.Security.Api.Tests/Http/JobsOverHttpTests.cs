@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using System.Net.Http;
 using System.Text;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -100,10 +99,7 @@ namespace SOLLAVO.Core.Security.Api.Tests.Http
             string name = "s" + Unique();
             string admin = service.Create(service.Anonymous, "secUsers", new { UserName = name, Email = name + "@example.org", FirstName = "Sam", LastName = "Admin" });
             service.Create(service.Anonymous, "secUserCompanies", new { GuidUser = admin, GuidCompany = superAdmins, GuidRole = role });
-            var superAdmin = new HttpClient(new HttpClientHandler() { CookieContainer = new CookieContainer() }) { BaseAddress = service.SignedIn.BaseAddress };
-            var signIn = new HttpRequestMessage(HttpMethod.Get, "Values/Puff");
-            signIn.Headers.Add("X-SignIn-User", name);
-            superAdmin.SendAsync(signIn).Result.EnsureSuccessStatusCode();
+            var superAdmin = service.SignIn(name);
 
             Assert.Equal("success", (string)service.Send(superAdmin, "secRoles/Get?pageSize=1&page=1").Body["status"]);
             string made = service.Create(service.SignedIn, "secRoles", new { RoleName = "r" + Unique(), IsHeritable = false });

@@ -55,15 +55,22 @@ namespace SOLLAVO.Core.Security.Api.Tests.Http
 
             var baseAddress = new Uri("http://127.0.0.1:" + port + "/SOLLAVOCoreSecurity/");
             Anonymous = new HttpClient() { BaseAddress = baseAddress };
-            SignedIn = new HttpClient(new HttpClientHandler() { CookieContainer = new CookieContainer() }) { BaseAddress = baseAddress };
             WaitUntilAnswering();
 
             CompanyKey = Create(Anonymous, "secCompanies", new { Name = "Tenant " + database });
             string user = Create(Anonymous, "secUsers", new { UserName = "owner", Email = "owner@example.org", FirstName = "Owner", LastName = "Tests" });
             Create(Anonymous, "secUserCompanies", new { GuidUser = user, GuidCompany = CompanyKey });
+            SignedIn = SignIn("owner");
+        }
+
+        /// <summary>A client of its own, with the user signed in through the stand-in.</summary>
+        public HttpClient SignIn(string userName)
+        {
+            var client = new HttpClient(new HttpClientHandler() { CookieContainer = new CookieContainer() }) { BaseAddress = Anonymous.BaseAddress };
             var signIn = new HttpRequestMessage(HttpMethod.Get, "Values/Puff");
-            signIn.Headers.Add("X-SignIn-User", "owner");
-            SignedIn.SendAsync(signIn).Result.EnsureSuccessStatusCode();
+            signIn.Headers.Add("X-SignIn-User", userName);
+            client.SendAsync(signIn).Result.EnsureSuccessStatusCode();
+            return client;
         }
 
         private void WaitUntilAnswering()
