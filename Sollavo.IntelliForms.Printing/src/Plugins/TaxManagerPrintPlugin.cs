@@ -43,16 +43,16 @@ namespace Sollavo.IntelliForms.Printing.Plugins
           _printHelper.Value.PrintFormset(clientInfo.FormsetViewModel);
         }
       });
-      // Has no CanExecute guard. The active form view (011's IfFormViewModel) is an
-      // IIfTaxViewViewModel.
-      var printActiveSheetCommand = new DelegateCommand<string>(s => _printHelper.Value.PrintForms(((IIfTaxViewViewModel)clientInfo.FormsetViewModel.ActiveFormView).DisplayName, new List<IIfFormViewModel> { clientInfo.FormsetViewModel.ActiveFormView }));
+      // Enabled only while there is an active form view and it is an IIfTaxViewViewModel (as
+      // 011's IfFormViewModel is).
+      var printActiveSheetCommand = new DelegateCommand<string>(s => _printHelper.Value.PrintForms(((IIfTaxViewViewModel)clientInfo.FormsetViewModel.ActiveFormView).DisplayName, new List<IIfFormViewModel> { clientInfo.FormsetViewModel.ActiveFormView }), s => clientInfo.FormsetViewModel.ActiveFormView is IIfTaxViewViewModel);
       // Availability depends on CanPrintPage, so the command needs a refresh whenever the active
       // sheet changes.
       var printActiveSheetPageCommand = new DelegateCommand<string>(s => _printHelper.Value.PrintPage(clientInfo.Year, clientInfo.ClientName, clientInfo.FormsetViewModel.ActiveFormView, clientInfo.FormsetViewModel.ActiveSheetView), s => CanPrintPage(clientInfo));
 
-      // Without this, the page menu, toolbar and context items would keep the enabled state they
-      // had when first queried.
-      var subscription = clientInfo.FormsetViewModel.ActiveSheetViewChanged.Subscribe(model => printActiveSheetPageCommand.RaiseCanExecuteChanged());
+      // Without this, the page and form menu, toolbar and context items would keep the enabled
+      // state they had when first queried. A change of the active form changes the active sheet too.
+      var subscription = clientInfo.FormsetViewModel.ActiveSheetViewChanged.Subscribe(model => { printActiveSheetPageCommand.RaiseCanExecuteChanged(); printActiveSheetCommand.RaiseCanExecuteChanged(); });
 
       // An empty command creates the "Print" submenu at slot 2; the items below go at slots 3 to
       // 6.
