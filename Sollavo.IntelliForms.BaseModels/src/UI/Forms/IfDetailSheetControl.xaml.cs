@@ -220,7 +220,7 @@ namespace Sollavo.IntelliForms.BaseModels.UI.Forms
                 overrideVm.DontShowAgainVisible = true;
             var overrideWindow = new OverrideConfirmation(overrideVm);
             overrideWindow.ShowDialog();
-            if (overrideVm.SelectedOption != OverrideConfirmationResult.Cancel)
+            if (overrideVm.SelectedOption == OverrideConfirmationResult.Cancel)
             {
                 e.Cancel = true;
             }
