@@ -101,6 +101,7 @@ namespace Sollavo.Runtime.Presentation
 		void Unmerge( MatrixPos position );
 
 		void AddRowColVisibilityBinding( RowColVisibilityBinding binding );
+		void RemoveRowColVisibilityBinding( RowColVisibilityBinding binding );
 
 		ITextGraphic CreateTextGraphic();
 		ILineGraphic CreateLineGraphic();

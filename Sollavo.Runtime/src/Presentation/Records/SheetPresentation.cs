@@ -235,6 +235,11 @@ namespace Sollavo.Runtime.Presentation.Records
             throw new InvalidOperationException();
         }
 
+        public void RemoveRowColVisibilityBinding(RowColVisibilityBinding binding)
+        {
+            throw new InvalidOperationException();
+        }
+
         public ITextGraphic CreateTextGraphic()
         {
             throw new InvalidOperationException();

@@ -137,6 +137,11 @@ namespace Sollavo.Runtime.Presentation.Standard
             }
         }
 
+        public void RemoveRowColVisibilityBinding(RowColVisibilityBinding binding)
+        {
+            _rowColVisibilityBindings.Remove(binding);
+        }
+
         public IMatrix<IMatrixCellPresentation> SpreadsheetCells
         {
             get { return _spreadsheetCells; }

@@ -128,6 +128,12 @@ namespace Sollavo.Runtime.UI.ViewModel.Sheet
                     return;
                 case BindingAction.Remove:
                     UnWatchElement(id);
+                    // The binding Add made, by the same top-left row or column, leaves the
+                    // presentation and the lookup, so the format decides again.
+                    var upperLeft = firstCell.Range.UpperLeftCell;
+                    var removed = new RowColVisibilityBinding(matrixAxis, matrixAxis == MatrixAxis.Row ? upperLeft.Row : upperLeft.Column, id);
+                    _sheetPresentation.RemoveRowColVisibilityBinding(removed);
+                    _visibilityElements.GetOrAdd(matrixAxis, () => new Dictionary<int, IRuntimeElement>()).Remove(removed.Index);
                     return;
             }
         }
