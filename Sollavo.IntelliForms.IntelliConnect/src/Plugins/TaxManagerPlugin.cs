@@ -41,8 +41,8 @@ namespace Sollavo.IntelliForms.IntelliConnect.Plugins
 
             _uiHelper.AddSupportMenu(host, "Tax Manager");
 
-            // Nothing created here is undone on teardown.
-            return Disposable.Empty;
+            // The command's enabled state follows the active cell; teardown ends that subscription.
+            return viewModel.FormsetViewModel.ActiveCellViewChanged.Subscribe(OnActiveCellViewChanged);
         }
 
         private void OnActiveCellViewChanged(IActiveCellViewModel cellViewModel)
