@@ -162,6 +162,12 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Calculation
         }
 
         [Fact]
+        public void VerOfAnOmittedValueGivesTheFailedResult()
+        {
+            Assert.Equal("no", new Calculator().EvaluateFormula("=VER(,\"yes\",\"no\")").AsString);
+        }
+
+        [Fact]
         public void DoubleConstantsPrintBackUnchanged()
         {
             Assert.Equal("0.000000001+1.123456789", ParseAndPrint("=0.000000001+1.123456789"));

@@ -113,10 +113,12 @@ public abstract class VerifyingVisitorBase<TState> : RuntimeValueVisitorWithStat
       switch (specialType) {
         case VariantTypeCode.Error:
         case VariantTypeCode.Empty:
+        case VariantTypeCode.StickyEmpty:
+        case VariantTypeCode.Unset:
           return FailedResult(context, state);
         default:
-          // Any special type other than the three errors and Empty is rejected with an exception
-          // rather than treated as filled in.
+          // Any special type other than Error and the empty kinds (Empty, StickyEmpty, Unset) is
+          // rejected with an exception rather than treated as filled in.
           throw new ArgumentOutOfRangeException();
       }
     }
