@@ -517,12 +517,10 @@ namespace Sollavo.Runtime.Backup
         {
             var idAdj = IdToVariant(id);
             var descTo = DescriptorsToBackupDescriptors[idAdj];
-            var desc = descTo.Descriptor;
-            Variant backupId = DescriptorToJoinObject(desc);
-            // The (object) casts make this a reference comparison, and it compares against the
-            // live item's own join id rather than the version. When nothing matches, descBackToDel
-            // is null and Remove leaves the list unchanged.
-            var descBackToDel = descTo.BackupDescriptors.FirstOrDefault(desc1 => (object)DescriptorToJoinObject(desc1) == (object)backupId);
+            // Every backup in descTo already belongs to this item, so the version alone picks the
+            // deleted one. When nothing matches, descBackToDel is null and Remove leaves the list
+            // unchanged.
+            var descBackToDel = descTo.BackupDescriptors.FirstOrDefault(desc1 => GetBackedUpItemVersionCount(desc1.Metadata) == version);
             var ls = descTo.BackupDescriptors.ToList();
             ls.Remove(descBackToDel);
             descTo.BackupDescriptors = ls.OrderBy(b => GetBackedUpItemVersionCount(b.Metadata));
