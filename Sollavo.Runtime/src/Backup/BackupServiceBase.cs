@@ -349,9 +349,9 @@ namespace Sollavo.Runtime.Backup
                 return Enumerable.Empty<TId>();
             }
 
-            // The == here compares Variant instances, so whether equal ids match depends on how
-            // Variant defines that operator.
-            return Descriptors.Where(d => GetBackedUpItemId(d.Metadata) == itemId).Select(d => d.Id);
+            // Equals compares the ids' values; Variant has no == of its own, so == would compare
+            // instances.
+            return Descriptors.Where(d => GetBackedUpItemId(d.Metadata).Equals(itemId)).Select(d => d.Id);
         }
 
         /// <summary>
