@@ -5,6 +5,7 @@ using Sollavo.Core.Diagnostics;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Ast;
 using Sollavo.Runtime.Calculation.Formulas;
+using Sollavo.Runtime.Calculation.FunctionSupport;
 using Sollavo.Runtime.Calculation.Reference;
 using Sollavo.Runtime.Calculation.Unparser;
 using Sollavo.Runtime.Calculation.Values;
@@ -79,7 +80,7 @@ namespace Sollavo.Runtime.Calculation.Parser
 
             // A non-zero NodeCount is reused as the cached size from an earlier count, so the tree
             // is only counted here when nothing has been cached yet.
-            int numComponents = astTree.NodeCount == 0 ? CountComponents(astTree) : astTree.NodeCount;
+            int numComponents = astTree.NodeCount == 0 ? CountComponents(astTree, parsingHost.FunctionLibrary) : astTree.NodeCount;
             // Space for the components is reserved before the walk so that every component the
             // walk emits fits the count. CountComponents fills in NodeCount on each node it
             // visits.
@@ -348,8 +349,8 @@ namespace Sollavo.Runtime.Calculation.Parser
             WalkNodes(parsingHost, context, builder, conditionNode, forcePortable);
 
             // Figure out how many nodes in the "true" node so we can jump past it
-            int trueNodeCount = CountComponents(trueNode);
-            int falseNodeCount = CountComponents(falseNode);
+            int trueNodeCount = CountComponents(trueNode, parsingHost.FunctionLibrary);
+            int falseNodeCount = CountComponents(falseNode, parsingHost.FunctionLibrary);
 
             // The condition value is already on the stack here. This step chooses between falling
             // into the true branch and skipping past it.
@@ -441,10 +442,11 @@ namespace Sollavo.Runtime.Calculation.Parser
         }
 
         /// <summary>
-        /// The count is one for the node itself plus whatever its children emit. Each counted node
-        /// stores the result in NodeCount, which serves as a cache for later calls.
+        /// The count is one for the node itself plus whatever its children emit, and one more for
+        /// the reference that a call of a name outside the function library pushes first. Each
+        /// counted node stores the result in NodeCount, which serves as a cache for later calls.
         /// </summary>
-        private static int CountComponents(IAstNode node)
+        private static int CountComponents(IAstNode node, IFunctionLibrary functionLibrary)
         {
             int numNodes = 1;
             switch (node.NodeType)
@@ -453,9 +455,13 @@ namespace Sollavo.Runtime.Calculation.Parser
                 case AstNodeType.Reference:
                     break;
                 case AstNodeType.Function:
-                    if (!CountSpecialFunction(node, ref numNodes))
+                    if (!CountSpecialFunction(node, functionLibrary, ref numNodes))
                     {
-                        numNodes += node.Children.Sum(child => CountComponents(child));
+                        numNodes += node.Children.Sum(child => CountComponents(child, functionLibrary));
+                        if (functionLibrary.GetFunctionId(node.FunctionName, false) == null)
+                        {
+                            numNodes++; // Local name reference before the CallLambda
+                        }
                     }
                     break;
                 default:
@@ -466,12 +472,12 @@ namespace Sollavo.Runtime.Calculation.Parser
             return numNodes;
         }
 
-        private static bool CountSpecialFunction(IAstNode node, ref int numNodes)
+        private static bool CountSpecialFunction(IAstNode node, IFunctionLibrary functionLibrary, ref int numNodes)
         {
             if (node.FunctionName.EqualsIgnoreCase("IF"))
             {
                 // Conditional - add one for the jump
-                numNodes += node.Children.Sum(CountComponents) + 1;
+                numNodes += node.Children.Sum(child => CountComponents(child, functionLibrary)) + 1;
                 if (node.Children.Count == 2)
                 {
                     numNodes++; // Implicit false constant

@@ -211,5 +211,16 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Calculation
             Assert.Equal(new[] { true, false }, Items(lessThan.Implementation(null, Row(1, 2), Row(2, 1))));
             Assert.Equal(new[] { true, false, true }, Items(lessThan.Implementation(null, Row(1, 2), Row(2, 1, 3))));
         }
+
+        [Fact]
+        public void LocalNameCallAsIfBranchKeepsTheFalseBranch()
+        {
+            // A call of a name outside the library goes through CallLambda, which gives a value
+            // that cannot run back as it is.
+            var calculator = new Calculator();
+            calculator.DefineName("label", "=\"a\"");
+            Assert.Equal("a", calculator.EvaluateFormula("=IF(1<2,label(3),\"b\")").AsString);
+            Assert.Equal("b", calculator.EvaluateFormula("=IF(1>2,label(3),\"b\")").AsString);
+        }
     }
 }
