@@ -132,10 +132,10 @@ namespace Sollavo.Runtime.Calculation.Functions
             }
 
             var numDeleted = 0;
-            // Rows are deleted in the order given, and each deletion shifts later rows up, so the
-            // list [2, 3] on rows 1..4 removes original rows 2 and 4. Out-of-range numbers are
-            // logged and skipped rather than failing the call.
-            foreach (var rowNbr in rowsListUnsorted)
+            // Rows are deleted from the highest number down, so a deletion never shifts a row still
+            // to be deleted and the list [2, 3] on rows 1..4 removes original rows 2 and 3.
+            // Out-of-range numbers are logged and skipped rather than failing the call.
+            foreach (var rowNbr in rowsListUnsorted.OrderByDescending(r => r))
             {
                 if (rowNbr < 1 || rowNbr > theArray.NumRows)
                 {

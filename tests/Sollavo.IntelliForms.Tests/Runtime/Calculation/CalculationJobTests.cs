@@ -7,6 +7,7 @@ using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Ast;
 using Sollavo.Runtime.Calculation.Calculator;
 using Sollavo.Runtime.Calculation.Formulas;
+using Sollavo.Runtime.Calculation.Formulas.Evaluation;
 using Sollavo.Runtime.Calculation.Functions;
 using Sollavo.Runtime.Calculation.Parser;
 using Sollavo.Runtime.Calculation.Unparser;
@@ -221,6 +222,23 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Calculation
             calculator.DefineName("label", "=\"a\"");
             Assert.Equal("a", calculator.EvaluateFormula("=IF(1<2,label(3),\"b\")").AsString);
             Assert.Equal("b", calculator.EvaluateFormula("=IF(1>2,label(3),\"b\")").AsString);
+        }
+
+        [Fact]
+        public void MadelrowsDeletesTheListedRowsOfTheArray()
+        {
+            // As a macro runs it: MacroCalculationContext's evaluator over the names.
+            var data = new CalculatorData();
+            var array = new DataArrayBase(4, 1, new[] { 10, 20, 30, 40 }.Select(RuntimeValueProxy.Create).ToList());
+            data.SetValue("list", RuntimeValueProxy.Create((IValueArray)array));
+            var host = new CalculatorParsingHost(data, FunctionLibrary.Default, new FormulaParser(), PortableReferenceCreator.Creator);
+            IFormula formula = null;
+            Assert.True(host.Parse(data, new BasicFormulaBuilder(FunctionLibrary.Default, f => formula = f), "=MADELROWS(list,AVCONST(2,3))"));
+
+            new MacroFormulaEvaluator(null, data, FunctionLibrary.Default, null).Evaluate(data, formula, Variant.Unset, null, out Variant deleted);
+
+            Assert.Equal(2, deleted.AsInt32);
+            Assert.Equal(new[] { 10, 40 }, Enumerable.Range(1, array.NumRows).Select(row => array.GetItem(MatrixPos.Create(row, 1)).AsInt32).ToArray());
         }
     }
 }
