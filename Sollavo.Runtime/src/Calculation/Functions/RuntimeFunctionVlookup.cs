@@ -46,8 +46,8 @@ namespace Sollavo.Runtime.Calculation.Functions
 
       int num = 0;
 
-      // Missing cells are ignored, so num only counts rows actually yielded; rows are mapped back
-      // by offset from Cell1, which assumes the yielded cells are contiguous from the top.
+      // Missing cells are ignored; num is the 1-based row in the range of the last cell passed,
+      // taken from that cell's own position, so missing cells above it do not shift the result.
       foreach (IItemWithMatrixPos<ICell> cur in state.Item2.Sheet.SpreadsheetCells.ItemsInRangeWithPosition(range_state.Range.ColumnAt(1), MissingItemHandling.Ignore))
       {
         Variant cv = cur.Item == null ? RuntimeValueProxy.Empty : cur.Item.Value;
@@ -60,8 +60,8 @@ namespace Sollavo.Runtime.Calculation.Functions
           break;
         }
         
-        // Counted before the equality check so an exact match selects its own row.
-        num++;
+        // Set before the equality check so an exact match selects its own row.
+        num = cur.Position.Row - range_state.Range.Cell1.Row + 1;
 
         if (compare_result == 0)
         {
@@ -69,7 +69,7 @@ namespace Sollavo.Runtime.Calculation.Functions
         }
       }
 
-      // Nothing counted means the first yielded row already compared negative, or the column
+      // num still 0 means the first yielded row already compared negative, or the column
       // yielded no cells.
       if (num == 0)
       {
@@ -77,8 +77,8 @@ namespace Sollavo.Runtime.Calculation.Functions
       }
       else
       {
-        // num is a 1-based row count; with num = 3 and column_index = 2 the cell is Cell1 offset
-        // by 2 rows and 1 column.
+        // num is a 1-based row in the range; with num = 3 and column_index = 2 the cell is Cell1
+        // offset by 2 rows and 1 column.
         MatrixPos pos = range_state.Range.Cell1.Offset(num-1,column_index-1);
         ICell cell = range_state.Sheet.SpreadsheetCells.GetItem(pos);
         // An absent cell in the result column yields Empty rather than an error.
@@ -106,10 +106,6 @@ namespace Sollavo.Runtime.Calculation.Functions
         return RuntimeValueProxy.RuntimeErrorInvalidReference;
       }
 
-      // Starts at 1 because num is the row of the current cell, not the count of rows already
-      // passed.
-      int num = 1;
-
       foreach (IItemWithMatrixPos<ICell> cur in state.Item2.Sheet.SpreadsheetCells.ItemsInRangeWithPosition(range_state.Range.ColumnAt(1), MissingItemHandling.Ignore))
       {
         Variant cv = cur.Item == null ? RuntimeValueProxy.Empty : cur.Item.Value;
@@ -117,12 +113,11 @@ namespace Sollavo.Runtime.Calculation.Functions
         
         if (compare_result == 0)
         {
-          MatrixPos pos = range_state.Range.Cell1.Offset(num-1,column_index-1);
+          // The result is on the matched cell's own row, whatever missing cells lie above it.
+          MatrixPos pos = cur.Position.Offset(0,column_index-1);
           ICell cell = range_state.Sheet.SpreadsheetCells.GetItem(pos);
           return cell == null ? RuntimeValueProxy.Empty : cell.Value;
         }
-        
-        num++;
       }
 
       // No row compared equal.
