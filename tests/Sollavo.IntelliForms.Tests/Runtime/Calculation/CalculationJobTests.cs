@@ -240,5 +240,15 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Calculation
             Assert.Equal(2, deleted.AsInt32);
             Assert.Equal(new[] { 10, 40 }, Enumerable.Range(1, array.NumRows).Select(row => array.GetItem(MatrixPos.Create(row, 1)).AsInt32).ToArray());
         }
+
+        [Fact]
+        public void AvsumgAndAvsumgrSumTheRowsOfEachGroup()
+        {
+            static double[] Sums(RuntimeValue result) => result.Variant.ActualValue<IValueArray>().Items.Select(i => i.AsDouble).ToArray();
+            var calculator = new Calculator();
+
+            Assert.Equal(new[] { 40.0, 20.0 }, Sums(calculator.EvaluateFormula("=AVSUMG(AVCONST(1,2,1),AVCONST(10,20,30))")));
+            Assert.Equal(new[] { 40.0, 20.0 }, Sums(calculator.EvaluateFormula("=AVSUMGR(AVCONST(1,2,1),AVCONST(0,0),AVCONST(10,20,30))")));
+        }
     }
 }

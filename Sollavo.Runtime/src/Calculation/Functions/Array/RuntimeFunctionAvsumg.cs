@@ -97,7 +97,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
                 ++index;
             }
             var result = new CalcValueArray(numGroup, nCols, final.Select(RuntimeValueProxy.Create).ToList());
-            foreach (var col in colSingleCol.WithIndex())
+            foreach (var col in colSingleCol.WithIndex(1))
             {
                 // Output columns keep the input column names in the same order.
                 result.SetColumnName(col.Key, col.Value.ColumnName);

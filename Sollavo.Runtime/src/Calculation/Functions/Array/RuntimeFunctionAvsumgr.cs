@@ -92,7 +92,7 @@ namespace Sollavo.Runtime.Calculation.Functions.Array
                 ++index;
             }
             var result = new CalcValueArray(numRowInArray, nCols, final.Select(RuntimeValueProxy.Create).ToList());
-            foreach (var col in colSingleCol.WithIndex())
+            foreach (var col in colSingleCol.WithIndex(1))
             {
                 result.SetColumnName(col.Key, col.Value.ColumnName);
             }
