@@ -119,14 +119,14 @@ namespace Sollavo.Runtime.Calculation.Validation
 
 		public bool ValidateInput( string text, IValidationConfirmation confirmation, out RuntimeValue value )
 		{
-			// Truncation happens before filtering, so removed characters can leave the text
-			// shorter than _maxLength.
+			// Filtering happens before truncation, so _maxLength applies to the filtered text, as
+			// in ProcessInput.
+			text = FilterText( text );
 			if ( _maxLength > 0 && text.Length > _maxLength )
 			{
 				text = text.Substring( 0, _maxLength );
 			}
 
-			text = FilterText( text );
 			ValidationContext validation = _validationEngine.ValidateFinalInput( _finalRuleName, text );
 			value = validation.Value;
 			// Without a confirmation, any error is a plain failure.

@@ -132,6 +132,15 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Calculation
         }
 
         [Fact]
+        public void FinalInputIsFilteredBeforeItIsCutToTheMaximumLength()
+        {
+            // As InputValidationServices builds it for a cell of at most 5 characters that filters commas.
+            var validator = new InputValidator("PartialText", "Text", 5, ",", ValidationEngine.CreateDefault());
+            Assert.True(validator.ValidateInput("12,345", out var value));
+            Assert.Equal("12345", value.AsString);
+        }
+
+        [Fact]
         public void DateadifYearDaysFromLeapDayGivesDaysSinceAnniversary()
         {
             // 29 Feb 2020 to 1 Mar 2021: the anniversary in 2021 falls on 28 Feb.
