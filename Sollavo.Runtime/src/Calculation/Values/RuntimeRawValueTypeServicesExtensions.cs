@@ -95,10 +95,9 @@ namespace Sollavo.Runtime.Calculation.Values
 					value = typeServices.CreateValue(typeServices.ConvertToDecimal(value, ref conversionError));
 					break;
 
-				// Code "b" converts to a double here, while MatchesTypeCodeString treats "b" as a
-				// byte array.
+				// Code "b" converts to a byte array, as MatchesTypeCodeString treats "b".
 				case "b":
-					value = typeServices.CreateValue(typeServices.ConvertToDouble(value, ref conversionError));
+					value = typeServices.CreateValue(typeServices.ConvertToByteArray(value, ref conversionError));
 					break;
 
 				case "L":

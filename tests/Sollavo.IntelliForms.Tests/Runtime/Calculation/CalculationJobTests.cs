@@ -141,6 +141,16 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Calculation
         }
 
         [Fact]
+        public void TypecastOfANumberToTheByteArrayCodeIsNoNumber()
+        {
+            // The type argument as the parser makes it for the code b. A number converts to no byte
+            // array, so the cast fails as any failed conversion does.
+            var byteArrayCode = Variant.CreateAppDefinedValue(RuntimeAppDefinedValue.TypeCode, Variant.Create("b"));
+            var result = new RuntimeFunctionTypecast().Implementation(null, RuntimeValueProxy.Create(5), byteArrayCode);
+            Assert.True(result.IsFailedMatch);
+        }
+
+        [Fact]
         public void DateadifYearDaysFromLeapDayGivesDaysSinceAnniversary()
         {
             // 29 Feb 2020 to 1 Mar 2021: the anniversary in 2021 falls on 28 Feb.
