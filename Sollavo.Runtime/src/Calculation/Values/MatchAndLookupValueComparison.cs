@@ -42,9 +42,9 @@ namespace Sollavo.Runtime.Calculation.Values
             switch (arg2)
             {
                 case VariantTypeCode.Boolean:
-                    return 1;
-                default:
                     return -1;
+                default:
+                    return 1;
             }
         }
 

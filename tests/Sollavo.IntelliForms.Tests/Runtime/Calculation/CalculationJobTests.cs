@@ -151,6 +151,15 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Calculation
         }
 
         [Fact]
+        public void MatchRanksTextAboveABlankCell()
+        {
+            // As MATCH compares a text lookup value with each cell: the lookup value against the cell.
+            var lookup = new VisitorWithState<string, int>(MatchAndLookupValueComparison.Visitor, "b");
+            Assert.Equal(1, RuntimeValueProxy.Empty.Accept(null, lookup));
+            Assert.Equal(-1, MatchAndLookupValueComparison.Compare(null, RuntimeValueProxy.Empty, RuntimeValueProxy.Create("b")));
+        }
+
+        [Fact]
         public void DateadifYearDaysFromLeapDayGivesDaysSinceAnniversary()
         {
             // 29 Feb 2020 to 1 Mar 2021: the anniversary in 2021 falls on 28 Feb.
