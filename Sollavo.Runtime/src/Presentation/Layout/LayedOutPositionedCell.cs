@@ -18,8 +18,8 @@ namespace Sollavo.Runtime.Presentation.Layout
 
     public long SortIndex
     {
-      // Bitwise OR, not a sum: Top 6 and Left 3 give 7.
-      get {  return ModelDimensions.Top.FullPrecision | ModelDimensions.Left.FullPrecision; }
+      // Top times 2^32 plus Left, so the index orders by Top, then Left: Top 1 and Left 2 give 4294967298.
+      get {  return ((long)ModelDimensions.Top.FullPrecision << 32) + ModelDimensions.Left.FullPrecision; }
     }
     public override ViewPosId SheetUniqueId {  get { return _id; } }
 	}
