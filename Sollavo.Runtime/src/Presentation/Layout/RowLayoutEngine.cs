@@ -681,13 +681,13 @@ namespace Sollavo.Runtime.Presentation.Layout
         }
 
         /// <summary>
-        /// Moves pos to the next column on the same row that has a cell, within the visible range.
-        /// Columns without a cell are passed over. pos is changed only on success.
+        /// Moves pos to the next column on the same row that has a cell, up to the sheet's last
+        /// column. Columns without a cell are passed over. pos is changed only on success.
         /// </summary>
         private bool TryGetNextMatrixCellToRight(ref MatrixPos pos, out MatrixCellPresentationCellInfo cell)
         {
             var nextPos = pos.ToRight;
-            while (_visibleRange.Contains(nextPos))
+            while (nextPos.Column <= _owner.PositionedCols.Count)
             {
                 MatrixCellPresentationCellInfo cellInfo = _owner.GetMatrixCell(nextPos); // stop on radius
                 if (cellInfo != null)
