@@ -460,13 +460,13 @@ namespace Sollavo.Runtime.Presentation.Layout
 
 			    if (section.Orientation == SectionOrientation.Vertical)
 			    {
-			        // Vertical sections go into the column spans and horizontal ones into the row
+			        // Vertical sections go into the row spans and horizontal ones into the column
 			        // spans; the enumerators read each axis from its own list.
-			        _colSectionSpans.SetSpan(data.StartIndex, data.Stride, data);
+			        _rowSectionSpans.SetSpan(data.StartIndex, data.Stride, data);
 			    }
 			    else
 			    {
-			        _rowSectionSpans.SetSpan(data.StartIndex, data.Stride, data);
+			        _colSectionSpans.SetSpan(data.StartIndex, data.Stride, data);
 			    }
 
                  // A section with no visible records still takes up one slot, so the sections

@@ -2,9 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Linq;
+using System.Reflection;
+using Sollavo.Core.Collections;
 using Sollavo.Core.Layout;
 using Sollavo.Core.Matrix;
+using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Presentation.Layout;
+using Sollavo.Runtime.UI.ViewModel.Sheet;
+using Sollavo.Runtime.UniformIds;
 using Xunit;
 
 namespace Sollavo.IntelliForms.Tests.Runtime.UI
@@ -46,6 +51,44 @@ namespace Sollavo.IntelliForms.Tests.Runtime.UI
             public ViewPosId GetViewPosIdFromPresentationPos(MatrixPos pos, int recordNum = 0) => default(ViewPosId);
             public IObservable<IMatrixLayoutDimensions> Changed => Observable.Never<IMatrixLayoutDimensions>();
             public void Clear() { }
+        }
+
+        /// <summary>
+        /// A sheet that answers only for its expandable sections. (The program's sheet
+        /// presentation holds WPF types, which this host lacks.)
+        /// </summary>
+        public class SectionedSheet : DispatchProxy
+        {
+            public IItemProvider<string, ISheetSection> Sections;
+
+            protected override object Invoke(MethodInfo targetMethod, object[] args)
+            {
+                if (targetMethod.Name == "get_ExpandableSections")
+                    return Sections;
+                throw new NotSupportedException(targetMethod.Name);
+            }
+        }
+
+        private sealed class Section : ISheetSection
+        {
+            public Section(string id) { Id = id; }
+            public string Id { get; }
+            public SectionOrientation Orientation { get; set; }
+            public SheetSectionType SectionType { get; set; }
+            public int Start { get; set; }
+            public int Stride { get; set; }
+            public int MinVisibleRecords { get; set; }
+            public int MaxVisibleRecords { get; set; }
+            public IUniformId BoundArray { get; set; }
+            public string ActiveRecordName { get; set; }
+        }
+
+        /// <summary>
+        /// A new cursor for each section's active record.
+        /// </summary>
+        private sealed class Cursors : ISheetSectionCursorProvider
+        {
+            public SheetSectionCursor GetCursor(string activeRecordName) => new SheetSectionCursor(activeRecordName);
         }
 
         [Fact]
@@ -94,6 +137,29 @@ namespace Sollavo.IntelliForms.Tests.Runtime.UI
             layout.LockView = false;
             Assert.Equal(1, changes);
             Assert.Equal(0, layout.MatrixPosToScreenLocation(new MatrixPos(3, 1)).Top);
+        }
+
+        [Fact]
+        public void ACellOnTheRowOfAVerticalDetailSectionBelongsToThatSection()
+        {
+            var sections = new DictionaryItemProvider<string, ISheetSection>(name => new Section(name));
+            bool created;
+            ISheetSection dependents = sections.GetOrCreateItem("Dependents", out created);
+            dependents.Orientation = SectionOrientation.Vertical;
+            dependents.SectionType = SheetSectionType.Detail;
+            dependents.Start = 5;
+            dependents.Stride = 1;
+            dependents.MaxVisibleRecords = 4;
+            dependents.ActiveRecordName = "Dependent";
+            var sheet = DispatchProxy.Create<ISheetPresentation, SectionedSheet>();
+            ((SectionedSheet)(object)sheet).Sections = sections;
+
+            var dimensions = new SheetDimensionAdapter(sheet, new Cursors(), new EmptySheetCalcModelAdaptor(), null);
+
+            // Row 5 repeats once per dependent, so a cell on it is a record's cell of the section.
+            ViewPosId cell = dimensions.GetViewPosIdFromPresentationPos(new MatrixPos(5, 2));
+            Assert.Equal(1, cell.RowPos.Record);
+            Assert.Same(dimensions.GetExpandedSection("Dependents"), dimensions.GetExpandedSection(cell));
         }
     }
 }
