@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
 using Sollavo.Core.IO;
+using Sollavo.Core.Metadata;
 using Sollavo.Core.Security;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Structure.Forms.Common;
@@ -103,6 +104,20 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Structure
             {
                 Directory.Delete(root, true);
             }
+        }
+
+        [Fact]
+        public void DataSetsWithTheSameValueUnderOtherPersistedKeysAreNotEqual()
+        {
+            var preparedBy = new MetadataKey { Name = "PreparedBy", IntrinsicType = typeof(string), PersistValue = true };
+            var reviewedBy = new MetadataKey { Name = "ReviewedBy", IntrinsicType = typeof(string), PersistValue = true };
+            IFormsetData left = new FormsetDataFactory().Create(Guid.NewGuid().ToString());
+            IFormsetData right = new FormsetDataFactory().Create(Guid.NewGuid().ToString());
+            bool created;
+            left.MetadataValues.GetOrCreateItem(preparedBy, out created).Value = Variant.Create("Ada");
+            right.MetadataValues.GetOrCreateItem(reviewedBy, out created).Value = Variant.Create("Ada");
+
+            Assert.NotEqual(0, new FormsetDataComparer().Compare(left, right, true));
         }
     }
 }

@@ -27,7 +27,7 @@ namespace Sollavo.Runtime.Structure.Forms.Data
          if (comparePersistedMetadataOnly)
          {
             // Only persisted metadata is counted. Both sides are sorted so entries can be matched
-            // by position; a count difference decides first.
+            // by position; a count difference decides first, then each pair's key, then its value.
             var leftMetadata = left.MetadataValues.SortedItems.Where(x => x.Key.PersistValue).ToArray();
             var rightMetadata = right.MetadataValues.SortedItems.Where(x => x.Key.PersistValue).ToArray();
             result = leftMetadata.Length.CompareTo(rightMetadata.Length);
@@ -37,6 +37,11 @@ namespace Sollavo.Runtime.Structure.Forms.Data
             }
             for (int i = 0; i < leftMetadata.Length; i++)
             {
+               result = leftMetadata[i].Key.CompareTo(rightMetadata[i].Key);
+               if (result != 0)
+               {
+                  return result;
+               }
                result = CompareMetadataValues(leftMetadata[i], rightMetadata[i]);
                if (result != 0)
                {
