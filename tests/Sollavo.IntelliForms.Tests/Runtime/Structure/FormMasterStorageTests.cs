@@ -2,6 +2,9 @@ extern alias Runtime;
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
+using ICSharpCode.SharpZipLib.Zip;
+using Sollavo.Core.Data.Accessor;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
 using Sollavo.Runtime.Calculation.Reference;
@@ -9,6 +12,7 @@ using Sollavo.Runtime.Presentation.Records;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Structure.Forms.Masters;
 using Sollavo.Runtime.Structure.Forms.Masters.Storage;
+using Sollavo.Runtime.Structure.Forms.Patch;
 using Sollavo.Runtime.Structure.Forms.Static;
 using Sollavo.Runtime.Structure.Forms.Static.Standard;
 using Sollavo.Runtime.UniformIds;
@@ -95,6 +99,48 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Structure
             HiddenCellPositionsRecord hidden = Assert.Single(read.HiddenCellPositions);
             Assert.Equal(MatrixPos.Parse("B2"), hidden.Position);
             Assert.Equal(3, hidden.BindingId);
+        }
+
+        [Fact]
+        public void AWebMasterIsPatchedFromTheOriginalOfItsOwnYear()
+        {
+            var accessor = new MemoryDataAccessor();
+            using (var repository = new WebListBasedFormMasterRepository("Masters", accessor, new LocalFormMasterChangeMonitor()))
+            {
+                accessor.Save(new UnversionedBinaryData(repository.GetServerPath(FormMasterId.Create(2023, "F1040", 0, 5), MasterType.Original), Zip("2023 v5")));
+                accessor.Save(new UnversionedBinaryData(repository.GetServerPath(FormMasterId.Create(2024, "F1040", 0, 3), MasterType.Original), Zip("2024 v3")));
+                accessor.Save(new UnversionedBinaryData(repository.GetServerPath(PatchMasterId.Create(2024, "F1040", 0, 3, 4)), Zip("2024 v4")));
+
+                repository.CreatePatchApplicator().ApplyPatchesTo(FormMasterId.Create(2024, "F1040", 0, 0));
+
+                var patched = accessor.Load<UnversionedBinaryData>(repository.GetServerPath(FormMasterId.Create(2024, "F1040", 0, 4), MasterType.Latest));
+                Assert.NotNull(patched);
+                Assert.Equal("2024 v4", Unzip(patched.Bytes));
+            }
+        }
+
+        /// <summary>
+        /// A master or patch archive of one file.
+        /// </summary>
+        private static byte[] Zip(string text)
+        {
+            var stream = new MemoryStream();
+            using (var zip = new ZipOutputStream(stream) { IsStreamOwner = false })
+            {
+                zip.PutNextEntry(new ZipEntry("Form.txt"));
+                byte[] bytes = Encoding.UTF8.GetBytes(text);
+                zip.Write(bytes, 0, bytes.Length);
+            }
+            return stream.ToArray();
+        }
+
+        private static string Unzip(byte[] archive)
+        {
+            using (var zip = new ZipFile(new MemoryStream(archive)))
+            using (var reader = new StreamReader(zip.GetInputStream(zip.GetEntry("Form.txt"))))
+            {
+                return reader.ReadToEnd();
+            }
         }
     }
 }

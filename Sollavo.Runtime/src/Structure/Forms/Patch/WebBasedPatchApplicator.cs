@@ -57,7 +57,7 @@ namespace Sollavo.Runtime.Structure.Forms.Patch
 		{
 			// Casts the nullable version, so a missing version throws here.
 			var desiredVersion = (int)desiredId.Version;
-			var versions = _repo.GetMasterIds(type).Where(x => x.Name.EqualsIgnoreCase(desiredId.Name));
+			var versions = _repo.GetMasterIds(type).Where(x => x.Name.EqualsIgnoreCase(desiredId.Name) && x.Year == desiredId.Year && x.Period == desiredId.Period);
 			var bestId = FormMasterId.Default;
 			foreach (var version in versions)
 			{
