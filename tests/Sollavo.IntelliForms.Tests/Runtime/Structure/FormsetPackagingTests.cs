@@ -2,10 +2,14 @@ extern alias Runtime;
 using System;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
+using Sollavo.Core.Data;
+using Sollavo.Core.Data.Accessor;
 using Sollavo.Core.IO;
 using Sollavo.Core.Metadata;
 using Sollavo.Core.Security;
+using Sollavo.Core.Storage;
 using Sollavo.Core.Values;
+using Sollavo.Runtime.Structure.Forms.Client;
 using Sollavo.Runtime.Structure.Forms.Common;
 using Sollavo.Runtime.Structure.Forms.Data;
 using Sollavo.Runtime.Structure.Forms.Data.Standard;
@@ -118,6 +122,36 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Structure
             right.MetadataValues.GetOrCreateItem(reviewedBy, out created).Value = Variant.Create("Ada");
 
             Assert.NotEqual(0, new FormsetDataComparer().Compare(left, right, true));
+        }
+
+        [Fact]
+        public void AFormsetSavedThroughTheWebRepositoryIsStoredWithItsSaveCount()
+        {
+            string root = Directory.CreateTempSubdirectory("web-formsets").FullName;
+            try
+            {
+                var factory = new FormsetDataFactory();
+                var accessor = new FileDataAccessor(root);
+                accessor.RegisterSerializer(new FormsetDataSerializer(new ApplicationKeyProvider(), factory));
+                IStoredFormsetRepository repository = FormsetRepositoryFactory.Create(new MemoryDatabase(), accessor);
+                var id = new FormsetId(Guid.NewGuid());
+                IFormsetData formset = factory.Create(id.ToString());
+                bool created;
+                formset.Cells.GetOrCreateItem("TaxYear", out created).Value = Variant.Create(2023);
+
+                repository.Save(new PersistableFormsetData(id, formset));
+
+                // The formset's record as the store keeps it.
+                IFormsetData stored = accessor.Load<FormsetData>(id.ToString());
+                Assert.Equal(2023, stored.Cells.GetItem("TaxYear").Value.AsInt32);
+                IMetadataValue savedCount = stored.MetadataValues.GetItem(StorageMetadata.SavedCount);
+                Assert.NotNull(savedCount);
+                Assert.Equal(1, savedCount.Value.AsInt32);
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
         }
     }
 }

@@ -183,16 +183,16 @@ namespace Sollavo.Runtime.Structure.Forms.StoredFormset.Web
             var descriptor = GetDescriptorById(persistableData.Id);
             descriptor = descriptor ?? new FormsetDescriptor(persistableData.Id);
 
+            // Metadata is prepared before the data save, so the persisted form data includes
+            // these updates.
+            MetadataSynchronizer.PrepareForSave(persistableData.Data);
+            FormsetMetadata.UpdateFormVersionsInUse(persistableData.Data);
             // Attachments are committed only when the accessor reports that the form data was
             // saved.
             if (_accessor.Save(persistableData.Data))
             {
                 SaveAttachments(descriptor, persistableData.Data);
             }
-            // Metadata is prepared after the data save, so the persisted form data does not
-            // include these updates.
-            MetadataSynchronizer.PrepareForSave(persistableData.Data);
-            FormsetMetadata.UpdateFormVersionsInUse(persistableData.Data);
             // Merge metadata values that need to be available without opening the Formset Data
             MergeMetadata(persistableData.Data.AsMetadata(), descriptor);
             UpdateFormsetDescriptor(descriptor);
