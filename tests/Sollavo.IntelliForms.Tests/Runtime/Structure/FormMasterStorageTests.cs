@@ -119,6 +119,24 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Structure
             }
         }
 
+        [Fact]
+        public void AWebMasterTakesOnlyThePatchesOfItsOwnPeriod()
+        {
+            var accessor = new MemoryDataAccessor();
+            using (var repository = new WebListBasedFormMasterRepository("Masters", accessor, new LocalFormMasterChangeMonitor()))
+            {
+                accessor.Save(new UnversionedBinaryData(repository.GetServerPath(FormMasterId.Create(2024, "F941", 2, 3), MasterType.Original), Zip("Q2 v3")));
+                accessor.Save(new UnversionedBinaryData(repository.GetServerPath(PatchMasterId.Create(2024, "F941", 1, 3, 4)), Zip("Q1 v4")));
+                accessor.Save(new UnversionedBinaryData(repository.GetServerPath(PatchMasterId.Create(2024, "F941", 2, 3, 4)), Zip("Q2 v4")));
+
+                repository.CreatePatchApplicator().ApplyPatchesTo(FormMasterId.Create(2024, "F941", 2, 0));
+
+                var patched = accessor.Load<UnversionedBinaryData>(repository.GetServerPath(FormMasterId.Create(2024, "F941", 2, 4), MasterType.Latest));
+                Assert.NotNull(patched);
+                Assert.Equal("Q2 v4", Unzip(patched.Bytes));
+            }
+        }
+
         /// <summary>
         /// A master or patch archive of one file.
         /// </summary>

@@ -45,7 +45,7 @@ namespace Sollavo.Runtime.Structure.Forms.Patch
             // Files whose names do not parse are logged and skipped rather than failing the whole
             // listing.
             if (!PatchMasterId.TryParse (Path.GetFileNameWithoutExtension (pmzFile), out id)) { Log.Warn ("Improperly named patch file '{0}'".FormatWith (pmzFile)); continue; }
-            yield return id;
+            if ((id.Year == desiredId.Year) && (id.Period == (desiredId.Period ?? 0))) { yield return id; }
          }
       }
 

@@ -78,7 +78,7 @@ namespace Sollavo.Runtime.Structure.Forms.Patch
 
 		protected override IEnumerable<PatchMasterId> GetPatchIds(FormMasterId desiredId)
 		{
-			return _repo.GetPatchesByName(desiredId.Name);
+			return _repo.GetPatchesByName(desiredId.Name).Where(x => x.Year == desiredId.Year && x.Period == (desiredId.Period ?? 0));
 		}
 
 		protected override Stream GetPatchStream(PatchMasterId patchId)
