@@ -870,9 +870,12 @@ namespace Sollavo.Runtime.Presentation.Layout
                         for (int i = 0; i < colSection.Stride; i++)
                         {
                             blk[i] = formatEnum.Current;
-                            // Unlike rows, this advances after every format in the block, so the
-                            // outer MoveNext skips the next column's format.
-                            formatEnum.MoveNext();
+                            // As for rows, the last MoveNext is skipped because the outer loop
+                            // advances again.
+                            if (i + 1 < colSection.Stride)
+                            {
+                                formatEnum.MoveNext();
+                            }
                         }
 
                         int iterations = colSection.VisibleRecords;

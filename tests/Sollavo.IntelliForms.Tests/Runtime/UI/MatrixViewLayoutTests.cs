@@ -54,17 +54,40 @@ namespace Sollavo.IntelliForms.Tests.Runtime.UI
         }
 
         /// <summary>
-        /// A sheet that answers only for its expandable sections. (The program's sheet
-        /// presentation holds WPF types, which this host lacks.)
+        /// A sheet that answers only for its name, its expandable sections and its column formats.
+        /// (The program's sheet presentation holds WPF types, which this host lacks.)
         /// </summary>
         public class SectionedSheet : DispatchProxy
         {
             public IItemProvider<string, ISheetSection> Sections;
+            public IFormatSpans<ColFormat> ColFormats;
 
             protected override object Invoke(MethodInfo targetMethod, object[] args)
             {
-                if (targetMethod.Name == "get_ExpandableSections")
-                    return Sections;
+                switch (targetMethod.Name)
+                {
+                    case "get_Name": return "Page1";
+                    case "get_ExpandableSections": return Sections;
+                    case "get_ColFormats": return ColFormats;
+                }
+                throw new NotSupportedException(targetMethod.Name);
+            }
+        }
+
+        /// <summary>
+        /// The formats of columns 1 to n, one a column.
+        /// </summary>
+        public class ColumnFormats : DispatchProxy
+        {
+            public ColFormat[] Formats;
+
+            protected override object Invoke(MethodInfo targetMethod, object[] args)
+            {
+                switch (targetMethod.Name)
+                {
+                    case "GetFormats": return Formats.Skip((int)args[0] - 1);
+                    case "GetCombinedFormat": return Formats[(int)args[0] - 1];
+                }
                 throw new NotSupportedException(targetMethod.Name);
             }
         }
@@ -160,6 +183,34 @@ namespace Sollavo.IntelliForms.Tests.Runtime.UI
             ViewPosId cell = dimensions.GetViewPosIdFromPresentationPos(new MatrixPos(5, 2));
             Assert.Equal(1, cell.RowPos.Record);
             Assert.Same(dimensions.GetExpandedSection("Dependents"), dimensions.GetExpandedSection(cell));
+        }
+
+        [Fact]
+        public void EachColumnSectionKeepsTheWidthsOfItsOwnColumns()
+        {
+            var sections = new DictionaryItemProvider<string, ISheetSection>(name => new Section(name));
+            bool created;
+            foreach (var start in new[] { 2, 4 })
+            {
+                ISheetSection section = sections.GetOrCreateItem("Column" + start, out created);
+                section.Orientation = SectionOrientation.Horizontal;
+                section.SectionType = SheetSectionType.Detail;
+                section.Start = start;
+                section.Stride = 1;
+                section.MinVisibleRecords = 1;
+                section.MaxVisibleRecords = 1;
+                section.ActiveRecordName = "Record" + start;
+            }
+            var formats = DispatchProxy.Create<IFormatSpans<ColFormat>, ColumnFormats>();
+            // Column n is n inches wide.
+            ((ColumnFormats)(object)formats).Formats = Enumerable.Range(1, 5).Select(c => new ColFormat(Dimension.FromInches(c))).ToArray();
+            var sheet = DispatchProxy.Create<ISheetPresentation, SectionedSheet>();
+            ((SectionedSheet)(object)sheet).Sections = sections;
+            ((SectionedSheet)(object)sheet).ColFormats = formats;
+
+            var dimensions = new SheetDimensionAdapter(sheet, new Cursors(), new EmptySheetCalcModelAdaptor(), null);
+
+            Assert.Equal(new[] { 1.0, 2, 3, 4, 5 }, dimensions.ColumnWidths.Select(c => c.Size.Inches));
         }
     }
 }
