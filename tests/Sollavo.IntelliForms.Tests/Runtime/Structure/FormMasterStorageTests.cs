@@ -137,6 +137,23 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Structure
             }
         }
 
+        [Fact]
+        public void AWebMasterAlreadyInLatestIsPatchedToTheNextVersion()
+        {
+            var accessor = new MemoryDataAccessor();
+            using (var repository = new WebListBasedFormMasterRepository("Masters", accessor, new LocalFormMasterChangeMonitor()))
+            {
+                accessor.Save(new UnversionedBinaryData(repository.GetServerPath(FormMasterId.Create(2024, "F1040", 0, 3), MasterType.Latest), Zip("2024 v3")));
+                accessor.Save(new UnversionedBinaryData(repository.GetServerPath(PatchMasterId.Create(2024, "F1040", 0, 3, 4)), Zip("2024 v4")));
+
+                repository.CreatePatchApplicator().ApplyPatchesTo(FormMasterId.Create(2024, "F1040", 0, 0));
+
+                var patched = accessor.Load<UnversionedBinaryData>(repository.GetServerPath(FormMasterId.Create(2024, "F1040", 0, 4), MasterType.Latest));
+                Assert.NotNull(patched);
+                Assert.Equal("2024 v4", Unzip(patched.Bytes));
+            }
+        }
+
         /// <summary>
         /// A master or patch archive of one file.
         /// </summary>

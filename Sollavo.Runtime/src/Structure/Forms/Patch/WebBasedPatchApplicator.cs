@@ -57,7 +57,9 @@ namespace Sollavo.Runtime.Structure.Forms.Patch
 		{
 			// Casts the nullable version, so a missing version throws here.
 			var desiredVersion = (int)desiredId.Version;
-			var versions = _repo.GetMasterIds(type).Where(x => x.Name.EqualsIgnoreCase(desiredId.Name) && x.Year == desiredId.Year && x.Period == desiredId.Period);
+			// Only stored masters count, not the versions their patches would reach, since the
+			// chosen master is read and patched from.
+			var versions = _repo.GetMasterIds(type, false).Where(x => x.Name.EqualsIgnoreCase(desiredId.Name) && x.Year == desiredId.Year && x.Period == desiredId.Period);
 			var bestId = FormMasterId.Default;
 			foreach (var version in versions)
 			{
