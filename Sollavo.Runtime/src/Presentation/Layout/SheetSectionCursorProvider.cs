@@ -15,7 +15,8 @@ namespace Sollavo.Runtime.Presentation.Layout
 		public SheetSectionCursor GetCursor(string activeRecordName)
 		{
 			// The item provider builds a cursor on first request for a name through CreateCursor.
-			return _cursors.GetItem(activeRecordName);
+			bool created;
+			return _cursors.GetOrCreateItem(activeRecordName, out created);
 		}
 
 		private static SheetSectionCursor CreateCursor(string sectionName)

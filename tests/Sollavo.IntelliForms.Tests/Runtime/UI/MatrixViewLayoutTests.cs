@@ -106,14 +106,6 @@ namespace Sollavo.IntelliForms.Tests.Runtime.UI
             public string ActiveRecordName { get; set; }
         }
 
-        /// <summary>
-        /// A new cursor for each section's active record.
-        /// </summary>
-        private sealed class Cursors : ISheetSectionCursorProvider
-        {
-            public SheetSectionCursor GetCursor(string activeRecordName) => new SheetSectionCursor(activeRecordName);
-        }
-
         [Fact]
         public void CellsArePlacedAtTheirPixelPositionsAndFoundAgainByPoint()
         {
@@ -177,7 +169,7 @@ namespace Sollavo.IntelliForms.Tests.Runtime.UI
             var sheet = DispatchProxy.Create<ISheetPresentation, SectionedSheet>();
             ((SectionedSheet)(object)sheet).Sections = sections;
 
-            var dimensions = new SheetDimensionAdapter(sheet, new Cursors(), new EmptySheetCalcModelAdaptor(), null);
+            var dimensions = new SheetDimensionAdapter(sheet, SheetSectionCursorProvider.Create(), new EmptySheetCalcModelAdaptor(), null);
 
             // Row 5 repeats once per dependent, so a cell on it is a record's cell of the section.
             ViewPosId cell = dimensions.GetViewPosIdFromPresentationPos(new MatrixPos(5, 2));
@@ -208,7 +200,7 @@ namespace Sollavo.IntelliForms.Tests.Runtime.UI
             ((SectionedSheet)(object)sheet).Sections = sections;
             ((SectionedSheet)(object)sheet).ColFormats = formats;
 
-            var dimensions = new SheetDimensionAdapter(sheet, new Cursors(), new EmptySheetCalcModelAdaptor(), null);
+            var dimensions = new SheetDimensionAdapter(sheet, SheetSectionCursorProvider.Create(), new EmptySheetCalcModelAdaptor(), null);
 
             Assert.Equal(new[] { 1.0, 2, 3, 4, 5 }, dimensions.ColumnWidths.Select(c => c.Size.Inches));
         }
