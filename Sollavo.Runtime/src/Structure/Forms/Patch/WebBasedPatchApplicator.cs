@@ -58,8 +58,8 @@ namespace Sollavo.Runtime.Structure.Forms.Patch
 			// Casts the nullable version, so a missing version throws here.
 			var desiredVersion = (int)desiredId.Version;
 			// Only stored masters count, not the versions their patches would reach, since the
-			// chosen master is read and patched from.
-			var versions = _repo.GetMasterIds(type, false).Where(x => x.Name.EqualsIgnoreCase(desiredId.Name) && x.Year == desiredId.Year && x.Period == desiredId.Period);
+			// chosen master is read and patched from. A null period counts as 0, as in GetPatchIds.
+			var versions = _repo.GetMasterIds(type, false).Where(x => x.Name.EqualsIgnoreCase(desiredId.Name) && x.Year == desiredId.Year && (x.Period ?? 0) == (desiredId.Period ?? 0));
 			var bestId = FormMasterId.Default;
 			foreach (var version in versions)
 			{
