@@ -947,6 +947,14 @@ namespace Sollavo.Runtime.Controls
 				}
 			}
 
+			// Without a cell element there is no editor to show; the hosts keep only the widgets.
+			if (CellElement == null)
+			{
+				ResetWidth ();
+				_rebuildingEditor = false;
+				return;
+			}
+
 			// Display editor.
 			var cellElement = DataContext as EditableCellElement;
 			bool startProcessors = false;
