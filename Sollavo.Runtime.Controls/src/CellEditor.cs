@@ -721,6 +721,12 @@ namespace Sollavo.Runtime.Controls
 
 		private bool ValidateEntry(string textEntry, out RuntimeValue value)
 		{
+			// Without a bound cell there is no validator, and the text is taken as typed.
+			if (_inputValidator == null)
+			{
+				value = RuntimeValue.Create(textEntry);
+				return true;
+			}
 			return _inputValidator.ValidateInput(textEntry, out value);
 		}
 
