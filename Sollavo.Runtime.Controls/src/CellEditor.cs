@@ -402,8 +402,8 @@ namespace Sollavo.Runtime.Controls
 			}
 			else
 			{
-				//don't do validation as the user is typing
-				handled = true;
+				//don't do validation as the user is typing: the text box takes the text, and it is validated on commit
+				handled = false;
 			}
 			return handled;
 		}
