@@ -156,11 +156,11 @@ namespace Sollavo.Runtime.Controls.Imports
                     var result = textVariant.TryAsDouble;
 
                     // Unparseable text and zero both give null, so the cell stays empty. Other
-                    // values are rounded to a whole number, so 2.6 becomes 3.
+                    // values are kept as read, so 2.6 stays 2.6.
                     if (result.IsFailure || result.Value == 0)
                         return null;
 
-                    variant = Variant.Create(Math.Round(textVariant.AsDouble));
+                    variant = Variant.Create(textVariant.AsDouble);
                 }
                 else if (typeof(decimal) == type)
                 {

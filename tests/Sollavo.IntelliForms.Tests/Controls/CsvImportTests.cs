@@ -26,7 +26,7 @@ namespace Sollavo.IntelliForms.Tests.Controls
                 // The short row is padded to the widest row.
                 Assert.Equal(new[] { "Bob", "" }, data[2]);
 
-                Assert.Equal(3.0, ApplyArrayImportData.ToVariant(data[1][1], typeof(double)).AsDouble);
+                Assert.Equal(2.6, ApplyArrayImportData.ToVariant(data[1][1], typeof(double)).AsDouble);
                 Assert.Null(ApplyArrayImportData.ToVariant(data[3][1], typeof(double)));
                 Assert.Null(ApplyArrayImportData.ToVariant(data[2][1], typeof(string)));
                 Assert.Equal("Cy", ApplyArrayImportData.ToVariant(data[3][0], typeof(string)).AsString);
