@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using Sollavo.Runtime.Controls.Exports;
+using Sollavo.Runtime.Controls.Exports.DataGridExport;
+using Sollavo.UI.Wpf.UI.Progress;
 using Xunit;
 
 namespace Sollavo.IntelliForms.Tests.Controls
@@ -34,6 +37,27 @@ namespace Sollavo.IntelliForms.Tests.Controls
             finally
             {
                 File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void AFileNotSavedStaysAFailureWhenTheExportCompletes()
+        {
+            var context = SynchronizationContext.Current;
+            // Without a context the view model's progress raises each event as it is reported.
+            SynchronizationContext.SetSynchronizationContext(null);
+            try
+            {
+                var progressViewModel = new ExportDetailTableProgressViewModel();
+                progressViewModel.EventProgress.Report(new ExportDataEventArgs(ExportDataEvent.Started));
+                progressViewModel.EventProgress.Report(new ExportDataEventArgs(ExportDataEvent.FileNotSaved));
+                progressViewModel.EventProgress.Report(new ExportDataEventArgs(ExportDataEvent.Completed));
+
+                Assert.Equal(OperationStatus.CompletedWithErrors, progressViewModel.OverallStatus);
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(context);
             }
         }
     }

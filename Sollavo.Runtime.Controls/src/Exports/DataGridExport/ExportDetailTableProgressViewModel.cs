@@ -118,10 +118,10 @@ namespace Sollavo.Runtime.Controls.Exports.DataGridExport
                     break;
 
                 case ExportDataEvent.Completed:
-                    // Forces the rows section to Success here, overriding a Failed status set at
-                    // ExportCompleted.
-                    _rowsSection.Status = OperationStatus.CompletedSuccessfully;
-                    OverallStatus = OperationStatus.CompletedSuccessfully;
+                    // The rows section ends as ExportCompleted would end it, and the overall result
+                    // keeps any failure recorded in the sections.
+                    _rowsSection.Status = (_rowsSection.FailedItems.Any()) ? OperationStatus.CompletedWithErrors : OperationStatus.CompletedSuccessfully;
+                    OverallStatus = Sections.Any(s => s.Status == OperationStatus.CompletedWithErrors) ? OperationStatus.CompletedWithErrors : OperationStatus.CompletedSuccessfully;
                     break;
             }
             // A new collection instance is assigned so bindings see a changed reference and redraw
