@@ -27,7 +27,7 @@ namespace Sollavo.Runtime.Controls.Design
         private static Canvas _currentCanvas;
         private static ObservableCollection<FrameworkElement> _currentObjectCollection;
 
-        public static void SetBoundChildren(DependencyObject dependencyObject, string value)
+        public static void SetBoundChildren(DependencyObject dependencyObject, ObservableCollection<FrameworkElement> value)
         {
             dependencyObject.SetValue(BoundChildrenProperty, value);
         }
