@@ -21,9 +21,9 @@ namespace Sollavo.Runtime.Controls.LorviLin
         /// </summary>
         public virtual CellElementBase CreateCellElement(SheetViewModel viewModel, ILayedOutCell layedOutCell)
         {
-            // Only cells hinted Standard get a logical cell; every other hint, not just numeric
-            // ones, gets a numeric cell.
-            if (layedOutCell.CellPresentation.PresentationTypeHint == CellPresentationType.Standard)
+            // Only check box cells get a logical cell, as CellEditor gives them its logical
+            // editor; every other hint, not just numeric ones, gets a numeric cell.
+            if (layedOutCell.CellPresentation.PresentationTypeHint == CellPresentationType.CheckBox)
                 return new LogicalCellElement(viewModel, layedOutCell);
             else 
                 return new NumericCellElement(viewModel, layedOutCell);           
