@@ -77,8 +77,8 @@ namespace Sollavo.Runtime.Calculation.Ast
 			case AstReferenceType.ExplicitCell:
 				var cellRef = (AstCellReference)reference;
 				// Explicit kinds write Form and FormOrSheet before the cell or name, mirroring
-				// Read.
-				content.Write(cellRef.Form);
+				// Read. A null Form (sheet only) is written as empty, which means the same when read.
+				content.Write(cellRef.Form ?? string.Empty);
 				content.Write(cellRef.FormOrSheet);
 				WriteCell(content, cellRef.Cell);
 				break;
@@ -89,7 +89,7 @@ namespace Sollavo.Runtime.Calculation.Ast
 				break;
 			case AstReferenceType.ExplicitRange:
 				var rangeRef = (AstRangeReference)reference;
-				content.Write(rangeRef.Form);
+				content.Write(rangeRef.Form ?? string.Empty);
 				content.Write(rangeRef.FormOrSheet);
 				WriteCell(content, rangeRef.Cell1);
 				WriteCell(content, rangeRef.Cell2);
@@ -100,7 +100,7 @@ namespace Sollavo.Runtime.Calculation.Ast
 				break;
 			case AstReferenceType.ExplicitName:
 				var nameRef = (AstNameReference)reference;
-				content.Write(nameRef.Form);
+				content.Write(nameRef.Form ?? string.Empty);
 				content.Write(nameRef.FormOrSheet);
 				content.Write(nameRef.Name);
 				break;

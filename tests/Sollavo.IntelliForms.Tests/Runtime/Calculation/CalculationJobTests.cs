@@ -1,5 +1,6 @@
 extern alias Runtime;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Matrix.Tables;
@@ -17,6 +18,7 @@ using Sollavo.Runtime.Calculation.Values;
 using Sollavo.Runtime.Calculation.Values.Arrays;
 using Sollavo.Runtime.Sort;
 using Sollavo.Runtime.Structure.Forms.Active.Standard;
+using Sollavo.Runtime.Structure.Forms.Masters.Storage;
 using Xunit;
 
 namespace Sollavo.IntelliForms.Tests.Runtime.Calculation
@@ -277,6 +279,30 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Calculation
 
             Assert.Equal(new[] { 40.0, 20.0 }, Sums(calculator.EvaluateFormula("=AVSUMG(AVCONST(1,2,1),AVCONST(10,20,30))")));
             Assert.Equal(new[] { 40.0, 20.0 }, Sums(calculator.EvaluateFormula("=AVSUMGR(AVCONST(1,2,1),AVCONST(0,0),AVCONST(10,20,30))")));
+        }
+
+        [Fact]
+        public void SheetReferencesWithoutAFormAreWrittenAndReadBack()
+        {
+            // Form is null for a reference to a sheet alone, as AstCellReference documents it.
+            var references = new AstReference[]
+            {
+                new AstCellReference { FormOrSheet = "Sheet2", Cell = CellPosWithAboluteInformation.Create(MatrixPos.Create(3, 2)) },
+                new AstRangeReference { FormOrSheet = "Sheet2", Cell1 = CellPosWithAboluteInformation.Create(MatrixPos.Create(1, 1)), Cell2 = CellPosWithAboluteInformation.Create(MatrixPos.Create(4, 2)) },
+                new AstNameReference { FormOrSheet = "Sheet2", Name = "total" },
+            };
+            var writeContext = new FormulaSerializationWriteContext();
+            foreach (var reference in references)
+                writeContext.AddReference("Sheet1", reference);
+
+            var stream = new MemoryStream();
+            writeContext.WriteReferences(new BinaryWriter(stream));
+            stream.Position = 0;
+            var readContext = new FormulaSerializationReadContext();
+            readContext.ReadReferences(new BinaryReader(stream));
+
+            for (var i = 0; i < references.Length; i++)
+                Assert.Equal(references[i].ToString(), readContext.GetAstReference("Sheet1", i).ToString());
         }
     }
 }
