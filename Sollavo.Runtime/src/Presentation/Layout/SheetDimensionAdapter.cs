@@ -96,10 +96,9 @@ namespace Sollavo.Runtime.Presentation.Layout
 			{
 				get
 				{
-					// Concat only moves on to RecordCountUpdated after ActiveRecordUpdated
-					// completes, so count changes reach subscribers here only once the first
-					// stream has ended.
-					return _cursor.ActiveRecordUpdated.Concat(_cursor.RecordCountUpdated).Select(c => this);
+					// Both streams run for the cursor's life, so each change is passed on as it
+					// comes.
+					return _cursor.ActiveRecordUpdated.Merge(_cursor.RecordCountUpdated).Select(c => this);
 				}
 			}
 

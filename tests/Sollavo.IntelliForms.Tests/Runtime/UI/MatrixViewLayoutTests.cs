@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Linq;
+using System.Reactive.Subjects;
 using System.Reflection;
 using Sollavo.Core.Collections;
 using Sollavo.Core.Layout;
 using Sollavo.Core.Matrix;
 using Sollavo.Runtime.Presentation;
 using Sollavo.Runtime.Presentation.Layout;
+using Sollavo.Runtime.Structure.Forms;
 using Sollavo.Runtime.UI.ViewModel.Sheet;
 using Sollavo.Runtime.UniformIds;
 using Xunit;
@@ -90,6 +92,24 @@ namespace Sollavo.IntelliForms.Tests.Runtime.UI
                 }
                 throw new NotSupportedException(targetMethod.Name);
             }
+        }
+
+        /// <summary>
+        /// The program's empty calculation model, with no cell behind a section's record array and
+        /// a recalculation when told. (The program's other models need a formset, whose calculation
+        /// context loads WPF.)
+        /// </summary>
+        private sealed class RecalculatingModel : EmptySheetCalcModelAdaptor, ICalcModelAdaptor
+        {
+            public readonly Subject<UnusedType> Recalculations = new Subject<UnusedType>();
+
+            public new IUniformId ResolveBackingCell(IUniformId cellId, out ICell cell)
+            {
+                cell = null;
+                return null;
+            }
+
+            public new IObservable<UnusedType> Recalculated => Recalculations;
         }
 
         private sealed class Section : ISheetSection
@@ -203,6 +223,33 @@ namespace Sollavo.IntelliForms.Tests.Runtime.UI
             var dimensions = new SheetDimensionAdapter(sheet, SheetSectionCursorProvider.Create(), new EmptySheetCalcModelAdaptor(), null);
 
             Assert.Equal(new[] { 1.0, 2, 3, 4, 5 }, dimensions.ColumnWidths.Select(c => c.Size.Inches));
+        }
+
+        [Fact]
+        public void ASectionTellsItsListenersWhenItsRecordCountChanges()
+        {
+            var sections = new DictionaryItemProvider<string, ISheetSection>(name => new Section(name));
+            bool created;
+            ISheetSection dependents = sections.GetOrCreateItem("Dependents", out created);
+            dependents.Orientation = SectionOrientation.Vertical;
+            dependents.SectionType = SheetSectionType.Detail;
+            dependents.Start = 5;
+            dependents.Stride = 1;
+            dependents.MaxVisibleRecords = 4;
+            dependents.BoundArray = UniformId.CreateArgumentUniformId("Dependents");
+            dependents.ActiveRecordName = "Dependent";
+            var sheet = DispatchProxy.Create<ISheetPresentation, SectionedSheet>();
+            ((SectionedSheet)(object)sheet).Sections = sections;
+            var model = new RecalculatingModel();
+            var dimensions = new SheetDimensionAdapter(sheet, SheetSectionCursorProvider.Create(), model, null);
+            IExpandedSection section = dimensions.GetExpandedSection("Dependents");
+            var counts = new List<int>();
+            section.Updated.Subscribe(s => counts.Add(s.NumRecords));
+
+            // The first recalculation gives the section without an array cell its one record.
+            model.Recalculations.OnNext(UnusedType.UnusedValue);
+
+            Assert.Equal(new[] { 1 }, counts);
         }
     }
 }
