@@ -261,9 +261,8 @@ namespace Sollavo.Runtime.Presentation.Rendering.Standard
                 }
             }
 
-            // First() throws when no chunk has a positive font size. The caller must supply at
-            // least one drawable chunk.
-            double printX = formattedTexts.First().Item1.PrintLocation.X;
+            // A line with no chunk of a positive font size gives an empty result.
+            double printX = formattedTexts.FirstOrDefault()?.Item1.PrintLocation.X ?? 0;
 
             // This is deferred: the lambda runs only when the result is enumerated, and printX is
             // captured and changed on each step. Enumerating twice continues from the X value left
@@ -387,7 +386,7 @@ namespace Sollavo.Runtime.Presentation.Rendering.Standard
                 }).Select(a => Tuple.Create(a.chunk, a.ft)));
             }
 
-            double printX = formattedTexts.First().Item1.PrintLocation.X;
+            double printX = formattedTexts.FirstOrDefault()?.Item1.PrintLocation.X ?? 0;
 
             return formattedTexts.Select(x =>
             {

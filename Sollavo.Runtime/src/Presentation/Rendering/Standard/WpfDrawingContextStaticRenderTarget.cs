@@ -146,9 +146,9 @@ namespace Sollavo.Runtime.Presentation.Rendering.Standard {
 
             // postion text lines based on baselines
             var list = ftList.Select(x => new ProcessedWpfTextChunk { TextChunk = x.Item1, FormattedText = x.Item2 }).ToList();
-            // First() throws if every chunk was skipped, for example when all sizes are zero or no
-            // formatted text could be created.
-            double currLeft = list.First().TextChunk.PrintLocation.X;
+            // A line whose chunks were all skipped, for example when all sizes are zero, gives an
+            // empty list.
+            double currLeft = list.FirstOrDefault()?.TextChunk.PrintLocation.X ?? 0;
 
             foreach (var info in list) {
                 double top = info.TextChunk.PrintLocation.Y;
@@ -251,7 +251,7 @@ namespace Sollavo.Runtime.Presentation.Rendering.Standard {
 
             // postion text lines based on baselines
             var list = ftList.Select(x => new ProcessedWpfTextChunk { TextChunk = x.Item1, FormattedText = x.Item2 }).ToList();
-            double currLeft = list.First().TextChunk.PrintLocation.X;
+            double currLeft = list.FirstOrDefault()?.TextChunk.PrintLocation.X ?? 0;
 
             foreach (var info in list) {
                 double top = info.TextChunk.PrintLocation.Y;
