@@ -8,8 +8,7 @@ namespace Sollavo.Runtime.Presentation.Delta {
 	[DataContract]
 	public class FormPresentationDelta {
 		public FormPresentationDelta() {
-			// Unlike the other parts, Name starts as a present null value, not Empty.
-			Name = Optional.Create((string) null);
+			Name = Optional.CreateEmpty<string>();
 			DefaultCellFormat = Optional.CreateEmpty<Delta.CellFormatDelta>();
 			DefaultValueFormat = Optional.CreateEmpty<ValueFormatDelta>();
 			DefaultTextFormat = Optional.CreateEmpty<TextFormatDelta>();
