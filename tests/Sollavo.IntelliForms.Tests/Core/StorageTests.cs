@@ -165,6 +165,32 @@ namespace Sollavo.IntelliForms.Tests.Core
             Assert.False(folders.ChangeKey("abc", "xyz"));
         }
 
+        /// <summary>
+        /// Two containers nested in one zip (folders "Formsets/abc" and "Formsets/xyz"), each with
+        /// its content type "Data" in a folder of its own: what one stores the other does not list.
+        /// </summary>
+        [Fact]
+        public void NestedZipContainersListOnlyTheContentOfTheirOwnFolder()
+        {
+            var builder = new ZipBasedContainerBuilder();
+            var nested = new ContainerDefinition(builder.SubContainerFactory,
+                builder.GetContainerMetadataReader("container.meta"), builder.GetContainerMetadataWriter("container.meta"));
+            nested.AddContentType("Data", new ContentDefinition(builder.SubContainerContentFactory));
+            var definition = new ContainerDefinition(builder.ContainerFactory,
+                builder.GetContainerMetadataReader("container.meta"), builder.GetContainerMetadataWriter("container.meta"));
+            definition.AddContainerType("Formsets", nested);
+            var root = new Container(null, ContainerKey.Create("Root", "Root"), new ZipContainerContext(NewZip()), definition);
+
+            bool created;
+            var abc = root.ChildrenOfType("Formsets").GetOrCreateItem(ContainerKey.Create("Formsets", "abc"), out created);
+            var xyz = root.ChildrenOfType("Formsets").GetOrCreateItem(ContainerKey.Create("Formsets", "xyz"), out created);
+            abc.ItemsOfType("Data").GetOrCreateItem(ContainerKey.Create("Data", "a"), out created).WriteData(Encoding.UTF8.GetBytes("of abc"));
+
+            Assert.Empty(xyz.ItemsOfType("Data").Items);
+            Assert.Null(xyz.ItemsOfType("Data").GetItem(ContainerKey.Create("Data", "a")));
+            Assert.Equal("of abc", Encoding.UTF8.GetString(abc.ItemsOfType("Data").GetItem(ContainerKey.Create("Data", "a")).ReadData()));
+        }
+
         [Fact]
         public void FolderStorageKeepsVersionsAndListsAVersionedRecordOnce()
         {

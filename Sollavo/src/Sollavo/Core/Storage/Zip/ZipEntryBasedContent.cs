@@ -29,8 +29,12 @@ namespace Sollavo.Core.Storage.Zip
             _itemType = itemType;
 
             // The item type, converted to a file name, names the folder inside the archive whose
-            // entries are listed.
+            // entries are listed, nested under the parent's subfolder if it has one.
             var folder = FileNameConverter.VariantToFilename(itemType);
+            if (!_parent.SubFolder.IsNullOrEmpty())
+            {
+                folder = ZipPathHelper.Combine(_parent.SubFolder, folder);
+            }
             _inner = new ZipEntriesItemProvider(ZipFileWrapper, folder);
         }
 
