@@ -6,6 +6,7 @@ using System.ComponentModel;
 using Sollavo.Core.Metadata;
 using Runtime::Sollavo.Runtime.Presentation;
 using Runtime::Sollavo.Runtime.Structure.Forms;
+using Runtime::Sollavo.Runtime.Structure.Forms.Client;
 using Runtime::Sollavo.Runtime.Structure.Forms.Common;
 using Runtime::Sollavo.Runtime.Structure.Forms.Data.Standard;
 using Runtime::Sollavo.Runtime.UI.ViewModel.Sheet.Elements;
@@ -64,6 +65,26 @@ namespace Sollavo.IntelliForms.Tests.TaxManager
 
             metadata.SetCustomUserData("Page1", Array.Empty<ICustomUserElement>());
             Assert.False(metadata.HasCustomUserData());
+        }
+
+        /// <summary>
+        /// Removing the last text field deletes the form's custom user data, and a listener of
+        /// the form's metadata hears it as a Delete of that key, as MetadataBase announces it.
+        /// </summary>
+        [Fact]
+        public void RemovingTheLastTextFieldIsHeardAsADeleteOfTheCustomUserData()
+        {
+            var formData = new FormsetDataFactory().Create("sheet").Forms.GetOrCreateItem(FormKey.Create("F1040", 1), out _);
+            IMetadata metadata = new MetadataAdapter(formData.MetadataValues);
+            metadata.SetCustomUserData("Page1", new[] { CustomUserElementFactory.Create(CellPresentationType.String) });
+            var heard = new List<MetadataChangedEventArgs>();
+            metadata.MetadataChanged += (s, e) => heard.Add(e);
+
+            metadata.SetCustomUserData("Page1", Array.Empty<ICustomUserElement>());
+
+            var change = Assert.Single(heard);
+            Assert.Equal(MetadataChangeKind.Delete, change.EventKind);
+            Assert.Equal(StandardRuntimeMetadata.CustomUserData, change.Key);
         }
     }
 }

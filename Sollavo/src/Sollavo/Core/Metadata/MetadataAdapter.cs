@@ -80,9 +80,9 @@ namespace Sollavo.Core.Metadata
 		public void DeleteValue(MetadataKey key)
 		{
 			this._namedValues.Delete(key);
-			// Deletion is reported as Modify with a null value. It is raised even when the key was
+			// Deletion is reported as Delete with a null value. It is raised even when the key was
 			// absent.
-			OnMetadataChanged(MetadataChangeKind.Modify, key, null);
+			OnMetadataChanged(MetadataChangeKind.Delete, key, null);
 		}
 
 		void IMetadata.Add(MetadataKey key, Variant value)
