@@ -2408,7 +2408,8 @@ namespace SOLLAVO.Core.Security.BR
                             if (template != null)
                             {
                                 string subject2;
-                                GetHtmlMessage(template, e, out subject2);
+                                string message = GetHtmlMessage(template, e, out subject2);
+                                Mail.SendMail(e.Item.secUser.Email, subject2, message, e.ContextRequest);
                             }
                         }
                     }
