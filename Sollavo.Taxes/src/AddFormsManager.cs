@@ -613,8 +613,9 @@ namespace Sollavo.Taxes
 				public void Dispose()
 				{
 						// This removes a subscription that is still pending if the manager goes
-						// away before the update completes.
-						_eventAggregator.GetEvent<UpdateFormsEventComplete>().Unsubscribe(_tokenUpdateFormsCompleteEvent);
+						// away before the update completes; a manager built without an event
+						// aggregator has none.
+						_eventAggregator?.GetEvent<UpdateFormsEventComplete>().Unsubscribe(_tokenUpdateFormsCompleteEvent);
 				}
 		}//endc
 }//end

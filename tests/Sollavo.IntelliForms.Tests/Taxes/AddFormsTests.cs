@@ -97,5 +97,15 @@ namespace Sollavo.IntelliForms.Tests.Taxes
             Assert.Equal(new FormMasterId { Name = "K1", Year = 2023 }, k1.MasterId);
             Assert.Null(new AppStaticCalcFormResolver(masters).Resolve(k1.MasterId, Enumerable.Empty<FormMasterId>(), true));
         }
+
+        /// <summary>The three-service constructor sets no event aggregator; disposing such a
+        /// manager has no subscription to remove and must not throw.</summary>
+        [Fact]
+        public void AManagerBuiltWithoutAnEventAggregatorDisposes()
+        {
+            var manager = Manager(out _, "F1040");
+
+            manager.Dispose();
+        }
     }
 }
