@@ -8,6 +8,8 @@ using SOLLAVO.Core.Security.Api.Models.secRoles;
 using SOLLAVO.Core.Api;
 using SOLLAVO.Core.Api.Models;
 using SOLLAVO.Core.Security.Api.Models.secCompanies;
+using SOLLAVO.Core.Security.Api.Models.secCompanyExtraDatas;
+using SOLLAVO.Core.Security.Api.Models.secInvoiceDetails;
 using SOLLAVO.Core.Security.Api.Models.secMoneyPayments;
 using SOLLAVO.Core.Security.Api.Models.secUserCompanies;
 using Xunit;
@@ -70,6 +72,42 @@ namespace SOLLAVO.Core.Security.Api.Tests
 
             var item = Assert.Single(Assert.IsType<List<secModComOptionModel>>(answer.data));
             Assert.Equal(value, item.ValueString);
+        }
+
+        /// <summary>GET Get of secCompanyExtraDatas with both a filter argument and a "q" search
+        /// value: both conditions apply, and only the row that meets both is listed.</summary>
+        [Fact]
+        public void Get_CompanyExtraDatasWithAFilterAndQ_ListsTheRowThatMeetsBoth()
+        {
+            string name = "Legal " + System.Guid.NewGuid().ToString("N");
+            foreach (var address in new[] { "First street", "Second street" })
+                Assert.Equal("success", ((ApiWrapperResponse)((JsonResult)NewController<secCompanyExtraDatasController>()
+                    .Create(new ApiWrapperCreate<secCompanyExtraDataModel>() { Item = new secCompanyExtraDataModel() { LegalName = name, Address = address } })).Value).status);
+
+            var controller = NewController<secCompanyExtraDatasController>();
+            controller.HttpContext.Request.QueryString = new Microsoft.AspNetCore.Http.QueryString("?q=" + System.Uri.EscapeDataString("Address = \"Second street\""));
+            var answer = (ApiWrapperResponse)((JsonResult)controller.Get("LegalName = \"" + name + "\"", 10, 1, null, null)).Value;
+
+            var item = Assert.Single(Assert.IsType<List<secCompanyExtraDataModel>>(answer.data));
+            Assert.Equal("Second street", item.Address);
+        }
+
+        /// <summary>GET Get of secInvoiceDetails with both a filter argument and a "q" search
+        /// value: both conditions apply, and only the line that meets both is listed.</summary>
+        [Fact]
+        public void Get_InvoiceDetailsWithAFilterAndQ_ListsTheLineThatMeetsBoth()
+        {
+            System.Guid invoice = System.Guid.NewGuid();
+            foreach (var qty in new[] { 1m, 2m })
+                Assert.Equal("success", ((ApiWrapperResponse)((JsonResult)NewController<secInvoiceDetailsController>()
+                    .Create(new ApiWrapperCreate<secInvoiceDetailModel>() { Item = new secInvoiceDetailModel() { GuidInvoice = invoice, Qty = qty } })).Value).status);
+
+            var controller = NewController<secInvoiceDetailsController>();
+            controller.HttpContext.Request.QueryString = new Microsoft.AspNetCore.Http.QueryString("?q=" + System.Uri.EscapeDataString("Qty = 2"));
+            var answer = (ApiWrapperResponse)((JsonResult)controller.Get("GuidInvoice = \"" + invoice + "\"", 10, 1, null, null)).Value;
+
+            var item = Assert.Single(Assert.IsType<List<secInvoiceDetailModel>>(answer.data));
+            Assert.Equal(2m, item.Qty);
         }
 
         /// <summary>GET UIModel?contextType=Add of secMoneyPayments: the form shows the fields

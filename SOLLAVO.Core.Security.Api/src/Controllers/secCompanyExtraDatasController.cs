@@ -765,10 +765,10 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         protected override UIModel<secCompanyExtraDataModel> GetByForShow(string filter, int? pageSize, int? page,
         string orderBy, string orderDir, SOLLAVO.Core.My.ContextRequest contextRequest, params object[] extraParams)
         {
-            // The caller's filter is URL-decoded, then the "q" query value is appended directly
-            // to it with no separator.
+            // The caller's filter is URL-decoded, then the "q" query value is joined to it with
+            // AND, or taken alone when there is no filter.
             filter = HttpUtility.UrlDecode(filter);
-            if (this.Request != null) if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString())) filter += this.Request.Query["q"].ToString();
+            if (this.Request != null) if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString())) filter = string.IsNullOrEmpty(filter) ? this.Request.Query["q"].ToString() : "(" + filter + ") AND (" + this.Request.Query["q"].ToString() + ")";
             // Only a null context gets a new one here, seeded from the current context. A context
             // that is present but incomplete is used as it is.
             if (contextRequest == null)

@@ -452,11 +452,11 @@ namespace SOLLAVO.Core.Security.Api.Controllers
         [ApiExplorerSettings(IgnoreApi = true)]
         protected override SOLLAVO.Core.Api.Models.UIModel<SOLLAVO.Core.Security.Api.Models.secInvoiceDetails.secInvoiceDetailModel> GetByForShow(string filter, int? pageSize, int? page, string orderBy, string orderDir, SOLLAVO.Core.My.ContextRequest contextRequest, params object[] extraParams)
         {
-            // The caller's filter is URL-decoded, then the "q" query value is appended directly
-            // to it with no separator.
+            // The caller's filter is URL-decoded, then the "q" query value is joined to it with
+            // AND, or taken alone when there is no filter.
             filter = System.Web.HttpUtility.UrlDecode(filter);
             if (this.Request != null)
-                if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString())) filter += this.Request.Query["q"].ToString();
+                if (!string.IsNullOrEmpty(this.Request.Query["q"].ToString())) filter = string.IsNullOrEmpty(filter) ? this.Request.Query["q"].ToString() : "(" + filter + ") AND (" + this.Request.Query["q"].ToString() + ")";
 
             // Without a context request a new one is created bound to the current context, so the
             // business layer never receives null.
