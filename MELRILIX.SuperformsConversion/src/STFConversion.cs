@@ -442,9 +442,10 @@ namespace MELRILIX.SuperformsConversion
   // Method Overload
   public string ConvertFormToXMLString(string FileName, string log)
   {
-	 	// Uses the ClientBuilder already on the instance, so data from earlier calls is included;
+	 	// Starts a new ClientBuilder, as ProcessForms does, so only this file's data is written;
 	 	// the result of the load is ignored.
 	 	STFReader stf = new STFReader();
+	 	this._Client = new ClientBuilder();
     XmlDocument logXml = new XmlDocument();
     ConversionLog conversionLog = new ConversionLog(ref logXml);
 		try

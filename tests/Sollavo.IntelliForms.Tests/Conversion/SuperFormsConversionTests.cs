@@ -74,6 +74,26 @@ namespace Sollavo.IntelliForms.Tests.Conversion
         }
 
         [Fact]
+        public void SecondFileOnTheSameConversionHoldsOnlyItsOwnData()
+        {
+            const string head = "<?xml version=\"1.0\"?>\n<form ref=\"individual profile\"><page ref=\"pg1\">";
+            string first = WriteStf("smith.profile", head + "<text ref=\"IndFFName\"><data>Ann</data></text></page></form>");
+            string second = WriteStf("jones.profile", head + "<text ref=\"IndFFName\"><data>Bob</data></text></page></form>");
+
+            var conversion = new STFConversion();
+            conversion.Initialize(MapsFolder);
+            conversion.Year = 2008;
+            conversion.ConvertFormToXMLString(first, "");
+            string xml = conversion.ConvertFormToXMLString(second, "");
+
+            var client = new XmlDocument();
+            client.LoadXml(xml);
+            XmlNodeList names = client.SelectNodes("/client/form/page/field[@id='23']");
+            Assert.Single(names);
+            Assert.Equal("Bob", names[0].InnerText);
+        }
+
+        [Fact]
         public void FileWithoutSuperFormStreamIsReportedInTheLog()
         {
             string clientFolder = Path.Combine(_dir, "client");
