@@ -124,6 +124,16 @@ namespace SOLLAVO.Core.Security.Api.Tests
         }
 
         [Fact]
+        public void SendMessage_ToTheRecipientList_StoresTheMessageForEachRecipient()
+        {
+            var recipients = new[] { Guid.NewGuid(), Guid.NewGuid() }.ToList();
+
+            new SOLLAVO.Core.Messages.MessagesHub().SendMessage(new SOLLAVO.Core.Messages.MessageInfo() { Subject = "note", Body = "hello", ToGuidUsers = recipients }, NewRequest()).Wait();
+
+            Assert.Equal(2, secMessageToUsersBR.Instance.GetCount(p => recipients.Contains(p.GuidUser)));
+        }
+
+        [Fact]
         public void Authorization_UserWithNoRoleOrGrant_IsRefusedThePermission()
         {
             if (secUsersBR.Instance.GetCount(p => p.UserName == "tester") == 0)

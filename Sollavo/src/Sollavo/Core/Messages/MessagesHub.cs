@@ -36,11 +36,21 @@ namespace SOLLAVO.Core.Messages
                 userMessage.GuidUser = message.ToGuidUser.Value;
                 userMessage = secMessageToUsersBR.Instance.Create(userMessage, contextRequest);
             }
+            foreach (Guid toGuidUser in message.ToGuidUsers)
+            {
+                var userMessage = new secMessageToUser();
+                userMessage.GuidMessage = msg.GuidMessage;
+                userMessage.GuidUser = toGuidUser;
+                userMessage = secMessageToUsersBR.Instance.Create(userMessage, contextRequest);
+            }
 
             // A hub made outside a SignalR connection, as Messages does, has no clients to push to;
             // the stored message is all it delivers.
             if (Clients != null)
+            {
                 await Clients.Client(message.ToGuidUser.ToString()).SendAsync("ReceiveMessage", message);
+                await Clients.Clients(message.ToGuidUsers.ConvertAll(p => p.ToString())).SendAsync("ReceiveMessage", message);
+            }
         }
     }
 }
