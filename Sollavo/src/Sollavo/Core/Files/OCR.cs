@@ -30,6 +30,7 @@ namespace SOLLAVO.Core.Files
         public RepoTypes RepositoryType { get; set; }
         public OCR(string entityNameKey, string appNameKey, Guid guidItem, ContextRequest contextRequest) {
             Log = new StringBuilder();
+            GuidItem = guidItem;
             this.ContextRequest = contextRequest;
         }
         public int OriginalPages { get; set; }
@@ -60,7 +61,7 @@ namespace SOLLAVO.Core.Files
         {
             try
             {
-                List<Image> images = ExtractImages("C:\\Temp\\original.pdf");
+                List<Image> images = ExtractImages(TempPathFull + "original.pdf");
                 for (int i = 0; i < images.Count; i++)
                 {
                     try
