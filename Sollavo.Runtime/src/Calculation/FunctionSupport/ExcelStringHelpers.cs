@@ -190,10 +190,9 @@ namespace Sollavo.Runtime.Calculation.FunctionSupport
                         escaped.Append("&#x0D;"); // EFile compatible...
                         break;
                     default:
-                        // These numeric references have no closing ';'.
                         if (encodeNon7Bit && currentChar > 127)     // ASCII is only defined to this point
                         {
-                            escaped.Append("&#" + (int)currentChar);
+                            escaped.Append("&#" + (int)currentChar + ";");
                         }
                         else if (currentChar < ' ')
                         {

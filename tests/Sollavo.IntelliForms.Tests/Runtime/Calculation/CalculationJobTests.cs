@@ -231,6 +231,12 @@ namespace Sollavo.IntelliForms.Tests.Runtime.Calculation
         }
 
         [Fact]
+        public void EfxvalEscapesAnAccentedCharacterAsACompleteReference()
+        {
+            Assert.Equal("<City>Montr&#233;al</City>", new Calculator().EvaluateFormula("=EFXVAL(\"City\",\"CONTAINED\",TRUE,\"Montréal\")").AsString);
+        }
+
+        [Fact]
         public void LessThanComparesArraysElementByElementInOperandOrder()
         {
             static Variant Row(params double[] values) => RuntimeValueProxy.Proxy.CreateValue(
