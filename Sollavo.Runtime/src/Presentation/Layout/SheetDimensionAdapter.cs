@@ -1054,13 +1054,13 @@ namespace Sollavo.Runtime.Presentation.Layout
 
 		/// <summary>
 		/// Tears down spans, the visibility resolver, every section's subscriptions and the
-		/// recalculation subscription; the resolver must not be null at this point.
+		/// recalculation subscription; an adapter made without a resolver has none to tear down.
 		/// </summary>
 		public void Clear()
 		{
 			_rowSectionSpans.Clear();
 			_colSectionSpans.Clear();
-			_rowColVisibilityResolver.Dispose();
+			_rowColVisibilityResolver?.Dispose();
 
 			_sectionData.Items.ForEach(sd => sd.Dispose());
             _sectionData.Clear();

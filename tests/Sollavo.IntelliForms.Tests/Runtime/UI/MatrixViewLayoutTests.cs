@@ -251,5 +251,18 @@ namespace Sollavo.IntelliForms.Tests.Runtime.UI
 
             Assert.Equal(new[] { 1 }, counts);
         }
+
+        [Fact]
+        public void ClearingAnAdapterWithoutAVisibilityResolverEndsItsRecalculationSubscription()
+        {
+            var sheet = DispatchProxy.Create<ISheetPresentation, SectionedSheet>();
+            ((SectionedSheet)(object)sheet).Sections = new DictionaryItemProvider<string, ISheetSection>(name => new Section(name));
+            var model = new RecalculatingModel();
+            var dimensions = new SheetDimensionAdapter(sheet, SheetSectionCursorProvider.Create(), model, null);
+
+            dimensions.Clear();
+
+            Assert.False(model.Recalculations.HasObservers);
+        }
     }
 }
