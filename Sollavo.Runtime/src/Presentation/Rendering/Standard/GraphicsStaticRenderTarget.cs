@@ -150,7 +150,9 @@ namespace Sollavo.Runtime.Presentation.Rendering.Standard
                 // Offset of the chunk inside the clip, clamped at zero, so text starting left of
                 // the clip is measured against the full width.
                 var offsA = Math.Max(chunk.DrawPos.X.WpfUnits + autosizeAttributes.Offset.X - clippingRect.Left.WpfUnits, 0);
-                if (formattedText.Width > clippingRect.Width.WpfUnits - offsA)
+                // A chunk that starts at or past the clip's right edge has no room to shrink into;
+                // it keeps its size and is clipped away.
+                if (clippingRect.Width.WpfUnits - offsA > 0 && formattedText.Width > clippingRect.Width.WpfUnits - offsA)
                 {
                     // text too long - need to determine scaling factor
                     var extentWidth = formattedText.Width;
