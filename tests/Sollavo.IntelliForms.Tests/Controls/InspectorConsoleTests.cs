@@ -2,6 +2,7 @@ extern alias Runtime;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using Opt;
 using Sollavo.Core.Matrix;
 using Sollavo.Core.Values;
@@ -66,6 +67,26 @@ namespace Sollavo.IntelliForms.Tests.Controls
             Assert.Equal("eval =4", history.ActiveCommand);
             history.Prior();
             Assert.Equal("eval =3", history.ActiveCommand);
+        }
+
+        [Fact]
+        public void AHistorySavedOverTheFileItWasExecutedFromRunsOnceWhenExecutedAgain()
+        {
+            var output = new Lines();
+            var history = new CommandHistory();
+            var context = new InspectorCommandContext { Output = output };
+            context.CommandProcessor = Fake<ICommandProcessor>.With(("get_History", a => history),
+                ("ProcessCommand", a => { OptParser.ExecuteCommand(((string)a[0]).Split(' '), c => c.Context = context); return null; }));
+            var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".txt");
+            history.Add("load-history -e " + file);
+            history.Add("show-history");
+            OptParser.ExecuteCommand(new[] { "save-history", file }, c => c.Context = context);
+
+            // The file's first line executes the file itself again; it is refused, not run without end.
+            OptParser.ExecuteCommand(new[] { "load-history", "-e", file }, c => c.Context = context);
+            File.Delete(file);
+
+            Assert.Single(output.Written, l => l == "==== History ====");
         }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using Opt;
@@ -12,6 +14,12 @@ namespace Sollavo.Runtime.Controls.Diagnostics.Commands
     public class LoadHistory : InspectorCommandBase
     {
         /// <summary>
+        /// Full paths of the files whose lines are being executed, so that a line that executes one of
+        /// them again (a history saved over the file it was loaded from) does not load it without end.
+        /// </summary>
+        static readonly HashSet<string> FilesExecuting = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>
         /// A missing file is reported and nothing is loaded. Lines are processed in file order.
         /// </summary>
         public override void Execute(string[] arguments)
@@ -23,6 +31,12 @@ namespace Sollavo.Runtime.Controls.Diagnostics.Commands
             }
             string[] lines = File.ReadAllLines(FileName);
             ICommandProcessor processor = InspectorContext.CommandProcessor;
+            string fullName = Path.GetFullPath(FileName);
+            if (ExecuteHistory && !FilesExecuting.Add(fullName))
+            {
+                WriteLine(string.Format("The command history file {0} is already being executed", FileName));
+                return;
+            }
             foreach (string line in lines)
             {
                 // Without -e, lines are only added to history. With -e, each line is executed
@@ -34,9 +48,13 @@ namespace Sollavo.Runtime.Controls.Diagnostics.Commands
                 else
                 {
                     // A history line that runs load-history again is processed like any other
-                    // command.
+                    // command, except that a file still being executed is not executed again.
                     processor.ProcessCommand(line);
                 }
+            }
+            if (ExecuteHistory)
+            {
+                FilesExecuting.Remove(fullName);
             }
         }
 
