@@ -193,6 +193,14 @@ namespace Sollavo.Runtime.Printing.Services
                 ProgressMaxValue = _itemsList.Count * _numberOfCopies;
             }
 
+            // The first printable item is fetched ahead, as GetDocumentPage places it first, so a list
+            // whose items all flatten to nothing gives no page.
+            _itemNotPaginated = GetNextPrintableItem(out _itemNotPaginatedProgressIncrement);
+            if (_itemNotPaginated == null)
+            {
+                _pageCount = 0;
+            }
+
             // Blank pages for duplex are never inserted for uncollated software copies or when the
             // caller asked to ignore duplex.
             if (_ignorePrintDuplexOption || !_collateCopies || printSettings == null)
@@ -261,8 +269,8 @@ namespace Sollavo.Runtime.Printing.Services
             }
             else
             {
-                // An item that did not fit on the previous page is placed first. Its progress
-                // increment was already stored when it was fetched.
+                // The item fetched ahead (the first one, or one that did not fit on the previous
+                // page) is placed first. Its progress increment was already stored when it was fetched.
                 IPrintableItem nextItem = _itemNotPaginated ?? GetNextPrintableItem(out _itemNotPaginatedProgressIncrement);
                 PrintOptions printOptions = nextItem.GetVisualPrintOptions(_printDevice);
                 // The page gets its own PrintOptions, sized from the first item and carrying that
