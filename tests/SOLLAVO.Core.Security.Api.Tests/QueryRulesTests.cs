@@ -167,6 +167,20 @@ namespace SOLLAVO.Core.Security.Api.Tests
             Assert.Equal("kept", stored.Capital);
         }
 
+        /// <summary>A bulk write after a change made elsewhere writes over the stored row, not over
+        /// what an earlier bulk call of the shared instance remembers of it.</summary>
+        [Fact]
+        public void CreateOrUpdateBulk_AfterAnUpdateElsewhere_WritesTheGivenValue()
+        {
+            var feature = new secCompAppFeature() { GuidCompAppFeature = Guid.NewGuid(), DiscountPrecent = 1 };
+            secCompAppFeaturesBR.Instance.CreateBulk(new System.Collections.Generic.List<secCompAppFeature>() { feature }, new ContextRequest());
+            secCompAppFeaturesBR.Instance.UpdateAgile(new secCompAppFeature() { GuidCompAppFeature = feature.GuidCompAppFeature, DiscountPrecent = 2 }, new ContextRequest(), "DiscountPrecent");
+
+            secCompAppFeaturesBR.Instance.CreateOrUpdateBulk(new System.Collections.Generic.List<secCompAppFeature>() { new secCompAppFeature() { GuidCompAppFeature = feature.GuidCompAppFeature, DiscountPrecent = 1 } }, new ContextRequest());
+
+            Assert.Equal(1, secCompAppFeaturesBR.Instance.GetBy(p => p.GuidCompAppFeature == feature.GuidCompAppFeature, new ContextRequest()).Single().DiscountPrecent);
+        }
+
         [Fact]
         public void EventLogDelete_ByFilter_RemovesOnlyTheMatchingRows()
         {

@@ -743,7 +743,7 @@ predicateBuilder.Append(String.Format("it.secCompany.Name.Contains(\"{0}\")" , d
                               if (item.secCompanyModule != null)
                                     item.GuidCompanyModule = item.secCompanyModule.GuidCompanyModule;
                 }
-                using (new EFContext())
+                using (EFContext context = new EFContext())
                 {
                     if (actionKey == "c")
                         context.BulkInsert(entities);
