@@ -113,6 +113,16 @@ namespace SOLLAVO.Core.Security.Api.Tests
             Assert.Equal(1, secMenuFormsBR.Instance.GetCount(p => p.FormKey == key));
         }
 
+        /// <summary>A menu form delete that the store refuses (the row is gone already) reaches
+        /// the caller, which does not take it for done.</summary>
+        [Fact]
+        public void MenuFormDelete_OfARowNotStored_ReachesTheCaller()
+        {
+            var form = new secMenuForm() { GuidForm = Guid.NewGuid(), FormKey = "gone" };
+
+            Assert.ThrowsAny<Microsoft.EntityFrameworkCore.DbUpdateException>(() => secMenuFormsBR.Instance.Delete(new System.Collections.Generic.List<secMenuForm>() { form }, NewRequest()));
+        }
+
         [Fact]
         public void SendMessage_OutsideAHubConnection_StoresTheMessageAndEnds()
         {

@@ -1226,7 +1226,7 @@ namespace SOLLAVO.Core.Security.BR
 
 
             // Entities are deleted one at a time, each on its own context. A failure is logged and
-            // the loop moves on, so the rest are still deleted and no error reaches the caller.
+            // thrown to the caller; the entities before it stay deleted.
             foreach (secMenuForm entity in entities)
             {
                 try
@@ -1236,6 +1236,7 @@ namespace SOLLAVO.Core.Security.BR
                 catch (Exception ex)
                 {
                     EventLog.Error(ex);
+                    throw;
                 }
 
             }
