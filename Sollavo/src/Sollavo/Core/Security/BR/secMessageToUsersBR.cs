@@ -701,7 +701,7 @@ namespace SOLLAVO.Core.Security.BR
                 if (contextRequest.CustomQuery.SpecificProperties.Contains("From"))
                 {
                     if (searchWhere.Length > 0) searchWhere.Append(" OR ");
-                    searchWhere.Append(string.Format(@"From.Contains(""{0}"")", search));
+                    searchWhere.Append(string.Format(@"it.secMessage.secUser.UserName.Contains(""{0}"")", search));
                 }
                 if (searchWhere.Length > 0) searchWhere.Append(" OR ");
                 searchWhere.Append(string.Format(@"it.secMessage.TitleMessage.Contains(""{0}"")", search));
