@@ -133,17 +133,17 @@ namespace SOLLAVO.Core.Security.Api.Tests
             Assert.Equal(1, secMessagesBR.Instance.GetCount(p => p.TitleMessage == subject));
         }
 
-        /// <summary>A free-text search of the messages to users that lists the sender (From) finds
+        /// <summary>A free-text search of the messages to users that lists the title, content and sender finds
         /// a message by its sender's user name.</summary>
         [Fact]
-        public void MessageToUsers_FreeTextWithFromListed_FindsTheMessageBySender()
+        public void MessageToUsers_FreeTextWithFromTitleAndContentListed_FindsTheMessageBySender()
         {
             string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
             var users = new[] { "from", "to" }.Select(u => secUsersBR.Instance.Create(new secUser() { UserName = u + tag, Email = u + tag + "@example.org", FirstName = "T", LastName = "T" }, new ContextRequest())).ToList();
-            var message = secMessagesBR.Instance.Create(new secMessage() { TitleMessage = "note", GuidUser = users[0].GuidUser }, new ContextRequest());
+            var message = secMessagesBR.Instance.Create(new secMessage() { TitleMessage = "note", ContentMessage = "hello", GuidUser = users[0].GuidUser }, new ContextRequest());
             secMessageToUsersBR.Instance.Create(new secMessageToUser() { GuidMessage = message.GuidMessage, GuidUser = users[1].GuidUser }, new ContextRequest());
             var request = new ContextRequest() { CustomQuery = new CustomQuery() };
-            request.CustomQuery.SpecificProperties.Add("From");
+            request.CustomQuery.SpecificProperties.AddRange(new[] { "Title", "Content", "From" });
 
             var found = secMessageToUsersBR.Instance.GetBy("|from" + tag, request, "");
 

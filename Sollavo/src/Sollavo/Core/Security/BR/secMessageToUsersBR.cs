@@ -692,11 +692,11 @@ namespace SOLLAVO.Core.Security.BR
                 // the first is joined with " OR ". The two clauses on the message title and
                 // user name are always appended, so the result is never empty once search text
                 // exists.
-                if (contextRequest.CustomQuery.SpecificProperties.Contains("Title")) searchWhere.Append(string.Format(@"Title.Contains(""{0}"")", search));
+                if (contextRequest.CustomQuery.SpecificProperties.Contains("Title")) searchWhere.Append(string.Format(@"it.secMessage.TitleMessage.Contains(""{0}"")", search));
                 if (contextRequest.CustomQuery.SpecificProperties.Contains("Content"))
                 {
                     if (searchWhere.Length > 0) searchWhere.Append(" OR ");
-                    searchWhere.Append(string.Format(@"Content.Contains(""{0}"")", search));
+                    searchWhere.Append(string.Format(@"it.secMessage.ContentMessage.Contains(""{0}"")", search));
                 }
                 if (contextRequest.CustomQuery.SpecificProperties.Contains("From"))
                 {
